@@ -1,0 +1,6 @@
+/// <summary>
+/// This class has no members; buff data is read from LDBuffProperty.
+/// </summary>
+public class BuffProperty
+{
+}

@@ -1,0 +1,10 @@
+/// <summary>
+/// Panel with no behaviour of its own beyond BasePanel.
+/// </summary>
+public class InputBlockPanel : BasePanel
+{
+	public InputBlockPanel()
+		: base()
+	{
+	}
+}

@@ -1,0 +1,10 @@
+using System.CodeDom;
+using System.CodeDom.Compiler;
+using System.Reflection.Emit;
+using ProtoBuf.Meta;
+
+using Excel;
+
+namespace RowDataContainer
+{
+}

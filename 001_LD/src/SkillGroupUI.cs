@@ -1,0 +1,137 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// Player portrait panel: up to two type-1 skill buttons plus an MP bar, greyed out once HP reaches
+/// 0.
+/// </summary>
+public class SkillGroupUI : MonoBehaviour
+{
+	public UISprite characterIconSprite;
+
+	public GameObject skill1Root;
+
+	public GameObject skill2Root;
+
+	public GameObject commonSkillInGameObj;
+
+	public UISlider mpSlider;
+
+	public UILabel mpCountLabel;
+
+	public GameObject mpMaxGroup;
+
+	public UISprite attributeIconSprite;
+
+	public UISprite charDieSprite;
+
+	private LDPlayerController ldPlayerController;
+
+	private bool isPlayerDie;
+
+	private float MPValue;
+
+	public SkillGroupUI()
+		: base()
+	{
+	}
+
+	public void SetSkillGroupUI(LDPlayerController ldPlayerController)
+	{
+		this.ldPlayerController = ldPlayerController;
+		LDCharacterProperty ldcharacterProperty = new LDCharacterProperty(ldPlayerController.GetLDPawnStat().ClassID);
+		Singleton<GameManager>.instance.UIManager.SetIcon(this.characterIconSprite, ldcharacterProperty.CharacterIcon_C);
+		Singleton<GameManager>.instance.UIManager.SetIconMakePixelPerfect(this.attributeIconSprite, Util.GetAttributeIconName((ATTRIBUTE)ldcharacterProperty.Attribute), 0.875f);
+		List<int> list = new List<int>();
+		// Collects slot keys whose agent has SkillType 1; each agent is assumed to be an
+		// LDUsableSlotAgent, or the cast yields null and the access throws.
+		using (Dictionary<int, LDSlotAgent>.KeyCollection.Enumerator enumerator = this.ldPlayerController.skillController.dicSlotAgents.Keys.GetEnumerator())
+		{
+			while (enumerator.MoveNext())
+			{
+				int num = enumerator.Current;
+				if ((this.ldPlayerController.skillController.dicSlotAgents[num] as LDUsableSlotAgent).kLDProperty.SkillType == 1)
+				{
+					list.Add(num);
+				}
+			}
+		}
+		if (list.Count > 0)
+		{
+			// The first found skill goes under skill2Root and the second under skill1Root; any
+			// beyond two are not shown.
+			Common_SkillInGame component = NGUITools.AddChild(this.skill2Root, this.commonSkillInGameObj).GetComponent<Common_SkillInGame>();
+			component.SetSkillSlotAgent(list[0], this.ldPlayerController);
+			UIEventListener.Get(component.gameObject).onPress = new UIEventListener.BoolDelegate(component.SkillOnPress);
+		}
+		if (list.Count > 1)
+		{
+			Common_SkillInGame component2 = NGUITools.AddChild(this.skill1Root, this.commonSkillInGameObj).GetComponent<Common_SkillInGame>();
+			component2.SetSkillSlotAgent(list[1], this.ldPlayerController);
+			UIEventListener.Get(component2.gameObject).onPress = new UIEventListener.BoolDelegate(component2.SkillOnPress);
+		}
+		// Clears the death state so a reused panel shows the living layout again.
+		this.charDieSprite.gameObject.SetActive(false);
+		this.attributeIconSprite.alpha = 1f;
+		this.isPlayerDie = false;
+	}
+
+	public void SetSkillGroupUIEmpty()
+	{
+		// Placeholder layout with a fixed icon and two empty skill slots; no controller is set, so
+		// LateUpdate returns before touching MP.
+		Singleton<GameManager>.instance.UIManager.SetIcon(this.characterIconSprite, "cha_05");
+		Common_SkillInGame component = NGUITools.AddChild(this.skill2Root, this.commonSkillInGameObj).GetComponent<Common_SkillInGame>();
+		component.SetSkillEmpty();
+		Common_SkillInGame component2 = NGUITools.AddChild(this.skill1Root, this.commonSkillInGameObj).GetComponent<Common_SkillInGame>();
+		component2.SetSkillEmpty();
+	}
+
+	private void LateUpdate()
+	{
+		// Death is latched once; after it, MP is never refreshed again.
+		if (!this.isPlayerDie && this.ldPlayerController != null && this.ldPlayerController.GetLDPawnStat().HP <= 0f)
+		{
+			this.isPlayerDie = true;
+			this.PlayerDie();
+		}
+		if (this.isPlayerDie)
+		{
+			return;
+		}
+		// Only touches the UI when MP changed since the last frame.
+		if (this.MPValue != this.ldPlayerController.GetLDPawnStat().MP)
+		{
+			this.MPValue = this.ldPlayerController.GetLDPawnStat().MP;
+			if (this.mpSlider != null)
+			{
+				// Slider is the MP fraction, e.g. 30 of 120 MP gives 0.25.
+				this.mpSlider.value = this.ldPlayerController.GetLDPawnStat().MP / this.ldPlayerController.GetLDPawnStat().GetMaxMP();
+			}
+			if (this.mpCountLabel != null)
+			{
+				this.mpCountLabel.text = ((int)this.ldPlayerController.GetLDPawnStat().MP).ToString();
+				// The max marker shows only on exact equality of current and max MP.
+				if (this.ldPlayerController.GetLDPawnStat().MP != this.ldPlayerController.GetLDPawnStat().GetMaxMP())
+				{
+					this.mpMaxGroup.SetActive(false);
+				}
+				else
+				{
+					this.mpMaxGroup.SetActive(true);
+				}
+			}
+		}
+	}
+
+	private void PlayerDie()
+	{
+		this.charDieSprite.gameObject.SetActive(true);
+		// A tiny non-zero value rather than 0, keeping the bar at its empty end.
+		this.mpSlider.value = 0.001f;
+		this.mpCountLabel.text = string.Empty;
+		this.mpMaxGroup.SetActive(false);
+		this.attributeIconSprite.alpha = 0.5f;
+	}
+}

@@ -1,0 +1,69 @@
+using System.Collections.Generic;
+
+// Token: 0x020001D0 RID: 464
+public class TARGET_COLUMN_FRIEND_MP : TargetBase
+{
+	// Token: 0x0600191A RID: 6426
+	public override LDPlayerController[] FindTarget(LDPlayerController Seeker, TeamController OurTeam, TeamController OtherTeam)
+	{
+		// Returns null when there is no opposing team, even though only allies are searched here.
+		if (OtherTeam == null)
+		{
+			return null;
+		}
+		List<LDPlayerController> list = new List<LDPlayerController>();
+		int num = 0;
+		for (int i = 0; i < OurTeam.PlayerList.Count; i++)
+		{
+			if (OurTeam.PlayerList[i].GetLDPawnStat() != null && OurTeam.PlayerList[i].GetLDPawnStat().HP > 0f)
+			{
+				// PositionType n maps to bit n-1: position 1 gives 1, 2 gives 2, 3 gives 4, so
+				// TargetValue[0] is a bitmask of allowed rows.
+				num = 1;
+				for (int j = 1; j < OurTeam.PlayerList[i].GetLDPawnStat().PositionType; j++)
+				{
+					num <<= 1;
+				}
+				if ((num & int.Parse(this.TargetValue[0])) == num)
+				{
+					list.Add(OurTeam.PlayerList[i]);
+				}
+			}
+		}
+		for (int k = 0; k < OurTeam.SpawnedList.Count; k++)
+		{
+			if (OurTeam.SpawnedList[k].GetLDPawnStat() != null && OurTeam.SpawnedList[k].GetLDPawnStat().HP > 0f)
+			{
+				num = 1;
+				for (int l = 1; l < OurTeam.SpawnedList[k].GetLDPawnStat().PositionType; l++)
+				{
+					num <<= 1;
+				}
+				if ((num & int.Parse(this.TargetValue[0])) == num)
+				{
+					list.Add(OurTeam.SpawnedList[k]);
+				}
+			}
+		}
+		// Moves any later ally with a lower MP ratio in front of index m, so the lowest MP share
+		// comes first; a zero max MP yields NaN or infinity here.
+		for (int m = 0; m < list.Count; m++)
+		{
+			for (int n = m + 1; n < list.Count; n++)
+			{
+				if (list[m].GetLDPawnStat().MP / list[m].GetLDPawnStat().GetMaxMP() > list[n].GetLDPawnStat().MP / list[n].GetLDPawnStat().GetMaxMP())
+				{
+					LDPlayerController value = list[n];
+					list.RemoveAt(n);
+					list.Insert(m, value);
+				}
+			}
+		}
+		// TargetCount caps the result; extra entries are dropped from the end.
+		if (list.Count > this.TargetCount)
+		{
+			list.RemoveRange(this.TargetCount, list.Count - this.TargetCount);
+		}
+		return list.ToArray();
+	}
+}

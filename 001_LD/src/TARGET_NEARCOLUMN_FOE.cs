@@ -1,0 +1,93 @@
+using System;
+using System.Collections.Generic;
+
+// Token: 0x020001D6 RID: 470
+public class TARGET_NEARCOLUMN_FOE : TargetBase
+{
+	// Token: 0x06001932 RID: 6450
+	public int SortByNearPosition(int a, int b)
+	{
+		if (a > b)
+		{
+			return -1;
+		}
+		if (a < b)
+		{
+			return 1;
+		}
+		return 0;
+	}
+
+	// Token: 0x06001933 RID: 6451
+	public override LDPlayerController[] FindTarget(LDPlayerController Seeker, TeamController OurTeam, TeamController OtherTeam)
+	{
+		// Only living foes within recognition range are considered.
+		LDPlayerController[] array = base.FindTarget(Seeker, OurTeam, OtherTeam);
+		List<LDPlayerController> list = new List<LDPlayerController>();
+		// Same row bitmask as elsewhere: PositionType 3 gives 4.
+		int num = 0;
+		int num2 = int.Parse(this.TargetValue[0]);
+		List<int> list2 = new List<int>();
+		if (array != null)
+		{
+			for (int i = 0; i < array.Length; i++)
+			{
+				num = 1;
+				for (int j = 1; j < array[i].GetLDPawnStat().PositionType; j++)
+				{
+					num <<= 1;
+				}
+				if (!list2.Contains(num))
+				{
+					list2.Add(num);
+				}
+			}
+			// Sorts the distinct occupied row bits in descending order, so the highest bit comes
+			// first.
+			list2.Sort(new Comparison<int>(this.SortByNearPosition));
+			int num3 = int.Parse(this.TargetValue[1]);
+			// Drops TargetValue[1] rows starting at index TargetValue[0]-1; with 1 and 1 the first
+			// row in the sorted order is removed. When too few rows are occupied, none are
+			// dropped.
+			if (list2.Count >= num2 - 1 + num3)
+			{
+				list2.RemoveRange(num2 - 1, num3);
+			}
+			for (int k = 0; k < array.Length; k++)
+			{
+				num = 1;
+				for (int l = 1; l < array[k].GetLDPawnStat().PositionType; l++)
+				{
+					num <<= 1;
+				}
+				for (int m = 0; m < list2.Count; m++)
+				{
+					if ((num & list2[m]) == num)
+					{
+						list.Add(array[k]);
+					}
+				}
+			}
+		}
+		// An optional third value names a buff parameter; holders of that buff are then sorted
+		// first.
+		this.CheckParameter = string.Empty;
+		if (this.TargetValue.Count > 2)
+		{
+			this.CheckParameter = this.TargetValue[2];
+		}
+		if (this.CheckParameter != string.Empty)
+		{
+			list.Sort(new Comparison<LDPlayerController>(this.SortByState));
+		}
+		else
+		{
+			list.Sort(new Comparison<LDPlayerController>(this.SortByDefault));
+		}
+		if (list.Count > this.TargetCount)
+		{
+			list.RemoveRange(this.TargetCount, list.Count - this.TargetCount);
+		}
+		return list.ToArray();
+	}
+}

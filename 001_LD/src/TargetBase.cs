@@ -1,0 +1,219 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+// Token: 0x020001D1 RID: 465
+public class TargetBase
+{
+	// Token: 0x04000F5D RID: 3933
+	protected LDPlayerController kSeeker;
+
+	// Token: 0x04000F5E RID: 3934
+	public int TargetCount = 1;
+
+	// Token: 0x04000F5F RID: 3935
+	public List<string> TargetValue = new List<string>();
+
+	// Token: 0x04000F60 RID: 3936
+	protected string CheckParameter = string.Empty;
+
+	// Token: 0x04000F61 RID: 3937
+	public static System.Random rnd = new System.Random();
+
+	// Token: 0x0600191C RID: 6428
+	public virtual void Init()
+	{
+	}
+
+	// Token: 0x0600191D RID: 6429
+	public virtual LDPlayerController[] FindTarget(LDPlayerController Seeker, TeamController OurTeam, TeamController OtherTeam)
+	{
+		// Null here means no opposing team; derived selectors treat it as an empty candidate set.
+		if (OtherTeam == null)
+		{
+			return null;
+		}
+		this.kSeeker = Seeker;
+		List<LDPlayerController> list = new List<LDPlayerController>();
+		for (int i = 0; i < OtherTeam.PlayerList.Count; i++)
+		{
+			if (OtherTeam.PlayerList[i].GetLDPawnStat() != null && OtherTeam.PlayerList[i].GetLDPawnStat().HP > 0f)
+			{
+				// Range is measured only along the z axis, as an absolute difference compared with
+				// the seeker's RecognitionRange.
+				if (Mathf.Abs(Seeker.GetPawnPosition().z - OtherTeam.PlayerList[i].GetPawnPosition().z) <= Seeker.GetLDPawnStat().RecognitionRange)
+				{
+					list.Add(OtherTeam.PlayerList[i]);
+				}
+			}
+		}
+		// Spawned units are candidates on the same terms as players.
+		for (int j = 0; j < OtherTeam.SpawnedList.Count; j++)
+		{
+			if (OtherTeam.SpawnedList[j].GetLDPawnStat() != null && OtherTeam.SpawnedList[j].GetLDPawnStat().HP > 0f)
+			{
+				if (Mathf.Abs(Seeker.GetPawnPosition().z - OtherTeam.SpawnedList[j].GetPawnPosition().z) <= Seeker.GetLDPawnStat().RecognitionRange)
+				{
+					list.Add(OtherTeam.SpawnedList[j]);
+				}
+			}
+		}
+		return list.ToArray();
+	}
+
+	// Token: 0x0600191E RID: 6430
+	public int SortByDefault(LDPlayerController a, LDPlayerController b)
+	{
+		// The identity check keeps a comparison of an item with itself at 0, which List.Sort can
+		// require.
+		if (object.ReferenceEquals(a, b))
+		{
+			return 0;
+		}
+		// Order: lower Target_Priority first, then the higher attribute value against the seeker,
+		// then the nearer unit.
+		if (a.GetLDPawnStat().Target_Priority < b.GetLDPawnStat().Target_Priority)
+		{
+			return -1;
+		}
+		if (a.GetLDPawnStat().Target_Priority > b.GetLDPawnStat().Target_Priority)
+		{
+			return 1;
+		}
+		if (TableManager.GetAttributeValue(this.kSeeker.GetLDPawnStat().AttributeIndex, a.GetLDPawnStat().AttributeIndex, Singleton<GameManager>.instance.GamedataManager.GetDungeonMode()) > TableManager.GetAttributeValue(this.kSeeker.GetLDPawnStat().AttributeIndex, b.GetLDPawnStat().AttributeIndex, Singleton<GameManager>.instance.GamedataManager.GetDungeonMode()))
+		{
+			return -1;
+		}
+		if (TableManager.GetAttributeValue(this.kSeeker.GetLDPawnStat().AttributeIndex, a.GetLDPawnStat().AttributeIndex, Singleton<GameManager>.instance.GamedataManager.GetDungeonMode()) < TableManager.GetAttributeValue(this.kSeeker.GetLDPawnStat().AttributeIndex, b.GetLDPawnStat().AttributeIndex, Singleton<GameManager>.instance.GamedataManager.GetDungeonMode()))
+		{
+			return 1;
+		}
+		if ((this.kSeeker.GetPawnPosition() - a.GetPawnPosition()).magnitude < (this.kSeeker.GetPawnPosition() - b.GetPawnPosition()).magnitude)
+		{
+			return -1;
+		}
+		// Equal distances return 1 rather than 0, so ties are not symmetric.
+		return 1;
+	}
+
+	// Token: 0x0600191F RID: 6431
+	public int SortByLOWHP(LDPlayerController a, LDPlayerController b)
+	{
+		// Lowest HP ratio first; equal ratios fall back to the default order.
+		if (a.GetLDPawnStat().HP / a.GetLDPawnStat().GetMaxHP() < b.GetLDPawnStat().HP / b.GetLDPawnStat().GetMaxHP())
+		{
+			return -1;
+		}
+		if (a.GetLDPawnStat().HP / a.GetLDPawnStat().GetMaxHP() > b.GetLDPawnStat().HP / b.GetLDPawnStat().GetMaxHP())
+		{
+			return 1;
+		}
+		return this.SortByDefault(a, b);
+	}
+
+	// Token: 0x06001921 RID: 6433
+	public int SortByState(LDPlayerController a, LDPlayerController b)
+	{
+		if (object.ReferenceEquals(a, b))
+		{
+			return 0;
+		}
+		// Each flag records whether that unit carries a stat buff whose Parameter equals
+		// CheckParameter.
+		bool flag = false;
+		bool flag2 = false;
+		AffectorSet[] affectorSetsToArray = a.affectorController.GetAffectorSetsToArray();
+		for (int i = 0; i < affectorSetsToArray.Length; i++)
+		{
+			foreach (Affector affector in affectorSetsToArray[i].GetAffectorsToArray())
+			{
+				LDAffector_StatBuff ldaffector_StatBuff = affector as LDAffector_StatBuff;
+				if (ldaffector_StatBuff != null)
+				{
+					if (ldaffector_StatBuff.kProperty.Parameter == this.CheckParameter)
+					{
+						flag = true;
+					}
+				}
+			}
+		}
+		AffectorSet[] affectorSetsToArray2 = b.affectorController.GetAffectorSetsToArray();
+		for (int j = 0; j < affectorSetsToArray2.Length; j++)
+		{
+			foreach (Affector affector2 in affectorSetsToArray2[j].GetAffectorsToArray())
+			{
+				LDAffector_StatBuff ldaffector_StatBuff2 = affector2 as LDAffector_StatBuff;
+				if (ldaffector_StatBuff2 != null)
+				{
+					if (ldaffector_StatBuff2.kProperty.Parameter == this.CheckParameter)
+					{
+						flag2 = true;
+					}
+				}
+			}
+		}
+		// Only a difference in buff presence decides the order; otherwise the default order
+		// applies.
+		if (flag && !flag2)
+		{
+			return -1;
+		}
+		if (!flag && flag2)
+		{
+			return 1;
+		}
+		return this.SortByDefault(a, b);
+	}
+
+	// Token: 0x06001922 RID: 6434
+	public int SortByRandom(LDPlayerController a, LDPlayerController b)
+	{
+		// Range(0, 3) on integers returns 0, 1 or 2, mapped to 0, -1 or 1.
+		switch (UnityEngine.Random.Range(0, 3))
+		{
+		case 1:
+			return -1;
+		case 2:
+			return 1;
+		default:
+			return 0;
+		}
+	}
+
+	// Token: 0x06001923 RID: 6435
+	public int SortByStateASRandom(LDPlayerController a, LDPlayerController b)
+	{
+		// A buffed a returns -1 even when b is also buffed, so this comparer is not symmetric.
+		AffectorSet[] affectorSetsToArray = a.affectorController.GetAffectorSetsToArray();
+		for (int i = 0; i < affectorSetsToArray.Length; i++)
+		{
+			foreach (Affector affector in affectorSetsToArray[i].GetAffectorsToArray())
+			{
+				LDAffector_StatBuff ldaffector_StatBuff = affector as LDAffector_StatBuff;
+				if (ldaffector_StatBuff != null)
+				{
+					if (ldaffector_StatBuff.kProperty.Parameter == this.TargetValue[1])
+					{
+						return -1;
+					}
+				}
+			}
+		}
+		AffectorSet[] affectorSetsToArray2 = b.affectorController.GetAffectorSetsToArray();
+		for (int j = 0; j < affectorSetsToArray2.Length; j++)
+		{
+			foreach (Affector affector2 in affectorSetsToArray2[j].GetAffectorsToArray())
+			{
+				LDAffector_StatBuff ldaffector_StatBuff2 = affector2 as LDAffector_StatBuff;
+				if (ldaffector_StatBuff2 != null)
+				{
+					if (ldaffector_StatBuff2.kProperty.Parameter == this.TargetValue[1])
+					{
+						return 1;
+					}
+				}
+			}
+		}
+		return this.SortByRandom(a, b);
+	}
+}
