@@ -1,6 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
-using TypeConverter;
+using static TypeConverter;
 
 public class AURA_KILL : LDAffector_Aura
 {

@@ -1,6 +1,6 @@
 using UnityEngine;
 using LD;
-using LD.EFItemEnchant;
+using static LD.EFItemEnchant;
 
 public class CharacterDetailEquipmentLevelUp : MonoBehaviour {
 

@@ -7,7 +7,6 @@ using System.Diagnostics;
 using System.Collections.Generic;
 using System.Reflection;
 
-using Excel;
 using ICSharpCode.SharpZipLib.Zip;
 using System.CodeDom;
 using System.CodeDom.Compiler;

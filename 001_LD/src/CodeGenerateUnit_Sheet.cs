@@ -4,7 +4,6 @@ using System.CodeDom;
 using System.Collections.Generic;
 using ProtoBuf;
 using UnityEngine;
-using ZipHelper;
 
 /// <summary>
 /// Emits one container class per sheet of a table, each deriving from SheetData, with a nested

@@ -3,7 +3,6 @@ using System.Reflection;
 using System.CodeDom;
 using ProtoBuf;
 using UnityEngine;
-using ZipHelper;
 
 /// <summary>
 /// Emits the table-level container class, with an enum of its sheets and a typed accessor that

@@ -1,5 +1,4 @@
 using UnityEngine;
-using MiniJSON;
 
 /// <summary>
 /// Tooltip anchored to a target object; when detached it pins to the top or bottom edge of the

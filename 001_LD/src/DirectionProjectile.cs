@@ -1,8 +1,6 @@
 using System;
 
-using proto;
-using proto.api;
-using TableData;
+using static RowDataContainer.TableData;
 
 using UnityEngine;
 using Debug = UnityEngine.Debug;

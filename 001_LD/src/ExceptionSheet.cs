@@ -2,9 +2,7 @@ using System;
 using System.Reflection;
 using System.Collections.Generic;
 using UnityEngine;
-using CollectionSheet;
-using ZipHelper;
-using BifrostProtocol;
+using static CollectionSheet;
 
 public class DataConfirmation
 {

@@ -1,11 +1,11 @@
 using UnityEngine;
 
-using LD.EFClanApprove;
-using LD.EFClanMstEntrust;
-using LD.EFClanMemGradeSet;
-using LD.EFClanMemKickOut;
-using LD.EFClanOut;
-using LD.EFClanNoticeSet;
+using static LD.EFClanApprove;
+using static LD.EFClanMstEntrust;
+using static LD.EFClanMemGradeSet;
+using static LD.EFClanMemKickOut;
+using static LD.EFClanOut;
+using static LD.EFClanNoticeSet;
 
 /// <summary>
 /// One row of the guild management list, showing either a pending join request or a current member;

@@ -1,6 +1,6 @@
 using UnityEngine;
 
-using LD.EFClanNoticeSet;
+using static LD.EFClanNoticeSet;
 
 /// <summary>
 /// Popup for editing the guild notice; the local copy in notice is what gets cached when the server

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using PathologicalGames;
 
 /// <summary>
 /// Tutorial intro screen. It hides most controls and walks the player through the skill buttons in

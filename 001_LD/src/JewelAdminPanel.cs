@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System;
 
 using LD;
-using NetHive;
 using System.Linq;
 
 public class JewelAdminPanel : BasePanel

@@ -1,4 +1,3 @@
-using CombatMgr;
 using UnityEngine;
 
 // Controller의 AI 상태를 관리하는 컨트롤러.

@@ -4,7 +4,6 @@ using System.Net;
 using System.Net.Sockets;
 using System.Collections;
 using System.Collections.Generic;
-using System.Runtime.Remoting.Channels;
 using System.Data.Common;
 using System.Diagnostics;
 using System.Security;
@@ -13,13 +12,11 @@ using System.Linq;
 
 using WebSocket4Net;
 
-using proto;
-using proto.api;
 using ProtoBuf;
 
 using UnityEngine;
 using Debug = UnityEngine.Debug;
-using TableData;
+using static RowDataContainer.TableData;
 
 /// <summary>
 /// Static endpoints shared by every instance. SetServerPath overwrites them, and a field that a

@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections.Generic;
 using System;
 using LD.Account;
-using ClassDefines;
 
 public class PopupPanel2 : BasePanel
 {

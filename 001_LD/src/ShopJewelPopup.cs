@@ -1,5 +1,4 @@
 using UnityEngine;
-using NewResource.Shop.Result;
 using TextInterpretor;
 
 public class ShopJewelPopup : ShopBasePopup

@@ -1,7 +1,5 @@
 using System;
 using System.Collections.Generic;
-using ExcelReader;
-using AssemblyCSharp;
 using LD;
 using TextInterpretor;
 using LitJson;

@@ -1,7 +1,6 @@
 using UnityEngine;
 using TextInterpretor;
 using System;
-using ExcelReader;
 
 /// <summary>
 /// Header strip of the shop panel. Exactly one of the VIP, countdown or close groups is shown,

@@ -1,4 +1,3 @@
-using Excel;
 using LD;
 using LitJson;
 using System;

@@ -1,7 +1,5 @@
 using UnityEngine;
-using files;
 using LD;
-using DataContainer;
 using TextInterpretor;
 
 /// <summary>

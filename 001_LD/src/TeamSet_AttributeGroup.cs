@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 
-using DataContainer;
 using LD;
 
 /// <summary>
@@ -58,7 +57,7 @@ public class TeamSet_AttributeGroup : MonoBehaviour
     /// </summary>
     private float formPosition = 92;
 
-    private DataContainer.RowDataContainer.StageInfo.DataSegment stageData;
+    private RowDataContainer.StageInfo.DataSegment stageData;
 
 	void Start()
 	{
@@ -89,7 +88,7 @@ public class TeamSet_AttributeGroup : MonoBehaviour
 	/// </summary>
 	public void Set()
     {
-        DataContainer.RowDataContainer.DungeonInfo.DataSegment dungeonData = Singleton<GameManager>.instance.GamedataManager.GetLastSelectDungeonStageData().DungeonData;
+        RowDataContainer.DungeonInfo.DataSegment dungeonData = Singleton<GameManager>.instance.GamedataManager.GetLastSelectDungeonStageData().DungeonData;
         stageData = Singleton<GameManager>.instance.GamedataManager.GetLastSelectDungeonStageData().StageData;
 
         // The scroll panels must draw above this panel. Without the +1 depth NGUI would clip them
@@ -115,7 +114,7 @@ public class TeamSet_AttributeGroup : MonoBehaviour
                 monsterGroup.SetActive(true);
                 normalDungeonGroup.SetActive(true);
 
-                DataContainer.RowDataContainer.LinkInfo.DataSegment[] linkInfo = TableManager.GetLikInfosByStageID_AppearInfo(stageData.StageID);
+                RowDataContainer.LinkInfo.DataSegment[] linkInfo = TableManager.GetLikInfosByStageID_AppearInfo(stageData.StageID);
                 for (int i = 0; i < linkInfo.Length; i++)
                 {
                     GameObject monsterObj = NGUITools.AddChild(monsterListRoot.gameObject, characterPref);
@@ -152,7 +151,7 @@ public class TeamSet_AttributeGroup : MonoBehaviour
                 monsterGroup.SetActive(true);
                 normalDungeonGroup.SetActive(true);
 
-                DataContainer.RowDataContainer.LinkInfo.DataSegment[] linkInfo1 = TableManager.GetLikInfosByStageID_AppearInfo(stageData.StageID);
+                RowDataContainer.LinkInfo.DataSegment[] linkInfo1 = TableManager.GetLikInfosByStageID_AppearInfo(stageData.StageID);
                 for (int i = 0; i < linkInfo1.Length; i++)
                 {
                     GameObject monsterObj = NGUITools.AddChild(monsterListRoot.gameObject, characterPref);
@@ -379,7 +378,7 @@ public class TeamSet_AttributeGroup : MonoBehaviour
     /// </summary>
     void SetFriendBossInfo()
     {
-        DataContainer.RowDataContainer.LinkInfo.DataSegment linkInfo = TableManager.GetLinkInfosByStageID(stageData.StageID)[0];
+        RowDataContainer.LinkInfo.DataSegment linkInfo = TableManager.GetLinkInfosByStageID(stageData.StageID)[0];
 
         UILabel bossNameLabel = guildDungeonGroup.transform.FindChild("BossNameLabel").GetComponent<UILabel>();
         UILabel bossHPLabel = guildDungeonGroup.transform.FindChild("HPLabel").GetComponent<UILabel>();
@@ -401,7 +400,7 @@ public class TeamSet_AttributeGroup : MonoBehaviour
     void SetHeroesBattleInfo()
     {
         // The hero shown is the link entry for grade 5.
-        DataContainer.RowDataContainer.LinkInfo.DataSegment linkInfo = TableManager.GetLinkInfosByStageID_MonsterGrade(stageData.StageID, 5);
+        RowDataContainer.LinkInfo.DataSegment linkInfo = TableManager.GetLinkInfosByStageID_MonsterGrade(stageData.StageID, 5);
 
         LDCharacterProperty monsterInfo = new LDCharacterProperty(linkInfo.MonsterID);
 
@@ -473,8 +472,8 @@ public class TeamSet_AttributeGroup : MonoBehaviour
         NGUITools.RemoveAllChild(buffIconGrid.gameObject);
 
         Dictionary<long, LDBuffProperty> buffDic = new Dictionary<long, LDBuffProperty>();
-        DataContainer.RowDataContainer.LinkInfo.DataSegment[] linkInfos = TableManager.GetLinkInfosByStageID(stageData.StageID);
-        foreach (DataContainer.RowDataContainer.LinkInfo.DataSegment ld in linkInfos)
+        RowDataContainer.LinkInfo.DataSegment[] linkInfos = TableManager.GetLinkInfosByStageID(stageData.StageID);
+        foreach (RowDataContainer.LinkInfo.DataSegment ld in linkInfos)
         {
             foreach (long key in ld.Monster_Aura.Keys)
             {

@@ -2,7 +2,6 @@ using UnityEngine;
 using System;
 
 using LD;
-using Excel;
 using LitJson;
 using JsonFx.Json;
 using WebSocket4Net;

@@ -3,12 +3,9 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text;
 using UnityEngine;
-using Databox;
 
-using Lorlero;
 using LitJson;
 using LD;
-using Excel;
 
 using TextInterpretor;
 public partial class Util

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 using LD;
-using I2.Loc;
 using System.Linq;
 
 public partial class Util

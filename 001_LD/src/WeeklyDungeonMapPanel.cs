@@ -2,8 +2,6 @@ using UnityEngine;
 using TextInterpretor;
 using System.Collections.Generic;
 using LD;
-using Util_PackScript;
-using Util_FixedPoint;
 
 /// <summary>
 /// Weekly dungeon map: a scroll list of daily dungeons, today's stages and remaining entries.

@@ -3,7 +3,6 @@ using System.CodeDom.Compiler;
 using System.Reflection.Emit;
 using ProtoBuf.Meta;
 
-using Excel;
 
 namespace RowDataContainer
 {

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Excel;
 using System;
 namespace RowDataContainer
 {

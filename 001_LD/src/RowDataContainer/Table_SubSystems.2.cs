@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using Excel;
 using System;
 namespace RowDataContainer
 {

@@ -3,7 +3,6 @@ using System;
 using System.Collections.Generic;
 using Welmeza;
 using FenriDor;
-using FenriDor.Lobby;
 
 namespace Welmeza.Billing
 {
