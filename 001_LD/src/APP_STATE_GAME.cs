@@ -75,17 +75,17 @@ public class APP_STATE_GAME : StateBase
 			
 			switch (Singleton<GameManager>.instance.GamedataManager.GetLastSelectDungeonStageData().DungeonData.Type)
 			{
-			case LD.StageDungeonType.PVP:
-			case LD.StageDungeonType.MULTI_PVP:
-			case LD.StageDungeonType.SPIRIT_SANCTUM:
+			case GAME_MODE.PVP:
+			case GAME_MODE.MULTI_PVP:
+			case GAME_MODE.SPIRIT_SANCTUM:
 				// Only PVP, MULTI_PVP and SPIRIT_SANCTUM reach this case, so the branches below
 				// always assign the opponent.
 				LD.Opponent lickOpponent = null;
-				if (Singleton<GameManager>.instance.GamedataManager.GetLastSelectDungeonStageData().DungeonData.Type == LD.StageDungeonType.PVP || Singleton<GameManager>.instance.GamedataManager.GetLastSelectDungeonStageData().DungeonData.Type == LD.StageDungeonType.MULTI_PVP)
+				if (Singleton<GameManager>.instance.GamedataManager.GetLastSelectDungeonStageData().DungeonData.Type == GAME_MODE.PVP || Singleton<GameManager>.instance.GamedataManager.GetLastSelectDungeonStageData().DungeonData.Type == GAME_MODE.MULTI_PVP)
 				{
 					lickOpponent = Singleton<GameManager>.instance.GamedataManager.GetPvpVersusData();
 				} 
-				else if (Singleton<GameManager>.instance.GamedataManager.GetLastSelectDungeonStageData().DungeonData.Type == LD.StageDungeonType.SPIRIT_SANCTUM)
+				else if (Singleton<GameManager>.instance.GamedataManager.GetLastSelectDungeonStageData().DungeonData.Type == GAME_MODE.SPIRIT_SANCTUM)
 				{
 					lickOpponent = Singleton<GameManager>.instance.GamedataManager.GetSpiritSanctumLickAck().opponent.teams;
 				}
@@ -134,7 +134,7 @@ public class APP_STATE_GAME : StateBase
 					}
 				}
 				break;
-			case LD.StageDungeonType.IMMORTAL_TEMPLE:
+			case GAME_MODE.IMMORTAL:
 				// Immortal temple mobs are looked up by the stage's StageOrder rather than its
 				// StageID.
 				RowDataContainer.ImmotalTempleMob.DataSegment[] mobs = TableManager.GetImmotalTempleMobByAttribute(Singleton<GameManager>.instance.GamedataManager.GetLastSelectDungeonStageData().StageData.StageOrder);
@@ -170,7 +170,7 @@ public class APP_STATE_GAME : StateBase
 					}
 				}
 				break;
-			case LD.StageDungeonType.TUTORIAL:
+			case GAME_MODE.TUTORIAL:
 				// The tutorial loads both the intro heroes from their own table and the stage's
 				// linked enemies below.
 				RowDataContainer.Tutorial_Intro_ChaData.DataSegment[] datas = TableManager.GetTutorialIntroChaDatasArray();
@@ -327,7 +327,7 @@ public class APP_STATE_GAME : StateBase
 
 			// MULTI_PVP lineups come from a saved character list keyed by dungeon ID followed by
 			// team index, e.g. dungeon 12 and team 3 give "123".
-			if(Singleton<GameManager>.instance.GamedataManager.GetLastSelectDungeonStageData().DungeonData.Type == LD.StageDungeonType.MULTI_PVP)
+			if(Singleton<GameManager>.instance.GamedataManager.GetLastSelectDungeonStageData().DungeonData.Type == GAME_MODE.MULTI_PVP)
 			{
 				GameDataManager gameData = Singleton<GameManager>.instance.GamedataManager;
 				string key = Singleton<GameManager>.instance.GamedataManager.GetLastSelectDungeonStageData().DungeonData.DungeonID.ToString();

@@ -95,7 +95,7 @@ public class AchievementPopupPanel : BasePanel
         base.Hide();
 
         if (bMailReward)
-            Singleton<GameManager>.instance.PopupManager.ShowMessageByCode("Send_Mailbox", null);
+            Singleton<GameManager>.instance.PopupManager.ShowMessageByCode("Send_Mailbox");
     }
 
     public override void OnEscape()

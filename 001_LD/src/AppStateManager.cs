@@ -39,7 +39,7 @@ public class AppStateManager
 	/// Calls before the state is entered append to the queued parameters rather than replacing
 	/// them. A null parameters array throws.
 	/// </summary>
-	public void SetReserve(APP_STATE reserveState, object[] parameters)
+	public void SetReserve(APP_STATE reserveState, params object[] parameters)
 	{
 		if (!StateReserveParameters.ContainsKey(reserveState))
 			StateReserveParameters.Add(reserveState, new List<object>());
@@ -77,5 +77,10 @@ public class AppStateManager
 	public StateBase GetAppStateBase()
 	{
 		return stateBase;
+	}
+
+	public T GetAppStateBase<T>() where T : StateBase
+	{
+		return stateBase as T;
 	}
 }

@@ -46,7 +46,7 @@ public class AttendanceListItem : BaseUIObject
 			emptySprite.gameObject.SetActive (false);
 
 			GameManager.instance.UIManager.SetIcon (icon, Util.GetCurrencyIconSpriteName (reward.type, reward.value, true));
-            soulStoneIcon.gameObject.SetActive(reward.type == point.constElementT.PointTypeCommon.Type_SoulStone_Compose);
+            soulStoneIcon.gameObject.SetActive(reward.type == CURRENCY_TYPE.SOUL_STONE);
 			countLabel.text = "X" + reward.count.ToString ();
 
 			if (eventInfo != null)

@@ -132,43 +132,43 @@ public class BaseGamePanel : BasePanel
 		// Chooses the overlay for the dungeon mode; every PvP peak and tournament mode shares one
 		// overlay, and unknown modes fall back to the story overlay.
 		int dungeonMode = Singleton<GameManager>.instance.GamedataManager.GetDungeonMode();
-		if (dungeonMode == (int)DUNGEONMODE_TYPE.DUNGEON_MODE_STORY)
+		if (dungeonMode == (int)GAME_MODE.NORMAL)
 		{
 			baseInGameUI = new NormalInGameUI();
 		}
-		else if (dungeonMode == (int)DUNGEONMODE_TYPE.DUNGEON_MODE_HERO)           
+		else if (dungeonMode == (int)GAME_MODE.TOWER)           
 		{
 			baseInGameUI = new HeroInGameUI();
 		}
-		else if (dungeonMode == (int)DUNGEONMODE_TYPE.DUNGEON_MODE_IMMORTAL)
+		else if (dungeonMode == (int)GAME_MODE.IMMORTAL)
 		{
 			baseInGameUI = new ImmortalInGameUI();
 		}
-		else if (dungeonMode == (int)DUNGEONMODE_TYPE.DUNGEON_MODE_INTRO)
+		else if (dungeonMode == (int)GAME_MODE.TUTORIAL)
 		{
 			baseInGameUI = new IntroInGameUI();
 		}
-		else if (dungeonMode == (int)DUNGEONMODE_TYPE.DUNGEON_MODE_PVP_PEAK)
+		else if (dungeonMode == (int)GAME_MODE.PVP)
 		{
 			baseInGameUI = new PvPInGameUI();
 		}
-		else if (dungeonMode == (int)DUNGEONMODE_TYPE.DUNGEON_MODE_PVP_TOURNAMENT)
+		else if (dungeonMode == (int)GAME_MODE.MULTI_PVP)
 		{
 			baseInGameUI = new PvPInGameUI();
 		}
-		else if (dungeonMode == (int)DUNGEONMODE_TYPE.DUNGEON_MODE_PVP_GUILD_TOURNAMENT)
+		else if (dungeonMode == (int)GAME_MODE.SPIRIT_SANCTUM)
 		{
 			baseInGameUI = new PvPInGameUI();
 		}
-		else if (dungeonMode == (int)DUNGEONMODE_TYPE.DUNGEON_MODE_PVP_GUILD_MATCH)
+		else if (dungeonMode == (int)GAME_MODE.GUILD_DUNGEON)
 		{
 			baseInGameUI = new GuildInGameUI();
 		}
-        else if (dungeonMode == (int)DUNGEONMODE_TYPE.DUNGEON_MODE_PERIOD_DUNGEON)
+        else if (dungeonMode == (int)GAME_MODE.WEEKLY)
         {
             baseInGameUI = new WeeklyDungeonInGameUI();
         }
-		else if (dungeonMode == (int)DUNGEONMODE_TYPE.DUNGEON_MODE_FRIENDSHIP_BOSS)
+		else if (dungeonMode == (int)GAME_MODE.FRIEND_BOSS)
 		{
 			baseInGameUI = new FriendBossInGameUI();
 		}

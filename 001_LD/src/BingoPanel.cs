@@ -310,7 +310,7 @@ public class BingoPanel : BasePanel
 				Util.RemoveComponentsImmediate(item.mark.gameObject, typeof(TweenAlpha));
 				CheckRunBingo();
 			}));
-			NGUITools.PlaySound(Singleton<GameManager>.instance.UIManager.UISoundList[(int)RowDataContainer.SoundList.TYPE.EFF_121]);
+			NGUITools.PlaySound(Singleton<GameManager>.instance.UIManager.UISoundList[(int)UISound.Skip_Count]);
 		}
 		else
 		{
@@ -325,7 +325,7 @@ public class BingoPanel : BasePanel
 				Util.RemoveComponentsImmediate(item.mark.gameObject, typeof(TweenAlpha));
 				ShowRunDirectionList();
 			}));
-			NGUITools.PlaySound(Singleton<GameManager>.instance.UIManager.UISoundList[(int)RowDataContainer.SoundList.TYPE.EFF_212]);
+			NGUITools.PlaySound(Singleton<GameManager>.instance.UIManager.UISoundList[(int)UISound.Skip_Reward_Item]);
 		}
 	}
 
@@ -435,7 +435,7 @@ public class BingoPanel : BasePanel
 		
 		if(bingoList.Count > 0)
 		{
-			NGUITools.PlaySound(Singleton<GameManager>.instance.UIManager.UISoundList[(int)RowDataContainer.SoundList.TYPE.EFF_213]);
+			NGUITools.PlaySound(Singleton<GameManager>.instance.UIManager.UISoundList[(int)UISound.Stage_Succ]);
 		}
 		
 		Singleton<GameManager>.instance.timeModulator.CreateTimerToGroup((obj) => {
@@ -618,7 +618,7 @@ public class BingoPanel : BasePanel
 			Util.AttatchChild(effect, rewardIcon.gameObject, Vector3.one);
 			effect.transform.localEulerAngles = Variable.GetVector3(0.0f, 180.0f, 0.0f);
 			effect.transform.localScale = Vector3.one * 100.0f;
-			NGUITools.PlaySound(Singleton<GameManager>.instance.UIManager.UISoundList[(int)RowDataContainer.SoundList.TYPE.EFF_109]);
+			NGUITools.PlaySound(Singleton<GameManager>.instance.UIManager.UISoundList[(int)UISound.End_Star]);
 		}
 		else
 		{
@@ -637,7 +637,7 @@ public class BingoPanel : BasePanel
 				Util.RemoveComponents(reward.gameObject, typeof(TweenRotation));
 				ShowChangeRewardDirection(index + 1);
 			}));
-			NGUITools.PlaySound(Singleton<GameManager>.instance.UIManager.UISoundList[(int)RowDataContainer.SoundList.TYPE.EFF_210]);
+			NGUITools.PlaySound(Singleton<GameManager>.instance.UIManager.UISoundList[(int)UISound.End_Get_Item]);
 		}
 	}
 

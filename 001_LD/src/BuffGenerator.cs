@@ -12,7 +12,7 @@ public class BuffGenerator
     /// target. The caster may be null.
     /// </summary>
     public static LDAffector_StatBuff Generatebuff(long BuffID, int Level, LDPlayerController kTargetController 
-                                                    , LDPlayerController kCasterController, int AttributeIndex, float fSPC, float fHealRate)
+                                                    , LDPlayerController kCasterController = null, int AttributeIndex = 0, float fSPC = 0f, float fHealRate = 1f)
     {
         // A dead or zero-HP target gets no affector and no notice.
         if (kTargetController == null || kTargetController.GetCurrentState() is LDControlState_Die || kTargetController.GetLDPawnStat() == null || kTargetController.GetLDPawnStat().HP <= 0)

@@ -719,7 +719,7 @@ public class BundleManager : Singleton<BundleManager>
 			BundleData[] arrBundleDatas		= kFindBundleGroup.GetBundleDatasToArray();
 			if(arrBundleDatas.Length > 0)
 			{
-				if(kFindBundleGroup.enDependencyStyle == BundleGroup.DependencyLoadStyle.Style_AllLoad)
+				if(kFindBundleGroup.enDependencyStyle == BundleGroup.DependencyStyle.Style_CollectionBundle)
 				{
 					foreach(BundleData kBundleData in arrBundleDatas)
 					{

@@ -162,7 +162,7 @@ public class CharacterDetailEquipmentSearch : MonoBehaviour
             // ロックされていた場合、画面遷移しない
             if (!Singleton<GameManager>.instance.TutorialManager.IsUseableButton(TUTORIAL_CHECK_BUTTON.HEROTOWER_BUTTON, true)) return;
 
-            int towerID = com.DungeonInfoData.DungeonID;
+            long towerID = com.DungeonInfoData.DungeonID;
             RowDataContainer.DailyStage.DataSegment dailyStageData = TableManager.GetDailyStageByValue(towerID);
 
             var make = new MakeDataClass();
@@ -181,7 +181,7 @@ public class CharacterDetailEquipmentSearch : MonoBehaviour
         }
         else if (com.DungeonInfoData.Type == 3001) //LIMIT TOWER
         {
-            int towerID = com.DungeonInfoData.DungeonID;
+            long towerID = com.DungeonInfoData.DungeonID;
             RowDataContainer.DailyStage.DataSegment dailyStageData = TableManager.GetDailyStageByValue(towerID);
 
             var make = new MakeDataClass();

@@ -65,8 +65,8 @@ public class CharacterDetailEvolution : MonoBehaviour {
 			evolutionButton.collider.enabled = true;
 			evolutionButton.GetComponent<UIButton>().EnableColor(true);
 			int costGold = TableManager.GetEvolution_GradeByGrade(charInfo.grade+1).NeedGold;
-			Util.RegistCurrencyButton(Util.CURRENCY_TYPE.GOLD, costGold, 0, evolutionButton, EvolutionClick);
-			Singleton<GameManager>.instance.UIManager.SetCurrencyCountLabel(evolutionCostLabel, Util.CURRENCY_TYPE.GOLD, costGold, 0);
+			Util.RegistCurrencyButton(CURRENCY_TYPE.GOLD, costGold, 0, evolutionButton, EvolutionClick);
+			Singleton<GameManager>.instance.UIManager.SetCurrencyCountLabel(evolutionCostLabel, CURRENCY_TYPE.GOLD, costGold, 0);
 		}
 		else
 		{

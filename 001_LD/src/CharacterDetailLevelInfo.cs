@@ -415,7 +415,7 @@ public class CharacterDetailLevelInfo : MonoBehaviour {
         Singleton<GameManager>.instance.NetdataManager.SetCharacter(ack.character);
         Singleton<GameManager>.instance.UIManager.AddEvolutionCharacter(ack.character);
         Singleton<GameManager>.instance.ChatManager.GainCharacterNotice(ack.character.charGrp, ack.character.grade);
-        Singleton<GameManager>.instance.UIManager.ShowPanel(UI_PANEL.CHARACTER_GET_DIRECTION_PANEL, new object[] { ack.character.charGrp, 0, CharacterGetDirectionPanel.DIRECTION_TYPE.TYPE_SUMMON });
+        Singleton<GameManager>.instance.UIManager.ShowPanel(UI_PANEL.CHARACTER_GET_DIRECTION_PANEL, new object[] { ack.character.charGrp, 0, CharacterGetDirectionPanel.TYPE.SUMMON });
         Singleton<GameManager>.instance.UIManager.GetPanel(UI_PANEL.CHARACTER_DETAIL_PANEL).GetComponent<CharacterDetailPanel>().SetData(ack);
     }
 

@@ -61,11 +61,11 @@ public class CharacterDetailSkillInfo : MonoBehaviour {
 		this.skillID = skillID;
 		this.charSkillType = charSkillType;
 		this.selectCom = selectCom;
-		if (charSkillType == (int)CharacterDetailSkillList.SkillList.ACTIVE_SKILL)
+		if (charSkillType == (int)LD.Protocol.Enum.CharSkillTypeInt.Skill)
 		{
 			UpdateSkillInfo ();
 		}
-		else if (charSkillType == (int)CharacterDetailSkillList.SkillList.PASSIVE_SKILL)
+		else if (charSkillType == (int)LD.Protocol.Enum.CharSkillTypeInt.Aura)
 		{
 			UpdateAuraInfo ();
 		}
@@ -99,7 +99,7 @@ public class CharacterDetailSkillInfo : MonoBehaviour {
 			nextSkillLevelBgSprite.color = RequireTitleBgColor;
 			nextSkillLevelLabel.color = RequireTitleTextBgColor;
 			nextSkillLevelLabel.text = TableManager.ParseUICode ("Hero_UI_66");
-			int evolutionCount = TableManager.GetCharSkillByGroupID_SkillID(charInfo.charGrp, skillID, (int)CHAR_SKILL_MASK.ACTIVE).Evolution_Grade;
+			int evolutionCount = TableManager.GetCharSkillByGroupID_SkillID(charInfo.charGrp, skillID, (int)LD.Protocol.Enum.CharSkillTypeInt.Skill).Evolution_Grade;
 			nextSKillDescLabel.text = TextInterpretor.LDStringParser.Format(TableManager.ParseUICode ("Hero_UI_65", false), new object[] {evolutionCount.ToString ()});
 		}
 		else if (nextSkillLevel >= maxSkillLevel)
@@ -147,7 +147,7 @@ public class CharacterDetailSkillInfo : MonoBehaviour {
 		{
 			ComboGroup.SetActive (true);
 		}
-		RowDataContainer.Skill_Starter.DataSegment skillStarter = TableManager.GetSkillStarterBySkillID((int)SKILL_SORT_TYPE.SKILL, skillProp.SkillID);
+		RowDataContainer.Skill_Starter.DataSegment skillStarter = TableManager.GetSkillStarterBySkillID((int)LD.Protocol.Enum.CharSkillTypeInt.Skill, skillProp.SkillID);
 		if(skillStarter != null)
 		{
 			RecommendGroup.SetActive(true);
@@ -185,7 +185,7 @@ public class CharacterDetailSkillInfo : MonoBehaviour {
 		ComboGroup.SetActive(false);
 		RecommendGroup.SetActive(false);
 		
-		RowDataContainer.Skill_Starter.DataSegment skillStarter = TableManager.GetSkillStarterBySkillID((int)SKILL_SORT_TYPE.AURA, skillID);
+		RowDataContainer.Skill_Starter.DataSegment skillStarter = TableManager.GetSkillStarterBySkillID((int)LD.Protocol.Enum.CharSkillTypeInt.Aura, skillID);
 		if(skillStarter != null)
 		{			
 			RecommendGroup.SetActive(true);					
@@ -237,7 +237,7 @@ public class CharacterDetailSkillInfo : MonoBehaviour {
 			nextSkillLevelBgSprite.color = RequireTitleBgColor;
 			nextSkillLevelLabel.color = RequireTitleTextBgColor;
 			nextSkillLevelLabel.text = TableManager.ParseUICode ("Hero_UI_66");
-			int evolutionCount = TableManager.GetCharSkillByGroupID_SkillID(charInfo.charGrp, skillID, (int)CHAR_SKILL_MASK.AURA).Evolution_Grade;
+			int evolutionCount = TableManager.GetCharSkillByGroupID_SkillID(charInfo.charGrp, skillID, (int)LD.Protocol.Enum.CharSkillTypeInt.Aura).Evolution_Grade;
 			nextSKillDescLabel.text = TextInterpretor.LDStringParser.Format(TableManager.ParseUICode ("Hero_UI_65", false), new object[] {evolutionCount.ToString ()});
 		}
 		else if (nextSkillLevel >= maxSkillLevel)
@@ -274,11 +274,11 @@ public class CharacterDetailSkillInfo : MonoBehaviour {
 	void UpgradeReforgeButton(int NextSkillLevel)
 	{
 		int curSkillLevel = 0;
-		if (charSkillType == (int)CharacterDetailSkillList.SkillList.ACTIVE_SKILL)
+		if (charSkillType == (int)LD.Protocol.Enum.CharSkillTypeInt.Skill)
 		{
 			curSkillLevel = Singleton<GameManager>.instance.NetdataManager.GetMyCharacterSkillLevel(charInfo.charGrp, skillID);
 		}
-		else if(charSkillType == (int)CharacterDetailSkillList.SkillList.PASSIVE_SKILL)
+		else if(charSkillType == (int)LD.Protocol.Enum.CharSkillTypeInt.Aura)
 		{
 			curSkillLevel = Singleton<GameManager>.instance.NetdataManager.GetMyCharacterAuraLevel(charInfo.charGrp, skillID);
 		}
@@ -304,13 +304,13 @@ public class CharacterDetailSkillInfo : MonoBehaviour {
 		if (enable)
 		{
 			RowDataContainer.Char_Skill.DataSegment[] charSkillRow = null;
-			if (charSkillType == (int)CharacterDetailSkillList.SkillList.ACTIVE_SKILL)
+			if (charSkillType == (int)LD.Protocol.Enum.CharSkillTypeInt.Skill)
 			{
-				charSkillRow = TableManager.GetCharSkillsByBelowGrade(charInfo.charGrp, charInfo.grade, (int)CHAR_SKILL_MASK.ACTIVE);
+				charSkillRow = TableManager.GetCharSkillsByBelowGrade(charInfo.charGrp, charInfo.grade, (int)LD.Protocol.Enum.CharSkillTypeInt.Skill);
 			}
-			else if (charSkillType == (int)CharacterDetailSkillList.SkillList.PASSIVE_SKILL)
+			else if (charSkillType == (int)LD.Protocol.Enum.CharSkillTypeInt.Aura)
 			{
-				charSkillRow = TableManager.GetCharSkillsByBelowGrade(charInfo.charGrp, charInfo.grade, (int)CHAR_SKILL_MASK.AURA);
+				charSkillRow = TableManager.GetCharSkillsByBelowGrade(charInfo.charGrp, charInfo.grade, (int)LD.Protocol.Enum.CharSkillTypeInt.Aura);
 			}
 			
 			enable = false;
@@ -402,13 +402,13 @@ public class CharacterDetailSkillInfo : MonoBehaviour {
 					continue;
 				}
 
-				if (charSkillType == (int)CharacterDetailSkillList.SkillList.ACTIVE_SKILL)
+				if (charSkillType == (int)LD.Protocol.Enum.CharSkillTypeInt.Skill)
 				{
 					selectCom.SetSkill(new LDSkillProperty(d.idx, d.level), d.level);
 					selectCom.UpdateNewLabel (d.type, d.idx, d.level, charInfo);
 					UpdateSkillInfo ();
 				}
-				else if (charSkillType == (int)CharacterDetailSkillList.SkillList.PASSIVE_SKILL)
+				else if (charSkillType == (int)LD.Protocol.Enum.CharSkillTypeInt.Aura)
 				{
 					selectCom.SetAura(new LDAuraSkillProperty(d.idx, d.level), d.level);
 					selectCom.UpdateNewLabel (d.type, d.idx, d.level, charInfo);
@@ -459,7 +459,7 @@ public class CharacterDetailSkillInfo : MonoBehaviour {
 		CharacterDetailPanel charDetailPanel2 = Singleton<GameManager>.instance.UIManager.GetPanel(UI_PANEL.CHARACTER_DETAIL_PANEL).GetComponent<CharacterDetailPanel>();
 		charDetailPanel2.BattlePointUp(beforePower, addpoint);
 
-		NGUITools.PlaySound (Singleton<GameManager>.instance.UIManager.UISoundList [(int)UI_SOUND_LIST.SKILL_UPGRADE]);
+		NGUITools.PlaySound (Singleton<GameManager>.instance.UIManager.UISoundList [(int)UISound.Skill_Upgrade]);
 		UIDirectionManager.ShowGetUpgradeEff(Singleton<GameManager>.instance.UIManager.UIRoot, 400, 100, transform.localPosition.z-200, TableManager.ParseUICode ("Hero_UI_62"), 1500);
 		// Called after the per-skill refresh so the all-upgrade cost reflects the new levels.
 		UpgradeAllReforgeButton();
@@ -471,11 +471,11 @@ public class CharacterDetailSkillInfo : MonoBehaviour {
 		// maximum.
 		int newSkillLevel = Mathf.CeilToInt(reforgeSlider.value * (maxReforgeValue - minReforgeValue)) + minReforgeValue;
 		
-		if (charSkillType == (int)CharacterDetailSkillList.SkillList.ACTIVE_SKILL)
+		if (charSkillType == (int)LD.Protocol.Enum.CharSkillTypeInt.Skill)
 		{
 			UpdateCurSkillGroup(newSkillLevel);
 		}
-		else if (charSkillType == (int)CharacterDetailSkillList.SkillList.PASSIVE_SKILL)
+		else if (charSkillType == (int)LD.Protocol.Enum.CharSkillTypeInt.Aura)
 		{
 			UpdateCurAuraSkillGroup(newSkillLevel);
 		}
@@ -620,7 +620,7 @@ public class CharacterDetailSkillInfo : MonoBehaviour {
 			}
 			// Aura entries in the active list are skipped here; passives are counted only in the
 			// second loop.
-			if (skillProp.SkillType == (int)CHAR_SKILL_MASK.AURA)
+			if (skillProp.SkillType == (int)LD.Protocol.Enum.CharSkillTypeInt.Aura)
 			{
 				continue;
 			}
@@ -706,7 +706,7 @@ public class CharacterDetailSkillInfo : MonoBehaviour {
 				{
 					continue;
 				}
-				if(skillProp.SkillType == (int)CHAR_SKILL_MASK.AURA)
+				if(skillProp.SkillType == (int)LD.Protocol.Enum.CharSkillTypeInt.Aura)
 				{
 					continue;
 				}
@@ -719,7 +719,7 @@ public class CharacterDetailSkillInfo : MonoBehaviour {
 				}
 				
 				EFCharacterSkillUp.skill newSkillData = new EFCharacterSkillUp.skill();
-				newSkillData.type = (int)CHAR_SKILL_MASK.ACTIVE;
+				newSkillData.type = (int)LD.Protocol.Enum.CharSkillTypeInt.Skill;
 				newSkillData.idx = skillProp.SkillID;
 				// Targets the character level even when the table max is lower; the filter above
 				// only drops skills already at max.
@@ -743,7 +743,7 @@ public class CharacterDetailSkillInfo : MonoBehaviour {
 				}
 				
 				EFCharacterSkillUp.skill newSkillData = new EFCharacterSkillUp.skill();
-				newSkillData.type = (int)CHAR_SKILL_MASK.AURA;
+				newSkillData.type = (int)LD.Protocol.Enum.CharSkillTypeInt.Aura;
 				newSkillData.idx = auraSkillProp.ID;
 				newSkillData.level = charInfo.level;
 				req.skills.Add(newSkillData);
@@ -763,7 +763,7 @@ public class CharacterDetailSkillInfo : MonoBehaviour {
 		{
 			if (pageData.panel == UI_PANEL.CHARACTER_DETAIL_PANEL)
 			{
-				pageData.data = new object[] { charData, CharacterDetailPanel.CharacterDetailPanelType.SkillInfo, charSkillType == (int)CHAR_SKILL_MASK.ACTIVE ? CharacterDetailSkillList.TabType.ACTIVE : CharacterDetailSkillList.TabType.PASSIVE, skillID};
+				pageData.data = new object[] { charData, CharacterDetailPanel.CharacterDetailPanelType.SkillInfo, charSkillType == (int)LD.Protocol.Enum.CharSkillTypeInt.Skill ? CharacterDetailSkillList.TabType.TYPE_ACTIVE : CharacterDetailSkillList.TabType.TYPE_PASSIVE, skillID};
 				break;
 			}
 		}

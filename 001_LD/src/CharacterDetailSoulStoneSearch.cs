@@ -58,7 +58,7 @@ public class CharacterDetailSoulStoneSearch : MonoBehaviour
         }
 
         bool bStageCheck = false;
-        RowDataContainer.StageInfo.DataSegment stageInfo = TableManager.GetStageInfoByStageID(TableManager.GetFixCByParameter("UNLOCK_SUMMON_STONE").Value);
+        RowDataContainer.StageInfo.DataSegment stageInfo = TableManager.GetStageInfoByStageID((long)TableManager.GetFixCByParameter("UNLOCK_SUMMON_STONE").Value);
         if (stageInfo != null)
         {
             // Stage counts as cleared when its dungeon is known, holds at least StageOrder stages

@@ -36,12 +36,12 @@ public class CharacterGenerator
 
         // Base stats come from the level-scaled stat constants and are truncated to whole numbers
         // by Convert.ToInt32, which rounds half to even.
-        StatInfo.ApplyData(TypeConverter.TYPE.ATK, Convert.ToInt32(TableManager.GetStatConstantValue(ConstantStat.ATK, CharacterData.ATK_C, Level)));
-        StatInfo.ApplyData(TypeConverter.TYPE.DEF, Convert.ToInt32(TableManager.GetStatConstantValue(ConstantStat.DEF, CharacterData.DEF_C, Level)));
-        StatInfo.ApplyData(TypeConverter.TYPE.HP, Convert.ToInt32(TableManager.GetStatConstantValue(ConstantStat.HP, CharacterData.HP_C, Level)));
-        StatInfo.ApplyData(TypeConverter.TYPE.MP, Convert.ToInt32(TableManager.GetStatConstantValue(ConstantStat.MP, CharacterData.MP_C, Level)));
-        StatInfo.ApplyData(TypeConverter.TYPE.SPC, Convert.ToInt32(TableManager.GetStatConstantValue(ConstantStat.SPC, CharacterData.SPC_C, Level)));
-        StatInfo.ApplyData(TypeConverter.TYPE.SPR, Convert.ToInt32(TableManager.GetStatConstantValue(ConstantStat.SPR, CharacterData.SPR_C, Level)));
+        StatInfo.ApplyData(TypeConverter.TYPE.ATK, Convert.ToInt32(TableManager.GetStatConstantValue(TypeConverter.TYPE.ATK, CharacterData.ATK_C, Level)));
+        StatInfo.ApplyData(TypeConverter.TYPE.DEF, Convert.ToInt32(TableManager.GetStatConstantValue(TypeConverter.TYPE.DEF, CharacterData.DEF_C, Level)));
+        StatInfo.ApplyData(TypeConverter.TYPE.HP, Convert.ToInt32(TableManager.GetStatConstantValue(TypeConverter.TYPE.HP, CharacterData.HP_C, Level)));
+        StatInfo.ApplyData(TypeConverter.TYPE.MP, Convert.ToInt32(TableManager.GetStatConstantValue(TypeConverter.TYPE.MP, CharacterData.MP_C, Level)));
+        StatInfo.ApplyData(TypeConverter.TYPE.SPC, Convert.ToInt32(TableManager.GetStatConstantValue(TypeConverter.TYPE.SPC, CharacterData.SPC_C, Level)));
+        StatInfo.ApplyData(TypeConverter.TYPE.SPR, Convert.ToInt32(TableManager.GetStatConstantValue(TypeConverter.TYPE.SPR, CharacterData.SPR_C, Level)));
 
         StatInfo.DefaultCriticalRate = TableManager.GetFixCByParameter("DEFAULT_CRI_RAT").Value;
         StatInfo.DefaultCriticalDamage = TableManager.GetFixCByParameter("DEFAULT_CRI_DM").Value;
@@ -245,12 +245,12 @@ public class CharacterGenerator
 
         int Level = CharacterInfo.level;
 
-        StatInfo.ApplyData(TypeConverter.TYPE.ATK, Convert.ToInt32(TableManager.GetStatConstantValue(ConstantStat.ATK, CharacterData.ATK_C, Level)));
-        StatInfo.ApplyData(TypeConverter.TYPE.DEF, Convert.ToInt32(TableManager.GetStatConstantValue(ConstantStat.DEF, CharacterData.DEF_C, Level)));
-        StatInfo.ApplyData(TypeConverter.TYPE.HP, Convert.ToInt32(TableManager.GetStatConstantValue(ConstantStat.HP, CharacterData.HP_C, Level)));
-        StatInfo.ApplyData(TypeConverter.TYPE.MP, Convert.ToInt32(TableManager.GetStatConstantValue(ConstantStat.MP, CharacterData.MP_C, Level)));
-        StatInfo.ApplyData(TypeConverter.TYPE.SPC, Convert.ToInt32(TableManager.GetStatConstantValue(ConstantStat.SPC, CharacterData.SPC_C, Level)));
-        StatInfo.ApplyData(TypeConverter.TYPE.SPR, Convert.ToInt32(TableManager.GetStatConstantValue(ConstantStat.SPR, CharacterData.SPR_C, Level)));
+        StatInfo.ApplyData(TypeConverter.TYPE.ATK, Convert.ToInt32(TableManager.GetStatConstantValue(TypeConverter.TYPE.ATK, CharacterData.ATK_C, Level)));
+        StatInfo.ApplyData(TypeConverter.TYPE.DEF, Convert.ToInt32(TableManager.GetStatConstantValue(TypeConverter.TYPE.DEF, CharacterData.DEF_C, Level)));
+        StatInfo.ApplyData(TypeConverter.TYPE.HP, Convert.ToInt32(TableManager.GetStatConstantValue(TypeConverter.TYPE.HP, CharacterData.HP_C, Level)));
+        StatInfo.ApplyData(TypeConverter.TYPE.MP, Convert.ToInt32(TableManager.GetStatConstantValue(TypeConverter.TYPE.MP, CharacterData.MP_C, Level)));
+        StatInfo.ApplyData(TypeConverter.TYPE.SPC, Convert.ToInt32(TableManager.GetStatConstantValue(TypeConverter.TYPE.SPC, CharacterData.SPC_C, Level)));
+        StatInfo.ApplyData(TypeConverter.TYPE.SPR, Convert.ToInt32(TableManager.GetStatConstantValue(TypeConverter.TYPE.SPR, CharacterData.SPR_C, Level)));
 
         StatInfo.DefaultCriticalRate = TableManager.GetFixCByParameter("DEFAULT_CRI_RAT").Value;
         StatInfo.DefaultCriticalDamage = TableManager.GetFixCByParameter("DEFAULT_CRI_DM").Value;

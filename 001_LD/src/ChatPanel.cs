@@ -92,8 +92,8 @@ public class ChatPanel : BasePanel {
 		// The clan tab is clickable only for a joined clan whose grade is neither BRIEFING nor
 		// EMPTY.
 		if(Singleton<GameManager>.instance.NetdataManager.GetJoinClan().gid != 0
-			&& Singleton<GameManager>.instance.NetdataManager.GetJoinClan().grade != (int)CLAN_GRADE.BRIEFING
-			&& Singleton<GameManager>.instance.NetdataManager.GetJoinClan().grade != (int)CLAN_GRADE.EMPTY){
+			&& Singleton<GameManager>.instance.NetdataManager.GetJoinClan().grade != (int)LD.Clan.eMemGrade.eGRD_WAIT
+			&& Singleton<GameManager>.instance.NetdataManager.GetJoinClan().grade != (int)LD.Clan.eMemGrade.eGRD_WAIT){
 			tabButton[2].gameObject.collider.collider.enabled = true;
 		}else{
 			tabButton[2].gameObject.collider.collider.enabled = false;
@@ -300,7 +300,7 @@ public class ChatPanel : BasePanel {
                 ChatInput.value = ChatInput.value.Substring(0, (int)TableManager.GetFixCByParameter("CHAT_LENGTH_MAX").Value);
             }
 
-            Singleton<GameManager>.instance.ChatManager.SendEFChannelMessage(TableManager.ParseProhibitByApply(ChatInput.value, (int)APPLY_PROHIBIT.CHAT_WORDS));
+            Singleton<GameManager>.instance.ChatManager.SendEFChannelMessage(TableManager.ParseProhibitByApply(ChatInput.value, (int)PROHIBIT.PROHIBIT_CHAT));
             ChatInput.value = string.Empty;
 		}
 	}
@@ -325,8 +325,8 @@ public class ChatPanel : BasePanel {
         if(int.Parse(go.name) == 1 
            || ((int.Parse(go.name) == 2)
 				&& Singleton<GameManager>.instance.NetdataManager.GetJoinClan().gid != 0
-				&& Singleton<GameManager>.instance.NetdataManager.GetJoinClan().grade != (int)CLAN_GRADE.BRIEFING
-				&& Singleton<GameManager>.instance.NetdataManager.GetJoinClan().grade != (int)CLAN_GRADE.EMPTY))
+				&& Singleton<GameManager>.instance.NetdataManager.GetJoinClan().grade != (int)LD.Clan.eMemGrade.eGRD_WAIT
+				&& Singleton<GameManager>.instance.NetdataManager.GetJoinClan().grade != (int)LD.Clan.eMemGrade.eGRD_WAIT))
 		{
 			SetChannelType(int.Parse(go.name));
 		}

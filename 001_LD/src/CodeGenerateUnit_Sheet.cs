@@ -121,7 +121,7 @@ public class CodeGenerateUnit_Sheet : CodeGenerateUnit
 		kMethodContent.AddContentLine(string.Empty);
 		kMethodContent.AddContentLine(@"            return strLocalizeValue;");
 
-		GenerateMethodDeclaration(kClassDeclaration, "Get" + CodeConfiguration.strLocalize_AccessMethod, typeof(string), 0, MemberAttributes.Public | MemberAttributes.Final, kMethodContent, new MethodParamDeclaration(typeof(string).ToString(), "strLocalizeKey"));
+		GenerateMethodDeclaration(kClassDeclaration, "Get" + CodeConfiguration.strLocalize_AccessMethod, typeof(string), 0, MemberAttributes.Public | MemberAttributes.Override, kMethodContent, new MethodParamDeclaration(typeof(string).ToString(), "strLocalizeKey"));
 
 		kMethodContent.ClearContents();
 		kMethodContent.AddContentLine(@"            if (" + CodeConfiguration.strLocalize_ContainerName + @" == null)");
@@ -156,7 +156,7 @@ public class CodeGenerateUnit_Sheet : CodeGenerateUnit
 		kMethodContent.AddContentLine(@"                    Debug.LogError(" + '"' + @"SetValueException - " + strTableName + "::" + kSheetClassDeclaration.Name + "::" + CodeConfiguration.strData_SegmentClassName + '"' + @" + " + @"""" + @" / FieldName: " + @"""" + @" + strName + " + @"""" + @" / FieldValue: " + @"""" + @" + kValue.ToString() + " + @"""" + @" / ExceptionDesc: " + @"""" + @" + ex.Message);");
 		kMethodContent.AddContentLine(@"                }");
 
-		GenerateMethodDeclaration(kSegmentClassDeclaration, CodeConfiguration.strSegmentCommitValueMethodName, typeof(void), 0, MemberAttributes.Public | MemberAttributes.Final, kMethodContent, new MethodParamDeclaration(typeof(string).ToString(), "strName"), new MethodParamDeclaration(typeof(object).ToString(), "kValue"));
+		GenerateMethodDeclaration(kSegmentClassDeclaration, CodeConfiguration.strSegmentCommitValueMethodName, typeof(void), 0, MemberAttributes.Public | MemberAttributes.Override, kMethodContent, new MethodParamDeclaration(typeof(string).ToString(), "strName"), new MethodParamDeclaration(typeof(object).ToString(), "kValue"));
 		kMethodContent.ClearContents();
 
 		//!< 귀찮아서 C#에서 기본 지원하는 Invoke 함수르 쓰지만, 컴파일 속도를 고려한다면 리플렉션을 사용하지 않고 스위번 메서드를 별도로 풀어주는 범용성이 부족한 방식을 선택해야한다.
@@ -171,7 +171,7 @@ public class CodeGenerateUnit_Sheet : CodeGenerateUnit
 		kMethodContent.AddContentLine(@"                Debug.LogError(" + '"' + @"InvokeException - " + strTableName + "::" + kSheetClassDeclaration.Name + '"' + @" + " + @""" / TypeKey: "" + kTypeKey.ToString() + " + @"""" + @" / Key: " + @"""" + @" + strKey + " + @"""" + @" / TypeValue: " + @"""" + @" + kTypeValue.ToString() + " + @"""" + @" / Value: " + @"""" + @" + strValue + " + @"""" + @" / ExceptionDesc: " + @"""" + @" + ex.Message);");
 		kMethodContent.AddContentLine(@"            }");
 
-		GenerateMethodDeclaration(kSheetClassDeclaration, CodeConfiguration.strSegmentCommitValuesByMethodName, typeof(void), 0, MemberAttributes.Public | MemberAttributes.Final, kMethodContent, new MethodParamDeclaration(typeof(string).ToString(), "strMethodName"), new MethodParamDeclaration(typeof(Type).ToString(), "kTypeKey"), new MethodParamDeclaration(typeof(string).ToString(), "strKey"), new MethodParamDeclaration(typeof(Type).ToString(), "kTypeValue"), new MethodParamDeclaration(typeof(string).ToString(), "strValue"));
+		GenerateMethodDeclaration(kSheetClassDeclaration, CodeConfiguration.strSegmentCommitValuesByMethodName, typeof(void), 0, MemberAttributes.Public | MemberAttributes.Override, kMethodContent, new MethodParamDeclaration(typeof(string).ToString(), "strMethodName"), new MethodParamDeclaration(typeof(Type).ToString(), "kTypeKey"), new MethodParamDeclaration(typeof(string).ToString(), "strKey"), new MethodParamDeclaration(typeof(Type).ToString(), "kTypeValue"), new MethodParamDeclaration(typeof(string).ToString(), "strValue"));
 	}
 
 	//!< 시트에서 RowData 컬럼을 돌아다니면서 DataUnit 클래스에 넣을 필드를 생성한다.

@@ -228,7 +228,7 @@ public class Common_3dCharacter : MonoBehaviour
                 CharacterGenerator.InitMaterialByGraphicLevel(modelGameObject, Singleton<GameManager>.instance.OptionManager.enGraphicLevel);
                 // Low graphics get a blob shadow projector instead of a projected texture shadow.
                 // It is parented to the bip root when one is found, otherwise to the model root.
-                if (Singleton<GameManager>.instance.OptionManager.enGraphicLevel != ENUM_GRAPHIC_LEVEL.LOW)
+                if (Singleton<GameManager>.instance.OptionManager.enGraphicLevel != OptionManager.GraphicLevel.Level_Low)
                     CharacterGenerator.InitShadow(modelGameObject, ProjectionShadowProp.TextureSize.Tex_256, false);
                 else
                 {

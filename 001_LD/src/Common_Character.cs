@@ -316,7 +316,7 @@ public class Common_Character : MonoBehaviour {
 	/// characterInfo. The bar animates from the current fill to the fill after the gain, counting
 	/// each whole level passed as one extra unit of slider value.
 	/// </summary>
-	public void SetAttribute_Grade_BotInfo_ExpType(LD.Character characterInfo, int addExp, int addLevel)
+	public void SetAttribute_Grade_BotInfo_ExpType(LD.Character characterInfo, int addExp = 0, int addLevel = 0)
 	{
 		this.characterInfo = characterInfo;
 

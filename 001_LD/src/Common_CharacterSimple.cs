@@ -102,7 +102,7 @@ public class Common_CharacterSimple : MonoBehaviour
 
             else
             {
-                GameManager.instance.UIManager.AddNewObj(this.gameObject, 1f, 153f, 80f, depth: 0, isRotate: false);
+                GameManager.instance.UIManager.AddNewObj(this.gameObject, 1f, 153f, 80f);
 
                 Focus.SetActive(true);
             }
@@ -169,11 +169,11 @@ public class Common_CharacterSimple : MonoBehaviour
             bool isNewCharacter =  Util.CheckCharacterNewLabel(CharData);
             if (isNewCharacter)
             {
-                GameManager.instance.UIManager.AddNewObj(this.gameObject, 1f, 153f, 80f, depth: 0, isRotate: false);
+                GameManager.instance.UIManager.AddNewObj(this.gameObject, 1f, 153f, 80f);
             }
             else if (Util.CheckCharacterChangeNewLabel(CharData.charGrp))
             {
-                GameManager.instance.UIManager.AddNewObj(this.gameObject, 1f, 153f, 80f, depth: 0, isRotate: false);
+                GameManager.instance.UIManager.AddNewObj(this.gameObject, 1f, 153f, 80f);
             }
 
             this.Grade.SetGradeAutoCellWidth(grade, 20, 33, 1f);

@@ -198,7 +198,7 @@ public class Common_Item : MonoBehaviour {
     }
 
     // 재화 정보 보여준다.
-    public void SetCurrency(int currencyType, int count, int value, bool isBigIcon = false)
+    public void SetCurrency(int currencyType, int count, int value = 0, bool isBigIcon = false)
     {
         Init();
 

@@ -487,7 +487,7 @@ public class Common_JewelTreeItem : MonoBehaviour
 	{
 		LD.EFJewelTreeBuy.Ack ack = NJson.Decode<LD.EFJewelTreeBuy.Ack>(data);
 		
-		NGUITools.PlaySound(GameManager.instance.UIManager.UISoundList[(int)UISound.Button_Buy]);
+		NGUITools.PlaySound(GameManager.instance.UIManager.UISoundList[(int)UISound.Buy_Reward]);
 		
 		GameManager.instance.NetdataManager.SetAssetInfo(ack.asset);
 		JewelTreeInfo.idx = ack.idx;
@@ -510,7 +510,7 @@ public class Common_JewelTreeItem : MonoBehaviour
 	{
 		LD.EFJewelTreeHarvest.Ack ack = NJson.Decode<LD.EFJewelTreeHarvest.Ack>(data);
 		
-		NGUITools.PlaySound(GameManager.instance.UIManager.UISoundList[(int)UISound.Jewel_Gain]);
+		NGUITools.PlaySound(GameManager.instance.UIManager.UISoundList[(int)UISound.GetReward]);
 
 		GameManager.instance.NetdataManager.SetGameRewardInfo(ack.rewards);
 
@@ -535,7 +535,7 @@ public class Common_JewelTreeItem : MonoBehaviour
 
 		LD.EFJewelTreeHarvestFast.Ack ack = NJson.Decode<LD.EFJewelTreeHarvestFast.Ack>(data);
 		
-		NGUITools.PlaySound(GameManager.instance.UIManager.UISoundList[(int)UISound.Jewel_Gain]);
+		NGUITools.PlaySound(GameManager.instance.UIManager.UISoundList[(int)UISound.GetReward]);
 
 		GameManager.instance.NetdataManager.SetGameRewardInfo(ack.rewards);
 		GameManager.instance.NetdataManager.SetAssetInfo(ack.asset);

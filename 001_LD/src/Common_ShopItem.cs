@@ -217,7 +217,7 @@ public class Common_ShopItem : MonoBehaviour {
         else if(goodsInfo != null)
         {
             // Energy has a fixed lobby icon instead of the per-currency lookup.
-            if(goodsInfo.type == (int)CostType.ENERGY)
+            if(goodsInfo.type == (int)CURRENCY_TYPE.ENERGY)
             {
                 SetIconFunc(goodsInfo.type, "icon_energy_lobby");
             }
@@ -234,7 +234,7 @@ public class Common_ShopItem : MonoBehaviour {
     /// </summary>
     void SetIconFunc(int currencyType, string IconName)
     {
-        if(currencyType == (int)CostType.FIT)
+        if(currencyType == (int)CURRENCY_TYPE.EXP)
         {
             GameManager.instance.UIManager.SetIcon(outlineBgSprite, "gray_gradient_pannel");
             GameManager.instance.UIManager.SetIcon(itemIconSprite, IconName);
@@ -269,7 +269,7 @@ public class Common_ShopItem : MonoBehaviour {
             GameManager.instance.UIManager.SetIcon(currencyIconSprite, Util.GetCurrencyIconSpriteName(goodsData.Currency));
             // GOLD_PURCHASE goods sell through the platform store, so the price text comes from
             // the in-app list (currency code and price) instead of an in-game amount.
-            if((CostType)goodsData.Currency != CostType.GOLD_PURCHASE)
+            if(goodsData.Currency != CURRENCY_TYPE.REAL_CASH)
             {
                 GameManager.instance.UIManager.SetCurrencyCountLabel(currencyCountLabel, goodsData.Currency, GameManager.instance.NetdataManager.GetGoodsPrice(goodsData));
             }
@@ -325,7 +325,7 @@ public class Common_ShopItem : MonoBehaviour {
         if(goodsInfo != null)
         {
             // Only the two token types carry a character attribute, decoded from goodsInfo.value.
-            if(goodsInfo.type == (int)CostType.CandyTOKEN || goodsInfo.type == (int)CostType.KingTOKEN)
+            if(goodsInfo.type == (int)CURRENCY_TYPE.SOUL_STONE || goodsInfo.type == (int)CURRENCY_TYPE.CHARACTER)
             {
                 attributeGroup.SetActive(true);
                 LDCharacterProperty attribute = new LDCharacterProperty(goodsInfo.value);
@@ -356,12 +356,12 @@ public class Common_ShopItem : MonoBehaviour {
 
     string GetCurrencyIcon(int currencyType, long value)
     {
-        switch((CostType)currencyType)
+        switch(currencyType)
         {
             // Both diamond types share one market icon; every other currency is looked up by type
             // and value.
-            case CostType.DIA:
-            case CostType.DIA_PURCHASE:
+            case CURRENCY_TYPE.DIA:
+            case CURRENCY_TYPE.FREE_DIA:
                 return "icon_market_diamond_01";
             default:
                 return Util.GetCurrencyIconSpriteName(currencyType, (int)value);
@@ -391,7 +391,7 @@ public class Common_ShopItem : MonoBehaviour {
     public void SetAddSlot(int categoryType, int slotNum)
     {
         Init();
-        RowDataContainer.Goods.DataSegment[] slotGoods = TableManager.GetGoodsByCategory((int)GoodsCategory.SLOT);
+        RowDataContainer.Goods.DataSegment[] slotGoods = TableManager.GetGoodsByCategory((int)GOODS_CATEGORY.SLOT);
         for(int i=0; i < slotGoods.Length; i++)
         {
             if(slotGoods[i].Kind == categoryType && slotGoods[i].ID == slotNum)

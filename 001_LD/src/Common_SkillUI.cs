@@ -226,7 +226,7 @@ public class Common_SkillUI : MonoBehaviour
     /// <summary>
     /// 미보유 스킬 툴팁 바인딩
     /// </summary>
-    public void RegistUnUseSkillToolTip(int charGroupIdx, int charGrade, int charLevel, int skillLevel)
+    public void RegistUnUseSkillToolTip(int charGroupIdx, int charGrade, int charLevel, int skillLevel = 1)
     {
         this.noneCharInfo_CharGroupIdx = charGroupIdx;
         this.noneCharInfo_CharGrade = charGrade;

@@ -12,7 +12,7 @@ public class DemoBundleLoader : MonoBehaviour
             bundleLoader = gameObject.AddComponent<BundleLoader>();
         }
 
-        bundleLoader.LoadBundleByURLAsync(@"http://203.0.113.10:8030/cdn/DevDirectory/Bundles/CollectionBundleA.unity3d", OnEvent_LoadFinished, OnEvent_LoadingProgress);
+        bundleLoader.LoadBundleByURLAsync("http://" + NetworkMessenger.CDNAddress + ":" + NetworkMessenger.CDNPort + "/cdn/DevDirectory/Bundles/CollectionBundleA.unity3d", OnEvent_LoadFinished, OnEvent_LoadingProgress);
     }
 
     public void OnEvent_LoadFinished(BundleLoader.BundleLoadHandle kBundleHandle)

@@ -12,7 +12,7 @@ public class DemoBundleManager : MonoBehaviour {
             return;
         }
 
-        bundleManager.SetBundlePath(@"http://203.0.113.10:8030/cdn/DevDirectory/Bundles");
+        bundleManager.SetBundlePath("http://" + NetworkMessenger.CDNAddress + ":" + NetworkMessenger.CDNPort + "/cdn/DevDirectory/Bundles");
         bundleManager.ProcessCollectionPackage(BundleDefinition.strBundleContentName, null, null);
         bundleManager.LoadBundleContent(BundleDefinition.strBundleContentName, true, OnEvent_VerificationWasFinished, OnEvent_VerificationProgress);
     }

@@ -26,7 +26,7 @@ public class DemoRepo_FromCache : MonoBehaviour
 
 		// The true argument and both callbacks are passed straight to the repository; this demo
 		// never re-enables the hidden object on finish.
-		kRepository.LoadTableFromURL("http://203.0.113.10:8030/cdn/DevDirectory/DataTables", true, OnFinished_Verification, OnLoadingProgress);
+		kRepository.LoadTableFromURL("http://" + NetworkMessenger.CDNAddress + ":" + NetworkMessenger.CDNPort + "/cdn/DevDirectory/DataTables", true, OnFinished_Verification, OnLoadingProgress, null);
 	}
 
 	public void OnLoadingProgress(string strLoadingTableName, float fLoadingProgress, float fTotalLoadingProgress)

@@ -21,7 +21,7 @@ public class DemoRepo_FromCache_Fixed : MonoBehaviour
 		// Loading starts only when the button is pressed, and each press starts another load.
 		if ( GUI.Button(new Rect(20.0f, 60.0f, 220.0f, 140.0f), "Excute")) 
 		{
-			kRepository.LoadTableFromURL("http://203.0.113.10:8030/cdn/DevDirectory/DataTables", true, OnFinished_Verification, OnLoadingProgress);
+			kRepository.LoadTableFromURL("http://" + NetworkMessenger.CDNAddress + ":" + NetworkMessenger.CDNPort + "/cdn/DevDirectory/DataTables", true, OnFinished_Verification, OnLoadingProgress, null);
 		}
 	}
 

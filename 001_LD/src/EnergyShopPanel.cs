@@ -95,7 +95,7 @@ public class EnergyShopPanel : BasePanel {
 
     void ShopBuyCallback(string data)
     {
-        var ack = LD.NJson.Decode<LD.EFShopBuyGoods.Ack>(data);
+        var ack = NJson.Decode<LD.EFShopBuyGoods.Ack>(data);
 
         Singleton<GameManager>.instance.NetdataManager.SetGameRewardInfo(ack.gains, 0, 0, 0, 0);
         Singleton<GameManager>.instance.NetdataManager.SetAssetInfo(ack.asset, true); // 에너지 구매에 필요한 보석.

@@ -1,3 +1,4 @@
+#define UNITY_STANDALONE		// the game runs as a standalone player here; the editor tool logs through UnityEngine.Debug
 using System;
 using System.Data;
 

@@ -17,7 +17,7 @@ public class EventMainListItem : BaseUIObject
 		this.eventItem = eventItem;
         // Only time-attack events get the green style. Nothing resets it, so a reused item keeps
         // it.
-        if(eventItem.rewardType == point.constElementT.EventRewardType.Type_TimeAttack)
+        if(eventItem.rewardType == LD.Event.REWARD_TYPE.TIME_ATTACK)
         {
             background.spriteName = "square_edge_green";
             dateLabelBack.color = Variable.GetColor(138 / 255f, 122 / 255f, 30 / 255f);
@@ -25,7 +25,7 @@ public class EventMainListItem : BaseUIObject
         }
 
 		titleLabel.text = GameManager.instance.EventManager.GetString (eventItem.title);
-		itemBox.gameObject.SetActive (eventItem.rewardType == point.constElementT.EventRewardType.Type_TimeAttack);
+		itemBox.gameObject.SetActive (eventItem.rewardType == LD.Event.REWARD_TYPE.TIME_ATTACK);
 
 		// Running events show their end date; others show their start date.
 		if (GameManager.instance.EventManager.IsCurrentEvent (eventItem.idx))

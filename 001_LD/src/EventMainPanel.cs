@@ -1,7 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using LD.Event;
+using static LD.Event;
 
 /// <summary>
 /// Event list screen: builds the event list, shows the selected event's details, and offers the

@@ -669,10 +669,10 @@ public class EventManager
 	{
 		List<Event.PopUp> list = new List<Event.PopUp>();
 
-		IntList showEventList = NJson.Decode<IntList>(PlayerPrefs.GetString(Singleton<GameManager>.instance.NetdataManager.GetAccountUID().ToString() + "ShowEventPopupList"));
+		InductionPaymentManager.IntList showEventList = NJson.Decode<InductionPaymentManager.IntList>(PlayerPrefs.GetString(Singleton<GameManager>.instance.NetdataManager.GetAccountUID().ToString() + "ShowEventPopupList"));
 		if(showEventList == null)
 		{
-			showEventList = new IntList();
+			showEventList = new InductionPaymentManager.IntList();
 		}
 
 		string domain = Singleton<GameManager>.instance.NetdataManager.GetServerGroupDomain(Singleton<GameManager>.instance.NetdataManager.GetServerGroupIndex());
@@ -705,9 +705,9 @@ public class EventManager
 	// 팝업 조건 체크
 	private bool IsPopupCondition(int ConditionType, long ConditionValue)
 	{
-		switch((EVENT_POPUP_CONDITION)ConditionType)
+		switch(ConditionType)
 		{
-		case EVENT_POPUP_CONDITION.STAGE_CLEAR:
+		case LD.Event.CATEGORY.STAGE_CLEAR:
 			{
 				RowDataContainer.StageInfo.DataSegment stageInfo = TableManager.GetStageInfoByStageID(ConditionValue);
 				if(stageInfo != null)
@@ -746,10 +746,10 @@ public class EventManager
 	// 팝업 이벤트 출력체크
 	public void ShowEventPopupList(int index)
 	{
-		IntList showEventList = NJson.Decode<IntList>(PlayerPrefs.GetString(Singleton<GameManager>.instance.NetdataManager.GetAccountUID().ToString() + "ShowEventPopupList"));
+		InductionPaymentManager.IntList showEventList = NJson.Decode<InductionPaymentManager.IntList>(PlayerPrefs.GetString(Singleton<GameManager>.instance.NetdataManager.GetAccountUID().ToString() + "ShowEventPopupList"));
 		if(showEventList == null)
 		{
-			showEventList = new IntList();
+			showEventList = new InductionPaymentManager.IntList();
 		}
 
 		if(showEventList.list.Contains(index) == false)
@@ -760,7 +760,7 @@ public class EventManager
 	}
 	public void ClearShowEventPopupList()
 	{
-		IntList showEventList = new IntList();
+		InductionPaymentManager.IntList showEventList = new InductionPaymentManager.IntList();
 		PlayerPrefs.SetString(Singleton<GameManager>.instance.NetdataManager.GetAccountUID().ToString() + "ShowEventPopupList", NJson.Encode(showEventList));
 	}
 

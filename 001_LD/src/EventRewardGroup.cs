@@ -109,7 +109,7 @@ public class EventRewardGroup : BaseUIObject
 
         // Rewards go to the player's data first, then the event's new state is stored, so the Set
         // call after them reads the claimed state and turns the button off.
-        Singleton<GameManager>.instance.NetdataManager.SetGameRewardInfo(ack.rewards, LD.Action.REWAED, 0, 0, 0);
+        Singleton<GameManager>.instance.NetdataManager.SetGameRewardInfo(ack.rewards, REWARD_SOURCE.EVENT, 0, 0, 0);
 		Singleton<GameManager>.instance.EventManager.SetEventInfo (ack.item);
         Set(eventItem);
         // Tells other listeners to rebuild the event list now that this event's state has changed.

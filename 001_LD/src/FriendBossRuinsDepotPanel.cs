@@ -128,7 +128,7 @@ public class FriendBossRuinsDepotPanel : BasePanel
 						// Each normal slot is checked against a running total: the j-th slot shows
 						// candles only while the balance covers j+1 blessings. With price 10 and
 						// balance 25, the first two show candles and the rest show gold.
-						script.SetBlessCurrencyType(currentMyMaxCount >= iPricePerOneBless * (j + 1) ? FriendBossRuinsPackageListItem.BlessType.BlessType_Bless : FriendBossRuinsPackageListItem.BlessType.BlessType_BlessWithGold);
+						script.SetBlessCurrencyType(currentMyMaxCount >= iPricePerOneBless * (j + 1) ? FriendBossRuinsPackageListItem.BlessType.Type_Crystal : FriendBossRuinsPackageListItem.BlessType.Type_Diamond);
 					}
 				}
 			}
@@ -486,7 +486,7 @@ public class FriendBossRuinsDepotPanel : BasePanel
 				if (req != null)
 				{
 					req.count = GetNormalStateItems().Length;
-					req.type = (int)FriendBossRuinsPackageListItem.BlessType.BlessType_Bless;
+					req.type = (int)FriendBossRuinsPackageListItem.BlessType.Type_Crystal;
 					req.SetCallBack(this.Callback_RecvBlessMostRuins);
 					Singleton<GameManager>.instance.NetworkManager.Send(NetworkManager.HTTPServerType.ServerType_Game, req);
 				}
@@ -497,7 +497,7 @@ public class FriendBossRuinsDepotPanel : BasePanel
 				if (req != null)
 				{
 					req.count = GetNormalStateItems().Length;
-					req.type = (int)FriendBossRuinsPackageListItem.BlessType.BlessType_BlessWithGold;
+					req.type = (int)FriendBossRuinsPackageListItem.BlessType.Type_Diamond;
 					req.SetCallBack(this.Callback_RecvBlessMostRuins);
 					Singleton<GameManager>.instance.NetworkManager.Send(NetworkManager.HTTPServerType.ServerType_Game, req);
 				}
@@ -511,7 +511,7 @@ public class FriendBossRuinsDepotPanel : BasePanel
 				if (req != null)
 				{
 					req.count = iBlessType;
-					req.type = (int)FriendBossRuinsPackageListItem.BlessType.BlessType_Bless;
+					req.type = (int)FriendBossRuinsPackageListItem.BlessType.Type_Crystal;
 					req.SetCallBack(this.Callback_RecvBlessMostRuins);
 					// The mixed case sends two separate requests, each with the same callback, so
 					// the reply handler runs twice.
@@ -519,7 +519,7 @@ public class FriendBossRuinsDepotPanel : BasePanel
 
 					EFRelicBless.Req req2 = new EFRelicBless.Req();
 					req2.count = iBlessWithGoldType;
-					req2.type = (int)FriendBossRuinsPackageListItem.BlessType.BlessType_BlessWithGold;
+					req2.type = (int)FriendBossRuinsPackageListItem.BlessType.Type_Diamond;
 					req2.SetCallBack(this.Callback_RecvBlessMostRuins);
 					Singleton<GameManager>.instance.NetworkManager.Send(NetworkManager.HTTPServerType.ServerType_Game, req2);
 				}

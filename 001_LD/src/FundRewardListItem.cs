@@ -207,7 +207,7 @@ public class FundRewardListItem : MonoBehaviour
         LD.EFInvestFundReward.Ack response = NJson.Decode<LD.EFInvestFundReward.Ack>(data);
 
         Singleton<GameManager>.instance.NetdataManager.SetFundValue(response.fundId, response.value);
-        Singleton<GameManager>.instance.NetdataManager.SetGameRewardInfo(response.rewards, Define.REWARD_SOURCE.FUNDOPEN); 
+        Singleton<GameManager>.instance.NetdataManager.SetGameRewardInfo(response.rewards, REWARD_SOURCE.FUNDOPEN); 
 
         GameObject fundPanel = Singleton<GameManager>.instance.UIManager.GetPanel(UI_PANEL.FUND_PANEL);
         if (fundPanel != null)

@@ -113,7 +113,7 @@ public class GameData
 
     public Dictionary<long, int> MonsterInfoDic = new Dictionary<long, int>();
     public ClanMonsterData clanMonsterData = new ClanMonsterData();
-    public FriendMonsterData friendMonsterData = new FriendMonsterData();
+    public ClanMonsterData friendMonsterData = new ClanMonsterData();
 
     public LD.EFImmortalLinkStart.Ack.Link ImmortalLink = null;
     public List<LD.EFImmortalGameStart.Ack.Character>   ImmortalCharInfos = new List<EFImmortalGameStart.Ack.Character>();

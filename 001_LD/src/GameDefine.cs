@@ -43,6 +43,8 @@ public struct INVEN_ADD_TYPE {
 public struct ITEM_TYPE {
 	public const int EQUIP = 1;
 	public const int JEWEL = 14;
+	public const int TRAINING_TICKET = 15;
+	public const int USE_ONLY_MULTIPLE_GOLD = 16;
 }
 
 public struct JEWELTREE_TYPE {
@@ -131,6 +133,7 @@ public struct LOCAL_PUSH_INDEX {
 public enum MARKET_TYPE {
 	AppStore = 0,
 	PlayStore = 1,
+	GoogleStore = 2,
 }
 
 /// <summary>
@@ -253,6 +256,10 @@ public enum QUICK_DIRECTION_UI {
 public struct RANK_TYPE {
 	public const int PVP_RANK = 1;
 	public const int PVP_RATE = 2;
+	/// <summary>
+	/// A clan dungeon reward by rank; 1 and 2 there are the join and time rewards.
+	/// </summary>
+	public const int CLAN = 3;
 }
 
 /// <summary>

@@ -194,7 +194,7 @@ public class GameManager : Singleton<GameManager>
         }
 
         // Must come after CurrentGameCondition is set in the inspector, as it is read only here.
-        Debug.IsPrintLog = CheckCondition(GameCondition.CONDITION_SHOW_LOG);
+        UnityLogUtil.Debug.IsPrintLog = CheckCondition(GameCondition.CONDITION_SHOW_LOG);
 
         sceneManager = new SceneManager();
         popupManager = new PopupManager();

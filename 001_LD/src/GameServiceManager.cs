@@ -112,7 +112,7 @@ public class GameServiceManager
                         if (storeAchievementInfo.StoreType != 0)
                             continue;
 
-                        Achievement achievementInfo = Singleton<GameManager>.instance.NetdataManager.GetAchievement((int)storeAchievementInfo.Condition);
+                        LD.Achievement achievementInfo = Singleton<GameManager>.instance.NetdataManager.GetAchievement((int)storeAchievementInfo.Condition);
                         Debug.Log("PGS achievementInfo : " + achievementInfo);
 
                         if (achievementInfo != null)

@@ -25,7 +25,7 @@ public class GuildCreatePopupPanel : BasePanel
 	{
 		message.text = TextInterpretor.LDStringParser.Format(TableManager.ParseUICode("Guild_UI_12", false), TableManager.GetFixCByParameter("GUILD_OPEN_PRICE").Value.ToString("0"));
 		
-		Singleton<GameManager>.instance.UIManager.SetCurrencyCountLabel(price, (int)ServerCommon.MoneyType.MoveCoin, (int)TableManager.GetFixCByParameter("GUILD_OPEN_PRICE").Value, 0);
+		Singleton<GameManager>.instance.UIManager.SetCurrencyCountLabel(price, (int)CURRENCY_TYPE.GOLD, (int)TableManager.GetFixCByParameter("GUILD_OPEN_PRICE").Value, 0);
 	}
 	
 	public void SelectClose()
@@ -70,12 +70,12 @@ public class GuildCreatePopupPanel : BasePanel
 			}, "GuildCreateSelectCreate", 2f, false, false);
 		}
 		//! 이동 재화가 모자르면,
-		else if( Singleton<GameManager>.instance.NetdataManager.CheckCurrency((int)ServerCommon.MoneyType.MoveCoin, (int)TableManager.GetFixCByParameter("GUILD_OPEN_PRICE").Value, 0) == false )
+		else if( Singleton<GameManager>.instance.NetdataManager.CheckCurrency((int)CURRENCY_TYPE.GOLD, (int)TableManager.GetFixCByParameter("GUILD_OPEN_PRICE").Value, 0) == false )
 		{
 			Singleton<GameManager>.instance.PopupManager.ShowMessageByCode("Not_Enough_Move_Shop", 
-				new object[] { Util.GetCurrencyName((int)ServerCommon.MoneyType.MoveCoin), Util.GetCurrencyName((int)ServerCommon.MoneyType.MoveCoin) }, () => 
+				new object[] { Util.GetCurrencyName((int)CURRENCY_TYPE.GOLD), Util.GetCurrencyName((int)CURRENCY_TYPE.GOLD) }, () => 
 			{
-				Util.ShowCurrencyShop((int)ServerCommon.MoneyType.MoveCoin);
+				Util.ShowCurrencyShop((int)CURRENCY_TYPE.GOLD);
 			});
 		}
 		//! 글자의 길이가 문제면,
@@ -151,10 +151,10 @@ public class GuildCreatePopupPanel : BasePanel
 		// full clan data comes back.
 		Singleton<GameManager>.instance.NetdataManager.GetJoinClan().name 		= ack.name;
 		Singleton<GameManager>.instance.NetdataManager.GetJoinClan().gid 		= ack.clanGid;
-		Singleton<GameManager>.instance.NetdataManager.GetJoinClan().grade 		= (int)ServerCommon.ClanGrade.MESTER;
+		Singleton<GameManager>.instance.NetdataManager.GetJoinClan().grade 		= (int)LD.Clan.eMemGrade.eGRD_MASTER;
 		
 		// The balance the server returns after the fee replaces the local MoveCoin amount.
-		Singleton<GameManager>.instance.NetdataManager.SetCurrency((int)ServerCommon.MoneyType.MoveCoin, ack.remain);
+		Singleton<GameManager>.instance.NetdataManager.SetCurrency((int)CURRENCY_TYPE.GOLD, ack.remain);
 			
 		LD.EFClanInfoGet.Req   infoReq   = new LD.EFClanInfoGet.Req();			
 		infoReq.clanGid = ack.clanGid;

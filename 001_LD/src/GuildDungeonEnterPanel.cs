@@ -387,7 +387,7 @@ public class GuildDungeonEnterPanel : BasePanel
     public void SelectRank()
     {
         LD.EFClanRankerList.Req _req = new LD.EFClanRankerList.Req();
-        _req.rankType = (int)ClanRankerType.CLAN_DUNGEON_KILL;
+        _req.rankType = (int)LD.EFTopRankerList.RankType.eCLAN_DUNGEON_KILL;
         _req.subKey = (int)SelectStage.StageID;
         _req.SetCallBack(ClanRankerListCallBack);
         Singleton<GameManager>.instance.NetworkManager.Send(NetworkManager.HTTPServerType.ServerType_Game, _req, false);
@@ -402,7 +402,7 @@ public class GuildDungeonEnterPanel : BasePanel
 
     public void SelectEnter()
     {
-        Singleton<GameManager>.instance.UIManager.ShowPanel(UI_PANEL.STAGE_ENTER_TEAM_SET_PANEL, STAGE_TYPE.GUILD_DUNGEON);
+        Singleton<GameManager>.instance.UIManager.ShowPanel(UI_PANEL.STAGE_ENTER_TEAM_SET_PANEL, GAME_MODE.GUILD_DUNGEON);
     }
 
     public void SelectReset()
@@ -442,7 +442,7 @@ public class GuildDungeonEnterPanel : BasePanel
     public void SelectGuildShop()
     {
         //해금조건없음
-        Util.ShowShop_CategoryGroup((int)CATEGORY_GROUP_TYPE.ACCOUNT);        
+        Util.ShowShop_CategoryGroup((int)SHOP_CATEGORY_GROUP.CLAN);        
     }
 
     private void SetBossBuff()

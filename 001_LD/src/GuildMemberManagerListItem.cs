@@ -274,7 +274,7 @@ public class GuildMemberManagerListItem : MonoBehaviour
                         }
                         else
                         {
-                            Singleton<GameManager>.instance.PopupManager.ShowMessageByCode("Clan_Master_Sec", null);
+                            Singleton<GameManager>.instance.PopupManager.ShowMessageByCode("Clan_Master_Sec");
                         }
                         break;
 

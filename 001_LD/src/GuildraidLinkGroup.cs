@@ -83,14 +83,14 @@ public class GuildraidLinkGroup : LinkGroup
 
                 kController.OnPossess(go.GetComponent<Pawn>());
 
-                if(DicColumns[ColumnDistance][i].Monster_Grade >= (int)ConstValue.ELITE_GRADE.ELITE)
+                if(DicColumns[ColumnDistance][i].Monster_Grade >= (int)MONSTER_GRADE.ELITE)
                     kController.SetPlayerInfoUI(UI_OBJECT.ELITE_PAWN_INFO_UI);
                 else
                     kController.SetPlayerInfoUI(UI_OBJECT.ENEMY_PAWN_INFO_UI);
 
                 // The boss is the highest-grade monster at KING_BOSS or above; on a tie the first
                 // one found wins. With no such monster the boss stays null.
-                if(DicColumns[ ColumnDistance ][i].Monster_Grade >= (int)ConstValue.ELITE_GRADE.KING_BOSS && nEliteGrade < DicColumns[ ColumnDistance ][i].Monster_Grade)
+                if(DicColumns[ ColumnDistance ][i].Monster_Grade >= (int)MONSTER_GRADE.BOSS && nEliteGrade < DicColumns[ ColumnDistance ][i].Monster_Grade)
                 {
                     nEliteGrade = DicColumns[ ColumnDistance ][i].Monster_Grade;
                     kBossController = kController;

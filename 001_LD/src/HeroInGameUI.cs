@@ -1,6 +1,6 @@
 using UnityEngine;
 using LD;
-using LD.Tower;
+using static LD.Tower;
 
 public class HeroInGameUI : BaseInGameUI
 {
@@ -56,7 +56,7 @@ public class HeroInGameUI : BaseInGameUI
             float tWidth = depthSprite.localSize.x * (depthSprite).transform.localScale.x;
             float tHeight = depthSprite.localSize.y * (depthSprite).transform.localScale.y;
 
-            GameManager.instance.UIManager.ShowToolTip(TOOLTIP_TYPE.SimpleTip, depthSprite.transform, Variable.GetVector3(tWidth, tHeight, 1), TableManager.ParseUICode("SpeedPlay_Tooltip"));
+            GameManager.instance.UIManager.ShowToolTip(TOOLTIP_TYPE.SimpleTip, depthSprite.transform, Variable.GetVector3(tWidth, tHeight, 1), new object[] { TableManager.ParseUICode("SpeedPlay_Tooltip") });
         }
     }
 
@@ -70,6 +70,6 @@ public class HeroInGameUI : BaseInGameUI
         float tWidth = depthSprite.localSize.x * (depthSprite).transform.localScale.x;
         float tHeight = depthSprite.localSize.y * (depthSprite).transform.localScale.y;
 
-        GameManager.instance.UIManager.ShowToolTip(TOOLTIP_TYPE.SimpleTip, depthSprite.transform, Variable.GetVector3(tWidth, tHeight, 1), TableManager.ParseUICode("Autoplay_Tooltip"));
+        GameManager.instance.UIManager.ShowToolTip(TOOLTIP_TYPE.SimpleTip, depthSprite.transform, Variable.GetVector3(tWidth, tHeight, 1), new object[] { TableManager.ParseUICode("Autoplay_Tooltip") });
     }
 }

@@ -33,7 +33,7 @@ public class HeroesBattleList : MonoBehaviour
         this.stageInfo = stageInfo;
 
         // Slots whose stage has no monster-grade link are hidden entirely.
-        RowDataContainer.LinkInfo.DataSegment linkInfomation = TableManager.GetLinkInfosByStageID_MonsterGrade(stageInfo.StageID, (int)LINK_TYPE.MONSTER_GRADE);
+        RowDataContainer.LinkInfo.DataSegment linkInfomation = TableManager.GetLinkInfosByStageID_MonsterGrade(stageInfo.StageID, (int)MONSTER_GRADE.BOSS);
 
         if (linkInfomation != null)
         {

@@ -47,7 +47,7 @@ public class HeroesBattleMainPanel : BasePanel
     {
         RowDataContainer.DailyStage.DataSegment[] dailyStageDatas = TableManager.GetDailyStageByWeekAndType(
                                                                                 Singleton<GameManager>.instance.NetdataManager.GetWeekID(),
-                                                                                (int)DAILY_STAGE_TYPE.HERO_SPARRING_STAGE);
+                                                                                (int)GAME_MODE.ST_DUNGEON);
 
         // 개방된 스테이지가 0일경우
         if (dailyStageDatas.Length == 0)
@@ -79,7 +79,7 @@ public class HeroesBattleMainPanel : BasePanel
         
         // The preview uses slot 0; if that slot had no link, linkInfomation is null here and the
         // next line throws.
-        RowDataContainer.LinkInfo.DataSegment linkInfomation = TableManager.GetLinkInfosByStageID_MonsterGrade(heroesBattleList[0].stageInfo.StageID, (int)LINK_TYPE.MONSTER_GRADE);
+        RowDataContainer.LinkInfo.DataSegment linkInfomation = TableManager.GetLinkInfosByStageID_MonsterGrade(heroesBattleList[0].stageInfo.StageID, (int)MONSTER_GRADE.BOSS);
         
         LDCharacterProperty charData = new LDCharacterProperty(linkInfomation.MonsterID);
         LD.Character charInfo = new LD.Character();

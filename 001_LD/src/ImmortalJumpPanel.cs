@@ -37,7 +37,7 @@ public class ImmortalJumpPanel : BasePanel
 		Util.RemoveAllChild(grid.gameObject);
 
 		List<RowDataContainer.Goods.DataSegment> goodsList = new List<RowDataContainer.Goods.DataSegment>();
-		goodsList.AddRange(TableManager.GetGoodsByCategory(Enum2.ITEM_CATEGORY.Step));
+		goodsList.AddRange(TableManager.GetGoodsByCategory(GOODS_CATEGORY.IMMORTAL_STEP));
 		goodsList.Sort((x,y) => x.ID.CompareTo(y.ID));
 
 		// The no-jump entry always comes first and resets the step to 0 when clicked.

@@ -2,7 +2,6 @@ using UnityEngine;
 using System;
 using System.Collections.Generic;
 using JsonFx.Json;
-using JsonFx.Serialization;
 
 public class IntroGame : GameBase
 {
@@ -176,8 +175,8 @@ public class IntroGame : GameBase
 				kCharacterData.grade = dicPosition[PositionGroup][iPlayer].Evolution_Grade;
 				kCharacterData.level = LocalTableData.level;
 
-				// Creates gear entries for parts NUMBER_1 up to, but not including, NUMBER_7.
-				for (int EquipIndex = (int)ITEM_PARTS.NUMBER_1; EquipIndex < (int)ITEM_PARTS.NUMBER_7; EquipIndex++)
+				// Creates gear entries for parts PART_WEAPON to PART_MAX.
+				for (int EquipIndex = (int)PART_TYPE.PART_WEAPON; EquipIndex <= (int)PART_TYPE.PART_MAX; EquipIndex++)
 				{
 					LD.Character.Equip kEquip = new LD.Character.Equip();
 					kEquip.grade = LocalTableData.PartsLevel;

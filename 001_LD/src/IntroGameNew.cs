@@ -134,7 +134,7 @@ public class IntroGameNew : GameBase
             {
                 // Reloads the table row by class id so level, parts, skills and auras come from
                 // the row of this character.
-                LD.RowDataContainer.Tutorial_Intro_ChaData.DataSegment datum = TableManager.GetTutorialIntroChaDataByClassID(ChaNumSortDic[TableSortKey][PositionNum].ClassID);
+                RowDataContainer.Tutorial_Intro_ChaData.DataSegment datum = TableManager.GetTutorialIntroChaDataByClassID(ChaNumSortDic[TableSortKey][PositionNum].ClassID);
 
                 
                 //사용하는 캐릭터 스펙
@@ -305,7 +305,7 @@ public class IntroGameNew : GameBase
         TA.onFinished.Add(new EventDelegate(() =>
         {
             // Remove All
-            foreach (LD.LDPlayerController pc in teamController.PlayerList)
+            foreach (LDPlayerController pc in teamController.PlayerList)
             {
                 pc.GetPossessePawn().gameObject.SetActive(false);
             }
@@ -397,11 +397,11 @@ public class IntroGameNew : GameBase
 
     public bool CheckIntroDialogue( int LinkEvent = 0 )
     {
-        List<LD.RowDataContainer.Introtex.DataSegment> DialogData = new List<RowDataContainer.Introtex.DataSegment>();
+        List<RowDataContainer.Introtex.DataSegment> DialogData = new List<RowDataContainer.Introtex.DataSegment>();
         // Rows match on DirectionLink text "CurrentLink-LinkEvent", so at start
         // CheckIntroDialogue() looks for "0-0" with the current link value.
-        LD.RowDataContainer.Introtex Table =  Singleton<GameManager>.instance.LDRepository.kRepository.GetSheetData(LD.RowDataContainer.Repository.TableType.Table_Intro, "Introtex") as LD.RowDataContainer.Introtex;
-        foreach (var datum in Table.GetDataUnitsToArray())
+        RowDataContainer.Introtex Table =  Singleton<GameManager>.instance.LDRepository.kRepository.GetSheetData(RowDataContainer.Repository.TableType.Table_Intro, "Introtex") as RowDataContainer.Introtex;
+        foreach (RowDataContainer.Introtex.DataSegment datum in Table.GetDataUnitsToArray())
         {
             if(datum.DirectionLink == CurrentLink.ToString() + "-" + LinkEvent.ToString())
             {

@@ -178,7 +178,7 @@ public class IntroInGameUI : BaseInGameUI
 		// callbacks of an earlier fade.
 		TweenAlpha tweenAlpha = panel.IntroFadeInOutSprite.GetComponent<TweenAlpha>();
 		if (null != tweenAlpha){
-			DestroyImmediate(tweenAlpha);
+			Object.DestroyImmediate(tweenAlpha);
 		}
 
 		panel.IntroFadeInOutSprite.color = fadeColor;
@@ -194,7 +194,7 @@ public class IntroInGameUI : BaseInGameUI
 			// would keep this callback and restart the fade.
 			TweenAlpha tweenAlpha2 = panel.IntroFadeInOutSprite.GetComponent<TweenAlpha>();
 			if (null != tweenAlpha2){
-				DestroyImmediate(tweenAlpha2);
+				Object.DestroyImmediate(tweenAlpha2);
 			}				
 			
 			TweenAlpha.Begin(panel.IntroFadeInOutSprite.gameObject, 0.5f, 0.01f);

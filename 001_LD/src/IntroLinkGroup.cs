@@ -30,7 +30,7 @@ public class IntroLinkGroup : LinkGroup
         if (MaxGuidStep == guideStep)
         {
             // Cast to IntroGame, which is not IntroGameNew.
-            IntroGame kIntroGame = Singleton<GameManager>.instance.AppStateManager.GetAppStateBase().GetComponent<LD.APP_STATE_GAME>().GB as IntroGame;
+            IntroGame kIntroGame = Singleton<GameManager>.instance.AppStateManager.GetAppStateBase().GetComponent<APP_STATE_GAME>().GB as IntroGame;
             kIntroGame.ClearGame();
         }
         else if (MaxGuidStep > guideStep)

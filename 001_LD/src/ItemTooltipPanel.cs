@@ -32,13 +32,13 @@ public class ItemTooltipPanel : BasePanel {
 		descTitleLabel.text = TableManager.ParseUICode("Shop_UI_47", true);
 		descLabel.text = LDStringWrapper.GoodsDescriptionParse((int)currencyType, price, id);
 		
-		if (currencyType == (int)eCURRENCY_TYPE.ITEM)
+		if (currencyType == (int)CURRENCY_TYPE.ITEM)
 		{
 			RowDataContainer.ItemList.DataSegment itemData = TableManager.GetItemListByItemID(id);
 			if (itemData != null)
 			{
 				// Training tickets leave the owned-count line blank.
-				if (itemData.ItemType == (int)eITEM_TYPE.TRAINING_TICKET)
+				if (itemData.ItemType == (int)ITEM_TYPE.TRAINING_TICKET)
 				{
 					hasCountLabel.text = string.Empty;
 				}

@@ -389,7 +389,7 @@ public class JewelCarvePanel : BasePanel
                 Singleton<GameManager>.instance.UIManager.SetCurrencyCountLabel(CarveBtnCostLabel, carveGoodsList[count].Currency, price);
                 // The button is registered with the currency check so that CarveClick runs only
                 // when the price can be paid.
-                Util.RegistCurrencyButton(carveGoodsList[0].Currency, price, CarveButton, CarveClick);
+                Util.RegistCurrencyButton(carveGoodsList[0].Currency, price, 0, CarveButton, CarveClick);
                 EnableCarveButton(true);
             }
         }

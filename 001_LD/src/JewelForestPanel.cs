@@ -218,7 +218,7 @@ public class JewelForestPanel : BasePanel {
             tween.ResetToBeginning();
             tween.PlayForward();
 		}
-        NGUITools.PlaySound(Singleton<GameManager>.instance.UIManager.UISoundList[(int)UIManager.UISoundType.GET_REWARD_FOR_ACHIEVEMENT]);
+        NGUITools.PlaySound(Singleton<GameManager>.instance.UIManager.UISoundList[(int)UISound.GetReward]);
     }
 
     public void OnInitializeItem(GameObject go, int wrapIndex, int realIndex)

@@ -356,7 +356,7 @@ public class JewelSuperGradePanel : BasePanel
 
 		// Local data is updated only inside the callback, after the direction panel plays; the
 		// selection is cleared before the panel refreshes so the refreshed list starts empty.
-		Singleton<GameManager>.instance.UIManager.ShowPanel(UI_PANEL.JEWEL_DIRECTION_PANEL, new object[] { JEWEL_PANEL.SUPER_GRADE_PANEL, (System.Action)(()=>{
+		Singleton<GameManager>.instance.UIManager.ShowPanel(UI_PANEL.JEWEL_DIRECTION_PANEL, new object[] { JewelDirectionPanel.TYPE.SUPER_GRADE_UP, (System.Action)(()=>{
 
 			Singleton<GameManager>.instance.NetdataManager.SetAccJewel(ack.jewel);
 			Singleton<GameManager>.instance.NetdataManager.RemoveAccJewel(ack.itemGids);
@@ -382,7 +382,7 @@ public class JewelSuperGradePanel : BasePanel
 	{
 		LD.EFJewelTranscendence.Ack ack = NJson.Decode<LD.EFJewelTranscendence.Ack>(data);
 		
-		Singleton<GameManager>.instance.UIManager.ShowPanel(UI_PANEL.JEWEL_DIRECTION_PANEL, new object[] { JEWEL_PANEL.SUPER_GRADE_PANEL, (System.Action)(()=>{
+		Singleton<GameManager>.instance.UIManager.ShowPanel(UI_PANEL.JEWEL_DIRECTION_PANEL, new object[] { JewelDirectionPanel.TYPE.SUPER_GRADE_UP, (System.Action)(()=>{
 			
 			Singleton<GameManager>.instance.NetdataManager.SetJewelEquip(ack.charGrp, ack.parts, ack.jewel);
 			Singleton<GameManager>.instance.NetdataManager.RemoveAccJewel(ack.itemGids);

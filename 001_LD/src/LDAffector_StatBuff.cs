@@ -125,7 +125,7 @@ public class LDAffector_StatBuff : LDAffector
 
         // With no interval (BuffCode <= 0) the buff applies once on entry; parameters mapping to
         // NONE never apply here.
-        if (TypeConverter.ConvertType(kProperty.Parameter) != TypeConverter.TYPE.NONE && this.fIntervalTime <= 0)
+        if (TypeConverter.ConvertType(kProperty.Parameter) != TypeConverter.TYPE.UNDIFINED && this.fIntervalTime <= 0)
             ApplyBuff();
     }
 

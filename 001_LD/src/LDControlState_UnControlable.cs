@@ -6,7 +6,7 @@ using UnityEngine;
 /// </summary>
 public class LDControlState_UnControlable : LDControlState
 {
-    public TypeConverter.TYPE enCurrentStyle = TypeConverter.TYPE.NONE;
+    public TypeConverter.TYPE enCurrentStyle = TypeConverter.TYPE.UNDIFINED;
     public bool bWasStateEntered = false;
 
     /// <summary>
@@ -97,7 +97,7 @@ public class LDControlState_UnControlable : LDControlState
         }
 
         // NONE leaves both the visuals and the recorded style untouched.
-        if (enAffectionStyle != TypeConverter.TYPE.NONE) {
+        if (enAffectionStyle != TypeConverter.TYPE.UNDIFINED) {
             if (bWasStateEntered || (!bWasStateEntered && bRestored))
             {
                 switch (enAffectionStyle)
@@ -134,7 +134,7 @@ public class LDControlState_UnControlable : LDControlState
                 }
             }
 
-            enCurrentStyle = bRestored == true ? TypeConverter.TYPE.NONE : enAffectionStyle;
+            enCurrentStyle = bRestored == true ? TypeConverter.TYPE.UNDIFINED : enAffectionStyle;
         }
     }
 }

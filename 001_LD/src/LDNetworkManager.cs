@@ -814,12 +814,12 @@ public class LDNetworkManager : NetworkManager
 
 			for (int j = 0; j < allSkilData.Length; ++j)
 			{
-				if (allSkilData[j].SkillType == (int)SKILL_TYPE.ACTIVE)
+				if (allSkilData[j].SkillType == (int)LD.Protocol.Enum.CharSkillTypeInt.Skill)
 				{
 					// Active skills the character has not learned are treated as level 1.
 					LDSkillProperty property = new LDSkillProperty(allSkilData[j].skill_index, target.active.ContainsKey(allSkilData[j].skill_index.ToString()) ? target.active[allSkilData[j].skill_index.ToString()].level : 1);
 
-					if (property.SkillType == (int)NORMAL_ATTACK_SKILL.BASE)
+					if (property.SkillType == (int)SKILL_TYPE.SKILL_NORMALATTACK)
 					{
 						// The first base attack found is kept; a later one replaces it only while
 						// the stored ID is non-zero.
@@ -827,13 +827,13 @@ public class LDNetworkManager : NetworkManager
 						{
 							_normalSkillDic.Add(target.charGrp, property.SkillID);
 						}
-						else if(_normalSkillDic.ContainsKey(target.charGrp) && property.SkillType == (int)NORMAL_ATTACK_SKILL.BASE && _normalSkillDic[target.charGrp] != 0)
+						else if(_normalSkillDic.ContainsKey(target.charGrp) && property.SkillType == (int)SKILL_TYPE.SKILL_NORMALATTACK && _normalSkillDic[target.charGrp] != 0)
 						{
 							_normalSkillDic[target.charGrp] = property.SkillID;
 						}
 					}
 				}
-				else if (allSkilData[j].SkillType == (int)SKILL_TYPE.PASSIVE)
+				else if (allSkilData[j].SkillType == (int)LD.Protocol.Enum.CharSkillTypeInt.Aura)
 				{
 					_passiveSkillDic[ack.slots[i].charGrp].Add(allSkilData[j].skill_index);
 				}
@@ -1300,9 +1300,9 @@ public class LDNetworkManager : NetworkManager
 				_stat.charIdx = _property.ClassID;
 				_stat.level = it.level;
 				_stat.itemAdvance = it.itemAdvance;
-				_stat.attack = (int)Singleton<GameManager>.instance.GamedataManager.GetTotalAttackDamegeDic(it.charGrp, TeamController.FIRST);
-				_stat.damage = (int)Singleton<GameManager>.instance.GamedataManager.GetTotalTakeDamageDic(it.charGrp, TeamController.FIRST);
-				_stat.heal = (int)Singleton<GameManager>.instance.GamedataManager.GetTotalHealDic(it.charGrp, TeamController.FIRST);
+				_stat.attack = (int)Singleton<GameManager>.instance.GamedataManager.GetTotalAttackDamegeDic(it.charGrp, (int)LDPlayerController.EnumTeam.Team_Player);
+				_stat.damage = (int)Singleton<GameManager>.instance.GamedataManager.GetTotalTakeDamageDic(it.charGrp, (int)LDPlayerController.EnumTeam.Team_Player);
+				_stat.heal = (int)Singleton<GameManager>.instance.GamedataManager.GetTotalHealDic(it.charGrp, (int)LDPlayerController.EnumTeam.Team_Player);
 
 				// Living players are checked first, then dead ones; if neither is found, hp and
 				// maxHp stay at their defaults.
@@ -1338,9 +1338,9 @@ public class LDNetworkManager : NetworkManager
 				_stat.charIdx = it.charIdx;
 				_stat.level = it.level;
 				_stat.itemAdvance = it.itemAdvance;
-				_stat.attack = (int)Singleton<GameManager>.instance.GamedataManager.GetTotalAttackDamegeDic(TableManager.GetChar_Evol_ListByClassID(it.charIdx).Evolution_Group_Index, TeamController.SECOND);
-				_stat.damage = (int)Singleton<GameManager>.instance.GamedataManager.GetTotalTakeDamageDic(TableManager.GetChar_Evol_ListByClassID(it.charIdx).Evolution_Group_Index, TeamController.SECOND);
-				_stat.heal = (int)Singleton<GameManager>.instance.GamedataManager.GetTotalHealDic(TableManager.GetChar_Evol_ListByClassID(it.charIdx).Evolution_Group_Index, TeamController.SECOND);
+				_stat.attack = (int)Singleton<GameManager>.instance.GamedataManager.GetTotalAttackDamegeDic(TableManager.GetChar_Evol_ListByClassID(it.charIdx).Evolution_Group_Index, (int)LDPlayerController.EnumTeam.Team_Enemy);
+				_stat.damage = (int)Singleton<GameManager>.instance.GamedataManager.GetTotalTakeDamageDic(TableManager.GetChar_Evol_ListByClassID(it.charIdx).Evolution_Group_Index, (int)LDPlayerController.EnumTeam.Team_Enemy);
+				_stat.heal = (int)Singleton<GameManager>.instance.GamedataManager.GetTotalHealDic(TableManager.GetChar_Evol_ListByClassID(it.charIdx).Evolution_Group_Index, (int)LDPlayerController.EnumTeam.Team_Enemy);
 
 				// The opponent team is read from OtherTeam when present, otherwise from the first
 				// link team.
@@ -1474,7 +1474,7 @@ public class LDNetworkManager : NetworkManager
 			Singleton<GameManager>.instance.NetdataManager.GetPvP().points = pvpEndAck.points;
 			Singleton<GameManager>.instance.NetdataManager.SetGameRewardInfo(pvpEndAck.rewards, 0, 0, 0, 0);
 
-            if(Singleton<GameManager>.instance.NetdataManager.GetGameEndState() == (int)RowDataContainer.GameEndState.BEFORE_PURCHASE_PUSH)
+            if(Singleton<GameManager>.instance.NetdataManager.GetGameEndState() == (int)GameEndState.BEFORE_PURCHASE_PUSH)
             {
 				Singleton<GameManager>.instance.AppStateManager.PopReserveParameters(AppStateManager.APP_STATE.APP_STATE_GAMELOADING);
 				Singleton<GameManager>.instance.AppStateManager.SetReserve(AppStateManager.APP_STATE.APP_STATE_GAMELOADING, "Lobby", UI_PANEL.MAIN_PANEL, GameLoadingPanel.LoadType.TYPE_LOBBY);
@@ -1499,7 +1499,7 @@ public class LDNetworkManager : NetworkManager
                 Singleton<GameManager>.instance.NetdataManager.GetMultiPvP().points = multiPvpEndAck.points;
 				Singleton<GameManager>.instance.NetdataManager.SetGameRewardInfo(multiPvpEndAck.rewards, 0, 0, 0, 0);
 
-				if (Singleton<GameManager>.instance.NetdataManager.GetGameEndState() == (int)RowDataContainer.GameEndState.BEFORE_PURCHASE_PUSH)
+				if (Singleton<GameManager>.instance.NetdataManager.GetGameEndState() == (int)GameEndState.BEFORE_PURCHASE_PUSH)
 				{
 					Singleton<GameManager>.instance.AppStateManager.PopReserveParameters(AppStateManager.APP_STATE.APP_STATE_GAMELOADING);
 					Singleton<GameManager>.instance.AppStateManager.SetReserve(AppStateManager.APP_STATE.APP_STATE_GAMELOADING, "Lobby", UI_PANEL.MAIN_PANEL, GameLoadingPanel.LoadType.TYPE_LOBBY);
@@ -1548,11 +1548,11 @@ public class LDNetworkManager : NetworkManager
 
 					for (int j = 0; j < allSkilData.Length; ++j)
 					{
-						if (allSkilData[j].SkillType == (int)SKILL_TYPE.ACTIVE)
+						if (allSkilData[j].SkillType == (int)LD.Protocol.Enum.CharSkillTypeInt.Skill)
 						{
 							LDSkillProperty property = new LDSkillProperty(allSkilData[j].skill_index, 1);
 
-							if(property.SkillType == (int)NORMAL_ATTACK_SKILL.BASE)
+							if(property.SkillType == (int)SKILL_TYPE.SKILL_NORMALATTACK)
 							{
 								normalSkillDic.Add(charGroupID, property.SkillID);
 							}
@@ -1587,7 +1587,7 @@ public class LDNetworkManager : NetworkManager
 
 			Singleton<GameManager>.instance.NetdataManager.SetGameRewardInfo(endAck.rewards, 0, 0, 0, 0);
 
-			if (Singleton<GameManager>.instance.NetdataManager.GetGameEndState() == (int)RowDataContainer.GameEndState.BEFORE_PURCHASE_PUSH)
+			if (Singleton<GameManager>.instance.NetdataManager.GetGameEndState() == (int)GameEndState.BEFORE_PURCHASE_PUSH)
 			{
 				Singleton<GameManager>.instance.AppStateManager.PopReserveParameters(AppStateManager.APP_STATE.APP_STATE_GAMELOADING);
 				Singleton<GameManager>.instance.AppStateManager.SetReserve(AppStateManager.APP_STATE.APP_STATE_GAMELOADING, "Lobby", UI_PANEL.MAIN_PANEL, GameLoadingPanel.LoadType.TYPE_LOBBY);
@@ -1614,7 +1614,7 @@ public class LDNetworkManager : NetworkManager
 
 			// On a win, characters whose level rose are collected to drive level-up effects; the
 			// stored level is compared before any later update.
-			if (ack.success == (int)RowDataContainer.WIN_OR_LOSE.WIN)
+			if (ack.success == (int)WIN_OR_LOSE.WIN)
 			{
 				List<int> upCharGroup = new List<int>();
 				for(int i = 0; i < ack.characters.Count; ++i)
@@ -1655,19 +1655,19 @@ public class LDNetworkManager : NetworkManager
 				// loaded.
 				if ((Singleton<GameManager>.instance.AppStateManager.stateBase as APP_STATE_GAME).GB.IsGameClear())
 				{
-					if (dungeonMode == (int)RowDataContainer.GAME_MODE.NORMAL)
+					if (dungeonMode == (int)GAME_MODE.NORMAL)
 					{
 						Singleton<GameManager>.instance.UIManager.ShowPanel(UI_PANEL.STAGE_FAIL_PANEL, new object[] { ack });
                     }
-					else if (dungeonMode == (int)RowDataContainer.GAME_MODE.TOWER)
+					else if (dungeonMode == (int)GAME_MODE.TOWER)
 					{
 						Singleton<GameManager>.instance.UIManager.ShowPanel(UI_PANEL.STAGE_FAIL_PANEL, new object[] { ack });
 					}
-					else if (dungeonMode == (int)RowDataContainer.GAME_MODE.WEEKLY)
+					else if (dungeonMode == (int)GAME_MODE.WEEKLY)
 					{
 						Singleton<GameManager>.instance.UIManager.ShowPanel(UI_PANEL.STAGE_FAIL_PANEL, new object[] { ack });
 					}
-                    else if (dungeonMode == (int)RowDataContainer.GAME_MODE.ST_DUNGEON)
+                    else if (dungeonMode == (int)GAME_MODE.ST_DUNGEON)
                     {
 						Singleton<GameManager>.instance.UIManager.ShowPanel(UI_PANEL.STAGE_FAIL_PANEL, new object[] { ack });
 					}
@@ -1691,7 +1691,7 @@ public class LDNetworkManager : NetworkManager
 		Singleton<GameManager>.instance.NetdataManager.GetMultiPvP().points = multiPvpDrawAck.points;
 		Singleton<GameManager>.instance.NetdataManager.SetGameRewardInfo(multiPvpDrawAck.rewards, 0, 0, 0, 0);
 
-		if (Singleton<GameManager>.instance.NetdataManager.GetGameEndState() == (int)RowDataContainer.GameEndState.BEFORE_PURCHASE_PUSH)
+		if (Singleton<GameManager>.instance.NetdataManager.GetGameEndState() == (int)GameEndState.BEFORE_PURCHASE_PUSH)
 		{
 			Singleton<GameManager>.instance.AppStateManager.PopReserveParameters(AppStateManager.APP_STATE.APP_STATE_GAMELOADING);
 			Singleton<GameManager>.instance.AppStateManager.SetReserve(AppStateManager.APP_STATE.APP_STATE_GAMELOADING, "Lobby", UI_PANEL.MAIN_PANEL, GameLoadingPanel.LoadType.TYPE_LOBBY);
@@ -1736,7 +1736,7 @@ public class LDNetworkManager : NetworkManager
 
 		if ((Singleton<GameManager>.instance.AppStateManager.stateBase as APP_STATE_GAME).GB.IsGameClear())
 		{
-			Singleton<GameManager>.instance.UIManager.ShowPanel(UI_PANEL.RESULT_PANEL, new object[] { (int)RowDataContainer.GAME_MODE.GUILD_DUNGEON, ack });
+			Singleton<GameManager>.instance.UIManager.ShowPanel(UI_PANEL.RESULT_PANEL, new object[] { (int)GAME_MODE.GUILD_DUNGEON, ack });
 		}
 		else
 		{
@@ -1786,7 +1786,7 @@ public class LDNetworkManager : NetworkManager
 
 	void ValuePotionCehck()
     {
-		if (Singleton<GameManager>.instance.GamedataManager.GetDungeonMode() == (int)RowDataContainer.GAME_MODE.NORMAL)
+		if (Singleton<GameManager>.instance.GamedataManager.GetDungeonMode() == (int)GAME_MODE.NORMAL)
 		{
 			var info = Singleton<GameManager>.instance.NetdataManager.GetStageByDungeonID(Singleton<GameManager>.instance.GamedataManager.GetLastSelectDungeonStageData().DungeonData.DungeonID);
 			// A first clear is reported when the stage order is beyond the stored stages count.
@@ -1796,7 +1796,7 @@ public class LDNetworkManager : NetworkManager
 				ValuePotionManager.TrackEvent("STAGE_FIRST_CLEAR", Singleton<GameManager>.instance.GamedataManager.GetLastSelectDungeonStageData().StageData.StageID);
 			}
 		}
-		else if (Singleton<GameManager>.instance.GamedataManager.GetDungeonMode() == (int)RowDataContainer.GAME_MODE.TOWER)
+		else if (Singleton<GameManager>.instance.GamedataManager.GetDungeonMode() == (int)GAME_MODE.TOWER)
 		{
 			var info = Singleton<GameManager>.instance.NetdataManager.GetTowerByDungeonID(Singleton<GameManager>.instance.GamedataManager.GetLastSelectDungeonStageData().DungeonData.DungeonID);
 			if (info == null ||
@@ -1831,12 +1831,12 @@ public class LDNetworkManager : NetworkManager
 		{
 			// A new stage is added only when the selected stage is beyond the stored count; a
 			// replay keeps the higher star value.
-			var beforeData = Singleton<GameManager>.instance.NetdataManager.GetStageByDungeonID(Singleton<GameManager>.instance.GamedataManager.GetSelectDungeonData((int)RowDataContainer.GAME_MODE.NORMAL).DungeonID);
+			var beforeData = Singleton<GameManager>.instance.NetdataManager.GetStageByDungeonID(Singleton<GameManager>.instance.GamedataManager.GetSelectDungeonData((int)GAME_MODE.NORMAL).DungeonID);
 			
 			if (beforeData == null)
 			{
 				beforeData = new LD.Dungeon();
-				beforeData.dgIdx = (int)Singleton<GameManager>.instance.GamedataManager.GetSelectDungeonData((int)RowDataContainer.GAME_MODE.NORMAL).DungeonID;
+				beforeData.dgIdx = (int)Singleton<GameManager>.instance.GamedataManager.GetSelectDungeonData((int)GAME_MODE.NORMAL).DungeonID;
 
 				LD.Dungeon.Stage stage = new Dungeon.Stage();
 				stage.stars = endAck.stars;
@@ -1845,7 +1845,7 @@ public class LDNetworkManager : NetworkManager
 				StageInfo.DataSegment nextStageData = TableManager.GetStageInfoByDungeonIDStageOrder(beforeData.dgIdx, beforeData.stages.Count + 1);
 				Singleton<GameManager>.instance.GamedataManager.SetLastEnterNormalStageID(nextStageData.StageID.ToString());
 			}
-			else if (beforeData.stages.Count < Singleton<GameManager>.instance.GamedataManager.GetSelectStage((int)RowDataContainer.GAME_MODE.NORMAL).StageOrder)			
+			else if (beforeData.stages.Count < Singleton<GameManager>.instance.GamedataManager.GetSelectStage((int)GAME_MODE.NORMAL).StageOrder)			
 			{
 				LD.Dungeon.Stage stage = new LD.Dungeon.Stage();
 				stage.stars = endAck.stars;
@@ -1855,7 +1855,7 @@ public class LDNetworkManager : NetworkManager
 				// the next dungeon.
 				if (beforeData.stages.Count == Util.MaxStageCount(beforeData.dgIdx))
 				{
-                    long dungeonID = Util.GetNextDungeonID(beforeData.dgIdx, (int)RowDataContainer.GAME_MODE.NORMAL);
+                    long dungeonID = Util.GetNextDungeonID(beforeData.dgIdx, (int)GAME_MODE.NORMAL);
 					StageInfo.DataSegment nextStageData = TableManager.GetStageInfoByDungeonIDStageOrder(dungeonID, 1);
 					Singleton<GameManager>.instance.GamedataManager.SetLastEnterNormalStageID(nextStageData.StageID.ToString());
 				}
@@ -1868,7 +1868,7 @@ public class LDNetworkManager : NetworkManager
 			else
 			{
 				// Stage order starts at 1, so order 3 is list index 2.
-				int stageIndex = Singleton<GameManager>.instance.GamedataManager.GetSelectStage((int)RowDataContainer.GAME_MODE.NORMAL).StageOrder - 1;
+				int stageIndex = Singleton<GameManager>.instance.GamedataManager.GetSelectStage((int)GAME_MODE.NORMAL).StageOrder - 1;
 				beforeData.stages[stageIndex].stars = beforeData.stages[stageIndex].stars < endAck.stars ? endAck.stars : beforeData.stages[stageIndex].stars;
 			}
 
@@ -1883,7 +1883,7 @@ public class LDNetworkManager : NetworkManager
 		// Sub Stage
 		if (endAck.success == 1)
 		{
-			Singleton<GameManager>.instance.NetdataManager.SetTowerByClearIdx_Count_Charge(Singleton<GameManager>.instance.GamedataManager.GetSelectDungeonData((int)RowDataContainer.GAME_MODE.TOWER).DungeonID, endAck.clearIdx, endAck.count, endAck.charge, endAck.stars);
+			Singleton<GameManager>.instance.NetdataManager.SetTowerByClearIdx_Count_Charge(Singleton<GameManager>.instance.GamedataManager.GetSelectDungeonData((int)GAME_MODE.TOWER).DungeonID, endAck.clearIdx, endAck.count, endAck.charge, endAck.stars);
 		}
 	}
 
@@ -1940,7 +1940,7 @@ public class LDNetworkManager : NetworkManager
 		ImmortalStageOrder = stageOrder;
 		RecieveRetryBuyEndCallback = recieveRetryBuyEndCallback;
 		// The first goods in the restart category sets the currency and price.
-		var goods = TableManager.GetGoodsByCategory((int)RowDataContainer.ShopCategory.Immortal_ReStart)[0];
+		var goods = TableManager.GetGoodsByCategory((int)GOODS_CATEGORY.IMMORTAL_RESTART)[0];
 		var currency = goods.Currency;
 		var price = Singleton<GameManager>.instance.NetdataManager.GetGoodsPrice(goods);
 
@@ -1982,7 +1982,7 @@ public class LDNetworkManager : NetworkManager
 		// The order stored in ImmortalRetryBuy tells which run the reply belongs to; a second call
 		// before the reply replaces it.
 		Singleton<GameManager>.instance.NetdataManager.GetImmortalInfo(ImmortalStageOrder).retry = ack.retry;
-		Singleton<GameManager>.instance.NetdataManager.GetImmortalInfo(ImmortalStageOrder).state = (int)RowDataContainer.ImmortalState.END;
+		Singleton<GameManager>.instance.NetdataManager.GetImmortalInfo(ImmortalStageOrder).state = (int)IMMORTAL_STATE.END;
 
         if (RecieveRetryBuyEndCallback != null)
         {
@@ -2016,7 +2016,7 @@ public class LDNetworkManager : NetworkManager
 		if (Singleton<GameManager>.instance.NetdataManager.GetResetDate().AddDays(1) < Singleton<GameManager>.instance.NetdataManager.GetServerTime() && bReceiveData == true)
 		{
 			// Daily values are reset locally before the server call returns.
-			Singleton<GameManager>.instance.NetdataManager.GetAccount().pvp.ticket = (int)RowDataContainer.TableManager.GetFixCByParameter("PVP_DAY_ENTER_COUNT").Value;
+			Singleton<GameManager>.instance.NetdataManager.GetAccount().pvp.ticket = (int)TableManager.GetFixCByParameter("PVP_DAY_ENTER_COUNT").Value;
 			Singleton<GameManager>.instance.NetdataManager.GetFriendsList().dayDelNum = 0;
 
 			// api 재호출
@@ -2139,7 +2139,7 @@ public class LDNetworkManager : NetworkManager
 		EventListener.TriggerEvent("VipBoxGetGoodsCallback");
 	}
 
-	public void ShopGetGoodsReqByCategoryGroup(int categoryGroup, int isRefresh)
+	public void ShopGetGoodsReqByCategoryGroup(int categoryGroup, int isRefresh = 0)
 	{
 		RowDataContainer.ShopCategory.DataSegment[] categoryList = TableManager.GetShopCategoryByCategoryGroup(categoryGroup);
 
@@ -2166,12 +2166,12 @@ public class LDNetworkManager : NetworkManager
 
 		// Receiving a hidden category's goods clears its fetch flag so the list is not requested
 		// again.
-		if(ack.category == (int)ShopCategory.Hidden_CBT)
+		if(ack.category == (int)GOODS_CATEGORY.HIDDEN_SHOP)
         {
 			Singleton<GameManager>.instance.GamedataManager.isAbleGetHiddenGoodsList = false;
         }
 
-		if (ack.category == (int)ShopCategory.Hidden_Dark)
+		if (ack.category == (int)GOODS_CATEGORY.DARK_SHOP)
 		{
 			Singleton<GameManager>.instance.GamedataManager.isAbleGetDarkGoodsList = false;
 		}
@@ -2225,14 +2225,14 @@ public class LDNetworkManager : NetworkManager
 		            }
                     
 					// Diamond gift goods open the present popup instead of buying directly.
-					if(data.Category == (int)ShopCategory.Diamond_Gift)
+					if(data.Category == (int)GOODS_CATEGORY.GIFT)
 					{
 						Singleton<GameManager>.instance.UIManager.ShowPanel(UI_PANEL.PRESENT_POPUP_PANEL, data);
 					}
 					else
                     {
 						LD.EFIAPCheckGoods.Req req = new LD.EFIAPCheckGoods.Req();
-						RowDataContainer.Market.DataSegment marketData = RowDataContainer.TableManager.GetMarketByGoodsIDAndMarketType(data.Index);
+						RowDataContainer.Market.DataSegment marketData = TableManager.GetMarketByGoodsIDAndMarketType(data.Index);
 						req.productId = marketData.ProductID;
 						IAPCheckGoodsReqFunc(req);
 					}
@@ -2288,7 +2288,7 @@ public class LDNetworkManager : NetworkManager
 			// Sale shop purchases pass reward type 3 and the sale show mode so rewards appear as
 			// sale gains.
 			reward_type = 3;
-			Singleton<GameManager>.instance.NetdataManager.SetGameRewardInfo(ack.gains, reward_type, 0, (int)RowDataContainer.SHOWMODE.SHOWMODE_SALE, 0);
+			Singleton<GameManager>.instance.NetdataManager.SetGameRewardInfo(ack.gains, reward_type, 0, (int)SHOWMODE.SHOWMODE_SALE, 0);
 		}
 		else
 		{

@@ -387,7 +387,7 @@ public class LDPawn : Pawn, IInputObject
         }
     }
 
-	public virtual void ApplyDamageEffect(float fBrightness, float fBulletTime)
+	public virtual void ApplyDamageEffect(float fBrightness = 0.7f, float fBulletTime = 0.1f)
 	{
 		// Unity cannot start a coroutine on an inactive object, so hits on a hidden character give
 		// no flash and no sound.

@@ -355,7 +355,7 @@ public class LDPawnStatInfo : PawnStatInfo
             case TypeConverter.TYPE.BLIND:
                 // Conditions are kept as OR-ed bit flags in CurrentCondition. Applying the same
                 // condition twice sets the same bit once, so there is no stack count.
-                CurrentCondition |= (int)CONDITION_TYPE.CDITION_BLIND;
+                CurrentCondition |= (int)CONDITION_TYPE.CONDITION_BLIND;
                 break;
             case TypeConverter.TYPE.CONFUSION:
                 CurrentCondition |= (int)CONDITION_TYPE.CONDITION_CONFUSION;
@@ -367,10 +367,10 @@ public class LDPawnStatInfo : PawnStatInfo
                 CurrentCondition |= (int)CONDITION_TYPE.CONDITION_IMMORTAL;
                 break;
             case TypeConverter.TYPE.DAMAGE_IMMUNE:
-                CurrentCondition |= (int)CONDITION_TYPE.CONDITION_NODAMAGE;
+                CurrentCondition |= (int)CONDITION_TYPE.CONDITION_DAMAGE_IMMUNE;
                 break;
             case TypeConverter.TYPE.TO_ATTRIBUTE_WEAKEN:
-                CurrentCondition |= (int)CONDITION_TYPE.CONDITION_DEBUFF;
+                CurrentCondition |= (int)CONDITION_TYPE.CONDITION_ATTRIBUTE_WEAKEN;
                 break;
         }
     }
@@ -384,7 +384,7 @@ public class LDPawnStatInfo : PawnStatInfo
             case TypeConverter.TYPE.BLIND:
                 // Clearing removes the bit outright. If two sources applied the same condition,
                 // removing it for one removes it for both.
-                CurrentCondition &= ~(int)CONDITION_TYPE.CDITION_BLIND;
+                CurrentCondition &= ~(int)CONDITION_TYPE.CONDITION_BLIND;
                 break;
             case TypeConverter.TYPE.CONFUSION:
                 CurrentCondition &= ~(int)CONDITION_TYPE.CONDITION_CONFUSION;
@@ -396,10 +396,10 @@ public class LDPawnStatInfo : PawnStatInfo
                 CurrentCondition &= ~(int)CONDITION_TYPE.CONDITION_IMMORTAL;
                 break;
             case TypeConverter.TYPE.DAMAGE_IMMUNE:
-                CurrentCondition &= ~(int)CONDITION_TYPE.CONDITION_NODAMAGE;
+                CurrentCondition &= ~(int)CONDITION_TYPE.CONDITION_DAMAGE_IMMUNE;
                 break;
             case TypeConverter.TYPE.TO_ATTRIBUTE_WEAKEN:
-                CurrentCondition &= ~(int)CONDITION_TYPE.CONDITION_DEBUFF;
+                CurrentCondition &= ~(int)CONDITION_TYPE.CONDITION_ATTRIBUTE_WEAKEN;
                 break;
         }
     }

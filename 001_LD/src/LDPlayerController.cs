@@ -154,7 +154,7 @@ public class LDPlayerController : LDController
 	{
 		base.OnPossess(kPossessPawn);
 		ldPawn = (LDPawn)kPossesedPawn;
-		TargetAgent = TargetGenerator.GenerateTarget("TARGET_NEAR_FOE");
+		TargetAgent = TargetGenerator.GenerateTarget("TARGET_NEAR_FOE", 1);
 	}
 
 	public virtual void Init(TeamController tController)
@@ -198,7 +198,7 @@ public class LDPlayerController : LDController
 			uSA.ValidateCondition();
 			// A non-empty effect condition marks a skill with a cutscene, which also shows the
 			// team 1 skill banner.
-			string effectCondition = uSA.ValidateInstaceEffectCondition(isValidate: false);
+			string effectCondition = uSA.ValidateInstaceEffectCondition(false);
 			bool bHasEffect = false;
 			if (!string.IsNullOrEmpty(effectCondition) && effectCondition != string.Empty)
 			{
@@ -260,7 +260,7 @@ public class LDPlayerController : LDController
 						// others finish on their own.
 						if (lDSkillEntity.ltSpawnedProjectiles.Count <= 0 && !lDSkillEntity.bContinuous)
 						{
-							lDSkillEntity.SetSequentialState(SkillEntity.StateType.State_Ready, say: true);
+							lDSkillEntity.SetSequentialState(SkillEntity.StateType.State_Ready, true);
 						}
 					}
 				}
@@ -329,7 +329,7 @@ public class LDPlayerController : LDController
 				overlayEffect.enabled = true;
 				overlayEffect.CreateOverlayCamera();
 				overlayEffect.AddSubject(ldPawn.gameObject);
-				overlayEffect.SetUpdateTransformFromMain(isSetTransfromFromMain: false);
+				overlayEffect.SetUpdateTransformFromMain(false);
 				// Sets the global pause flag; EndSkillDirection clears it only when no option
 				// panel is open and an opposing team exists.
 				Singleton<GameManager>.instance.GamedataManager.GetGameData().bPause = true;
@@ -404,7 +404,7 @@ public class LDPlayerController : LDController
 		FXSpotOverlayCamera overlayEffect = GetOverlayEffect();
 		if (overlayEffect != null)
 		{
-			overlayEffect.SetUpdateTransformFromMain(isSetTransfromFromMain: true);
+			overlayEffect.SetUpdateTransformFromMain(true);
 			// Targets are added to the overlay only now; ones destroyed since the start are
 			// skipped.
 			GameObject[] affectors = ltDirectionAffectors.ToArray();
@@ -1302,7 +1302,7 @@ public class LDPlayerController : LDController
 		return fResultDamage;
 	}
 
-	public void PlayDie(int iKillerGroupIdx, long lKillerSkillID)
+	public void PlayDie(int iKillerGroupIdx = 0, long lKillerSkillID = 0L)
 	{
 		// An OnDieCheck that returns false cancels the death, e.g. for revive-type effects handled
 		// by the listener.

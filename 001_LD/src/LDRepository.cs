@@ -90,7 +90,7 @@ public class LDRepository
 	public bool CheckValidation()
 	{
 		// 던전 플레이 모드 테스트 플레이시 셋 검증 무시. iOS 셋 체크 무시.
-		if( DungeonMode.TestPlay == Singleton<GameManager>.instance.GamedataManager.GetDungeonMode() ||
+		if( GAME_MODE.TEST_PLAY == Singleton<GameManager>.instance.GamedataManager.GetDungeonMode() ||
 			RuntimePlatform.IPhonePlayer == Application.platform )
 		{
 			return true;

@@ -14,6 +14,23 @@ public class LDSkillProperty : SkillProperty
         Type_NormAttack     = 2,
     }
 
+    /// <summary>
+    /// Skills_Apply.Type values: an active skill, or the normal attack that supports the others.
+    /// </summary>
+    public enum Type
+    {
+        SKILL_TYPE_ACTIVE   = 1,
+        SKILL_TYPE_SUPPORT  = 2,
+    }
+
+    /// <summary>
+    /// Active is both the Skills_Apply.Type and the Char_Skill.SkillType of an active skill.
+    /// </summary>
+    public enum EnumSkillType
+    {
+        Active              = 1,
+    }
+
     public long SkillID = 0;
     public int Level;
     public long ApplyID = 0;

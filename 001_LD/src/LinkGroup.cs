@@ -139,9 +139,9 @@ public class LinkGroup : MonoBehaviour {
 				// Grade 3 and up gets the elite bar. Grade 4 and up can also become boss, and only
 				// the highest such grade wins; ties keep the first one met.
 				if(linkInfoContainer[LinkNo][i].Monster_Grade >= 3)
-					newEnemy.SetPlayerInfoUI(Const.UI_OBJECT.ELITE_PAWN_INFO_UI);
+					newEnemy.SetPlayerInfoUI(UI_OBJECT.ELITE_PAWN_INFO_UI);
 				else
-					newEnemy.SetPlayerInfoUI(Const.UI_OBJECT.ENEMY_PAWN_INFO_UI);
+					newEnemy.SetPlayerInfoUI(UI_OBJECT.ENEMY_PAWN_INFO_UI);
 
 				if(linkInfoContainer[LinkNo][i].Monster_Grade >= 4 && nBossGrade < linkInfoContainer[LinkNo][i].Monster_Grade)
 				{
@@ -163,7 +163,7 @@ public class LinkGroup : MonoBehaviour {
 		BossPlayerController = bossPlayerController;
 		if(BossPlayerController != null)
 		{
-			BossPlayerController.SetPlayerInfoUI(Const.UI_OBJECT.BOSS_PAWN_INFO_UI);
+			BossPlayerController.SetPlayerInfoUI(UI_OBJECT.BOSS_PAWN_INFO_UI);
 		}
 	}
 
@@ -251,9 +251,9 @@ public class LinkGroup : MonoBehaviour {
 				newEnemy.OnPossess(newCharacter.GetComponent<Pawn>());
 
 				if(linkInfoContainer[LinkNo][i].Grade >= 3)
-					newEnemy.SetPlayerInfoUI(Const.UI_OBJECT.ELITE_PAWN_INFO_UI);
+					newEnemy.SetPlayerInfoUI(UI_OBJECT.ELITE_PAWN_INFO_UI);
 				else
-					newEnemy.SetPlayerInfoUI(Const.UI_OBJECT.ENEMY_PAWN_INFO_UI);
+					newEnemy.SetPlayerInfoUI(UI_OBJECT.ENEMY_PAWN_INFO_UI);
 				
 				if(linkInfoContainer[LinkNo][i].Grade >= 4 && nBossGrade < linkInfoContainer[LinkNo][i].Grade)
 				{
@@ -271,7 +271,7 @@ public class LinkGroup : MonoBehaviour {
 		BossPlayerController = bossPlayerController;
 		if(BossPlayerController != null)
 		{
-			BossPlayerController.SetPlayerInfoUI(Const.UI_OBJECT.BOSS_PAWN_INFO_UI);
+			BossPlayerController.SetPlayerInfoUI(UI_OBJECT.BOSS_PAWN_INFO_UI);
 		}
 	}
 
@@ -398,7 +398,7 @@ public class LinkGroup : MonoBehaviour {
 					if(belowEvolutionSkillsAry[n].SkillType == 1)
 					{
 						LDSkillProperty targetSkillProperty = new LDSkillProperty(belowEvolutionSkillsAry[n].skill_index, 1);
-	                    if(targetSkillProperty.SkillType == (int)Const.SkillType.NORMAL)
+	                    if(targetSkillProperty.SkillType == (int)SKILL_TYPE.SKILL_NORMALATTACK)
 						{
 							skillProperty = targetSkillProperty;
 							break;
@@ -453,7 +453,7 @@ public class LinkGroup : MonoBehaviour {
 				newEnemy.GetLDPawnStat().Gid = pvpData.gid;
 				newEnemy.OnPossess(newCharacter.GetComponent<Pawn>());
 
-				newEnemy.SetPlayerInfoUI(Const.UI_OBJECT.ENEMY_PAWN_INFO_UI);
+				newEnemy.SetPlayerInfoUI(UI_OBJECT.ENEMY_PAWN_INFO_UI);
 				
 				newEnemy.GetLDPawn().kLocaleChunk.TextureCache();
 
@@ -461,7 +461,7 @@ public class LinkGroup : MonoBehaviour {
                 newEnemy.bUseAutoSkill = true;
 				
 				// 팀 대전(배치, 방어력 공격력 연산, 체력 배율)
-				if (Singleton<GameManager>.instance.GamedataManager.GetDungeonMode() == (int)Const.DUNGEON_MODE.TEAM_PVP)
+				if (Singleton<GameManager>.instance.GamedataManager.GetDungeonMode() == (int)GAME_MODE.MULTI_PVP)
 				{
 					newEnemy.GetLDPawnStat().ApplyData(TypeConverter.TYPE.HP, newEnemy.GetLDPawnStat().GetMaxHP() * TableManager.GetFixCByParameter("TEAMPVP_HP_CONSTANT").Value, false);
 					newEnemy.GetLDPawnStat().ApplyData(TypeConverter.TYPE.ATK, newEnemy.GetLDPawnStat().GetAttackDamage() * TableManager.GetFixCByParameter("TEAMPVP_ATK_CONSTANT").Value, false);
@@ -534,7 +534,7 @@ public class LinkGroup : MonoBehaviour {
 	{
 		// In the tutorial, every monster's HP is pinned to the friend-monster health every frame,
 		// so they cannot be worn down.
-		if(Singleton<GameManager>.instance.GamedataManager.GetDungeonMode() == (int)Const.DUNGEON_MODE.TUTORIAL)
+		if(Singleton<GameManager>.instance.GamedataManager.GetDungeonMode() == (int)GAME_MODE.TUTORIAL)
 		{
 			// Iterates a copy because the list may change while this loop runs.
 			foreach(LDPlayerController p in LinkTeam.PlayerList.ToArray())
@@ -621,7 +621,7 @@ public class LinkGroup : MonoBehaviour {
             for (int i = 0; i < LinkTeam.PlayerList.Count; ++i)
             {
                 LinkTeam.PlayerList[i].GetLDPawnStat().HP = 0;
-                LinkTeam.PlayerList[i].PlayDie((int)Const.Faction.FRIEND, 0);
+                LinkTeam.PlayerList[i].PlayDie((int)LDPlayerController.EnumTeam.Team_Player, 0);
             }
         }
 

@@ -54,7 +54,7 @@ public class LoginPanel : BasePanel
 
         // A guest ID is prefilled from the last successful login, with "ID" as the placeholder
         // when none has been saved.
-        if (SDK_PLATFORM_TYPE.GUEST == Singleton<GameManager>.instance.CurPlatformType)
+        if (SDK_PLATFORM_TYPE.PRIVITIA == Singleton<GameManager>.instance.CurPlatformType)
         {
             string lastLoginUserID = PlayerPrefs.GetString("LastLoginID", "ID");
             idInput.value = lastLoginUserID;
@@ -147,7 +147,7 @@ public class LoginPanel : BasePanel
     {
         Debug.Log("SendUserLogin");
 
-        if (SDK_PLATFORM_TYPE.GUEST == Singleton<GameManager>.instance.CurPlatformType)
+        if (SDK_PLATFORM_TYPE.PRIVITIA == Singleton<GameManager>.instance.CurPlatformType)
         {
             // Guest IDs must be at least two characters and must not be the placeholder. Line
             // breaks are removed, since the input field can add them on submit.

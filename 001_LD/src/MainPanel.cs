@@ -527,7 +527,7 @@ public class MainPanel : BasePanel
 			}
 			break;
 		case BTN_TYPE.WEEKLY_GACHA:
-			int left = Singleton<GameManager>.instance.NetdataManager.GetVipInfoLeftValue((int)GOODS_TYPE.GOODS_TYPE_BUY_LEVEL_5X);
+			int left = Singleton<GameManager>.instance.NetdataManager.GetVipInfoLeftValue((int)GOODS_CATEGORY.BUY_LEVEL_5X);
 			if (left > 0)
 				return true;
 			break;
@@ -536,13 +536,13 @@ public class MainPanel : BasePanel
 			bool tmpNewLabel = false;
 			// The free-gold badge needs both a remaining count and an expired cooldown. Timed
 			// diamonds alone also count, but only after the lucky-shop button is unlocked.
-			if(Singleton<GameManager>.instance.NetdataManager.GetVipInfoLeftValue ((int)GOODS_TYPE.GOODS_TYPE_FREE_GOLD) > 0 &&
+			if(Singleton<GameManager>.instance.NetdataManager.GetVipInfoLeftValue ((int)GOODS_CATEGORY.GOLD) > 0 &&
 			Singleton<GameManager>.instance.NetdataManager.GetFreeGoldOpenLeftTime() <= 0)
 				tmpNewLabel = true;
 
 			if (Singleton<GameManager> .instance.TutorialManager. IsUseableButton(TUTORIAL_CHECK_BUTTON.LUCKY_SHOP_GOLD_BUTTON, false) )
 			{
-				if(tmpNewLabel || Singleton<GameManager>.instance.NetdataManager.GetVipInfoLeftValue ((int)GOODS_TYPE.GOODS_TYPE_TIME_DIA) > 0)
+				if(tmpNewLabel || Singleton<GameManager>.instance.NetdataManager.GetVipInfoLeftValue ((int)GOODS_CATEGORY.TIME_DIA) > 0)
 					return true;
 			}
 			break;
@@ -552,10 +552,10 @@ public class MainPanel : BasePanel
 			// goods timer at 0 or any hidden or dark goods list being available turns it on.
 			if (Singleton<GameManager>.instance.NetdataManager.GetAccount().level < (int)TableManager.GetFixCByParameter("SHOP_LABEL_OPEN").Value)
 				return false;
-			if (Singleton<GameManager>.instance.NetdataManager.GetVipInfoLeftTime((int)GOODS_TYPE.GOODS_TYPE_BUY_LEVEL_10X) <= 0 ||
-				Singleton<GameManager>.instance.NetdataManager.GetVipInfoLeftTime((int)GOODS_TYPE.GOODS_TYPE_TIME_DIA) <= 0 ||
-				Singleton<GameManager>.instance.NetdataManager.GetVipInfoLeftTime((int)GOODS_TYPE.GOODS_TYPE_FREE_GOLD) <= 0 ||
-				Singleton<GameManager>.instance.NetdataManager.GetVipInfoLeftTime((int)GOODS_TYPE.GOODS_TYPE_FREE_DIA) <= 0 ||
+			if (Singleton<GameManager>.instance.NetdataManager.GetVipInfoLeftTime((int)GOODS_CATEGORY.BUY_LEVEL_10X) <= 0 ||
+				Singleton<GameManager>.instance.NetdataManager.GetVipInfoLeftTime((int)GOODS_CATEGORY.TIME_DIA) <= 0 ||
+				Singleton<GameManager>.instance.NetdataManager.GetVipInfoLeftTime((int)GOODS_CATEGORY.GOLD) <= 0 ||
+				Singleton<GameManager>.instance.NetdataManager.GetVipInfoLeftTime((int)GOODS_CATEGORY.FREE_DIA) <= 0 ||
 				Singleton<GameManager>.instance.GamedataManager.isAbleGetHiddenGoodsList == true|| Singleton<GameManager>.instance.GamedataManager.isAbleGetDarkGoodsList == true)
 				return true;
 			break;
@@ -657,7 +657,7 @@ public class MainPanel : BasePanel
 		}
 		else if (BtnArr[BTN_TYPE.SHOP] == go)
 		{
-			Singleton<GameManager>.instance.UIManager.ShowPanel (UI_PANEL.SHOP_PANEL, SHOP_TYPE.SHOP_TYPE_DIA);
+			Singleton<GameManager>.instance.UIManager.ShowPanel (UI_PANEL.SHOP_PANEL, SHOP_CATEGORY_GROUP.DIA);
 		}
 		else if (BtnArr[BTN_TYPE.LUCKY_SHOP] == go)
 		{
@@ -955,7 +955,7 @@ public class MainPanel : BasePanel
 		if(Singleton<GameManager>.instance.NetdataManager.GetJoinClan().gid == 0)
 			return;
 
-		if (Singleton<GameManager>.instance.NetdataManager.GetJoinClan().grade == (int)CHAT_CLAN_MEMBER_GRADE.JOIN_WAITE)
+		if (Singleton<GameManager>.instance.NetdataManager.GetJoinClan().grade == (int)LD.Clan.eMemGrade.eGRD_WAIT)
 			return;
 
 		// Clan stages are fetched once and cached in NetdataManager; later checks use the cache.
@@ -996,8 +996,8 @@ public class MainPanel : BasePanel
 		}
 
 		// Only ACCESS and SUB_MASTER grades look up the join waiting list.
-		if (Singleton<GameManager>.instance.NetdataManager.GetJoinClan().grade == (int)CHAT_CLAN_MEMBER_GRADE.ACCESS ||
-		    Singleton<GameManager>.instance.NetdataManager.GetJoinClan().grade == (int)CHAT_CLAN_MEMBER_GRADE.SUB_MASTER)
+		if (Singleton<GameManager>.instance.NetdataManager.GetJoinClan().grade == (int)LD.Clan.eMemGrade.eGRD_MASTER ||
+		    Singleton<GameManager>.instance.NetdataManager.GetJoinClan().grade == (int)LD.Clan.eMemGrade.eGRD_ADMIN)
 		{
 			LD.EFClanInfoGet.Req req = new LD.EFClanInfoGet.Req();
 			req.clanGid = Singleton<GameManager>.instance.NetdataManager.GetJoinClan().gid;
@@ -1201,7 +1201,7 @@ public class MainPanel : BasePanel
 					// The reserved panel is reopened only when the last text row has NextStep == 1
 					// and the panel is not CHARACTER_PANEL. Reopening it also suppresses the
 					// end-game event popup below.
-					if (data != null && data.NextStep == 1 && (UI_PANEL)ReserveParameters[0] != UI_PANEL.CHARACTER_PANEL) {
+					if (data != null && data.NextStep == 1 && (UI_PANEL)ReserveParameters[0] != UI_PANEL.CHARACTER_LIST_PANEL) {
 						bCheckEvent = true;
 						if (ReserveParameters.Length > 1)
 							Singleton<GameManager>.instance.UIManager.ShowPanel ((UI_PANEL)ReserveParameters [0], ReserveParameters [1]);

@@ -39,7 +39,7 @@ public class MileageHelpPopupPanel : BasePanel
 			// If the shop is already open, closing this popup returns the user to it instead of
 			// opening a second one.
 			if (Singleton<GameManager>.instance.UIManager.GetPanel(UI_PANEL.SHOP_PANEL) == null)
-                Util.ShowCurrencyShop(Currency.DIA);
+                Util.ShowCurrencyShop(CURRENCY_TYPE.DIA);
 			else
 				CloseClick();
 		};

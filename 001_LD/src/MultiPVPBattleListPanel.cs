@@ -36,9 +36,9 @@ public class MultiPVPBattleListPanel : BasePanel
 		int teamBattlePoint = 0;
 		GameDataManager gamedataManager = Singleton<GameManager>.instance.GamedataManager;
 
-		// Runs from FIREST up to, but not including, FOURTH; the saved team key joins the last
+		// Runs over the team slots FIRST to THIRD; the saved team key joins the last
 		// dungeon ID with the slot number.
-		for(int i=(int)CharactersPositionType.FIREST; i<(int)CharactersPositionType.FOURTH; i++)
+		for(int i=(int)CHARACTER_POSITION.FIRST; i<=(int)CHARACTER_POSITION.THIRD; i++)
 		{
 			List<LD.Character> saveCharacterList = new List<LD.Character>();
 			Dictionary<int, List<long>> charSkillInfo = new Dictionary<int, List<long>>();
@@ -173,12 +173,12 @@ public class MultiPVPBattleListPanel : BasePanel
 				{
 					// Currency is checked against the category 30 goods price before sending; a
 					// shortfall offers the currency shop instead.
-					if(Singleton<GameManager>.instance.NetdataManager.CheckCurrency(Currency.DIA, TableManager.GetGoodsByCategory(30)[0].Price_Max) == false)
+					if(Singleton<GameManager>.instance.NetdataManager.CheckCurrency(CURRENCY_TYPE.DIA, TableManager.GetGoodsByCategory(30)[0].Price_Max) == false)
 					{
                         Singleton<GameManager>.instance.PopupManager.ShowMessageByCode("Not_Enough_Move_Shop", 
-					                                     new object[]{Util.GetCurrencyName(Currency.DIA), Util.GetCurrencyName(Currency.DIA)}, new Action(() =>
+					                                     new object[]{Util.GetCurrencyName(CURRENCY_TYPE.DIA), Util.GetCurrencyName(CURRENCY_TYPE.DIA)}, new Action(() =>
 						{
-							Util.ShowCurrencyShop(Currency.DIA);
+							Util.ShowCurrencyShop(CURRENCY_TYPE.DIA);
 						}));
 					}
 					else

@@ -48,8 +48,8 @@ public class MultiPVPReadyPanel : BasePanel
 	{
 		base.Init (panel, data);
 
-		Singleton<GameManager>.instance.GamedataManager.SetSelectDungeonData(TableManager.GetDungeonInfoByDungeonID((long)DungeonInfo.DungeonID.HallOfVictory));
-		Singleton<GameManager>.instance.GamedataManager.SetSelectStageData(TableManager.GetStageInfoByStageID((long)StageInfo.HallOfVictoryStage.Stage_3_1));
+		Singleton<GameManager>.instance.GamedataManager.SetSelectDungeonData(TableManager.GetDungeonInfoByDungeonID((long)GAME_MODE.MULTI_PVP));
+		Singleton<GameManager>.instance.GamedataManager.SetSelectStageData(TableManager.GetStageInfoByStageID(190101L));
 
 		SetMyAccountInfo();
 		UpdateMyPvpInfo();
@@ -91,7 +91,7 @@ public class MultiPVPReadyPanel : BasePanel
 	/// </summary>
 	private void SetMyPVPTeam()
 	{
-		grid.gameObject.RemoveAllChild();
+		Util.RemoveAllChild(grid.gameObject);
 
 		// 팀 설정, 체크
 		List<LD.Character> selectedCharList = new List<LD.Character>();
@@ -99,7 +99,7 @@ public class MultiPVPReadyPanel : BasePanel
 
 		Singleton<GameManager>.instance.GamedataManager.SetSelectMultiPVPTeamIndex(TeamNo);
 
-		string[] seletedcharIndices = Singleton<GameManager>.instance.GamedataManager.GetSaveCharacterListPlayerPrefData(Singleton<GameManager>.instance.GamedataManager.GetSelectDungeonData((int)DungeonInfo.DungeonID.HallOfVictory).DungeonID.ToString() + TeamNo.ToString());
+		string[] seletedcharIndices = Singleton<GameManager>.instance.GamedataManager.GetSaveCharacterListPlayerPrefData(Singleton<GameManager>.instance.GamedataManager.GetSelectDungeonData((int)GAME_MODE.MULTI_PVP).DungeonID.ToString() + TeamNo.ToString());
 		foreach (string charIndex in seletedcharIndices)
 		{
 			LD.Character character = Singleton<GameManager>.instance.NetdataManager.GetCharacter(int.Parse(charIndex));
@@ -204,7 +204,7 @@ public class MultiPVPReadyPanel : BasePanel
 
 	public void SelectReady()
 	{
-		Singleton<GameManager>.instance.UIManager.ShowPanel(UI_PANEL.STAGE_ENTER_TEAM_SET_PANEL, (int)DungeonInfo.DungeonID.HallOfVictory);
+		Singleton<GameManager>.instance.UIManager.ShowPanel(UI_PANEL.STAGE_ENTER_TEAM_SET_PANEL, (int)GAME_MODE.MULTI_PVP);
 	}
 
 	public void SelectHelp()

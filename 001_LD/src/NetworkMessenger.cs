@@ -42,6 +42,10 @@ public class NetworkMessenger
 	public static string WelmezaAccount = string.Empty;		// Welmeza Billing 서버 주소
 	public static string WelmezaContent = string.Empty;		// Welmeza Content 서버 주소
 	public static string WelmezaPush = string.Empty;		// Welmeza Push 서버 주소
+
+	// 실행 설정(settings)이 정하는 서버 주소: 비어 있지 않으면 SetServerPath 가 게임, Websocket, CDN, 방명록 서버를 모두 이 주소로 둔다
+	public static string LocalServerAddress = string.Empty;
+	public static string LocalServerPort = string.Empty;
 	#endregion
 
 
@@ -379,6 +383,12 @@ public class NetworkMessenger
 			case SERVER_TYPE.WELMEZA_LIVE_GLOBAL_SERVER:
 			case SERVER_TYPE.WELMEZA_BRANCH_LIVE_GLOBAL_SERVER:
 				break;
+		}
+
+		if (!string.IsNullOrEmpty(LocalServerAddress))
+		{
+			IPAddress = WebsocketAddress = CDNAddress = GuestBookAddress = LocalServerAddress;
+			Port = WebsocketPort = CDNPort = GuestBookPort = LocalServerPort;
 		}
 	}
 

@@ -1,5 +1,5 @@
 using UnityEngine;
-using LD.Dungeon;
+using static LD.Dungeon;
 
 /// <summary>
 /// Normal stage screen. It adds tooltips to the auto and speed buttons and sets the game speed from
@@ -39,7 +39,7 @@ public class NormalInGameUI : BaseInGameUI
             if (DungeonStage == null || DungeonStage.stars < 1)
             {
                 //나선탑이 아닌경우
-                if (Singleton<GameManager>.instance.GamedataManager.GetGameData().dungeonMode != (int)eLACTEA_TOWER_CATEGORY.LactaTower)
+                if (Singleton<GameManager>.instance.GamedataManager.GetGameData().dungeonMode != (int)GAME_MODE.TOWER)
                 {
                     Singleton<GameManager>.instance.GamedataManager.SetGameSpeed(0);
                     Time.timeScale = (Singleton<GameManager>.instance.GamedataManager.GetGameSpeed() == 0) ? TableManager.GetFixCByParameter("GAMEPLAY_SPEED_1").Value : TableManager.GetFixCByParameter("GAMEPLAY_SPEED_2").Value;
@@ -66,7 +66,7 @@ public class NormalInGameUI : BaseInGameUI
             float xScale = icon.localSize.x * icon.transform.localScale.x;
             float yScale = icon.localSize.y * icon.transform.localScale.y;
 
-            Singleton<GameManager>.instance.UIManager.ShowToolTip(TOOLTIP_TYPE.SimpleTip, icon.transform, Variable.GetVector3(xScale, yScale, 1), TableManager.ParseUICode("SpeedPlay_Tooltip"));
+            Singleton<GameManager>.instance.UIManager.ShowToolTip(TOOLTIP_TYPE.SimpleTip, icon.transform, Variable.GetVector3(xScale, yScale, 1), new object[] { TableManager.ParseUICode("SpeedPlay_Tooltip") });
         }
         return;
     }
@@ -81,6 +81,6 @@ public class NormalInGameUI : BaseInGameUI
         float xScale = icon.localSize.x * icon.transform.localScale.x;
         float yScale = icon.localSize.y * icon.transform.localScale.y;
 
-        Singleton<GameManager>.instance.UIManager.ShowToolTip(TOOLTIP_TYPE.SimpleTip, icon.transform, Variable.GetVector3(xScale, yScale, 1), TableManager.ParseUICode("Autoplay_Tooltip"));
+        Singleton<GameManager>.instance.UIManager.ShowToolTip(TOOLTIP_TYPE.SimpleTip, icon.transform, Variable.GetVector3(xScale, yScale, 1), new object[] { TableManager.ParseUICode("Autoplay_Tooltip") });
     }
 }

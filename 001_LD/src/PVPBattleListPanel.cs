@@ -287,10 +287,10 @@ public class PVPBattleListPanel : BasePanel {
 			                                                                  () => {
 				// The gem check happens inside the confirm callback, so the balance is read at the
 				// moment of confirming. Without enough gems the player is sent to the gem shop.
-				if (!Singleton<GameManager>.instance.NetdataManager.CheckCurrency(ACCOUNT_CURRENCY_TYPE.GEM, TableManager.GetGoodsByCategory(30)[0].Price_Max)) {
-					Singleton<GameManager>.instance.PopupManager.ShowMessageByCode("Not_Enough_Move_Shop", new object[]{Util.GetCurrencyName(ACCOUNT_CURRENCY_TYPE.GEM), Util.GetCurrencyName(ACCOUNT_CURRENCY_TYPE.GEM)},
+				if (!Singleton<GameManager>.instance.NetdataManager.CheckCurrency(CURRENCY_TYPE.DIA, TableManager.GetGoodsByCategory(30)[0].Price_Max)) {
+					Singleton<GameManager>.instance.PopupManager.ShowMessageByCode("Not_Enough_Move_Shop", new object[]{Util.GetCurrencyName(CURRENCY_TYPE.DIA), Util.GetCurrencyName(CURRENCY_TYPE.DIA)},
 					() => {
-						Util.ShowCurrencyShop(ACCOUNT_CURRENCY_TYPE.GEM);
+						Util.ShowCurrencyShop(CURRENCY_TYPE.DIA);
 					}, null,true);
 				} else {
 					UpdateOtherTeam(3);

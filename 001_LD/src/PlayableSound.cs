@@ -222,7 +222,7 @@ public class PlayableSound : MonoBehaviour
     {
         // The string overload of AddComponent is used; the new player starts silent, non-looping
         // and at full volume so leftover settings do not leak into the next play.
-        AudioSource kAudioSource = this.gameObject.AddComponent("AudioSource") as AudioSource;
+        AudioSource kAudioSource = this.gameObject.AddComponent<AudioSource>();
 
         kAudioSource.loop = false;
         kAudioSource.playOnAwake = false;

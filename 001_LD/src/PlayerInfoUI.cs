@@ -387,7 +387,7 @@ public class PlayerInfoUI : MonoBehaviour
 	/// localPosition. The caller's transform therefore ends up at the projected spot until it is
 	/// reassigned.
 	/// </summary>
-	public static Vector3 WorldToUIPosition( Vector3 worldobject, Transform uitr, float depth )
+	public static Vector3 WorldToUIPosition( Vector3 worldobject, Transform uitr, float depth = 0f )
 	{
 		// Without a main camera the result is the local origin, and uitr is left where it was.
 		if( Camera.main == null )	return Variable.GetVector3(0, 0, 0);

@@ -1,7 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
 using System;
-using LD.Account;
+using static LD.Account;
 
 public class PopupPanel2 : BasePanel
 {

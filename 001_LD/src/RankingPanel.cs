@@ -62,20 +62,20 @@ public class RankingPanel : BasePanel
                 {
                     // The row type is picked by curRankType; a type not listed leaves the row
                     // active with its old contents.
-                    case (int)PVPRanking.RankType.IMMORTAL:
+                    case (int)LD.EFTopRankerList.RankType.eIMMORTAL_ACCUM:
                         user.Set(rankList[Mathf.Abs(realIndex)] as LD.EFTopRankerList.ImmortalRank);
                         break;
-                    case (int)PVPRanking.RankType.CLAN_EXP:
+                    case (int)LD.EFTopRankerList.RankType.eCLAN_EXP:
                         user.Set(rankList[Mathf.Abs(realIndex)] as LD.EFTopRankerList.ClanExpRank);
                         break;
-                    case (int)PVPRanking.RankType.PVP_CHAMP:
-                    case (int)PVPRanking.RankType.RAID:
-                    case (int)PVPRanking.RankType.RAID_DEAL:
-                    case (int)PVPRanking.RankType.TOWER:
-                    case (int)PVPRanking.RankType.TOWER_TIME:
-                    case (int)PVPRanking.RankType.SOLO_RAID:
-                    case (int)PVPRanking.RankType.SOLO_RAID_TIME:
-					case (int)PVPRanking.RankType.SOULWAR:
+                    case (int)LD.EFTopRankerList.RankType.ePVP_SINGLE_MODE:
+                    case (int)LD.EFTopRankerList.RankType.eRAID:
+                    case (int)LD.EFTopRankerList.RankType.eRAID_DEAL:
+                    case (int)LD.EFTopRankerList.RankType.eCLEAR_TOWER:
+                    case (int)LD.EFTopRankerList.RankType.eTOWER_TIME:
+                    case (int)LD.EFTopRankerList.RankType.eSOLO_RAID:
+                    case (int)LD.EFTopRankerList.RankType.eSOLO_RAID_TIME:
+					case (int)LD.EFTopRankerList.RankType.ePVP_MULTI_MODE:
                         user.Set(rankList[Mathf.Abs(realIndex)] as LD.EFTopRankerList.WeeklyRank, curRankType);
                         break;
                 }
@@ -102,7 +102,7 @@ public class RankingPanel : BasePanel
 
         // Clan ranking has no personal rank, so no request is sent; the own-rank row stays hidden
         // from SelectRankButton.
-        if (int.Parse(separated[0]) == (int)PVPRanking.RankType.CLAN_EXP)
+        if (int.Parse(separated[0]) == (int)LD.EFTopRankerList.RankType.eCLAN_EXP)
             return;
 
         LD.EFGameRankData.Req req = new LD.EFGameRankData.Req();
@@ -124,34 +124,34 @@ public class RankingPanel : BasePanel
 
         switch (curRankType)
         {
-            case (int)PVPRanking.RankType.PVP_CHAMP:
+            case (int)LD.EFTopRankerList.RankType.ePVP_SINGLE_MODE:
                 myRankRoot.transform.GetChild(0).GetComponent<PVPUserListItem>().SetGameRankData(ack);
                 break;
-            case (int)PVPRanking.RankType.RAID:
+            case (int)LD.EFTopRankerList.RankType.eRAID:
                 myRankRoot.transform.GetChild(0).GetComponent<PVPUserListItem>().SetGameRankData(ack);
                 break;
-            case (int)PVPRanking.RankType.RAID_DEAL:
+            case (int)LD.EFTopRankerList.RankType.eRAID_DEAL:
                 myRankRoot.transform.GetChild(0).GetComponent<PVPUserListItem>().SetGameRankData(ack);
                 break;
-            case (int)PVPRanking.RankType.SOULWAR:
+            case (int)LD.EFTopRankerList.RankType.ePVP_MULTI_MODE:
                 myRankRoot.transform.GetChild(0).GetComponent<PVPUserListItem>().SetGameRankData(ack);
                 break;
-            case (int)PVPRanking.RankType.IMMORTAL:
+            case (int)LD.EFTopRankerList.RankType.eIMMORTAL_ACCUM:
                 myRankRoot.transform.GetChild(0).GetComponent<PVPUserListItem>().SetImmortalGameRankData(ack);
                 break;
-            case (int)PVPRanking.RankType.CLAN_EXP:
+            case (int)LD.EFTopRankerList.RankType.eCLAN_EXP:
                 myRankRoot.gameObject.SetActive(false);
                 break;
-            case (int)PVPRanking.RankType.TOWER:
+            case (int)LD.EFTopRankerList.RankType.eCLEAR_TOWER:
                 myRankRoot.transform.GetChild(0).GetComponent<PVPUserListItem>().SetGameRankData(ack);
                 break;
-            case (int)PVPRanking.RankType.TOWER_TIME:
+            case (int)LD.EFTopRankerList.RankType.eTOWER_TIME:
                 myRankRoot.transform.GetChild(0).GetComponent<PVPUserListItem>().SetGameRankData(ack);
                 break;
-            case (int)PVPRanking.RankType.SOLO_RAID:
+            case (int)LD.EFTopRankerList.RankType.eSOLO_RAID:
                 myRankRoot.transform.GetChild(0).GetComponent<PVPUserListItem>().SetGameRankData(ack);
                 break;
-            case (int)PVPRanking.RankType.SOLO_RAID_TIME:
+            case (int)LD.EFTopRankerList.RankType.eSOLO_RAID_TIME:
                 myRankRoot.transform.GetChild(0).GetComponent<PVPUserListItem>().SetGameRankData(ack);
                 break;
         }
@@ -211,47 +211,47 @@ public class RankingPanel : BasePanel
 
         switch (rankType)
         {
-            case (int)PVPRanking.RankType.PVP_CHAMP:
+            case (int)LD.EFTopRankerList.RankType.ePVP_SINGLE_MODE:
                 {
                     break;
                 }
-            case (int)PVPRanking.RankType.RAID:
+            case (int)LD.EFTopRankerList.RankType.eRAID:
                 {
                     descLabel.text = TableManager.ParseUICode("Rank_Page_UI_13");
                     break;
                 }
-            case (int)PVPRanking.RankType.SOULWAR:
+            case (int)LD.EFTopRankerList.RankType.ePVP_MULTI_MODE:
                 {
                     descLabel.text = TableManager.ParseUICode("Rank_Page_UI_23");
                     break;
                 }
-            case (int)PVPRanking.RankType.IMMORTAL:
+            case (int)LD.EFTopRankerList.RankType.eIMMORTAL_ACCUM:
                 {
                     initDescLabel.gameObject.SetActive(false);
                     break;
                 }
-            case (int)PVPRanking.RankType.CLAN_EXP:
+            case (int)LD.EFTopRankerList.RankType.eCLAN_EXP:
                 {
                     initDescLabel.gameObject.SetActive(false);
                     clanRankDescLabel.gameObject.SetActive(true);
                     break;
                 }
-            case (int)PVPRanking.RankType.TOWER:
+            case (int)LD.EFTopRankerList.RankType.eCLEAR_TOWER:
                 {
                     descLabel.text = TableManager.ParseUICode("Rank_Page_UI_14");
                     break;
                 }
-            case (int)PVPRanking.RankType.TOWER_TIME:
+            case (int)LD.EFTopRankerList.RankType.eTOWER_TIME:
                 {
                     descLabel.text = TableManager.ParseUICode("Rank_Page_UI_15");
                     break;
                 }
-            case (int)PVPRanking.RankType.SOLO_RAID:
+            case (int)LD.EFTopRankerList.RankType.eSOLO_RAID:
                 {
                     descLabel.text = TableManager.ParseUICode("Rank_Page_UI_16");
                     break;
                 }
-            case (int)PVPRanking.RankType.SOLO_RAID_TIME:
+            case (int)LD.EFTopRankerList.RankType.eSOLO_RAID_TIME:
                 {
                     descLabel.text = TableManager.ParseUICode("Rank_Page_UI_17");
                     break;

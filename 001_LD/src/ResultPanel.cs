@@ -142,7 +142,7 @@ public class ResultPanel : BasePanel
         // what they set active.
         switch (dungeonMode)
         {
-            case GameStartReq.NormalMode:
+            case GAME_MODE.NORMAL:
                 GameEndAck = (LD.GameEnd.Ack)objData[1];
                 stageData = Singleton<GameManager>.instance.GamedataManager.GetLastSelectDungeonStageData().StageData;
 
@@ -158,7 +158,7 @@ public class ResultPanel : BasePanel
                 SetButtonList();
                 break;
 
-            case GameStartReq.TowerMode:
+            case GAME_MODE.TOWER:
                 GameEndAck = (LD.GameEnd.Ack)objData[1];
                 stageData = Singleton<GameManager>.instance.GamedataManager.GetLastSelectDungeonStageData().StageData;
 
@@ -172,7 +172,7 @@ public class ResultPanel : BasePanel
                 SetButtonList();
                 break;
 
-            case GameStartReq.ImmortalMode:
+            case GAME_MODE.IMMORTAL:
                 ImmortalEndAck = (LD.EFImmortalGameEnd.Ack)objData[1];
                 stageData = Singleton<GameManager>.instance.GamedataManager.GetLastSelectDungeonStageData().StageData;
 
@@ -186,7 +186,7 @@ public class ResultPanel : BasePanel
                 SetButtonList();
                 break;
 
-            case GameStartReq.GuildDungeonMode:
+            case GAME_MODE.GUILD_DUNGEON:
                 ClanDungeonEndAck = (LD.EFClanDungeonEnd.Ack)objData[1];
                 stageData = Singleton<GameManager>.instance.GamedataManager.GetLastSelectDungeonStageData().StageData;
 
@@ -199,7 +199,7 @@ public class ResultPanel : BasePanel
                 SetButtonList();
                 break;
 
-            case GameStartReq.GuildDungeonSkipMode:
+            case GAME_MODE.GUILD_DUNGEON_SKIP:
                 ClanDungeonSkipAck = (LD.EFClanDungeonSkip.Ack)objData[1];
                 stageData = Singleton<GameManager>.instance.GamedataManager.GetLastSelectDungeonStageData().StageData;
 
@@ -212,7 +212,7 @@ public class ResultPanel : BasePanel
                 SetButtonList();
                 break;
 
-            case GameStartReq.PVPMode:
+            case GAME_MODE.PVP:
                 PvPEndAck = (LD.EFPvPGameEnd.Ack)objData[1];
                 stageData = Singleton<GameManager>.instance.GamedataManager.GetLastSelectDungeonStageData().StageData;
 
@@ -241,7 +241,7 @@ public class ResultPanel : BasePanel
                 SetButtonList();
                 break;
 
-			case GameStartReq.MultiPVPMode:
+			case GAME_MODE.MULTI_PVP:
 				// Each retList entry is the result of one team match; only 1 counts as a win. For
 				// example, a retList of {1, -1, 1} gives 2 wins, which shows victory.
 				int wincount = 0;
@@ -294,7 +294,7 @@ public class ResultPanel : BasePanel
                 SetButtonList();
 			break;
 
-            case GameStartReq.AncientMode:
+            case GAME_MODE.WEEKLY:
                 GameEndAck = (LD.GameEnd.Ack)objData[1];
                 stageData = Singleton<GameManager>.instance.GamedataManager.GetLastSelectDungeonStageData().StageData;
 
@@ -307,7 +307,7 @@ public class ResultPanel : BasePanel
                 SetButtonList();
                 break;
 
-            case GameStartReq.FriendBossMode:
+            case GAME_MODE.FRIEND_BOSS:
                 friendBossEndAck = (LD.EFFriendBossEnd.Ack)objData[1];
                 stageData = Singleton<GameManager>.instance.GamedataManager.GetLastSelectDungeonStageData().StageData;
 
@@ -323,7 +323,7 @@ public class ResultPanel : BasePanel
 
                 break;
 
-            case GameStartReq.STMode:
+            case GAME_MODE.ST_DUNGEON:
                 GameEndAck = (LD.GameEnd.Ack)objData[1];
                 stageData = Singleton<GameManager>.instance.GamedataManager.GetLastSelectDungeonStageData().StageData;
 
@@ -337,7 +337,7 @@ public class ResultPanel : BasePanel
                 SetButtonList();
                 break;
 
-            case GameStartReq.SanctumMode:
+            case GAME_MODE.SPIRIT_SANCTUM:
                 SanctumEndAck = (LD.EFSanctumEnd.Ack)objData[1];
                 stageData = Singleton<GameManager>.instance.GamedataManager.GetLastSelectDungeonStageData().StageData;
 
@@ -643,7 +643,7 @@ public class ResultPanel : BasePanel
             todayMax = friendBossEndAck.boss.joins[Singleton<GameManager>.instance.NetdataManager.GetAccountUID().ToString()].max;
 
         Util.RemoveAllChild(FB_NextRewardItemRoot);
-        RowDataContainer.RankReward.DataSegment nextData = TableManager.GetRankRewardByFriendBossNextReward((int)RewardContentsType.FriendBoss, (int)stageData.StageID, todayMax);
+        RowDataContainer.RankReward.DataSegment nextData = TableManager.GetRankRewardByFriendBossNextReward((int)REWARD_CLASS.FRIEND_BOSS, (int)stageData.StageID, todayMax);
         // A null next tier means the top reward is already reached. Otherwise the text shows that
         // tier's Min score threshold.
         FB_NextScoreLabel.text = nextData == null ? TableManager.ParseUICode("F_Dungeon_MaxReward_01") :
@@ -658,7 +658,7 @@ public class ResultPanel : BasePanel
             if (rewardData != null)
             {
                 GameObject item = NGUITools.AddChild(FB_NextRewardItemRoot, RewardCommon_ItemObj) as GameObject;
-                item.GetComponent<Common_Item>().SetCurrency((CurrencyType)rewardData.Type, (int)rewardData.Count, rewardData.Value, false);
+                item.GetComponent<Common_Item>().SetCurrency(rewardData.Type, (int)rewardData.Count, rewardData.Value, false);
             }
         }
     }
@@ -674,10 +674,10 @@ public class ResultPanel : BasePanel
 
         switch (dungeonMode)
         {
-            case GameStartReq.NormalMode:
-            case GameStartReq.TowerMode:
-            case GameStartReq.AncientMode:
-            case GameStartReq.STMode:
+            case GAME_MODE.NORMAL:
+            case GAME_MODE.TOWER:
+            case GAME_MODE.WEEKLY:
+            case GAME_MODE.ST_DUNGEON:
                 RowDataContainer.StageItem.DataSegment firstClearStageItemData = Singleton<GameManager>.instance.GamedataManager.GetFirstClearStageItemData();
 
                 // Normal rewards are added first and first-clear rewards after them, flagged with
@@ -689,14 +689,14 @@ public class ResultPanel : BasePanel
                 Singleton<GameManager>.instance.UIManager.CheckShowGetDirection(GameEndAck.rewards, GameEndAck.first);
 
                 break;
-            case GameStartReq.ImmortalMode:
+            case GAME_MODE.IMMORTAL:
                 Util.AddChilGameReward(ImmortalEndAck.rewards, RewardGrid.gameObject, RewardCommon_ItemObj, 
                     commonItemSize, null, Common_Item.JewelItemOnPress);
                 Singleton<GameManager>.instance.UIManager.CheckShowGetDirection(ImmortalEndAck.rewards, null);
 
                 break;
 
-            case GameStartReq.FriendBossMode:
+            case GAME_MODE.FRIEND_BOSS:
                 Util.AddChilGameReward(friendBossEndAck.rewards, RewardGrid.gameObject, RewardCommon_ItemObj, commonItemSize);
                 Singleton<GameManager>.instance.UIManager.CheckShowGetDirection(friendBossEndAck.rewards, null);
 
@@ -730,8 +730,8 @@ public class ResultPanel : BasePanel
 
         switch (dungeonMode)
         {
-            case GameStartReq.NormalMode:
-            case GameStartReq.TowerMode:
+            case GAME_MODE.NORMAL:
+            case GAME_MODE.TOWER:
                 // The next few lines turn on all four buttons, then the two below narrow Retry and
                 // Exit. Retry is hidden while the main quest check passes, and both follow the
                 // tutorial gate. Exit reuses the retry button's tutorial key.
@@ -747,7 +747,7 @@ public class ResultPanel : BasePanel
                 // NextDungeonButtonClick makes the same check again.
                 RowDataContainer.StageInfo.DataSegment nextStageInfo = TableManager.GetNextStageInfoByDungeonIDStageOrder(nowStageInfo.DungeonID, nowStageInfo.StageOrder);
 
-                Singleton<GameManager>.instance.UIManager.SetCurrencyCountLabel(RetryCurrencyLabel, (int)CurrencyType.STAMINA, nowStageInfo.EnergySpend);
+                Singleton<GameManager>.instance.UIManager.SetCurrencyCountLabel(RetryCurrencyLabel, (int)CURRENCY_TYPE.ENERGY, nowStageInfo.EnergySpend);
               
                 if (nextStageInfo == null)
                 {
@@ -755,34 +755,34 @@ public class ResultPanel : BasePanel
                 }
                 break;
 
-            case GameStartReq.FriendBossMode:
-            case GameStartReq.STMode:
-            case GameStartReq.AncientMode:
+            case GAME_MODE.FRIEND_BOSS:
+            case GAME_MODE.ST_DUNGEON:
+            case GAME_MODE.WEEKLY:
                 StatisticsButton.SetActive(true);
                 ExitButton.SetActive(true);
                 RetryButton.SetActive(true);
 
                 RowDataContainer.StageInfo.DataSegment stData = Singleton<GameManager>.instance.GamedataManager.GetLastSelectDungeonStageData().StageData;
 
-                Singleton<GameManager>.instance.UIManager.SetCurrencyCountLabel(RetryCurrencyLabel, (int)CurrencyType.STAMINA, stData.EnergySpend);
+                Singleton<GameManager>.instance.UIManager.SetCurrencyCountLabel(RetryCurrencyLabel, (int)CURRENCY_TYPE.ENERGY, stData.EnergySpend);
 
                 break;
 
-            case GameStartReq.ImmortalMode:
-            case GameStartReq.PVPMode:
-            case GameStartReq.GuildDungeonMode:
-            case GameStartReq.SanctumMode:
+            case GAME_MODE.IMMORTAL:
+            case GAME_MODE.PVP:
+            case GAME_MODE.GUILD_DUNGEON:
+            case GAME_MODE.SPIRIT_SANCTUM:
                 StatisticsButton.SetActive(true);
                 ExitButton.SetActive(true);
 
 
                 break;
 
-            case GameStartReq.GuildDungeonSkipMode:
+            case GAME_MODE.GUILD_DUNGEON_SKIP:
                 ExitButton.SetActive(true);
                 break;
 
-            case GameStartReq.MultiPVPMode:
+            case GAME_MODE.MULTI_PVP:
                 StatisticsButton.SetActive(true);
                 ExitButton.SetActive(true);
                 
@@ -864,15 +864,15 @@ public class ResultPanel : BasePanel
 
         switch (dungeonMode)
         {
-            case GameStartReq.NormalMode:
+            case GAME_MODE.NORMAL:
                 // The current stage's end info is registered first, then the next stage becomes
                 // the selection. After that, the lobby reloads straight into team setup for the
                 // next stage.
                 Singleton<GameManager>.instance.NetworkManager.SetNormalGameEndInfo(
-                    Singleton<GameManager>.instance.GamedataManager.GetSelectStage(GameStartReq.NormalMode).StageID, GameEndAck as LD.EFDungeonGameEnd.Ack);
+                    Singleton<GameManager>.instance.GamedataManager.GetSelectStage(GAME_MODE.NORMAL).StageID, GameEndAck as LD.EFDungeonGameEnd.Ack);
 
-                RowDataContainer.StageInfo.DataSegment nextStageInfo = TableManager.GetNextStageInfoByDungeonIDStageOrder(Singleton<GameManager>.instance.GamedataManager.GetSelectStage(GameStartReq.NormalMode).DungeonID,
-                    Singleton<GameManager>.instance.GamedataManager.GetSelectStage(GameStartReq.NormalMode).StageOrder);
+                RowDataContainer.StageInfo.DataSegment nextStageInfo = TableManager.GetNextStageInfoByDungeonIDStageOrder(Singleton<GameManager>.instance.GamedataManager.GetSelectStage(GAME_MODE.NORMAL).DungeonID,
+                    Singleton<GameManager>.instance.GamedataManager.GetSelectStage(GAME_MODE.NORMAL).StageOrder);
 
                 if (nextStageInfo == null)
                     return;
@@ -893,7 +893,7 @@ public class ResultPanel : BasePanel
 
 
                 break;
-            case GameStartReq.TowerMode:
+            case GAME_MODE.TOWER:
                 Singleton<GameManager>.instance.NetworkManager.SetTowerGameEndInfo(stageData.StageID, GameEndAck as LD.EFTowerGameEnd.Ack);
 
                 // The tower's next stage is the one with StageOrder + 1 in the same dungeon,
@@ -923,12 +923,12 @@ public class ResultPanel : BasePanel
     {
         // Stamina is checked up front only for modes that spend it. Failing the check shows the
         // energy message and nothing is sent.
-        if (dungeonMode == GameStartReq.NormalMode || dungeonMode == GameStartReq.TowerMode
-            || dungeonMode == GameStartReq.FriendBossMode || dungeonMode == GameStartReq.AncientMode
-            || dungeonMode == GameStartReq.STMode)
+        if (dungeonMode == GAME_MODE.NORMAL || dungeonMode == GAME_MODE.TOWER
+            || dungeonMode == GAME_MODE.FRIEND_BOSS || dungeonMode == GAME_MODE.WEEKLY
+            || dungeonMode == GAME_MODE.ST_DUNGEON)
         {
             if (!Singleton<GameManager>.instance.NetdataManager.CheckCurrency(
-                (int)CurrencyType.STAMINA, Singleton<GameManager>.instance.GamedataManager.GetLastSelectDungeonStageData().StageData.EnergySpend))
+                (int)CURRENCY_TYPE.ENERGY, Singleton<GameManager>.instance.GamedataManager.GetLastSelectDungeonStageData().StageData.EnergySpend))
             {
 				Singleton<GameManager>.instance.PopupManager.ShowMessageByCode("__energy_count", null, null, null);
 			    return;
@@ -937,13 +937,13 @@ public class ResultPanel : BasePanel
 
         switch (dungeonMode)
         {
-            case GameStartReq.NormalMode:
-                Singleton<GameManager>.instance.NetworkManager.SetNormalGameEndInfo(Singleton<GameManager>.instance.GamedataManager.GetSelectStage(GameStartReq.NormalMode).StageID, GameEndAck as LD.EFDungeonGameEnd.Ack);
-                Singleton<GameManager>.instance.NetworkManager.GameStartReq(GameStartReq.NormalMode,
+            case GAME_MODE.NORMAL:
+                Singleton<GameManager>.instance.NetworkManager.SetNormalGameEndInfo(Singleton<GameManager>.instance.GamedataManager.GetSelectStage(GAME_MODE.NORMAL).StageID, GameEndAck as LD.EFDungeonGameEnd.Ack);
+                Singleton<GameManager>.instance.NetworkManager.GameStartReq(GAME_MODE.NORMAL,
                 Singleton<GameManager>.instance.GamedataManager.GetSelectLDCharacterDATAList(), Singleton<GameManager>.instance.GamedataManager.GetSelectCharacterActiveSkillList(),
                 Singleton<GameManager>.instance.GamedataManager.GetSelectCharacterPassiveSkillList(), Singleton<GameManager>.instance.GamedataManager.GetSelectCharacterNormalSkillList());
                 break;
-            case GameStartReq.TowerMode:
+            case GAME_MODE.TOWER:
                 Singleton<GameManager>.instance.NetworkManager.SetTowerGameEndInfo(stageData.StageID, GameEndAck as LD.EFTowerGameEnd.Ack);
 
                 Dictionary<long, LD.Tower> towerDic = Singleton<GameManager>.instance.NetdataManager.GetAccTowerDic();
@@ -954,7 +954,7 @@ public class ResultPanel : BasePanel
 
                 if (remainCount > 0)
                 {
-                    Singleton<GameManager>.instance.NetworkManager.GameStartReq(GameStartReq.TowerMode,
+                    Singleton<GameManager>.instance.NetworkManager.GameStartReq(GAME_MODE.TOWER,
                         Singleton<GameManager>.instance.GamedataManager.GetSelectLDCharacterDATAList(), Singleton<GameManager>.instance.GamedataManager.GetSelectCharacterActiveSkillList(),
                         Singleton<GameManager>.instance.GamedataManager.GetSelectCharacterPassiveSkillList(), Singleton<GameManager>.instance.GamedataManager.GetSelectCharacterNormalSkillList());
                 }
@@ -972,7 +972,7 @@ public class ResultPanel : BasePanel
                     // retry
                     if (todayRestRetryCount > 0)
                     {
-                        int currencyType = TableManager.GetGoodsByCategory(GoodsCategory.TowerSkip)[0].Currency;
+                        int currencyType = TableManager.GetGoodsByCategory(GOODS_CATEGORY.TOWER_RETRY)[0].Currency;
 
                         int charge = 0;
 
@@ -983,9 +983,9 @@ public class ResultPanel : BasePanel
                         // division, so the surcharge only grows in whole multiples of Price_Min.
                         // For example, with Price_Min 50 and a rate of 25000, 25000 / 10000 = 2,
                         // so the price is 50 + 50 × 2 = 150; a rate of 9999 adds nothing.
-                        int currencyCount = TableManager.GetGoodsByCategory(GoodsCategory.TowerSkip)[0].Price_Min + TableManager.GetGoodsByCategory(GoodsCategory.TowerSkip)[0].Price_Min * (TableManager.GetPriceRate((int)PriceRateType.Tower, charge + 1) / 10000);
+                        int retryCurrencyCount = TableManager.GetGoodsByCategory(GOODS_CATEGORY.TOWER_RETRY)[0].Price_Min + TableManager.GetGoodsByCategory(GOODS_CATEGORY.TOWER_RETRY)[0].Price_Min * (TableManager.GetPriceRate((int)PRICE_RATE_TYPE.TOWER_RE_ENTER, charge + 1) / 10000);
                         
-                        Singleton<GameManager>.instance.PopupManager.ShowBuyMessageByCode("Tower_Cannot_Enter", currencyType, currencyCount, null,
+                        Singleton<GameManager>.instance.PopupManager.ShowBuyMessageByCode("Tower_Cannot_Enter", currencyType, retryCurrencyCount, null,
                             () =>
                             {
                                 // On confirm, the re-entry purchase is sent to the server.
@@ -1002,7 +1002,7 @@ public class ResultPanel : BasePanel
                     }
                 }
                 break;
-            case GameStartReq.FriendBossMode:
+            case GAME_MODE.FRIEND_BOSS:
                 {
                     Singleton<GameManager>.instance.NetdataManager.SetSelectedFriendDungeonData(friendBossEndAck.boss);
                     Dictionary<string, LD.EFFriendBossList.Join> joins = friendBossEndAck.boss.joins;
@@ -1021,7 +1021,7 @@ public class ResultPanel : BasePanel
                         // Any existing join makes this a rejoin, which is priced from the rejoin
                         // goods. A first entry uses the enter goods.
                         var isFullJoin = Singleton<GameManager>.instance.NetdataManager.GetJoinCountFromSelectedFriendDungeonData() > 0 ? true : false;
-                        var ltSpendCurrencys = new List<RowDataContainer.Goods.DataSegment>(TableManager.GetGoodsByCategory(isFullJoin ? GoodsCategory.FriendBossRejoin : GoodsCategory.FriendBossEnter));
+                        var ltSpendCurrencys = new List<RowDataContainer.Goods.DataSegment>(TableManager.GetGoodsByCategory(isFullJoin ? GOODS_CATEGORY.FRIEND_BOSS_REJOIN : GOODS_CATEGORY.FRIEND_BOSS_ENTER));
 
                         System.Action reqCallBack = () =>
                         {
@@ -1038,7 +1038,7 @@ public class ResultPanel : BasePanel
                                 }
                             }
 
-                            Singleton<GameManager>.instance.NetworkManager.GameStartReq(GameStartReq.FriendBossMode, Singleton<GameManager>.instance.GamedataManager.GetSelectLDCharacterDATAList(),
+                            Singleton<GameManager>.instance.NetworkManager.GameStartReq(GAME_MODE.FRIEND_BOSS, Singleton<GameManager>.instance.GamedataManager.GetSelectLDCharacterDATAList(),
                                 Singleton<GameManager>.instance.GamedataManager.GetSelectCharacterActiveSkillList(), Singleton<GameManager>.instance.GamedataManager.GetSelectCharacterPassiveSkillList(), Singleton<GameManager>.instance.GamedataManager.GetSelectCharacterNormalSkillList());
                         };
 
@@ -1046,7 +1046,7 @@ public class ResultPanel : BasePanel
                         // entry starts without a prompt.
                         if (isFullJoin)
                         {
-                            Singleton<GameManager>.instance.PopupManager.ShowMessageByCode("Friend_Dungeon_Retry", new object[] { Singleton<GameManager>.instance.NetdataManager.GetGoodsPrice(ltSpendCurrencys.Find(x => x.Currency == (int)CurrencyType.PVP_COIN)).ToString() }, reqCallBack);
+                            Singleton<GameManager>.instance.PopupManager.ShowMessageByCode("Friend_Dungeon_Retry", new object[] { Singleton<GameManager>.instance.NetdataManager.GetGoodsPrice(ltSpendCurrencys.Find(x => x.Currency == (int)CURRENCY_TYPE.PVP_COIN)).ToString() }, reqCallBack);
                         }
                         else
                         {
@@ -1055,12 +1055,12 @@ public class ResultPanel : BasePanel
                     }
                 }
                 break;
-            case GameStartReq.AncientMode:
+            case GAME_MODE.WEEKLY:
                 // End info is registered only for a successful run.
                 if ((GameEndAck as LD.EFAncientGameEnd.Ack).success != 0)
-                    Singleton<GameManager>.instance.NetworkManager.SetWeeklyGameEndInfo(Singleton<GameManager>.instance.GamedataManager.GetSelectStage(GameStartReq.AncientMode).StageID, GameEndAck as LD.EFAncientGameEnd.Ack);
+                    Singleton<GameManager>.instance.NetworkManager.SetWeeklyGameEndInfo(Singleton<GameManager>.instance.GamedataManager.GetSelectStage(GAME_MODE.WEEKLY).StageID, GameEndAck as LD.EFAncientGameEnd.Ack);
 
-                var weeklyRejoinCoinData = TableManager.GetGoodsByCategory(GoodsCategory.WeeklyRejoin)[0];
+                var weeklyRejoinCoinData = TableManager.GetGoodsByCategory(GOODS_CATEGORY.WEEKLY_REJOIN)[0];
                 var spendedCurrencyType = weeklyRejoinCoinData.Currency;
                 var currencyCount = Singleton<GameManager>.instance.NetdataManager.GetGoodsPrice(weeklyRejoinCoinData);
 
@@ -1087,13 +1087,13 @@ public class ResultPanel : BasePanel
                     return;
                 }
 
-                Singleton<GameManager>.instance.NetworkManager.GameStartReq(GameStartReq.AncientMode,
+                Singleton<GameManager>.instance.NetworkManager.GameStartReq(GAME_MODE.WEEKLY,
                 Singleton<GameManager>.instance.GamedataManager.GetSelectLDCharacterDATAList(), Singleton<GameManager>.instance.GamedataManager.GetSelectCharacterActiveSkillList(),
                 Singleton<GameManager>.instance.GamedataManager.GetSelectCharacterPassiveSkillList(), Singleton<GameManager>.instance.GamedataManager.GetSelectCharacterNormalSkillList());
                 break;
 
-            case GameStartReq.STMode:
-                Singleton<GameManager>.instance.NetworkManager.SetSTDungeonGameEndInfo(Singleton<GameManager>.instance.GamedataManager.GetSelectStage(GameStartReq.STMode).StageID, GameEndAck as LD.EFSTDungeonGameEnd.Ack);
+            case GAME_MODE.ST_DUNGEON:
+                Singleton<GameManager>.instance.NetworkManager.SetSTDungeonGameEndInfo(Singleton<GameManager>.instance.GamedataManager.GetSelectStage(GAME_MODE.ST_DUNGEON).StageID, GameEndAck as LD.EFSTDungeonGameEnd.Ack);
 
                 if (Singleton<GameManager>.instance.NetdataManager.GetSTDungeonCount() <= 0)
                 {
@@ -1101,7 +1101,7 @@ public class ResultPanel : BasePanel
                     return;
                 }
 
-                Singleton<GameManager>.instance.NetworkManager.GameStartReq(GameStartReq.STMode,
+                Singleton<GameManager>.instance.NetworkManager.GameStartReq(GAME_MODE.ST_DUNGEON,
                 Singleton<GameManager>.instance.GamedataManager.GetSelectLDCharacterDATAList(), Singleton<GameManager>.instance.GamedataManager.GetSelectCharacterActiveSkillList(),
                 Singleton<GameManager>.instance.GamedataManager.GetSelectCharacterPassiveSkillList(), Singleton<GameManager>.instance.GamedataManager.GetSelectCharacterNormalSkillList());
                 break;
@@ -1118,7 +1118,7 @@ public class ResultPanel : BasePanel
         Singleton<GameManager>.instance.NetdataManager.SetVipItem(ack.vip);
         Singleton<GameManager>.instance.NetdataManager.SetAssetInfo(ack.asset, true);
 
-        Singleton<GameManager>.instance.NetworkManager.GameStartReq(GameStartReq.AncientMode,
+        Singleton<GameManager>.instance.NetworkManager.GameStartReq(GAME_MODE.WEEKLY,
         Singleton<GameManager>.instance.GamedataManager.GetSelectLDCharacterDATAList(), Singleton<GameManager>.instance.GamedataManager.GetSelectCharacterActiveSkillList(),
         Singleton<GameManager>.instance.GamedataManager.GetSelectCharacterPassiveSkillList(), Singleton<GameManager>.instance.GamedataManager.GetSelectCharacterNormalSkillList());
     }
@@ -1146,7 +1146,7 @@ public class ResultPanel : BasePanel
         Singleton<GameManager>.instance.NetdataManager.SetAssetInfo(ack.assets, true);
 
         // play
-        Singleton<GameManager>.instance.NetworkManager.GameStartReq(GameStartReq.TowerMode,
+        Singleton<GameManager>.instance.NetworkManager.GameStartReq(GAME_MODE.TOWER,
             Singleton<GameManager>.instance.GamedataManager.GetSelectLDCharacterDATAList(), Singleton<GameManager>.instance.GamedataManager.GetSelectCharacterActiveSkillList(),
             Singleton<GameManager>.instance.GamedataManager.GetSelectCharacterPassiveSkillList(), Singleton<GameManager>.instance.GamedataManager.GetSelectCharacterNormalSkillList());
     }
@@ -1187,9 +1187,9 @@ public class ResultPanel : BasePanel
 
         switch (dungeonMode)
         {
-            case GameStartReq.NormalMode:
+            case GAME_MODE.NORMAL:
                 Singleton<GameManager>.instance.NetworkManager.SetNormalGameEndInfo(
-                    Singleton<GameManager>.instance.GamedataManager.GetSelectStage(GameStartReq.NormalMode).StageID, GameEndAck as LD.EFDungeonGameEnd.Ack);
+                    Singleton<GameManager>.instance.GamedataManager.GetSelectStage(GAME_MODE.NORMAL).StageID, GameEndAck as LD.EFDungeonGameEnd.Ack);
 
                 // If a material is being hunted, the page stack is popped and the lobby reopens on
                 // character detail instead of the stage map.
@@ -1208,7 +1208,7 @@ public class ResultPanel : BasePanel
                     Singleton<GameManager>.instance.SceneManager.LoadLevel("GameLoading");
                 }
                 break;
-            case GameStartReq.TowerMode:
+            case GAME_MODE.TOWER:
                 Singleton<GameManager>.instance.NetworkManager.SetTowerGameEndInfo(stageData.StageID, GameEndAck as LD.EFTowerGameEnd.Ack);
                 // The daily stage's Attribute is passed to the tower panel so that it reopens on
                 // the same tower. A missing daily stage entry would throw here.
@@ -1229,43 +1229,43 @@ public class ResultPanel : BasePanel
                     Singleton<GameManager>.instance.SceneManager.LoadLevel("GameLoading");
                 }
                 break;
-            case GameStartReq.ImmortalMode:
+            case GAME_MODE.IMMORTAL:
                 Singleton<GameManager>.instance.NetworkManager.SetImmortalGameEndInfo(ImmortalEndAck);
 
                 Singleton<GameManager>.instance.AppStateManager.SetReserve(AppStateManager.APP_STATE.APP_STATE_GAMELOADING,
                     new object[] { "Lobby", UI_PANEL.IMMORTAL_TEMPLE_MAP_PANEL, GameLoadingPanel.LoadType.TYPE_LOBBY });
                 Singleton<GameManager>.instance.SceneManager.LoadLevel("GameLoading");
                 break;
-            case GameStartReq.GuildDungeonMode:
+            case GAME_MODE.GUILD_DUNGEON:
                 Singleton<GameManager>.instance.AppStateManager.SetReserve(AppStateManager.APP_STATE.APP_STATE_GAMELOADING,
                     new object[] { "Lobby", UI_PANEL.GUILD_DUNGEON_ENTER_PANEL, GameLoadingPanel.LoadType.TYPE_LOBBY });
                 Singleton<GameManager>.instance.SceneManager.LoadLevel("GameLoading");
                 break;
-            case GameStartReq.GuildDungeonSkipMode:
+            case GAME_MODE.GUILD_DUNGEON_SKIP:
                 // Skip mode runs without a battle scene, so only this panel is closed.
                 Singleton<GameManager>.instance.UIManager.HidePanel(UI_PANEL.RESULT_PANEL);
                 break;
-            case GameStartReq.SanctumMode:
+            case GAME_MODE.SPIRIT_SANCTUM:
                 // Sanctum, PvP and multi PvP reload without setting a reserved state. Where the
                 // loader goes is decided outside this class.
                 Singleton<GameManager>.instance.GamedataManager.SetSpiritSanctumOpInfoByGameEndAck(SanctumEndAck.info);
                 Singleton<GameManager>.instance.SceneManager.LoadLevel("GameLoading");
                 break;
-            case GameStartReq.PVPMode:
+            case GAME_MODE.PVP:
                 Singleton<GameManager>.instance.SceneManager.LoadLevel("GameLoading");
                 break;
-			case GameStartReq.MultiPVPMode:
+			case GAME_MODE.MULTI_PVP:
                 Singleton<GameManager>.instance.SceneManager.LoadLevel("GameLoading");
 			    break;
-            case GameStartReq.AncientMode:
+            case GAME_MODE.WEEKLY:
                 if ((GameEndAck as LD.EFAncientGameEnd.Ack).success != 0)
-                    Singleton<GameManager>.instance.NetworkManager.SetWeeklyGameEndInfo(Singleton<GameManager>.instance.GamedataManager.GetSelectStage(GameStartReq.AncientMode).StageID, GameEndAck as LD.EFAncientGameEnd.Ack);
+                    Singleton<GameManager>.instance.NetworkManager.SetWeeklyGameEndInfo(Singleton<GameManager>.instance.GamedataManager.GetSelectStage(GAME_MODE.WEEKLY).StageID, GameEndAck as LD.EFAncientGameEnd.Ack);
 
                 Singleton<GameManager>.instance.AppStateManager.SetReserve(AppStateManager.APP_STATE.APP_STATE_GAMELOADING,
                     new object[] { "Lobby", UI_PANEL.WEEKLY_DUNGEON_MAP_PANEL, GameLoadingPanel.LoadType.TYPE_LOBBY });
                 Singleton<GameManager>.instance.SceneManager.LoadLevel("GameLoading");
                 break;
-            case GameStartReq.FriendBossMode:
+            case GAME_MODE.FRIEND_BOSS:
                 // After a clear, the lobby reopens on the friend boss main panel. After a loss, it
                 // reopens on the main panel when the game-end state is NextBowSort, and on the
                 // friend boss main panel otherwise. The cast assumes the current app state is
@@ -1276,7 +1276,7 @@ public class ResultPanel : BasePanel
 
                 else
                 {
-                    if (Singleton<GameManager>.instance.NetdataManager.GetGameEndState() == LD.UiState.NextBowSort)
+                    if (Singleton<GameManager>.instance.NetdataManager.GetGameEndState() == GameEndState.BEFORE_PURCHASE_PUSH)
                         Singleton<GameManager>.instance.AppStateManager.SetReserve(AppStateManager.APP_STATE.APP_STATE_GAMELOADING,
                             new object[] { "Lobby", UI_PANEL.MAIN_PANEL, GameLoadingPanel.LoadType.TYPE_LOBBY });
                     else
@@ -1286,8 +1286,8 @@ public class ResultPanel : BasePanel
                 Singleton<GameManager>.instance.SceneManager.LoadLevel("GameLoading");
 
                 break;
-            case GameStartReq.STMode:
-                Singleton<GameManager>.instance.NetworkManager.SetSTDungeonGameEndInfo(Singleton<GameManager>.instance.GamedataManager.GetSelectStage(GameStartReq.STMode).StageID, GameEndAck as LD.EFSTDungeonGameEnd.Ack);
+            case GAME_MODE.ST_DUNGEON:
+                Singleton<GameManager>.instance.NetworkManager.SetSTDungeonGameEndInfo(Singleton<GameManager>.instance.GamedataManager.GetSelectStage(GAME_MODE.ST_DUNGEON).StageID, GameEndAck as LD.EFSTDungeonGameEnd.Ack);
                 Singleton<GameManager>.instance.AppStateManager.SetReserve(AppStateManager.APP_STATE.APP_STATE_GAMELOADING,
                     new object[] { "Lobby", UI_PANEL.HEROES_BATTLE_MAIN_PANEL, GameLoadingPanel.LoadType.TYPE_LOBBY });
                 Singleton<GameManager>.instance.SceneManager.LoadLevel("GameLoading");
@@ -1304,8 +1304,8 @@ public class ResultPanel : BasePanel
     {
         switch (dungeonMode)
         {
-            case GameStartReq.NormalMode:
-            case GameStartReq.TowerMode:
+            case GAME_MODE.NORMAL:
+            case GAME_MODE.TOWER:
 
                 List<CheckNotiData> checkNotiDataList = new List<CheckNotiData>();
 
@@ -1323,7 +1323,7 @@ public class ResultPanel : BasePanel
                     checkNotiDataList.Add(newData);
                 }
                 //친구던젼 발견
-                if (dungeonMode == GameStartReq.NormalMode && (GameEndAck as LD.EFDungeonGameEnd.Ack).friendStage > 0)
+                if (dungeonMode == GAME_MODE.NORMAL && (GameEndAck as LD.EFDungeonGameEnd.Ack).friendStage > 0)
                 {
                     CheckNotiData newData = new CheckNotiData();
                     newData.CheckNotiType = 3; //친구던젼 Noti
@@ -1352,15 +1352,15 @@ public class ResultPanel : BasePanel
             {
                 checkNotiDataList.RemoveAt(0); 
 
-                if (dungeonMode == GameStartReq.NormalMode)
+                if (dungeonMode == GAME_MODE.NORMAL)
                 {
                     Singleton<GameManager>.instance.GamedataManager.CheckHiddenShopOpen(() =>
                     {
                         // The game end must be registered before leaving for the shop, because the
                         // normal exit path, which would register it, is skipped.
-                        Singleton<GameManager>.instance.NetworkManager.SetNormalGameEndInfo(Singleton<GameManager>.instance.GamedataManager.GetSelectStage(GameStartReq.NormalMode).StageID, GameEndAck as LD.EFDungeonGameEnd.Ack);
+                        Singleton<GameManager>.instance.NetworkManager.SetNormalGameEndInfo(Singleton<GameManager>.instance.GamedataManager.GetSelectStage(GAME_MODE.NORMAL).StageID, GameEndAck as LD.EFDungeonGameEnd.Ack);
                         Singleton<GameManager>.instance.AppStateManager.SetReserve(AppStateManager.APP_STATE.APP_STATE_GAMELOADING,
-                            new object[] { "Lobby", UI_PANEL.SHOP_PANEL, GameLoadingPanel.LoadType.TYPE_LOBBY, null, ShopPanel.GearShopTab.Hidden });
+                            new object[] { "Lobby", UI_PANEL.SHOP_PANEL, GameLoadingPanel.LoadType.TYPE_LOBBY, null, SHOP_CATEGORY_GROUP.HIDDEN });
                         Singleton<GameManager>.instance.SceneManager.LoadLevel("GameLoading");
                         checkNotiDataList.Clear();
                     }, ()=> 
@@ -1368,14 +1368,14 @@ public class ResultPanel : BasePanel
                         ProcessCheckNotiDataList(checkNotiDataList); 
                     });
                 }
-                else if (dungeonMode == GameStartReq.TowerMode)
+                else if (dungeonMode == GAME_MODE.TOWER)
                 {
                     Singleton<GameManager>.instance.GamedataManager.CheckHiddenShopOpen(() =>
                     {
                         Singleton<GameManager>.instance.NetworkManager.SetTowerGameEndInfo(stageData.StageID, GameEndAck as LD.EFTowerGameEnd.Ack);
 
                         Singleton<GameManager>.instance.AppStateManager.SetReserve(AppStateManager.APP_STATE.APP_STATE_GAMELOADING,
-                            new object[] { "Lobby", UI_PANEL.SHOP_PANEL, GameLoadingPanel.LoadType.TYPE_LOBBY, null, ShopPanel.GearShopTab.Hidden });
+                            new object[] { "Lobby", UI_PANEL.SHOP_PANEL, GameLoadingPanel.LoadType.TYPE_LOBBY, null, SHOP_CATEGORY_GROUP.HIDDEN });
                         Singleton<GameManager>.instance.SceneManager.LoadLevel("GameLoading");
                     }
                     , () => { ProcessCheckNotiDataList(checkNotiDataList); });
@@ -1385,26 +1385,26 @@ public class ResultPanel : BasePanel
             {
                 checkNotiDataList.RemoveAt(0);
 
-                if (dungeonMode == GameStartReq.NormalMode)
+                if (dungeonMode == GAME_MODE.NORMAL)
                 {
                     Singleton<GameManager>.instance.GamedataManager.CheckDarkShopOpen(() =>
                     {
-                        Singleton<GameManager>.instance.NetworkManager.SetNormalGameEndInfo(Singleton<GameManager>.instance.GamedataManager.GetSelectStage(GameStartReq.NormalMode).StageID, GameEndAck as LD.EFDungeonGameEnd.Ack);
+                        Singleton<GameManager>.instance.NetworkManager.SetNormalGameEndInfo(Singleton<GameManager>.instance.GamedataManager.GetSelectStage(GAME_MODE.NORMAL).StageID, GameEndAck as LD.EFDungeonGameEnd.Ack);
 
                         Singleton<GameManager>.instance.AppStateManager.SetReserve(AppStateManager.APP_STATE.APP_STATE_GAMELOADING,
-                            new object[] { "Lobby", UI_PANEL.SHOP_PANEL, GameLoadingPanel.LoadType.TYPE_LOBBY, null, ShopPanel.GearShopTab.Dark });
+                            new object[] { "Lobby", UI_PANEL.SHOP_PANEL, GameLoadingPanel.LoadType.TYPE_LOBBY, null, SHOP_CATEGORY_GROUP.DARK });
                         Singleton<GameManager>.instance.SceneManager.LoadLevel("GameLoading");
                     }
                     , () => { ProcessCheckNotiDataList(checkNotiDataList); });
                 }
-                else if (dungeonMode == GameStartReq.TowerMode)
+                else if (dungeonMode == GAME_MODE.TOWER)
                 {
                     Singleton<GameManager>.instance.GamedataManager.CheckDarkShopOpen(() =>
                     {
                         Singleton<GameManager>.instance.NetworkManager.SetTowerGameEndInfo(stageData.StageID, GameEndAck as LD.EFTowerGameEnd.Ack);
 
                         Singleton<GameManager>.instance.AppStateManager.SetReserve(AppStateManager.APP_STATE.APP_STATE_GAMELOADING,
-                            new object[] { "Lobby", UI_PANEL.SHOP_PANEL, GameLoadingPanel.LoadType.TYPE_LOBBY, null, ShopPanel.GearShopTab.Dark });
+                            new object[] { "Lobby", UI_PANEL.SHOP_PANEL, GameLoadingPanel.LoadType.TYPE_LOBBY, null, SHOP_CATEGORY_GROUP.DARK });
                         Singleton<GameManager>.instance.SceneManager.LoadLevel("GameLoading");
                     }
                     , () => { ProcessCheckNotiDataList(checkNotiDataList); });
@@ -1414,9 +1414,9 @@ public class ResultPanel : BasePanel
             {
                 checkNotiDataList.RemoveAt(0);
                 //친구던젼
-                if (dungeonMode == GameStartReq.NormalMode)
+                if (dungeonMode == GAME_MODE.NORMAL)
                 {
-                    Singleton<GameManager>.instance.NetworkManager.SetNormalGameEndInfo(Singleton<GameManager>.instance.GamedataManager.GetSelectStage(GameStartReq.NormalMode).StageID, GameEndAck as LD.EFDungeonGameEnd.Ack);
+                    Singleton<GameManager>.instance.NetworkManager.SetNormalGameEndInfo(Singleton<GameManager>.instance.GamedataManager.GetSelectStage(GAME_MODE.NORMAL).StageID, GameEndAck as LD.EFDungeonGameEnd.Ack);
                 }
                 // Reads friendStage through the normal-mode ack. Only normal mode adds notice type
                 // 3, so the cast holds.

@@ -38,7 +38,7 @@ public class SaleShopPanel : BasePanel
         var list = new List<RowDataContainer.InductionPayment.DataSegment>();
         list.Clear();
 
-        RowDataContainer.InductionPayment.DataSegment[] inductionPaymentDatas = TableManager.GetInductionPaymentByCategoryType((int)InductionPaymentManager.START_TYPE.GAME_SALE_SHOP);
+        RowDataContainer.InductionPayment.DataSegment[] inductionPaymentDatas = TableManager.GetInductionPaymentByCategoryType((int)InductionPaymentManager.START_TYPE.DATE_SALE_SHOP);
 
         for (int i = 0; i < inductionPaymentDatas.Length; ++i)
         {
@@ -50,7 +50,7 @@ public class SaleShopPanel : BasePanel
 
             // Level-gated offers require Start_Type_Value <= level <= End_Type_Value, both ends
             // inclusive.
-            if (inductionPaymentDatas[i].Start_Type == (uint)InductionPaymentManager.START_TYPE.DATE_ACC_LEVEL)
+            if (inductionPaymentDatas[i].Start_Type == (uint)InductionPaymentManager.START_TYPE.DATE_LEVEL)
             {
                 if (inductionPaymentDatas[i].Start_Type_Value > level || level > inductionPaymentDatas[i].End_Type_Value)
                 {

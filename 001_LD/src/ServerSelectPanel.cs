@@ -84,7 +84,7 @@ public class ServerSelectPanel : BasePanel
         Debug.Log(strEncodeText);
         if(!string.IsNullOrEmpty(strEncodeText))
         {
-            Singleton<GameManager>.instance.NetdataManager.SetServerGroup(LD.NJson.Decode<ServerGroup>(strEncodeText));
+            Singleton<GameManager>.instance.NetdataManager.SetServerGroup(NJson.Decode<ServerGroup>(strEncodeText));
             
             ShowPanel();
         }
@@ -219,7 +219,7 @@ public class ServerSelectPanel : BasePanel
             return;
         }
         PlayerPrefs.SetInt("LastServerGroup", (int)selectItem.idx);
-        LD.EventListener.TriggerEvent("SelectServer", (int)selectItem.idx);
+        EventListener.TriggerEvent("SelectServer", (int)selectItem.idx);
         Singleton<GameManager>.instance.NetdataManager.SetServerGroupIndex((int)selectItem.idx);
         CloseClick();
     }

@@ -71,9 +71,9 @@ public class ShopDiaPopup : ShopBasePopup
 			return;
 		}
 
-		// Only Currency.Don uses the store list for its price. Every other currency uses the game
+		// Only CURRENCY_TYPE.REAL_CASH uses the store list for its price. Every other currency uses the game
 		// price.
-		if (goodsData.Currency != (int)Currency.Don)
+		if (goodsData.Currency != (int)CURRENCY_TYPE.REAL_CASH)
 		{
 			GameManager.instance.UIManager.SetCurrencyCountLabel(currencyCountLabel, goodsData.Currency, GameManager.instance.NetdataManager.GetGoodsPrice(goodsData));
 		}

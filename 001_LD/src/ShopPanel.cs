@@ -56,7 +56,7 @@ public class ShopPanel : BasePanel
 	public ShopBasePopup shopBasePopup;
 
 	[HideInInspector]
-	public int curCategoryGroup = Constant.Const.SHOP_CATEGORY_DIA;
+	public int curCategoryGroup = SHOP_CATEGORY_GROUP.DIA;
 
 	enum OrderType { None, AscendingOrder, DescendingOrder };
 	private OrderType _curOrderType = OrderType.None;
@@ -210,29 +210,29 @@ public class ShopPanel : BasePanel
 		}
 		
 		categoryGroupList.Clear();
-		categoryGroupList.Add(Constant.Const.SHOP_CATEGORY_DIA);
-		categoryGroupList.Add(Constant.Const.SHOP_CATEGORY_RESOURCE);
-		categoryGroupList.Add(Constant.Const.SHOP_CATEGORY_STUFF);
-		categoryGroupList.Add(Constant.Const.SHOP_CATEGORY_ELEMENT_SLOT);
-		categoryGroupList.Add(Constant.Const.SHOP_CATEGORY_CHARACTER_SLOT);
-		categoryGroupList.Add(Constant.Const.SHOP_CATEGORY_ENCHANT_SLOT);
+		categoryGroupList.Add(SHOP_CATEGORY_GROUP.DIA);
+		categoryGroupList.Add(SHOP_CATEGORY_GROUP.RESOURCE);
+		categoryGroupList.Add(SHOP_CATEGORY_GROUP.STUFF);
+		categoryGroupList.Add(SHOP_CATEGORY_GROUP.ELEMENT_SLOT);
+		categoryGroupList.Add(SHOP_CATEGORY_GROUP.CHARACTER_SLOT);
+		categoryGroupList.Add(SHOP_CATEGORY_GROUP.ENCHANT_SLOT);
 
 		if (Singleton<GameManager>.instance.NetdataManager.IsAbleHiddenShop() == true)
 		{
-			categoryGroupList.Add(Constant.Const.SHOP_CATEGORY_HIDDEN);
+			categoryGroupList.Add(SHOP_CATEGORY_GROUP.HIDDEN);
 			if (Singleton<GameManager>.instance.GamedataManager.isAbleGetHiddenGoodsList == true)
 			{
 				// The tab index comes from the list position, and Reposition runs before the
 				// rename. A tab's visual order therefore has to match categoryGroupList order.
-				Singleton<GameManager>.instance.UIManager.AddNewObj(tapGrid.GetChildList()[CategoryGroupToTabNum(Constant.Const.SHOP_CATEGORY_HIDDEN)].gameObject, 1f, 38f, 25f);
+				Singleton<GameManager>.instance.UIManager.AddNewObj(tapGrid.GetChildList()[CategoryGroupToTabNum(SHOP_CATEGORY_GROUP.HIDDEN)].gameObject, 1f, 38f, 25f);
 			}
 		}
 		if (Singleton<GameManager>.instance.NetdataManager.IsAbleDarkShop() == true)
 		{
-			categoryGroupList.Add(Constant.Const.SHOP_CATEGORY_DARK);
+			categoryGroupList.Add(SHOP_CATEGORY_GROUP.DARK);
 			if (Singleton<GameManager>.instance.GamedataManager.isAbleGetDarkGoodsList == true)
 			{
-				Singleton<GameManager>.instance.UIManager.AddNewObj(tapGrid.GetChildList()[CategoryGroupToTabNum(Constant.Const.SHOP_CATEGORY_DARK)].gameObject, 1f, 38f, 25f);
+				Singleton<GameManager>.instance.UIManager.AddNewObj(tapGrid.GetChildList()[CategoryGroupToTabNum(SHOP_CATEGORY_GROUP.DARK)].gameObject, 1f, 38f, 25f);
 			}
 		}
 		
@@ -258,7 +258,7 @@ public class ShopPanel : BasePanel
 	{
 		shopTitleGroup.SetShopTitle(this);
 		UpdateCategoryAddNewObj();
-		if (curCategoryGroup == Constant.Const.SHOP_CATEGORY_DIA)
+		if (curCategoryGroup == SHOP_CATEGORY_GROUP.DIA)
 		{
 			SetNpcDiaDesc();
 		}
@@ -280,13 +280,13 @@ public class ShopPanel : BasePanel
 			int categoryType = 0;
 			// Maps each tab to the VIP timer type it shows a new-mark for. Groups not listed here,
 			// such as dia, never get one.
-			if (categoryGroup == Constant.Const.SHOP_CATEGORY_RESOURCE) categoryType = 25;
-			else if (categoryGroup == Constant.Const.SHOP_CATEGORY_STUFF) categoryType = Constant.Const.SHOP_CATEGORY_TYPE_DIA_UNLUCKY;
-			else if (categoryGroup == Constant.Const.SHOP_CATEGORY_ELEMENT_SLOT) categoryType = Constant.Const.SHOP_CATEGORY_TYPE_DIA_ELE_SLOT;
-			else if (categoryGroup == Constant.Const.SHOP_CATEGORY_CHARACTER_SLOT) categoryType = Constant.Const.SHOP_CATEGORY_TYPE_DIA_CHAR_SLOT;
-			else if (categoryGroup == Constant.Const.SHOP_CATEGORY_ENCHANT_SLOT) categoryType = Constant.Const.SHOP_CATEGORY_TYPE_DIA_ENCHANT_SLOT;
-			else if (categoryGroup == Constant.Const.SHOP_CATEGORY_HIDDEN) categoryType = Constant.Const.SHOP_CATEGORY_TYPE_HID_BUINESS;
-			else if (categoryGroup == Constant.Const.SHOP_CATEGORY_DARK) categoryType = Constant.Const.SHOP_CATEGORY_TYPE_DARK_BUINESS;
+			if (categoryGroup == SHOP_CATEGORY_GROUP.RESOURCE) categoryType = 25;
+			else if (categoryGroup == SHOP_CATEGORY_GROUP.STUFF) categoryType = GOODS_CATEGORY.STUFF;
+			else if (categoryGroup == SHOP_CATEGORY_GROUP.ELEMENT_SLOT) categoryType = GOODS_CATEGORY.ELEMENT_SLOT;
+			else if (categoryGroup == SHOP_CATEGORY_GROUP.CHARACTER_SLOT) categoryType = GOODS_CATEGORY.CHARACTER_SLOT;
+			else if (categoryGroup == SHOP_CATEGORY_GROUP.ENCHANT_SLOT) categoryType = GOODS_CATEGORY.ENCHANT_SLOT;
+			else if (categoryGroup == SHOP_CATEGORY_GROUP.HIDDEN) categoryType = GOODS_CATEGORY.HIDDEN_SHOP;
+			else if (categoryGroup == SHOP_CATEGORY_GROUP.DARK) categoryType = GOODS_CATEGORY.DARK_SHOP;
 			else continue;
 			
 			float remainTimeSec = Singleton<GameManager>.instance.NetdataManager.GetVipInfoLeftTime(categoryType);
@@ -359,7 +359,7 @@ public class ShopPanel : BasePanel
 		
 		shopTitleGroup.SetShopTitle(this);
 		
-		if (curCategoryGroup == Constant.Const.SHOP_CATEGORY_DIA)
+		if (curCategoryGroup == SHOP_CATEGORY_GROUP.DIA)
 		{
 			botWarnigLabel.gameObject.SetActive(true);
 			
@@ -383,7 +383,7 @@ public class ShopPanel : BasePanel
 			}
 		}
 
-		if (curCategoryGroup == Constant.Const.SHOP_CATEGORY_DIA)
+		if (curCategoryGroup == SHOP_CATEGORY_GROUP.DIA)
 		{
 			// A missing row for grade + 1 means the player already has the top grade, so the
 			// progress text is replaced by "Shop_UI_21".
@@ -415,13 +415,13 @@ public class ShopPanel : BasePanel
 		// package can still be bought, the resource row with the same Sorting is removed, so the
 		// two never show together. If it can't be bought, the monthly row itself is removed. Only
 		// the first match is removed each time.
-		if (curCategoryGroup == Constant.Const.SHOP_CATEGORY_DIA)
+		if (curCategoryGroup == SHOP_CATEGORY_GROUP.DIA)
 		{
 			List<Goods.DataSegment> goodsDataList = new List<Goods.DataSegment>();
 			goodsDataList.AddRange(TableManager.GetGoodsByShopGroupType(curCategoryGroup));
 			Singleton<GameManager>.instance.NetdataManager.InAppListReq(goodsDataList);
 			
-			Goods.DataSegment[] monthlyGoodsDataArray = TableManager.GetGoodsByCategory(Constant.Const.GOODS_CATEGORY_DIA);
+			Goods.DataSegment[] monthlyGoodsDataArray = TableManager.GetGoodsByCategory(GOODS_CATEGORY.DIA);
 			if (monthlyGoodsDataArray != null)
 			{
 				foreach (var goodsData in monthlyGoodsDataArray)
@@ -430,7 +430,7 @@ public class ShopPanel : BasePanel
 					{
 						//구매가능
 						//일반상품중에 이것과 같은 Sorting 재화 제거
-						int resourceIndex = TableManager.GetGoodsByCategory_Sorting(Constant.Const.GOODS_CATEGORY_RESOURCE, goodsData.Sorting).Index;
+						int resourceIndex = TableManager.GetGoodsByCategory_Sorting(GOODS_CATEGORY.RESOURCE, goodsData.Sorting).Index;
 						for (int i = 0; i < goodsDataList.Count; i++)
 						{
 							if (goodsDataList[i].Index == resourceIndex)
@@ -460,13 +460,13 @@ public class ShopPanel : BasePanel
 		}
 		else
 		{
-			if (curCategoryGroup == Constant.Const.SHOP_CATEGORY_STUFF ||
-				curCategoryGroup == Constant.Const.SHOP_CATEGORY_HIDDEN ||
-				curCategoryGroup == Constant.Const.SHOP_CATEGORY_DARK ||
-				curCategoryGroup == Constant.Const.SHOP_CATEGORY_ELEMENT_SLOT ||
-				curCategoryGroup == Constant.Const.SHOP_CATEGORY_CHARACTER_SLOT ||
-				curCategoryGroup == Constant.Const.SHOP_CATEGORY_ENCHANT_SLOT ||
-				curCategoryGroup == Constant.Const.SHOP_CATEGORY_RESOURCE)
+			if (curCategoryGroup == SHOP_CATEGORY_GROUP.STUFF ||
+				curCategoryGroup == SHOP_CATEGORY_GROUP.HIDDEN ||
+				curCategoryGroup == SHOP_CATEGORY_GROUP.DARK ||
+				curCategoryGroup == SHOP_CATEGORY_GROUP.ELEMENT_SLOT ||
+				curCategoryGroup == SHOP_CATEGORY_GROUP.CHARACTER_SLOT ||
+				curCategoryGroup == SHOP_CATEGORY_GROUP.ENCHANT_SLOT ||
+				curCategoryGroup == SHOP_CATEGORY_GROUP.RESOURCE)
 			{
 				List<LD.EFShopGetGoods.Ack.Goods> goodsInfoList = Singleton<GameManager>.instance.NetdataManager.GetShopGetGoodsInfoListByCategoryGroup(curCategoryGroup);
 				// A null list means the goods for this group were never fetched. The request is
@@ -476,13 +476,13 @@ public class ShopPanel : BasePanel
 				if (goodsInfoList == null)
 				{
 					Singleton<GameManager>.instance.NetworkManager.ShopGetGoodsReqByCategoryGroup(curCategoryGroup, 0);
-					if (curCategoryGroup == Constant.Const.SHOP_CATEGORY_HIDDEN)
+					if (curCategoryGroup == SHOP_CATEGORY_GROUP.HIDDEN)
 					{
-						Singleton<GameManager>.instance.UIManager.RemoveNewObj(tapGrid.GetChildList()[CategoryGroupToTabNum(Constant.Const.SHOP_CATEGORY_HIDDEN)].gameObject);
+						Singleton<GameManager>.instance.UIManager.RemoveNewObj(tapGrid.GetChildList()[CategoryGroupToTabNum(SHOP_CATEGORY_GROUP.HIDDEN)].gameObject);
 					}
-					if (curCategoryGroup == Constant.Const.SHOP_CATEGORY_DARK)
+					if (curCategoryGroup == SHOP_CATEGORY_GROUP.DARK)
 					{
-						Singleton<GameManager>.instance.UIManager.RemoveNewObj(tapGrid.GetChildList()[CategoryGroupToTabNum(Constant.Const.SHOP_CATEGORY_DARK)].gameObject);
+						Singleton<GameManager>.instance.UIManager.RemoveNewObj(tapGrid.GetChildList()[CategoryGroupToTabNum(SHOP_CATEGORY_GROUP.DARK)].gameObject);
 					}
 				}
 				else
@@ -545,17 +545,17 @@ public class ShopPanel : BasePanel
 			{
 				shopDataList.Add(goodsDataArray[i]);
 			}
-			else if (curDiaClassType == DiaClassType.Gift && goodsDataArray[i].Category == Constant.Const.GOODS_CATEGORY_GIFT)
+			else if (curDiaClassType == DiaClassType.Gift && goodsDataArray[i].Category == GOODS_CATEGORY.GIFT)
 			{
 				shopDataList.Add(goodsDataArray[i]);
 			}
-			else if (curDiaClassType == DiaClassType.Montly && goodsDataArray[i].Category == Constant.Const.GOODS_CATEGORY_MONTHLY)
+			else if (curDiaClassType == DiaClassType.Montly && goodsDataArray[i].Category == GOODS_CATEGORY.MONTHLY)
 			{
 				shopDataList.Add(goodsDataArray[i]);
 			}
 			else if (curDiaClassType == DiaClassType.Normal)
 			{
-				if (goodsDataArray[i].Category == Constant.Const.GOODS_CATEGORY_RESOURCE || goodsDataArray[i].Category == Constant.Const.GOODS_CATEGORY_DIA)
+				if (goodsDataArray[i].Category == GOODS_CATEGORY.RESOURCE || goodsDataArray[i].Category == GOODS_CATEGORY.DIA)
 				{
 					shopDataList.Add(goodsDataArray[i]);
 				}
@@ -616,7 +616,7 @@ public class ShopPanel : BasePanel
 	{
 		int maxSlotCount = TableManager.GetShopCategoryByCategoryGroup(curCategoryGroup)[0].Sell_Count;
 		int dia = 0;
-		foreach (Goods.DataSegment goodsData in TableManager.GetGoodsByCategory(Constant.Const.GOODS_CATEGORY_DIA_PIECE))
+		foreach (Goods.DataSegment goodsData in TableManager.GetGoodsByCategory(GOODS_CATEGORY.DIA_PIECE))
 		{
 			if (goodsData.Kind == TableManager.GetShopCategoryByCategoryGroup(curCategoryGroup)[0].Category_Type)
 			{
@@ -753,7 +753,7 @@ public class ShopPanel : BasePanel
 		}
 
 		// Outside the dia group the bottom labels are always blank, even when an item is selected.
-		if (curCategoryGroup != Constant.Const.SHOP_CATEGORY_DIA)
+		if (curCategoryGroup != SHOP_CATEGORY_GROUP.DIA)
 		{
 			botTitleLabel.text = string.Empty;	//OnSA 인 경우엔 빈문자열로 초기화, 이유 : 다이아상품을 선택하고 다른 상품으로 넘어가는 경우에 예전에 있던 title이 다시 화면에 뜸
 			botDescLabel.text = string.Empty; ;	//OnSA 인 경우엔 빈문자열로 초기화, 이유 : 다이아상품을 선택하고 다른 상품으로 넘어가는 경우에 예전에 있던 desc이 다시 화면에 뜸
@@ -784,7 +784,7 @@ public class ShopPanel : BasePanel
 
 		// Only non-dia lists mark the selected item. A lookup by a goods index or idx missing from
 		// ShopItemList throws.
-		if (curCategoryGroup != Constant.Const.SHOP_CATEGORY_DIA)
+		if (curCategoryGroup != SHOP_CATEGORY_GROUP.DIA)
 		{
 			if (goodsInfo != null)
 			{
@@ -834,13 +834,13 @@ public class ShopPanel : BasePanel
 		{
 			var itemPopup = Singleton<GameManager>.instance.UIManager.ShowPanel(UI_PANEL.SHOP_POPUP_PANEL).GetComponent<ShopPopupPanel>();
 			itemPopup.SetGoodsInfo(goodsInfo, category);
-			NGUITools.PlaySound(Singleton<GameManager>.instance.UIManager.UISoundList[(int)Constant.UI_SFX_LIST.SHOP]);
+			NGUITools.PlaySound(Singleton<GameManager>.instance.UIManager.UISoundList[(int)UISound.NpcShop]);
 		}
 		else if (goodsData != null)
 		{
 			var itemPopup = Singleton<GameManager>.instance.UIManager.ShowPanel(UI_PANEL.SHOP_POPUP_PANEL).GetComponent<ShopPopupPanel>();
 			itemPopup.SetGoodsData(goodsData, category);
-			NGUITools.PlaySound(Singleton<GameManager>.instance.UIManager.UISoundList[(int)Constant.UI_SFX_LIST.SHOP]);
+			NGUITools.PlaySound(Singleton<GameManager>.instance.UIManager.UISoundList[(int)UISound.NpcShop]);
 		}
 	}
 
@@ -853,13 +853,13 @@ public class ShopPanel : BasePanel
 
 		var itemPopup = Singleton<GameManager>.instance.UIManager.ShowPanel(UI_PANEL.SHOP_POPUP_PANEL).GetComponent<ShopPopupPanel>();
 		itemPopup.SetAddSlot(go.GetComponent<Common_ShopItem>().goodsData, curCategoryGroup);
-		NGUITools.PlaySound(Singleton<GameManager>.instance.UIManager.UISoundList[(int)Constant.UI_SFX_LIST.SHOP]);
+		NGUITools.PlaySound(Singleton<GameManager>.instance.UIManager.UISoundList[(int)UISound.NpcShop]);
 	}
 
 	// BuyClick  ===============================	
 	private void AddSlotBuyClick(GameObject go)
 	{
-		NGUITools.PlaySound(Singleton<GameManager>.instance.UIManager.UISoundList[(int)Constant.UI_SFX_LIST.SHOP_POPUP]);
+		NGUITools.PlaySound(Singleton<GameManager>.instance.UIManager.UISoundList[(int)UISound.Buy_Reward]);
 		
 		int categortType = TableManager.GetShopCategoryByCategoryGroup(curCategoryGroup)[0].Category_Type;
 		
@@ -892,7 +892,7 @@ public class ShopPanel : BasePanel
 		if (selectGoodsInfoIndex == -1)
 		{
 			Goods.DataSegment goodsData = TableManager.GetGoodsByIndex(selectGoodsIndex);
-			if (goodsData.Category == Constant.Const.GOODS_CATEGORY_MONTHLY)
+			if (goodsData.Category == GOODS_CATEGORY.MONTHLY)
 			{
 				if (Singleton<GameManager>.instance.NetdataManager.IsAbleBuyDiaPeriodInShopPanel(goodsData.Count_Max) == false)
 				{

@@ -48,7 +48,7 @@ public class ShopPopupPanel : BasePanel
 
 		// Both hero-register goods types share the character popup; item goods split into jewel
 		// and plain item popups by item type.
-		if (goodsInfo.type == GOODS_TYPE.GOODS_CHARACTER_REGIST || goodsInfo.type == GOODS_TYPE.GOODS_WILL_STONE_CHARACTER_REGIST)
+		if (goodsInfo.type == CURRENCY_TYPE.CHARACTER || goodsInfo.type == CURRENCY_TYPE.SOUL_STONE)
 		{
 			shopBasePopup = shopCharacterPopupObj.GetComponent<ShopBasePopup>();
 		}
@@ -56,7 +56,7 @@ public class ShopPopupPanel : BasePanel
 		{
 			// The table lookup can return null for an unknown item ID, so it is checked before
 			// ItemType is read.
-			if (goodsInfo.type == GOODS_TYPE.GOODS_ITEM && TableManager.GetItemListByItemID(goodsInfo.value) != null && TableManager.GetItemListByItemID(goodsInfo.value).ItemType == 14)
+			if (goodsInfo.type == CURRENCY_TYPE.ITEM && TableManager.GetItemListByItemID(goodsInfo.value) != null && TableManager.GetItemListByItemID(goodsInfo.value).ItemType == 14)
 			{
 				shopBasePopup = shopJewelPopupObj.GetComponent<ShopBasePopup>();
 			}
@@ -121,7 +121,7 @@ public class ShopPopupPanel : BasePanel
 	{
 		// Jewel purchases need free stash room; if there is none the popup stays open and nothing
 		// is sent.
-		if (goodsInfo.type == GOODS_TYPE.GOODS_ITEM && TableManager.GetItemListByItemID(goodsInfo.value) != null && TableManager.GetItemListByItemID(goodsInfo.value).ItemType == 14)
+		if (goodsInfo.type == CURRENCY_TYPE.ITEM && TableManager.GetItemListByItemID(goodsInfo.value) != null && TableManager.GetItemListByItemID(goodsInfo.value).ItemType == 14)
 		{
 			if (! Util.CheckJewelEnoughStash (false,1))
 			{
@@ -156,7 +156,7 @@ public class ShopPopupPanel : BasePanel
 
 	void AddSlotClick (GameObject go)
 	{
-		NGUITools.PlaySound (Singleton<GameManager>.instance.UIManager.UISoundList [(int)UISoundEnum.SystemClick]);
+		NGUITools.PlaySound (Singleton<GameManager>.instance.UIManager.UISoundList [(int)UISound.SmallButton]);
 
 		// Adding a slot uses its own request, not ShopBuy, and stays open until the reply arrives.
 		LD.EFShopAddSlot.Req req = new LD.EFShopAddSlot.Req ();

@@ -46,7 +46,7 @@ public class SkillGroupUI : MonoBehaviour
 		List<int> list = new List<int>();
 		// Collects slot keys whose agent has SkillType 1; each agent is assumed to be an
 		// LDUsableSlotAgent, or the cast yields null and the access throws.
-		using (Dictionary<int, LDSlotAgent>.KeyCollection.Enumerator enumerator = this.ldPlayerController.skillController.dicSlotAgents.Keys.GetEnumerator())
+		using (Dictionary<int, UsableSlotAgent>.KeyCollection.Enumerator enumerator = this.ldPlayerController.skillController.dicSlotAgents.Keys.GetEnumerator())
 		{
 			while (enumerator.MoveNext())
 			{

@@ -235,7 +235,7 @@ public class SpiritAdminPanel : BasePanel
 
 	public void SelectHelp()
 	{
-		Singleton<GameManager>.instance.UIManager.ShowHelpPopup(HELP_PARAM_OPTION.ABILITY, new object[]
+		Singleton<GameManager>.instance.UIManager.ShowHelpPopup(HELP_BASECODE.ABILITY, new object[]
 		{
 			this.SpiritData
 		});

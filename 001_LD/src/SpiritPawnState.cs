@@ -191,6 +191,6 @@ public class SpiritPawnState_Destroy : SpiritPawnState
 {
     public override void OnEnterState()
     {
-        Destroy(kSpiritOwner.gameObject);
+        Object.Destroy(kSpiritOwner.gameObject);
     }
 }

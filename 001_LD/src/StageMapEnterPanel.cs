@@ -56,7 +56,7 @@ public class StageMapEnterPanel : BasePanel {
 		
 		// The branch order matters: any type that is not NORMAL, EVENT or SPARRING falls into the
 		// last branch, which reads tower ticket counts.
-		if(dungeonData.Type == (int)LDGame.STAGE_TYPE.NORMAL)
+		if(dungeonData.Type == (int)GAME_MODE.NORMAL)
 		{
 			chapterLabel.text = TableManager.ParseUICode("Main_UI_21", true) + SelectStage.DungeonID.ToString();
 			chapterBackLabel.text = "-"+SelectStage.StageOrder.ToString();
@@ -66,14 +66,14 @@ public class StageMapEnterPanel : BasePanel {
 			// never sets it.
 			towerEnterCountLabel.text = string.Empty;
 		}
-		else if(dungeonData.Type == (int)LDGame.STAGE_TYPE.EVENT)
+		else if(dungeonData.Type == (int)GAME_MODE.WEEKLY)
 		{
 			chapterLabel.text = TableManager.ParseUICode("Ancient_Dungeon_UI_1", true);
 			chapterBackLabel.text = string.Empty;
 			stageNameLabel.text = SelectStage.StageName;
 			towerEnterCountLabel.text = string.Empty;
 		}
-		else if(dungeonData.Type == (int)LDGame.STAGE_TYPE.SPARRING)
+		else if(dungeonData.Type == (int)GAME_MODE.ST_DUNGEON)
 		{
 			chapterLabel.text = TableManager.ParseUICode("Hero_Sparring_Dungeon_UI_1", true);
 			chapterBackLabel.text = string.Empty;
@@ -95,7 +95,7 @@ public class StageMapEnterPanel : BasePanel {
 			
 		// Tower stories are format strings that take the boss's class name and story. If no BOSS
 		// grade monster appears, the story label is left unchanged.
-		if(dungeonData.Type !=  (int)LDGame.STAGE_TYPE.TOWER)		
+		if(dungeonData.Type !=  (int)GAME_MODE.TOWER)		
 		{
 			stageStoryLabel.text = TextInterpretor.LDStringParser.Format(SelectStage.Explanation);
 		}
@@ -105,7 +105,7 @@ public class StageMapEnterPanel : BasePanel {
 			
 			for(int i = 0 ; i < source.Length ; i++)
 			{
-				if(source[i].Monster_Grade == (int)LDGame.UNIT_GRADE.BOSS)
+				if(source[i].Monster_Grade == (int)MONSTER_GRADE.BOSS)
 				{
 					LDCharacterProperty        unitData = new LDCharacterProperty(source[i].MonsterID);
 					
@@ -126,12 +126,12 @@ public class StageMapEnterPanel : BasePanel {
 		
 		// Event dungeons always use the third texture in the list, overriding any thumbnail match,
 		// so the list needs at least three entries.
-		if(dungeonData.Type == (int)LDGame.STAGE_TYPE.EVENT)
+		if(dungeonData.Type == (int)GAME_MODE.WEEKLY)
 		{
 			stageStoryImage.mainTexture = stageStoryImageList[2];
 		}
 		
-		if(dungeonData.Type == (int)LDGame.STAGE_TYPE.TOWER)		
+		if(dungeonData.Type == (int)GAME_MODE.TOWER)		
 		{
 			stageIcon.gameObject.SetActive(true);
 			
@@ -182,25 +182,25 @@ public class StageMapEnterPanel : BasePanel {
 			
 		switch(dungeonData.Difficulty)
 		{
-		case (int)LDGame.SELECT_DIFFICULTY.NORMAL:
+		case (int)STAGE_DIFFICULTY.EAZY:
 			chapterLabel.color = Variable.GetColor(111, 188, 12);
 			chapterBackLabel.color = Variable.GetColor(111, 188, 12);
 			difficultyLabel.color = Variable.GetColor(111, 188, 12);
 			stageNameBackground.color = Variable.GetColor(88, 188, 12);
 			break;
-		case (int)LDGame.SELECT_DIFFICULTY.HARD:
+		case (int)STAGE_DIFFICULTY.NORMAL:
 			chapterLabel.color = Variable.GetColor(15, 167, 255);
 			chapterBackLabel.color = Variable.GetColor(15, 167, 255);
 			difficultyLabel.color = Variable.GetColor(15, 167, 255);
 			stageNameBackground.color = Variable.GetColor(0, 105, 176);
 			break;
-		case (int)LDGame.SELECT_DIFFICULTY.HEL:
+		case (int)STAGE_DIFFICULTY.HARD:
 			chapterLabel.color = Variable.GetColor(255, 43, 15);
 			chapterBackLabel.color = Variable.GetColor(255, 43, 15);
 			difficultyLabel.color = Variable.GetColor(255, 43, 15);
 			stageNameBackground.color = Variable.GetColor(175, 48, 0);
 			break;
-		case (int)LDGame.SELECT_DIFFICULTY.NIGHTMARE:
+		case (int)STAGE_DIFFICULTY.HELL:
 			chapterLabel.color = Variable.GetColor(161, 70, 209);
 			chapterBackLabel.color = Variable.GetColor(161, 70, 209);
 			difficultyLabel.color = Variable.GetColor(161, 70, 209);
@@ -210,7 +210,7 @@ public class StageMapEnterPanel : BasePanel {
 		
 		// The color switch still applies to event dungeons; only the text changes to the
 		// recommended level.
-		if(dungeonData.Type == (int)LDGame.STAGE_TYPE.EVENT)  // 이벤트 던전인 경우 
+		if(dungeonData.Type == (int)GAME_MODE.WEEKLY)  // 이벤트 던전인 경우 
 		{
 			difficultyLabel.text = TableManager.ParseUICode("Ancient_Dungeon_UI_0", true) + " " + SelectStage.RecommLevel.ToString();
 		}
@@ -372,7 +372,7 @@ public class StageMapEnterPanel : BasePanel {
 			if(stageItemData.TrainingTicket != 0)
 			{
 				GameObject itemObject = NGUITools.AddChild(rewardListRoot.gameObject, itemPref) as GameObject;
-				itemObject.GetComponent<Common_Item>().SetCurrency((int)LDGame.GOODS_TYPE.TRANING_TICKET, (int)stageItemData.TrainingTicket, 0);
+				itemObject.GetComponent<Common_Item>().SetCurrency((int)CURRENCY_TYPE.TRAINING_TICKET, (int)stageItemData.TrainingTicket, 0);
 				itemObject.transform.localScale = itemObject.transform.localScale * 0.9f;
 			}
 			// 아이템

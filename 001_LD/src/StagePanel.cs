@@ -66,7 +66,7 @@ public class StagePanel : BasePanel {
 		// stage's dungeon and difficulty.
 		long lastEnterStageID = long.Parse(Singleton<GameManager>.instance.GamedataManager.GetLastEnterNormalStageID());
 		RowDataContainer.StageInfo.DataSegment	stageData = TableManager.GetStageInfoByStageID(lastEnterStageID);
-		dungeonDataAarry = TableManager.GetDungeonInfoByType((int)LDGame.STAGE_TYPE.NORMAL);
+		dungeonDataAarry = TableManager.GetDungeonInfoByType((int)GAME_MODE.NORMAL);
 		
 		SetDungeon(stageData.DungeonID, stageData.StageDifficulty);
 		SetDungeonDirection(nextButton, preButton);
@@ -92,7 +92,7 @@ public class StagePanel : BasePanel {
 		}
 	}
 	
-	void SetDungeon(long dungeonID, int difficulty = (int)LDGame.SELECT_DIFFICULTY.NORMAL)
+	void SetDungeon(long dungeonID, int difficulty = (int)STAGE_DIFFICULTY.EAZY)
 	{
 		SetStage(dungeonID);
 		

@@ -235,7 +235,7 @@ public class TeamController : MonoBehaviour
             }
             else
             {
-                if( Singleton<GameManager>.instance.GamedataManager.GetDungeonMode() == (int)ConstValue.DUNGEON_MODE.MULTI_PVP)
+                if( Singleton<GameManager>.instance.GamedataManager.GetDungeonMode() == (int)GAME_MODE.MULTI_PVP)
                 {
                     StartCoroutine( DelayEnterLink(0.35f) );
                 }
@@ -276,7 +276,7 @@ public class TeamController : MonoBehaviour
 
             // In immortal mode this casts without a check, so the game state must hold an
             // IntroGameNew.
-            if (Singleton<GameManager>.instance.GamedataManager.GetDungeonMode() == (int)ConstValue.DUNGEON_MODE.IMMORTAL)
+            if (Singleton<GameManager>.instance.GamedataManager.GetDungeonMode() == (int)GAME_MODE.IMMORTAL)
             {
                 ((Singleton<GameManager>.instance.AppStateManager.GetAppStateBase() as APP_STATE_GAME).GB as IntroGameNew).CheckIntroDialogue(0);
             }

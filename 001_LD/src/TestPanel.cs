@@ -3,7 +3,6 @@ using System;
 using UnityEngine;
 
 using LD;
-using LD.Static;
 using RowDataContainer;
 
 
@@ -171,17 +170,17 @@ public class TestPanel : BasePanel
 		Char_Skill.DataSegment[] skillList = TableManager.GetCharSkillsByBelowGrade(characterInfo.charGrp, characterInfo.grade);
 		for (int i = 0; i < skillList.Length; i++)
 		{
-			if (skillList[i].SkillType == (int) SKILL_TYPE.ACTIVE)
+			if (skillList[i].SkillType == LD.Protocol.Enum.CharSkillTypeInt.Skill)
 			{
 				LDSkillProperty skillProperty = new LDSkillProperty(skillList[i].skill_index, characterInfo.active.ContainsKey(skillList[i].skill_index.ToString()) ? characterInfo.active[skillList[i].skill_index.ToString()].level : 1);
 				
-				if (skillProperty.SkillType == (int) SKILL_TYPE.NORMAL)
+				if (skillProperty.SkillType == (int) SKILL_TYPE.SKILL_NORMALATTACK)
 				{
 					if (SelectChatacterNormalSkillList.ContainsKey(characterInfo.charGrp) == false)
 					{
 						SelectChatacterNormalSkillList.Add(characterInfo.charGrp, skillProperty.SkillID);
 					}
-					else if(SelectChatacterNormalSkillList.ContainsKey(characterInfo.charGrp) && (skillProperty.SkillType == (int) SKILL_TYPE.NORMAL) && SelectChatacterNormalSkillList[characterInfo.charGrp] != 0)
+					else if(SelectChatacterNormalSkillList.ContainsKey(characterInfo.charGrp) && (skillProperty.SkillType == (int) SKILL_TYPE.SKILL_NORMALATTACK) && SelectChatacterNormalSkillList[characterInfo.charGrp] != 0)
 					{
 						SelectChatacterNormalSkillList[characterInfo.charGrp] = skillProperty.SkillID;
 					}
@@ -189,12 +188,12 @@ public class TestPanel : BasePanel
 				
 				// At most two distinct active skills are kept in the active list, counting the
 				// ones already in skillDL.
-				if (skillProperty.SkillType == (int) SKILL_TYPE.ACTIVE && SelectChatacterActiveSkillList[characterInfo.charGrp].Count < 2 && SelectChatacterActiveSkillList[characterInfo.charGrp].Contains((long)skillProperty.SkillID) == false)
+				if (skillProperty.SkillType == (int) SKILL_TYPE.SKILL_ACTIVE && SelectChatacterActiveSkillList[characterInfo.charGrp].Count < 2 && SelectChatacterActiveSkillList[characterInfo.charGrp].Contains((long)skillProperty.SkillID) == false)
 				{
 					SelectChatacterActiveSkillList[characterInfo.charGrp].Add(skillProperty.SkillID);
 				}
 			}
-			else if (skillList[i].SkillType == (int) SKILL_TYPE.NORMAL)
+			else if (skillList[i].SkillType == LD.Protocol.Enum.CharSkillTypeInt.Aura)
 			{
 				activeSkills.Add(skillList[i].skill_index);
 			}

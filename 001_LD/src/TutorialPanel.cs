@@ -1219,7 +1219,7 @@ public class TutorialPanel : BasePanel
 			limitCount--;
 
 			int ID = int.Parse(key);
-			int amount = json.limits[key];
+			int amount = json.limits[key].count;
 			Singleton<GameManager>.instance.NetdataManager.BuyGoodsAccLimit (ID, amount, limitCount <= 0);
 		}
 

@@ -143,6 +143,23 @@ public class TypeConverter
         MAX
     }
 
+    /// <summary>
+    /// Index of the per-element stat arrays: the n of ME_n / YOU_n is the element number n, the
+    /// same number as the pawn's AttributeIndex (ATTRIBUTE value), so 0 (no element) is kept free.
+    /// </summary>
+    public enum ATTRIBUTE_TYPE
+    {
+        NONE = 0,
+        FIRE,
+        WATER,
+        WIND,
+        EARTH,
+        ELECTRICITY,
+        LIGHT_DARK,
+
+        ATTRIBUTE_MAX
+    }
+
     private static Dictionary<string, TYPE> mTypeByStringDic = null;
     /// <summary>
     /// Built on first use from every enum name below MAX, so a name lookup matches the enum

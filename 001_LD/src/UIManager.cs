@@ -567,6 +567,14 @@ public class UIManager : MonoBehaviour
 	/// becomes curPagePanel. Both show callbacks fire on both paths. Returns null when the prefab
 	/// could not be loaded.
 	/// </summary>
+	/// <summary>
+	/// Loose arguments reach the panel's Init as one object[].
+	/// </summary>
+	public GameObject ShowPanel( UI_PANEL panel, params object[] datas)
+	{
+		return ShowPanel(panel, (object)datas);
+	}
+
 	public GameObject ShowPanel( UI_PANEL panel, object data = null)
 	{
 		// Any open tooltip is closed before another panel comes up.
@@ -1737,7 +1745,7 @@ public class UIManager : MonoBehaviour
 	/// from the anchor's panel, 1000 in front (SimpleTip 500, because -1000 / 2 is -500), and its z
 	/// is moved one interval forward.
 	/// </summary>
-	public void ShowToolTip(TOOLTIP_TYPE tooltipType, Transform pointTrs, Vector3 pointScale, object[] Params = null)
+	public void ShowToolTip(TOOLTIP_TYPE tooltipType, Transform pointTrs, Vector3 pointScale, params object[] Params)
 	{
 		switch(tooltipType)
 		{
@@ -2366,7 +2374,7 @@ public class UIManager : MonoBehaviour
 	/// Each helpPopupType code selects one help page. Codes 7, 23 and 26 read Params[0], which must
 	/// be of the listed type. Unknown codes open the popup without setting content.
 	/// </summary>
-	public void ShowHelpPopup(int helpPopupType, object[] Params = null)
+	public void ShowHelpPopup(int helpPopupType, params object[] Params)
 	{
 		GameObject UIHelpPopupPanelObj = Singleton<GameManager>.instance.UIManager.ShowPanel (UI_PANEL.UIHELP_POPUP_PANEL);
 		UIHelpPopupPanel helpPopup = UIHelpPopupPanelObj.GetComponent<UIHelpPopupPanel> ();

@@ -1144,9 +1144,9 @@ public partial class Util
     /// This is the single-currency form, which wraps the type and count into one-element arrays for
     /// the multi-currency version.
     /// </summary>
-    public static void RegistCurrencyButton(int currencyType, int currencyCount, long currencyValue = 0, GameObject button = null, UIEventListener.VoidDelegate buyAbleClick = null, UIEventListener.VoidDelegate buyNotAbleClick = null, int vipAbleButtonType = 0, int buyCheckPopupType = 0)
+    public static void RegistCurrencyButton(int currencyType, int currencyCount, long currencyValue = 0, GameObject button = null, UIEventListener.VoidDelegate buyAbleClick = null, UIEventListener.VoidDelegate buyNotAbleClick = null, int vipAbleButtonType = 0, int buyCheckPopupType = 0, int tutorialType = -1)
     {
-        RegistCurrencysButton(new int[] { currencyType }, new int[] { currencyCount }, currencyValue, button, buyAbleClick, buyNotAbleClick, vipAbleButtonType, buyCheckPopupType);
+        RegistCurrencysButton(new int[] { currencyType }, new int[] { currencyCount }, currencyValue, button, buyAbleClick, buyNotAbleClick, vipAbleButtonType, buyCheckPopupType, tutorialType);
 
     }
 }

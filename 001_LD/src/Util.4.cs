@@ -5,13 +5,18 @@ public partial class Util
 {
 	#region ####Button Delegate Function###
 
-	public static void RegistCurrencysButton(int[] currencyTypes, int[] currencyCounts, long currencyValue = 0, UnityEngine.GameObject button = null ,UIEventListener.VoidDelegate buyAbleClick = null, UIEventListener.VoidDelegate buyNotAbleClick = null, int vipAbleButtonType = 0, int buyCheckPopupType = 0)
+	public static void RegistCurrencysButton(int[] currencyTypes, int[] currencyCounts, long currencyValue = 0, UnityEngine.GameObject button = null ,UIEventListener.VoidDelegate buyAbleClick = null, UIEventListener.VoidDelegate buyNotAbleClick = null, int vipAbleButtonType = 0, int buyCheckPopupType = 0, int tutorialType = -1)
 	{
 		// This assigns onClick rather than adding to it, so any handler set earlier on this button
 		// is replaced. The checks run at click time, not at registration, so they use the currency
 		// held at that moment.
 		UIEventListener.Get(button).onClick = delegate(GameObject go) 
 		{
+			// A button the tutorial has not opened yet (tutorialType: a TUTORIAL_CHECK_BUTTON)
+			// does nothing.
+			if (tutorialType >= 0 && !Singleton<GameManager>.instance.TutorialManager.IsUseableButton((TUTORIAL_CHECK_BUTTON)tutorialType))
+				return;
+
 			if (go != null)
 			{
 				// currencyTypes and currencyCounts are read by the same index, so currencyCounts
@@ -25,7 +30,7 @@ public partial class Util
 						string currencyName = Util.GetCurrencyName(currencyTypes[a], 0);
 						if ( Util.IsCurrencyShop(currencyTypes[a]) )
 						{
-							if (currencyTypes[a] == (int)GLOBALCONST.MONEY_DATA.TYPE.GOLD) //재화샵 갈수있는지 예외상황 체크 
+							if (currencyTypes[a] == (int)CURRENCY_TYPE.GOLD) //재화샵 갈수있는지 예외상황 체크 
 							{
 								// A gold or diamond shortfall shows the shop prompt only when the
 								// induction-payment check for that currency returns false. When it
@@ -44,7 +49,7 @@ public partial class Util
 									} );
 								}
 							}
-							else if (currencyTypes[a] == (int)GLOBALCONST.MONEY_DATA.TYPE.DIA) //재화샵 갈수있는지 예외상황 체크 
+							else if (currencyTypes[a] == (int)CURRENCY_TYPE.DIA) //재화샵 갈수있는지 예외상황 체크 
 							{
 								if (Singleton<GameManager> .instance.inductionPaymentManager.CheckStart(InductionPaymentManager.START_TYPE.DATE_DIA) == false)
 								{
@@ -95,7 +100,7 @@ public partial class Util
 				// the same purchase are not shown.
 				for (int a = 0; currencyTypes != null && a < currencyTypes.Length; a++) 
 				{
-					if (( currencyTypes[a] == (int)GLOBALCONST.MONEY_DATA.TYPE.DIA ) )
+					if (( currencyTypes[a] == (int)CURRENCY_TYPE.DIA ) )
 					{
 						findDiaCheck = true;
 						findDiaCount = currencyCounts[a];
@@ -109,7 +114,7 @@ public partial class Util
 				{
 					// The "###,##0" format adds group separators with at least one digit, so 1500
 					// becomes "1,500" and 0 becomes "0".
-					Singleton<GameManager> .instance.PopupManager.ShowBuyMessageByCode("Alter_Purchase_Warning", (int)GLOBALCONST.MONEY_DATA.TYPE.DIA, findDiaCount, new object[] {findDiaCount.ToString("###,##0")}, () => 
+					Singleton<GameManager> .instance.PopupManager.ShowBuyMessageByCode("Alter_Purchase_Warning", (int)CURRENCY_TYPE.DIA, findDiaCount, new object[] {findDiaCount.ToString("###,##0")}, () => 
 					{
 						if ( buyAbleClick != null)
 							buyAbleClick(go);
@@ -117,7 +122,7 @@ public partial class Util
 				}
 				else if (findDiaCheck && (buyCheckPopupType == 2))
 				{
-					Singleton<GameManager> .instance.PopupManager.ShowBuyMessageByCode("Spirit_Purchase_Warning", (int)GLOBALCONST.MONEY_DATA.TYPE.DIA, findDiaCount, new object[] {findDiaCount.ToString("###,##0")}, () => 
+					Singleton<GameManager> .instance.PopupManager.ShowBuyMessageByCode("Spirit_Purchase_Warning", (int)CURRENCY_TYPE.DIA, findDiaCount, new object[] {findDiaCount.ToString("###,##0")}, () => 
 					{
 						if ( buyAbleClick != null)
 							buyAbleClick(go);
@@ -443,9 +448,9 @@ public partial class Util
 	public static UnityEngine.Color GetBgColorSkillType( int charSkillType)
 	{
 		switch (charSkillType) {
-		case (int)GLOBALCONST.CharSkillType.MAGIC:
+		case (int)LD.Protocol.Enum.CharSkillTypeInt.Skill:
 			return new UnityEngine.Color(0f, 0.46666667f, 0.5568628f);
-		case (int)GLOBALCONST.CharSkillType.PHYSICS:
+		case (int)LD.Protocol.Enum.CharSkillTypeInt.Aura:
 			return new UnityEngine.Color(0.5137255f, 0.39607844f, 0.07058824f);
 		default:
 			return new UnityEngine.Color(0.07058824f, 0.07058824f, 0.07058824f);
@@ -455,9 +460,9 @@ public partial class Util
 	public static UnityEngine.Color GetTextColorSkillType( int charSkillType)
 	{
 		switch (charSkillType) {
-		case (int)GLOBALCONST.CharSkillType.MAGIC:
+		case (int)LD.Protocol.Enum.CharSkillTypeInt.Skill:
 			return new UnityEngine.Color(0.4392157f, 0.9490196f, 0.92941177f);
-		case (int)GLOBALCONST.CharSkillType.PHYSICS:
+		case (int)LD.Protocol.Enum.CharSkillTypeInt.Aura:
 			return new UnityEngine.Color(0.9490196f, 0.8039216f, 0.43529412f);
 		default:
 			return new UnityEngine.Color(0.70980394f, 0.70980394f, 0.70980394f);
@@ -470,9 +475,9 @@ public partial class Util
 	public static string GetTextColorStringSkillType( int charSkillType)
 	{
 		switch (charSkillType) {
-		case (int)GLOBALCONST.CharSkillType.MAGIC:
+		case (int)LD.Protocol.Enum.CharSkillTypeInt.Skill:
 			return "[70F2ED]";
-		case (int)GLOBALCONST.CharSkillType.PHYSICS:
+		case (int)LD.Protocol.Enum.CharSkillTypeInt.Aura:
 			return "[F2CD6F]";
 		default:
 			return "[FFFFFF]";
@@ -550,8 +555,8 @@ public partial class Util
 	/// </summary>
 	public static int SortJewelInfoHighLevel(LD.Jewel a, LD.Jewel b)
 	{
-		int valueA = ((TableManager.GetJewelState(a) & GLOBALCONST.JEWEL_STATE.PARTS) == GLOBALCONST.JEWEL_STATE.PARTS) ? 1 : 0;
-		int valueB = ((TableManager.GetJewelState(b) & GLOBALCONST.JEWEL_STATE.PARTS) == GLOBALCONST.JEWEL_STATE.PARTS) ? 1 : 0;
+		int valueA = ((TableManager.GetJewelState(a) & JEWEL_STATE.SHINE) == JEWEL_STATE.SHINE) ? 1 : 0;
+		int valueB = ((TableManager.GetJewelState(b) & JEWEL_STATE.SHINE) == JEWEL_STATE.SHINE) ? 1 : 0;
 		if (valueA == valueB)
 		{
 			if (a.grade == b.grade)
@@ -575,8 +580,8 @@ public partial class Util
 	/// </summary>
 	public static int SortJewelInfoLowLevel(LD.Jewel a, LD.Jewel b)
 	{
-		int valueA = ((TableManager.GetJewelState(a) & GLOBALCONST.JEWEL_STATE.PARTS) == GLOBALCONST.JEWEL_STATE.PARTS) ? 1 : 0;
-		int valueB = ((TableManager.GetJewelState(b) & GLOBALCONST.JEWEL_STATE.PARTS) == GLOBALCONST.JEWEL_STATE.PARTS) ? 1 : 0;
+		int valueA = ((TableManager.GetJewelState(a) & JEWEL_STATE.SHINE) == JEWEL_STATE.SHINE) ? 1 : 0;
+		int valueB = ((TableManager.GetJewelState(b) & JEWEL_STATE.SHINE) == JEWEL_STATE.SHINE) ? 1 : 0;
 		if (valueA == valueB)
 		{
 			if (a.grade == b.grade)
@@ -717,7 +722,7 @@ public partial class Util
 		// returned, and IsClearBase is ignored on this path.
 		if (option2 == SortOptionType2.LEVEL)
 		{
-			if (option1 == SortOptionType1.UP)
+			if (option1 == SortOptionType1.AscendingOrder)
 			{
 				baseList.Sort(Util.SortCharacterInfoHighLevel);
 			}
@@ -789,7 +794,7 @@ public partial class Util
 		{
 		case SortOptionType2.GRADE:
 			{
-				if (option1 == SortOptionType1.UP)
+				if (option1 == SortOptionType1.AscendingOrder)
 				{
 					obtainedList.Sort(Util.SortCharacterInfoHighGrade);
 				}
@@ -801,7 +806,7 @@ public partial class Util
 			break;
 		case SortOptionType2.BATTLE_POINT:
 			{
-				if (option1 == SortOptionType1.UP)
+				if (option1 == SortOptionType1.AscendingOrder)
 				{
 					SortCharBattlePoints(obtainedList, true);
 				}
@@ -813,7 +818,7 @@ public partial class Util
 			break;
 		default:
 			{
-				if (option1 == SortOptionType1.UP)
+				if (option1 == SortOptionType1.AscendingOrder)
 				{
 					obtainedList.Sort(Util.SortCharacterInfoHighLevel);
 				}

@@ -615,7 +615,7 @@ public partial class Util
 				break;
 				
 			case SortOptionType2.WATER:
-				if( _info.Attribute == (int)ATTRIBUTE.WATER )
+				if( _info.Attribute == (int)ATTRIBUTE.AQUA )
 					enableAttribList.Add( _char );
 				else
 					disableAttribList.Add( _char );
@@ -771,7 +771,7 @@ public partial class Util
 				break;
 				
 			case SortOptionType2.WATER:
-				if(_info.Attribute == (int)ATTRIBUTE.WATER )
+				if(_info.Attribute == (int)ATTRIBUTE.AQUA )
 					enableAttribList.Add( _char );
 				else
 					disableAttribList.Add( _char );
@@ -970,14 +970,14 @@ public partial class Util
 
 	public static bool IsRandomSelectBox(int currencyType)
 	{
-		switch( (CURRENCY)currencyType )
+		switch( currencyType )
 		{
-		case CURRENCY.SELECT12:
-		case CURRENCY.SELECT13:
-		case CURRENCY.SELECT17:
-		case CURRENCY.SELECT18:
-		case CURRENCY.DCHEST_LERITY:
-		case CURRENCY.DCHEST_SORCERY:
+		case CURRENCY_TYPE.CHARACTER_PICK_TICKET:
+		case CURRENCY_TYPE.CHARACTER_CHOICE_TICKET:
+		case CURRENCY_TYPE.JEWEL_GACHA_TICKET:
+		case CURRENCY_TYPE.JEWEL_CHOICE_TICKET:
+		case CURRENCY_TYPE.SPIRIT_GACHA_TICKET:
+		case CURRENCY_TYPE.SPIRIT_CHOICE_TICKET:
 			return true;
 		}
 		

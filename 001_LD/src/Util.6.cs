@@ -231,11 +231,11 @@ public partial class Util
 			switch(a.iMsgType)
 			{
 			case 1:
-				if(a.channelType == (int) LD.eChannelType.CH_TYPE_SCRIBBLE)
+				if(a.channelType == (int) LD.EFChannelJoin.Req.CHANNELTYPE.NORMAL)
 				{
 					return Color.white;
 				}
-				else if(a.channelType == (int) LD.eChannelType.CH_TYPE_CLAN)
+				else if(a.channelType == (int) LD.EFChannelJoin.Req.CHANNELTYPE.GUILD)
 				{
 					return Variable.GetColor(108/255.0f, 188/255.0f, 244/255.0f);
 				}
@@ -301,11 +301,11 @@ public partial class Util
 			switch(a.iMsgType)
 			{
 			case 1:
-				if(a.channelType == (int) LD.eChannelType.CH_TYPE_SCRIBBLE)
+				if(a.channelType == (int) LD.EFChannelJoin.Req.CHANNELTYPE.NORMAL)
 				{
 					return GetChatListNickChatTypeString(a.channelType) + a.nick + " : ";
 				}
-				else if(a.channelType == (int) LD.eChannelType.CH_TYPE_CLAN)
+				else if(a.channelType == (int) LD.EFChannelJoin.Req.CHANNELTYPE.GUILD)
 				{
 					// The colour tag and the closing [-] wrap the nick prefix only, so clan nicks
 					// are drawn in this colour and the message text after them is not.
@@ -363,7 +363,7 @@ public partial class Util
 		{
 			LD.EFClanMsgList.Ack.Msg a = (LD.EFClanMsgList.Ack.Msg) Msg;
 			
-			return "[90BCF4]" + GetChatListNickChatTypeString((int) LD.eChannelType.CH_TYPE_CLAN) + a.nick + " : [-]";
+			return "[90BCF4]" + GetChatListNickChatTypeString((int) LD.EFChannelJoin.Req.CHANNELTYPE.GUILD) + a.nick + " : [-]";
 		}
 		
 		return string.Empty;
@@ -934,10 +934,10 @@ public partial class Util
 	{
 		switch(type)
 		{
-		case (int) LD.eClanJoinType.JOIN_TYPE_OPEN:		// 바로가입
+		case (int) LD.Clan.eJoinType.eJOIN_AUTO:		// 바로가입
 			return TableManager.ParseUICode("Guild_UI_9");
 			
-		case (int) LD.eClanJoinType.JOIN_TYPE_CLOSE: 	// 승인가입
+		case (int) LD.Clan.eJoinType.eJOIN_GRANT: 	// 승인가입
 			return TableManager.ParseUICode("Guild_UI_38");
 		}
 		

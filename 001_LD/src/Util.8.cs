@@ -179,7 +179,7 @@ public partial class Util {
 
                 // Summons appear 2 units in front of the summoner along z: toward -z for a
                 // summoner not on TEAM_1, and toward +z for one on TEAM_1.
-                if (Summoner.GetLDPawnStat().TeamNumber != (int)GameSystem.GAME_TEAM.TEAM_1) {
+                if (Summoner.GetLDPawnStat().TeamNumber != (int)LDPlayerController.EnumTeam.Team_Player) {
                     SpawnPosAtSummoner.z -= 2f;
                 } else {
                     SpawnPosAtSummoner.z += 2f;
@@ -362,7 +362,7 @@ public partial class Util {
                     // summon level.
                     int skillLevel = 1;
 
-                    if (SkillsApplyData.Type != (int)SKILL_TYPE.PASSIVE) {
+                    if (SkillsApplyData.Type != (int)SKILL_TYPE.SKILL_NORMALATTACK) {
                         skillLevel = iLevel;
                     }
 
@@ -396,7 +396,7 @@ public partial class Util {
 
                 // A health bar UI is set only for summons of a summoner not on TEAM_1. Grade 3 and
                 // above get the elite variant.
-                if (Summoner.GetLDPawnStat().TeamNumber != (int)GameSystem.GAME_TEAM.TEAM_1) {
+                if (Summoner.GetLDPawnStat().TeamNumber != (int)LDPlayerController.EnumTeam.Team_Player) {
                     if (iGrade >= 3) {
                         pawnController.SetPlayerInfoUI(UI_OBJECT.ELITE_PAWN_INFO_UI);
                     } else {
@@ -484,7 +484,7 @@ public partial class Util {
         RowDataContainer.Char_Skill.DataSegment[] charSkillsDataSegment = TableManager.GetCharSkillsByBelowGrade(character.charGrp, character.grade);
         foreach (RowDataContainer.Char_Skill.DataSegment charSkillDataSegment in charSkillsDataSegment) {
             int myCharSkillLv = 0;
-            if (charSkillDataSegment.SkillType == (int)SKILL_SHEET_TYPE.ACTIVE) {
+            if (charSkillDataSegment.SkillType == (int)LD.Protocol.Enum.CharSkillTypeInt.Skill) {
                 myCharSkillLv = Singleton<GameManager>.instance.NetdataManager.GetMyCharacterSkillLevel((int)character.charGrp, charSkillDataSegment.skill_index);
                 myCharSkillLv = myCharSkillLv == 0 ? 1 : myCharSkillLv;
                 if (myCharSkillLv >= TableManager.GetSkillMaxLevel(charSkillDataSegment.skill_index)) {
@@ -492,10 +492,10 @@ public partial class Util {
                 }
 
                 LDSkillProperty skillProperty = new LDSkillProperty(charSkillDataSegment.skill_index, myCharSkillLv);
-                if (skillProperty.SkillType == (int)SKILL_TYPE.PASSIVE) {
+                if (skillProperty.SkillType == (int)SKILL_TYPE.SKILL_NORMALATTACK) {
                     continue;
                 }
-            } else if (charSkillDataSegment.SkillType == (int)SKILL_SHEET_TYPE.AURA) {
+            } else if (charSkillDataSegment.SkillType == (int)LD.Protocol.Enum.CharSkillTypeInt.Aura) {
                 myCharSkillLv = Singleton<GameManager>.instance.NetdataManager.GetMyCharacterAuraLevel((int)character.charGrp, charSkillDataSegment.skill_index);
                 myCharSkillLv = myCharSkillLv == 0 ? 1 : myCharSkillLv;
                 if (myCharSkillLv >= TableManager.GetAuraMaxLevel(charSkillDataSegment.skill_index)) {

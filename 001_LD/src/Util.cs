@@ -388,7 +388,7 @@ public partial class Util {
             {
                 // Assumes at least one goods row in the JewelInventoryAdd category; the first row
                 // sets the currency and price of the expansion.
-                RowDataContainer.Goods.DataSegment dataSegment = TableManager.GetGoodsByCategory((int)E_GOODS_CATEGORY.JewelInventoryAdd)[0];
+                RowDataContainer.Goods.DataSegment dataSegment = TableManager.GetGoodsByCategory((int)GOODS_CATEGORY.JEWEL_INVENTORY_ADD)[0];
                 int Price = Singleton<GameManager>.instance.NetdataManager.GetGoodsPrice(dataSegment);
                 if (MaxStashSize <= LimitStashSize)
                 {
@@ -420,7 +420,7 @@ public partial class Util {
         // added and a limit of 22, the check fails.
         if (LimitStashSize < NowStashSize + AddToSize)
         {
-            RowDataContainer.Goods.DataSegment dataSegment = TableManager.GetGoodsByCategory((int)E_GOODS_CATEGORY.JewelInventoryAdd)[0];
+            RowDataContainer.Goods.DataSegment dataSegment = TableManager.GetGoodsByCategory((int)GOODS_CATEGORY.JEWEL_INVENTORY_ADD)[0];
             int Price = Singleton<GameManager>.instance.NetdataManager.GetGoodsPrice(dataSegment);
             if (MaxStashSize <= LimitStashSize)
             {
@@ -634,15 +634,15 @@ public partial class Util {
     {
         RowDataContainer.DungeonInfo.DataSegment dungeonData = TableManager.GetDungeonInfoByDungeonID(stageData.DungeonID);
         // Dungeon types other than Normal, Hero and Event are never enterable here.
-        if (dungeonData.Type == (int)(E_DUNGEON_TYPE.Normal))
+        if (dungeonData.Type == (int)(GAME_MODE.NORMAL))
         {
             return Util.EnterAbleNormalStageCheck(stageData);
         }
-        else if (dungeonData.Type == (int)(E_DUNGEON_TYPE.Hero))
+        else if (dungeonData.Type == (int)(GAME_MODE.TOWER))
         {
             return Util.EnterAbleHeroStageCheck(stageData);
         }
-        else if (dungeonData.Type == (int)(E_DUNGEON_TYPE.Event))
+        else if (dungeonData.Type == (int)(GAME_MODE.WEEKLY))
         {
             return Util.EnterAbleWeeklyStageCheck(stageData);
         }
@@ -735,7 +735,7 @@ public partial class Util {
         foreach (LD.Dungeon data in Singleton<GameManager>.instance.NetdataManager.GetDungeon().Values)
         {
             RowDataContainer.DungeonInfo.DataSegment dungeonInfo = TableManager.GetDungeonInfoByDungeonID(data.dgIdx);
-            if (dungeonInfo != null && dungeonInfo.Type == (int)E_DUNGEON_TYPE.Normal)
+            if (dungeonInfo != null && dungeonInfo.Type == (int)GAME_MODE.NORMAL)
             {
                 if (lastClearDungeon < dungeonInfo.DungeonID)
                 {
@@ -780,7 +780,7 @@ public partial class Util {
         foreach (LD.Dungeon data in Singleton<GameManager>.instance.NetdataManager.GetDungeon().Values)
         {
             RowDataContainer.DungeonInfo.DataSegment dungeonInfo = TableManager.GetDungeonInfoByDungeonID(data.dgIdx);
-            if (dungeonInfo != null && dungeonInfo.Type == (int)E_DUNGEON_TYPE.Normal)
+            if (dungeonInfo != null && dungeonInfo.Type == (int)GAME_MODE.NORMAL)
             {
                 if (lastClearDungeon < dungeonInfo.DungeonID)
                 {
@@ -847,7 +847,7 @@ public partial class Util {
         foreach (LD.Dungeon data in Singleton<GameManager>.instance.NetdataManager.GetDungeon().Values)
         {
             RowDataContainer.DungeonInfo.DataSegment dungeonInfo = TableManager.GetDungeonInfoByDungeonID(data.dgIdx);
-            if (dungeonInfo != null && dungeonInfo.Type == (int)E_DUNGEON_TYPE.Normal)
+            if (dungeonInfo != null && dungeonInfo.Type == (int)GAME_MODE.NORMAL)
             {
                 if (lastClearDungeon < dungeonInfo.DungeonID)
                 {
@@ -875,9 +875,9 @@ public partial class Util {
 
         // Each type reads its own clear record; skipping always needs a 3-star clear, except for
         // guild, where any score counts.
-        switch ((E_DUNGEON_TYPE)dungeonData.Type)
+        switch (dungeonData.Type)
         {
-            case E_DUNGEON_TYPE.Hero:
+            case GAME_MODE.TOWER:
                 //스킵을 위한 스테이지는 3스타 클리어기록이 필요하다
                 Dictionary<long, LD.Tower> account = Singleton<GameManager>.instance.NetdataManager.GetAccTowerDic();
                 if (account.ContainsKey(stageData.DungeonID) && account[stageData.DungeonID].stages.ContainsKey(stageData.StageID) &&
@@ -886,21 +886,21 @@ public partial class Util {
                     return true;
                 }
                 return false;
-            case E_DUNGEON_TYPE.Event:
+            case GAME_MODE.WEEKLY:
                 int starCount = Singleton<GameManager>.instance.NetdataManager.GetWeeklyStageStarCount(stageData.DungeonID, stageData.StageID);
                 if (starCount == 3)
                 {
                     return true;
                 }
                 return false;
-            case E_DUNGEON_TYPE.WishDungeon:
+            case GAME_MODE.ST_DUNGEON:
                 if (Singleton<GameManager>.instance.NetdataManager.GetAccount().stDungeons.stages.ContainsKey(stageData.StageID.ToString()) &&
                    Singleton<GameManager>.instance.NetdataManager.GetAccount().stDungeons.stages[stageData.StageID.ToString()].stars == 3)
                 {
                     return true;
                 }
                 return false;
-            case E_DUNGEON_TYPE.Guild:
+            case GAME_MODE.GUILD_DUNGEON:
                 LD.EFClanDungeonDetail.Ack data = Singleton<GameManager>.instance.GamedataManager.GetClanDetailInfo();
                 Dictionary<string, long> array = data.scores;
                 long uid = Singleton<GameManager>.instance.NetdataManager.GetAccountUID();
@@ -915,7 +915,7 @@ public partial class Util {
                 foreach (LD.Dungeon data2 in Singleton<GameManager>.instance.NetdataManager.GetDungeon().Values)
                 {
                     RowDataContainer.DungeonInfo.DataSegment dungeonInfo = TableManager.GetDungeonInfoByDungeonID(data2.dgIdx);
-                    if (dungeonInfo != null && dungeonInfo.Type == (int)E_DUNGEON_TYPE.Normal)
+                    if (dungeonInfo != null && dungeonInfo.Type == (int)GAME_MODE.NORMAL)
                     {
                         if (lastClearDungeon < dungeonInfo.DungeonID)
                         {
@@ -943,7 +943,7 @@ public partial class Util {
         // removed below.
         List<int> returnList = TableManager.GetDailyStageInAttributeByAvailable_Day((int)Singleton<GameManager>.instance.NetdataManager.GetServerTime().DayOfWeek);
         List<RowDataContainer.DungeonInfo.DataSegment> result = new List<RowDataContainer.DungeonInfo.DataSegment>();
-        result.AddRange(TableManager.GetDungeonInfoByType((int)E_DUNGEON_TYPE.Hero));
+        result.AddRange(TableManager.GetDungeonInfoByType((int)GAME_MODE.TOWER));
 
         for (int i = 0; i < result.Count; i++)
         {

@@ -308,7 +308,7 @@ public class VisitCharacterListPanel : BasePanel
 
 		// The sort returns a new list that replaces the current one, so the filtered list must be
 		// rebuilt first.
-		CurrentCharacterInfoList = Util.SortCharacterInfo(charList, CurrentCharacterInfoList, AttributeSortList, CurrentSortOption1, CurrentSortOption2);
+		CurrentCharacterInfoList = Util.SortCharacterInfo(charList, CurrentCharacterInfoList, AttributeSortList, CurrentSortOption1, CurrentSortOption2, true);
 
 		CharacterListParent.UpdateChildren();
 		CharacterListParent.ResetClipping();

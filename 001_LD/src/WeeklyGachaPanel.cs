@@ -72,7 +72,7 @@ public class WeeklyGachaPanel : BasePanel
   public override void Init(UI_PANEL panel, object data)
   {
     base.Init(panel, data);
-    Singleton<GameManager>.instance.NetworkManager.CheckWeeklyGachaBoxUpdate((System.Action) null);
+    Singleton<GameManager>.instance.NetworkManager.CheckWeeklyGachaBoxUpdate((System.Action<string>) null);
     EventListener.RegistEvent(new EventListener.NoParameterFunc(this.WeeklyGachaInfoUpdate));
     this.WeeklyGachaInfoUpdate();
   }
@@ -97,7 +97,7 @@ public class WeeklyGachaPanel : BasePanel
     // A refresh mid-reveal stops the highlight from advancing.
     this.bStartDirection = false;
     RowDataContainer.Goods.DataSegment goodsByIndex1 = TableManager.GetGoodsByIndex(this.ResetGoodsIdx);
-    Util.RegistCurrencyButton(goodsByIndex1.Currency, Singleton<GameManager>.instance.NetdataManager.GetGoodsPrice(goodsByIndex1), goodsByIndex1.BuyID, this.ResetButton, new UIEventListener.VoidDelegate(this.SelectReset), (System.Action<bool>) null, 0, 0);
+    Util.RegistCurrencyButton(goodsByIndex1.Currency, Singleton<GameManager>.instance.NetdataManager.GetGoodsPrice(goodsByIndex1), goodsByIndex1.BuyID, this.ResetButton, new UIEventListener.VoidDelegate(this.SelectReset), null, 0, 0);
     Singleton<GameManager>.instance.UIManager.SetCurrencyCountLabel(this.ResetButtonLabel, goodsByIndex1.Currency, Singleton<GameManager>.instance.NetdataManager.GetGoodsPrice(goodsByIndex1), goodsByIndex1.BuyID);
     this.FreeOpenButton.SetActive(false);
     this.VIPFreeOpenButton.SetActive(false);
@@ -116,7 +116,7 @@ public class WeeklyGachaPanel : BasePanel
     {
       this.OpenButton.SetActive(true);
       RowDataContainer.Goods.DataSegment goodsByIndex2 = TableManager.GetGoodsByIndex(this.OpenGoodsIdx);
-      Util.RegistCurrencyButton(goodsByIndex2.Currency, Singleton<GameManager>.instance.NetdataManager.GetGoodsPrice(goodsByIndex2), goodsByIndex2.BuyID, this.OpenButton, new UIEventListener.VoidDelegate(this.SelectOpen), (System.Action<bool>) null, 0, 0);
+      Util.RegistCurrencyButton(goodsByIndex2.Currency, Singleton<GameManager>.instance.NetdataManager.GetGoodsPrice(goodsByIndex2), goodsByIndex2.BuyID, this.OpenButton, new UIEventListener.VoidDelegate(this.SelectOpen), null, 0, 0);
       Singleton<GameManager>.instance.UIManager.SetCurrencyCountLabel(this.OpenButtonLabel, goodsByIndex2.Currency, Singleton<GameManager>.instance.NetdataManager.GetGoodsPrice(goodsByIndex2), goodsByIndex2.BuyID);
     }
     this.DescSubLabel.text = TableManager.ParseUICode("Weekly_Soulbox_UI_3", true) + LDStringParser.Format(TableManager.ParseUICode("Weekly_Soulbox_UI_17", false), (object) Singleton<GameManager>.instance.NetdataManager.GetWeeklyGachaBoxStartDate().Year, (object) Singleton<GameManager>.instance.NetdataManager.GetWeeklyGachaBoxStartDate().Month, (object) Singleton<GameManager>.instance.NetdataManager.GetWeeklyGachaBoxStartDate().Day, (object) Singleton<GameManager>.instance.NetdataManager.GetWeeklyGachaBoxEndDate().Year, (object) Singleton<GameManager>.instance.NetdataManager.GetWeeklyGachaBoxEndDate().Month, (object) Singleton<GameManager>.instance.NetdataManager.GetWeeklyGachaBoxEndDate().Day);
@@ -161,7 +161,7 @@ public class WeeklyGachaPanel : BasePanel
     GameObject child = NGUITools.AddChild(this.CharacterRoot, this.CharacterObj);
     if (this.GachaList.Count > 0)
     {
-      child.GetComponent<Common_3dCharacter>().Set3dCharacter(Common_3dCharacter.Type.NONE_TITLE, this.GachaList[0].value, TableManager.GetChar_ListByCharGroupIndex(this.GachaList[0].value).Start_Grade, 0, (System.Action<bool>) null, (System.Action<string>) null);
+      child.GetComponent<Common_3dCharacter>().Set3dCharacter(Common_3dCharacter.Type.NONE_TITLE, this.GachaList[0].value, TableManager.GetChar_ListByCharGroupIndex(this.GachaList[0].value).Start_Grade, 0, null, null);
       LDCharacterProperty ldCharacterProperty = new LDCharacterProperty(this.GachaList[0].value, TableManager.GetChar_ListByCharGroupIndex(this.GachaList[0].value).Start_Grade);
       this.CharacterNameLabel.text = Util.GetCharacterName(ldCharacterProperty);
       this.CharacterName = ldCharacterProperty.ClassName;
@@ -271,7 +271,7 @@ public class WeeklyGachaPanel : BasePanel
     if (this.receiveData.retry == 1)
     {
       this.receiveData = (EFShopBuySoulBoxGoods.Ack) null;
-      Singleton<GameManager>.instance.NetworkManager.CheckWeeklyGachaBoxUpdate((System.Action) null);
+      Singleton<GameManager>.instance.NetworkManager.CheckWeeklyGachaBoxUpdate((System.Action<string>) null);
     }
     else if (this.receiveData.retry == 2)
     {
@@ -331,7 +331,7 @@ public class WeeklyGachaPanel : BasePanel
     if (this.bStartDirection)
       return;
     RowDataContainer.Goods.DataSegment goodsByIndex = TableManager.GetGoodsByIndex(this.ResetGoodsIdx);
-    Singleton<GameManager>.instance.PopupManager.ShowBuyMessageByCode("Weekly_Soulbox_reset", goodsByIndex.Currency, Singleton<GameManager>.instance.NetdataManager.GetGoodsPrice(goodsByIndex), (System.Action) null, (System.Action) (() => Singleton<GameManager>.instance.NetworkManager.ResetWeeklyGachaBox(true)), (System.Action) null, true);
+    Singleton<GameManager>.instance.PopupManager.ShowBuyMessageByCode("Weekly_Soulbox_reset", goodsByIndex.Currency, Singleton<GameManager>.instance.NetdataManager.GetGoodsPrice(goodsByIndex), (object[]) null, (System.Action) (() => Singleton<GameManager>.instance.NetworkManager.ResetWeeklyGachaBox(true)), (System.Action) null, true);
   }
 
   /// <summary>

@@ -3,6 +3,12 @@ namespace LD
 {
 	public class EFClanDungeonList
 	{
+		// Ack.Stage.state
+		public enum DUNGEON_STATE
+		{
+			eDS_Open = 1,
+		}
+
 		public class Req: ReqClan
 		{
 		}

@@ -112,6 +112,12 @@ namespace LD
 			eCLEAR_DUNGEON		= 14,
 			eCLEAR_TOWER		= 15,
 			eRANK_PVP_MULTI_BP	= 18,
+			eRAID				= 4,
+			eRAID_DEAL			= 5,
+			eTOWER_TIME			= 7,
+			eSOLO_RAID			= 8,
+			eSOLO_RAID_TIME		= 9,
+			eCLAN_DUNGEON_KILL	= 2,
 		}
 
 		// Packet Definees.

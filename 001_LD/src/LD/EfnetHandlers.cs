@@ -735,6 +735,13 @@ namespace LD
 	{
 		public class Req : ReqBase
 		{
+			public struct ReplaceType
+			{
+				public const int EMPTY_SLOT = 0;		// 빈 슬롯에 장착
+				public const int JEWEL_REROLL = 1;		// 장착중인 걸 벗긴다음 해제 (교체)
+				public const int INVEN_JEWEL = 2;		// 인벤에있는 걸 해제
+			}
+
 			public int charGrp;
 			public int parts;
             public int replaceType;	        // 1 장착중인 걸 벗긴다음 해제, 2 인벤에있는 걸 해제

@@ -1,19 +1,22 @@
+using System;
+
 namespace LD
 {
-	public class ReqMsgBase
+	public class ReqBase
 	{
         public delegate void ReqDelegate(string data);
 
 		protected string url;
-        protected ReqDelegate callback;
+        protected Action<string> callback;
+		protected int loading = INDICATOR_TYPE.INPUT_ANI_BACK;
 
 		/// <summary>
-		/// The URL is the type name with a trailing "Req" removed; a type name shorter than three
-		/// characters makes Substring throw.
+		/// The URL is the message name: the class holding the nested Req (EFUserLogin for
+		/// EFUserLogin.Req), or a top-level type name with a trailing "Req" removed.
 		/// </summary>
-		public ReqMsgBase()
+		public ReqBase()
 		{
-			url = GetType().Name;
+			url = GetType().DeclaringType != null ? GetType().DeclaringType.Name : GetType().Name;
 			string last = url.Substring(url.Length - 3, 3);
 			if(last == "Req")
 				url = url.Substring(0, url.Length - 3);
@@ -23,14 +26,26 @@ namespace LD
 		{
 			return url;
 		}
-        public void SetCallBack(ReqDelegate CallBack)
+        public void SetCallBack(Action<string> CallBack)
         {
             callback = CallBack;
         }
-        public ReqDelegate GetCallBack()
+        public Action<string> GetCallBack()
         {
             return callback;
         }
+		/// <summary>
+		/// loading is the INDICATOR_TYPE shown while the request waits for its reply;
+		/// NONE_INDICATOR sends it without one.
+		/// </summary>
+		public void SetLoading(int Loading)
+		{
+			loading = Loading;
+		}
+		public int GetLoading()
+		{
+			return loading;
+		}
 
 	}
 	public class WebSocketPacket

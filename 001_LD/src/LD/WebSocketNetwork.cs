@@ -64,6 +64,31 @@ namespace LD
 		// Notification.
 		public class Notify
 		{
+			// type: 획득 방식 (ChatManager.ItemBroadcastType)
+			public struct TYPE
+			{
+				public const int PICKUP = 1;		// 뽑기 가챠
+				public const int EVOLUTION = 2;		// 진화
+				public const int SUMMON = 3;		// 정령뽑기
+			}
+
+			// placeType: 획득 장소 (ChatManager.ItemBroadcastPlaceType)
+			public struct PLACETYPE
+			{
+				public const int NONE = 0;
+				public const int SHOP = 1;
+				public const int DUNGEON = 2;
+				public const int MAIL = 3;
+				public const int EVENT = 4;
+				public const int BINGO = 5;
+			}
+
+			// currency: 알림 대상 (21 캐릭터, 13 정령)
+			public struct CURRENCY
+			{
+				public const int ACHIEVEMENT_REWARD_CLEAR = 40;	// 업적 보상 완료
+			}
+
 			public int			currency;
 
 			/// <summary>
@@ -94,6 +119,12 @@ namespace LD
         #region Req
         public class Req : ReqBase
         {
+			public struct CHANNELTYPE
+			{
+				public const int NORMAL = 1;	// 일반
+				public const int GUILD = 2;		// 길드
+			}
+
 			public int channelType;
 			public string idx;
         }
@@ -102,6 +133,13 @@ namespace LD
         #region Ack
         public class Ack : AckBase
         {
+			// reason (ChatManager.JOIN_ERROR_REASON)
+			public enum eReason
+			{
+				REASON_MAX_CNT = 2,				// 채널 참여 인원 최대 초과
+				REASON_CLAN_MIN_GRADE = 3,		// 길드 채널 참여 등급 부족
+			}
+
 			public int channelType;
 			public string idx;
 			/// <summary>
@@ -116,6 +154,11 @@ namespace LD
 	// Leave Channel
 	public class EFChannelOutNotify
 	{
+		public struct TYPE
+		{
+			public const int GUILD = EFChannelJoin.Req.CHANNELTYPE.GUILD;
+		}
+
 		#region Ack
 		public int channelType;
 		public string idx;
@@ -143,6 +186,12 @@ namespace LD
 		#region Req
         public class Req : ReqBase
         {
+			public struct CHANNELTYPE
+			{
+				public const int NORMAL = EFChannelJoin.Req.CHANNELTYPE.NORMAL;
+				public const int GUILD = EFChannelJoin.Req.CHANNELTYPE.GUILD;
+			}
+
 			public int		channelType; // WORLD CLAN GUILD GROUP WHISPER
 			public string	msg;
 			/// <summary>

@@ -201,6 +201,13 @@ namespace RowDataContainer {
     [ProtoBuf.ProtoContract]
     public class Goods : SheetData
     {
+        // IDs of the jewel tree's quick-gain goods, one per well (category JEWELTREE).
+        public enum GoodsID
+        {
+            JEWEL_TREE_SPEED_0 = 2601,
+            JEWEL_TREE_SPEED_1 = 2602,
+        }
+
         /// <summary>
         /// The proto tags on these registries are not in declaration order. Keep each number fixed
         /// when reordering the fields.
@@ -516,6 +523,12 @@ namespace RowDataContainer {
     [ProtoBuf.ProtoContract]
     public class Market : SheetData
     {
+        // The store a product ID belongs to; in-app products are bought on the platform's GEM store.
+        public enum MarketType
+        {
+            GEM = 1,
+        }
+
         [ProtoBuf.ProtoMember(1)]
         public Dictionary<int, List<int>> dicMarketByGoodsIDRegistry = new Dictionary<int, List<int>>();
         /// <summary>

@@ -133,30 +133,4 @@ namespace RowDataContainer
             }
         }
     }
-
-    /// <summary>
-    /// 데이터 테이블 시트 구조
-    /// </summary>
-    [ProtoContract, Serializable]
-    public class Table_Skill : TableData
-    {
-        /// <summary>
-        /// Unlike the shop sheet enum, this one has no ProtoContract attribute. GetSheetDataByType
-        /// depends only on the member name, for example "Skills".
-        /// </summary>
-        public enum SheetType
-        {
-            Skills = 0,
-        }
-
-        public virtual SheetData GetSheetDataByType(SheetType enSheetType)
-        {
-            return GetSheetData(Enum.GetName(typeof(SheetType), enSheetType));
-        }
-
-        // === Original Data === //
-
-        [ProtoMember(1)] // Original Name : Skills, FieldName : Skills
-        public Skills Skills;
-    }
 }

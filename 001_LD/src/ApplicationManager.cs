@@ -1,0 +1,6 @@
+/// <summary>
+/// Application-level subsystem that GameManager builds and drops with the others.
+/// </summary>
+public class ApplicationManager
+{
+}

@@ -1,0 +1,8 @@
+namespace LD
+{
+	public enum UserWithdrawStatus
+	{
+		NONE,
+		WITHDRAW,
+	}
+}

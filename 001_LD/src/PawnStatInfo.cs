@@ -1,0 +1,6 @@
+/// <summary>
+/// Base of the pawn stat bags; LDPawnStatInfo holds the stats.
+/// </summary>
+public class PawnStatInfo
+{
+}

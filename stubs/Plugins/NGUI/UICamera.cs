@@ -1,0 +1,117 @@
+// Stands in for NGUI's UICamera (outside code). No rendering or raycasts: the start (stubs/Player) delivers input
+// to a given object through the static entry points Press, Click, Drag, Scroll, Type and Submit, and the
+// object's components receive OnPress/OnClick/OnDrag/OnScroll/OnSubmit messages as NGUI sends them.
+using System.Collections.Generic;
+using UnityEngine;
+
+public class UICamera : MonoBehaviour
+{
+	public enum ClickNotification
+	{
+		None,
+		Always,
+		BasedOnDelta,
+	}
+
+	public class MouseOrTouch
+	{
+		public Vector2 pos;
+		public Vector2 delta;
+		public GameObject current;
+		public GameObject pressed;
+		public GameObject dragged;
+		public ClickNotification clickNotification = ClickNotification.Always;
+	}
+
+	public static MouseOrTouch currentTouch;
+	static readonly List<GameObject> mPressed = new List<GameObject>();
+
+	public static bool isOverUI { get { return currentTouch != null && currentTouch.current != null; } }
+
+	public static bool IsPressed(GameObject go)
+	{
+		return go != null && mPressed.Contains(go);
+	}
+
+	static void Notify(GameObject go, string funcName, object obj)
+	{
+		if (go != null && go.activeInHierarchy) go.SendMessage(funcName, obj, SendMessageOptions.DontRequireReceiver);
+	}
+
+	static bool IsReceiving(GameObject go)
+	{
+		if (go == null || !go.activeInHierarchy) return false;
+		Collider col = go.GetComponent<Collider>();
+		return col == null || col.enabled;
+	}
+
+	public static bool Press(GameObject go, bool pressed)
+	{
+		if (pressed)
+		{
+			if (!IsReceiving(go)) return false;
+			currentTouch = new MouseOrTouch();
+			currentTouch.current = go;
+			currentTouch.pressed = go;
+			if (!mPressed.Contains(go)) mPressed.Add(go);
+			Notify(go, "OnPress", true);
+			return true;
+		}
+		bool wasPressed = mPressed.Remove(go);
+		if (currentTouch == null || currentTouch.pressed != go)
+		{
+			currentTouch = new MouseOrTouch();
+			currentTouch.current = go;
+			currentTouch.pressed = go;
+		}
+		Notify(go, "OnPress", false);
+		if (currentTouch.dragged == go) Notify(go, "OnDragEnd", null);
+		bool click = wasPressed && currentTouch.dragged != go && currentTouch.clickNotification != ClickNotification.None;
+		if (click) Notify(go, "OnClick", null);
+		currentTouch = null;
+		return click;
+	}
+
+	public static bool Click(GameObject go)
+	{
+		return Press(go, true) && Press(go, false);
+	}
+
+	public static bool Drag(GameObject go, Vector2 delta)
+	{
+		if (!IsReceiving(go)) return false;
+		if (currentTouch == null) currentTouch = new MouseOrTouch();
+		currentTouch.current = go;
+		currentTouch.delta = delta;
+		if (currentTouch.dragged != go)
+		{
+			currentTouch.dragged = go;
+			Notify(go, "OnDragStart", null);
+		}
+		Notify(go, "OnDrag", delta);
+		return true;
+	}
+
+	public static bool Scroll(GameObject go, float delta)
+	{
+		if (!IsReceiving(go)) return false;
+		Notify(go, "OnScroll", delta);
+		return true;
+	}
+
+	public static bool Type(GameObject go, string text)
+	{
+		UIInput input = go != null ? go.GetComponent<UIInput>() : null;
+		if (input == null || !IsReceiving(go)) return false;
+		input.value = text;
+		return true;
+	}
+
+	public static bool Submit(GameObject go)
+	{
+		UIInput input = go != null ? go.GetComponent<UIInput>() : null;
+		if (input == null || !IsReceiving(go)) return false;
+		input.Submit();
+		return true;
+	}
+}

@@ -1,0 +1,427 @@
+// Plain stand-in of the Unity engine: assets (blank placeholders), Resources, WWW (real HTTP), AssetBundle, AsyncOperation.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.IO;
+using System.Net;
+using System.Reflection;
+using System.Text;
+using System.Threading;
+
+namespace UnityEngine
+{
+	public enum FilterMode { Point = 0, Bilinear = 1, Trilinear = 2 }
+	public enum TextureWrapMode { Repeat = 0, Clamp = 1 }
+	public enum TextureFormat { Alpha8 = 1, ARGB4444 = 2, RGB24 = 3, RGBA32 = 4, ARGB32 = 5, RGB565 = 7, DXT1 = 10, DXT5 = 12, RGBA4444 = 13, PVRTC_RGB4 = 32, PVRTC_RGBA4 = 33, ETC_RGB4 = 34 }
+	public enum RenderTextureFormat { ARGB32 = 0, Depth = 1, ARGBHalf = 2, Default = 7 }
+
+	public class Texture : Object
+	{
+		public int width { get; set; }
+		public int height { get; set; }
+		public FilterMode filterMode = FilterMode.Bilinear;
+		public TextureWrapMode wrapMode;
+		public int anisoLevel = 1;
+		public float mipMapBias;
+	}
+	public class Texture2D : Texture
+	{
+		Color32[] m_aPixels;
+		public TextureFormat format = TextureFormat.RGBA32;
+		public Texture2D(int width, int height) : this(width, height, TextureFormat.RGBA32, true) { }
+		public Texture2D(int width, int height, TextureFormat format, bool mipmap) { this.width = width; this.height = height; this.format = format; m_aPixels = new Color32[Math.Max(0, width * height)]; }
+		public static Texture2D whiteTexture { get { var t = new Texture2D(4, 4); t.SetPixels(Fill(16, Color.white)); return t; } }
+		public static Texture2D blackTexture { get { var t = new Texture2D(4, 4); t.SetPixels(Fill(16, Color.black)); return t; } }
+		static Color[] Fill(int n, Color c) { var a = new Color[n]; for (int i = 0; i < n; i++) a[i] = c; return a; }
+		public Color GetPixel(int x, int y) { return m_aPixels.Length == 0 ? Color.clear : (Color)m_aPixels[Mathf.Clamp(y, 0, height - 1) * width + Mathf.Clamp(x, 0, width - 1)]; }
+		public void SetPixel(int x, int y, Color c) { if (x >= 0 && y >= 0 && x < width && y < height) m_aPixels[y * width + x] = c; }
+		public Color[] GetPixels() { var a = new Color[m_aPixels.Length]; for (int i = 0; i < a.Length; i++) a[i] = m_aPixels[i]; return a; }
+		public void SetPixels(Color[] cs) { for (int i = 0; i < cs.Length && i < m_aPixels.Length; i++) m_aPixels[i] = cs[i]; }
+		public Color32[] GetPixels32() { return (Color32[])m_aPixels.Clone(); }
+		public void SetPixels32(Color32[] cs) { Array.Copy(cs, m_aPixels, Math.Min(cs.Length, m_aPixels.Length)); }
+		public void Apply(bool updateMipmaps = true, bool makeNoLongerReadable = false) { }
+		public bool Resize(int w, int h) { width = w; height = h; m_aPixels = new Color32[w * h]; return true; }
+		public void ReadPixels(Rect source, int destX, int destY, bool recalculateMipMaps = true) { }
+		// Reads the size of a PNG or JPEG; the pixels stay blank (nothing is drawn).
+		public bool LoadImage(byte[] data)
+		{
+			if (data == null || data.Length < 24) return false;
+			if (data[0] == 0x89 && data[1] == 'P' && data[2] == 'N' && data[3] == 'G') { Resize(BE(data, 16), BE(data, 20)); return true; }
+			if (data[0] == 0xFF && data[1] == 0xD8)
+				for (int i = 2; i + 9 < data.Length;)
+				{
+					if (data[i] != 0xFF) return false;
+					int marker = data[i + 1], len = (data[i + 2] << 8) | data[i + 3];
+					if (marker >= 0xC0 && marker <= 0xC3) { Resize((data[i + 7] << 8) | data[i + 8], (data[i + 5] << 8) | data[i + 6]); return true; }
+					i += 2 + len;
+				}
+			return false;
+		}
+		static int BE(byte[] d, int o) { return (d[o] << 24) | (d[o + 1] << 16) | (d[o + 2] << 8) | d[o + 3]; }
+		public byte[] EncodeToPNG() { return new byte[0]; }
+	}
+	public class RenderTexture : Texture
+	{
+		public int depth, antiAliasing = 1;
+		public RenderTextureFormat format;
+		public static RenderTexture active;
+		public RenderTexture(int width, int height, int depth) { this.width = width; this.height = height; this.depth = depth; }
+		public RenderTexture(int width, int height, int depth, RenderTextureFormat format) : this(width, height, depth) { this.format = format; }
+		public bool Create() { return true; }
+		public void Release() { }
+		public bool IsCreated() { return true; }
+		public static RenderTexture GetTemporary(int width, int height, int depth = 0) { return new RenderTexture(width, height, depth); }
+		public static void ReleaseTemporary(RenderTexture t) { }
+	}
+	public class Shader : Object
+	{
+		static readonly Dictionary<string, Shader> s_dic = new Dictionary<string, Shader>();
+		public int maximumLOD = -1;
+		public bool isSupported { get { return true; } }
+		public static Shader Find(string name) { Shader s; if (!s_dic.TryGetValue(name, out s)) s_dic[name] = s = new Shader { name = name }; return s; }
+		public static int PropertyToID(string name) { return name.GetHashCode(); }
+	}
+	public class Material : Object
+	{
+		readonly Dictionary<string, object> m_dicProps = new Dictionary<string, object>();
+		public Shader shader;
+		public int renderQueue = 2000;
+		public string[] shaderKeywords = new string[0];
+		public Material(Shader shader) { this.shader = shader; name = shader != null ? shader.name : ""; }
+		public Material(Material source) { shader = source.shader; renderQueue = source.renderQueue; name = source.name; foreach (var kv in source.m_dicProps) m_dicProps[kv.Key] = kv.Value; }
+		public Material(string contents) { name = ""; }
+		T Get<T>(string n, T def) { object v; return m_dicProps.TryGetValue(n, out v) && v is T ? (T)v : def; }
+		public bool HasProperty(string n) { return m_dicProps.ContainsKey(n) || n == "_Color" || n == "_MainTex"; }
+		public void SetFloat(string n, float v) { m_dicProps[n] = v; }
+		public float GetFloat(string n) { return Get(n, 0f); }
+		public void SetInt(string n, int v) { m_dicProps[n] = (float)v; }
+		public int GetInt(string n) { return (int)Get(n, 0f); }
+		public void SetColor(string n, Color v) { m_dicProps[n] = v; }
+		public Color GetColor(string n) { return Get(n, n == "_Color" ? Color.white : Color.clear); }
+		public void SetVector(string n, Vector4 v) { m_dicProps[n] = v; }
+		public Vector4 GetVector(string n) { return Get(n, Vector4.zero); }
+		public void SetTexture(string n, Texture v) { m_dicProps[n] = v; }
+		public Texture GetTexture(string n) { return Get<Texture>(n, null); }
+		public void SetTextureOffset(string n, Vector2 v) { m_dicProps[n + "_ST_O"] = v; }
+		public Vector2 GetTextureOffset(string n) { return Get(n + "_ST_O", Vector2.zero); }
+		public void SetTextureScale(string n, Vector2 v) { m_dicProps[n + "_ST_S"] = v; }
+		public Vector2 GetTextureScale(string n) { return Get(n + "_ST_S", Vector2.one); }
+		public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
+		public Texture mainTexture { get { return GetTexture("_MainTex"); } set { SetTexture("_MainTex", value); } }
+		public Vector2 mainTextureOffset { get { return GetTextureOffset("_MainTex"); } set { SetTextureOffset("_MainTex", value); } }
+		public Vector2 mainTextureScale { get { return GetTextureScale("_MainTex"); } set { SetTextureScale("_MainTex", value); } }
+		public void CopyPropertiesFromMaterial(Material m) { foreach (var kv in m.m_dicProps) m_dicProps[kv.Key] = kv.Value; }
+		public void EnableKeyword(string k) { }
+		public void DisableKeyword(string k) { }
+		internal override Object CloneObject() { return new Material(this); }
+	}
+	public class Sprite : Object { public Texture2D texture; public Rect rect; }
+	public class Font : Object { public Material material; }
+	public class TextAsset : Object
+	{
+		byte[] m_aBytes = new byte[0];
+		public TextAsset() { }
+		internal TextAsset(byte[] bytes) { m_aBytes = bytes ?? new byte[0]; }
+		public byte[] bytes { get { return m_aBytes; } }
+		public string text { get { return Encoding.UTF8.GetString(m_aBytes); } }
+		public override string ToString() { return text; }
+	}
+	public class AudioClip : Object
+	{
+		public float length { get; internal set; }
+		public int samples { get { return (int)(length * frequency); } }
+		public int frequency { get { return 44100; } }
+		public int channels { get { return 2; } }
+		public bool LoadAudioData() { return true; }
+		public bool UnloadAudioData() { return true; }
+	}
+	public class ScriptableObject : Object
+	{
+		public static ScriptableObject CreateInstance(Type t) { return (ScriptableObject)Activator.CreateInstance(t, true); }
+		public static T CreateInstance<T>() where T : ScriptableObject { return (T)CreateInstance(typeof(T)); }
+	}
+
+	public class AsyncOperation : YieldInstruction
+	{
+		internal bool m_bDone;
+		internal float m_fProgress;
+		internal string m_strScene;
+		internal bool m_bAdditive;
+		public bool isDone { get { return m_bDone; } }
+		public float progress { get { return m_fProgress; } }
+		public int priority { get; set; }
+		public bool allowSceneActivation { get; set; } = true;
+		internal static AsyncOperation Done() { return new AsyncOperation { m_bDone = true, m_fProgress = 1f }; }
+	}
+	public class ResourceRequest : AsyncOperation { public Object asset { get; internal set; } }
+	public class AssetBundleCreateRequest : AsyncOperation { public AssetBundle assetBundle { get; internal set; } }
+	public class AssetBundleRequest : AsyncOperation { public Object asset { get; internal set; } public Object[] allAssets { get; internal set; } }
+
+	// A missing asset is a blank placeholder (see the start's notes): a prefab carries the project's class named like the
+	// asset (or the class Resources.AliasMap names), its serialized object references filled with blank children.
+	public static class Resources
+	{
+		public static readonly Dictionary<string, string> AliasMap = new Dictionary<string, string>();
+		static readonly Dictionary<string, Object> s_dicCache = new Dictionary<string, Object>();
+		static readonly Dictionary<string, Type> s_dicTypes = new Dictionary<string, Type>();
+
+		public static Object Load(string path) { return Load(path, typeof(Object)); }
+		public static T Load<T>(string path) where T : Object { return (T)Load(path, typeof(T)); }
+		public static Object Load(string path, Type type)
+		{
+			return path == null ? null : Placeholder(path, type);
+		}
+		public static ResourceRequest LoadAsync(string path, Type type = null) { return new ResourceRequest { asset = Load(path, type ?? typeof(Object)), m_bDone = true, m_fProgress = 1f }; }
+		public static Object[] LoadAll(string path) { return LoadAll(path, typeof(Object)); }
+		public static T[] LoadAll<T>(string path) where T : Object { Object[] a = LoadAll(path, typeof(T)); T[] r = new T[a.Length]; Array.Copy(a, r, a.Length); return r; }
+		// What a folder holds is only known from the alias map: each aliased asset under the folder.
+		public static Object[] LoadAll(string path, Type type)
+		{
+			string prefix = path.TrimEnd('/') + "/";
+			var lt = new List<Object>();
+			foreach (string p in AliasMap.Keys) if (p.StartsWith(prefix) || path.Length == 0) { Object o = Load(p, type); if (o != null && type.IsInstanceOfType(o)) lt.Add(o); }
+			return lt.ToArray();
+		}
+		public static AsyncOperation UnloadUnusedAssets() { return AsyncOperation.Done(); }
+		public static void UnloadAsset(Object o) { }
+
+		internal static Type FindType(string name)
+		{
+			Type t;
+			if (string.IsNullOrEmpty(name)) return null;
+			if (s_dicTypes.TryGetValue(name, out t)) return t;
+			Type best = null;
+			foreach (Assembly a in AppDomain.CurrentDomain.GetAssemblies())
+			{
+				Type[] ts;
+				try { ts = a.GetTypes(); } catch (ReflectionTypeLoadException e) { ts = e.Types; }
+				foreach (Type x in ts)
+					if (x != null && x.Name == name && typeof(Object).IsAssignableFrom(x) && !x.IsAbstract && !x.IsGenericTypeDefinition)
+						if (best == null || best.Assembly == typeof(Object).Assembly) best = x;
+			}
+			return s_dicTypes[name] = best;
+		}
+
+		internal static Object Placeholder(string path, Type type)
+		{
+			string last = path.Replace('\\', '/').TrimEnd('/');
+			last = last.Substring(last.LastIndexOf('/') + 1);
+			string ext = Path.GetExtension(last).ToLowerInvariant();
+			if (Array.IndexOf(new[] { ".prefab", ".asset", ".png", ".jpg", ".mat", ".controller", ".overridecontroller", ".anim", ".txt", ".bytes", ".ogg", ".wav", ".mp3", ".shader", ".ttf" }, ext) >= 0) last = last.Substring(0, last.Length - ext.Length);
+			string alias, rel = path.StartsWith("Resources/") ? path.Substring(10) : path;
+			Type cls = FindType(AliasMap.TryGetValue(path, out alias) || AliasMap.TryGetValue(rel, out alias) ? alias : last);
+			if (cls != null && !typeof(Component).IsAssignableFrom(cls) && type.IsAssignableFrom(cls)) type = cls;
+			bool bPrefab = type == typeof(Object) || type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type);
+			string key = path + "|" + (bPrefab ? "prefab" : type.FullName);
+			Object o;
+			if (!s_dicCache.TryGetValue(key, out o) || !o)
+				s_dicCache[key] = o = bPrefab ? Prefab(last, cls != null && typeof(Component).IsAssignableFrom(cls) ? cls : null) : Art(type, last);
+			if (!bPrefab || !typeof(Component).IsAssignableFrom(type)) return o;
+			GameObject go = (GameObject)o;
+			Engine.s_iAssetMode++;
+			try { return go.GetComponent(type) ?? (type.IsAbstract ? null : go.AddComponent(type)); }
+			finally { Engine.s_iAssetMode--; }
+		}
+		internal static Object Art(Type type, string name)
+		{
+			Object o;
+			if (type == typeof(Texture) || type == typeof(Texture2D)) o = new Texture2D(2, 2);
+			else if (type == typeof(Material)) o = new Material((Shader)null);
+			else if (type == typeof(RenderTexture)) o = new RenderTexture(2, 2, 0);
+			else if (type.IsAbstract || type.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) == null) return null;
+			else o = (Object)Activator.CreateInstance(type, true);
+			o.name = name;
+			return o;
+		}
+		static GameObject Prefab(string name, Type cls)
+		{
+			Engine.s_iAssetMode++;
+			try
+			{
+				GameObject go = new GameObject(name);
+				if (cls != null) Fill(go.AddComponent(cls), new List<Type>());
+				return go;
+			}
+			finally { Engine.s_iAssetMode--; }
+		}
+		// As a prefab gives them: null strings become "", null arrays and lists empty, null [Serializable] objects new; each
+		// reference field the inspector shows (GameObject, Transform, a component; arrays and lists of them) gets a blank child.
+		static void Fill(Component c, List<Type> ltChain)
+		{
+			if (c == null || ltChain.Count > 2 || ltChain.Contains(c.GetType())) return;
+			ltChain = new List<Type>(ltChain) { c.GetType() };
+			foreach (FieldInfo f in Engine.SerializedFields(c.GetType()))
+			{
+				if (f.DeclaringType.Assembly == typeof(Object).Assembly || f.GetValue(c) != null) continue;
+				Type ft = f.FieldType, et = ft.IsArray ? ft.GetElementType() : ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>) ? ft.GetGenericArguments()[0] : ft;
+				bool bRef = (et == typeof(GameObject) || typeof(Component).IsAssignableFrom(et)) && !et.IsAbstract && !f.IsDefined(typeof(HideInInspector), true);
+				if (ft == typeof(string)) { f.SetValue(c, ""); continue; }
+				if (!bRef)
+				{
+					if (ft.IsArray) f.SetValue(c, Array.CreateInstance(et, 0));
+					else if (ft != et || (ft.IsClass && ft.IsSerializable && !typeof(Object).IsAssignableFrom(ft) && !ft.IsAbstract && ft.GetConstructor(Type.EmptyTypes) != null)) f.SetValue(c, Activator.CreateInstance(ft));
+					continue;
+				}
+				GameObject child = new GameObject(f.Name);
+				child.transform.SetParent(c.transform, false);
+				Object v = child;
+				if (et != typeof(GameObject)) { v = child.AddComponent(et); if (et.Assembly != typeof(Object).Assembly) Fill((Component)v, ltChain); }
+				if (ft.IsArray) { Array a = Array.CreateInstance(et, 1); a.SetValue(v, 0); f.SetValue(c, a); }
+				else if (ft != et) { IList l = (IList)Activator.CreateInstance(ft); l.Add(v); f.SetValue(c, l); }
+				else f.SetValue(c, v);
+			}
+		}
+	}
+
+	public class AssetBundle : Object
+	{
+		public Object mainAsset { get { return null; } }
+		public static AssetBundle CreateFromMemoryImmediate(byte[] binary) { return new AssetBundle { name = "bundle" }; }
+		public static AssetBundleCreateRequest CreateFromMemory(byte[] binary) { return new AssetBundleCreateRequest { assetBundle = CreateFromMemoryImmediate(binary), m_bDone = true, m_fProgress = 1f }; }
+		public static AssetBundle LoadFromMemory(byte[] binary) { return CreateFromMemoryImmediate(binary); }
+		public static AssetBundle CreateFromFile(string path) { return File.Exists(path) ? new AssetBundle { name = Path.GetFileName(path) } : null; }
+		public static AssetBundle LoadFromFile(string path) { return CreateFromFile(path); }
+		public bool Contains(string name) { return false; }
+		public Object Load(string name) { return Load(name, typeof(Object)); }
+		public Object Load(string name, Type type) { return Resources.Placeholder(name, type); }
+		public T LoadAsset<T>(string name) where T : Object { return (T)Load(name, typeof(T)); }
+		public Object LoadAsset(string name) { return Load(name); }
+		public Object LoadAsset(string name, Type type) { return Load(name, type); }
+		public AssetBundleRequest LoadAsync(string name, Type type) { return new AssetBundleRequest { asset = Load(name, type), m_bDone = true, m_fProgress = 1f }; }
+		public AssetBundleRequest LoadAssetAsync(string name, Type type) { return LoadAsync(name, type); }
+		public Object[] LoadAll() { return new Object[0]; }
+		public Object[] LoadAll(Type type) { return new Object[0]; }
+		public Object[] LoadAllAssets() { return new Object[0]; }
+		public Object[] LoadAllAssets(Type type) { return new Object[0]; }
+		public string[] GetAllAssetNames() { return new string[0]; }
+		public void Unload(bool unloadAllLoadedObjects) { m_bDestroyed = true; }
+	}
+
+	public static class Caching
+	{
+		public static bool ready { get { return true; } }
+		public static bool enabled { get; set; } = true;
+		public static bool compressionEnabled { get; set; } = true;
+		public static int expirationDelay { get; set; } = 150 * 24 * 3600;
+		public static long maximumAvailableDiskSpace { get; set; } = long.MaxValue;
+		public static long spaceFree { get { return maximumAvailableDiskSpace; } }
+		public static long spaceOccupied { get { return 0; } }
+		public static bool CleanCache() { return true; }
+		public static bool IsVersionCached(string url, int version) { return false; }
+	}
+
+	public class WWWForm
+	{
+		readonly List<string> m_ltFields = new List<string>();
+		public Dictionary<string, string> headers { get { return new Dictionary<string, string> { { "Content-Type", "application/x-www-form-urlencoded" } }; } }
+		public void AddField(string fieldName, string value) { m_ltFields.Add(Uri.EscapeDataString(fieldName) + "=" + Uri.EscapeDataString(value ?? "")); }
+		public void AddField(string fieldName, int i) { AddField(fieldName, i.ToString()); }
+		public byte[] data { get { return Encoding.UTF8.GetBytes(string.Join("&", m_ltFields.ToArray())); } }
+	}
+
+	// Real HTTP GET (no post data) or POST, on a worker thread; file:// URLs read the file. Coroutines yield on it.
+	public class WWW : CustomYieldInstruction, IDisposable
+	{
+		readonly string m_strUrl;
+		volatile bool m_bDone;
+		volatile float m_fProgress;
+		byte[] m_aBytes = new byte[0];
+		string m_strError;
+		Dictionary<string, string> m_dicHeaders = new Dictionary<string, string>();
+		HttpWebRequest m_kRequest;
+
+		public WWW(string url) : this(url, (byte[])null, (Dictionary<string, string>)null) { }
+		public WWW(string url, WWWForm form) : this(url, form.data, form.headers) { }
+		public WWW(string url, byte[] postData) : this(url, postData, (Dictionary<string, string>)null) { }
+		public WWW(string url, byte[] postData, Hashtable headers) : this(url, postData, ToDic(headers)) { }
+		public WWW(string url, byte[] postData, Dictionary<string, string> headers)
+		{
+			m_strUrl = url;
+			ThreadPool.QueueUserWorkItem(_ => Run(postData, headers ?? new Dictionary<string, string>()));
+		}
+		static Dictionary<string, string> ToDic(Hashtable h) { var d = new Dictionary<string, string>(); if (h != null) foreach (DictionaryEntry e in h) d[e.Key.ToString()] = e.Value == null ? "" : e.Value.ToString(); return d; }
+		public static WWW LoadFromCacheOrDownload(string url, int version) { return new WWW(url); }
+		public static WWW LoadFromCacheOrDownload(string url, int version, uint crc) { return new WWW(url); }
+		public static string EscapeURL(string s) { return Uri.EscapeDataString(s).Replace("%20", "+"); }
+		public static string UnEscapeURL(string s) { return Uri.UnescapeDataString(s.Replace("+", " ")); }
+
+		void Run(byte[] postData, Dictionary<string, string> headers)
+		{
+			try
+			{
+				if (m_strUrl.StartsWith("file:", StringComparison.OrdinalIgnoreCase))
+				{
+					string p = Uri.UnescapeDataString(m_strUrl.Substring(5)).TrimStart('/');
+					if (!(p.Length > 1 && p[1] == ':')) p = "/" + p;
+					if (File.Exists(p)) m_aBytes = File.ReadAllBytes(p);
+					else m_strError = "Couldn't open file " + p;
+					return;
+				}
+				Uri uri = new Uri(m_strUrl);
+				m_kRequest = (HttpWebRequest)WebRequest.Create(uri);
+				m_kRequest.Method = postData != null ? "POST" : "GET";
+				m_kRequest.Timeout = 100000;
+				foreach (var kv in headers)
+				{
+					if (string.Equals(kv.Key, "Content-Type", StringComparison.OrdinalIgnoreCase)) m_kRequest.ContentType = kv.Value;
+					else if (string.Equals(kv.Key, "User-Agent", StringComparison.OrdinalIgnoreCase)) m_kRequest.UserAgent = kv.Value;
+					else if (string.Equals(kv.Key, "Accept", StringComparison.OrdinalIgnoreCase)) m_kRequest.Accept = kv.Value;
+					else m_kRequest.Headers[kv.Key] = kv.Value;
+				}
+				if (postData != null)
+				{
+					if (m_kRequest.ContentType == null) m_kRequest.ContentType = "application/x-www-form-urlencoded";
+					m_kRequest.ContentLength = postData.Length;
+					using (Stream s = m_kRequest.GetRequestStream()) s.Write(postData, 0, postData.Length);
+				}
+				HttpWebResponse resp;
+				try { resp = (HttpWebResponse)m_kRequest.GetResponse(); }
+				catch (WebException e) when (e.Response is HttpWebResponse)
+				{
+					resp = (HttpWebResponse)e.Response;
+					m_strError = (int)resp.StatusCode + " " + resp.StatusDescription;
+				}
+				using (resp)
+				{
+					var d = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
+					d["STATUS"] = "HTTP/" + resp.ProtocolVersion + " " + (int)resp.StatusCode + " " + resp.StatusDescription;
+					foreach (string k in resp.Headers.AllKeys) d[k] = resp.Headers[k];
+					m_dicHeaders = d;
+					long len = resp.ContentLength;
+					using (Stream s = resp.GetResponseStream())
+					using (var ms = new MemoryStream())
+					{
+						byte[] buf = new byte[16384]; int n;
+						while ((n = s.Read(buf, 0, buf.Length)) > 0) { ms.Write(buf, 0, n); if (len > 0) m_fProgress = Math.Min(0.99f, (float)ms.Length / len); }
+						m_aBytes = ms.ToArray();
+					}
+				}
+			}
+			catch (Exception e) { m_strError = e is WebException ? e.Message : e.GetType().Name + ": " + e.Message; }
+			finally { m_fProgress = 1f; m_bDone = true; }
+		}
+
+		public string url { get { return m_strUrl; } }
+		public bool isDone { get { return m_bDone; } }
+		public float progress { get { return m_fProgress; } }
+		public float uploadProgress { get { return m_bDone ? 1f : 0f; } }
+		public int bytesDownloaded { get { return m_bDone ? m_aBytes.Length : 0; } }
+		public string error { get { return m_bDone ? m_strError : null; } }
+		public byte[] bytes { get { return m_bDone ? m_aBytes : new byte[0]; } }
+		public string text
+		{
+			get
+			{
+				if (!m_bDone) return "";
+				string s = Encoding.UTF8.GetString(m_aBytes);
+				return s.Length > 0 && s[0] == '\uFEFF' ? s.Substring(1) : s;
+			}
+		}
+		public Dictionary<string, string> responseHeaders { get { return m_bDone ? m_dicHeaders : new Dictionary<string, string>(); } }
+		public AssetBundle assetBundle { get { return m_bDone && m_strError == null && m_aBytes.Length > 0 ? AssetBundle.CreateFromMemoryImmediate(m_aBytes) : null; } }
+		public Texture2D texture { get { var t = new Texture2D(2, 2); if (m_bDone) t.LoadImage(m_aBytes); return t; } }
+		public void LoadImageIntoTexture(Texture2D t) { if (m_bDone) t.LoadImage(m_aBytes); }
+		public override bool keepWaiting { get { return !m_bDone; } }
+		public void Dispose() { HttpWebRequest r = m_kRequest; if (r != null && !m_bDone) r.Abort(); }
+	}
+}

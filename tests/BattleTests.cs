@@ -1,0 +1,179 @@
+// A normal stage battle through the game's own GameBase/NormalGame: two heroes against one link of
+// monsters, frame by frame to its end and the GameEnd request.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// The character prefab as the battle sees it: LDPawn with its agent, capsule, animator and effect
+/// locators, the animator controller of 001_LD/src/Resources/CharacterAnimator.txt, and that
+/// controller's transitions (the state whose Is&lt;State&gt; bool the pawn sets plays from its start).
+/// </summary>
+[RequireComponent(typeof(NavMeshAgent), typeof(CapsuleCollider), typeof(Animator))]
+[RequireComponent(typeof(LDEFXLocaleChunk))]
+public class BattleCharacterView : LDPawn
+{
+	public override void Awake()
+	{
+		RuntimeAnimatorController kController = new RuntimeAnimatorController();
+		var ltClips = new List<AnimationClip>();
+		foreach (string strLine in File.ReadAllLines(BattleTests.RepoPath("001_LD/src/Resources/CharacterAnimator.txt")))
+		{
+			if (strLine.Length == 0 || strLine[0] == '#')
+				continue;
+
+			string[] arrFields = strLine.Split('\t');
+			AnimationClip kClip = new AnimationClip { name = arrFields[0], length = float.Parse(arrFields[1], System.Globalization.CultureInfo.InvariantCulture) };
+			kClip.wrapMode = arrFields[2] == "1" ? WrapMode.Loop : WrapMode.Once;
+			for (int i = 3; i < arrFields.Length; ++i)
+			{
+				string[] arrEvent = arrFields[i].Split(':');
+				kClip.AddEvent(new AnimationEvent { time = float.Parse(arrEvent[0], System.Globalization.CultureInfo.InvariantCulture), functionName = arrEvent[1], intParameter = (int)Enum.Parse(typeof(AnimNotify), arrEvent[2]) });
+			}
+			ltClips.Add(kClip);
+		}
+		kController.clips = ltClips.ToArray();
+		GetComponent<Animator>().runtimeAnimatorController = kController;
+
+		foreach (string strSlot in Enum.GetNames(typeof(LDEFXAttachSlot)))
+		{
+			GameObject kLocator = new GameObject(strSlot);
+			kLocator.transform.SetParent(transform, false);
+			kLocator.AddComponent<LDEFXLocator>();
+		}
+
+		ltOverrideClipInfos.Add(new OverrideClipInfo { enAnimationState = LDControlState.AnimationState.State_Attack });
+
+		base.Awake();
+	}
+
+	void Enter(LDControlState.AnimationState enState)
+	{
+		kAnimator.Play(LDControlState.ConvAnimatorStateNameByAnimState(enState), 0, 0f);
+	}
+
+	public override void OnAnimState_Idle(AnimatorStateInfo kInfo) { base.OnAnimState_Idle(kInfo); Enter(LDControlState.AnimationState.State_Idle); }
+	public override void OnAnimState_Run(AnimatorStateInfo kInfo) { base.OnAnimState_Run(kInfo); Enter(LDControlState.AnimationState.State_Run); }
+	public override void OnAnimState_Damage(AnimatorStateInfo kInfo) { base.OnAnimState_Damage(kInfo); Enter(LDControlState.AnimationState.State_Damage); }
+	public override void OnAnimState_Stun(AnimatorStateInfo kInfo) { base.OnAnimState_Stun(kInfo); Enter(LDControlState.AnimationState.State_Stun); }
+	public override void OnAnimState_Attack(AnimatorStateInfo kInfo) { base.OnAnimState_Attack(kInfo); Enter(LDControlState.AnimationState.State_Attack); }
+	public override void OnAnimState_SkillCast(AnimatorStateInfo kInfo) { base.OnAnimState_SkillCast(kInfo); Enter(LDControlState.AnimationState.State_SkillCast); }
+	public override void OnAnimState_SkillAction(AnimatorStateInfo kInfo) { base.OnAnimState_SkillAction(kInfo); Enter(LDControlState.AnimationState.State_SkillAction); }
+	public override void OnAnimState_Die(AnimatorStateInfo kInfo) { base.OnAnimState_Die(kInfo); Enter(LDControlState.AnimationState.State_Die); }
+	public override void OnAnimState_Direction(AnimatorStateInfo kInfo) { base.OnAnimState_Direction(kInfo); Enter(LDControlState.AnimationState.State_Direction); }
+	public override void OnAnimState_Selection(AnimatorStateInfo kInfo) { base.OnAnimState_Selection(kInfo); Enter(LDControlState.AnimationState.State_Selection); }
+}
+
+public class BattleTests
+{
+	const int iStageID = 100101;
+
+	internal static string RepoPath(string strRelative)
+	{
+		string strDir = AppDomain.CurrentDomain.BaseDirectory;
+		while (strDir != null && !File.Exists(Path.Combine(strDir, "LD.sln")))
+			strDir = Path.GetDirectoryName(strDir);
+
+		return Path.Combine(strDir, strRelative);
+	}
+
+	static GameObject Child(GameObject kParent, string strName, Vector3 vPosition)
+	{
+		GameObject kChild = new GameObject(strName);
+		kChild.transform.parent = kParent.transform;
+		kChild.transform.position = vPosition;
+		return kChild;
+	}
+
+	// The stage scene: the state object, the mode's GameBase with its team, one link with its team
+	// (the stage's Link_2 has no scene link, so it is skipped), the start point and the camera.
+	static NormalGame BuildStageScene()
+	{
+		new GameObject("APP_STATE_GAME").AddComponent<APP_STATE_GAME>();
+
+		GameObject kCamera = new GameObject("Main Camera");
+		kCamera.AddComponent<Camera>();
+		LDCameraController kCameraController = kCamera.AddComponent<LDCameraController>();
+		kCameraController.StartPos1 = new GameObject("StartPos1");
+		kCameraController.StartPos2 = new GameObject("StartPos2");
+		kCameraController.CCTV1_Pos = new GameObject("CCTV1_Pos");
+		kCameraController.CCTV2_Pos = new GameObject("CCTV2_Pos");
+
+		GameObject kGame = new GameObject("NormalGame");
+		kGame.SetActive(false);
+		NormalGame kNormalGame = kGame.AddComponent<NormalGame>();
+		kNormalGame.teamController = kGame.AddComponent<NormalGameTeamController>();
+		kNormalGame.teamController.TeamNumber = 1;
+		kNormalGame.CameraController = kCameraController;
+
+		GameObject kStartLink = new GameObject("StartLink");
+		Child(kStartLink, "Link_1", Vector3.zero);
+		kNormalGame.StartLink = kStartLink.transform;
+
+		GameObject kLink = new GameObject("Link_1");
+		kLink.transform.position = new Vector3(0f, 0f, 12f);
+		kLink.SetActive(false);
+		kLink.AddComponent<BoxCollider>().size = new Vector3(10f, 2f, 20f);
+		LinkGroup kLinkGroup = kLink.AddComponent<LinkGroup>();
+		kLinkGroup.LinkTeam = Child(kLink, "LinkTeam", kLink.transform.position).AddComponent<TeamController>();
+		kLinkGroup.LinkTeam.TeamNumber = 2;
+		kLinkGroup.StartBlock = Child(kLink, "StartBlock", kLink.transform.position).AddComponent<NavMeshObstacle>();
+		kLinkGroup.EndBlock = Child(kLink, "EndBlock", kLink.transform.position).AddComponent<NavMeshObstacle>();
+		kNormalGame.LinkList = new List<LinkGroup> { kLinkGroup };
+
+		kLink.SetActive(true);
+		kGame.SetActive(true);
+		return kNormalGame;
+	}
+
+	[Fact]
+	public void NormalStageBattleWithTwoHeroesEndsAndSendsGameEnd()
+	{
+		string strRoot = Path.Combine(Path.GetTempPath(), "ld-battle-" + Guid.NewGuid().ToString("N"));
+		Engine.SetDataPath(strRoot);
+
+		// The tables as the CDN serves them, loaded from a folder.
+		string strTables = Path.Combine(strRoot, "Tables");
+		Cdn.TableBuilder.Build(RepoPath("001_LD/data/tables"), strTables);
+		GameManager kGameManager = Singleton<GameManager>.instance;
+		Assert.True(kGameManager.LDRepository.kRepository.LoadAllTablesFromPath(strTables));
+
+		// Every character asset shows the character prefab.
+		foreach (string strAsset in new[] { "Character/Knight/Hero", "Character/Archer/Hero", "Monster/Wildboar/Monster" })
+			Resources.AliasMap[strAsset] = "BattleCharacterView";
+
+		// Two heroes of the account, their skills, and the stage, as the lobby and GameStart leave them.
+		int[] arrHeroes = { 101, 102 };
+		var dicActive = new Dictionary<int, List<long>>();
+		var dicPassive = new Dictionary<int, List<long>>();
+		var dicNormal = new Dictionary<int, long>();
+		foreach (int iGroup in arrHeroes)
+		{
+			kGameManager.NetdataManager.SetCharacter(new LD.Character { charGrp = iGroup, grade = 1, level = 1 });
+			dicActive[iGroup] = new List<long> { iGroup * 1000 + 2 };
+			dicPassive[iGroup] = new List<long>();
+			dicNormal[iGroup] = iGroup * 1000 + 1;
+		}
+
+		RowDataContainer.StageInfo.DataSegment kStage = TableManager.GetStageInfoByStageID(iStageID);
+		kGameManager.GamedataManager.SetDungeonMode((int)GAME_MODE.NORMAL);
+		kGameManager.GamedataManager.SetSelectDungeonData(TableManager.GetDungeonInfoByDungeonID(kStage.DungeonID));
+		kGameManager.GamedataManager.SetSelectStageData(kStage);
+		kGameManager.GamedataManager.SetSelectCharacterList(arrHeroes, kStage.DungeonID.ToString());
+		kGameManager.GamedataManager.SetSelectCharacterSkillList(new List<int>(arrHeroes), dicActive, dicPassive, dicNormal);
+		kGameManager.GamedataManager.GameReady();
+
+		NormalGame kGame = BuildStageScene();
+
+		// Frame by frame, at most ten minutes of game time.
+		for (int iFrame = 0; iFrame < 36000 && kGameManager.NetdataManager.GetGameEndState() == 0; ++iFrame)
+			Engine.RunFrame(1.0f / 60.0f);
+
+		Assert.True(kGame.IsGameClear());
+		Assert.Equal(1, kGameManager.NetdataManager.GetGameEndState());
+		Assert.Empty(kGame.LinkList[0].LinkTeam.PlayerList);
+		Assert.Equal(2, kGame.teamController.PlayerList.Count);
+	}
+}
