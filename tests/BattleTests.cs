@@ -94,6 +94,7 @@ public class BattleTests
 		new GameObject("APP_STATE_GAME").AddComponent<APP_STATE_GAME>();
 
 		GameObject kCamera = new GameObject("Main Camera");
+		kCamera.tag = "MainCamera";
 		kCamera.AddComponent<Camera>();
 		LDCameraController kCameraController = kCamera.AddComponent<LDCameraController>();
 		kCameraController.StartPos1 = new GameObject("StartPos1");
@@ -115,7 +116,7 @@ public class BattleTests
 		GameObject kLink = new GameObject("Link_1");
 		kLink.transform.position = new Vector3(0f, 0f, 12f);
 		kLink.SetActive(false);
-		kLink.AddComponent<BoxCollider>().size = new Vector3(10f, 2f, 20f);
+		kLink.AddComponent<BoxCollider>().size = new Vector3(10f, 2f, 8f);
 		LinkGroup kLinkGroup = kLink.AddComponent<LinkGroup>();
 		kLinkGroup.LinkTeam = Child(kLink, "LinkTeam", kLink.transform.position).AddComponent<TeamController>();
 		kLinkGroup.LinkTeam.TeamNumber = 2;
@@ -137,7 +138,16 @@ public class BattleTests
 		// The tables as the CDN serves them, loaded from a folder.
 		string strTables = Path.Combine(strRoot, "Tables");
 		Cdn.TableBuilder.Build(RepoPath("001_LD/data/tables"), strTables);
-		GameManager kGameManager = Singleton<GameManager>.instance;
+		// What the start scene holds: the managers and the UI root with its camera.
+		GameObject kUIRoot = new GameObject("UIRoot");
+		kUIRoot.AddComponent<UIRoot>();
+		GameObject kUICamera = Child(kUIRoot, "UICamera", Vector3.zero);
+		kUICamera.AddComponent<Camera>();
+		kUICamera.AddComponent<UICamera>();
+		GameObject kManagers = new GameObject("GameManager");
+		kManagers.AddComponent<UIManager>();
+		GameManager kGameManager = kManagers.AddComponent<GameManager>();
+		Assert.Same(kGameManager, Singleton<GameManager>.instance);
 		Assert.True(kGameManager.LDRepository.kRepository.LoadAllTablesFromPath(strTables));
 
 		// Every character asset shows the character prefab.
@@ -145,13 +155,17 @@ public class BattleTests
 			Resources.AliasMap[strAsset] = "BattleCharacterView";
 
 		// Two heroes of the account, their skills, and the stage, as the lobby and GameStart leave them.
+		kGameManager.NetdataManager.SetAccount(new LD.Account());
 		int[] arrHeroes = { 101, 102 };
 		var dicActive = new Dictionary<int, List<long>>();
 		var dicPassive = new Dictionary<int, List<long>>();
 		var dicNormal = new Dictionary<int, long>();
 		foreach (int iGroup in arrHeroes)
 		{
-			kGameManager.NetdataManager.SetCharacter(new LD.Character { charGrp = iGroup, grade = 1, level = 1 });
+			LD.Character kHero = new LD.Character { charGrp = iGroup, grade = 1, level = 1 };
+			kHero.active[(iGroup * 1000 + 1).ToString()] = new LD.Character.Skill { level = 1 };
+			kHero.active[(iGroup * 1000 + 2).ToString()] = new LD.Character.Skill { level = 1 };
+			kGameManager.NetdataManager.SetCharacter(kHero);
 			dicActive[iGroup] = new List<long> { iGroup * 1000 + 2 };
 			dicPassive[iGroup] = new List<long>();
 			dicNormal[iGroup] = iGroup * 1000 + 1;

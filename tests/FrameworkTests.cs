@@ -8,10 +8,14 @@ public class FrameworkTests
 	[Fact]
 	public void BackClickReopensThePreviousPageWithItsData()
 	{
-		new GameObject("UIRoot");
-		GameObject kManagerObj = new GameObject("GameManager");
-		kManagerObj.AddComponent<UIManager>();
-		kManagerObj.AddComponent<GameManager>();
+		// The start scene's GameManager object (GameManager + UIManager) and UIRoot, once per run.
+		if (!Singleton<GameManager>.HasReferences())
+		{
+			new GameObject("UIRoot");
+			GameObject kManagerObj = new GameObject("GameManager");
+			kManagerObj.AddComponent<UIManager>();
+			kManagerObj.AddComponent<GameManager>();
+		}
 
 		UIManager kUIManager = Singleton<GameManager>.instance.UIManager;
 		kUIManager.pagePanelStack.Clear();

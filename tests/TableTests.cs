@@ -9,6 +9,9 @@ using System.Threading;
 using LD;
 using Xunit;
 
+// The engine stand-in and the game's singletons are one per process: test classes must not run at once.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
 // Tables: the builder's files through the game's own loading (from a folder and by download), the
 // getters over them, the battle-power reference, the bundle catalog cache and the table generator.
 public class TableTests
@@ -83,7 +86,14 @@ public class TableTests
 	public void AllTablesLoadFromPathAndTheGettersAnswer()
 	{
 		string strDir = BuildTables();
-		RowDataContainer.Repository kRepository = Singleton<GameManager>.instance.LDRepository.kRepository;
+		if (!Singleton<GameManager>.HasReferences())
+		{
+			// As the Start scene holds it.
+			UnityEngine.GameObject kManager = new UnityEngine.GameObject("GameManager");
+			kManager.AddComponent<UIManager>();
+			kManager.AddComponent<GameManager>();
+		}
+		RowDataContainer.Repository kRepository = Singleton<GameManager>.instance.LDRepository.kRepository = new RowDataContainer.Repository();
 
 		Assert.True(kRepository.LoadAllTablesFromPath(strDir));
 		Assert.Equal(18, kRepository.GetTableDataCount());
@@ -96,6 +106,7 @@ public class TableTests
 
 		TableManager.LoadBpTable(File.ReadAllText(Path.Combine(strDir, "bpRef.1.dat")));
 		Assert.Equal(50.0f, TableManager.BpTable.chars["101_1"].baseStat["ATK"]);
+		Singleton<GameManager>.instance.LDRepository.kRepository = new RowDataContainer.Repository();
 	}
 
 	[Fact]

@@ -17,7 +17,7 @@ public class LDNetworkManager : NetworkManager
 	private bool bReceiveSTDungeonData = true;
 
 	#region - 게임 시작 - /////////////////////////////////////////////////
-	public void GameStartReq(int dungeonMode, List <Character> selectCharList, Dictionary<int, List<long>> activeSkillDic, Dictionary<int, List<long>> passiveSkillDic, Dictionary<int, long> normalSkillDic, object [] ReqParams = null)
+	public void GameStartReq(int dungeonMode, List <Character> selectCharList, Dictionary<int, List<long>> activeSkillDic, Dictionary<int, List<long>> passiveSkillDic, Dictionary<int, long> normalSkillDic, params object [] ReqParams)
 	{
 		// The mode is stored before any request is built because ReceiveGameStart and GameEndReq
 		// read it back to choose the ack type to decode.

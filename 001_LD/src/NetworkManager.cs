@@ -63,10 +63,16 @@ public class NetworkManager
 
 	#region HTTP
 	/// <summary>
-	/// bEncrypt sends the body AES-encrypted with the session key (mode=3).
+	/// bEncrypt sends the body AES-encrypted with the session key (mode=3). Returns false when
+	/// there is no messenger to queue on (before Init or after Clear).
 	/// </summary>
-	public void Send(HTTPServerType serverType, object reqObject, bool bEncrypt = false)
+	public bool Send(HTTPServerType serverType, object reqObject, bool bEncrypt = false)
 	{
+		if (networkMessenger == null)
+		{
+			return false;
+		}
+
 		ReqBase req = (ReqBase)reqObject;
 
 		string strURL;
@@ -93,6 +99,7 @@ public class NetworkManager
 
 		networkMessenger.Send(strURL, Encoding.UTF8.GetBytes(strBody), req.GetCallBack(),
 			(responseHeaders, strText, callback) => OnReceive(strText, callback, iLoading != INDICATOR_TYPE.NONE_INDICATOR), bEncrypt);
+		return true;
 	}
 
 	/// <summary>

@@ -10,135 +10,71 @@ using System.Threading;
 
 namespace UnityEngine
 {
-	public enum FilterMode { Point = 0, Bilinear = 1, Trilinear = 2 }
-	public enum TextureWrapMode { Repeat = 0, Clamp = 1 }
-	public enum TextureFormat { Alpha8 = 1, ARGB4444 = 2, RGB24 = 3, RGBA32 = 4, ARGB32 = 5, RGB565 = 7, DXT1 = 10, DXT5 = 12, RGBA4444 = 13, PVRTC_RGB4 = 32, PVRTC_RGBA4 = 33, ETC_RGB4 = 34 }
-	public enum RenderTextureFormat { ARGB32 = 0, Depth = 1, ARGBHalf = 2, Default = 7 }
 
 	public class Texture : Object
 	{
 		public int width { get; set; }
 		public int height { get; set; }
-		public FilterMode filterMode = FilterMode.Bilinear;
-		public TextureWrapMode wrapMode;
-		public int anisoLevel = 1;
-		public float mipMapBias;
 	}
 	public class Texture2D : Texture
 	{
-		Color32[] m_aPixels;
-		public TextureFormat format = TextureFormat.RGBA32;
-		public Texture2D(int width, int height) : this(width, height, TextureFormat.RGBA32, true) { }
-		public Texture2D(int width, int height, TextureFormat format, bool mipmap) { this.width = width; this.height = height; this.format = format; m_aPixels = new Color32[Math.Max(0, width * height)]; }
-		public static Texture2D whiteTexture { get { var t = new Texture2D(4, 4); t.SetPixels(Fill(16, Color.white)); return t; } }
-		public static Texture2D blackTexture { get { var t = new Texture2D(4, 4); t.SetPixels(Fill(16, Color.black)); return t; } }
-		static Color[] Fill(int n, Color c) { var a = new Color[n]; for (int i = 0; i < n; i++) a[i] = c; return a; }
-		public Color GetPixel(int x, int y) { return m_aPixels.Length == 0 ? Color.clear : (Color)m_aPixels[Mathf.Clamp(y, 0, height - 1) * width + Mathf.Clamp(x, 0, width - 1)]; }
-		public void SetPixel(int x, int y, Color c) { if (x >= 0 && y >= 0 && x < width && y < height) m_aPixels[y * width + x] = c; }
-		public Color[] GetPixels() { var a = new Color[m_aPixels.Length]; for (int i = 0; i < a.Length; i++) a[i] = m_aPixels[i]; return a; }
-		public void SetPixels(Color[] cs) { for (int i = 0; i < cs.Length && i < m_aPixels.Length; i++) m_aPixels[i] = cs[i]; }
-		public Color32[] GetPixels32() { return (Color32[])m_aPixels.Clone(); }
-		public void SetPixels32(Color32[] cs) { Array.Copy(cs, m_aPixels, Math.Min(cs.Length, m_aPixels.Length)); }
-		public void Apply(bool updateMipmaps = true, bool makeNoLongerReadable = false) { }
-		public bool Resize(int w, int h) { width = w; height = h; m_aPixels = new Color32[w * h]; return true; }
-		public void ReadPixels(Rect source, int destX, int destY, bool recalculateMipMaps = true) { }
-		// Reads the size of a PNG or JPEG; the pixels stay blank (nothing is drawn).
+		public Texture2D(int width, int height) { this.width = width; this.height = height; }
+		// Reads the size of a PNG or JPEG; there are no pixels (nothing is drawn).
 		public bool LoadImage(byte[] data)
 		{
 			if (data == null || data.Length < 24) return false;
-			if (data[0] == 0x89 && data[1] == 'P' && data[2] == 'N' && data[3] == 'G') { Resize(BE(data, 16), BE(data, 20)); return true; }
+			if (data[0] == 0x89 && data[1] == 'P' && data[2] == 'N' && data[3] == 'G') { width = BE(data, 16); height = BE(data, 20); return true; }
 			if (data[0] == 0xFF && data[1] == 0xD8)
 				for (int i = 2; i + 9 < data.Length;)
 				{
 					if (data[i] != 0xFF) return false;
 					int marker = data[i + 1], len = (data[i + 2] << 8) | data[i + 3];
-					if (marker >= 0xC0 && marker <= 0xC3) { Resize((data[i + 7] << 8) | data[i + 8], (data[i + 5] << 8) | data[i + 6]); return true; }
+					if (marker >= 0xC0 && marker <= 0xC3) { height = (data[i + 5] << 8) | data[i + 6]; width = (data[i + 7] << 8) | data[i + 8]; return true; }
 					i += 2 + len;
 				}
 			return false;
 		}
 		static int BE(byte[] d, int o) { return (d[o] << 24) | (d[o + 1] << 16) | (d[o + 2] << 8) | d[o + 3]; }
-		public byte[] EncodeToPNG() { return new byte[0]; }
 	}
 	public class RenderTexture : Texture
 	{
 		public int depth, antiAliasing = 1;
-		public RenderTextureFormat format;
-		public static RenderTexture active;
 		public RenderTexture(int width, int height, int depth) { this.width = width; this.height = height; this.depth = depth; }
-		public RenderTexture(int width, int height, int depth, RenderTextureFormat format) : this(width, height, depth) { this.format = format; }
-		public bool Create() { return true; }
-		public void Release() { }
-		public bool IsCreated() { return true; }
-		public static RenderTexture GetTemporary(int width, int height, int depth = 0) { return new RenderTexture(width, height, depth); }
-		public static void ReleaseTemporary(RenderTexture t) { }
 	}
 	public class Shader : Object
 	{
 		static readonly Dictionary<string, Shader> s_dic = new Dictionary<string, Shader>();
-		public int maximumLOD = -1;
-		public bool isSupported { get { return true; } }
 		public static Shader Find(string name) { Shader s; if (!s_dic.TryGetValue(name, out s)) s_dic[name] = s = new Shader { name = name }; return s; }
-		public static int PropertyToID(string name) { return name.GetHashCode(); }
 	}
 	public class Material : Object
 	{
 		readonly Dictionary<string, object> m_dicProps = new Dictionary<string, object>();
 		public Shader shader;
 		public int renderQueue = 2000;
-		public string[] shaderKeywords = new string[0];
 		public Material(Shader shader) { this.shader = shader; name = shader != null ? shader.name : ""; }
 		public Material(Material source) { shader = source.shader; renderQueue = source.renderQueue; name = source.name; foreach (var kv in source.m_dicProps) m_dicProps[kv.Key] = kv.Value; }
-		public Material(string contents) { name = ""; }
 		T Get<T>(string n, T def) { object v; return m_dicProps.TryGetValue(n, out v) && v is T ? (T)v : def; }
 		public bool HasProperty(string n) { return m_dicProps.ContainsKey(n) || n == "_Color" || n == "_MainTex"; }
 		public void SetFloat(string n, float v) { m_dicProps[n] = v; }
 		public float GetFloat(string n) { return Get(n, 0f); }
-		public void SetInt(string n, int v) { m_dicProps[n] = (float)v; }
-		public int GetInt(string n) { return (int)Get(n, 0f); }
 		public void SetColor(string n, Color v) { m_dicProps[n] = v; }
 		public Color GetColor(string n) { return Get(n, n == "_Color" ? Color.white : Color.clear); }
-		public void SetVector(string n, Vector4 v) { m_dicProps[n] = v; }
-		public Vector4 GetVector(string n) { return Get(n, Vector4.zero); }
 		public void SetTexture(string n, Texture v) { m_dicProps[n] = v; }
 		public Texture GetTexture(string n) { return Get<Texture>(n, null); }
-		public void SetTextureOffset(string n, Vector2 v) { m_dicProps[n + "_ST_O"] = v; }
-		public Vector2 GetTextureOffset(string n) { return Get(n + "_ST_O", Vector2.zero); }
-		public void SetTextureScale(string n, Vector2 v) { m_dicProps[n + "_ST_S"] = v; }
-		public Vector2 GetTextureScale(string n) { return Get(n + "_ST_S", Vector2.one); }
 		public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
 		public Texture mainTexture { get { return GetTexture("_MainTex"); } set { SetTexture("_MainTex", value); } }
-		public Vector2 mainTextureOffset { get { return GetTextureOffset("_MainTex"); } set { SetTextureOffset("_MainTex", value); } }
-		public Vector2 mainTextureScale { get { return GetTextureScale("_MainTex"); } set { SetTextureScale("_MainTex", value); } }
-		public void CopyPropertiesFromMaterial(Material m) { foreach (var kv in m.m_dicProps) m_dicProps[kv.Key] = kv.Value; }
-		public void EnableKeyword(string k) { }
-		public void DisableKeyword(string k) { }
 		internal override Object CloneObject() { return new Material(this); }
 	}
-	public class Sprite : Object { public Texture2D texture; public Rect rect; }
-	public class Font : Object { public Material material; }
+	public class Font : Object { }
 	public class TextAsset : Object
 	{
-		byte[] m_aBytes = new byte[0];
-		public TextAsset() { }
-		internal TextAsset(byte[] bytes) { m_aBytes = bytes ?? new byte[0]; }
+		readonly byte[] m_aBytes = new byte[0];
 		public byte[] bytes { get { return m_aBytes; } }
 		public string text { get { return Encoding.UTF8.GetString(m_aBytes); } }
-		public override string ToString() { return text; }
 	}
 	public class AudioClip : Object
 	{
 		public float length { get; internal set; }
-		public int samples { get { return (int)(length * frequency); } }
-		public int frequency { get { return 44100; } }
-		public int channels { get { return 2; } }
-		public bool LoadAudioData() { return true; }
-		public bool UnloadAudioData() { return true; }
-	}
-	public class ScriptableObject : Object
-	{
-		public static ScriptableObject CreateInstance(Type t) { return (ScriptableObject)Activator.CreateInstance(t, true); }
-		public static T CreateInstance<T>() where T : ScriptableObject { return (T)CreateInstance(typeof(T)); }
 	}
 
 	public class AsyncOperation : YieldInstruction
@@ -149,13 +85,9 @@ namespace UnityEngine
 		internal bool m_bAdditive;
 		public bool isDone { get { return m_bDone; } }
 		public float progress { get { return m_fProgress; } }
-		public int priority { get; set; }
 		public bool allowSceneActivation { get; set; } = true;
 		internal static AsyncOperation Done() { return new AsyncOperation { m_bDone = true, m_fProgress = 1f }; }
 	}
-	public class ResourceRequest : AsyncOperation { public Object asset { get; internal set; } }
-	public class AssetBundleCreateRequest : AsyncOperation { public AssetBundle assetBundle { get; internal set; } }
-	public class AssetBundleRequest : AsyncOperation { public Object asset { get; internal set; } public Object[] allAssets { get; internal set; } }
 
 	// A missing asset is a blank placeholder (see the start's notes): a prefab carries the project's class named like the
 	// asset (or the class Resources.AliasMap names), its serialized object references filled with blank children.
@@ -166,14 +98,10 @@ namespace UnityEngine
 		static readonly Dictionary<string, Type> s_dicTypes = new Dictionary<string, Type>();
 
 		public static Object Load(string path) { return Load(path, typeof(Object)); }
-		public static T Load<T>(string path) where T : Object { return (T)Load(path, typeof(T)); }
 		public static Object Load(string path, Type type)
 		{
 			return path == null ? null : Placeholder(path, type);
 		}
-		public static ResourceRequest LoadAsync(string path, Type type = null) { return new ResourceRequest { asset = Load(path, type ?? typeof(Object)), m_bDone = true, m_fProgress = 1f }; }
-		public static Object[] LoadAll(string path) { return LoadAll(path, typeof(Object)); }
-		public static T[] LoadAll<T>(string path) where T : Object { Object[] a = LoadAll(path, typeof(T)); T[] r = new T[a.Length]; Array.Copy(a, r, a.Length); return r; }
 		// What a folder holds is only known from the alias map: each aliased asset under the folder.
 		public static Object[] LoadAll(string path, Type type)
 		{
@@ -183,7 +111,6 @@ namespace UnityEngine
 			return lt.ToArray();
 		}
 		public static AsyncOperation UnloadUnusedAssets() { return AsyncOperation.Done(); }
-		public static void UnloadAsset(Object o) { }
 
 		internal static Type FindType(string name)
 		{
@@ -204,7 +131,7 @@ namespace UnityEngine
 
 		internal static Object Placeholder(string path, Type type)
 		{
-			string last = path.Replace('\\', '/').TrimEnd('/');
+			string last = path.Replace('\\', '/').Replace('$', '/').TrimEnd('/');
 			last = last.Substring(last.LastIndexOf('/') + 1);
 			string ext = Path.GetExtension(last).ToLowerInvariant();
 			if (Array.IndexOf(new[] { ".prefab", ".asset", ".png", ".jpg", ".mat", ".controller", ".overridecontroller", ".anim", ".txt", ".bytes", ".ogg", ".wav", ".mp3", ".shader", ".ttf" }, ext) >= 0) last = last.Substring(0, last.Length - ext.Length);
@@ -276,48 +203,18 @@ namespace UnityEngine
 	public class AssetBundle : Object
 	{
 		public Object mainAsset { get { return null; } }
-		public static AssetBundle CreateFromMemoryImmediate(byte[] binary) { return new AssetBundle { name = "bundle" }; }
-		public static AssetBundleCreateRequest CreateFromMemory(byte[] binary) { return new AssetBundleCreateRequest { assetBundle = CreateFromMemoryImmediate(binary), m_bDone = true, m_fProgress = 1f }; }
-		public static AssetBundle LoadFromMemory(byte[] binary) { return CreateFromMemoryImmediate(binary); }
-		public static AssetBundle CreateFromFile(string path) { return File.Exists(path) ? new AssetBundle { name = Path.GetFileName(path) } : null; }
-		public static AssetBundle LoadFromFile(string path) { return CreateFromFile(path); }
-		public bool Contains(string name) { return false; }
+		internal static AssetBundle FromBytes(byte[] binary) { return new AssetBundle { name = "bundle" }; }
 		public Object Load(string name) { return Load(name, typeof(Object)); }
 		public Object Load(string name, Type type) { return Resources.Placeholder(name, type); }
-		public T LoadAsset<T>(string name) where T : Object { return (T)Load(name, typeof(T)); }
-		public Object LoadAsset(string name) { return Load(name); }
-		public Object LoadAsset(string name, Type type) { return Load(name, type); }
-		public AssetBundleRequest LoadAsync(string name, Type type) { return new AssetBundleRequest { asset = Load(name, type), m_bDone = true, m_fProgress = 1f }; }
-		public AssetBundleRequest LoadAssetAsync(string name, Type type) { return LoadAsync(name, type); }
 		public Object[] LoadAll() { return new Object[0]; }
-		public Object[] LoadAll(Type type) { return new Object[0]; }
-		public Object[] LoadAllAssets() { return new Object[0]; }
-		public Object[] LoadAllAssets(Type type) { return new Object[0]; }
-		public string[] GetAllAssetNames() { return new string[0]; }
 		public void Unload(bool unloadAllLoadedObjects) { m_bDestroyed = true; }
 	}
 
 	public static class Caching
 	{
 		public static bool ready { get { return true; } }
-		public static bool enabled { get; set; } = true;
-		public static bool compressionEnabled { get; set; } = true;
-		public static int expirationDelay { get; set; } = 150 * 24 * 3600;
-		public static long maximumAvailableDiskSpace { get; set; } = long.MaxValue;
-		public static long spaceFree { get { return maximumAvailableDiskSpace; } }
-		public static long spaceOccupied { get { return 0; } }
-		public static bool CleanCache() { return true; }
-		public static bool IsVersionCached(string url, int version) { return false; }
 	}
 
-	public class WWWForm
-	{
-		readonly List<string> m_ltFields = new List<string>();
-		public Dictionary<string, string> headers { get { return new Dictionary<string, string> { { "Content-Type", "application/x-www-form-urlencoded" } }; } }
-		public void AddField(string fieldName, string value) { m_ltFields.Add(Uri.EscapeDataString(fieldName) + "=" + Uri.EscapeDataString(value ?? "")); }
-		public void AddField(string fieldName, int i) { AddField(fieldName, i.ToString()); }
-		public byte[] data { get { return Encoding.UTF8.GetBytes(string.Join("&", m_ltFields.ToArray())); } }
-	}
 
 	// Real HTTP GET (no post data) or POST, on a worker thread; file:// URLs read the file. Coroutines yield on it.
 	public class WWW : CustomYieldInstruction, IDisposable
@@ -330,20 +227,12 @@ namespace UnityEngine
 		Dictionary<string, string> m_dicHeaders = new Dictionary<string, string>();
 		HttpWebRequest m_kRequest;
 
-		public WWW(string url) : this(url, (byte[])null, (Dictionary<string, string>)null) { }
-		public WWW(string url, WWWForm form) : this(url, form.data, form.headers) { }
-		public WWW(string url, byte[] postData) : this(url, postData, (Dictionary<string, string>)null) { }
-		public WWW(string url, byte[] postData, Hashtable headers) : this(url, postData, ToDic(headers)) { }
+		public WWW(string url) : this(url, null, null) { }
 		public WWW(string url, byte[] postData, Dictionary<string, string> headers)
 		{
 			m_strUrl = url;
-			ThreadPool.QueueUserWorkItem(_ => Run(postData, headers ?? new Dictionary<string, string>()));
+			new Thread(() => Run(postData, headers ?? new Dictionary<string, string>())) { IsBackground = true }.Start();
 		}
-		static Dictionary<string, string> ToDic(Hashtable h) { var d = new Dictionary<string, string>(); if (h != null) foreach (DictionaryEntry e in h) d[e.Key.ToString()] = e.Value == null ? "" : e.Value.ToString(); return d; }
-		public static WWW LoadFromCacheOrDownload(string url, int version) { return new WWW(url); }
-		public static WWW LoadFromCacheOrDownload(string url, int version, uint crc) { return new WWW(url); }
-		public static string EscapeURL(string s) { return Uri.EscapeDataString(s).Replace("%20", "+"); }
-		public static string UnEscapeURL(string s) { return Uri.UnescapeDataString(s.Replace("+", " ")); }
 
 		void Run(byte[] postData, Dictionary<string, string> headers)
 		{
@@ -361,6 +250,7 @@ namespace UnityEngine
 				m_kRequest = (HttpWebRequest)WebRequest.Create(uri);
 				m_kRequest.Method = postData != null ? "POST" : "GET";
 				m_kRequest.Timeout = 100000;
+				m_kRequest.ServicePoint.Expect100Continue = false;
 				foreach (var kv in headers)
 				{
 					if (string.Equals(kv.Key, "Content-Type", StringComparison.OrdinalIgnoreCase)) m_kRequest.ContentType = kv.Value;
@@ -401,11 +291,8 @@ namespace UnityEngine
 			finally { m_fProgress = 1f; m_bDone = true; }
 		}
 
-		public string url { get { return m_strUrl; } }
 		public bool isDone { get { return m_bDone; } }
 		public float progress { get { return m_fProgress; } }
-		public float uploadProgress { get { return m_bDone ? 1f : 0f; } }
-		public int bytesDownloaded { get { return m_bDone ? m_aBytes.Length : 0; } }
 		public string error { get { return m_bDone ? m_strError : null; } }
 		public byte[] bytes { get { return m_bDone ? m_aBytes : new byte[0]; } }
 		public string text
@@ -418,9 +305,8 @@ namespace UnityEngine
 			}
 		}
 		public Dictionary<string, string> responseHeaders { get { return m_bDone ? m_dicHeaders : new Dictionary<string, string>(); } }
-		public AssetBundle assetBundle { get { return m_bDone && m_strError == null && m_aBytes.Length > 0 ? AssetBundle.CreateFromMemoryImmediate(m_aBytes) : null; } }
+		public AssetBundle assetBundle { get { return m_bDone && m_strError == null && m_aBytes.Length > 0 ? AssetBundle.FromBytes(m_aBytes) : null; } }
 		public Texture2D texture { get { var t = new Texture2D(2, 2); if (m_bDone) t.LoadImage(m_aBytes); return t; } }
-		public void LoadImageIntoTexture(Texture2D t) { if (m_bDone) t.LoadImage(m_aBytes); }
 		public override bool keepWaiting { get { return !m_bDone; } }
 		public void Dispose() { HttpWebRequest r = m_kRequest; if (r != null && !m_bDone) r.Abort(); }
 	}

@@ -9,7 +9,6 @@ namespace UnityEngine
 	public enum HideFlags { None = 0, HideInHierarchy = 1, HideInInspector = 2, DontSaveInEditor = 4, NotEditable = 8, DontSaveInBuild = 16, DontUnloadUnusedAsset = 32, DontSave = 52, HideAndDontSave = 61 }
 	public enum SendMessageOptions { RequireReceiver = 0, DontRequireReceiver = 1 }
 	public enum Space { World = 0, Self = 1 }
-	public enum PrimitiveType { Sphere = 0, Capsule = 1, Cylinder = 2, Cube = 3, Plane = 4, Quad = 5 }
 
 	public class Object
 	{
@@ -32,9 +31,7 @@ namespace UnityEngine
 
 		public static void Destroy(Object obj) { Destroy(obj, 0f); }
 		public static void Destroy(Object obj, float t) { if (!IsNull(obj)) Engine.ScheduleDestroy(obj, t); }
-		public static void DestroyImmediate(Object obj) { DestroyImmediate(obj, false); }
-		public static void DestroyImmediate(Object obj, bool allowDestroyingAssets) { if (!IsNull(obj)) obj.DestroyNow(); }
-		public static void DestroyObject(Object obj, float t = 0f) { Destroy(obj, t); }
+		public static void DestroyImmediate(Object obj) { if (!IsNull(obj)) obj.DestroyNow(); }
 		public static void DontDestroyOnLoad(Object obj)
 		{
 			GameObject go = obj as GameObject ?? (obj is Component ? ((Component)obj).gameObject : null);
@@ -44,14 +41,8 @@ namespace UnityEngine
 		internal virtual void DestroyNow() { m_bDestroyed = true; }
 		internal virtual Object CloneObject() { Object o = (Object)MemberwiseClone(); o.m_iInstanceId = ++s_iNextId; o.m_bDestroyed = false; return o; }
 
-		public static Object Instantiate(Object original) { return Engine.Instantiate(original, null, false, Vector3.zero, Quaternion.identity, true); }
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) { return Engine.Instantiate(original, null, true, position, rotation, true); }
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent) { return Engine.Instantiate(original, parent, true, position, rotation, true); }
-		public static Object Instantiate(Object original, Transform parent) { return Engine.Instantiate(original, parent, false, Vector3.zero, Quaternion.identity, false); }
-		public static Object Instantiate(Object original, Transform parent, bool worldPositionStays) { return Engine.Instantiate(original, parent, false, Vector3.zero, Quaternion.identity, worldPositionStays); }
-		public static T Instantiate<T>(T original) where T : Object { return (T)Instantiate((Object)original); }
-		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object { return (T)Instantiate((Object)original, position, rotation); }
-		public static T Instantiate<T>(T original, Transform parent) where T : Object { return (T)Instantiate((Object)original, parent); }
+		public static Object Instantiate(Object original) { return Engine.Instantiate(original, false, Vector3.zero, Quaternion.identity); }
+		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) { return Engine.Instantiate(original, true, position, rotation); }
 
 		public static Object FindObjectOfType(Type t) { Object[] a = FindObjectsOfType(t); return a.Length > 0 ? a[0] : null; }
 		public static T FindObjectOfType<T>() where T : Object { return (T)FindObjectOfType(typeof(T)); }
@@ -76,7 +67,6 @@ namespace UnityEngine
 		[NonSerialized] internal bool m_bActiveSelf = true, m_bAsset, m_bDontDestroy;
 		[NonSerialized] public int layer;
 		[NonSerialized] public string tag = "Untagged";
-		[NonSerialized] public bool isStatic;
 
 		public GameObject() : this("New Game Object") { }
 		public GameObject(string name)
@@ -93,7 +83,6 @@ namespace UnityEngine
 		public GameObject gameObject { get { return this; } }
 		public Transform transform { get { return m_kTransform; } }
 		public bool activeSelf { get { return m_bActiveSelf; } }
-		public bool active { get { return activeInHierarchy; } set { SetActive(value); } }
 		public bool activeInHierarchy { get { return !m_bAsset && !m_bDestroyed && m_bActiveSelf && (m_kTransform.m_kParent == null || m_kTransform.m_kParent.m_kGameObject.activeInHierarchy); } }
 		public void SetActive(bool value)
 		{
@@ -102,30 +91,21 @@ namespace UnityEngine
 			m_bActiveSelf = value;
 			if (bWas != activeInHierarchy) Engine.OnHierarchyActiveChanged(this, !bWas);
 		}
-		public bool CompareTag(string t) { return tag == t; }
 
 		public Component AddComponent(Type t) { return Engine.AddComponent(this, t); }
 		public T AddComponent<T>() where T : Component { return (T)Engine.AddComponent(this, typeof(T)); }
 		public Component GetComponent(Type t) { foreach (Component c in m_ltComponents) if (!c.m_bDestroyed && t.IsInstanceOfType(c)) return c; return null; }
 		public T GetComponent<T>() { return (T)(object)GetComponent(typeof(T)); }
-		public Component GetComponent(string type) { foreach (Component c in m_ltComponents) if (!c.m_bDestroyed && c.GetType().Name == type) return c; return null; }
 		public Component[] GetComponents(Type t) { var lt = new List<Component>(); Collect(t, lt, false, false); return lt.ToArray(); }
 		public T[] GetComponents<T>() { var lt = new List<T>(); foreach (Component c in GetComponents(typeof(T))) lt.Add((T)(object)c); return lt.ToArray(); }
-		public void GetComponents<T>(List<T> results) { results.Clear(); results.AddRange(GetComponents<T>()); }
-		public Component GetComponentInChildren(Type t) { return GetComponentInChildren(t, false); }
 		public Component GetComponentInChildren(Type t, bool includeInactive) { var lt = new List<Component>(); Collect(t, lt, true, includeInactive, true); return lt.Count > 0 ? lt[0] : null; }
 		public T GetComponentInChildren<T>() { return (T)(object)GetComponentInChildren(typeof(T), false); }
 		public T GetComponentInChildren<T>(bool includeInactive) { return (T)(object)GetComponentInChildren(typeof(T), includeInactive); }
-		public Component[] GetComponentsInChildren(Type t) { return GetComponentsInChildren(t, false); }
 		public Component[] GetComponentsInChildren(Type t, bool includeInactive) { var lt = new List<Component>(); Collect(t, lt, true, includeInactive); return lt.ToArray(); }
 		public T[] GetComponentsInChildren<T>() { return GetComponentsInChildren<T>(false); }
 		public T[] GetComponentsInChildren<T>(bool includeInactive) { var lt = new List<T>(); foreach (Component c in GetComponentsInChildren(typeof(T), includeInactive)) lt.Add((T)(object)c); return lt.ToArray(); }
-		public void GetComponentsInChildren<T>(bool includeInactive, List<T> results) { results.Clear(); results.AddRange(GetComponentsInChildren<T>(includeInactive)); }
-		public void GetComponentsInChildren<T>(List<T> results) { GetComponentsInChildren(false, results); }
 		public Component GetComponentInParent(Type t) { for (Transform p = m_kTransform; p != null; p = p.m_kParent) { Component c = p.m_kGameObject.GetComponent(t); if (c != null) return c; } return null; }
 		public T GetComponentInParent<T>() { return (T)(object)GetComponentInParent(typeof(T)); }
-		public Component[] GetComponentsInParent(Type t, bool includeInactive = false) { var lt = new List<Component>(); for (Transform p = m_kTransform; p != null; p = p.m_kParent) if (includeInactive || p.m_kGameObject.activeInHierarchy) p.m_kGameObject.Collect(t, lt, false, true); return lt.ToArray(); }
-		public T[] GetComponentsInParent<T>(bool includeInactive = false) { var lt = new List<T>(); foreach (Component c in GetComponentsInParent(typeof(T), includeInactive)) lt.Add((T)(object)c); return lt.ToArray(); }
 
 		internal void Collect(Type t, List<Component> lt, bool bChildren, bool bInactive, bool bFirst = false)
 		{
@@ -135,23 +115,12 @@ namespace UnityEngine
 			foreach (Transform ch in m_kTransform.m_ltChildren.ToArray()) { ch.m_kGameObject.Collect(t, lt, true, bInactive, bFirst); if (bFirst && lt.Count > 0) return; }
 		}
 
-		public void SendMessage(string methodName) { SendMessage(methodName, null, SendMessageOptions.RequireReceiver); }
-		public void SendMessage(string methodName, object value) { SendMessage(methodName, value, SendMessageOptions.RequireReceiver); }
 		public void SendMessage(string methodName, SendMessageOptions options) { SendMessage(methodName, null, options); }
-		public void SendMessage(string methodName, object value, SendMessageOptions options)
+		public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
 		{
 			if (!Engine.SendTo(this, methodName, value) && options == SendMessageOptions.RequireReceiver) Debug.LogError("SendMessage " + methodName + " has no receiver!");
 		}
-		public void SendMessageUpwards(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-		{
-			bool b = false;
-			for (Transform p = m_kTransform; p != null; p = p.m_kParent) b |= Engine.SendTo(p.m_kGameObject, methodName, value);
-			if (!b && options == SendMessageOptions.RequireReceiver) Debug.LogError("SendMessage " + methodName + " has no receiver!");
-		}
-		public void BroadcastMessage(string methodName) { BroadcastMessage(methodName, null, SendMessageOptions.RequireReceiver); }
-		public void BroadcastMessage(string methodName, object parameter) { BroadcastMessage(methodName, parameter, SendMessageOptions.RequireReceiver); }
-		public void BroadcastMessage(string methodName, SendMessageOptions options) { BroadcastMessage(methodName, null, options); }
-		public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options)
+		public void BroadcastMessage(string methodName, object parameter = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
 		{
 			if (!Broadcast(methodName, parameter) && options == SendMessageOptions.RequireReceiver) Debug.LogError("BroadcastMessage " + methodName + " has no receiver!");
 		}
@@ -168,10 +137,6 @@ namespace UnityEngine
 		public Renderer renderer { get { return GetComponent<Renderer>(); } }
 		public Animation animation { get { return GetComponent<Animation>(); } }
 		public Camera camera { get { return GetComponent<Camera>(); } }
-		public Rigidbody rigidbody { get { return GetComponent<Rigidbody>(); } }
-		public AudioSource audio { get { return GetComponent<AudioSource>(); } }
-		public Light light { get { return GetComponent<Light>(); } }
-		public ParticleSystem particleSystem { get { return GetComponent<ParticleSystem>(); } }
 
 		public static GameObject Find(string name)
 		{
@@ -189,20 +154,12 @@ namespace UnityEngine
 			foreach (GameObject go in Engine.SceneObjects()) if (go.name == name && go.activeInHierarchy) return go;
 			return null;
 		}
-		public static GameObject FindWithTag(string tag) { return FindGameObjectWithTag(tag); }
-		public static GameObject FindGameObjectWithTag(string tag) { GameObject[] a = FindGameObjectsWithTag(tag); return a.Length > 0 ? a[0] : null; }
+		public static GameObject FindWithTag(string tag) { GameObject[] a = FindGameObjectsWithTag(tag); return a.Length > 0 ? a[0] : null; }
 		public static GameObject[] FindGameObjectsWithTag(string tag)
 		{
 			var lt = new List<GameObject>();
 			foreach (GameObject go in Engine.SceneObjects()) if (go.tag == tag && go.activeInHierarchy) lt.Add(go);
 			return lt.ToArray();
-		}
-		public static GameObject CreatePrimitive(PrimitiveType type)
-		{
-			GameObject go = new GameObject(type.ToString());
-			go.AddComponent<MeshRenderer>();
-			if (type == PrimitiveType.Sphere) go.AddComponent<SphereCollider>(); else if (type == PrimitiveType.Capsule) go.AddComponent<CapsuleCollider>(); else go.AddComponent<BoxCollider>();
-			return go;
 		}
 
 		internal override void DestroyNow() { Engine.DestroyGameObject(this); }
@@ -215,45 +172,24 @@ namespace UnityEngine
 		public Transform transform { get { return m_kGameObject == null ? null : m_kGameObject.m_kTransform; } }
 		public override string name { get { return m_kGameObject == null ? base.name : m_kGameObject.name; } set { if (m_kGameObject != null) m_kGameObject.name = value; else base.name = value; } }
 		public string tag { get { return m_kGameObject.tag; } set { m_kGameObject.tag = value; } }
-		public bool CompareTag(string t) { return m_kGameObject.tag == t; }
 		public Component GetComponent(Type t) { return m_kGameObject.GetComponent(t); }
 		public T GetComponent<T>() { return m_kGameObject.GetComponent<T>(); }
-		public Component GetComponent(string type) { return m_kGameObject.GetComponent(type); }
-		public Component[] GetComponents(Type t) { return m_kGameObject.GetComponents(t); }
 		public T[] GetComponents<T>() { return m_kGameObject.GetComponents<T>(); }
-		public void GetComponents<T>(List<T> results) { m_kGameObject.GetComponents(results); }
-		public Component GetComponentInChildren(Type t) { return m_kGameObject.GetComponentInChildren(t); }
 		public Component GetComponentInChildren(Type t, bool includeInactive) { return m_kGameObject.GetComponentInChildren(t, includeInactive); }
 		public T GetComponentInChildren<T>() { return m_kGameObject.GetComponentInChildren<T>(); }
 		public T GetComponentInChildren<T>(bool includeInactive) { return m_kGameObject.GetComponentInChildren<T>(includeInactive); }
-		public Component[] GetComponentsInChildren(Type t) { return m_kGameObject.GetComponentsInChildren(t); }
 		public Component[] GetComponentsInChildren(Type t, bool includeInactive) { return m_kGameObject.GetComponentsInChildren(t, includeInactive); }
 		public T[] GetComponentsInChildren<T>() { return m_kGameObject.GetComponentsInChildren<T>(); }
 		public T[] GetComponentsInChildren<T>(bool includeInactive) { return m_kGameObject.GetComponentsInChildren<T>(includeInactive); }
-		public void GetComponentsInChildren<T>(bool includeInactive, List<T> results) { m_kGameObject.GetComponentsInChildren(includeInactive, results); }
-		public void GetComponentsInChildren<T>(List<T> results) { m_kGameObject.GetComponentsInChildren(results); }
-		public Component GetComponentInParent(Type t) { return m_kGameObject.GetComponentInParent(t); }
 		public T GetComponentInParent<T>() { return m_kGameObject.GetComponentInParent<T>(); }
-		public Component[] GetComponentsInParent(Type t, bool includeInactive = false) { return m_kGameObject.GetComponentsInParent(t, includeInactive); }
-		public T[] GetComponentsInParent<T>(bool includeInactive = false) { return m_kGameObject.GetComponentsInParent<T>(includeInactive); }
-		public void SendMessage(string methodName) { m_kGameObject.SendMessage(methodName); }
-		public void SendMessage(string methodName, object value) { m_kGameObject.SendMessage(methodName, value); }
 		public void SendMessage(string methodName, SendMessageOptions options) { m_kGameObject.SendMessage(methodName, options); }
-		public void SendMessage(string methodName, object value, SendMessageOptions options) { m_kGameObject.SendMessage(methodName, value, options); }
-		public void SendMessageUpwards(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) { m_kGameObject.SendMessageUpwards(methodName, value, options); }
-		public void BroadcastMessage(string methodName) { m_kGameObject.BroadcastMessage(methodName); }
-		public void BroadcastMessage(string methodName, object parameter) { m_kGameObject.BroadcastMessage(methodName, parameter); }
-		public void BroadcastMessage(string methodName, SendMessageOptions options) { m_kGameObject.BroadcastMessage(methodName, options); }
-		public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options) { m_kGameObject.BroadcastMessage(methodName, parameter, options); }
+		public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) { m_kGameObject.SendMessage(methodName, value, options); }
+		public void BroadcastMessage(string methodName, object parameter = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) { m_kGameObject.BroadcastMessage(methodName, parameter, options); }
 		// Unity 4 shortcuts.
 		public Collider collider { get { return m_kGameObject.collider; } }
 		public Renderer renderer { get { return m_kGameObject.renderer; } }
 		public Animation animation { get { return m_kGameObject.animation; } }
 		public Camera camera { get { return m_kGameObject.camera; } }
-		public Rigidbody rigidbody { get { return m_kGameObject.rigidbody; } }
-		public AudioSource audio { get { return m_kGameObject.audio; } }
-		public Light light { get { return m_kGameObject.light; } }
-		public ParticleSystem particleSystem { get { return m_kGameObject.particleSystem; } }
 
 		internal override void DestroyNow() { Engine.DestroyComponent(this); }
 	}
@@ -272,13 +208,11 @@ namespace UnityEngine
 				if (value) Engine.Activate(this); else Engine.Deactivate(this);
 			}
 		}
-		public bool isActiveAndEnabled { get { return m_bLive; } }
 	}
 
 	public class MonoBehaviour : Behaviour
 	{
 		[NonSerialized] internal Action[] m_aLoop;
-		public bool useGUILayout = true;
 		public static void print(object message) { Debug.Log(message); }
 
 		public Coroutine StartCoroutine(IEnumerator routine) { return Engine.StartCoroutine(this, routine, null); }
@@ -290,7 +224,6 @@ namespace UnityEngine
 			object r = Engine.Invoke(this, mi, value);
 			return r is IEnumerator ? Engine.StartCoroutine(this, (IEnumerator)r, methodName) : null;
 		}
-		public Coroutine StartCoroutine_Auto(IEnumerator routine) { return StartCoroutine(routine); }
 		public void StopCoroutine(IEnumerator routine) { Engine.StopCoroutines(this, c => c.m_kRoutine == routine); }
 		public void StopCoroutine(Coroutine routine) { Engine.StopCoroutines(this, c => c == routine); }
 		public void StopCoroutine(string methodName) { Engine.StopCoroutines(this, c => c.m_strMethod == methodName); }
@@ -300,8 +233,6 @@ namespace UnityEngine
 		public void InvokeRepeating(string methodName, float time, float repeatRate) { Engine.AddInvoke(this, methodName, time, repeatRate); }
 		public void CancelInvoke() { Engine.CancelInvoke(this, null); }
 		public void CancelInvoke(string methodName) { Engine.CancelInvoke(this, methodName); }
-		public bool IsInvoking() { return Engine.IsInvoking(this, null); }
-		public bool IsInvoking(string methodName) { return Engine.IsInvoking(this, methodName); }
 	}
 
 	public class Transform : Component, IEnumerable
@@ -339,42 +270,16 @@ namespace UnityEngine
 			Vector3 v = m_vLocalPosition + m_qLocalRotation * Vector3.Scale(m_vLocalScale, p);
 			return m_kParent == null ? v : m_kParent.TransformPoint(v);
 		}
-		public Vector3 TransformPoint(float x, float y, float z) { return TransformPoint(new Vector3(x, y, z)); }
 		public Vector3 InverseTransformPoint(Vector3 p)
 		{
 			Vector3 v = Quaternion.Inverse(m_qLocalRotation) * ((m_kParent == null ? p : m_kParent.InverseTransformPoint(p)) - m_vLocalPosition);
 			return new Vector3(Div(v.x, m_vLocalScale.x), Div(v.y, m_vLocalScale.y), Div(v.z, m_vLocalScale.z));
 		}
-		public Vector3 InverseTransformPoint(float x, float y, float z) { return InverseTransformPoint(new Vector3(x, y, z)); }
 		static float Div(float a, float b) { return b == 0 ? 0 : a / b; }
 		public Vector3 TransformDirection(Vector3 d) { return rotation * d; }
-		public Vector3 TransformDirection(float x, float y, float z) { return TransformDirection(new Vector3(x, y, z)); }
-		public Vector3 InverseTransformDirection(Vector3 d) { return Quaternion.Inverse(rotation) * d; }
-		public Vector3 TransformVector(Vector3 v) { return TransformPoint(v) - TransformPoint(Vector3.zero); }
-		public Vector3 InverseTransformVector(Vector3 v) { return InverseTransformPoint(v) - InverseTransformPoint(Vector3.zero); }
 
-		public void Translate(Vector3 t) { Translate(t, Space.Self); }
 		public void Translate(Vector3 t, Space relativeTo) { position += relativeTo == Space.World ? t : TransformDirection(t); }
-		public void Translate(float x, float y, float z, Space relativeTo = Space.Self) { Translate(new Vector3(x, y, z), relativeTo); }
-		public void Translate(Vector3 t, Transform relativeTo) { position += relativeTo != null ? relativeTo.TransformDirection(t) : t; }
-		public void Rotate(Vector3 euler, Space relativeTo = Space.Self)
-		{
-			Quaternion q = Quaternion.Euler(euler);
-			if (relativeTo == Space.Self) localRotation = m_qLocalRotation * q; else rotation = q * rotation;
-		}
-		public void Rotate(float x, float y, float z, Space relativeTo = Space.Self) { Rotate(new Vector3(x, y, z), relativeTo); }
-		public void Rotate(Vector3 axis, float angle, Space relativeTo = Space.Self)
-		{
-			if (relativeTo == Space.Self) localRotation = m_qLocalRotation * Quaternion.AngleAxis(angle, axis); else rotation = Quaternion.AngleAxis(angle, axis) * rotation;
-		}
-		public void RotateAround(Vector3 point, Vector3 axis, float angle)
-		{
-			Quaternion q = Quaternion.AngleAxis(angle, axis);
-			position = point + q * (position - point);
-			rotation = q * rotation;
-		}
 		public void LookAt(Transform target) { LookAt(target.position, Vector3.up); }
-		public void LookAt(Transform target, Vector3 worldUp) { LookAt(target.position, worldUp); }
 		public void LookAt(Vector3 worldPosition) { LookAt(worldPosition, Vector3.up); }
 		public void LookAt(Vector3 worldPosition, Vector3 worldUp) { Vector3 d = worldPosition - position; if (d != Vector3.zero) rotation = Quaternion.LookRotation(d, worldUp); }
 
@@ -413,12 +318,6 @@ namespace UnityEngine
 			return t;
 		}
 		public Transform FindChild(string name) { return Find(name); }
-		public bool IsChildOf(Transform p) { for (Transform t = this; t != null; t = t.m_kParent) if (t == p) return true; return false; }
-		public void DetachChildren() { foreach (Transform c in m_ltChildren.ToArray()) c.SetParent(null, true); }
-		public int GetSiblingIndex() { return m_kParent == null ? 0 : m_kParent.m_ltChildren.IndexOf(this); }
-		public void SetSiblingIndex(int i) { if (m_kParent == null) return; var lt = m_kParent.m_ltChildren; lt.Remove(this); lt.Insert(Mathf.Clamp(i, 0, lt.Count), this); }
-		public void SetAsFirstSibling() { SetSiblingIndex(0); }
-		public void SetAsLastSibling() { SetSiblingIndex(int.MaxValue); }
 		public IEnumerator GetEnumerator() { return m_ltChildren.ToArray().GetEnumerator(); }
 	}
 
@@ -431,16 +330,8 @@ namespace UnityEngine
 		public void Reset() { }
 	}
 	public sealed class WaitForSeconds : YieldInstruction { internal float m_fSeconds; public WaitForSeconds(float seconds) { m_fSeconds = seconds; } }
-	public class WaitForSecondsRealtime : CustomYieldInstruction
-	{
-		float m_fUntil;
-		public WaitForSecondsRealtime(float time) { m_fUntil = Time.realtimeSinceStartup + time; }
-		public override bool keepWaiting { get { return Time.realtimeSinceStartup < m_fUntil; } }
-	}
 	public sealed class WaitForEndOfFrame : YieldInstruction { }
 	public sealed class WaitForFixedUpdate : YieldInstruction { }
-	public sealed class WaitUntil : CustomYieldInstruction { Func<bool> m_fn; public WaitUntil(Func<bool> predicate) { m_fn = predicate; } public override bool keepWaiting { get { return !m_fn(); } } }
-	public sealed class WaitWhile : CustomYieldInstruction { Func<bool> m_fn; public WaitWhile(Func<bool> predicate) { m_fn = predicate; } public override bool keepWaiting { get { return m_fn(); } } }
 	public sealed class Coroutine : YieldInstruction
 	{
 		internal MonoBehaviour m_kOwner;
@@ -456,11 +347,6 @@ namespace UnityEngine
 	public sealed class SerializeField : Attribute { }
 	public sealed class HideInInspector : Attribute { }
 	[AttributeUsage(AttributeTargets.Field, AllowMultiple = true)] public class SpaceAttribute : Attribute { public float height; public SpaceAttribute() { height = 8; } public SpaceAttribute(float height) { this.height = height; } }
-	[AttributeUsage(AttributeTargets.Field, AllowMultiple = true)] public class HeaderAttribute : Attribute { public string header; public HeaderAttribute(string header) { this.header = header; } }
-	[AttributeUsage(AttributeTargets.Field)] public class TooltipAttribute : Attribute { public string tooltip; public TooltipAttribute(string tooltip) { this.tooltip = tooltip; } }
-	[AttributeUsage(AttributeTargets.Field)] public class RangeAttribute : Attribute { public float min, max; public RangeAttribute(float min, float max) { this.min = min; this.max = max; } }
-	[AttributeUsage(AttributeTargets.Field)] public class TextAreaAttribute : Attribute { public TextAreaAttribute() { } public TextAreaAttribute(int minLines, int maxLines) { } }
-	[AttributeUsage(AttributeTargets.Field)] public class MultilineAttribute : Attribute { public MultilineAttribute() { } public MultilineAttribute(int lines) { } }
 	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
 	public sealed class RequireComponent : Attribute
 	{
@@ -470,8 +356,4 @@ namespace UnityEngine
 		public RequireComponent(Type t, Type t1, Type t2) { m_Type0 = t; m_Type1 = t1; m_Type2 = t2; }
 	}
 	[AttributeUsage(AttributeTargets.Class)] public sealed class ExecuteInEditMode : Attribute { }
-	[AttributeUsage(AttributeTargets.Class)] public sealed class DisallowMultipleComponent : Attribute { }
-	[AttributeUsage(AttributeTargets.Class)] public sealed class AddComponentMenu : Attribute { public AddComponentMenu(string menuName) { } public AddComponentMenu(string menuName, int order) { } }
-	[AttributeUsage(AttributeTargets.Method, AllowMultiple = true)] public sealed class ContextMenu : Attribute { public ContextMenu(string itemName) { } }
-	[AttributeUsage(AttributeTargets.Method)] public sealed class RuntimeInitializeOnLoadMethodAttribute : Attribute { }
 }

@@ -6,8 +6,9 @@
 //                                             end of the frame; Awake/OnEnable of its objects run once the builder returns
 //   Engine.SetDataPath(string root)           folders of Application.*Path and the PlayerPrefs file
 //   Engine.quitRequested / Engine.Quit()      Application.Quit was called / send OnApplicationQuit
-//   Input.SimulateKeyDown/Up(KeyCode), Input.SimulateMouseButtonDown/Up(int), Input.mousePosition setter
+//   Input.SimulateKeyDown/Up(KeyCode), Input.SimulateMouseButtonDown/Up(int), Input.mousePosition and Screen.width/height setters
 //   Resources.AliasMap                        asset path -> class name for prefabs whose class is named otherwise
+//   RuntimeAnimatorController.clips, AnimationClip.length setter   an animator controller built in code (no asset files)
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -202,7 +203,7 @@ namespace UnityEngine
 		}
 
 		// ---- Instantiate: deep copy of the tree; references inside the tree point at the copies ----
-		internal static Object Instantiate(Object original, Transform parent, bool bSetPose, Vector3 pos, Quaternion rot, bool worldStays)
+		internal static Object Instantiate(Object original, bool bSetPose, Vector3 pos, Quaternion rot)
 		{
 			if (original == null) throw new ArgumentException("The Object you want to instantiate is null.");
 			GameObject src = original as GameObject ?? (original is Component ? ((Component)original).gameObject : null);
@@ -219,16 +220,15 @@ namespace UnityEngine
 			finally { s_iAssetMode = iAsset; }
 			dst.name = src.name + "(Clone)";
 			Transform t = dst.m_kTransform;
-			if (parent != null) { t.m_kParent = parent; parent.m_ltChildren.Add(t); }
-			if (bSetPose) { t.position = pos; t.rotation = rot; }
-			else if (parent == null || worldStays) { t.position = src.m_kTransform.position; t.rotation = src.m_kTransform.rotation; }
+			t.position = bSetPose ? pos : src.m_kTransform.position;
+			t.rotation = bSetPose ? rot : src.m_kTransform.rotation;
 			if (dst.activeInHierarchy) OnHierarchyActiveChanged(dst, true);
 			return original is GameObject ? dst : map[original];
 		}
 		static GameObject CloneTree(GameObject src, Dictionary<Object, Object> map, List<KeyValuePair<Component, Component>> pairs)
 		{
 			GameObject d = new GameObject(src.name);
-			d.m_bActiveSelf = src.m_bActiveSelf; d.tag = src.tag; d.layer = src.layer; d.isStatic = src.isStatic; d.hideFlags = src.hideFlags;
+			d.m_bActiveSelf = src.m_bActiveSelf; d.tag = src.tag; d.layer = src.layer; d.hideFlags = src.hideFlags;
 			d.m_kTransform.CopyLocal(src.m_kTransform);
 			map[src] = d; map[src.m_kTransform] = d.m_kTransform;
 			foreach (Component c in src.m_ltComponents)
@@ -250,8 +250,8 @@ namespace UnityEngine
 			}
 			return d;
 		}
-		// Fields as Unity serializes them: public or [SerializeField], not [NonSerialized], not readonly, no delegates.
-		// The engine's own components copy every field not marked [NonSerialized].
+		// Fields as Unity serializes them: public or [SerializeField], not [NonSerialized], not readonly, of a type Unity
+		// serializes (no dictionaries, delegates, interfaces). The engine's own components copy every field not [NonSerialized].
 		internal static IEnumerable<FieldInfo> SerializedFields(Type type)
 		{
 			for (Type t = type; t != null && t != typeof(MonoBehaviour) && t != typeof(Behaviour) && t != typeof(Component) && t != typeof(Object); t = t.BaseType)
@@ -260,10 +260,17 @@ namespace UnityEngine
 				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				{
 					if (f.IsInitOnly || f.IsNotSerialized || typeof(Delegate).IsAssignableFrom(f.FieldType)) continue;
-					if (!bEngine && !f.IsPublic && !f.IsDefined(typeof(SerializeField), true)) continue;
+					if (!bEngine && ((!f.IsPublic && !f.IsDefined(typeof(SerializeField), true)) || !Serializable(f.FieldType))) continue;
 					yield return f;
 				}
 			}
+		}
+		static bool Serializable(Type t)
+		{
+			if (t.IsValueType || t == typeof(string) || typeof(Object).IsAssignableFrom(t)) return true;
+			if (t.IsArray) return t.GetArrayRank() == 1 && Serializable(t.GetElementType());
+			if (t.IsGenericType) return t.GetGenericTypeDefinition() == typeof(List<>) && Serializable(t.GetGenericArguments()[0]);
+			return t.IsClass && t.IsSerializable && t != typeof(object) && !typeof(Delegate).IsAssignableFrom(t);
 		}
 		static void CopyFields(Component src, Component dst, Dictionary<Object, Object> map)
 		{

@@ -6,32 +6,17 @@ using System.Text;
 
 namespace UnityEngine
 {
-	public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, OSXWebPlayer = 3, OSXDashboardPlayer = 4, WindowsWebPlayer = 5, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13, LinuxEditor = 16 }
+	public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, OSXWebPlayer = 3, OSXDashboardPlayer = 4, WindowsWebPlayer = 5, WindowsEditor = 7, IPhonePlayer = 8, Android = 11 }
 	public enum NetworkReachability { NotReachable = 0, ReachableViaCarrierDataNetwork = 1, ReachableViaLocalAreaNetwork = 2 }
-	public enum SystemLanguage { Afrikaans, Arabic, Basque, Belarusian, Bulgarian, Catalan, Chinese, Czech, Danish, Dutch, English, Estonian, Faroese, Finnish, French, German, Greek, Hebrew, Hugarian, Icelandic, Indonesian, Italian, Japanese, Korean, Latvian, Lithuanian, Norwegian, Polish, Portuguese, Romanian, Russian, SerboCroatian, Slovak, Slovenian, Spanish, Swedish, Thai, Turkish, Ukrainian, Vietnamese, ChineseSimplified, ChineseTraditional, Unknown }
-	public enum ScreenOrientation { Unknown = 0, Portrait = 1, PortraitUpsideDown = 2, LandscapeLeft = 3, LandscapeRight = 4, AutoRotation = 5, Landscape = 3 }
-	public static class SleepTimeout { public const int NeverSleep = -1; public const int SystemSetting = -2; }
-	public enum LogType { Error = 0, Assert = 1, Warning = 2, Log = 3, Exception = 4 }
+	public enum SystemLanguage { Chinese = 6, English = 10, Japanese = 22, Korean = 23, Unknown = 42 }
 
 	public static class Debug
 	{
 		public static bool isDebugBuild { get { return true; } }
 		public static void Log(object message) { Write("", message); }
-		public static void Log(object message, Object context) { Write("", message); }
-		public static void LogFormat(string format, params object[] args) { Write("", string.Format(format, args)); }
 		public static void LogWarning(object message) { Write("Warning: ", message); }
-		public static void LogWarning(object message, Object context) { Write("Warning: ", message); }
-		public static void LogWarningFormat(string format, params object[] args) { Write("Warning: ", string.Format(format, args)); }
 		public static void LogError(object message) { Write("Error: ", message); }
-		public static void LogError(object message, Object context) { Write("Error: ", message); }
-		public static void LogErrorFormat(string format, params object[] args) { Write("Error: ", string.Format(format, args)); }
 		public static void LogException(Exception e) { Write("Exception: ", e); }
-		public static void LogException(Exception e, Object context) { Write("Exception: ", e); }
-		public static void Assert(bool condition) { if (!condition) Write("Assert: ", "assertion failed"); }
-		public static void Assert(bool condition, object message) { if (!condition) Write("Assert: ", message); }
-		public static void DrawLine(Vector3 start, Vector3 end, Color color = default(Color), float duration = 0f, bool depthTest = true) { }
-		public static void DrawRay(Vector3 start, Vector3 dir, Color color = default(Color), float duration = 0f, bool depthTest = true) { }
-		public static void Break() { }
 		static readonly object s_kLock = new object();
 		static void Write(string prefix, object message) { lock (s_kLock) Console.WriteLine(prefix + (message == null ? "Null" : message.ToString())); }
 	}
@@ -41,20 +26,15 @@ namespace UnityEngine
 		static float s_fTimeScale = 1f;
 		public static float time { get; private set; }
 		public static float deltaTime { get; private set; }
-		public static float unscaledTime { get; private set; }
 		public static float unscaledDeltaTime { get; private set; }
-		public static float smoothDeltaTime { get { return deltaTime; } }
 		public static float realtimeSinceStartup { get; private set; }
 		public static float timeSinceLevelLoad { get; private set; }
-		public static float fixedTime { get { return time; } }
-		public static float fixedDeltaTime { get; set; } = 0.02f;
-		public static float maximumDeltaTime { get; set; } = 0.3333333f;
 		public static int frameCount { get; private set; }
 		public static float timeScale { get { return s_fTimeScale; } set { s_fTimeScale = Math.Max(0f, value); } }
 		internal static void Advance(float dt)
 		{
 			frameCount++;
-			unscaledDeltaTime = dt; unscaledTime += dt; realtimeSinceStartup += dt;
+			unscaledDeltaTime = dt; realtimeSinceStartup += dt;
 			deltaTime = dt * s_fTimeScale; time += deltaTime; timeSinceLevelLoad += deltaTime;
 		}
 		internal static void LevelLoaded() { timeSinceLevelLoad = 0f; }
@@ -73,10 +53,7 @@ namespace UnityEngine
 		public static RuntimePlatform platform { get { return RuntimePlatform.WindowsPlayer; } }
 		public static bool isEditor { get { return false; } }
 		public static bool isPlaying { get { return true; } }
-		public static bool isMobilePlatform { get { return false; } }
-		public static string version { get; set; } = "1.0";
-		public static string bundleIdentifier { get; set; } = "";
-		public static string unityVersion { get { return "5.3.0f1"; } }
+		public static string version { get { return "1.0"; } }
 		public static SystemLanguage systemLanguage
 		{
 			get
@@ -87,9 +64,6 @@ namespace UnityEngine
 					case "en": return SystemLanguage.English;
 					case "zh": return SystemLanguage.Chinese;
 					case "ja": return SystemLanguage.Japanese;
-					case "fr": return SystemLanguage.French;
-					case "de": return SystemLanguage.German;
-					case "es": return SystemLanguage.Spanish;
 					default: return SystemLanguage.Unknown;
 				}
 			}
@@ -99,7 +73,6 @@ namespace UnityEngine
 		public static bool runInBackground { get; set; }
 		public static string loadedLevelName { get; private set; } = "";
 		public static int loadedLevel { get; private set; } = -1;
-		public static bool isLoadingLevel { get { return false; } }
 		internal static void SetLoaded(string name, int index) { loadedLevelName = name; loadedLevel = index; }
 
 		public static void OpenURL(string url) { Debug.Log("Application.OpenURL: " + url); }
@@ -162,7 +135,6 @@ namespace UnityEngine
 		public static int GetInt(string key, int defaultValue = 0) { object v; return Prefs.TryGetValue(key, out v) && v is int ? (int)v : defaultValue; }
 		public static float GetFloat(string key, float defaultValue = 0f) { object v; return Prefs.TryGetValue(key, out v) && v is float ? (float)v : defaultValue; }
 		public static string GetString(string key, string defaultValue = "") { object v; return Prefs.TryGetValue(key, out v) && v is string ? (string)v : defaultValue; }
-		public static bool HasKey(string key) { return Prefs.ContainsKey(key); }
 		public static void DeleteKey(string key) { if (Prefs.Remove(key)) Save(); }
 		public static void DeleteAll() { Prefs.Clear(); Save(); }
 	}
@@ -171,15 +143,7 @@ namespace UnityEngine
 	{
 		public static int width { get; set; } = 1280;
 		public static int height { get; set; } = 720;
-		public static float dpi { get { return 96f; } }
-		public static int sleepTimeout { get; set; } = SleepTimeout.SystemSetting;
-		public static ScreenOrientation orientation { get; set; } = ScreenOrientation.LandscapeLeft;
-		public static bool fullScreen { get; set; }
-		public static bool autorotateToPortrait { get; set; }
-		public static bool autorotateToPortraitUpsideDown { get; set; }
-		public static bool autorotateToLandscapeLeft { get; set; } = true;
-		public static bool autorotateToLandscapeRight { get; set; } = true;
-		public static void SetResolution(int w, int h, bool full) { width = w; height = h; fullScreen = full; }
+		public static int sleepTimeout { get; set; } = -2;
 	}
 
 	public static class SystemInfo
@@ -196,35 +160,11 @@ namespace UnityEngine
 				return s_strDeviceId;
 			}
 		}
-		public static string deviceModel { get { return "PC"; } }
-		public static string deviceName { get { return Environment.MachineName; } }
 		public static string operatingSystem { get { return Environment.OSVersion.ToString(); } }
 		public static bool supportsImageEffects { get { return false; } }
-		public static int systemMemorySize { get { return 4096; } }
-		public static int graphicsMemorySize { get { return 512; } }
-		public static int processorCount { get { return Environment.ProcessorCount; } }
 	}
 
-	public enum KeyCode
-	{
-		None = 0, Backspace = 8, Tab = 9, Clear = 12, Return = 13, Pause = 19, Escape = 27, Space = 32,
-		Alpha0 = 48, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
-		A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
-		Delete = 127, Keypad0 = 256, Keypad1, Keypad2, Keypad3, Keypad4, Keypad5, Keypad6, Keypad7, Keypad8, Keypad9,
-		KeypadEnter = 271, UpArrow = 273, DownArrow = 274, RightArrow = 275, LeftArrow = 276,
-		F1 = 282, F2, F3, F4, F5, F6, F7, F8, F9, F10, F11, F12,
-		RightShift = 303, LeftShift = 304, RightControl = 305, LeftControl = 306, RightAlt = 307, LeftAlt = 308,
-		Mouse0 = 323, Mouse1 = 324, Mouse2 = 325, Menu = 319
-	}
-	public enum TouchPhase { Began = 0, Moved = 1, Stationary = 2, Ended = 3, Canceled = 4 }
-	public struct Touch
-	{
-		public int fingerId;
-		public Vector2 position, deltaPosition;
-		public float deltaTime;
-		public int tapCount;
-		public TouchPhase phase;
-	}
+	public enum KeyCode { None = 0, Backspace = 8, Return = 13, Escape = 27, KeypadEnter = 271, LeftShift = 304, Mouse0 = 323, Mouse1 = 324, Mouse2 = 325 }
 
 	// Keys and buttons come from the start: Simulate* takes effect in the next frame (GetKeyDown/Up true for that frame).
 	public static class Input
@@ -232,13 +172,6 @@ namespace UnityEngine
 		static readonly HashSet<KeyCode> s_setHeld = new HashSet<KeyCode>(), s_setDown = new HashSet<KeyCode>(), s_setUp = new HashSet<KeyCode>();
 		static readonly HashSet<KeyCode> s_setNextDown = new HashSet<KeyCode>(), s_setNextUp = new HashSet<KeyCode>();
 		public static Vector3 mousePosition { get; set; }
-		public static bool multiTouchEnabled { get; set; } = true;
-		public static int touchCount { get { return 0; } }
-		public static Touch[] touches { get { return new Touch[0]; } }
-		public static Touch GetTouch(int index) { throw new ArgumentOutOfRangeException("index"); }
-		public static bool anyKey { get { return s_setHeld.Count > 0; } }
-		public static bool anyKeyDown { get { return s_setDown.Count > 0; } }
-		public static string inputString { get; private set; } = "";
 		public static void SimulateKeyDown(KeyCode k) { s_setNextDown.Add(k); }
 		public static void SimulateKeyUp(KeyCode k) { s_setNextUp.Add(k); }
 		public static void SimulateMouseButtonDown(int button) { SimulateKeyDown(KeyCode.Mouse0 + button); }
@@ -256,7 +189,5 @@ namespace UnityEngine
 		public static bool GetMouseButton(int b) { return GetKey(KeyCode.Mouse0 + b); }
 		public static bool GetMouseButtonDown(int b) { return GetKeyDown(KeyCode.Mouse0 + b); }
 		public static bool GetMouseButtonUp(int b) { return GetKeyUp(KeyCode.Mouse0 + b); }
-		public static float GetAxis(string axisName) { return 0f; }
-		public static bool GetButtonDown(string buttonName) { return false; }
 	}
 }

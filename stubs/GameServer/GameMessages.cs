@@ -1,0 +1,286 @@
+// Plain stand-in of the game server's messages: each POST /<name> is decoded as the game's LD.<name>.Req and
+// answered with LD.<name>.Ack, written with the game's own NJson. The method named like the message fills the ack
+// from the request and one account seeded from data/server/account.json; where the request names a change (a
+// skill level, a nick, a quest step) it is applied to the account and returned. It holds no game rules. A
+// message without a method answers its empty ack and is logged. Billing (EFIAP*) is never granted.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Reflection;
+using LitJson;
+
+namespace GameServer
+{
+	public class GameMessages
+	{
+		// The seed file: the account as EFAccountData sends it and its characters keyed by charGrp.
+		public class AccountData
+		{
+			public LD.Account account = new LD.Account();
+			public Dictionary<string, LD.Character> characters = new Dictionary<string, LD.Character>();
+		}
+
+		readonly AccountData kData;
+		readonly int iVersion;
+		readonly JsonData kGameData;		// Table_GameData: LinkInfo gives a stage's monsters, StageInfo its dungeon
+		string strSessionKey = string.Empty;
+		long lGameKey = 0;
+		long lStageIdx = 0;
+		int iGid = 0;
+
+		public LD.Account Account { get { return kData.account; } }
+
+		public GameMessages(string strDataDir, int iVersion)
+		{
+			this.iVersion = iVersion;
+			kData = NJson.Decode<AccountData>(File.ReadAllText(Path.Combine(strDataDir, "server/account.json")));
+			kGameData = JsonMapper.ToObject(File.ReadAllText(Path.Combine(strDataDir, "tables/Table_GameData.json")));
+		}
+
+		public string Handle(string strName, string strBody, bool bEncrypt)
+		{
+			lock (this)
+			{
+				Type kMessage = typeof(LD.AckBase).Assembly.GetType("LD." + strName);
+				Type kReqType = kMessage == null ? null : kMessage.GetNestedType("Req");
+				Type kAckType = kMessage == null ? null : kMessage.GetNestedType("Ack");
+				LD.AckBase kAck = kAckType == null ? new LD.AckBase() : (LD.AckBase)Activator.CreateInstance(kAckType);
+
+				// mode=3 bodies are AES with the session key EFClientLogin gave out.
+				if (bEncrypt)
+					strBody = new NetworkManager().DecryptAES(strBody, strSessionKey);
+				object kReq = kReqType == null ? null : NJson.Decode(strBody, kReqType);
+
+				MethodInfo kMethod = GetType().GetMethod(strName);
+				if (kMethod == null && kAck is LD.GameStart.Ack)
+					kMethod = GetType().GetMethod("GameStart");
+				else if (kMethod == null && kAck is LD.GameEnd.Ack)
+					kMethod = GetType().GetMethod("GameEnd");
+
+				if (kMethod == null || kReq == null)
+					Console.WriteLine("Not handled: " + strName + " " + strBody);
+				else
+					kMethod.Invoke(this, new object[] { kReq, kAck });
+
+				kAck.result = "success";
+				return NJson.Encode(kAck);
+			}
+		}
+
+		#region 로그인
+		public void EFClientLogin(LD.EFClientLogin.Req req, LD.EFClientLogin.Ack ack)
+		{
+			strSessionKey = Guid.NewGuid().ToString("N");
+			ack.flag = 0;
+			ack.appSessionKey = strSessionKey;
+			ack.service = 1;
+			ack.serverGroupVersion = iVersion;
+			ack.eventVersion = iVersion;
+			ack.dataVersion = iVersion;
+		}
+
+		public void EFUserLogin(LD.EFUserLogin.Req req, LD.EFUserLogin.Ack ack)
+		{
+			ack.count = 1;
+			ack.serverTime = DateTime.Now;
+		}
+
+		public void EFUserServerListGet(LD.EFUserServerListGet.Req req, LD.EFUserServerListGet.Ack ack)
+		{
+			LD.EFUserServerListGet.Ack.Item kItem = new LD.EFUserServerListGet.Ack.Item();
+			kItem.serverGroup = 1;
+			kItem.nick = Account.nick;
+			kItem.accountLevel = Account.level;
+			ack.items.Add(kItem);
+		}
+
+		// offset is the hours from server time to local time; the server runs on local time.
+		public void EFUserServerListIn(LD.EFUserServerListIn.Req req, LD.EFUserServerListIn.Ack ack)
+		{
+			ack.offset = 0;
+		}
+
+		public void EFUserWithdrawStatus(LD.EFUserWithdrawStatus.Req req, LD.EFUserWithdrawStatus.Ack ack)
+		{
+			ack.status = (int)LD.UserWithdrawStatus.NONE;
+		}
+
+		public void EFAccountData(LD.EFAccountData.Req req, LD.EFAccountData.Ack ack)
+		{
+			ack.account = Account;
+		}
+
+		public void EFCharacterDetail(LD.EFCharacterDetail.Req req, LD.EFCharacterDetail.Ack ack)
+		{
+			foreach (int iCharGrp in req.charGrps)
+			{
+				LD.Character kCharacter;
+				if (kData.characters.TryGetValue(iCharGrp.ToString(), out kCharacter))
+					ack.characters[iCharGrp.ToString()] = kCharacter;
+			}
+		}
+
+		public void EFHeartBeat(LD.EFHeartBeat.Req req, LD.EFHeartBeat.Ack ack)
+		{
+			ack.serverTime = DateTime.Now;
+			ack.dataVersion = iVersion;
+			ack.eventVersion = iVersion;
+			ack.itemVersion = req.itemVersion;
+		}
+
+		public void EFGetChannelIdx(LD.EFGetChannelIdx.Req req, LD.EFGetChannelIdx.Ack ack)
+		{
+			ack.idx = "1";
+		}
+		#endregion
+
+		#region 계정
+		// Only this one account exists, so only its own nick is taken.
+		public void EFNickCheck(LD.EFNickCheck.Req req, LD.EFNickCheck.Ack ack)
+		{
+			ack.bExisted = req.nick == Account.nick ? 1 : 0;
+		}
+
+		public void EFNickUpdate(LD.EFNickUpdate.Req req, LD.EFNickUpdate.Ack ack)
+		{
+			Account.nick = req.nick;
+			ack.nick = req.nick;
+		}
+
+		public void EFDelegateeSet(LD.EFDelegateeSet.Req req, LD.EFDelegateeSet.Ack ack)
+		{
+			Account.delegatee = req.delegatee;
+			ack.delegatee = req.delegatee;
+		}
+
+		public void EFClientDataSet(LD.EFClientDataSet.Req req, LD.EFClientDataSet.Ack ack)
+		{
+			Account.clientData[req.key] = req.value;
+			ack.data = Account.clientData;
+		}
+
+		public void EFQuestUpdate(LD.EFQuestUpdate.Req req, LD.EFQuestUpdate.Ack ack)
+		{
+			if (Account.quest.idx == req.idx)
+				Account.quest.value1 = req.value;
+			ack.value = req.value;
+		}
+
+		// The rewarded quest becomes the last one and the next index starts at step 0.
+		public void EFQuestReward(LD.EFQuestReward.Req req, LD.EFQuestReward.Ack ack)
+		{
+			Account.lastQuestIdx = req.idx;
+			Account.quest = new LD.Account.Quest();
+			Account.quest.idx = req.idx + 1;
+			ack.lastQuestIdx = Account.lastQuestIdx;
+			ack.quest = Account.quest;
+		}
+
+		public void EFCharacterSkillUp(LD.EFCharacterSkillUp.Req req, LD.EFCharacterSkillUp.Ack ack)
+		{
+			LD.Character kCharacter;
+			if (kData.characters.TryGetValue(req.charGrp.ToString(), out kCharacter))
+			{
+				foreach (LD.EFCharacterSkillUp.skill kSkill in req.skills)
+				{
+					Dictionary<string, LD.Character.Skill> dicSkills = kSkill.type == LD.Protocol.Enum.CharSkillTypeInt.Aura ? kCharacter.passive : kCharacter.active;
+					LD.Character.Skill kLevel = new LD.Character.Skill();
+					kLevel.level = kSkill.level;
+					dicSkills[kSkill.idx.ToString()] = kLevel;
+				}
+			}
+			ack.charGrp = req.charGrp;
+			ack.skills = req.skills;
+		}
+		#endregion
+
+		#region 상점
+		// The weekly box stays the same for a week from the first ask; it holds no goods.
+		public void EFShopGetSoulBoxGoods(LD.EFShopGetSoulBoxGoods.Req req, LD.EFShopGetSoulBoxGoods.Ack ack)
+		{
+			ack.idx = 1;
+			ack.startDate = DateTime.Today;
+			ack.endDate = DateTime.Today.AddDays(7);
+		}
+
+		// Billing is not served: no paid product is ever granted.
+		public void EFIAPCheckGoods(LD.EFIAPCheckGoods.Req req, LD.EFIAPCheckGoods.Ack ack)
+		{
+			// The purchase itself goes to the billing stand-in, which answers unpaid.
+			ack.productId = req.productId;
+		}
+
+		public void EFIAPGainRewards(LD.EFIAPGainRewards.Req req, LD.EFIAPGainRewards.Ack ack)
+		{
+			Console.WriteLine("Billing: EFIAPGainRewards grants nothing");
+			ack.receipt = req.receipt;
+			ack.recvGift = req.recvGift;
+		}
+		#endregion
+
+		#region 게임
+		// Every *GameStart: a new game key and each LinkInfo monster of the stage as "Index,gid".
+		public void GameStart(LD.GameStart.Req req, LD.GameStart.Ack ack)
+		{
+			ack.gameKey = ++lGameKey;
+			lStageIdx = req.stageIdx;
+			foreach (JsonData kRow in Rows("LinkInfo", "StageID", req.stageIdx))
+				ack._monsters.Add(kRow[Column("LinkInfo", "Index")].ToString() + "," + (++iGid));
+			ack.energy = Account.energy;
+		}
+
+		// Every *GameEnd: won when the game was not left from the pause menu and someone of the team is alive. A won
+		// stage is stored as cleared in its dungeon; characters come back as they are (the stand-in gives no exp).
+		public void GameEnd(LD.GameEnd.Req req, LD.GameEnd.Ack ack)
+		{
+			ack.success = req.endType == 0 && req.slots.Exists(kSlot => kSlot.hp > 0) ? 1 : 0;
+			foreach (JsonData kStage in Rows("StageInfo", "StageID", ack.success == 1 ? lStageIdx : 0))
+			{
+				string strDungeon = kStage[Column("StageInfo", "DungeonID")].ToString();
+				int iStageOrder = (int)kStage[Column("StageInfo", "StageOrder")];
+				LD.Dungeon kDungeon;
+				if (!Account.dungeons.TryGetValue(strDungeon, out kDungeon))
+				{
+					kDungeon = new LD.Dungeon();
+					kDungeon.dgIdx = long.Parse(strDungeon);
+					Account.dungeons[strDungeon] = kDungeon;
+				}
+				while (kDungeon.stages.Count < iStageOrder)
+					kDungeon.stages.Add(new LD.Dungeon.Stage());
+				kDungeon.clearIdx = Math.Max(kDungeon.clearIdx, lStageIdx);
+			}
+			ack.energy = Account.energy;
+			foreach (LD.Character kCharacter in kData.characters.Values)
+			{
+				LD.GameEnd.Ack.Character kEnd = new LD.GameEnd.Ack.Character();
+				kEnd.charGrp = kCharacter.charGrp;
+				kEnd.level = kCharacter.level;
+				kEnd.exp = (int)kCharacter.exp;
+				ack.characters.Add(kEnd);
+			}
+		}
+
+		int Column(string strSheet, string strColumn)
+		{
+			JsonData kColumns = kGameData[strSheet]["columns"];
+			for (int i = 0; i < kColumns.Count; ++i)
+			{
+				if ((string)kColumns[i] == strColumn)
+					return i;
+			}
+			return -1;
+		}
+
+		IEnumerable<JsonData> Rows(string strSheet, string strColumn, long lValue)
+		{
+			int iColumn = Column(strSheet, strColumn);
+			JsonData kRows = kGameData[strSheet]["rows"];
+			for (int i = 0; i < kRows.Count; ++i)
+			{
+				if (kRows[i][iColumn].ToString() == lValue.ToString())
+					yield return kRows[i];
+			}
+		}
+		#endregion
+	}
+}

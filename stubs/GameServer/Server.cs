@@ -1,0 +1,141 @@
+// Plain stand-in of the game server: a small HTTP/1.1 server on 127.0.0.1 over TcpListener. POST /<message name>
+// goes to the game messages (always answered with 200), GET of a file name the CDN folder holds serves that file
+// (whatever folders lead to it), and a WebSocket upgrade goes to the chat.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Security.Cryptography;
+using System.Text;
+using System.Threading;
+
+namespace GameServer
+{
+	public class Server
+	{
+		TcpListener kListener;
+		string strCdnDir;
+		GameMessages kMessages;
+		Chat kChat;
+
+		public int Port { get { return ((IPEndPoint)kListener.LocalEndpoint).Port; } }
+
+		// Builds the CDN files from strDataDir/tables into strCdnDir and starts listening; port 0 takes a free port.
+		public static Server Create(string strDataDir, string strCdnDir, int iPort)
+		{
+			int iVersion = Cdn.TableBuilder.Build(Path.Combine(strDataDir, "tables"), strCdnDir);
+
+			Server kServer = new Server();
+			kServer.strCdnDir = strCdnDir;
+			kServer.kMessages = new GameMessages(strDataDir, iVersion);
+			kServer.kChat = new Chat(kServer.kMessages);
+			kServer.kListener = new TcpListener(IPAddress.Loopback, iPort);
+			kServer.kListener.Start();
+			new Thread(kServer.Accept) { IsBackground = true }.Start();
+			return kServer;
+		}
+
+		public void Stop()
+		{
+			kListener.Stop();
+		}
+
+		void Accept()
+		{
+			while (true)
+			{
+				TcpClient kClient;
+				try { kClient = kListener.AcceptTcpClient(); }
+				catch (Exception) { return; }
+				new Thread(() => Serve(kClient)) { IsBackground = true }.Start();
+			}
+		}
+
+		// One request per connection (answered with Connection: close), or a WebSocket for as long as it stays open.
+		void Serve(TcpClient kClient)
+		{
+			using (kClient)
+			using (NetworkStream kStream = kClient.GetStream())
+			{
+				try
+				{
+					string[] aRequestLine = ReadLine(kStream).Split(' ');
+					Dictionary<string, string> dicHeaders = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
+					for (string strLine = ReadLine(kStream); strLine.Length > 0; strLine = ReadLine(kStream))
+					{
+						int iColon = strLine.IndexOf(':');
+						if (iColon > 0)
+							dicHeaders[strLine.Substring(0, iColon).Trim()] = strLine.Substring(iColon + 1).Trim();
+					}
+					string strPath = Uri.UnescapeDataString(aRequestLine[1].Split('?')[0]);
+
+					string strUpgrade;
+					if (dicHeaders.TryGetValue("Upgrade", out strUpgrade) && strUpgrade.Equals("websocket", StringComparison.OrdinalIgnoreCase))
+					{
+						string strAccept = Convert.ToBase64String(SHA1.Create().ComputeHash(Encoding.ASCII.GetBytes(dicHeaders["Sec-WebSocket-Key"] + "258EAFA5-E914-47DA-95CA-C5AB0DC85B11")));
+						string strProtocol;
+						Write(kStream, "HTTP/1.1 101 Switching Protocols\r\nUpgrade: websocket\r\nConnection: Upgrade\r\nSec-WebSocket-Accept: " + strAccept + "\r\n"
+							+ (dicHeaders.TryGetValue("Sec-WebSocket-Protocol", out strProtocol) ? "Sec-WebSocket-Protocol: " + strProtocol.Split(',')[0].Trim() + "\r\n" : "") + "\r\n", null);
+						kChat.Run(kStream);
+						return;
+					}
+
+					if (aRequestLine[0] == "POST")
+					{
+						string strLength;
+						byte[] aBody = new byte[dicHeaders.TryGetValue("Content-Length", out strLength) ? int.Parse(strLength) : 0];
+						for (int iRead = 0; iRead < aBody.Length;)
+						{
+							int n = kStream.Read(aBody, iRead, aBody.Length - iRead);
+							if (n <= 0) return;
+							iRead += n;
+						}
+						string strContentType;
+						bool bEncrypt = dicHeaders.TryGetValue("Content-Type", out strContentType) && strContentType.StartsWith("mode=3");
+						string strReply = kMessages.Handle(strPath.Trim('/'), Encoding.UTF8.GetString(aBody), bEncrypt);
+						Reply(kStream, "200 OK", "application/json; charset=utf-8", Encoding.UTF8.GetBytes(strReply));
+						return;
+					}
+
+					string strFile = Path.Combine(strCdnDir, Path.GetFileName(strPath));
+					if (Path.GetFileName(strPath).Length > 0 && File.Exists(strFile))
+					{
+						Reply(kStream, "200 OK", "application/octet-stream", File.ReadAllBytes(strFile));
+					}
+					else
+					{
+						Console.WriteLine("CDN: no file for " + strPath);
+						Reply(kStream, "404 Not Found", "text/plain", Encoding.ASCII.GetBytes("Not Found"));
+					}
+				}
+				catch (IOException) { }
+			}
+		}
+
+		static string ReadLine(Stream kStream)
+		{
+			StringBuilder kLine = new StringBuilder();
+			for (int b = kStream.ReadByte(); b >= 0 && b != '\n'; b = kStream.ReadByte())
+			{
+				if (b != '\r')
+					kLine.Append((char)b);
+			}
+			return kLine.ToString();
+		}
+
+		static void Reply(Stream kStream, string strStatus, string strContentType, byte[] aBody)
+		{
+			Write(kStream, "HTTP/1.1 " + strStatus + "\r\nContent-Type: " + strContentType + "\r\nContent-Length: " + aBody.Length + "\r\nConnection: close\r\n\r\n", aBody);
+		}
+
+		static void Write(Stream kStream, string strHead, byte[] aBody)
+		{
+			byte[] aHead = Encoding.ASCII.GetBytes(strHead);
+			kStream.Write(aHead, 0, aHead.Length);
+			if (aBody != null)
+				kStream.Write(aBody, 0, aBody.Length);
+			kStream.Flush();
+		}
+	}
+}
