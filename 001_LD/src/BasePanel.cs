@@ -6,8 +6,10 @@ using UnityEngine;
 /// Base of every UI panel that UIManager opens. UIManager loads the prefab, sets its depth by
 /// panelType and calls Init; Hide takes the panel out of UIManager and destroys it. PAGE panels
 /// are pushed on UIManager.pagePanelStack when they are initialised, so BackClick can go back to
-/// the page before; NOT_STACK_PAGE panels are pages that stay out of that history.
+/// the page before; NOT_STACK_PAGE panels are pages that stay out of that history. UIManager sets
+/// and reads each panel's depth on its UIPanel.
 /// </summary>
+[RequireComponent(typeof(UIPanel))]
 public class BasePanel : MonoBehaviour
 {
 	public enum PANEL_TYPE

@@ -229,11 +229,15 @@ namespace GameServer
 			ack.energy = Account.energy;
 		}
 
-		// Every *GameEnd: won when the game was not left from the pause menu and someone of the team is alive. A won
-		// stage is stored as cleared in its dungeon; characters come back as they are (the stand-in gives no exp).
+		// Every *GameEnd: won when the game was not left from the pause menu and someone of the team is alive, with
+		// a star less for each fallen hero (at least one). A won stage is stored as cleared in its dungeon with its
+		// best stars; characters come back as they are (the stand-in gives no exp).
 		public void GameEnd(LD.GameEnd.Req req, LD.GameEnd.Ack ack)
 		{
 			ack.success = req.endType == 0 && req.slots.Exists(kSlot => kSlot.hp > 0) ? 1 : 0;
+			int iStars = ack.success == 1 ? Math.Max(1, 3 - req.slots.FindAll(kSlot => kSlot.hp <= 0).Count) : 0;
+			if (ack is LD.EFDungeonGameEnd.Ack)
+				((LD.EFDungeonGameEnd.Ack)ack).stars = iStars;
 			foreach (JsonData kStage in Rows("StageInfo", "StageID", ack.success == 1 ? lStageIdx : 0))
 			{
 				string strDungeon = kStage[Column("StageInfo", "DungeonID")].ToString();
@@ -247,6 +251,7 @@ namespace GameServer
 				}
 				while (kDungeon.stages.Count < iStageOrder)
 					kDungeon.stages.Add(new LD.Dungeon.Stage());
+				kDungeon.stages[iStageOrder - 1].stars = Math.Max(kDungeon.stages[iStageOrder - 1].stars, iStars);
 				kDungeon.clearIdx = Math.Max(kDungeon.clearIdx, lStageIdx);
 			}
 			ack.energy = Account.energy;
