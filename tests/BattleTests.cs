@@ -6,66 +6,6 @@ using System.IO;
 using UnityEngine;
 using Xunit;
 
-/// <summary>
-/// The character prefab as the battle sees it: LDPawn with its agent, capsule, animator and effect
-/// locators, the animator controller of 001_LD/src/Resources/CharacterAnimator.txt, and that
-/// controller's transitions (the state whose Is&lt;State&gt; bool the pawn sets plays from its start).
-/// </summary>
-[RequireComponent(typeof(NavMeshAgent), typeof(CapsuleCollider), typeof(Animator))]
-[RequireComponent(typeof(LDEFXLocaleChunk))]
-public class BattleCharacterView : LDPawn
-{
-	public override void Awake()
-	{
-		RuntimeAnimatorController kController = new RuntimeAnimatorController();
-		var ltClips = new List<AnimationClip>();
-		foreach (string strLine in File.ReadAllLines(BattleTests.RepoPath("001_LD/src/Resources/CharacterAnimator.txt")))
-		{
-			if (strLine.Length == 0 || strLine[0] == '#')
-				continue;
-
-			string[] arrFields = strLine.Split('\t');
-			AnimationClip kClip = new AnimationClip { name = arrFields[0], length = float.Parse(arrFields[1], System.Globalization.CultureInfo.InvariantCulture) };
-			kClip.wrapMode = arrFields[2] == "1" ? WrapMode.Loop : WrapMode.Once;
-			for (int i = 3; i < arrFields.Length; ++i)
-			{
-				string[] arrEvent = arrFields[i].Split(':');
-				kClip.AddEvent(new AnimationEvent { time = float.Parse(arrEvent[0], System.Globalization.CultureInfo.InvariantCulture), functionName = arrEvent[1], intParameter = (int)Enum.Parse(typeof(AnimNotify), arrEvent[2]) });
-			}
-			ltClips.Add(kClip);
-		}
-		kController.clips = ltClips.ToArray();
-		GetComponent<Animator>().runtimeAnimatorController = kController;
-
-		foreach (string strSlot in Enum.GetNames(typeof(LDEFXAttachSlot)))
-		{
-			GameObject kLocator = new GameObject(strSlot);
-			kLocator.transform.SetParent(transform, false);
-			kLocator.AddComponent<LDEFXLocator>();
-		}
-
-		ltOverrideClipInfos.Add(new OverrideClipInfo { enAnimationState = LDControlState.AnimationState.State_Attack });
-
-		base.Awake();
-	}
-
-	void Enter(LDControlState.AnimationState enState)
-	{
-		kAnimator.Play(LDControlState.ConvAnimatorStateNameByAnimState(enState), 0, 0f);
-	}
-
-	public override void OnAnimState_Idle(AnimatorStateInfo kInfo) { base.OnAnimState_Idle(kInfo); Enter(LDControlState.AnimationState.State_Idle); }
-	public override void OnAnimState_Run(AnimatorStateInfo kInfo) { base.OnAnimState_Run(kInfo); Enter(LDControlState.AnimationState.State_Run); }
-	public override void OnAnimState_Damage(AnimatorStateInfo kInfo) { base.OnAnimState_Damage(kInfo); Enter(LDControlState.AnimationState.State_Damage); }
-	public override void OnAnimState_Stun(AnimatorStateInfo kInfo) { base.OnAnimState_Stun(kInfo); Enter(LDControlState.AnimationState.State_Stun); }
-	public override void OnAnimState_Attack(AnimatorStateInfo kInfo) { base.OnAnimState_Attack(kInfo); Enter(LDControlState.AnimationState.State_Attack); }
-	public override void OnAnimState_SkillCast(AnimatorStateInfo kInfo) { base.OnAnimState_SkillCast(kInfo); Enter(LDControlState.AnimationState.State_SkillCast); }
-	public override void OnAnimState_SkillAction(AnimatorStateInfo kInfo) { base.OnAnimState_SkillAction(kInfo); Enter(LDControlState.AnimationState.State_SkillAction); }
-	public override void OnAnimState_Die(AnimatorStateInfo kInfo) { base.OnAnimState_Die(kInfo); Enter(LDControlState.AnimationState.State_Die); }
-	public override void OnAnimState_Direction(AnimatorStateInfo kInfo) { base.OnAnimState_Direction(kInfo); Enter(LDControlState.AnimationState.State_Direction); }
-	public override void OnAnimState_Selection(AnimatorStateInfo kInfo) { base.OnAnimState_Selection(kInfo); Enter(LDControlState.AnimationState.State_Selection); }
-}
-
 public class BattleTests
 {
 	const int iStageID = 100101;
@@ -150,9 +90,14 @@ public class BattleTests
 		Assert.Same(kGameManager, Singleton<GameManager>.instance);
 		Assert.True(kGameManager.LDRepository.kRepository.LoadAllTablesFromPath(strTables));
 
-		// Every character asset shows the character prefab.
-		foreach (string strAsset in new[] { "Character/Knight/Hero", "Character/Archer/Hero", "Monster/Wildboar/Monster" })
-			Resources.AliasMap[strAsset] = "BattleCharacterView";
+		// The game's Resources folder and the classes of the prefabs named otherwise, as the start gives them.
+		Resources.Folder = RepoPath("001_LD/src/Resources");
+		foreach (string strLine in File.ReadAllLines(RepoPath("001_LD/data/resource_map.txt")))
+		{
+			string[] arrFields = strLine.Split('\t');
+			if (arrFields.Length == 2 && !strLine.StartsWith("#") && arrFields[1].IndexOfAny(new[] { '=', '+', '/' }) < 0)
+				Resources.AliasMap[arrFields[0]] = arrFields[1];
+		}
 
 		// Two heroes of the account, their skills, and the stage, as the lobby and GameStart leave them.
 		kGameManager.NetdataManager.SetAccount(new LD.Account());
@@ -188,6 +133,7 @@ public class BattleTests
 		Assert.True(kGame.IsGameClear());
 		Assert.Equal(1, kGameManager.NetdataManager.GetGameEndState());
 		Assert.Empty(kGame.LinkList[0].LinkTeam.PlayerList);
+		Assert.Single(kGameManager.GamedataManager.GetDeathInfoList());
 		Assert.Equal(2, kGame.teamController.PlayerList.Count);
 	}
 }

@@ -18,6 +18,15 @@ public class GameServerTests : IDisposable
 		while (!Directory.Exists(Path.Combine(strRoot, "001_LD")))
 			strRoot = Path.GetDirectoryName(strRoot.TrimEnd('/', '\\'));
 
+		// The start scene's GameManager object (GameManager + UIManager) and UIRoot, once per run.
+		if (!Singleton<GameManager>.HasReferences())
+		{
+			new GameObject("UIRoot");
+			GameObject kManagerObj = new GameObject("GameManager");
+			kManagerObj.AddComponent<UIManager>();
+			kManagerObj.AddComponent<GameManager>();
+		}
+
 		kServer = GameServer.Server.Create(Path.Combine(strRoot, "001_LD", "data"), strCdnDir, 0);
 		NetworkMessenger.LocalServerAddress = "127.0.0.1";
 		NetworkMessenger.LocalServerPort = kServer.Port.ToString();

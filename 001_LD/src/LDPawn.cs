@@ -3,6 +3,8 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 
+[RequireComponent(typeof(NavMeshAgent), typeof(CapsuleCollider), typeof(Animator))]
+[RequireComponent(typeof(LDEFXLocaleChunk))]
 public class LDPawn : Pawn, IInputObject
 {
     /// <summary>

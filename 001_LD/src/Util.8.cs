@@ -762,6 +762,7 @@ public partial class Util {
     public static int GetVersionCode() {
         AndroidJavaClass unityPlayer = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
         AndroidJavaObject currentActivity = unityPlayer.GetStatic<AndroidJavaObject>("currentActivity");
+        if (currentActivity == null) return -1;    // no activity (not on a device): the code cannot be read (LogoPanel)
         AndroidJavaObject packageManager = currentActivity.Call<AndroidJavaObject>("getPackageManager");
         var packageName = currentActivity.Call<string>("getPackageName");
         AndroidJavaObject packageInfo = packageManager.Call<AndroidJavaObject>("getPackageInfo", packageName, 0);

@@ -78,7 +78,10 @@ namespace GameServer
 					}
 				}
 			}
-			catch (IOException) { }
+			catch (Exception e)
+			{
+				Console.WriteLine("Chat: socket dropped: " + e.Message);
+			}
 			finally
 			{
 				lock (ltMembers)

@@ -1,8 +1,9 @@
 // Plain stand-in of the game server's messages: each POST /<name> is decoded as the game's LD.<name>.Req and
 // answered with LD.<name>.Ack, written with the game's own NJson. The method named like the message fills the ack
 // from the request and one account seeded from data/server/account.json; where the request names a change (a
-// skill level, a nick, a quest step) it is applied to the account and returned. It holds no game rules. A
-// message without a method answers its empty ack and is logged. Billing (EFIAP*) is never granted.
+// skill level, a nick, a quest step) it is applied to the account and returned. It holds no game rules (a game's
+// end is read from the team's hp the request sends). A message without a method answers its empty ack and is
+// logged. Billing (EFIAP*) is never granted.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -57,12 +58,21 @@ namespace GameServer
 				else if (kMethod == null && kAck is LD.GameEnd.Ack)
 					kMethod = GetType().GetMethod("GameEnd");
 
-				if (kMethod == null || kReq == null)
-					Console.WriteLine("Not handled: " + strName + " " + strBody);
-				else
-					kMethod.Invoke(this, new object[] { kReq, kAck });
-
 				kAck.result = "success";
+				if (kMethod == null || kReq == null)
+				{
+					Console.WriteLine("Not handled: " + strName + " " + strBody);
+				}
+				else
+				{
+					// A failing handler answers an error code, which the game shows as a server error.
+					try { kMethod.Invoke(this, new object[] { kReq, kAck }); }
+					catch (TargetInvocationException e)
+					{
+						Console.WriteLine(strName + " failed: " + e.InnerException);
+						kAck.result = "server_error";
+					}
+				}
 				return NJson.Encode(kAck);
 			}
 		}
@@ -191,6 +201,68 @@ namespace GameServer
 			}
 			ack.charGrp = req.charGrp;
 			ack.skills = req.skills;
+		}
+
+		// Evolution (and a summon from grade 0) raises the grade by one; a character not owned yet is added.
+		public void EFCharacterEvol(LD.EFCharacterEvol.Req req, LD.EFCharacterEvol.Ack ack)
+		{
+			LD.Character kCharacter;
+			if (!kData.characters.TryGetValue(req.charGrp.ToString(), out kCharacter))
+			{
+				kCharacter = new LD.Character();
+				kCharacter.charGrp = req.charGrp;
+				kCharacter.level = 1;
+				kData.characters[req.charGrp.ToString()] = kCharacter;
+				Account.charGrps.Add(req.charGrp);
+			}
+			kCharacter.grade++;
+			ack.character = kCharacter;
+		}
+
+		public void EFItemEnchant(LD.EFItemEnchant.Req req, LD.EFItemEnchant.Ack ack)
+		{
+			LD.Character kCharacter;
+			if (kData.characters.TryGetValue(req.charGrp.ToString(), out kCharacter))
+			{
+				foreach (LD.EFItemEnchant.item kItem in req.items)
+					Equip(kCharacter, kItem.parts).level = kItem.level;
+			}
+			ack.charGrp = req.charGrp;
+			ack.items = req.items;
+		}
+
+		// The jewel moves from the account's jewels into the part; on a reroll the one it replaces goes back.
+		public void EFJewelEquip(LD.EFJewelEquip.Req req, LD.EFJewelEquip.Ack ack)
+		{
+			LD.Character kCharacter;
+			LD.Jewel kJewel;
+			if (kData.characters.TryGetValue(req.charGrp.ToString(), out kCharacter) && Account.jewels.TryGetValue(req.itemGid.ToString(), out kJewel))
+			{
+				LD.Character.Equip kEquip = Equip(kCharacter, req.parts);
+				if (req.replaceType == LD.EFJewelEquip.Req.ReplaceType.JEWEL_REROLL && kEquip.jewel != null)
+				{
+					Account.jewels[kEquip.jewel.gid.ToString()] = kEquip.jewel;
+					ack.swapJewel = kEquip.jewel;
+				}
+				Account.jewels.Remove(req.itemGid.ToString());
+				kEquip.jewel = kJewel;
+				ack.jewel = kJewel;
+			}
+			ack.charGrp = req.charGrp;
+			ack.parts = req.parts;
+			ack.replaceType = req.replaceType;
+			ack.itemGid = req.itemGid;
+		}
+
+		static LD.Character.Equip Equip(LD.Character kCharacter, int iParts)
+		{
+			LD.Character.Equip kEquip;
+			if (!kCharacter.items.TryGetValue(iParts.ToString(), out kEquip))
+			{
+				kEquip = new LD.Character.Equip();
+				kCharacter.items[iParts.ToString()] = kEquip;
+			}
+			return kEquip;
 		}
 		#endregion
 

@@ -109,7 +109,10 @@ namespace GameServer
 						Reply(kStream, "404 Not Found", "text/plain", Encoding.ASCII.GetBytes("Not Found"));
 					}
 				}
-				catch (IOException) { }
+				catch (Exception e)
+				{
+					Console.WriteLine("Connection dropped: " + e.Message);
+				}
 			}
 		}
 
