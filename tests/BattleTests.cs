@@ -78,26 +78,55 @@ public class BattleTests
 		// The tables as the CDN serves them, loaded from a folder.
 		string strTables = Path.Combine(strRoot, "Tables");
 		Cdn.TableBuilder.Build(RepoPath("001_LD/data/tables"), strTables);
-		// What the start scene holds: the managers and the UI root with its camera.
-		GameObject kUIRoot = new GameObject("UIRoot");
-		kUIRoot.AddComponent<UIRoot>();
-		GameObject kUICamera = Child(kUIRoot, "UICamera", Vector3.zero);
-		kUICamera.AddComponent<Camera>();
-		kUICamera.AddComponent<UICamera>();
-		GameObject kManagers = new GameObject("GameManager");
-		kManagers.AddComponent<UIManager>();
-		GameManager kGameManager = kManagers.AddComponent<GameManager>();
-		Assert.Same(kGameManager, Singleton<GameManager>.instance);
+		// What the start scene holds, once per run (the other tests build part of it): the UI root with its camera
+		// and the managers.
+		GameObject kUIRoot = GameObject.Find("UIRoot") ?? new GameObject("UIRoot");
+		if (kUIRoot.GetComponent<UIRoot>() == null)
+		{
+			kUIRoot.AddComponent<UIRoot>();
+			GameObject kUICamera = Child(kUIRoot, "UICamera", Vector3.zero);
+			kUICamera.AddComponent<Camera>();
+			kUICamera.AddComponent<UICamera>();
+		}
+		if (!Singleton<GameManager>.HasReferences())
+		{
+			GameObject kManagers = new GameObject("GameManager");
+			kManagers.AddComponent<UIManager>();
+			kManagers.AddComponent<GameManager>();
+		}
+		GameManager kGameManager = Singleton<GameManager>.instance;
 		Assert.True(kGameManager.LDRepository.kRepository.LoadAllTablesFromPath(strTables));
 
-		// The game's Resources folder and the classes of the prefabs named otherwise, as the start gives them.
+		// The game's Resources folder, and the prefabs named otherwise and the components their objects carry
+		// (resource_map.txt "path<TAB>Class" and "path<TAB>field+Component,..." lines), as the start gives them.
 		Resources.Folder = RepoPath("001_LD/src/Resources");
 		foreach (string strLine in File.ReadAllLines(RepoPath("001_LD/data/resource_map.txt")))
 		{
 			string[] arrFields = strLine.Split('\t');
-			if (arrFields.Length == 2 && !strLine.StartsWith("#") && arrFields[1].IndexOfAny(new[] { '=', '+', '/' }) < 0)
+			if (arrFields.Length != 2 || strLine.StartsWith("#") || arrFields[1].IndexOfAny(new[] { '=', '/' }) >= 0)
+				continue;
+
+			string[] arrComponents = arrFields[1].Split('+');
+			if (arrComponents.Length == 1)
+			{
 				Resources.AliasMap[arrFields[0]] = arrFields[1];
+				continue;
+			}
+
+			foreach (MonoBehaviour kBehaviour in ((GameObject)Resources.Load(arrFields[0])).GetComponents<MonoBehaviour>())
+			{
+				object kValue = kBehaviour.GetType().GetField(arrComponents[0]) != null ? kBehaviour.GetType().GetField(arrComponents[0]).GetValue(kBehaviour) : null;
+				GameObject kTarget = kValue is Component ? ((Component)kValue).gameObject : kValue as GameObject;
+				foreach (string strType in arrComponents[1].Split(','))
+					if (kTarget != null)
+						kTarget.AddComponent(Type.GetType(strType + ", Assembly-CSharp") ?? Type.GetType(strType + ", Plugins") ?? Type.GetType("UnityEngine." + strType + ", UnityEngine"));
+			}
 		}
+
+		// What the map cannot say of the character prefabs: LDControlState_Attack takes the attack entry of their clip
+		// overrides (its clip list empty: the controller's Attack clip plays).
+		foreach (string strAsset in new[] { "Character/Knight/Hero", "Character/Archer/Hero", "Monster/Wildboar/Monster" })
+			((GameObject)Resources.Load(strAsset)).GetComponent<LDPawn>().ltOverrideClipInfos.Add(new LDPawn.OverrideClipInfo());
 
 		// Two heroes of the account, their skills, and the stage, as the lobby and GameStart leave them.
 		kGameManager.NetdataManager.SetAccount(new LD.Account());

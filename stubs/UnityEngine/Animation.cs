@@ -28,7 +28,7 @@ namespace UnityEngine
 				if (ps.Length == 1)
 				{
 					Type t = ps[0].ParameterType;
-					arg = t == typeof(AnimationEvent) ? this : t == typeof(string) ? stringParameter : t == typeof(float) ? floatParameter : t.IsEnum ? Enum.ToObject(t, intParameter) : (object)intParameter;
+					arg = t == typeof(AnimationEvent) ? this : t == typeof(string) ? stringParameter : t == typeof(float) ? floatParameter : t.IsEnum ? (Enum.IsDefined(t, stringParameter) ? Enum.Parse(t, stringParameter) : Enum.ToObject(t, intParameter)) : (object)intParameter;
 				}
 				Engine.Invoke(c, mi, arg);
 			}

@@ -69,6 +69,7 @@ namespace UnityEngine
 	public class TextAsset : Object
 	{
 		readonly byte[] m_aBytes = new byte[0];
+		internal TextAsset(byte[] bytes) { m_aBytes = bytes; }
 		public byte[] bytes { get { return m_aBytes; } }
 		public string text { get { return Encoding.UTF8.GetString(m_aBytes); } }
 	}
@@ -89,11 +90,15 @@ namespace UnityEngine
 		internal static AsyncOperation Done() { return new AsyncOperation { m_bDone = true, m_fProgress = 1f }; }
 	}
 
+	// The game's own resources in their plain form come from Resources.Folder (text: .txt/.bytes/.json/.xml; an animator
+	// controller: .controller, one state a line: name, clip length, loop 1/0, then events time:function:argument).
 	// A missing asset is a blank placeholder (see the start's notes): a prefab carries the project's class named like the
-	// asset (or the class Resources.AliasMap names), its serialized object references filled with blank children.
+	// asset (or the class Resources.AliasMap names), its serialized object references filled with blank children, and its
+	// Animator plays the controller named like that class when the folder has one.
 	public static class Resources
 	{
 		public static readonly Dictionary<string, string> AliasMap = new Dictionary<string, string>();
+		public static string Folder;
 		static readonly Dictionary<string, Object> s_dicCache = new Dictionary<string, Object>();
 		static readonly Dictionary<string, Type> s_dicTypes = new Dictionary<string, Type>();
 
@@ -136,11 +141,22 @@ namespace UnityEngine
 			string ext = Path.GetExtension(last).ToLowerInvariant();
 			if (Array.IndexOf(new[] { ".prefab", ".asset", ".png", ".jpg", ".mat", ".controller", ".overridecontroller", ".anim", ".txt", ".bytes", ".ogg", ".wav", ".mp3", ".shader", ".ttf" }, ext) >= 0) last = last.Substring(0, last.Length - ext.Length);
 			string alias, rel = path.StartsWith("Resources/") ? path.Substring(10) : path;
+			Object o;
+			string file = FindFile(rel), fext = file == null ? null : Path.GetExtension(file).ToLowerInvariant();
+			Type tFile = fext == ".controller" ? typeof(RuntimeAnimatorController) : Array.IndexOf(new[] { ".txt", ".bytes", ".json", ".xml" }, fext) >= 0 ? typeof(TextAsset) : null;
+			if (tFile != null && type.IsAssignableFrom(tFile))
+			{
+				if (!s_dicCache.TryGetValue(path + "|file", out o) || !o)
+				{
+					s_dicCache[path + "|file"] = o = tFile == typeof(TextAsset) ? (Object)new TextAsset(System.IO.File.ReadAllBytes(file)) : Controller(System.IO.File.ReadAllLines(file));
+					o.name = last;
+				}
+				return o;
+			}
 			Type cls = FindType(AliasMap.TryGetValue(path, out alias) || AliasMap.TryGetValue(rel, out alias) ? alias : last);
 			if (cls != null && !typeof(Component).IsAssignableFrom(cls) && type.IsAssignableFrom(cls)) type = cls;
 			bool bPrefab = type == typeof(Object) || type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type);
 			string key = path + "|" + (bPrefab ? "prefab" : type.FullName);
-			Object o;
 			if (!s_dicCache.TryGetValue(key, out o) || !o)
 				s_dicCache[key] = o = bPrefab ? Prefab(last, cls != null && typeof(Component).IsAssignableFrom(cls) ? cls : null) : Art(type, last);
 			if (!bPrefab || !typeof(Component).IsAssignableFrom(type)) return o;
@@ -148,6 +164,35 @@ namespace UnityEngine
 			Engine.s_iAssetMode++;
 			try { return go.GetComponent(type) ?? (type.IsAbstract ? null : go.AddComponent(type)); }
 			finally { Engine.s_iAssetMode--; }
+		}
+		static string FindFile(string path)
+		{
+			if (Folder == null) return null;
+			string dir = Path.Combine(Folder, Path.GetDirectoryName(path) ?? "");
+			if (!Directory.Exists(dir)) return null;
+			string[] a = Directory.GetFiles(dir, Path.GetFileName(path) + ".*");
+			return a.Length > 0 ? a[0] : null;
+		}
+		static RuntimeAnimatorController Controller(string[] lines)
+		{
+			var ltClips = new List<AnimationClip>();
+			var ci = System.Globalization.CultureInfo.InvariantCulture;
+			foreach (string line in lines)
+			{
+				string[] a = line.Split('\t');
+				if (line.StartsWith("#") || a.Length < 3) continue;
+				var clip = new AnimationClip { name = a[0], length = float.Parse(a[1], ci), wrapMode = a[2] == "1" ? WrapMode.Loop : WrapMode.Once };
+				for (int i = 3; i < a.Length; i++)
+				{
+					string[] e = a[i].Split(':');
+					var ev = new AnimationEvent { time = float.Parse(e[0], ci), functionName = e[1], stringParameter = e.Length > 2 ? e[2] : "" };
+					int.TryParse(ev.stringParameter, out ev.intParameter);
+					float.TryParse(ev.stringParameter, System.Globalization.NumberStyles.Float, ci, out ev.floatParameter);
+					clip.AddEvent(ev);
+				}
+				ltClips.Add(clip);
+			}
+			return new RuntimeAnimatorController { clips = ltClips.ToArray() };
 		}
 		internal static Object Art(Type type, string name)
 		{
@@ -166,7 +211,10 @@ namespace UnityEngine
 			try
 			{
 				GameObject go = new GameObject(name);
-				if (cls != null) Fill(go.AddComponent(cls), new List<Type>());
+				if (cls == null) return go;
+				Fill(go.AddComponent(cls), new List<Type>());
+				Animator an = go.GetComponent<Animator>();
+				if (an != null && an.runtimeAnimatorController == null && FindFile(cls.Name) != null) an.runtimeAnimatorController = Load(cls.Name, typeof(RuntimeAnimatorController)) as RuntimeAnimatorController;
 				return go;
 			}
 			finally { Engine.s_iAssetMode--; }
@@ -193,7 +241,6 @@ namespace UnityEngine
 				child.transform.SetParent(c.transform, false);
 				Object v = child;
 				if (et != typeof(GameObject)) { v = child.AddComponent(et); if (et.Assembly != typeof(Object).Assembly) Fill((Component)v, ltChain); }
-				if (v is Renderer) ((Renderer)v).sharedMaterial = new Material((Shader)null) { name = f.Name };	// a prefab's renderer has its material
 				if (ft.IsArray) { Array a = Array.CreateInstance(et, 1); a.SetValue(v, 0); f.SetValue(c, a); }
 				else if (ft != et) { IList l = (IList)Activator.CreateInstance(ft); l.Add(v); f.SetValue(c, l); }
 				else f.SetValue(c, v);

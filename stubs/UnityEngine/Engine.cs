@@ -8,6 +8,7 @@
 //   Engine.quitRequested / Engine.Quit()      Application.Quit was called / send OnApplicationQuit
 //   Input.SimulateKeyDown/Up(KeyCode), Input.SimulateMouseButtonDown/Up(int), Input.mousePosition and Screen.width/height setters
 //   Resources.AliasMap                        asset path -> class name for prefabs whose class is named otherwise
+//   Resources.Folder                          the game's own resources in plain form (text assets, animator controllers)
 //   RuntimeAnimatorController.clips, AnimationClip.length setter   an animator controller built in code (no asset files)
 using System;
 using System.Collections;
