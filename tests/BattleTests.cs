@@ -153,12 +153,39 @@ public class BattleTests
 		kGameManager.GamedataManager.SetSelectCharacterSkillList(new List<int>(arrHeroes), dicActive, dicPassive, dicNormal);
 		kGameManager.GamedataManager.GameReady();
 
+		// The game server: a local endpoint that takes the one request of the battle, its GameEnd, and answers it.
+		string strRequest = null;
+		bool bAnswered = false;
+		var kListener = new System.Net.HttpListener();
+		int iPort = new System.Random().Next(20000, 40000);
+		kListener.Prefixes.Add("http://127.0.0.1:" + iPort + "/");
+		kListener.Start();
+		kListener.BeginGetContext(kResult =>
+		{
+			System.Net.HttpListenerContext kContext = kListener.EndGetContext(kResult);
+			strRequest = kContext.Request.Url.AbsolutePath;
+			byte[] arrAck = System.Text.Encoding.UTF8.GetBytes("{\"result\":\"success\",\"success\":1}");
+			kContext.Response.ContentLength64 = arrAck.Length;
+			kContext.Response.OutputStream.Write(arrAck, 0, arrAck.Length);
+			kContext.Response.Close();
+			bAnswered = true;
+		}, null);
+		NetworkMessenger.LocalServerAddress = "127.0.0.1";
+		NetworkMessenger.LocalServerPort = iPort.ToString();
+		NetworkMessenger.SetServerPath(SERVER_TYPE.PRIVITIA_DEV_KOREA_SERVER);
+
 		NormalGame kGame = BuildStageScene();
 
-		// Frame by frame, at most ten minutes of game time.
+		// Frame by frame, at most ten minutes of game time, and on until the answer has come back.
 		for (int iFrame = 0; iFrame < 36000 && kGameManager.NetdataManager.GetGameEndState() == 0; ++iFrame)
 			Engine.RunFrame(1.0f / 60.0f);
+		for (DateTime kLimit = DateTime.Now.AddSeconds(10); !bAnswered && DateTime.Now < kLimit; System.Threading.Thread.Sleep(5))
+			Engine.RunFrame(1.0f / 60.0f);
+		for (int iFrame = 0; iFrame < 100; ++iFrame, System.Threading.Thread.Sleep(5))
+			Engine.RunFrame(1.0f / 60.0f);
+		kListener.Close();
 
+		Assert.Equal("/EFDungeonGameEnd", strRequest);
 		Assert.True(kGame.IsGameClear());
 		Assert.Equal(1, kGameManager.NetdataManager.GetGameEndState());
 		Assert.Empty(kGame.LinkList[0].LinkTeam.PlayerList);

@@ -86,4 +86,17 @@ public class LobbyJobsTests : IDisposable
 		Pump(() => Singleton<GameManager>.instance.NetdataManager.GetNickName() == "Hero");
 		Assert.Null(kUIManager.GetPanel(UI_PANEL.NICKNAME_CHANGE_PANEL));
 	}
+
+	[Fact]
+	public void MainQuestStepIsToldAndRewarded()
+	{
+		bool bEnded = false;
+		Singleton<GameManager>.instance.QuestManager.CheckQuest(QuestManager.QuestCheckType.CHECK_MAIN, (bRefresh, iQuest, iStep) => bEnded = true);
+		QuestPanel kPanel = Singleton<GameManager>.instance.UIManager.GetPanel(UI_PANEL.QUEST_PANEL).GetComponent<QuestPanel>();
+		Assert.Equal("Enter the forest from the battle map.", kPanel.RightTextLabel.text);
+		kPanel.SelectSkip();
+		Pump(() => bEnded);
+		Assert.Equal(3, Singleton<GameManager>.instance.NetdataManager.GetQuest().idx);
+		Assert.Null(Singleton<GameManager>.instance.UIManager.GetPanel(UI_PANEL.QUEST_PANEL));
+	}
 }

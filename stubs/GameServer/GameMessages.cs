@@ -130,6 +130,13 @@ namespace GameServer
 			}
 		}
 
+		// No friends: the friend data's packet list is sent empty, as the client reads it.
+		public void EFFriendTData(LD.EFFriendTData.Req req, LD.EFFriendTData.Ack ack)
+		{
+			ack.version = req.version;
+			ack._packet = new List<string>();
+		}
+
 		public void EFHeartBeat(LD.EFHeartBeat.Req req, LD.EFHeartBeat.Ack ack)
 		{
 			ack.serverTime = DateTime.Now;

@@ -44,6 +44,7 @@ namespace Player
 			NetworkMessenger.LocalServerAddress = Setting("server", "127.0.0.1");
 			NetworkMessenger.LocalServerPort = Setting("port", "8030");
 
+			Resources.Folder = Path.GetFullPath(Setting("resources", "001_LD/src/Resources"));
 			string strMap = Setting("resource_map", "001_LD/data/resource_map.txt");
 			if (File.Exists(strMap)) Prefabs.ReadResourceMap(File.ReadAllLines(strMap));
 			else Print("no resource map at " + Path.GetFullPath(strMap));

@@ -241,6 +241,7 @@ namespace UnityEngine
 				child.transform.SetParent(c.transform, false);
 				Object v = child;
 				if (et != typeof(GameObject)) { v = child.AddComponent(et); if (et.Assembly != typeof(Object).Assembly) Fill((Component)v, ltChain); }
+				if (v is Renderer) ((Renderer)v).sharedMaterial = new Material((Shader)null) { name = f.Name };	// a prefab's renderer has its material
 				if (ft.IsArray) { Array a = Array.CreateInstance(et, 1); a.SetValue(v, 0); f.SetValue(c, a); }
 				else if (ft != et) { IList l = (IList)Activator.CreateInstance(ft); l.Add(v); f.SetValue(c, l); }
 				else f.SetValue(c, v);
