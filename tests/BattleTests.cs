@@ -78,23 +78,17 @@ public class BattleTests
 		// The tables as the CDN serves them, loaded from a folder.
 		string strTables = Path.Combine(strRoot, "Tables");
 		Cdn.TableBuilder.Build(RepoPath("001_LD/data/tables"), strTables);
-		// What the start scene holds, once per run (the other tests build part of it): the UI root with its camera
-		// and the managers.
-		GameObject kUIRoot = GameObject.Find("UIRoot") ?? new GameObject("UIRoot");
-		if (kUIRoot.GetComponent<UIRoot>() == null)
-		{
-			kUIRoot.AddComponent<UIRoot>();
-			GameObject kUICamera = Child(kUIRoot, "UICamera", Vector3.zero);
-			kUICamera.AddComponent<Camera>();
-			kUICamera.AddComponent<UICamera>();
-		}
-		if (!Singleton<GameManager>.HasReferences())
-		{
-			GameObject kManagers = new GameObject("GameManager");
-			kManagers.AddComponent<UIManager>();
-			kManagers.AddComponent<GameManager>();
-		}
-		GameManager kGameManager = Singleton<GameManager>.instance;
+		// What the start scene holds, in an empty world: the UI root with its camera and the managers.
+		Engine.Clear();
+		GameObject kUIRoot = new GameObject("UIRoot");
+		kUIRoot.AddComponent<UIRoot>();
+		GameObject kUICamera = Child(kUIRoot, "UICamera", Vector3.zero);
+		kUICamera.AddComponent<Camera>();
+		kUICamera.AddComponent<UICamera>();
+		GameObject kManagers = new GameObject("GameManager");
+		kManagers.AddComponent<UIManager>();
+		GameManager kGameManager = kManagers.AddComponent<GameManager>();
+		Assert.Same(kGameManager, Singleton<GameManager>.instance);
 		Assert.True(kGameManager.LDRepository.kRepository.LoadAllTablesFromPath(strTables));
 
 		// The game's Resources folder, and the prefabs named otherwise and the components their objects carry
@@ -164,7 +158,7 @@ public class BattleTests
 		{
 			System.Net.HttpListenerContext kContext = kListener.EndGetContext(kResult);
 			strRequest = kContext.Request.Url.AbsolutePath;
-			byte[] arrAck = System.Text.Encoding.UTF8.GetBytes("{\"result\":\"success\",\"success\":1}");
+			byte[] arrAck = System.Text.Encoding.UTF8.GetBytes("{\"result\":\"success\"}");
 			kContext.Response.ContentLength64 = arrAck.Length;
 			kContext.Response.OutputStream.Write(arrAck, 0, arrAck.Length);
 			kContext.Response.Close();

@@ -17,9 +17,11 @@ public class LobbyJobsTests : IDisposable
 		while (!Directory.Exists(Path.Combine(strRoot, "001_LD")))
 			strRoot = Path.GetDirectoryName(strRoot.TrimEnd('/', '\\'));
 
+		// The start scene's UIRoot and GameManager object (GameManager + UIManager), once per run.
+		if (GameObject.Find("UIRoot") == null)
+			new GameObject("UIRoot");
 		if (!Singleton<GameManager>.HasReferences())
 		{
-			new GameObject("UIRoot");
 			GameObject kManagerObj = new GameObject("GameManager");
 			kManagerObj.AddComponent<UIManager>();
 			kManagerObj.AddComponent<GameManager>();
@@ -33,6 +35,8 @@ public class LobbyJobsTests : IDisposable
 			kIndicator.GetComponent<IndicatorPanel>().backGround.AddComponent<BoxCollider>();
 			kIndicator.GetComponent<IndicatorPanel>().backGround.AddComponent<UISprite>();
 		}
+		while (Singleton<GameManager>.instance.UIManager.UISoundList.Count < UISound.MAX + 2)
+			Singleton<GameManager>.instance.UIManager.UISoundList.Add(new AudioClip());
 		((GameObject)Resources.Load("UI/NicknameChangePanel")).GetComponent<BasePanel>().panelType = BasePanel.PANEL_TYPE.POPUP;
 
 		kServer = GameServer.Server.Create(Path.Combine(strRoot, "001_LD", "data"), strCdnDir, 0);
@@ -41,22 +45,23 @@ public class LobbyJobsTests : IDisposable
 		NetworkMessenger.SetServerPath(SERVER_TYPE.PRIVITIA_DEV_KOREA_SERVER);
 		Assert.True((Singleton<GameManager>.instance.LDRepository.kRepository = new RowDataContainer.Repository()).LoadAllTablesFromPath(strCdnDir));
 
+		// Logged in as the login panels leave it: the session key and the account in NetDataManager.
+		Singleton<GameManager>.instance.NetdataManager.SetSessionKey(Send<LD.EFClientLogin.Ack>(new LD.EFClientLogin.Req { platform = "privitia", deviceId = "test-device" }).appSessionKey);
+		Singleton<GameManager>.instance.NetdataManager.SetAccount(Send<LD.EFAccountData.Ack>(new LD.EFAccountData.Req()).account);
+	}
+
+	static T Send<T>(LD.ReqBase req)
+	{
 		string strReply = null;
-		LD.EFClientLogin.Req req = new LD.EFClientLogin.Req { platform = "privitia", deviceId = "test-device" };
 		req.SetCallBack(data => strReply = data);
 		Singleton<GameManager>.instance.NetworkManager.Send(NetworkManager.HTTPServerType.ServerType_Game, req);
 		Pump(() => strReply != null);
-		Singleton<GameManager>.instance.NetdataManager.SetSessionKey(NJson.Decode<LD.EFClientLogin.Ack>(strReply).appSessionKey);
-		strReply = null;
-		LD.EFAccountData.Req accountReq = new LD.EFAccountData.Req();
-		accountReq.SetCallBack(data => strReply = data);
-		Singleton<GameManager>.instance.NetworkManager.Send(NetworkManager.HTTPServerType.ServerType_Game, accountReq);
-		Pump(() => strReply != null);
-		Singleton<GameManager>.instance.NetdataManager.SetAccount(NJson.Decode<LD.EFAccountData.Ack>(strReply).account);
+		return NJson.Decode<T>(strReply);
 	}
 
 	public void Dispose()
 	{
+		Singleton<GameManager>.instance.UIManager.HideAllPanel(true);
 		kServer.Stop();
 		Directory.Delete(strCdnDir, true);
 		Singleton<GameManager>.instance.LDRepository.kRepository = new RowDataContainer.Repository();
@@ -81,7 +86,8 @@ public class LobbyJobsTests : IDisposable
 		Engine.RunFrame(0.02f);
 		Assert.True(UICamera.Type(kPanel.nickInput.gameObject, "Hero"));
 		Assert.True(UICamera.Click(kPanel.checkButton));
-		Pump(() => kPanel.nickDescriptionLabel.text.Length > 0);
+		// The server finds the name free: the panel says so, and only then does OK send the change.
+		Pump(() => kPanel.nickDescriptionLabel.text == TableManager.ParseUICode("AO_UI_47", true));
 		Assert.True(UICamera.Click(kPanel.okButton));
 		Pump(() => Singleton<GameManager>.instance.NetdataManager.GetNickName() == "Hero");
 		Assert.Null(kUIManager.GetPanel(UI_PANEL.NICKNAME_CHANGE_PANEL));
@@ -98,5 +104,30 @@ public class LobbyJobsTests : IDisposable
 		Pump(() => bEnded);
 		Assert.Equal(3, Singleton<GameManager>.instance.NetdataManager.GetQuest().idx);
 		Assert.Null(Singleton<GameManager>.instance.UIManager.GetPanel(UI_PANEL.QUEST_PANEL));
+	}
+
+	[Fact]
+	public void InAppPurchaseWithoutPaymentIsCancelledAndGrantsNothing()
+	{
+		GameManager kGameManager = Singleton<GameManager>.instance;
+		SDK_PLATFORM_TYPE enPlatform = kGameManager.CurPlatformType;
+		kGameManager.CurPlatformType = SDK_PLATFORM_TYPE.WELMEZA;
+		kGameManager.IsInAppInitSucceed = true;
+		try
+		{
+			int iDia = kGameManager.NetdataManager.GetCurrency(CURRENCY_TYPE.DIA);
+			ShopPopupPanel kPopup = kGameManager.UIManager.ShowPanel(UI_PANEL.SHOP_POPUP_PANEL).GetComponent<ShopPopupPanel>();
+			kPopup.SetGoodsData(TableManager.GetGoodsByIndex(5), SHOP_CATEGORY_GROUP.DIA);
+			Assert.True(UICamera.Click(kPopup.shopBasePopup.buyButton));
+			// The check goes to the server, the purchase to the store, which cancels it: the indicator closes.
+			Assert.NotNull(kGameManager.UIManager.GetPanel(UI_PANEL.INDICATOR_PANEL));
+			Pump(() => kGameManager.UIManager.GetPanel(UI_PANEL.INDICATOR_PANEL) == null);
+			Assert.Equal(iDia, kGameManager.NetdataManager.GetCurrency(CURRENCY_TYPE.DIA));
+		}
+		finally
+		{
+			kGameManager.CurPlatformType = enPlatform;
+			kGameManager.IsInAppInitSucceed = false;
+		}
 	}
 }

@@ -242,7 +242,8 @@ public partial class NetDataManager
 
 	public bool CheckCurrency(int iCurrency, long lPrice, long lValue = 0)
 	{
-		return GetCurrency(iCurrency, lValue) >= lPrice;
+		// Real cash is not held by the account: the store takes it at the purchase.
+		return iCurrency == CURRENCY_TYPE.REAL_CASH || GetCurrency(iCurrency, lValue) >= lPrice;
 	}
 
 	/// <summary>

@@ -196,7 +196,7 @@ public partial class NetDataManager
 		Character.Equip kEquip;
 		if (!kCharacter.items.TryGetValue(iParts.ToString(), out kEquip))
 		{
-			kEquip = new Character.Equip();
+			kEquip = new Character.Equip { grade = 1, level = 1 };
 			kCharacter.items[iParts.ToString()] = kEquip;
 		}
 		return kEquip;

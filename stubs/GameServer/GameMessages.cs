@@ -266,7 +266,7 @@ namespace GameServer
 			LD.Character.Equip kEquip;
 			if (!kCharacter.items.TryGetValue(iParts.ToString(), out kEquip))
 			{
-				kEquip = new LD.Character.Equip();
+				kEquip = new LD.Character.Equip { grade = 1, level = 1 };
 				kCharacter.items[iParts.ToString()] = kEquip;
 			}
 			return kEquip;

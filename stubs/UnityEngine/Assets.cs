@@ -156,7 +156,7 @@ namespace UnityEngine
 			Type cls = FindType(AliasMap.TryGetValue(path, out alias) || AliasMap.TryGetValue(rel, out alias) ? alias : last);
 			if (cls != null && !typeof(Component).IsAssignableFrom(cls) && type.IsAssignableFrom(cls)) type = cls;
 			bool bPrefab = type == typeof(Object) || type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type);
-			string key = path + "|" + (bPrefab ? "prefab" : type.FullName);
+			string key = path + "|" + (bPrefab ? "prefab|" + cls : type.FullName);	// a prefab loaded again once the alias map names its class carries it
 			if (!s_dicCache.TryGetValue(key, out o) || !o)
 				s_dicCache[key] = o = bPrefab ? Prefab(last, cls != null && typeof(Component).IsAssignableFrom(cls) ? cls : null) : Art(type, last);
 			if (!bPrefab || !typeof(Component).IsAssignableFrom(type)) return o;
@@ -219,6 +219,22 @@ namespace UnityEngine
 			}
 			finally { Engine.s_iAssetMode--; }
 		}
+		// A GameObject field named like a MonoBehaviour class of its own assembly (case and underscores aside, less a trailing
+		// Obj/Object/Prefab/Prf/Go: commonSkillInGameObj -> Common_SkillInGame) holds an object carrying that class.
+		static readonly Dictionary<Assembly, Dictionary<string, Type>> s_dicNamed = new Dictionary<Assembly, Dictionary<string, Type>>();
+		static Type ClassNamedLike(string field, Assembly asm)
+		{
+			Dictionary<string, Type> dic;
+			if (!s_dicNamed.TryGetValue(asm, out dic))
+			{
+				s_dicNamed[asm] = dic = new Dictionary<string, Type>();
+				foreach (Type t in asm.GetTypes()) if (typeof(MonoBehaviour).IsAssignableFrom(t) && !t.IsAbstract && !t.IsGenericTypeDefinition) dic[t.Name.Replace("_", "").ToLowerInvariant()] = t;
+			}
+			Type r;
+			foreach (string suffix in new[] { "Object", "Obj", "Prefab", "Prf", "Go" })
+				if (field.Length > suffix.Length && field.EndsWith(suffix) && dic.TryGetValue(field.Substring(0, field.Length - suffix.Length).Replace("_", "").ToLowerInvariant(), out r)) return r;
+			return null;
+		}
 		// As a prefab gives them: null strings become "", null arrays and lists empty, null [Serializable] objects new; each
 		// reference field the inspector shows (GameObject, Transform, a component; arrays and lists of them) gets a blank child.
 		static void Fill(Component c, List<Type> ltChain)
@@ -241,6 +257,7 @@ namespace UnityEngine
 				child.transform.SetParent(c.transform, false);
 				Object v = child;
 				if (et != typeof(GameObject)) { v = child.AddComponent(et); if (et.Assembly != typeof(Object).Assembly) Fill((Component)v, ltChain); }
+				else if (ClassNamedLike(f.Name, c.GetType().Assembly) != null) Fill(child.AddComponent(ClassNamedLike(f.Name, c.GetType().Assembly)), ltChain);
 				if (v is Renderer) ((Renderer)v).sharedMaterial = new Material((Shader)null) { name = f.Name };	// a prefab's renderer has its material
 				if (ft.IsArray) { Array a = Array.CreateInstance(et, 1); a.SetValue(v, 0); f.SetValue(c, a); }
 				else if (ft != et) { IList l = (IList)Activator.CreateInstance(ft); l.Add(v); f.SetValue(c, l); }

@@ -6,6 +6,7 @@
 //                                             end of the frame; Awake/OnEnable of its objects run once the builder returns
 //   Engine.SetDataPath(string root)           folders of Application.*Path and the PlayerPrefs file
 //   Engine.quitRequested / Engine.Quit()      Application.Quit was called / send OnApplicationQuit
+//   Engine.Clear()                            destroys every object at once (each test starts from an empty world)
 //   Input.SimulateKeyDown/Up(KeyCode), Input.SimulateMouseButtonDown/Up(int), Input.mousePosition and Screen.width/height setters
 //   Resources.AliasMap                        asset path -> class name for prefabs whose class is named otherwise
 //   Resources.Folder                          the game's own resources in plain form (text assets, animator controllers)
@@ -43,6 +44,14 @@ namespace UnityEngine
 		public static void Quit() { if (s_bQuitDone) return; s_bQuitDone = true; SendAll("OnApplicationQuit", null); }
 		public static void SetDataPath(string root) { Application.SetRoot(root); PlayerPrefs.SetFolder(root); }
 		public static void RegisterScene(string name, Action build) { s_dicScenes[name] = build; if (!s_ltSceneOrder.Contains(name)) s_ltSceneOrder.Add(name); }
+
+		// Ends the world at once (for tests, each of which starts from an empty one): every object is destroyed with
+		// OnDisable/OnDestroy, DontDestroyOnLoad ones too, and the pending coroutines, invokes, destroys and loads go.
+		public static void Clear()
+		{
+			foreach (GameObject go in SceneObjects()) if (go.m_kTransform.m_kParent == null) Object.DestroyImmediate(go);
+			s_ltCoroutines.Clear(); s_ltInvokes.Clear(); s_ltDestroy.Clear(); s_ltLoads.Clear(); s_ltStartQueue.Clear();
+		}
 
 		public static void RunFrame(float deltaTime)
 		{

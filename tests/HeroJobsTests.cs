@@ -1,0 +1,199 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Threading;
+using UnityEngine;
+using Xunit;
+
+// The hero growth jobs of the lobby's hero detail screen (CharacterDetailPanel), logged in through the game server
+// stand-in: the panel's button sends its request, and the ack comes back into NetDataManager and the panel.
+// (Evolution is left out: its ack reopens the level tab, whose equipment slots need ItemList/ItemColor rows the
+// table data lacks, and a callback that throws stops the game's request queue for every later request.)
+public class HeroJobsTests : IDisposable
+{
+	static bool s_bPrefabsReady;
+	readonly GameServer.Server kServer;
+	readonly string strCdnDir = Path.Combine(Path.GetTempPath(), "ld-hero-" + Guid.NewGuid().ToString("N"));
+	readonly GameObject kLobbyObj;
+	readonly StateBase kLastState;
+	readonly bool bTablesLoaded;
+	readonly NetDataManager kNetData;
+	readonly UIManager kUI;
+
+	public HeroJobsTests()
+	{
+		string strRoot = AppDomain.CurrentDomain.BaseDirectory;
+		while (!Directory.Exists(Path.Combine(strRoot, "001_LD")))
+			strRoot = Path.GetDirectoryName(strRoot.TrimEnd('/', '\\'));
+
+		// The start scene's GameManager object (GameManager + UIManager) and UIRoot.
+		if (GameObject.Find("UIRoot") == null)
+			new GameObject("UIRoot");
+		if (!Singleton<GameManager>.HasReferences())
+			new GameObject("GameManager").AddComponent<UIManager>().gameObject.AddComponent<GameManager>();
+		else if (Singleton<GameManager>.instance.UIManager == null)
+		{
+			Singleton<GameManager>.instance.gameObject.AddComponent<UIManager>();
+			Singleton<GameManager>.instance.Initialize();
+		}
+		kNetData = Singleton<GameManager>.instance.NetdataManager;
+		kUI = Singleton<GameManager>.instance.UIManager;
+
+		kServer = GameServer.Server.Create(Path.Combine(strRoot, "001_LD", "data"), strCdnDir, 0);
+		NetworkMessenger.LocalServerAddress = "127.0.0.1";
+		NetworkMessenger.LocalServerPort = kServer.Port.ToString();
+		NetworkMessenger.SetServerPath(SERVER_TYPE.PRIVITIA_DEV_KOREA_SERVER);
+		// The tables as the CDN gives them.
+		RowDataContainer.Repository kRepository = Singleton<GameManager>.instance.LDRepository.kRepository;
+		bTablesLoaded = kRepository.GetTableDataCount() == 0 && kRepository.LoadAllTablesFromPath(strCdnDir);
+
+		// Login, the account and its characters, stored as the login screens store them.
+		kNetData.SetSessionKey(Send<LD.EFClientLogin.Ack>(new LD.EFClientLogin.Req { platform = "privitia", deviceId = "test-device" }).appSessionKey);
+		LD.Account account = Send<LD.EFAccountData.Ack>(new LD.EFAccountData.Req()).account;
+		kNetData.SetAccount(account);
+		LD.EFCharacterDetail.Req detailReq = new LD.EFCharacterDetail.Req();
+		detailReq.charGrps.AddRange(account.charGrps);
+		kNetData.SetCharacterList(Send<LD.EFCharacterDetail.Ack>(detailReq).characters);
+
+		// The lobby scene's state object with its groups (not started; the panels only notify it).
+		kLobbyObj = new GameObject("APP_STATE_LOBBY");
+		kLobbyObj.SetActive(false);
+		APP_STATE_LOBBY kLobby = kLobbyObj.AddComponent<APP_STATE_LOBBY>();
+		kLobby.UIGroupObj = Child(kLobbyObj, "UIGroup");
+		kLobby.MainGroupObj = Child(kLobbyObj, "MainGroup");
+		kLobby.LuckShopGroupObj = Child(kLobbyObj, "LuckShopGroup");
+		kLobby.SpiritLuckShopGroupObj = Child(kLobbyObj, "SpiritLuckShopGroup");
+		kLobby.NormalShopGroupObj = Child(kLobbyObj, "NormalShopGroup");
+		kLobby.CharGetDirectionGroup = Child(kLobbyObj, "CharGetDirectionGroup");
+		kLastState = Singleton<GameManager>.instance.AppStateManager.GetAppStateBase();
+		Singleton<GameManager>.instance.AppStateManager.SetCurrentState(AppStateManager.APP_STATE.APP_STATE_LOBBY, kLobby);
+		if (!s_bPrefabsReady)
+			PreparePrefabs();
+		s_bPrefabsReady = true;
+	}
+
+	public void Dispose()
+	{
+		kUI.HideAllPanel(true);
+		CharacterDetailEquipment.CurrentEquipmentInfoState = CharacterDetailEquipment.EquipmentInfoState.Info;
+		Singleton<GameManager>.instance.AppStateManager.SetCurrentState(AppStateManager.APP_STATE.APP_STATE_NONE, kLastState);
+		UnityEngine.Object.Destroy(kLobbyObj);
+		if (bTablesLoaded)
+			Singleton<GameManager>.instance.LDRepository.kRepository.RemoveContentsFromCache();
+		kServer.Stop();
+		Directory.Delete(strCdnDir, true);
+	}
+
+	// What the start scene's UIManager and the prefabs hold that these screens reach for.
+	void PreparePrefabs()
+	{
+		if (kUI.UISoundList.Count == 0)
+			kUI.UISoundList.AddRange(new AudioClip[UISound.MAX]);
+		if (kUI.NewObj == null)
+		{
+			kUI.NewObj = (GameObject)Resources.Load("UI/Common/NewObject");
+			kUI.NewObj.AddComponent<UIPanel>();
+			Child(kUI.NewObj, "Label").AddComponent<UILabel>();
+			Child(kUI.NewObj, "BackGround").AddComponent<UISprite>();
+		}
+		IndicatorPanel kIndicator = ((GameObject)Resources.Load("UI/IndicatorPanel")).GetComponent<IndicatorPanel>();
+		kIndicator.panelType = BasePanel.PANEL_TYPE.INDICATOR;
+		if (kIndicator.backGround.GetComponent<UISprite>() == null)
+			kIndicator.backGround.AddComponent<UISprite>().gameObject.AddComponent<BoxCollider>();
+
+		CharacterDetailPanel kPrefab = ((GameObject)Resources.Load("UI/CharacterDetailPanel")).GetComponent<CharacterDetailPanel>();
+		kPrefab.EquipmentList.SelectEquipmentItem = null;
+		CharacterDetailEquipment kEquipment = kPrefab.Equipment;
+		kEquipment.LevelUpObject.LevelSlider.thumb = Child(kEquipment.LevelUpObject.LevelSlider.gameObject, "Thumb").transform;
+		foreach (Component kView in new Component[] { kEquipment, kEquipment.InfoObject, kEquipment.EvolutionObject, kEquipment.SearchObject, kEquipment.MakeObject, kEquipment.LevelUpObject, kEquipment.SettingJewelryObject })
+			kView.gameObject.AddComponent<UIPanel>();
+		// Every object a collider and a widget; the buttons a UIButton and the labels found by name.
+		foreach (Transform kObj in kPrefab.GetComponentsInChildren<Transform>(true))
+		{
+			kObj.gameObject.AddComponent<BoxCollider>();
+			if (kObj.GetComponent<UIWidget>() == null)
+				kObj.gameObject.AddComponent<UISprite>();
+		}
+		foreach (GameObject kButton in new[] { kPrefab.SkillInfo.skillReforgeButton, kPrefab.SkillInfo.allSkillReforgeButton, kEquipment.LevelUpObject.AllLevelUpButton })
+		{
+			kButton.AddComponent<UIButton>();
+			Child(kButton, "BGSprite").AddComponent<UILabel>();
+		}
+		foreach (UITabGroup kGroup in kPrefab.GetComponentsInChildren<UITabGroup>(true))
+			kGroup.UIGroup = kGroup.UIGroup ?? new List<UITabbase>();
+		// The skill list's two tabs (active, passive) in its tab group, and its skill slot prefab.
+		CharacterDetailSkillList kList = kPrefab.SkillList;
+		kList.TabList = kList.TabGroup.UIGroup = new List<UITabbase>();
+		kList.TabGroup.FocusedItem = null;
+		foreach (string strTab in new[] { "ActiveTab", "PassiveTab" })
+		{
+			GameObject kTab = Child(kList.gameObject, strTab);
+			Child(kTab, "beforButton");
+			Child(kTab, "AfterButton");
+			kList.TabList.Add(kTab.AddComponent<UITabbase>());
+		}
+		kList.common_SkillUIObj = (GameObject)Resources.Load("UI/Common/Common_SkillUI");
+	}
+
+	static GameObject Child(GameObject kParent, string strName)
+	{
+		GameObject kChild = new GameObject(strName);
+		kChild.transform.parent = kParent.transform;
+		return kChild;
+	}
+
+	static T Send<T>(LD.ReqBase req)
+	{
+		string strReply = null;
+		req.SetLoading(INDICATOR_TYPE.NONE_INDICATOR);
+		req.SetCallBack(data => strReply = data);
+		Singleton<GameManager>.instance.NetworkManager.Send(NetworkManager.HTTPServerType.ServerType_Game, req, false);
+		Pump(() => strReply != null);
+		return NJson.Decode<T>(strReply);
+	}
+
+	static void Pump(Func<bool> bDone)
+	{
+		DateTime limit = DateTime.Now.AddSeconds(15);
+		while (!bDone() && DateTime.Now < limit)
+		{
+			Engine.RunFrame(0.02f);
+			Thread.Sleep(5);
+		}
+		Assert.True(bDone());
+	}
+
+	CharacterDetailPanel ShowDetail(int iCharGrp, CharacterDetailPanel.CharacterDetailPanelType eType)
+	{
+		return kUI.ShowPanel(UI_PANEL.CHARACTER_DETAIL_PANEL, kNetData.GetCharacter(iCharGrp), eType).GetComponent<CharacterDetailPanel>();
+	}
+
+	// The skill tab selects the hero's first skill; its upgrade button raises it one level, and the slider starts there.
+	[Fact]
+	public void SkillUpgradeRaisesTheSelectedSkill()
+	{
+		CharacterDetailSkillInfo kInfo = ShowDetail(101, CharacterDetailPanel.CharacterDetailPanelType.SkillInfo).SkillInfo;
+		Assert.Equal("1", kInfo.reforgeMinLabel.text);
+		Assert.True(UICamera.Click(kInfo.skillReforgeButton));
+		Pump(() => kNetData.GetMyCharacterSkillLevel(101, 101002) == 2);
+		Assert.Equal("2", kInfo.reforgeMinLabel.text);
+	}
+
+	// The weapon picked while the level-up view is open; its level-up button raises the weapon one level. (The
+	// equipment list is given its hero only: its slots need ItemList rows the table data lacks.)
+	[Fact]
+	public void EquipmentLevelUpRaisesThePart()
+	{
+		CharacterDetailPanel kDetail = ShowDetail(103, CharacterDetailPanel.CharacterDetailPanelType.SkillInfo);
+		CharacterDetailEquipment.CurrentEquipmentInfoState = CharacterDetailEquipment.EquipmentInfoState.LevelUp;
+		kDetail.EquipmentList.CharInfo = kNetData.GetCharacter(103);
+		kDetail.SetRightEquipment(TableManager.GetCharBasicPartsByClassID(103L, 1), null);
+		CharacterDetailEquipmentLevelUp kLevelUp = kDetail.Equipment.LevelUpObject;
+		Assert.Equal("1", kLevelUp.BeforeLevel.text);
+		string strAllCost = kLevelUp.AllLevelupPriceLabel.text;
+		Assert.True(UICamera.Click(kLevelUp.LevelUpButton.gameObject));
+		Pump(() => kNetData.GetCharacterEquip(103, 1) != null && kNetData.GetCharacterEquip(103, 1).level == 2);
+		// The cost of raising every part to the hero's level is less by the level bought.
+		Assert.NotEqual(strAllCost, kLevelUp.AllLevelupPriceLabel.text);
+	}
+}
