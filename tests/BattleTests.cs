@@ -10,15 +10,6 @@ public class BattleTests
 {
 	const int iStageID = 100101;
 
-	internal static string RepoPath(string strRelative)
-	{
-		string strDir = AppDomain.CurrentDomain.BaseDirectory;
-		while (strDir != null && !File.Exists(Path.Combine(strDir, "LD.sln")))
-			strDir = Path.GetDirectoryName(strDir);
-
-		return Path.Combine(strDir, strRelative);
-	}
-
 	static GameObject Child(GameObject kParent, string strName, Vector3 vPosition)
 	{
 		GameObject kChild = new GameObject(strName);
@@ -77,45 +68,14 @@ public class BattleTests
 
 		// The tables as the CDN serves them, loaded from a folder.
 		string strTables = Path.Combine(strRoot, "Tables");
-		Cdn.TableBuilder.Build(RepoPath("001_LD/data/tables"), strTables);
-		// What the start scene holds, in an empty world: the UI root with its camera and the managers.
-		Engine.Clear();
-		GameObject kUIRoot = new GameObject("UIRoot");
-		kUIRoot.AddComponent<UIRoot>();
-		GameObject kUICamera = Child(kUIRoot, "UICamera", Vector3.zero);
-		kUICamera.AddComponent<Camera>();
-		kUICamera.AddComponent<UICamera>();
-		GameObject kManagers = new GameObject("GameManager");
-		kManagers.AddComponent<UIManager>();
-		GameManager kGameManager = kManagers.AddComponent<GameManager>();
-		Assert.Same(kGameManager, Singleton<GameManager>.instance);
+		Cdn.TableBuilder.Build(World.RepoPath("001_LD/data/tables"), strTables);
+		GameManager kGameManager = World.Start();
 		Assert.True(kGameManager.LDRepository.kRepository.LoadAllTablesFromPath(strTables));
 
-		// The game's Resources folder, and the prefabs named otherwise and the components their objects carry
-		// (resource_map.txt "path<TAB>Class" and "path<TAB>field+Component,..." lines), as the start gives them.
-		Resources.Folder = RepoPath("001_LD/src/Resources");
-		foreach (string strLine in File.ReadAllLines(RepoPath("001_LD/data/resource_map.txt")))
-		{
-			string[] arrFields = strLine.Split('\t');
-			if (arrFields.Length != 2 || strLine.StartsWith("#") || arrFields[1].IndexOfAny(new[] { '=', '/' }) >= 0)
-				continue;
-
-			string[] arrComponents = arrFields[1].Split('+');
-			if (arrComponents.Length == 1)
-			{
-				Resources.AliasMap[arrFields[0]] = arrFields[1];
-				continue;
-			}
-
-			foreach (MonoBehaviour kBehaviour in ((GameObject)Resources.Load(arrFields[0])).GetComponents<MonoBehaviour>())
-			{
-				object kValue = kBehaviour.GetType().GetField(arrComponents[0]) != null ? kBehaviour.GetType().GetField(arrComponents[0]).GetValue(kBehaviour) : null;
-				GameObject kTarget = kValue is Component ? ((Component)kValue).gameObject : kValue as GameObject;
-				foreach (string strType in arrComponents[1].Split(','))
-					if (kTarget != null)
-						kTarget.AddComponent(Type.GetType(strType + ", Assembly-CSharp") ?? Type.GetType(strType + ", Plugins") ?? Type.GetType("UnityEngine." + strType + ", UnityEngine"));
-			}
-		}
+		// The game's Resources folder and the resource map (prefabs named otherwise, what their objects carry), as the
+		// start gives them.
+		Resources.Folder = World.RepoPath("001_LD/src/Resources");
+		Player.Prefabs.ReadResourceMap(File.ReadAllLines(World.RepoPath("001_LD/data/resource_map.txt")));
 
 		// What the map cannot say of the character prefabs: LDControlState_Attack takes the attack entry of their clip
 		// overrides (its clip list empty: the controller's Attack clip plays).

@@ -8,15 +8,7 @@ public class FrameworkTests
 	[Fact]
 	public void BackClickReopensThePreviousPageWithItsData()
 	{
-		// The start scene's GameManager object (GameManager + UIManager) and UIRoot, once per run.
-		if (!Singleton<GameManager>.HasReferences())
-		{
-			new GameObject("UIRoot");
-			GameObject kManagerObj = new GameObject("GameManager");
-			kManagerObj.AddComponent<UIManager>();
-			kManagerObj.AddComponent<GameManager>();
-		}
-
+		World.Start();
 		UIManager kUIManager = Singleton<GameManager>.instance.UIManager;
 		kUIManager.pagePanelStack.Clear();
 

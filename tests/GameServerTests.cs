@@ -14,23 +14,8 @@ public class GameServerTests : IDisposable
 
 	public GameServerTests()
 	{
-		string strRoot = AppDomain.CurrentDomain.BaseDirectory;
-		while (!Directory.Exists(Path.Combine(strRoot, "001_LD")))
-			strRoot = Path.GetDirectoryName(strRoot.TrimEnd('/', '\\'));
-
-		// The start scene's GameManager object (GameManager + UIManager) and UIRoot, once per run.
-		if (!Singleton<GameManager>.HasReferences())
-		{
-			new GameObject("UIRoot");
-			GameObject kManagerObj = new GameObject("GameManager");
-			kManagerObj.AddComponent<UIManager>();
-			kManagerObj.AddComponent<GameManager>();
-		}
-
-		kServer = GameServer.Server.Create(Path.Combine(strRoot, "001_LD", "data"), strCdnDir, 0);
-		NetworkMessenger.LocalServerAddress = "127.0.0.1";
-		NetworkMessenger.LocalServerPort = kServer.Port.ToString();
-		NetworkMessenger.SetServerPath(SERVER_TYPE.PRIVITIA_DEV_KOREA_SERVER);
+		World.Start();
+		kServer = World.Serve(strCdnDir);
 	}
 
 	public void Dispose()
@@ -39,30 +24,9 @@ public class GameServerTests : IDisposable
 		Directory.Delete(strCdnDir, true);
 	}
 
-	static T Send<T>(LD.ReqBase req, bool bEncrypt = false)
-	{
-		string strReply = null;
-		req.SetLoading(INDICATOR_TYPE.NONE_INDICATOR);
-		req.SetCallBack(data => strReply = data);
-		Singleton<GameManager>.instance.NetworkManager.Send(NetworkManager.HTTPServerType.ServerType_Game, req, bEncrypt);
-		Pump(() => strReply != null);
-		return NJson.Decode<T>(strReply);
-	}
-
-	static void Pump(Func<bool> bDone)
-	{
-		DateTime limit = DateTime.Now.AddSeconds(15);
-		while (!bDone() && DateTime.Now < limit)
-		{
-			Engine.RunFrame(0.02f);
-			Thread.Sleep(5);
-		}
-		Assert.True(bDone());
-	}
-
 	static LD.EFClientLogin.Ack ClientLogin()
 	{
-		LD.EFClientLogin.Ack ack = Send<LD.EFClientLogin.Ack>(new LD.EFClientLogin.Req { platform = "privitia", deviceId = "test-device" });
+		LD.EFClientLogin.Ack ack = World.Send<LD.EFClientLogin.Ack>(new LD.EFClientLogin.Req { platform = "privitia", deviceId = "test-device" });
 		Singleton<GameManager>.instance.NetdataManager.SetSessionKey(ack.appSessionKey);
 		return ack;
 	}
@@ -75,16 +39,16 @@ public class GameServerTests : IDisposable
 		Assert.False(string.IsNullOrEmpty(loginAck.appSessionKey));
 		Assert.Equal(1L, loginAck.dataVersion);
 
-		Assert.NotEqual(default(DateTime), Send<LD.EFUserLogin.Ack>(new LD.EFUserLogin.Req { userKey = "test-device" }).serverTime);
-		Assert.Equal("success", Send<LD.EFUserServerListIn.Ack>(new LD.EFUserServerListIn.Req { serverGroup = 1 }).result);
+		Assert.NotEqual(default(DateTime), World.Send<LD.EFUserLogin.Ack>(new LD.EFUserLogin.Req { userKey = "test-device" }).serverTime);
+		Assert.Equal("success", World.Send<LD.EFUserServerListIn.Ack>(new LD.EFUserServerListIn.Req { serverGroup = 1 }).result);
 
-		LD.Account account = Send<LD.EFAccountData.Ack>(new LD.EFAccountData.Req()).account;
+		LD.Account account = World.Send<LD.EFAccountData.Ack>(new LD.EFAccountData.Req()).account;
 		Assert.False(string.IsNullOrEmpty(account.nick));
 		Assert.True(account.lastQuestIdx > 1 && account.quest.idx > 1 && account.quest.value1 > 1);
 
 		LD.EFCharacterDetail.Req detailReq = new LD.EFCharacterDetail.Req();
 		detailReq.charGrps.AddRange(account.charGrps);
-		LD.EFCharacterDetail.Ack detailAck = Send<LD.EFCharacterDetail.Ack>(detailReq);
+		LD.EFCharacterDetail.Ack detailAck = World.Send<LD.EFCharacterDetail.Ack>(detailReq);
 		Assert.Equal(account.charGrps.Count, detailAck.characters.Count);
 		foreach (int iCharGrp in account.charGrps)
 			Assert.Equal(iCharGrp, detailAck.characters[iCharGrp.ToString()].charGrp);
@@ -94,8 +58,8 @@ public class GameServerTests : IDisposable
 	public void EncryptedNickUpdateIsKeptByTheAccount()
 	{
 		ClientLogin();
-		Assert.Equal("Renamed", Send<LD.EFNickUpdate.Ack>(new LD.EFNickUpdate.Req { nick = "Renamed" }, true).nick);
-		Assert.Equal("Renamed", Send<LD.EFAccountData.Ack>(new LD.EFAccountData.Req()).account.nick);
+		Assert.Equal("Renamed", World.Send<LD.EFNickUpdate.Ack>(new LD.EFNickUpdate.Req { nick = "Renamed" }, true).nick);
+		Assert.Equal("Renamed", World.Send<LD.EFAccountData.Ack>(new LD.EFAccountData.Req()).account.nick);
 	}
 
 	[Fact]
@@ -104,10 +68,10 @@ public class GameServerTests : IDisposable
 		ClientLogin();
 		ChatManager chat = Singleton<GameManager>.instance.ChatManager;
 		// ConnectChannel asks EFGetChannelIdx first (with a loading indicator, which needs the UI).
-		chat.SendEFChangeChannel(Send<LD.EFGetChannelIdx.Ack>(new LD.EFGetChannelIdx.Req()).idx);
-		Pump(() => chat.ChannelID == 1);
+		chat.SendEFChangeChannel(World.Send<LD.EFGetChannelIdx.Ack>(new LD.EFGetChannelIdx.Req()).idx);
+		World.Pump(() => chat.ChannelID == 1);
 
 		chat.SendEFChannelMessage("hello", LD.EFChannelMessage.Req.CHANNELTYPE.NORMAL);
-		Pump(() => chat.messageNormalList.Exists(m => m is LD.EFChannelMsgRecv && ((LD.EFChannelMsgRecv)m).msg == "hello"));
+		World.Pump(() => chat.messageNormalList.Exists(m => m is LD.EFChannelMsgRecv && ((LD.EFChannelMsgRecv)m).msg == "hello"));
 	}
 }

@@ -11,7 +11,6 @@ using Xunit;
 // table data lacks, and a callback that throws stops the game's request queue for every later request.)
 public class HeroJobsTests : IDisposable
 {
-	static bool s_bPrefabsReady;
 	readonly GameServer.Server kServer;
 	readonly string strCdnDir = Path.Combine(Path.GetTempPath(), "ld-hero-" + Guid.NewGuid().ToString("N"));
 	readonly GameObject kLobbyObj;
@@ -22,38 +21,22 @@ public class HeroJobsTests : IDisposable
 
 	public HeroJobsTests()
 	{
-		string strRoot = AppDomain.CurrentDomain.BaseDirectory;
-		while (!Directory.Exists(Path.Combine(strRoot, "001_LD")))
-			strRoot = Path.GetDirectoryName(strRoot.TrimEnd('/', '\\'));
-
-		// The start scene's GameManager object (GameManager + UIManager) and UIRoot.
-		if (GameObject.Find("UIRoot") == null)
-			new GameObject("UIRoot");
-		if (!Singleton<GameManager>.HasReferences())
-			new GameObject("GameManager").AddComponent<UIManager>().gameObject.AddComponent<GameManager>();
-		else if (Singleton<GameManager>.instance.UIManager == null)
-		{
-			Singleton<GameManager>.instance.gameObject.AddComponent<UIManager>();
-			Singleton<GameManager>.instance.Initialize();
-		}
+		World.Start();
 		kNetData = Singleton<GameManager>.instance.NetdataManager;
 		kUI = Singleton<GameManager>.instance.UIManager;
 
-		kServer = GameServer.Server.Create(Path.Combine(strRoot, "001_LD", "data"), strCdnDir, 0);
-		NetworkMessenger.LocalServerAddress = "127.0.0.1";
-		NetworkMessenger.LocalServerPort = kServer.Port.ToString();
-		NetworkMessenger.SetServerPath(SERVER_TYPE.PRIVITIA_DEV_KOREA_SERVER);
+		kServer = World.Serve(strCdnDir);
 		// The tables as the CDN gives them.
 		RowDataContainer.Repository kRepository = Singleton<GameManager>.instance.LDRepository.kRepository;
 		bTablesLoaded = kRepository.GetTableDataCount() == 0 && kRepository.LoadAllTablesFromPath(strCdnDir);
 
 		// Login, the account and its characters, stored as the login screens store them.
-		kNetData.SetSessionKey(Send<LD.EFClientLogin.Ack>(new LD.EFClientLogin.Req { platform = "privitia", deviceId = "test-device" }).appSessionKey);
-		LD.Account account = Send<LD.EFAccountData.Ack>(new LD.EFAccountData.Req()).account;
+		kNetData.SetSessionKey(World.Send<LD.EFClientLogin.Ack>(new LD.EFClientLogin.Req { platform = "privitia", deviceId = "test-device" }).appSessionKey);
+		LD.Account account = World.Send<LD.EFAccountData.Ack>(new LD.EFAccountData.Req()).account;
 		kNetData.SetAccount(account);
 		LD.EFCharacterDetail.Req detailReq = new LD.EFCharacterDetail.Req();
 		detailReq.charGrps.AddRange(account.charGrps);
-		kNetData.SetCharacterList(Send<LD.EFCharacterDetail.Ack>(detailReq).characters);
+		kNetData.SetCharacterList(World.Send<LD.EFCharacterDetail.Ack>(detailReq).characters);
 
 		// The lobby scene's state object with its groups (not started; the panels only notify it).
 		kLobbyObj = new GameObject("APP_STATE_LOBBY");
@@ -67,9 +50,7 @@ public class HeroJobsTests : IDisposable
 		kLobby.CharGetDirectionGroup = Child(kLobbyObj, "CharGetDirectionGroup");
 		kLastState = Singleton<GameManager>.instance.AppStateManager.GetAppStateBase();
 		Singleton<GameManager>.instance.AppStateManager.SetCurrentState(AppStateManager.APP_STATE.APP_STATE_LOBBY, kLobby);
-		if (!s_bPrefabsReady)
-			PreparePrefabs();
-		s_bPrefabsReady = true;
+		PreparePrefabs();
 	}
 
 	public void Dispose()
@@ -142,27 +123,6 @@ public class HeroJobsTests : IDisposable
 		return kChild;
 	}
 
-	static T Send<T>(LD.ReqBase req)
-	{
-		string strReply = null;
-		req.SetLoading(INDICATOR_TYPE.NONE_INDICATOR);
-		req.SetCallBack(data => strReply = data);
-		Singleton<GameManager>.instance.NetworkManager.Send(NetworkManager.HTTPServerType.ServerType_Game, req, false);
-		Pump(() => strReply != null);
-		return NJson.Decode<T>(strReply);
-	}
-
-	static void Pump(Func<bool> bDone)
-	{
-		DateTime limit = DateTime.Now.AddSeconds(15);
-		while (!bDone() && DateTime.Now < limit)
-		{
-			Engine.RunFrame(0.02f);
-			Thread.Sleep(5);
-		}
-		Assert.True(bDone());
-	}
-
 	CharacterDetailPanel ShowDetail(int iCharGrp, CharacterDetailPanel.CharacterDetailPanelType eType)
 	{
 		return kUI.ShowPanel(UI_PANEL.CHARACTER_DETAIL_PANEL, kNetData.GetCharacter(iCharGrp), eType).GetComponent<CharacterDetailPanel>();
@@ -175,7 +135,7 @@ public class HeroJobsTests : IDisposable
 		CharacterDetailSkillInfo kInfo = ShowDetail(101, CharacterDetailPanel.CharacterDetailPanelType.SkillInfo).SkillInfo;
 		Assert.Equal("1", kInfo.reforgeMinLabel.text);
 		Assert.True(UICamera.Click(kInfo.skillReforgeButton));
-		Pump(() => kNetData.GetMyCharacterSkillLevel(101, 101002) == 2);
+		World.Pump(() => kNetData.GetMyCharacterSkillLevel(101, 101002) == 2);
 		Assert.Equal("2", kInfo.reforgeMinLabel.text);
 	}
 
@@ -192,7 +152,7 @@ public class HeroJobsTests : IDisposable
 		Assert.Equal("1", kLevelUp.BeforeLevel.text);
 		string strAllCost = kLevelUp.AllLevelupPriceLabel.text;
 		Assert.True(UICamera.Click(kLevelUp.LevelUpButton.gameObject));
-		Pump(() => kNetData.GetCharacterEquip(103, 1) != null && kNetData.GetCharacterEquip(103, 1).level == 2);
+		World.Pump(() => kNetData.GetCharacterEquip(103, 1) != null && kNetData.GetCharacterEquip(103, 1).level == 2);
 		// The cost of raising every part to the hero's level is less by the level bought.
 		Assert.NotEqual(strAllCost, kLevelUp.AllLevelupPriceLabel.text);
 	}

@@ -13,19 +13,7 @@ public class LobbyJobsTests : IDisposable
 
 	public LobbyJobsTests()
 	{
-		string strRoot = AppDomain.CurrentDomain.BaseDirectory;
-		while (!Directory.Exists(Path.Combine(strRoot, "001_LD")))
-			strRoot = Path.GetDirectoryName(strRoot.TrimEnd('/', '\\'));
-
-		// The start scene's UIRoot and GameManager object (GameManager + UIManager), once per run.
-		if (GameObject.Find("UIRoot") == null)
-			new GameObject("UIRoot");
-		if (!Singleton<GameManager>.HasReferences())
-		{
-			GameObject kManagerObj = new GameObject("GameManager");
-			kManagerObj.AddComponent<UIManager>();
-			kManagerObj.AddComponent<GameManager>();
-		}
+		World.Start();
 
 		// What the start's resource map gives the prefabs these panels open.
 		GameObject kIndicator = (GameObject)Resources.Load("UI/IndicatorPanel");
@@ -39,24 +27,12 @@ public class LobbyJobsTests : IDisposable
 			Singleton<GameManager>.instance.UIManager.UISoundList.Add(new AudioClip());
 		((GameObject)Resources.Load("UI/NicknameChangePanel")).GetComponent<BasePanel>().panelType = BasePanel.PANEL_TYPE.POPUP;
 
-		kServer = GameServer.Server.Create(Path.Combine(strRoot, "001_LD", "data"), strCdnDir, 0);
-		NetworkMessenger.LocalServerAddress = "127.0.0.1";
-		NetworkMessenger.LocalServerPort = kServer.Port.ToString();
-		NetworkMessenger.SetServerPath(SERVER_TYPE.PRIVITIA_DEV_KOREA_SERVER);
+		kServer = World.Serve(strCdnDir);
 		Assert.True((Singleton<GameManager>.instance.LDRepository.kRepository = new RowDataContainer.Repository()).LoadAllTablesFromPath(strCdnDir));
 
 		// Logged in as the login panels leave it: the session key and the account in NetDataManager.
-		Singleton<GameManager>.instance.NetdataManager.SetSessionKey(Send<LD.EFClientLogin.Ack>(new LD.EFClientLogin.Req { platform = "privitia", deviceId = "test-device" }).appSessionKey);
-		Singleton<GameManager>.instance.NetdataManager.SetAccount(Send<LD.EFAccountData.Ack>(new LD.EFAccountData.Req()).account);
-	}
-
-	static T Send<T>(LD.ReqBase req)
-	{
-		string strReply = null;
-		req.SetCallBack(data => strReply = data);
-		Singleton<GameManager>.instance.NetworkManager.Send(NetworkManager.HTTPServerType.ServerType_Game, req);
-		Pump(() => strReply != null);
-		return NJson.Decode<T>(strReply);
+		Singleton<GameManager>.instance.NetdataManager.SetSessionKey(World.Send<LD.EFClientLogin.Ack>(new LD.EFClientLogin.Req { platform = "privitia", deviceId = "test-device" }).appSessionKey);
+		Singleton<GameManager>.instance.NetdataManager.SetAccount(World.Send<LD.EFAccountData.Ack>(new LD.EFAccountData.Req()).account);
 	}
 
 	public void Dispose()
@@ -65,17 +41,6 @@ public class LobbyJobsTests : IDisposable
 		kServer.Stop();
 		Directory.Delete(strCdnDir, true);
 		Singleton<GameManager>.instance.LDRepository.kRepository = new RowDataContainer.Repository();
-	}
-
-	static void Pump(Func<bool> bDone)
-	{
-		DateTime limit = DateTime.Now.AddSeconds(15);
-		while (!bDone() && DateTime.Now < limit)
-		{
-			Engine.RunFrame(0.02f);
-			Thread.Sleep(5);
-		}
-		Assert.True(bDone());
 	}
 
 	[Fact]
@@ -87,9 +52,9 @@ public class LobbyJobsTests : IDisposable
 		Assert.True(UICamera.Type(kPanel.nickInput.gameObject, "Hero"));
 		Assert.True(UICamera.Click(kPanel.checkButton));
 		// The server finds the name free: the panel says so, and only then does OK send the change.
-		Pump(() => kPanel.nickDescriptionLabel.text == TableManager.ParseUICode("AO_UI_47", true));
+		World.Pump(() => kPanel.nickDescriptionLabel.text == TableManager.ParseUICode("AO_UI_47", true));
 		Assert.True(UICamera.Click(kPanel.okButton));
-		Pump(() => Singleton<GameManager>.instance.NetdataManager.GetNickName() == "Hero");
+		World.Pump(() => Singleton<GameManager>.instance.NetdataManager.GetNickName() == "Hero");
 		Assert.Null(kUIManager.GetPanel(UI_PANEL.NICKNAME_CHANGE_PANEL));
 	}
 
@@ -101,9 +66,22 @@ public class LobbyJobsTests : IDisposable
 		QuestPanel kPanel = Singleton<GameManager>.instance.UIManager.GetPanel(UI_PANEL.QUEST_PANEL).GetComponent<QuestPanel>();
 		Assert.Equal("Enter the forest from the battle map.", kPanel.RightTextLabel.text);
 		kPanel.SelectSkip();
-		Pump(() => bEnded);
+		World.Pump(() => bEnded);
 		Assert.Equal(3, Singleton<GameManager>.instance.NetdataManager.GetQuest().idx);
 		Assert.Null(Singleton<GameManager>.instance.UIManager.GetPanel(UI_PANEL.QUEST_PANEL));
+	}
+
+	[Fact]
+	public void GoodsBoughtFromTheShopPopupArePaidAndGained()
+	{
+		NetDataManager kNetData = Singleton<GameManager>.instance.NetdataManager;
+		int iGold = kNetData.GetCurrency(CURRENCY_TYPE.GOLD), iDia = kNetData.GetCurrency(CURRENCY_TYPE.DIA);
+		ShopPopupPanel kPopup = Singleton<GameManager>.instance.UIManager.ShowPanel(UI_PANEL.SHOP_POPUP_PANEL).GetComponent<ShopPopupPanel>();
+		// The gold pouch: 1000 gold for 10 diamonds.
+		kPopup.SetGoodsData(TableManager.GetGoodsByIndex(1), SHOP_CATEGORY_GROUP.RESOURCE);
+		Assert.True(UICamera.Click(kPopup.shopBasePopup.buyButton));
+		World.Pump(() => kNetData.GetCurrency(CURRENCY_TYPE.GOLD) == iGold + 1000);
+		Assert.Equal(iDia - 10, kNetData.GetCurrency(CURRENCY_TYPE.DIA));
 	}
 
 	[Fact]
@@ -121,7 +99,7 @@ public class LobbyJobsTests : IDisposable
 			Assert.True(UICamera.Click(kPopup.shopBasePopup.buyButton));
 			// The check goes to the server, the purchase to the store, which cancels it: the indicator closes.
 			Assert.NotNull(kGameManager.UIManager.GetPanel(UI_PANEL.INDICATOR_PANEL));
-			Pump(() => kGameManager.UIManager.GetPanel(UI_PANEL.INDICATOR_PANEL) == null);
+			World.Pump(() => kGameManager.UIManager.GetPanel(UI_PANEL.INDICATOR_PANEL) == null);
 			Assert.Equal(iDia, kGameManager.NetdataManager.GetCurrency(CURRENCY_TYPE.DIA));
 		}
 		finally

@@ -37,7 +37,7 @@ public class NetworkTests
 			NetworkMessenger.LocalServerAddress = "127.0.0.1";
 			NetworkMessenger.LocalServerPort = port.ToString();
 			NetworkMessenger.SetServerPath(SERVER_TYPE.PRIVITIA_DEV_KOREA_SERVER);
-			GameManager gameManager = Singleton<GameManager>.instance;
+			GameManager gameManager = World.Start();
 
 			LD.EFUserLogin.Req req = new LD.EFUserLogin.Req();
 			req.userKey = "guest-1";

@@ -16,14 +16,6 @@ using Xunit;
 // getters over them, the battle-power reference, the bundle catalog cache and the table generator.
 public class TableTests
 {
-	static string Root()
-	{
-		string strDir = AppDomain.CurrentDomain.BaseDirectory;
-		while (!Directory.Exists(Path.Combine(strDir, "001_LD")))
-			strDir = Path.GetDirectoryName(strDir.TrimEnd('/', '\\'));
-		return strDir;
-	}
-
 	static string TempDir()
 	{
 		string strDir = Path.Combine(Path.GetTempPath(), "ld-tables-" + Guid.NewGuid().ToString("N"));
@@ -34,7 +26,7 @@ public class TableTests
 	static string BuildTables()
 	{
 		string strOut = TempDir();
-		Cdn.TableBuilder.Build(Path.Combine(Root(), "001_LD", "data", "tables"), strOut);
+		Cdn.TableBuilder.Build(World.RepoPath("001_LD/data/tables"), strOut);
 		return strOut;
 	}
 
@@ -86,13 +78,7 @@ public class TableTests
 	public void AllTablesLoadFromPathAndTheGettersAnswer()
 	{
 		string strDir = BuildTables();
-		if (!Singleton<GameManager>.HasReferences())
-		{
-			// As the Start scene holds it.
-			UnityEngine.GameObject kManager = new UnityEngine.GameObject("GameManager");
-			kManager.AddComponent<UIManager>();
-			kManager.AddComponent<GameManager>();
-		}
+		World.Start();
 		RowDataContainer.Repository kRepository = Singleton<GameManager>.instance.LDRepository.kRepository = new RowDataContainer.Repository();
 
 		Assert.True(kRepository.LoadAllTablesFromPath(strDir));
@@ -187,7 +173,7 @@ public class TableTests
 	[Fact]
 	public void GeneratorWritesCompilableTableCodeFromAWorkbook()
 	{
-		string strData = Path.Combine(Root(), "tests", "data");
+		string strData = World.RepoPath("tests/data");
 		string strOut = TempDir();
 
 		RowStreamExcel kMaster = (RowStreamExcel)RowStreamManager.GetStream(RowStreamManager.StreamType.Type_RowStreamExcel);

@@ -36,6 +36,7 @@ namespace GameServer
 			this.iVersion = iVersion;
 			kData = NJson.Decode<AccountData>(File.ReadAllText(Path.Combine(strDataDir, "server/account.json")));
 			kGameData = JsonMapper.ToObject(File.ReadAllText(Path.Combine(strDataDir, "tables/Table_GameData.json")));
+			kGameData["Goods"] = JsonMapper.ToObject(File.ReadAllText(Path.Combine(strDataDir, "tables/Table_Shop.json")))["Goods"];
 		}
 
 		public string Handle(string strName, string strBody, bool bEncrypt)
@@ -280,6 +281,34 @@ namespace GameServer
 			ack.idx = 1;
 			ack.startDate = DateTime.Today;
 			ack.endDate = DateTime.Today.AddDays(7);
+		}
+
+		// Goods of the table (Table_Shop Goods) bought with a game currency: Price_Max of Currency is paid and
+		// Count_Max of Kind gained; both come back with what the account holds afterwards. Paid products are not sold here.
+		public void EFShopBuyGoods(LD.EFShopBuyGoods.Req req, LD.EFShopBuyGoods.Ack ack)
+		{
+			foreach (JsonData kGoods in Rows("Goods", "Index", req.idx))
+			{
+				int iCurrency = (int)kGoods[Column("Goods", "Currency")], iKind = (int)kGoods[Column("Goods", "Kind")];
+				if (iCurrency == CURRENCY_TYPE.REAL_CASH)
+					continue;
+				ack.asset = new LD.Asset { currency = iCurrency, count = (int)kGoods[Column("Goods", "Price_Max")] };
+				LD.Asset kGain = new LD.Asset { currency = iKind, count = (int)kGoods[Column("Goods", "Count_Max")], value = (int)kGoods[Column("Goods", "ID")] };
+				Account.assets[iCurrency.ToString()] = Held(iCurrency) - ack.asset.count;
+				Account.assets[iKind.ToString()] = Held(iKind) + kGain.count;
+				ack.asset.remain = (int)Held(iCurrency);
+				kGain.remain = (int)Held(iKind);
+				ack.gains.assets.Add(kGain);
+			}
+			ack.category = req.category;
+			ack.idx = req.idx;
+		}
+
+		long Held(int iCurrency)
+		{
+			long lCount;
+			Account.assets.TryGetValue(iCurrency.ToString(), out lCount);
+			return lCount;
 		}
 
 		// Billing is not served: no paid product is ever granted.

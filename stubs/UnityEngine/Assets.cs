@@ -100,6 +100,7 @@ namespace UnityEngine
 		public static readonly Dictionary<string, string> AliasMap = new Dictionary<string, string>();
 		public static string Folder;
 		static readonly Dictionary<string, Object> s_dicCache = new Dictionary<string, Object>();
+		internal static void ClearCache() { s_dicCache.Clear(); }
 		static readonly Dictionary<string, Type> s_dicTypes = new Dictionary<string, Type>();
 
 		public static Object Load(string path) { return Load(path, typeof(Object)); }

@@ -46,11 +46,13 @@ namespace UnityEngine
 		public static void RegisterScene(string name, Action build) { s_dicScenes[name] = build; if (!s_ltSceneOrder.Contains(name)) s_ltSceneOrder.Add(name); }
 
 		// Ends the world at once (for tests, each of which starts from an empty one): every object is destroyed with
-		// OnDisable/OnDestroy, DontDestroyOnLoad ones too, and the pending coroutines, invokes, destroys and loads go.
+		// OnDisable/OnDestroy, DontDestroyOnLoad ones too; the pending coroutines, invokes, destroys and loads and the
+		// loaded prefabs go.
 		public static void Clear()
 		{
 			foreach (GameObject go in SceneObjects()) if (go.m_kTransform.m_kParent == null) Object.DestroyImmediate(go);
 			s_ltCoroutines.Clear(); s_ltInvokes.Clear(); s_ltDestroy.Clear(); s_ltLoads.Clear(); s_ltStartQueue.Clear();
+			Resources.ClearCache();
 		}
 
 		public static void RunFrame(float deltaTime)

@@ -1,0 +1,68 @@
+using System;
+using System.IO;
+using System.Threading;
+using UnityEngine;
+using Xunit;
+
+// What every test starts from: an empty world holding what scene "Start" holds (the UI root with its camera, the
+// GameManager object with GameManager and UIManager), and the ways the tests reach the repository's files and
+// the server stand-in.
+public static class World
+{
+	public static GameManager Start()
+	{
+		Engine.Clear();
+		GameObject kUIRoot = new GameObject("UIRoot");
+		kUIRoot.AddComponent<UIRoot>();
+		GameObject kUICamera = new GameObject("UICamera");
+		kUICamera.transform.SetParent(kUIRoot.transform, false);
+		kUICamera.AddComponent<Camera>();
+		kUICamera.AddComponent<UICamera>();
+		GameObject kManagers = new GameObject("GameManager");
+		kManagers.AddComponent<UIManager>();
+		GameManager kGameManager = kManagers.AddComponent<GameManager>();
+		Assert.Same(kGameManager, Singleton<GameManager>.instance);
+		return kGameManager;
+	}
+
+	public static string RepoPath(string strRelative)
+	{
+		string strDir = AppDomain.CurrentDomain.BaseDirectory;
+		while (!File.Exists(Path.Combine(strDir, "LD.sln")))
+			strDir = Path.GetDirectoryName(strDir.TrimEnd('/', '\\'));
+		return Path.Combine(strDir, strRelative);
+	}
+
+	// The server stand-in on a free port of 127.0.0.1, its CDN files in strCdnDir, and the game pointed at it.
+	public static GameServer.Server Serve(string strCdnDir)
+	{
+		GameServer.Server kServer = GameServer.Server.Create(RepoPath("001_LD/data"), strCdnDir, 0);
+		NetworkMessenger.LocalServerAddress = "127.0.0.1";
+		NetworkMessenger.LocalServerPort = kServer.Port.ToString();
+		NetworkMessenger.SetServerPath(SERVER_TYPE.PRIVITIA_DEV_KOREA_SERVER);
+		return kServer;
+	}
+
+	// A request as the panels send it, through the game's own NetworkManager; the reply decoded as T.
+	public static T Send<T>(LD.ReqBase req, bool bEncrypt = false)
+	{
+		string strReply = null;
+		req.SetLoading(INDICATOR_TYPE.NONE_INDICATOR);
+		req.SetCallBack(data => strReply = data);
+		Singleton<GameManager>.instance.NetworkManager.Send(NetworkManager.HTTPServerType.ServerType_Game, req, bEncrypt);
+		Pump(() => strReply != null);
+		return NJson.Decode<T>(strReply);
+	}
+
+	// Frames until bDone holds (at most 15 s).
+	public static void Pump(Func<bool> bDone)
+	{
+		DateTime limit = DateTime.Now.AddSeconds(15);
+		while (!bDone() && DateTime.Now < limit)
+		{
+			Engine.RunFrame(0.02f);
+			Thread.Sleep(5);
+		}
+		Assert.True(bDone());
+	}
+}
