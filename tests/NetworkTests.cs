@@ -34,10 +34,10 @@ public class NetworkTests
 				ctx.Response.Close();
 			}, null);
 
+			GameManager gameManager = World.Start();
 			NetworkMessenger.LocalServerAddress = "127.0.0.1";
 			NetworkMessenger.LocalServerPort = port.ToString();
 			NetworkMessenger.SetServerPath(SERVER_TYPE.PRIVITIA_DEV_KOREA_SERVER);
-			GameManager gameManager = World.Start();
 
 			LD.EFUserLogin.Req req = new LD.EFUserLogin.Req();
 			req.userKey = "guest-1";

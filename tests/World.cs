@@ -11,6 +11,10 @@ public static class World
 {
 	public static GameManager Start()
 	{
+		// No request leaves this machine: until a test serves one, the game points at a closed local port.
+		NetworkMessenger.LocalServerAddress = "127.0.0.1";
+		NetworkMessenger.LocalServerPort = "1";
+		NetworkMessenger.SetServerPath(SERVER_TYPE.PRIVITIA_DEV_KOREA_SERVER);
 		Engine.Clear();
 		GameObject kUIRoot = new GameObject("UIRoot");
 		kUIRoot.AddComponent<UIRoot>();
