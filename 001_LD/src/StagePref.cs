@@ -53,6 +53,6 @@ public class StagePref : MonoBehaviour
 	private void SelectStage(GameObject go)
 	{
 		Singleton<GameManager>.instance.GamedataManager.SetSelectStageData((RowDataContainer.StageInfo.DataSegment)go.GetComponent<ExtraObjectScript>().data);
-		Singleton<GameManager>.instance.UIManager.ShowPanel(UI_PANEL.STAGE_MAP_ENTER_PAENL);
+		Singleton<GameManager>.instance.UIManager.ShowPanel(UI_PANEL.STAGE_MAP_ENTER_PAENL, go.GetComponent<ExtraObjectScript>().data);
 	}
 }

@@ -19,6 +19,10 @@ namespace GameServer
 		{
 			public LD.Account account = new LD.Account();
 			public Dictionary<string, LD.Character> characters = new Dictionary<string, LD.Character>();
+			public List<string> dailyQuests = new List<string>();		// "idx,state,value" as EFDailyQuestList sends them
+			public List<string> achieves = new List<string>();			// "idx,level,value" as EFAchieveList sends them
+			public LD.EFFriendsList.Ack friends = new LD.EFFriendsList.Ack();
+			public List<LD.EFMailBoxList.Ack.Inbox> mails = new List<LD.EFMailBoxList.Ack.Inbox>();
 		}
 
 		readonly AccountData kData;
@@ -131,10 +135,11 @@ namespace GameServer
 			}
 		}
 
-		// No friends: the friend data's packet list is sent empty, as the client reads it.
+		// No changes are sent one by one: a client behind the friend list's version is asked to load it whole.
 		public void EFFriendTData(LD.EFFriendTData.Req req, LD.EFFriendTData.Ack ack)
 		{
-			ack.version = req.version;
+			ack.request = req.version == kData.friends.version ? 0 : 1;
+			ack.version = kData.friends.version;
 			ack._packet = new List<string>();
 		}
 
@@ -274,6 +279,77 @@ namespace GameServer
 		}
 		#endregion
 
+		#region 수련
+		// The heroes in the training slots, keyed by slot; the exp they gained is not worked out here.
+		public void EFTrainGainExp(LD.EFTrainGainExp.Req req, LD.EFTrainGainExp.Ack ack)
+		{
+			ack.characters = new Dictionary<string, LD.EFTrainGainExp.Ack.Character>();
+			LD.Character kCharacter;
+			foreach (LD.Account.Training kTraining in Account.trainings.Values)
+			{
+				if (kData.characters.TryGetValue(kTraining.charGrp.ToString(), out kCharacter))
+					ack.characters[kTraining.idx.ToString()] = new LD.EFTrainGainExp.Ack.Character { charGrp = kCharacter.charGrp, level = kCharacter.level, exp = (int)kCharacter.exp, date = kTraining.date, next = kTraining.next };
+			}
+		}
+
+		// The hero goes into the slot.
+		public void EFTrainSetSlot(LD.EFTrainSetSlot.Req req, LD.EFTrainSetSlot.Ack ack)
+		{
+			LD.Account.Training kTraining;
+			LD.Character kCharacter;
+			if (Account.trainings.TryGetValue(req.idx.ToString(), out kTraining) && kData.characters.TryGetValue(req.charGrp.ToString(), out kCharacter))
+			{
+				kTraining.charGrp = req.charGrp;
+				ack.character = new LD.EFTrainSetSlot.Ack.Character { charGrp = kCharacter.charGrp, level = kCharacter.level, exp = (int)kCharacter.exp };
+			}
+			ack.training = kTraining;
+		}
+		#endregion
+
+		#region 일일 임무, 업적
+		public void EFDailyQuestList(LD.EFDailyQuestList.Req req, LD.EFDailyQuestList.Ack ack)
+		{
+			ack.resetDate = DateTime.Today;
+			ack.maxCount = kData.dailyQuests.Count;
+			ack._dailyQuests = kData.dailyQuests;
+		}
+
+		// An achieved quest (state 1) asked for becomes rewarded (state 2); the reward itself is not given here.
+		public void EFDailyQuestReward(LD.EFDailyQuestReward.Req req, LD.EFDailyQuestReward.Ack ack)
+		{
+			for (int i = 0; i < kData.dailyQuests.Count; ++i)
+			{
+				LD.DailyQuest kQuest = new LD.DailyQuest(kData.dailyQuests[i]);
+				if (kQuest.state == 1 && req.idxList.Contains(kQuest.idx))
+				{
+					kData.dailyQuests[i] = kQuest.idx + ",2," + kQuest.value;
+					ack.idxList.Add(kQuest.idx);
+				}
+			}
+			ack.vip.grade = Account.vip.grade;
+			ack.vip.points = Account.vip.points;
+		}
+
+		public void EFAchieveList(LD.EFAchieveList.Req req, LD.EFAchieveList.Ack ack)
+		{
+			ack._list = kData.achieves;
+		}
+
+		// The named achievement's reward is taken: it moves on to its next level (the reward itself is not given here).
+		public void EFAchieveReward(LD.EFAchieveReward.Req req, LD.EFAchieveReward.Ack ack)
+		{
+			for (int i = 0; i < kData.achieves.Count; ++i)
+			{
+				LD.Achievement kAchieve = new LD.Achievement(kData.achieves[i]);
+				if (kAchieve.idx == req.idx)
+				{
+					kData.achieves[i] = kAchieve.idx + "," + (kAchieve.level + 1) + "," + kAchieve.value;
+					ack._list.Add(kData.achieves[i]);
+				}
+			}
+		}
+		#endregion
+
 		#region 상점
 		// The weekly box stays the same for a week from the first ask; it holds no goods.
 		public void EFShopGetSoulBoxGoods(LD.EFShopGetSoulBoxGoods.Req req, LD.EFShopGetSoulBoxGoods.Ack ack)
@@ -323,6 +399,112 @@ namespace GameServer
 			Console.WriteLine("Billing: EFIAPGainRewards grants nothing");
 			ack.receipt = req.receipt;
 			ack.recvGift = req.recvGift;
+		}
+		#endregion
+
+		#region 친구
+		public void EFFriendsList(LD.EFFriendsList.Req req, LD.EFFriendsList.Ack ack)
+		{
+			LD.EFFriendsList.Ack kList = kData.friends;
+			ack.version = kList.version;
+			ack.cpDayRecv = kList.cpDayRecv;
+			ack.cpDaySend = kList.cpDaySend;
+			ack.dayDelNum = kList.dayDelNum;
+			ack.friends = kList.friends;
+			ack.request = kList.request;
+			ack.receive = kList.receive;
+		}
+
+		// The received request becomes a friend; the list's version moves on.
+		public void EFFriendAccept(LD.EFFriendAccept.Req req, LD.EFFriendAccept.Ack ack)
+		{
+			LD.FriendBase kBase;
+			if (kData.friends.receive.TryGetValue(req.uid.ToString(), out kBase))
+			{
+				kData.friends.receive.Remove(req.uid.ToString());
+				kData.friends.friends[req.uid.ToString()] = new LD.Friend { uid = kBase.uid, nick = kBase.nick, level = kBase.level, clan = kBase.clan, delegatee = kBase.delegatee, accessTime = kBase.accessTime };
+				kData.friends.version++;
+			}
+		}
+
+		// A heart sent today: the next one can go after the day's end.
+		public void EFFriendCPSend(LD.EFFriendCPSend.Req req, LD.EFFriendCPSend.Ack ack)
+		{
+			LD.Friend kFriend;
+			if (kData.friends.friends.TryGetValue(req.uid.ToString(), out kFriend))
+			{
+				kFriend.sendDate = DateTime.Today.AddDays(1);
+				kData.friends.cpDaySend++;
+			}
+			ack.uid = req.uid;
+			ack.sendDate = kFriend == null ? DateTime.MinValue : kFriend.sendDate;
+			ack.cpDaySend = kData.friends.cpDaySend;
+		}
+
+		// The friend's waiting hearts become friendship points (CP) of the account.
+		public void EFFriendCPRecv(LD.EFFriendCPRecv.Req req, LD.EFFriendCPRecv.Ack ack)
+		{
+			LD.Friend kFriend;
+			if (kData.friends.friends.TryGetValue(req.uid.ToString(), out kFriend))
+			{
+				Account.assets[CURRENCY_TYPE.CP.ToString()] = Held(CURRENCY_TYPE.CP) + kFriend.recvCnt;
+				ack.asset = new LD.Asset { currency = CURRENCY_TYPE.CP, count = kFriend.recvCnt, remain = (int)Held(CURRENCY_TYPE.CP) };
+				kFriend.recvCnt = 0;
+				kFriend.recvDate = DateTime.Now;
+				kData.friends.cpDayRecv++;
+			}
+			ack.uid = req.uid;
+			ack.recvDate = DateTime.Now;
+			ack.cpDayRecv = kData.friends.cpDayRecv;
+		}
+		#endregion
+
+		#region 우편
+		// Category 1 is the mailbox (state 2: read), 2 the gift box.
+		public void EFMailBoxInfo(LD.EFMailBoxInfo.Req req, LD.EFMailBoxInfo.Ack ack)
+		{
+			foreach (LD.EFMailBoxList.Ack.Inbox kMail in kData.mails)
+			{
+				LD.EFMailBoxInfo.Ack.mail kBox = kMail.category == 2 ? ack.giftBox : ack.msgBox;
+				kBox.total++;
+				if (kMail.state != 2)
+					kBox.unReadCnt++;
+			}
+		}
+
+		public void EFMailBoxList(LD.EFMailBoxList.Req req, LD.EFMailBoxList.Ack ack)
+		{
+			ack.items = kData.mails.FindAll(kMail => kMail.category == req.category);
+			ack.total = ack.items.Count;
+			ack.unReadCnt = ack.items.FindAll(kMail => kMail.state != 2).Count;
+		}
+
+		public void EFMailBoxRead(LD.EFMailBoxRead.Req req, LD.EFMailBoxRead.Ack ack)
+		{
+			kData.mails.ForEach(kMail => { if (kMail.idx == req.idx) kMail.state = 2; });
+			ack.category = req.category;
+			ack.idx = req.idx;
+		}
+
+		public void EFMsgBoxDel(LD.EFMsgBoxDel.Req req, LD.EFMsgBoxDel.Ack ack)
+		{
+			kData.mails.RemoveAll(kMail => kMail.idx == req.idx && kMail.category != 2);
+			ack.idx = req.idx;
+		}
+
+		// The gift leaves the box and its items (type: the currency) are added to the account.
+		public void EFGiftBoxAccept(LD.EFGiftBoxAccept.Req req, LD.EFGiftBoxAccept.Ack ack)
+		{
+			foreach (LD.EFMailBoxList.Ack.Inbox kGift in kData.mails.FindAll(kMail => kMail.idx == req.idx && kMail.category == 2))
+			{
+				foreach (LD.EFMailBoxList.Ack.Inbox.Item kItem in kGift.items)
+				{
+					Account.assets[kItem.type.ToString()] = Held(kItem.type) + kItem.count;
+					ack.rewards.assets.Add(new LD.Asset { currency = kItem.type, count = kItem.count, value = kItem.value, remain = (int)Held(kItem.type) });
+				}
+				kData.mails.Remove(kGift);
+			}
+			ack.idx = req.idx;
 		}
 		#endregion
 

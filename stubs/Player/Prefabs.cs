@@ -99,7 +99,13 @@ namespace Player
 		static void AddComponents(GameObject go, string strTypes)
 		{
 			foreach (string strType in strTypes.Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries))
-				if (go.GetComponent(FindType(strType)) == null) go.AddComponent(FindType(strType));
+				if (go.GetComponent(FindType(strType)) == null)
+				{
+					// As Unity serializes them, the component's strings are empty, not null.
+					Component c = go.AddComponent(FindType(strType));
+					foreach (FieldInfo f in c.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public))
+						if (f.FieldType == typeof(string) && f.GetValue(c) == null) f.SetValue(c, "");
+				}
 		}
 
 		static Type FindType(string strName)

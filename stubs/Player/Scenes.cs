@@ -94,6 +94,8 @@ namespace Player
 			UIManager kUIManager = go.AddComponent<UIManager>();
 			kUIManager.NewObj = (GameObject)Resources.Load("UI/Common/NewObject");		// the "new" badge and the point marker
 			kUIManager.PointObj = (GameObject)Resources.Load("UI/Common/PointObject");
+			// The UI sounds (blank placeholder clips): the common UISound entries, then the lobby's LobbyUIManager.UI_SOUND.
+			while (kUIManager.UISoundList.Count <= (int)LobbyUIManager.UI_SOUND.FRIEND_ORE_RELIC_OPEN) kUIManager.UISoundList.Add(new AudioClip());
 			foreach (var kv in Program.dicSettings)
 			{
 				FieldInfo f = typeof(GameManager).GetField(kv.Key, BindingFlags.Instance | BindingFlags.Public);

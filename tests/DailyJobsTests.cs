@@ -1,0 +1,67 @@
+using System;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+// Daily quests, achievements and events through their lobby panels against the game server stand-in.
+public class DailyJobsTests : IDisposable
+{
+	readonly GameServer.Server kServer;
+	readonly string strCdnDir = Path.Combine(Path.GetTempPath(), "ld-daily-" + Guid.NewGuid().ToString("N"));
+	readonly UIManager kUI;
+
+	public DailyJobsTests()
+	{
+		World.Start();
+		kUI = Singleton<GameManager>.instance.UIManager;
+		Player.Prefabs.ReadResourceMap(File.ReadAllLines(World.RepoPath("001_LD/data/resource_map.txt")));
+		while (kUI.UISoundList.Count < UISound.MAX + 2)
+			kUI.UISoundList.Add(new AudioClip());
+		if (kUI.NewObj == null)
+			kUI.NewObj = (GameObject)Resources.Load("UI/Common/NewObject");
+		kServer = World.Serve(strCdnDir);
+		Assert.True((Singleton<GameManager>.instance.LDRepository.kRepository = new RowDataContainer.Repository()).LoadAllTablesFromPath(strCdnDir));
+		NetDataManager kNetData = Singleton<GameManager>.instance.NetdataManager;
+		kNetData.SetSessionKey(World.Send<LD.EFClientLogin.Ack>(new LD.EFClientLogin.Req { platform = "privitia", deviceId = "test-device" }).appSessionKey);
+		kNetData.SetAccount(World.Send<LD.EFAccountData.Ack>(new LD.EFAccountData.Req()).account);
+	}
+
+	public void Dispose()
+	{
+		kUI.HideAllPanel(true);
+		kServer.Stop();
+		Directory.Delete(strCdnDir, true);
+		Singleton<GameManager>.instance.LDRepository.kRepository = new RowDataContainer.Repository();
+	}
+
+	// The list comes back with the quest achieved; the claim-all button takes its reward and the row shows it done.
+	[Fact]
+	public void DailyQuestRewardIsClaimedFromThePanel()
+	{
+		DailyQuestPanel kPanel = kUI.ShowPanel(UI_PANEL.DAILY_QUEST_PANEL).GetComponent<DailyQuestPanel>();
+		DailyQuestItem kItem = kPanel.dailyQuestGrid.GetComponentInChildren<DailyQuestItem>();
+		World.Pump(() => kItem.RewardButton.activeSelf);
+		Assert.Equal("Clear 3 stages(3/3)", kItem.TitleLabel.text);
+		Assert.True(UICamera.Click(kPanel.AllReceiveButton));
+		World.Pump(() => kItem.CompleteImage.activeSelf);
+		Assert.False(kPanel.AllReceiveButton.collider.enabled);
+	}
+
+	// The dungeon tab shows the achievement reached, marked new; its reward button takes it and the row shows it done.
+	[Fact]
+	public void AchievementRewardIsClaimedFromTheList()
+	{
+		// The prefab's list holds no tooltip (the placeholder gives every reference a blank child).
+		EFUIWrapContent kWrap = ((GameObject)Resources.Load("UI/AchievementPanel")).GetComponent<AchievementPanel>().warpContent;
+		UnityEngine.Object.DestroyImmediate(kWrap.ToolTipPrefab);
+		AchievementPanel kPanel = kUI.ShowPanel(UI_PANEL.ACHIEVEMENT_PANEL).GetComponent<AchievementPanel>();
+		Assert.True(UICamera.Click(kPanel.DugeonTab.gameObject));
+		AchievementItem kItem = kPanel.warpContent.GetComponentInChildren<AchievementItem>();
+		World.Pump(() => kItem.RewardButton.activeSelf);
+		Assert.Equal("5 / 5", kItem.ProgressLabel.text);
+		Assert.NotNull(kPanel.DugeonTab.transform.FindChild("NewObject"));
+		Assert.True(UICamera.Click(kItem.RewardButton));
+		World.Pump(() => kItem.CompleteGroup.activeSelf);
+		Assert.Null(kPanel.DugeonTab.transform.FindChild("NewObject"));
+	}
+}

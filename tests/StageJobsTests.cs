@@ -1,0 +1,102 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+// The normal stage jobs against the game server stand-in: the stage entry (the stage's entry panel, the team
+// panel, GameStart, the loading scene, the stage scene) and the battle result (the GameEnd ack, the result
+// panel, the stage cleared in NetDataManager).
+public class StageJobsTests : IDisposable
+{
+	readonly GameServer.Server kServer;
+	readonly string strCdnDir = Path.Combine(Path.GetTempPath(), "ld-stage-" + Guid.NewGuid().ToString("N"));
+	readonly GameManager kGameManager;
+	readonly RowDataContainer.StageInfo.DataSegment kStage;
+
+	public StageJobsTests()
+	{
+		Engine.SetDataPath(strCdnDir + "-data");
+		kGameManager = World.Start();
+		// As the start holds it: the UI root kept with the GameManager across scene loads.
+		GameObject.Find("UIRoot").transform.parent = kGameManager.transform;
+		Resources.Folder = World.RepoPath("001_LD/src/Resources");
+		Player.Prefabs.ReadResourceMap(File.ReadAllLines(World.RepoPath("001_LD/data/resource_map.txt")));
+		Player.Scenes.Register();
+		// What Unity's serializer gives a component's arrays: empty ones.
+		CurrencyGroup kAutoPrice = ((GameObject)Resources.Load("UI/EnterTeamPanel")).GetComponent<EnterTeamPanel>().AutoButton.GetComponent<CurrencyGroup>();
+		kAutoPrice.currencyLabel = new UILabel[0];
+		kAutoPrice.currencyIcon = new UISprite[0];
+		kServer = World.Serve(strCdnDir);
+		Assert.True((kGameManager.LDRepository.kRepository = new RowDataContainer.Repository()).LoadAllTablesFromPath(strCdnDir));
+
+		NetDataManager kNetData = kGameManager.NetdataManager;
+		kNetData.SetSessionKey(World.Send<LD.EFClientLogin.Ack>(new LD.EFClientLogin.Req { platform = "privitia", deviceId = "test-device" }).appSessionKey);
+		LD.Account account = World.Send<LD.EFAccountData.Ack>(new LD.EFAccountData.Req()).account;
+		kNetData.SetAccount(account);
+		LD.EFCharacterDetail.Req detailReq = new LD.EFCharacterDetail.Req();
+		detailReq.charGrps.AddRange(account.charGrps);
+		kNetData.SetCharacterList(World.Send<LD.EFCharacterDetail.Ack>(detailReq).characters);
+
+		// The lobby's state object with its groups (not started; the panels only notify it).
+		GameObject kLobbyObj = new GameObject("APP_STATE_LOBBY");
+		kLobbyObj.SetActive(false);
+		APP_STATE_LOBBY kLobby = kLobbyObj.AddComponent<APP_STATE_LOBBY>();
+		foreach (string strGroup in new[] { "UIGroupObj", "MainGroupObj", "LuckShopGroupObj", "SpiritLuckShopGroupObj", "NormalShopGroupObj", "CharGetDirectionGroup" })
+			typeof(APP_STATE_LOBBY).GetField(strGroup).SetValue(kLobby, new GameObject(strGroup));
+		kGameManager.AppStateManager.SetCurrentState(AppStateManager.APP_STATE.APP_STATE_LOBBY, kLobby);
+
+		// The stage the map's stage button picked.
+		kStage = TableManager.GetStageInfoByStageID(100101);
+		kGameManager.GamedataManager.SetSelectDungeonData(TableManager.GetDungeonInfoByDungeonID(kStage.DungeonID));
+		kGameManager.GamedataManager.SetSelectStageData(kStage);
+	}
+
+	public void Dispose()
+	{
+		kGameManager.UIManager.HideAllPanel(true);
+		kServer.Stop();
+		Directory.Delete(strCdnDir, true);
+		kGameManager.LDRepository.kRepository = new RowDataContainer.Repository();
+	}
+
+	// The stage's entry panel opens the team panel; its enter button starts the game, and the stage scene loads.
+	[Fact]
+	public void StageEntryStartsTheGameAndLoadsTheStage()
+	{
+		StageMapEnterPanel kEnter = kGameManager.UIManager.ShowPanel(UI_PANEL.STAGE_MAP_ENTER_PAENL, kStage).GetComponent<StageMapEnterPanel>();
+		kEnter.SelectEnter();
+		EnterTeamPanel kTeam = kGameManager.UIManager.GetPanel(UI_PANEL.STAGE_ENTER_TEAM_SET_PANEL).GetComponent<EnterTeamPanel>();
+		kTeam.SelectEnter();
+		World.Pump(() => UnityEngine.Object.FindObjectOfType<NormalGame>() != null);
+		Assert.Equal(AppStateManager.APP_STATE.APP_STATE_GAME, kGameManager.AppStateManager.GetAppState());
+	}
+
+	// A won battle: its end request comes back as a victory with its stars on the result panel, and leaving it stores
+	// the stage as cleared with those stars.
+	[Fact]
+	public void WonBattleShowsTheResultAndClearsTheStage()
+	{
+		RowDataContainer.StageInfo.DataSegment kNext = TableManager.GetStageInfoByStageID(100102);
+		kGameManager.GamedataManager.SetSelectStageData(kNext);
+		// The team as the team panel sends it: each hero with its skill and its normal attack.
+		var dicActive = new Dictionary<int, List<long>>();
+		var dicPassive = new Dictionary<int, List<long>>();
+		var dicNormal = new Dictionary<int, long>();
+		List<LD.Character> ltTeam = kGameManager.NetdataManager.GetUseAbleCharacterList();
+		foreach (LD.Character kHero in ltTeam)
+		{
+			dicActive[kHero.charGrp] = new List<long> { kHero.charGrp * 1000 + 2 };
+			dicPassive[kHero.charGrp] = new List<long>();
+			dicNormal[kHero.charGrp] = kHero.charGrp * 1000 + 1;
+		}
+		kGameManager.NetworkManager.GameStartReq(GAME_MODE.NORMAL, ltTeam, dicActive, dicPassive, dicNormal);
+		NormalGame kGame = null;
+		World.Pump(() => (kGame = UnityEngine.Object.FindObjectOfType<NormalGame>()) != null && kGame.teamController.PlayerList.Count > 0);
+		Assert.Null(kGameManager.NetdataManager.GetStageByDungeonID(kNext.DungeonID, kNext.StageOrder));
+		kGame.ClearGame();
+		World.Pump(() => kGameManager.UIManager.GetPanel(UI_PANEL.RESULT_PANEL) != null);
+		kGameManager.UIManager.GetPanel(UI_PANEL.RESULT_PANEL).GetComponent<ResultPanel>().ExitButtonClick(null);
+		Assert.Equal(3, kGameManager.NetdataManager.GetStageByDungeonID(kNext.DungeonID, kNext.StageOrder).stars);
+	}
+}
