@@ -9,6 +9,7 @@ public class DailyJobsTests : IDisposable
 	readonly GameServer.Server kServer;
 	readonly string strCdnDir = Path.Combine(Path.GetTempPath(), "ld-daily-" + Guid.NewGuid().ToString("N"));
 	readonly UIManager kUI;
+	readonly LD.EFClientLogin.Ack kLogin;
 
 	public DailyJobsTests()
 	{
@@ -22,7 +23,8 @@ public class DailyJobsTests : IDisposable
 		kServer = World.Serve(strCdnDir);
 		Assert.True((Singleton<GameManager>.instance.LDRepository.kRepository = new RowDataContainer.Repository()).LoadAllTablesFromPath(strCdnDir));
 		NetDataManager kNetData = Singleton<GameManager>.instance.NetdataManager;
-		kNetData.SetSessionKey(World.Send<LD.EFClientLogin.Ack>(new LD.EFClientLogin.Req { platform = "privitia", deviceId = "test-device" }).appSessionKey);
+		kLogin = World.Send<LD.EFClientLogin.Ack>(new LD.EFClientLogin.Req { platform = "privitia", deviceId = "test-device" });
+		kNetData.SetSessionKey(kLogin.appSessionKey);
 		kNetData.SetAccount(World.Send<LD.EFAccountData.Ack>(new LD.EFAccountData.Req()).account);
 	}
 
@@ -56,12 +58,30 @@ public class DailyJobsTests : IDisposable
 		UnityEngine.Object.DestroyImmediate(kWrap.ToolTipPrefab);
 		AchievementPanel kPanel = kUI.ShowPanel(UI_PANEL.ACHIEVEMENT_PANEL).GetComponent<AchievementPanel>();
 		Assert.True(UICamera.Click(kPanel.DugeonTab.gameObject));
-		AchievementItem kItem = kPanel.warpContent.GetComponentInChildren<AchievementItem>();
-		World.Pump(() => kItem.RewardButton.activeSelf);
+		AchievementItem kItem = null;
+		World.Pump(() => (kItem = kPanel.warpContent.GetComponentInChildren<AchievementItem>()).RewardButton.activeSelf);
 		Assert.Equal("5 / 5", kItem.ProgressLabel.text);
 		Assert.NotNull(kPanel.DugeonTab.transform.FindChild("NewObject"));
 		Assert.True(UICamera.Click(kItem.RewardButton));
-		World.Pump(() => kItem.CompleteGroup.activeSelf);
+		World.Pump(() => kPanel.warpContent.GetComponentInChildren<AchievementItem>().CompleteGroup.activeSelf);
 		Assert.Null(kPanel.DugeonTab.transform.FindChild("NewObject"));
+	}
+
+	// The CDN's event, done and not yet rewarded, is listed and shown; its reward is taken and it leaves the list.
+	[Fact]
+	public void EventRewardIsTakenFromTheEventList()
+	{
+		GameManager kGame = Singleton<GameManager>.instance;
+		kGame.NetdataManager.SetServerTime(World.Send<LD.EFUserLogin.Ack>(new LD.EFUserLogin.Req()).serverTime);
+		kGame.NetdataManager.SetServerGroup(NJson.Decode<LD.ServerGroup>(File.ReadAllText(Path.Combine(strCdnDir, "groups." + kLogin.serverGroupVersion + ".json"))));
+		kGame.EventManager.SetEventVersion(kLogin.eventVersion);
+		World.Pump(() => kGame.EventManager.eventData.data.Count > 0);
+		EventMainPanel kPanel = kUI.ShowPanel(UI_PANEL.EVENT_MAIN_PAENL).GetComponent<EventMainPanel>();
+		World.Pump(() => kPanel.selectEventItem != null);
+		Assert.True(kPanel.eventRewardGroup.rewardButton.isEnabled);
+		kPanel.eventRewardGroup.SelectReward();
+		World.Pump(() => !kPanel.eventRewardGroup.rewardButton.isEnabled);
+		World.Pump(() => kPanel.grid.transform.childCount == 0);
+		Assert.False(kPanel.eventInfoGroup.activeSelf);
 	}
 }

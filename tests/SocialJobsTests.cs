@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 
 // Friends and the mailbox against the game server stand-in, whose seed account has one friend with hearts waiting,
-// one friend request received, one unread mail and one gift of 100 gold.
+// one friend request received, one other user, one unread mail and one gift of 100 gold.
 public class SocialJobsTests : IDisposable
 {
 	readonly GameServer.Server kServer;
@@ -39,8 +39,8 @@ public class SocialJobsTests : IDisposable
 		Directory.Delete(strCdnDir, true);
 	}
 
-	// The friend screen opens on the friend list; a heart sent closes that friend's send button, and the
-	// request accepted from the approve tab makes a second friend.
+	// The friend screen opens on the friend list; a heart sent closes that friend's send button, the request
+	// accepted from the approve tab makes a second friend, and a recommended user asked becomes a request sent.
 	[Fact]
 	public void FriendPanelSendsHeartsAndAcceptsRequests()
 	{
@@ -58,6 +58,11 @@ public class SocialJobsTests : IDisposable
 		kPanel.approveGrid.GetComponentInChildren<FriendApproveListItem>().SelectApprove();
 		World.Pump(() => kNetData.GetFriendsList().friends.Count == 2);
 		Assert.Equal("0/30", kPanel.approveCountLabel.text);
+
+		kPanel.SelectTab(kPanel.tabButton[2]);
+		World.Pump(() => kPanel.recommendGrid.GetComponentInChildren<FriendRecommendItem>() != null);
+		kPanel.recommendGrid.GetComponentInChildren<FriendRecommendItem>().SelectRequest();
+		World.Pump(() => kPanel.requestCountLabel.text == "1/30");
 	}
 
 	// The mailbox counts come from the server; reading the mail leaves none unread, and taking all gifts

@@ -23,6 +23,10 @@ public class StageJobsTests : IDisposable
 		Resources.Folder = World.RepoPath("001_LD/src/Resources");
 		Player.Prefabs.ReadResourceMap(File.ReadAllLines(World.RepoPath("001_LD/data/resource_map.txt")));
 		Player.Scenes.Register();
+		kGameManager.UIManager.NewObj = (GameObject)Resources.Load("UI/Common/NewObject");
+		kGameManager.UIManager.PointObj = (GameObject)Resources.Load("UI/Common/PointObject");
+		while (kGameManager.UIManager.UISoundList.Count <= (int)LobbyUIManager.UI_SOUND.FRIEND_ORE_RELIC_OPEN)
+			kGameManager.UIManager.UISoundList.Add(new AudioClip());
 		// What Unity's serializer gives a component's arrays: empty ones.
 		CurrencyGroup kAutoPrice = ((GameObject)Resources.Load("UI/EnterTeamPanel")).GetComponent<EnterTeamPanel>().AutoButton.GetComponent<CurrencyGroup>();
 		kAutoPrice.currencyLabel = new UILabel[0];
@@ -55,9 +59,33 @@ public class StageJobsTests : IDisposable
 	public void Dispose()
 	{
 		kGameManager.UIManager.HideAllPanel(true);
+		kGameManager.AppStateManager.SetCurrentState(AppStateManager.APP_STATE.APP_STATE_NONE, null);
+		Time.timeScale = 1f;
 		kServer.Stop();
 		Directory.Delete(strCdnDir, true);
+		Directory.Delete(strCdnDir + "-data", true);
 		kGameManager.LDRepository.kRepository = new RowDataContainer.Repository();
+	}
+
+	// The second stage started as the team panel starts it (each hero with its skill and its normal attack), until
+	// its scene holds the team.
+	NormalGame StartSecondStage()
+	{
+		kGameManager.GamedataManager.SetSelectStageData(TableManager.GetStageInfoByStageID(100102));
+		var dicActive = new Dictionary<int, List<long>>();
+		var dicPassive = new Dictionary<int, List<long>>();
+		var dicNormal = new Dictionary<int, long>();
+		List<LD.Character> ltTeam = kGameManager.NetdataManager.GetUseAbleCharacterList();
+		foreach (LD.Character kHero in ltTeam)
+		{
+			dicActive[kHero.charGrp] = new List<long> { kHero.charGrp * 1000 + 2 };
+			dicPassive[kHero.charGrp] = new List<long>();
+			dicNormal[kHero.charGrp] = kHero.charGrp * 1000 + 1;
+		}
+		kGameManager.NetworkManager.GameStartReq(GAME_MODE.NORMAL, ltTeam, dicActive, dicPassive, dicNormal);
+		NormalGame kGame = null;
+		World.Pump(() => (kGame = UnityEngine.Object.FindObjectOfType<NormalGame>()) != null && kGame.teamController.PlayerList.Count > 0);
+		return kGame;
 	}
 
 	// The stage's entry panel opens the team panel; its enter button starts the game, and the stage scene loads.
@@ -72,31 +100,39 @@ public class StageJobsTests : IDisposable
 		Assert.Equal(AppStateManager.APP_STATE.APP_STATE_GAME, kGameManager.AppStateManager.GetAppState());
 	}
 
-	// A won battle: its end request comes back as a victory with its stars on the result panel, and leaving it stores
-	// the stage as cleared with those stars.
+	// A won battle: its end request comes back as a victory with its stars and the stage's gold on the result panel,
+	// and leaving it stores the stage as cleared with those stars.
 	[Fact]
 	public void WonBattleShowsTheResultAndClearsTheStage()
 	{
-		RowDataContainer.StageInfo.DataSegment kNext = TableManager.GetStageInfoByStageID(100102);
-		kGameManager.GamedataManager.SetSelectStageData(kNext);
-		// The team as the team panel sends it: each hero with its skill and its normal attack.
-		var dicActive = new Dictionary<int, List<long>>();
-		var dicPassive = new Dictionary<int, List<long>>();
-		var dicNormal = new Dictionary<int, long>();
-		List<LD.Character> ltTeam = kGameManager.NetdataManager.GetUseAbleCharacterList();
-		foreach (LD.Character kHero in ltTeam)
-		{
-			dicActive[kHero.charGrp] = new List<long> { kHero.charGrp * 1000 + 2 };
-			dicPassive[kHero.charGrp] = new List<long>();
-			dicNormal[kHero.charGrp] = kHero.charGrp * 1000 + 1;
-		}
-		kGameManager.NetworkManager.GameStartReq(GAME_MODE.NORMAL, ltTeam, dicActive, dicPassive, dicNormal);
-		NormalGame kGame = null;
-		World.Pump(() => (kGame = UnityEngine.Object.FindObjectOfType<NormalGame>()) != null && kGame.teamController.PlayerList.Count > 0);
-		Assert.Null(kGameManager.NetdataManager.GetStageByDungeonID(kNext.DungeonID, kNext.StageOrder));
-		kGame.ClearGame();
+		int iGold = kGameManager.NetdataManager.GetCurrency(CURRENCY_TYPE.GOLD);
+		StartSecondStage();
+		Assert.Null(kGameManager.NetdataManager.GetStageByDungeonID(1001, 2));
+		// The battle won, the game sends its end (GameBase.DelayClearGame) with the team alive.
+		kGameManager.NetworkManager.GameEndReq(1);
 		World.Pump(() => kGameManager.UIManager.GetPanel(UI_PANEL.RESULT_PANEL) != null);
-		kGameManager.UIManager.GetPanel(UI_PANEL.RESULT_PANEL).GetComponent<ResultPanel>().ExitButtonClick(null);
-		Assert.Equal(3, kGameManager.NetdataManager.GetStageByDungeonID(kNext.DungeonID, kNext.StageOrder).stars);
+		// The title, then its stars drop in, then the buttons.
+		ResultPanel kResult = kGameManager.UIManager.GetPanel(UI_PANEL.RESULT_PANEL).GetComponent<ResultPanel>();
+		World.Pump(() => kResult.ButtonGrid.gameObject.activeSelf);
+		Assert.Equal(3, kResult.StarGrid.GetChildList().Count);
+		Assert.Single(kResult.RewardGrid.GetChildList());
+		Assert.Equal(iGold + 200, kGameManager.NetdataManager.GetCurrency(CURRENCY_TYPE.GOLD));
+		kResult.ExitButtonClick(null);
+		Assert.Equal(3, kGameManager.NetdataManager.GetStageByDungeonID(1001, 2).stars);
+	}
+
+	// A lost battle (the whole team fallen in the first link): the fail panel, no gold and the stage not cleared.
+	[Fact]
+	public void LostBattleShowsTheFailPanelAndClearsNothing()
+	{
+		int iGold = kGameManager.NetdataManager.GetCurrency(CURRENCY_TYPE.GOLD);
+		NormalGame kGame = StartSecondStage();
+		World.Pump(() => kGame.LinkList[0].LinkTeam.PlayerList.Count > 0 && kGame.LinkList[0].LinkTeam.PlayerList[0].GetLDPawn().gameObject.activeSelf);
+		foreach (LDPlayerController kHero in kGame.teamController.PlayerList)
+			kHero.GetLDPawnStat().HP = 0f;
+		World.Pump(() => kGameManager.UIManager.GetPanel(UI_PANEL.STAGE_FAIL_PANEL) != null);
+		Assert.Null(kGameManager.UIManager.GetPanel(UI_PANEL.RESULT_PANEL));
+		Assert.Equal(iGold, kGameManager.NetdataManager.GetCurrency(CURRENCY_TYPE.GOLD));
+		Assert.Null(kGameManager.NetdataManager.GetStageByDungeonID(1001, 2));
 	}
 }

@@ -21,8 +21,10 @@ namespace GameServer
 			public Dictionary<string, LD.Character> characters = new Dictionary<string, LD.Character>();
 			public List<string> dailyQuests = new List<string>();		// "idx,state,value" as EFDailyQuestList sends them
 			public List<string> achieves = new List<string>();			// "idx,level,value" as EFAchieveList sends them
+			public List<LD.EFEventList.Item> events = new List<LD.EFEventList.Item>();	// progress of the CDN's events
 			public LD.EFFriendsList.Ack friends = new LD.EFFriendsList.Ack();
 			public List<LD.EFMailBoxList.Ack.Inbox> mails = new List<LD.EFMailBoxList.Ack.Inbox>();
+			public List<LD.EFGetRecommendFriend.Ack.Data> users = new List<LD.EFGetRecommendFriend.Ack.Data>();
 		}
 
 		readonly AccountData kData;
@@ -306,6 +308,30 @@ namespace GameServer
 		}
 		#endregion
 
+		#region 보석
+		// The jewels named are used up and the jewel in the inventory rises one level.
+		public void EFJewelEnchantInInven(LD.EFJewelEnchantInInven.Req req, LD.EFJewelEnchantInInven.Ack ack)
+		{
+			foreach (long lGid in req.itemGids)
+				Account.jewels.Remove(lGid.ToString());
+			ack.jewel = Account.jewels[req.target.ToString()];
+			ack.jewel.level++;
+			ack.itemGids = req.itemGids;
+		}
+		#endregion
+
+		#region 정령
+		// The spirits named are used up and the spirit rises one level.
+		public void EFSpiritLvlUp(LD.EFSpiritLvlUp.Req req, LD.EFSpiritLvlUp.Ack ack)
+		{
+			foreach (long lGid in req.burnSpirits)
+				Account.spirits.Remove(lGid.ToString());
+			ack.spirit = Account.spirits[req.spiritGid.ToString()];
+			ack.spirit.level++;
+			ack.burnSpirits = req.burnSpirits;
+		}
+		#endregion
+
 		#region 일일 임무, 업적
 		public void EFDailyQuestList(LD.EFDailyQuestList.Req req, LD.EFDailyQuestList.Ack ack)
 		{
@@ -328,6 +354,22 @@ namespace GameServer
 			}
 			ack.vip.grade = Account.vip.grade;
 			ack.vip.points = Account.vip.points;
+		}
+
+		public void EFEventList(LD.EFEventList.Req req, LD.EFEventList.Ack ack)
+		{
+			ack.iList = kData.events;
+		}
+
+		// The event's reward is taken (state 2); the reward itself is not given here.
+		public void EFEventReward(LD.EFEventReward.Req req, LD.EFEventReward.Ack ack)
+		{
+			LD.EFEventList.Item kEvent = kData.events.Find(kItem => kItem.idx == req.idx);
+			if (kEvent != null)
+			{
+				kEvent.state = 2;
+				ack.item = kEvent;
+			}
 		}
 
 		public void EFAchieveList(LD.EFAchieveList.Req req, LD.EFAchieveList.Ack ack)
@@ -413,6 +455,22 @@ namespace GameServer
 			ack.friends = kList.friends;
 			ack.request = kList.request;
 			ack.receive = kList.receive;
+		}
+
+		// The other users of the seed file are recommended.
+		public void EFGetRecommendFriend(LD.EFGetRecommendFriend.Req req, LD.EFGetRecommendFriend.Ack ack)
+		{
+			ack.iList = kData.users;
+		}
+
+		// A request to that user is sent; the list's version moves on.
+		public void EFFriendAdd(LD.EFFriendAdd.Req req, LD.EFFriendAdd.Ack ack)
+		{
+			foreach (LD.EFGetRecommendFriend.Ack.Data kUser in kData.users.FindAll(kUser => kUser.uid == req.uid))
+			{
+				kData.friends.request[req.uid.ToString()] = new LD.FriendBase { uid = kUser.uid, nick = kUser.nick, level = kUser.level, clan = kUser.clan, delegatee = kUser.delegatee, accessTime = kUser.accessTime };
+				kData.friends.version++;
+			}
 		}
 
 		// The received request becomes a friend; the list's version moves on.
@@ -543,6 +601,13 @@ namespace GameServer
 					kDungeon.stages.Add(new LD.Dungeon.Stage());
 				kDungeon.stages[iStageOrder - 1].stars = Math.Max(kDungeon.stages[iStageOrder - 1].stars, iStars);
 				kDungeon.clearIdx = Math.Max(kDungeon.clearIdx, lStageIdx);
+			}
+			// A won stage gives the gold its StageItem row lists.
+			foreach (JsonData kItem in Rows("StageItem", "StageID", ack.success == 1 ? lStageIdx : 0))
+			{
+				int iGold = (int)kItem[Column("StageItem", "Gold")];
+				Account.assets[((int)CURRENCY_TYPE.GOLD).ToString()] = Held((int)CURRENCY_TYPE.GOLD) + iGold;
+				ack.rewards.assets.Add(new LD.Asset { currency = (int)CURRENCY_TYPE.GOLD, count = iGold, remain = (int)Held((int)CURRENCY_TYPE.GOLD) });
 			}
 			ack.energy = Account.energy;
 			foreach (LD.Character kCharacter in kData.characters.Values)
