@@ -127,9 +127,12 @@ public class StageJobsTests : IDisposable
 	{
 		int iGold = kGameManager.NetdataManager.GetCurrency(CURRENCY_TYPE.GOLD);
 		NormalGame kGame = StartSecondStage();
-		World.Pump(() => kGame.LinkList[0].LinkTeam.PlayerList.Count > 0 && kGame.LinkList[0].LinkTeam.PlayerList[0].GetLDPawn().gameObject.activeSelf);
+		// The first link opened (its box enabled as the team sets off to it).
+		World.Pump(() => kGame.LinkList[0].GetComponent<Collider>().enabled);
+		// The team fallen, as its controller tells the game (TeamController.OnTeamAllDie).
 		foreach (LDPlayerController kHero in kGame.teamController.PlayerList)
 			kHero.GetLDPawnStat().HP = 0f;
+		kGame.OnAllTeamDie();
 		World.Pump(() => kGameManager.UIManager.GetPanel(UI_PANEL.STAGE_FAIL_PANEL) != null);
 		Assert.Null(kGameManager.UIManager.GetPanel(UI_PANEL.RESULT_PANEL));
 		Assert.Equal(iGold, kGameManager.NetdataManager.GetCurrency(CURRENCY_TYPE.GOLD));

@@ -413,12 +413,35 @@ namespace GameServer
 				ack.asset = new LD.Asset { currency = iCurrency, count = (int)kGoods[Column("Goods", "Price_Max")] };
 				LD.Asset kGain = new LD.Asset { currency = iKind, count = (int)kGoods[Column("Goods", "Count_Max")], value = (int)kGoods[Column("Goods", "ID")] };
 				Account.assets[iCurrency.ToString()] = Held(iCurrency) - ack.asset.count;
-				Account.assets[iKind.ToString()] = Held(iKind) + kGain.count;
 				ack.asset.remain = (int)Held(iCurrency);
+				// Energy is the account's own count, not an asset.
+				if (iKind == CURRENCY_TYPE.ENERGY)
+				{
+					ack.gains.energy = new LD.GameReward.Energy { gain = kGain.count, count = Account.energy.count += kGain.count };
+					continue;
+				}
+				Account.assets[iKind.ToString()] = Held(iKind) + kGain.count;
 				kGain.remain = (int)Held(iKind);
 				ack.gains.assets.Add(kGain);
 			}
 			ack.category = req.category;
+			ack.idx = req.idx;
+		}
+
+		// Gold bought count times with the goods of the table: Price_Max of Currency paid and Count_Max of Kind gained each time.
+		public void EFShopChargeGold(LD.EFShopChargeGold.Req req, LD.EFShopChargeGold.Ack ack)
+		{
+			foreach (JsonData kGoods in Rows("Goods", "Index", req.idx))
+			{
+				int iCurrency = (int)kGoods[Column("Goods", "Currency")], iKind = (int)kGoods[Column("Goods", "Kind")];
+				ack.asset = new LD.Asset { currency = iCurrency, count = (int)kGoods[Column("Goods", "Price_Max")] * req.count };
+				LD.Asset kGain = new LD.Asset { currency = iKind, count = (int)kGoods[Column("Goods", "Count_Max")] * req.count };
+				Account.assets[iCurrency.ToString()] = Held(iCurrency) - ack.asset.count;
+				Account.assets[iKind.ToString()] = Held(iKind) + kGain.count;
+				ack.asset.remain = (int)Held(iCurrency);
+				kGain.remain = (int)Held(iKind);
+				ack.reward.assets.Add(kGain);
+			}
 			ack.idx = req.idx;
 		}
 

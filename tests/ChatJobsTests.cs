@@ -1,0 +1,62 @@
+using System;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+// The chat panel against the game server stand-in: the channel joined as ChatManager connects (EFGetChannelIdx, then
+// EFChannelJoin over the WebSocket), a line typed into the panel's input and sent with Return, relayed back by the
+// stand-in as EFChannelMsgRecv, shown in the panel's list.
+public class ChatJobsTests : IDisposable
+{
+	readonly GameServer.Server kServer;
+	readonly string strCdnDir = Path.Combine(Path.GetTempPath(), "ld-chat-" + Guid.NewGuid().ToString("N"));
+	readonly bool bTablesLoaded;
+	readonly UIManager kUI;
+
+	public ChatJobsTests()
+	{
+		World.Start();
+		NetDataManager kNetData = Singleton<GameManager>.instance.NetdataManager;
+		kUI = Singleton<GameManager>.instance.UIManager;
+		if (kUI.UISoundList.Count < UISound.MAX)
+			kUI.UISoundList.AddRange(new AudioClip[UISound.MAX]);
+		Player.Prefabs.ReadResourceMap(File.ReadAllLines(World.RepoPath("001_LD/data/resource_map.txt")));
+		kUI.NewObj = (GameObject)Resources.Load("UI/Common/NewObject");
+		kServer = World.Serve(strCdnDir);
+		RowDataContainer.Repository kRepository = Singleton<GameManager>.instance.LDRepository.kRepository;
+		bTablesLoaded = kRepository.GetTableDataCount() == 0 && kRepository.LoadAllTablesFromPath(strCdnDir);
+		kNetData.SetSessionKey(World.Send<LD.EFClientLogin.Ack>(new LD.EFClientLogin.Req { platform = "privitia", deviceId = "test-device" }).appSessionKey);
+		kNetData.SetAccount(World.Send<LD.EFAccountData.Ack>(new LD.EFAccountData.Req()).account);
+	}
+
+	public void Dispose()
+	{
+		kUI.HideAllPanel(true);
+		if (bTablesLoaded)
+			Singleton<GameManager>.instance.LDRepository.kRepository.RemoveContentsFromCache();
+		kServer.Stop();
+		Directory.Delete(strCdnDir, true);
+	}
+
+	[Fact]
+	public void ChatPanelSendsALineAndShowsItRelayed()
+	{
+		ChatManager kChat = Singleton<GameManager>.instance.ChatManager;
+		kChat.ConnectChannel();
+		World.Pump(() => kChat.ChannelID == 1);
+
+		kUI.ShowPanel(UI_PANEL.CHAT_PANEL);
+		World.Pump(() => kUI.GetPanel(UI_PANEL.CHAT_PANEL) != null);
+		ChatPanel kPanel = kUI.GetPanel(UI_PANEL.CHAT_PANEL).GetComponent<ChatPanel>();
+		Assert.Equal("1", kPanel.channelLabel.text);
+
+		Assert.True(UICamera.Type(kPanel.ChatInput.gameObject, "hello there"));
+		Input.SimulateKeyDown(KeyCode.Return);
+		World.Pump(() => kPanel.ChatInput.value == string.Empty);
+		Input.SimulateKeyUp(KeyCode.Return);
+
+		Common_ChatLabel kNewest = null;
+		World.Pump(() => (kNewest = Array.Find(kPanel.chatListRoot.GetComponentsInChildren<Common_ChatLabel>(), c => c.ChatLabel.text == "hello there")) != null);
+		Assert.EndsWith(" : ", kNewest.NickLabel.text);
+	}
+}

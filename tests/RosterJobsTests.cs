@@ -1,0 +1,64 @@
+using System;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+// Roster, inventory and currency top-up jobs through their own panels, logged in against the game server stand-in.
+public class RosterJobsTests : IDisposable
+{
+	readonly GameServer.Server kServer;
+	readonly string strCdnDir = Path.Combine(Path.GetTempPath(), "ld-roster-" + Guid.NewGuid().ToString("N"));
+	readonly NetDataManager kNetData;
+	readonly UIManager kUI;
+
+	public RosterJobsTests()
+	{
+		World.Start();
+		kNetData = Singleton<GameManager>.instance.NetdataManager;
+		kUI = Singleton<GameManager>.instance.UIManager;
+		IndicatorPanel kIndicator = ((GameObject)Resources.Load("UI/IndicatorPanel")).GetComponent<IndicatorPanel>();
+		kIndicator.panelType = BasePanel.PANEL_TYPE.INDICATOR;
+		if (kIndicator.backGround.GetComponent<UISprite>() == null)
+			kIndicator.backGround.AddComponent<UISprite>().gameObject.AddComponent<BoxCollider>();
+		while (kUI.UISoundList.Count < UISound.MAX + 2)
+			kUI.UISoundList.Add(new AudioClip());
+
+		kServer = World.Serve(strCdnDir);
+		Assert.True((Singleton<GameManager>.instance.LDRepository.kRepository = new RowDataContainer.Repository()).LoadAllTablesFromPath(strCdnDir));
+		kNetData.SetSessionKey(World.Send<LD.EFClientLogin.Ack>(new LD.EFClientLogin.Req { platform = "privitia", deviceId = "test-device" }).appSessionKey);
+		kNetData.SetAccount(World.Send<LD.EFAccountData.Ack>(new LD.EFAccountData.Req()).account);
+	}
+
+	public void Dispose()
+	{
+		kUI.HideAllPanel(true);
+		kServer.Stop();
+		Directory.Delete(strCdnDir, true);
+		Singleton<GameManager>.instance.LDRepository.kRepository = new RowDataContainer.Repository();
+	}
+
+	// The gold shop's buy button: the gold row's diamonds are paid and its gold gained.
+	[Fact]
+	public void GoldShopBuysGoldWithDiamonds()
+	{
+		int iGold = kNetData.GetCurrency(CURRENCY_TYPE.GOLD), iDia = kNetData.GetCurrency(CURRENCY_TYPE.DIA);
+		GoldShopPanel kPanel = kUI.ShowPanel(UI_PANEL.GOLD_SHOP_PANEL).GetComponent<GoldShopPanel>();
+		Assert.True(UICamera.Click(kPanel.buyButton));
+		World.Pump(() => kNetData.GetCurrency(CURRENCY_TYPE.GOLD) == iGold + 10000);
+		Assert.Equal(iDia - 20, kNetData.GetCurrency(CURRENCY_TYPE.DIA));
+		Assert.Equal("+10,000", kPanel.buyEffCountLabel.text);
+		Assert.True(kPanel.buyEffIconSprite.GetComponent<TweenScale>().enabled);
+	}
+
+	// The energy shop's buy button: the energy row's diamonds are paid and its energy gained.
+	[Fact]
+	public void EnergyShopBuysEnergyWithDiamonds()
+	{
+		int iEnergy = kNetData.GetEnergyCount(), iDia = kNetData.GetCurrency(CURRENCY_TYPE.DIA);
+		EnergyShopPanel kPanel = kUI.ShowPanel(UI_PANEL.ENERGY_SHOP_PANEL).GetComponent<EnergyShopPanel>();
+		Assert.True(UICamera.Click(kPanel.buyButton));
+		World.Pump(() => kNetData.GetEnergyCount() == iEnergy + 50);
+		Assert.Equal(iDia - 10, kNetData.GetCurrency(CURRENCY_TYPE.DIA));
+		Assert.True(kPanel.buyEffIconSprite.GetComponent<TweenScale>().enabled);
+	}
+}
