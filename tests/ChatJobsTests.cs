@@ -55,8 +55,9 @@ public class ChatJobsTests : IDisposable
 		World.Pump(() => kPanel.ChatInput.value == string.Empty);
 		Input.SimulateKeyUp(KeyCode.Return);
 
-		Common_ChatLabel kNewest = null;
-		World.Pump(() => (kNewest = Array.Find(kPanel.chatListRoot.GetComponentsInChildren<Common_ChatLabel>(), c => c.ChatLabel.text == "hello there")) != null);
-		Assert.EndsWith(" : ", kNewest.NickLabel.text);
+		// A row of the list shows the sender's nick and the decoded line.
+		Common_ChatLabel kRow = null;
+		World.Pump(() => (kRow = Array.Find(kPanel.chatListRoot.GetComponentsInChildren<Common_ChatLabel>(), c => c.ChatLabel.text == "hello there")) != null);
+		Assert.EndsWith(Singleton<GameManager>.instance.NetdataManager.GetAccount().nick + " : ", kRow.NickLabel.text);
 	}
 }

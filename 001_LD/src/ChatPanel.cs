@@ -261,6 +261,7 @@ public class ChatPanel : BasePanel {
 	}
 
     public void OnInitializeItem(GameObject go, int wrapIndex, int realIndex) {
+        realIndex = Mathf.Abs(realIndex);	// the vertical list counts its rows 0, -1, -2 … downwards
         if (realIndex < messageList.Count) {
             // Rows are shown newest first: realIndex 0 maps to the last message.
             go.GetComponent<Common_ChatLabel>().SetChat(messageList[messageList.Count - 1 - realIndex]);

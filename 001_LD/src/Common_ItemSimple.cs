@@ -95,7 +95,7 @@ public class Common_ItemSimple : MonoBehaviour
     {
         if (ItemInfo != null)
         {
-            Singleton<GameManager>.instance.UIManager.ShowPanel(UI_PANEL.ITEM_SELL_PANEL, ItemInfo.idx);
+            Singleton<GameManager>.instance.UIManager.ShowPanel(UI_PANEL.ITEM_SELL_PANEL, (long)ItemInfo.idx);
         }
     }
 

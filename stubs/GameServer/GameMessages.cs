@@ -43,6 +43,7 @@ namespace GameServer
 			kData = NJson.Decode<AccountData>(File.ReadAllText(Path.Combine(strDataDir, "server/account.json")));
 			kGameData = JsonMapper.ToObject(File.ReadAllText(Path.Combine(strDataDir, "tables/Table_GameData.json")));
 			kGameData["Goods"] = JsonMapper.ToObject(File.ReadAllText(Path.Combine(strDataDir, "tables/Table_Shop.json")))["Goods"];
+			kGameData["ItemList"] = JsonMapper.ToObject(File.ReadAllText(Path.Combine(strDataDir, "tables/Table_Item.json")))["ItemList"];
 		}
 
 		public string Handle(string strName, string strBody, bool bEncrypt)
@@ -426,6 +427,23 @@ namespace GameServer
 			}
 			ack.category = req.category;
 			ack.idx = req.idx;
+		}
+
+		// Items sold: count of them leave the account, and SellValue of their SellType is gained for each.
+		public void EFItemSell(LD.EFItemSell.Req req, LD.EFItemSell.Ack ack)
+		{
+			LD.Item kItem = Account.items[req.idx.ToString()];
+			foreach (JsonData kRow in Rows("ItemList", "ID", req.idx))
+			{
+				int iCurrency = (int)kRow[Column("ItemList", "SellType")], iGain = (int)kRow[Column("ItemList", "SellValue")] * req.count;
+				Account.assets[iCurrency.ToString()] = Held(iCurrency) + iGain;
+				ack.asset.Add(new LD.Asset { currency = iCurrency, count = iGain, remain = (int)Held(iCurrency) });
+			}
+			kItem.count -= req.count;
+			if (kItem.count <= 0)
+				Account.items.Remove(req.idx.ToString());
+			ack.idx = req.idx;
+			ack.count = kItem.count;
 		}
 
 		// Gold bought count times with the goods of the table: Price_Max of Currency paid and Count_Max of Kind gained each time.
