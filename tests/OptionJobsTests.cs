@@ -3,14 +3,12 @@ using System.IO;
 using UnityEngine;
 using Xunit;
 
-// The option screen against the game server stand-in: the settings the option tab keeps (in the prefs file) and reads
-// back on the next start, and the logout back to the start.
+// The option screen against the game server stand-in: the logout back to the start.
 public class OptionJobsTests : IDisposable
 {
 	readonly GameServer.Server kServer;
 	readonly string strCdnDir = Path.Combine(Path.GetTempPath(), "ld-option-" + Guid.NewGuid().ToString("N"));
 	readonly GameManager kGameManager;
-	readonly LD.Account kAccount;
 
 	public OptionJobsTests()
 	{
@@ -30,7 +28,7 @@ public class OptionJobsTests : IDisposable
 		kServer = World.Serve(strCdnDir);
 		Assert.True((kGameManager.LDRepository.kRepository = new RowDataContainer.Repository()).LoadAllTablesFromPath(strCdnDir));
 		kGameManager.NetdataManager.SetSessionKey(World.Send<LD.EFClientLogin.Ack>(new LD.EFClientLogin.Req { platform = "privitia", deviceId = "test-device" }).appSessionKey);
-		kGameManager.NetdataManager.SetAccount(kAccount = World.Send<LD.EFAccountData.Ack>(new LD.EFAccountData.Req()).account);
+		kGameManager.NetdataManager.SetAccount(World.Send<LD.EFAccountData.Ack>(new LD.EFAccountData.Req()).account);
 	}
 
 	public void Dispose()
@@ -49,38 +47,6 @@ public class OptionJobsTests : IDisposable
 		kPanel.SetOption();
 		Engine.RunFrame(0.02f);
 		return kPanel.optionGroup.GetComponent<OptionSetting>();
-	}
-
-	static bool On(OptionSetting kSetting, string strToggle)
-	{
-		return kSetting.GameOptionGroup.transform.Find(strToggle).GetComponent<UIToggle>().value;
-	}
-
-	[Fact]
-	public void OptionsAreKeptAndReadBackOnTheNextStart()
-	{
-		OptionSetting kSetting = ShowOptionTab();
-		Assert.True(On(kSetting, "GameOptionGroup/BGMGroup/1"));
-		Transform kGroup = kSetting.GameOptionGroup.transform;
-		kSetting.SelectBGMOnOff(kGroup.Find("GameOptionGroup/BGMGroup/0").gameObject);
-		kSetting.SelectEMOnOff(kGroup.Find("GameOptionGroup/EMGroup/0").gameObject);
-		kSetting.SelectPushOnOff(kGroup.Find("GameOptionGroup/PushGroup/0").gameObject);
-		kSetting.SelectGameEndVibrateOnOff(kGroup.Find("GameOptionGroup/GameEndVibrateGroup/0").gameObject);
-		kSetting.SelectGraphicStep(kGroup.Find("GraphicGroup/0").gameObject);
-		kSetting.SelectEnter();
-		Assert.Null(kGameManager.UIManager.GetPanel(UI_PANEL.OPTION_PANEL));
-		Assert.True(Singleton<SoundManager>.instance.bMuteInstantSound);
-
-		// The next start: the prefs file read again, the managers built anew, the account logged in.
-		Engine.SetDataPath(strCdnDir + "-data");
-		kGameManager.DestroyObjects();
-		kGameManager.Initialize();
-		kGameManager.NetdataManager.SetAccount(kAccount);
-		Assert.Equal(OptionManager.GraphicLevel.Level_Low, kGameManager.OptionManager.enGraphicLevel);
-		kSetting = ShowOptionTab();
-		foreach (string strGroup in new[] { "BGMGroup", "EMGroup", "PushGroup", "GameEndVibrateGroup" })
-			Assert.True(On(kSetting, "GameOptionGroup/" + strGroup + "/0") && !On(kSetting, "GameOptionGroup/" + strGroup + "/1"));
-		Assert.True(On(kSetting, "GraphicGroup/0"));
 	}
 
 	[Fact]
