@@ -25,8 +25,7 @@ public class ChatJobsTests : IDisposable
 		kServer = World.Serve(strCdnDir);
 		RowDataContainer.Repository kRepository = Singleton<GameManager>.instance.LDRepository.kRepository;
 		bTablesLoaded = kRepository.GetTableDataCount() == 0 && kRepository.LoadAllTablesFromPath(strCdnDir);
-		kNetData.SetSessionKey(World.Send<LD.EFClientLogin.Ack>(new LD.EFClientLogin.Req { platform = "privitia", deviceId = "test-device" }).appSessionKey);
-		kNetData.SetAccount(World.Send<LD.EFAccountData.Ack>(new LD.EFAccountData.Req()).account);
+		World.LogIn();
 	}
 
 	public void Dispose()

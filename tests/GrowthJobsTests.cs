@@ -81,9 +81,7 @@ public class GrowthJobsTests : IDisposable
 
 		kServer = World.Serve(strCdnDir);
 		Assert.True((Singleton<GameManager>.instance.LDRepository.kRepository = new RowDataContainer.Repository()).LoadAllTablesFromPath(strCdnDir));
-		kNetData.SetSessionKey(World.Send<LD.EFClientLogin.Ack>(new LD.EFClientLogin.Req { platform = "privitia", deviceId = "test-device" }).appSessionKey);
-		LD.Account account = World.Send<LD.EFAccountData.Ack>(new LD.EFAccountData.Req()).account;
-		kNetData.SetAccount(account);
+		LD.Account account = World.LogIn();
 		LD.EFCharacterDetail.Req detailReq = new LD.EFCharacterDetail.Req();
 		detailReq.charGrps.AddRange(account.charGrps);
 		kNetData.SetCharacterList(World.Send<LD.EFCharacterDetail.Ack>(detailReq).characters);

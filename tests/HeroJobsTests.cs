@@ -31,9 +31,7 @@ public class HeroJobsTests : IDisposable
 		bTablesLoaded = kRepository.GetTableDataCount() == 0 && kRepository.LoadAllTablesFromPath(strCdnDir);
 
 		// Login, the account and its characters, stored as the login screens store them.
-		kNetData.SetSessionKey(World.Send<LD.EFClientLogin.Ack>(new LD.EFClientLogin.Req { platform = "privitia", deviceId = "test-device" }).appSessionKey);
-		LD.Account account = World.Send<LD.EFAccountData.Ack>(new LD.EFAccountData.Req()).account;
-		kNetData.SetAccount(account);
+		LD.Account account = World.LogIn();
 		LD.EFCharacterDetail.Req detailReq = new LD.EFCharacterDetail.Req();
 		detailReq.charGrps.AddRange(account.charGrps);
 		kNetData.SetCharacterList(World.Send<LD.EFCharacterDetail.Ack>(detailReq).characters);

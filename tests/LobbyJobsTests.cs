@@ -31,8 +31,7 @@ public class LobbyJobsTests : IDisposable
 		Assert.True((Singleton<GameManager>.instance.LDRepository.kRepository = new RowDataContainer.Repository()).LoadAllTablesFromPath(strCdnDir));
 
 		// Logged in as the login panels leave it: the session key and the account in NetDataManager.
-		Singleton<GameManager>.instance.NetdataManager.SetSessionKey(World.Send<LD.EFClientLogin.Ack>(new LD.EFClientLogin.Req { platform = "privitia", deviceId = "test-device" }).appSessionKey);
-		Singleton<GameManager>.instance.NetdataManager.SetAccount(World.Send<LD.EFAccountData.Ack>(new LD.EFAccountData.Req()).account);
+		World.LogIn();
 	}
 
 	public void Dispose()

@@ -27,8 +27,7 @@ public class OptionJobsTests : IDisposable
 
 		kServer = World.Serve(strCdnDir);
 		Assert.True((kGameManager.LDRepository.kRepository = new RowDataContainer.Repository()).LoadAllTablesFromPath(strCdnDir));
-		kGameManager.NetdataManager.SetSessionKey(World.Send<LD.EFClientLogin.Ack>(new LD.EFClientLogin.Req { platform = "privitia", deviceId = "test-device" }).appSessionKey);
-		kGameManager.NetdataManager.SetAccount(World.Send<LD.EFAccountData.Ack>(new LD.EFAccountData.Req()).account);
+		World.LogIn();
 	}
 
 	public void Dispose()

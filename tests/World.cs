@@ -58,6 +58,16 @@ public static class World
 		return NJson.Decode<T>(strReply);
 	}
 
+	// Logged in through the server stand-in as the login panels leave it: the session key and the account in NetDataManager.
+	public static LD.Account LogIn()
+	{
+		NetDataManager kNetData = Singleton<GameManager>.instance.NetdataManager;
+		kNetData.SetSessionKey(Send<LD.EFClientLogin.Ack>(new LD.EFClientLogin.Req { platform = "privitia", deviceId = "test-device" }).appSessionKey);
+		LD.Account kAccount = Send<LD.EFAccountData.Ack>(new LD.EFAccountData.Req()).account;
+		kNetData.SetAccount(kAccount);
+		return kAccount;
+	}
+
 	// Frames until bDone holds (at most 15 s).
 	public static void Pump(Func<bool> bDone)
 	{
