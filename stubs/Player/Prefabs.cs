@@ -3,8 +3,8 @@
 //   Class                 the prefab carries that class (its asset is named otherwise)
 //   /A/B[+Comp,...]       a child the code finds by name (created), with those components; "+Comp,..." on the root
 //   field+Comp,...        components on the object the reference field holds (a collider, a sprite)
-//   target:list=Method    the button or input at "/A/B" or in a reference field calls Method of the prefab's class
-//                         from that callback list (onClick, onSubmit), as the inspector wires it
+//   target:list=Method    the button, toggle or input at "/A/B" or in a reference field calls Method (or Class.Method)
+//                         from that callback list (onClick, onChange, onSubmit), as the inspector wires it
 //   field=value           an inspector value: a plain value (string[] comma-separated), "@asset" (that placeholder
 //                         prefab), "/A/B" (the object at that path in the prefab, or its component of the field's type);
 //                         for arrays a comma-separated list, an empty entry is null.
@@ -51,17 +51,37 @@ namespace Player
 			}
 		}
 
-		// A callback list (UIButton.onClick, UIInput.onSubmit) on the target calls a public method of the prefab's own class.
+		// A callback list (UIButton.onClick, UIToggle.onChange, UIInput.onSubmit) on the target calls a public method, as
+		// NGUI's inspector wires it: "Method" of the prefab's own class, else of a class on the target, its parents or the
+		// prefab's children; "Class.Method" names the class. A GameObject or component parameter gets the target, a bool
+		// the target toggle's state.
 		static void Wire(GameObject root, GameObject target, string strList, string strMethod)
 		{
-			foreach (MonoBehaviour owner in root.GetComponents<MonoBehaviour>())
-				if (owner.GetType().GetMethod(strMethod) != null)
-					foreach (MonoBehaviour c in target.GetComponents<MonoBehaviour>())
-					{
-						FieldInfo f = c.GetType().GetField(strList);
-						if (f != null && f.FieldType == typeof(System.Collections.Generic.List<EventDelegate>))
-							((System.Collections.Generic.List<EventDelegate>)f.GetValue(c)).Add(new EventDelegate(owner, strMethod));
-					}
+			int iDot = strMethod.IndexOf('.');
+			string strClass = iDot > 0 ? strMethod.Substring(0, iDot) : null;
+			strMethod = strMethod.Substring(iDot + 1);
+			MonoBehaviour owner = null;
+			foreach (MonoBehaviour c in root.GetComponents<MonoBehaviour>()) if (Owns(c, strClass, strMethod)) { owner = c; break; }
+			for (Transform t = target.transform; owner == null && t != null; t = t.parent)
+				foreach (MonoBehaviour c in t.GetComponents<MonoBehaviour>()) if (Owns(c, strClass, strMethod)) { owner = c; break; }
+			if (owner == null) foreach (MonoBehaviour c in root.GetComponentsInChildren<MonoBehaviour>(true)) if (Owns(c, strClass, strMethod)) { owner = c; break; }
+			if (owner == null) throw new ArgumentException("resource map: no method " + strMethod + " for " + target.name);
+			foreach (MonoBehaviour c in target.GetComponents<MonoBehaviour>())
+			{
+				FieldInfo f = c.GetType().GetField(strList);
+				if (f == null || f.FieldType != typeof(System.Collections.Generic.List<EventDelegate>)) continue;
+				EventDelegate d = new EventDelegate(owner, strMethod);
+				ParameterInfo[] aParams = owner.GetType().GetMethod(strMethod).GetParameters();
+				for (int i = 0; i < aParams.Length; i++)
+					if (aParams[i].ParameterType == typeof(bool)) { d.parameters[i].obj = target.GetComponent<UIToggle>(); d.parameters[i].field = "value"; }
+					else d.parameters[i].obj = target;
+				((System.Collections.Generic.List<EventDelegate>)f.GetValue(c)).Add(d);
+			}
+		}
+
+		static bool Owns(MonoBehaviour c, string strClass, string strMethod)
+		{
+			return (strClass == null || c.GetType().Name == strClass) && c.GetType().GetMethod(strMethod) != null;
 		}
 
 		static GameObject Target(GameObject root, string strTarget)
@@ -101,10 +121,8 @@ namespace Player
 			foreach (string strType in strTypes.Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries))
 				if (go.GetComponent(FindType(strType)) == null)
 				{
-					// As Unity serializes them, the component's strings are empty, not null.
-					Component c = go.AddComponent(FindType(strType));
-					foreach (FieldInfo f in c.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public))
-						if (f.FieldType == typeof(string) && f.GetValue(c) == null) f.SetValue(c, "");
+					// As a prefab gives it: its strings empty, its reference fields blank children (as the root class's).
+					Engine.FillReferences(go.AddComponent(FindType(strType)));
 				}
 		}
 

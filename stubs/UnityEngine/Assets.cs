@@ -238,7 +238,7 @@ namespace UnityEngine
 		}
 		// As a prefab gives them: null strings become "", null arrays and lists empty, null [Serializable] objects new; each
 		// reference field the inspector shows (GameObject, Transform, a component; arrays and lists of them) gets a blank child.
-		static void Fill(Component c, List<Type> ltChain)
+		internal static void Fill(Component c, List<Type> ltChain, bool bAssetRefs = false)
 		{
 			if (c == null || ltChain.Count > 2 || ltChain.Contains(c.GetType())) return;
 			ltChain = new List<Type>(ltChain) { c.GetType() };
@@ -255,7 +255,7 @@ namespace UnityEngine
 					continue;
 				}
 				GameObject child = new GameObject(f.Name);
-				child.transform.SetParent(c.transform, false);
+				if (!bAssetRefs || !Array.Exists(new[] { "Prefab", "Pref", "Prf" }, f.Name.EndsWith)) child.transform.SetParent(c.transform, false);
 				Object v = child;
 				if (et != typeof(GameObject)) { v = child.AddComponent(et); if (et.Assembly != typeof(Object).Assembly) Fill((Component)v, ltChain); }
 				else if (ClassNamedLike(f.Name, c.GetType().Assembly) != null) Fill(child.AddComponent(ClassNamedLike(f.Name, c.GetType().Assembly)), ltChain);

@@ -43,6 +43,9 @@ namespace UnityEngine
 		internal static void RequestQuit() { s_bQuitRequested = true; }
 		public static void Quit() { if (s_bQuitDone) return; s_bQuitDone = true; SendAll("OnApplicationQuit", null); }
 		public static void SetDataPath(string root) { Application.SetRoot(root); PlayerPrefs.SetFolder(root); }
+		// A component the start adds to a prefab gets what a prefab gives it (Resources: empty strings, blank children; a
+		// field named like a prefab holds a blank asset outside the tree).
+		public static void FillReferences(Component c) { s_iAssetMode++; try { Resources.Fill(c, new List<Type>(), true); } finally { s_iAssetMode--; } }
 		public static void RegisterScene(string name, Action build) { s_dicScenes[name] = build; if (!s_ltSceneOrder.Contains(name)) s_ltSceneOrder.Add(name); }
 
 		// Ends the world at once (for tests, each of which starts from an empty one): every object is destroyed with
