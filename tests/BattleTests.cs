@@ -77,11 +77,6 @@ public class BattleTests
 		Resources.Folder = World.RepoPath("001_LD/src/Resources");
 		Player.Prefabs.ReadResourceMap(File.ReadAllLines(World.RepoPath("001_LD/data/resource_map.txt")));
 
-		// What the map cannot say of the character prefabs: LDControlState_Attack takes the attack entry of their clip
-		// overrides (its clip list empty: the controller's Attack clip plays).
-		foreach (string strAsset in new[] { "Character/Knight/Hero", "Character/Archer/Hero", "Monster/Wildboar/Monster" })
-			((GameObject)Resources.Load(strAsset)).GetComponent<LDPawn>().ltOverrideClipInfos.Add(new LDPawn.OverrideClipInfo());
-
 		// Two heroes of the account, their skills, and the stage, as the lobby and GameStart leave them.
 		kGameManager.NetdataManager.SetAccount(new LD.Account());
 		int[] arrHeroes = { 101, 102 };

@@ -17,67 +17,10 @@ public class GrowthJobsTests : IDisposable
 		World.Start();
 		kNetData = Singleton<GameManager>.instance.NetdataManager;
 		kUI = Singleton<GameManager>.instance.UIManager;
-		IndicatorPanel kIndicator = ((GameObject)Resources.Load("UI/IndicatorPanel")).GetComponent<IndicatorPanel>();
-		kIndicator.panelType = BasePanel.PANEL_TYPE.INDICATOR;
-		if (kIndicator.backGround.GetComponent<UISprite>() == null)
-			kIndicator.backGround.AddComponent<UISprite>().gameObject.AddComponent<BoxCollider>();
+		Resources.Folder = World.RepoPath("001_LD/src/Resources");
+		Player.Prefabs.ReadResourceMap(File.ReadAllLines(World.RepoPath("001_LD/data/resource_map.txt")));
 		while (kUI.UISoundList.Count < UISound.MAX + 2)
 			kUI.UISoundList.Add(new AudioClip());
-
-		// The training screen's slot and hero prefabs, and the page dots' background.
-		TrainingPanel_N kTraining = ((GameObject)Resources.Load("UI/Training/TrainingPanel_N")).GetComponent<TrainingPanel_N>();
-		kTraining.trainingListItemPref = (GameObject)Resources.Load("UI/Training/TrainingListItem");
-		kTraining.commonCharacterPref = kTraining.trainingListItemPref.GetComponent<TrainingListItem>().commonCharacterPref = (GameObject)Resources.Load("UI/Common/Common_Character");
-		TrainingListItem kSlot = kTraining.trainingListItemPref.GetComponent<TrainingListItem>();
-		if (kTraining.dotListItemPref.transform.childCount == 0)
-		{
-			Child(kTraining.dotListItemPref, "Background").AddComponent<UISprite>();
-			kTraining.trainingScrollView.gameObject.AddComponent<UIPanel>();
-			Child(Child(kTraining.commonCharacterPref, "CharacterGroup"), "SelectSprite");
-			kTraining.commonCharacterPref.GetComponent<Common_Character>().gradeGroup.AddComponent<LDGrade>();
-			Child(kSlot.lockGroup, "Label").AddComponent<UILabel>();
-			Child(kSlot.lockGroup, "OpenButton");
-			kSlot.trainingButton.AddComponent<BoxCollider>().gameObject.AddComponent<UIButton>();
-			kSlot.openGroup.name = "OpenGroup";
-			kSlot.trainingButton.name = "TrainingButton";
-			kSlot.trainingButton.transform.parent = kSlot.openGroup.transform;
-		}
-		// The spirit screen's info and cell prefabs, its buttons' labels, and the level-up show's background.
-		SpiritAdminPanel kSpirit = ((GameObject)Resources.Load("UI/SpiritAdminPanel")).GetComponent<SpiritAdminPanel>();
-		kSpirit.SpiritInfoPref = (GameObject)Resources.Load("UI/Common/Common_SpiritInfoSmall");
-		kSpirit.SpiritInfoPref.GetComponent<Common_SpiritInfoSmall>().CommonSpiritPrefab = (GameObject)Resources.Load("UI/Common/Common_SpiritSmall");
-		kSpirit.SpiritItemPrefab = (GameObject)Resources.Load("UI/Common/Common_SpiritSimple");
-		if (kSpirit.CenterButton.GetComponentInChildren<UILabel>() == null)
-		{
-			Child(kSpirit.CenterButton.gameObject, "Label").AddComponent<UILabel>();
-			kSpirit.SpiritScrollView.gameObject.AddComponent<UIPanel>();
-			kSpirit.SpiritScrollView.movement = UIScrollView.Movement.Horizontal;
-			kSpirit.SpiritWarpcotent.transform.parent = kSpirit.SpiritScrollView.transform;
-			SpiritDirectionPanel kDirection = ((GameObject)Resources.Load("UI/SpiritDirectionPanel")).GetComponent<SpiritDirectionPanel>();
-			kDirection.panelType = BasePanel.PANEL_TYPE.POPUP;
-			kDirection.BgCollider.AddComponent<BoxCollider>();
-		}
-		// The jewel screen likewise, with the panels whose depth it sets.
-		JewelAdminPanel kJewel = ((GameObject)Resources.Load("UI/JewelAdminPanel")).GetComponent<JewelAdminPanel>();
-		kJewel.JewelInfoPref = (GameObject)Resources.Load("UI/Common/Common_JewelInfo");
-		kJewel.JewelItemPrefab = (GameObject)Resources.Load("UI/Common/Common_JewelSimple");
-		if (kJewel.SortingButtonPanel.GetComponent<UIPanel>() == null)
-		{
-			Child(kJewel.JewelInfoPref.GetComponent<Common_JewelInfo>().CarveButton, "Label").AddComponent<UILabel>();
-			Child(kJewel.CenterButton.gameObject, "Label").AddComponent<UILabel>();
-			Child(kJewel.RightButton.gameObject, "Label").AddComponent<UILabel>();
-			foreach (string strLabel in new[] { "CenterLabel", "CostLabel" })
-				Child(kJewel.LeftCostButton.gameObject, strLabel).AddComponent<UILabel>();
-			Child(kJewel.LeftCostButton.gameObject, "Icon").AddComponent<UISprite>();
-			kJewel.JewelryExtendButton.gameObject.AddComponent<BoxCollider>();
-			foreach (GameObject kObj in new[] { kJewel.SortingButtonPanel, kJewel.JewelryScrollView.gameObject })
-				kObj.AddComponent<UIPanel>();
-			kJewel.JewelryScrollView.movement = UIScrollView.Movement.Horizontal;
-			kJewel.JewelryWarpcotent.transform.parent = kJewel.JewelryScrollView.transform;
-			JewelDirectionPanel kJewelDirection = ((GameObject)Resources.Load("UI/JewelDirectionPanel")).GetComponent<JewelDirectionPanel>();
-			kJewelDirection.panelType = BasePanel.PANEL_TYPE.POPUP;
-			kJewelDirection.BgCollider.AddComponent<BoxCollider>();
-		}
 
 		kServer = World.Serve(strCdnDir);
 		Assert.True((Singleton<GameManager>.instance.LDRepository.kRepository = new RowDataContainer.Repository()).LoadAllTablesFromPath(strCdnDir));
@@ -85,13 +28,6 @@ public class GrowthJobsTests : IDisposable
 		LD.EFCharacterDetail.Req detailReq = new LD.EFCharacterDetail.Req();
 		detailReq.charGrps.AddRange(account.charGrps);
 		kNetData.SetCharacterList(World.Send<LD.EFCharacterDetail.Ack>(detailReq).characters);
-	}
-
-	static GameObject Child(GameObject kParent, string strName)
-	{
-		GameObject kChild = new GameObject(strName);
-		kChild.transform.parent = kParent.transform;
-		return kChild;
 	}
 
 	public void Dispose()

@@ -27,10 +27,6 @@ public class StageJobsTests : IDisposable
 		kGameManager.UIManager.PointObj = (GameObject)Resources.Load("UI/Common/PointObject");
 		while (kGameManager.UIManager.UISoundList.Count <= (int)LobbyUIManager.UI_SOUND.FRIEND_ORE_RELIC_OPEN)
 			kGameManager.UIManager.UISoundList.Add(new AudioClip());
-		// What Unity's serializer gives a component's arrays: empty ones.
-		CurrencyGroup kAutoPrice = ((GameObject)Resources.Load("UI/EnterTeamPanel")).GetComponent<EnterTeamPanel>().AutoButton.GetComponent<CurrencyGroup>();
-		kAutoPrice.currencyLabel = new UILabel[0];
-		kAutoPrice.currencyIcon = new UISprite[0];
 		kServer = World.Serve(strCdnDir);
 		Assert.True((kGameManager.LDRepository.kRepository = new RowDataContainer.Repository()).LoadAllTablesFromPath(strCdnDir));
 

@@ -7,7 +7,8 @@
 //                         from that callback list (onClick, onChange, onSubmit), as the inspector wires it
 //   field=value           an inspector value: a plain value (string[] comma-separated), "@asset" (that placeholder
 //                         prefab), "/A/B" (the object at that path in the prefab, or its component of the field's type);
-//                         for arrays a comma-separated list, an empty entry is null.
+//                         for arrays a comma-separated list, an empty entry is null; for a list of [Serializable]
+//                         objects, entries added, each "field:value ..." (space-separated).
 // Values are set once on the loaded prefab; each instance copies them.
 using System;
 using System.Collections;
@@ -45,6 +46,8 @@ namespace Player
 						for (int i = 0; i < aItems.Length; i++) arr.SetValue(Ref(go, aItems[i], f.FieldType.GetElementType()), i);
 						f.SetValue(c, arr);
 					}
+					else if (f.FieldType.IsGenericType && !typeof(Object).IsAssignableFrom(f.FieldType.GetGenericArguments()[0]))
+						foreach (string strItem in strValue.Split(',')) ((IList)f.GetValue(c)).Add(Entry(f.FieldType.GetGenericArguments()[0], strItem));
 					else if (strValue.StartsWith("@") || strValue.StartsWith("/")) f.SetValue(c, Ref(go, strValue, f.FieldType));
 					else f.SetValue(c, f.FieldType == typeof(string[]) ? (object)strValue.Split(',') : Program.Value(f.FieldType, strValue));
 				}
@@ -77,6 +80,18 @@ namespace Player
 					else d.parameters[i].obj = target;
 				((System.Collections.Generic.List<EventDelegate>)f.GetValue(c)).Add(d);
 			}
+		}
+
+		// An entry of a list of [Serializable] objects: its fields given as "field:value" pairs, space-separated.
+		static object Entry(Type t, string strItem)
+		{
+			object o = Activator.CreateInstance(t);
+			foreach (string strPair in strItem.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries))
+			{
+				FieldInfo f = t.GetField(strPair.Substring(0, strPair.IndexOf(':')));
+				f.SetValue(o, Program.Value(f.FieldType, strPair.Substring(strPair.IndexOf(':') + 1)));
+			}
+			return o;
 		}
 
 		static bool Owns(MonoBehaviour c, string strClass, string strMethod)
