@@ -63,55 +63,12 @@ public class HeroJobsTests : IDisposable
 		Directory.Delete(strCdnDir, true);
 	}
 
-	// What the start scene's UIManager and the prefabs hold that these screens reach for.
 	void PreparePrefabs()
 	{
-		if (kUI.UISoundList.Count == 0)
-			kUI.UISoundList.AddRange(new AudioClip[UISound.MAX]);
-		if (kUI.NewObj == null)
-		{
-			kUI.NewObj = (GameObject)Resources.Load("UI/Common/NewObject");
-			kUI.NewObj.AddComponent<UIPanel>();
-			Child(kUI.NewObj, "Label").AddComponent<UILabel>();
-			Child(kUI.NewObj, "BackGround").AddComponent<UISprite>();
-		}
-		IndicatorPanel kIndicator = ((GameObject)Resources.Load("UI/IndicatorPanel")).GetComponent<IndicatorPanel>();
-		kIndicator.panelType = BasePanel.PANEL_TYPE.INDICATOR;
-		if (kIndicator.backGround.GetComponent<UISprite>() == null)
-			kIndicator.backGround.AddComponent<UISprite>().gameObject.AddComponent<BoxCollider>();
-
-		CharacterDetailPanel kPrefab = ((GameObject)Resources.Load("UI/CharacterDetailPanel")).GetComponent<CharacterDetailPanel>();
-		kPrefab.EquipmentList.SelectEquipmentItem = null;
-		CharacterDetailEquipment kEquipment = kPrefab.Equipment;
-		kEquipment.LevelUpObject.LevelSlider.thumb = Child(kEquipment.LevelUpObject.LevelSlider.gameObject, "Thumb").transform;
-		foreach (Component kView in new Component[] { kEquipment, kEquipment.InfoObject, kEquipment.EvolutionObject, kEquipment.SearchObject, kEquipment.MakeObject, kEquipment.LevelUpObject, kEquipment.SettingJewelryObject })
-			kView.gameObject.AddComponent<UIPanel>();
-		// Every object a collider and a widget; the buttons a UIButton and the labels found by name.
-		foreach (Transform kObj in kPrefab.GetComponentsInChildren<Transform>(true))
-		{
-			kObj.gameObject.AddComponent<BoxCollider>();
-			if (kObj.GetComponent<UIWidget>() == null)
-				kObj.gameObject.AddComponent<UISprite>();
-		}
-		foreach (GameObject kButton in new[] { kPrefab.SkillInfo.skillReforgeButton, kPrefab.SkillInfo.allSkillReforgeButton, kEquipment.LevelUpObject.AllLevelUpButton })
-		{
-			kButton.AddComponent<UIButton>();
-			Child(kButton, "BGSprite").AddComponent<UILabel>();
-		}
-		foreach (UITabGroup kGroup in kPrefab.GetComponentsInChildren<UITabGroup>(true))
-			kGroup.UIGroup = kGroup.UIGroup ?? new List<UITabbase>();
-		// The skill list's two tabs (active, passive) in its tab group, and its skill slot prefab.
-		CharacterDetailSkillList kList = kPrefab.SkillList;
-		kList.TabList = kList.TabGroup.UIGroup = new List<UITabbase>();
-		kList.TabGroup.FocusedItem = null;
-		foreach (string strTab in new[] { "ActiveTab", "PassiveTab" })
-		{
-			GameObject kTab = Child(kList.gameObject, strTab);
-			Child(kTab, "beforButton");
-			Child(kTab, "AfterButton");
-			kList.TabList.Add(kTab.AddComponent<UITabbase>());
-		}
-		kList.common_SkillUIObj = (GameObject)Resources.Load("UI/Common/Common_SkillUI");
+		kUI.UISoundList.AddRange(new AudioClip[UISound.MAX]);
+		Resources.Folder = World.RepoPath("001_LD/src/Resources");
+		Player.Prefabs.ReadResourceMap(File.ReadAllLines(World.RepoPath("001_LD/data/resource_map.txt")));
+		kUI.NewObj = (GameObject)Resources.Load("UI/Common/NewObject");
 	}
 
 	static GameObject Child(GameObject kParent, string strName)

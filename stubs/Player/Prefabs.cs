@@ -7,8 +7,9 @@
 //                         from that callback list (onClick, onChange, onSubmit), as the inspector wires it
 //   field=value           an inspector value: a plain value (string[] comma-separated), "@asset" (that placeholder
 //                         prefab), "/A/B" (the object at that path in the prefab, or its component of the field's type);
-//                         for arrays a comma-separated list, an empty entry is null; for a list of [Serializable]
-//                         objects, entries added, each "field:value ..." (space-separated).
+//                         for arrays and lists a comma-separated list, an empty entry is null; an entry of a
+//                         [Serializable] object is "field:value ..." (space-separated); no value: null.
+//                         "A.B" names field B on the object that reference field A holds ("/A/B" paths stay the prefab's).
 // Values are set once on the loaded prefab; each instance copies them.
 using System;
 using System.Collections;
@@ -34,21 +35,32 @@ namespace Player
 				int iColon = strName.IndexOf(':');
 				if (iColon > 0) { Wire(go, Target(go, strName.Substring(0, iColon)), strName.Substring(iColon + 1), strValue); continue; }
 				if (strName.Length == 0 || strName.StartsWith("/")) { AddComponents(Path(go, strName), strValue); continue; }
-				foreach (MonoBehaviour c in go.GetComponents<MonoBehaviour>())
+				GameObject holder = go;
+				for (int iDot; (iDot = strName.IndexOf('.')) > 0; strName = strName.Substring(iDot + 1)) holder = Target(holder, strName.Substring(0, iDot));
+				foreach (MonoBehaviour c in holder.GetComponents<MonoBehaviour>())
 				{
 					FieldInfo f = c.GetType().GetField(strName, BindingFlags.Instance | BindingFlags.Public);
 					if (f == null) continue;
-					if (strSpec[iOp] == '+') { object v = f.GetValue(c); AddComponents(v is Component ? ((Component)v).gameObject : (GameObject)v, strValue); }
-					else if (f.FieldType.IsArray && f.FieldType != typeof(string[]))
+					Type et = f.FieldType.IsArray ? f.FieldType.GetElementType() : f.FieldType.IsGenericType ? f.FieldType.GetGenericArguments()[0] : null;
+					if (strSpec[iOp] == '+') AddComponents(Obj(f.GetValue(c)), strValue);
+					else if (et != null && et != typeof(string))
 					{
 						string[] aItems = strValue.Split(',');
-						Array arr = Array.CreateInstance(f.FieldType.GetElementType(), aItems.Length);
-						for (int i = 0; i < aItems.Length; i++) arr.SetValue(Ref(go, aItems[i], f.FieldType.GetElementType()), i);
-						f.SetValue(c, arr);
+						IList lt = f.FieldType.IsArray ? Array.CreateInstance(et, aItems.Length) : (IList)Activator.CreateInstance(f.FieldType);
+						for (int i = 0; i < aItems.Length; i++)
+						{
+							object v = typeof(Object).IsAssignableFrom(et) ? Ref(go, aItems[i], et) : Entry(et, aItems[i]);
+							if (f.FieldType.IsArray) lt[i] = v; else lt.Add(v);
+						}
+						if (typeof(Object).IsAssignableFrom(et)) Drop(f.GetValue(c), lt, f.Name);
+						f.SetValue(c, lt);
 					}
-					else if (f.FieldType.IsGenericType && !typeof(Object).IsAssignableFrom(f.FieldType.GetGenericArguments()[0]))
-						foreach (string strItem in strValue.Split(',')) ((IList)f.GetValue(c)).Add(Entry(f.FieldType.GetGenericArguments()[0], strItem));
-					else if (strValue.StartsWith("@") || strValue.StartsWith("/")) f.SetValue(c, Ref(go, strValue, f.FieldType));
+					else if (strValue.Length == 0 || strValue.StartsWith("@") || strValue.StartsWith("/"))
+					{
+						object v = Ref(go, strValue, f.FieldType);
+						Drop(f.GetValue(c), v, f.Name);
+						f.SetValue(c, v);
+					}
 					else f.SetValue(c, f.FieldType == typeof(string[]) ? (object)strValue.Split(',') : Program.Value(f.FieldType, strValue));
 				}
 			}
@@ -94,6 +106,17 @@ namespace Player
 			return o;
 		}
 
+		// The blank child a placeholder gave a reference field goes once the map says what the field holds.
+		static void Drop(object old, object now, string strField)
+		{
+			var lt = new System.Collections.Generic.List<GameObject>();
+			foreach (object o in now as IList ?? new[] { now }) lt.Add(Obj(o));
+			foreach (object o in old as IList ?? new[] { old })
+				if (Obj(o) != null && Obj(o).name == strField && !lt.Contains(Obj(o))) Object.DestroyImmediate(Obj(o));
+		}
+
+		static GameObject Obj(object o) { return o is Component ? ((Component)o).gameObject : o as GameObject; }
+
 		static bool Owns(MonoBehaviour c, string strClass, string strMethod)
 		{
 			return (strClass == null || c.GetType().Name == strClass) && c.GetType().GetMethod(strMethod) != null;
@@ -106,7 +129,7 @@ namespace Player
 			{
 				FieldInfo f = c.GetType().GetField(strTarget, BindingFlags.Instance | BindingFlags.Public);
 				object v = f != null ? f.GetValue(c) : null;
-				if (v != null) return v is Component ? ((Component)v).gameObject : (GameObject)v;
+				if (v != null) return Obj(v);
 			}
 			throw new ArgumentException("resource map: no object " + strTarget);
 		}
