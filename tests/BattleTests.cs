@@ -74,8 +74,6 @@ public class BattleTests
 
 		// The game's Resources folder and the resource map (prefabs named otherwise, what their objects carry), as the
 		// start gives them.
-		Resources.Folder = World.RepoPath("001_LD/src/Resources");
-		Player.Prefabs.ReadResourceMap(File.ReadAllLines(World.RepoPath("001_LD/data/resource_map.txt")));
 
 		// Two heroes of the account, their skills, and the stage, as the lobby and GameStart leave them.
 		kGameManager.NetdataManager.SetAccount(new LD.Account());

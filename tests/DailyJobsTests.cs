@@ -15,11 +15,6 @@ public class DailyJobsTests : IDisposable
 	{
 		World.Start();
 		kUI = Singleton<GameManager>.instance.UIManager;
-		Player.Prefabs.ReadResourceMap(File.ReadAllLines(World.RepoPath("001_LD/data/resource_map.txt")));
-		while (kUI.UISoundList.Count < UISound.MAX + 2)
-			kUI.UISoundList.Add(new AudioClip());
-		if (kUI.NewObj == null)
-			kUI.NewObj = (GameObject)Resources.Load("UI/Common/NewObject");
 		kServer = World.Serve(strCdnDir);
 		Assert.True((Singleton<GameManager>.instance.LDRepository.kRepository = new RowDataContainer.Repository()).LoadAllTablesFromPath(strCdnDir));
 		NetDataManager kNetData = Singleton<GameManager>.instance.NetdataManager;

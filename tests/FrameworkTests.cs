@@ -13,7 +13,7 @@ public class FrameworkTests
 		kUIManager.pagePanelStack.Clear();
 
 		kUIManager.ShowPanel(UI_PANEL.CHARACTER_SIMPLE_INFO_PANEL, "first page");
-		GameObject kSecond = kUIManager.ShowPanel(UI_PANEL.INPUT_BLOCK_PANEL, "second page");
+		GameObject kSecond = kUIManager.ShowPanel(UI_PANEL.CHARACTER_DETAIL_SPIRIT_PANEL, "second page");
 
 		// Opening a page hides the page that was open.
 		Assert.Null(kUIManager.GetPanel(UI_PANEL.CHARACTER_SIMPLE_INFO_PANEL));
@@ -21,7 +21,7 @@ public class FrameworkTests
 
 		kSecond.GetComponent<BasePanel>().BackClick();
 
-		Assert.Null(kUIManager.GetPanel(UI_PANEL.INPUT_BLOCK_PANEL));
+		Assert.Null(kUIManager.GetPanel(UI_PANEL.CHARACTER_DETAIL_SPIRIT_PANEL));
 		GameObject kFirst = kUIManager.GetPanel(UI_PANEL.CHARACTER_SIMPLE_INFO_PANEL);
 		Assert.NotNull(kFirst);
 		Assert.Equal("first page", kFirst.GetComponent<BasePanel>().GetPanelData());

@@ -17,10 +17,6 @@ public class GrowthJobsTests : IDisposable
 		World.Start();
 		kNetData = Singleton<GameManager>.instance.NetdataManager;
 		kUI = Singleton<GameManager>.instance.UIManager;
-		Resources.Folder = World.RepoPath("001_LD/src/Resources");
-		Player.Prefabs.ReadResourceMap(File.ReadAllLines(World.RepoPath("001_LD/data/resource_map.txt")));
-		while (kUI.UISoundList.Count < UISound.MAX + 2)
-			kUI.UISoundList.Add(new AudioClip());
 
 		kServer = World.Serve(strCdnDir);
 		Assert.True((Singleton<GameManager>.instance.LDRepository.kRepository = new RowDataContainer.Repository()).LoadAllTablesFromPath(strCdnDir));

@@ -48,7 +48,6 @@ public class HeroJobsTests : IDisposable
 		kLobby.CharGetDirectionGroup = Child(kLobbyObj, "CharGetDirectionGroup");
 		kLastState = Singleton<GameManager>.instance.AppStateManager.GetAppStateBase();
 		Singleton<GameManager>.instance.AppStateManager.SetCurrentState(AppStateManager.APP_STATE.APP_STATE_LOBBY, kLobby);
-		PreparePrefabs();
 	}
 
 	public void Dispose()
@@ -61,14 +60,6 @@ public class HeroJobsTests : IDisposable
 			Singleton<GameManager>.instance.LDRepository.kRepository.RemoveContentsFromCache();
 		kServer.Stop();
 		Directory.Delete(strCdnDir, true);
-	}
-
-	void PreparePrefabs()
-	{
-		kUI.UISoundList.AddRange(new AudioClip[UISound.MAX]);
-		Resources.Folder = World.RepoPath("001_LD/src/Resources");
-		Player.Prefabs.ReadResourceMap(File.ReadAllLines(World.RepoPath("001_LD/data/resource_map.txt")));
-		kUI.NewObj = (GameObject)Resources.Load("UI/Common/NewObject");
 	}
 
 	static GameObject Child(GameObject kParent, string strName)

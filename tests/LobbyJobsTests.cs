@@ -15,18 +15,6 @@ public class LobbyJobsTests : IDisposable
 	{
 		World.Start();
 
-		// What the start's resource map gives the prefabs these panels open.
-		GameObject kIndicator = (GameObject)Resources.Load("UI/IndicatorPanel");
-		kIndicator.GetComponent<BasePanel>().panelType = BasePanel.PANEL_TYPE.INDICATOR;
-		if (kIndicator.GetComponent<IndicatorPanel>().backGround.GetComponent<UISprite>() == null)
-		{
-			kIndicator.GetComponent<IndicatorPanel>().backGround.AddComponent<BoxCollider>();
-			kIndicator.GetComponent<IndicatorPanel>().backGround.AddComponent<UISprite>();
-		}
-		while (Singleton<GameManager>.instance.UIManager.UISoundList.Count < UISound.MAX + 2)
-			Singleton<GameManager>.instance.UIManager.UISoundList.Add(new AudioClip());
-		((GameObject)Resources.Load("UI/NicknameChangePanel")).GetComponent<BasePanel>().panelType = BasePanel.PANEL_TYPE.POPUP;
-
 		kServer = World.Serve(strCdnDir);
 		Assert.True((Singleton<GameManager>.instance.LDRepository.kRepository = new RowDataContainer.Repository()).LoadAllTablesFromPath(strCdnDir));
 

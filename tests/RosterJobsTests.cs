@@ -14,15 +14,8 @@ public class RosterJobsTests : IDisposable
 	public RosterJobsTests()
 	{
 		World.Start();
-		Player.Prefabs.ReadResourceMap(File.ReadAllLines(World.RepoPath("001_LD/data/resource_map.txt")));
 		kNetData = Singleton<GameManager>.instance.NetdataManager;
 		kUI = Singleton<GameManager>.instance.UIManager;
-		IndicatorPanel kIndicator = ((GameObject)Resources.Load("UI/IndicatorPanel")).GetComponent<IndicatorPanel>();
-		kIndicator.panelType = BasePanel.PANEL_TYPE.INDICATOR;
-		if (kIndicator.backGround.GetComponent<UISprite>() == null)
-			kIndicator.backGround.AddComponent<UISprite>().gameObject.AddComponent<BoxCollider>();
-		while (kUI.UISoundList.Count < UISound.MAX + 2)
-			kUI.UISoundList.Add(new AudioClip());
 
 		kServer = World.Serve(strCdnDir);
 		Assert.True((Singleton<GameManager>.instance.LDRepository.kRepository = new RowDataContainer.Repository()).LoadAllTablesFromPath(strCdnDir));
@@ -42,8 +35,6 @@ public class RosterJobsTests : IDisposable
 	public void InventoryItemIsSoldForGold()
 	{
 		int iGold = kNetData.GetCurrency(CURRENCY_TYPE.GOLD);
-		// The list's tooltip is a prefab, not a row under the list.
-		((GameObject)Resources.Load("UI/CharacterListPanel")).GetComponent<CharacterListPanel>().ItemListParent.ToolTipPrefab.transform.parent = null;
 		CharacterListPanel kList = kUI.ShowPanel(UI_PANEL.CHARACTER_LIST_PANEL).GetComponent<CharacterListPanel>();
 		kList.ChangeListType(CharacterListPanel.CharacterListTabType.INVEN);
 		Common_ItemSimple kRow = Array.Find(kList.ItemListParent.GetComponentsInChildren<Common_ItemSimple>(true), c => c.ItemInfo != null && c.ItemInfo.idx == 4001);

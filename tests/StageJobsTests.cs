@@ -18,15 +18,6 @@ public class StageJobsTests : IDisposable
 	{
 		Engine.SetDataPath(strCdnDir + "-data");
 		kGameManager = World.Start();
-		// As the start holds it: the UI root kept with the GameManager across scene loads.
-		GameObject.Find("UIRoot").transform.parent = kGameManager.transform;
-		Resources.Folder = World.RepoPath("001_LD/src/Resources");
-		Player.Prefabs.ReadResourceMap(File.ReadAllLines(World.RepoPath("001_LD/data/resource_map.txt")));
-		Player.Scenes.Register();
-		kGameManager.UIManager.NewObj = (GameObject)Resources.Load("UI/Common/NewObject");
-		kGameManager.UIManager.PointObj = (GameObject)Resources.Load("UI/Common/PointObject");
-		while (kGameManager.UIManager.UISoundList.Count <= (int)LobbyUIManager.UI_SOUND.FRIEND_ORE_RELIC_OPEN)
-			kGameManager.UIManager.UISoundList.Add(new AudioClip());
 		kServer = World.Serve(strCdnDir);
 		Assert.True((kGameManager.LDRepository.kRepository = new RowDataContainer.Repository()).LoadAllTablesFromPath(strCdnDir));
 

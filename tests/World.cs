@@ -4,9 +4,9 @@ using System.Threading;
 using UnityEngine;
 using Xunit;
 
-// What every test starts from: an empty world holding what scene "Start" holds (the UI root with its camera, the
-// GameManager object with GameManager and UIManager), and the ways the tests reach the repository's files and
-// the server stand-in.
+// What every test starts from: the start's own world (the resource map read into the placeholder prefabs, scene
+// "Start": the GameManager object with GameManager and UIManager, the UI root with its camera), and the ways the tests
+// reach the repository's files and the server stand-in.
 public static class World
 {
 	public static GameManager Start()
@@ -16,17 +16,14 @@ public static class World
 		NetworkMessenger.LocalServerPort = "1";
 		NetworkMessenger.SetServerPath(SERVER_TYPE.PRIVITIA_DEV_KOREA_SERVER);
 		Engine.Clear();
-		GameObject kUIRoot = new GameObject("UIRoot");
-		kUIRoot.AddComponent<UIRoot>();
-		GameObject kUICamera = new GameObject("UICamera");
-		kUICamera.transform.SetParent(kUIRoot.transform, false);
-		kUICamera.AddComponent<Camera>();
-		kUICamera.AddComponent<UICamera>();
-		GameObject kManagers = new GameObject("GameManager");
-		kManagers.AddComponent<UIManager>();
-		GameManager kGameManager = kManagers.AddComponent<GameManager>();
-		Assert.Same(kGameManager, Singleton<GameManager>.instance);
-		return kGameManager;
+		Resources.Folder = RepoPath("001_LD/src/Resources");
+		Player.Prefabs.ReadResourceMap(File.ReadAllLines(RepoPath("001_LD/data/resource_map.txt")));
+		Player.Scenes.Register();
+		Application.LoadLevel("Start");
+		Engine.RunFrame(0.02f);
+		// Its first state (the logo, then on to the login) is left out: the tests log in by the requests themselves.
+		UnityEngine.Object.DestroyImmediate(GameObject.Find("APP_STATE_START"));
+		return Singleton<GameManager>.instance;
 	}
 
 	public static string RepoPath(string strRelative)
