@@ -72,7 +72,7 @@ public class DailyJobsTests : IDisposable
 	public void EventRewardIsTakenFromTheEventList()
 	{
 		GameManager kGame = Singleton<GameManager>.instance;
-		kGame.NetdataManager.SetServerTime(World.Send<LD.EFUserLogin.Ack>(new LD.EFUserLogin.Req()).serverTime);
+		kGame.NetdataManager.SetServerTime(World.Send<LD.EFUserLogin.Ack>(new LD.EFUserLogin.Req { userKey = "guest01" }).serverTime);
 		kGame.NetdataManager.SetServerGroup(NJson.Decode<LD.ServerGroup>(File.ReadAllText(Path.Combine(strCdnDir, "groups." + kLogin.serverGroupVersion + ".json"))));
 		kGame.EventManager.SetEventVersion(kLogin.eventVersion);
 		World.Pump(() => kGame.EventManager.eventData.data.Count > 0);

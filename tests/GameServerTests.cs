@@ -39,7 +39,7 @@ public class GameServerTests : IDisposable
 		Assert.False(string.IsNullOrEmpty(loginAck.appSessionKey));
 		Assert.Equal(1L, loginAck.dataVersion);
 
-		Assert.NotEqual(default(DateTime), World.Send<LD.EFUserLogin.Ack>(new LD.EFUserLogin.Req { userKey = "test-device" }).serverTime);
+		Assert.NotEqual(default(DateTime), World.Send<LD.EFUserLogin.Ack>(new LD.EFUserLogin.Req { userKey = "guest01" }).serverTime);
 		Assert.Equal("success", World.Send<LD.EFUserServerListIn.Ack>(new LD.EFUserServerListIn.Req { serverGroup = 1 }).result);
 
 		LD.Account account = World.Send<LD.EFAccountData.Ack>(new LD.EFAccountData.Req()).account;

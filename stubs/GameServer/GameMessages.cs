@@ -2,8 +2,9 @@
 // answered with LD.<name>.Ack, written with the game's own NJson. The method named like the message fills the ack
 // from the request and one account seeded from data/server/account.json; where the request names a change (a
 // skill level, a nick, a quest step) it is applied to the account and returned. It holds no game rules (a game's
-// end is read from the team's hp the request sends). A message without a method answers its empty ack and is
-// logged. Billing (EFIAP*) is never granted.
+// end is read from the team's hp the request sends). A message without a method answers the failure result
+// "not_handled" (the game shows it as a server error) and is logged. Billing (EFIAP*) is never granted.
+// Helpers for handlers (region 재화): Held, Need, Spend, Gain, PayReward, and Refused to refuse with a code.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -25,11 +26,20 @@ namespace GameServer
 			public LD.EFFriendsList.Ack friends = new LD.EFFriendsList.Ack();
 			public List<LD.EFMailBoxList.Ack.Inbox> mails = new List<LD.EFMailBoxList.Ack.Inbox>();
 			public List<LD.EFGetRecommendFriend.Ack.Data> users = new List<LD.EFGetRecommendFriend.Ack.Data>();
+			public int withdrawStatus;		// LD.UserWithdrawStatus, set by EFUserWithDraw
+			public DateTime withdrawDate;
 		}
 
-		readonly AccountData kData;
+		// A handler throws it to refuse the request: the answer is an empty ack whose result is the code, which the game shows.
+		public class Refused : Exception
+		{
+			public Refused(string strCode) : base(strCode) {}
+		}
+
+		AccountData kData;				// the account of the last EFUserLogin (the seed account until then)
+		readonly Dictionary<string, AccountData> dicAccounts = new Dictionary<string, AccountData>();	// by the ID typed at login
 		readonly int iVersion;
-		readonly JsonData kGameData;		// Table_GameData: LinkInfo gives a stage's monsters, StageInfo its dungeon
+		readonly JsonData kGameData;		// every sheet of data/tables/Table_*.json by its name, e.g. StageInfo, Goods, Reward
 		string strSessionKey = string.Empty;
 		long lGameKey = 0;
 		long lStageIdx = 0;
@@ -41,9 +51,14 @@ namespace GameServer
 		{
 			this.iVersion = iVersion;
 			kData = NJson.Decode<AccountData>(File.ReadAllText(Path.Combine(strDataDir, "server/account.json")));
-			kGameData = JsonMapper.ToObject(File.ReadAllText(Path.Combine(strDataDir, "tables/Table_GameData.json")));
-			kGameData["Goods"] = JsonMapper.ToObject(File.ReadAllText(Path.Combine(strDataDir, "tables/Table_Shop.json")))["Goods"];
-			kGameData["ItemList"] = JsonMapper.ToObject(File.ReadAllText(Path.Combine(strDataDir, "tables/Table_Item.json")))["ItemList"];
+			dicAccounts["guest01"] = kData;
+			kGameData = new JsonData();
+			foreach (string strFile in Directory.GetFiles(Path.Combine(strDataDir, "tables"), "Table_*.json"))
+			{
+				JsonData kTables = JsonMapper.ToObject(File.ReadAllText(strFile));
+				foreach (string strSheet in kTables.Keys)
+					kGameData[strSheet] = kTables[strSheet];
+			}
 		}
 
 		public string Handle(string strName, string strBody, bool bEncrypt)
@@ -70,6 +85,7 @@ namespace GameServer
 				if (kMethod == null || kReq == null)
 				{
 					Console.WriteLine("Not handled: " + strName + " " + strBody);
+					kAck = new LD.AckBase { result = "not_handled" };
 				}
 				else
 				{
@@ -77,8 +93,8 @@ namespace GameServer
 					try { kMethod.Invoke(this, new object[] { kReq, kAck }); }
 					catch (TargetInvocationException e)
 					{
-						Console.WriteLine(strName + " failed: " + e.InnerException);
-						kAck.result = "server_error";
+						Console.WriteLine(strName + (e.InnerException is Refused ? " refused: " + e.InnerException.Message : " failed: " + e.InnerException));
+						kAck = new LD.AckBase { result = e.InnerException is Refused ? e.InnerException.Message : "server_error" };
 					}
 				}
 				return NJson.Encode(kAck);
@@ -97,8 +113,18 @@ namespace GameServer
 			ack.dataVersion = iVersion;
 		}
 
+		// One account per typed ID: a new ID gets a new account as the game makes one (level 1, no nick, the intro ahead).
 		public void EFUserLogin(LD.EFUserLogin.Req req, LD.EFUserLogin.Ack ack)
 		{
+			string strID = req.userKey ?? string.Empty;
+			if (!dicAccounts.TryGetValue(strID, out kData))
+			{
+				kData = new AccountData();
+				kData.account.uid = 1001 + dicAccounts.Count;
+				kData.account.level = 1;
+				kData.account.createDate = DateTime.Now;
+				dicAccounts[strID] = kData;
+			}
 			ack.count = 1;
 			ack.serverTime = DateTime.Now;
 		}
@@ -120,7 +146,19 @@ namespace GameServer
 
 		public void EFUserWithdrawStatus(LD.EFUserWithdrawStatus.Req req, LD.EFUserWithdrawStatus.Ack ack)
 		{
-			ack.status = (int)LD.UserWithdrawStatus.NONE;
+			ack.status = kData.withdrawStatus;
+			ack.date = kData.withdrawDate;
+		}
+
+		public void EFUserWithDraw(LD.EFUserWithDraw.Req req, LD.EFUserWithDraw.Ack ack)
+		{
+			kData.withdrawStatus = (int)LD.UserWithdrawStatus.WITHDRAW;
+			kData.withdrawDate = DateTime.Now;
+		}
+
+		public void EFUserWithdrawCancel(LD.EFUserWithdrawCancel.Req req, LD.EFUserWithdrawCancel.Ack ack)
+		{
+			kData.withdrawStatus = (int)LD.UserWithdrawStatus.NONE;
 		}
 
 		public void EFAccountData(LD.EFAccountData.Req req, LD.EFAccountData.Ack ack)
@@ -171,6 +209,12 @@ namespace GameServer
 		{
 			Account.nick = req.nick;
 			ack.nick = req.nick;
+		}
+
+		// The clan the account has joined, as the account holds it (gid 0: none).
+		public void EFClanMyInfo(LD.EFClanMyInfo.Req req, LD.EFClanMyInfo.Ack ack)
+		{
+			ack.joinClan = Account.joinClan;
 		}
 
 		public void EFDelegateeSet(LD.EFDelegateeSet.Req req, LD.EFDelegateeSet.Ack ack)
@@ -463,12 +507,6 @@ namespace GameServer
 			ack.idx = req.idx;
 		}
 
-		long Held(int iCurrency)
-		{
-			long lCount;
-			Account.assets.TryGetValue(iCurrency.ToString(), out lCount);
-			return lCount;
-		}
 
 		// Billing is not served: no paid product is ever granted.
 		public void EFIAPCheckGoods(LD.EFIAPCheckGoods.Req req, LD.EFIAPCheckGoods.Ack ack)
@@ -604,6 +642,77 @@ namespace GameServer
 				kData.mails.Remove(kGift);
 			}
 			ack.idx = req.idx;
+		}
+		#endregion
+
+		#region 재화 (helpers every handler uses)
+		// What the account holds of a currency, as the game's NetDataManager reads it (lValue: the item ID or charGrp).
+		long Held(int iCurrency, long lValue = 0)
+		{
+			LD.Item kItem;
+			LD.Character kCharacter;
+			long lCount;
+			switch (iCurrency)
+			{
+			case CURRENCY_TYPE.ITEM: return Account.items.TryGetValue(lValue.ToString(), out kItem) ? kItem.count : 0;
+			case CURRENCY_TYPE.ENERGY: return Account.energy.count;
+			case CURRENCY_TYPE.SOUL_STONE: return kData.characters.TryGetValue(lValue.ToString(), out kCharacter) ? kCharacter.soulStone : 0;
+			case CURRENCY_ACCOUNT_EXP: return Account.exp;
+			}
+			Account.assets.TryGetValue(iCurrency.ToString(), out lCount);
+			return lCount;
+		}
+
+		const int CURRENCY_ACCOUNT_EXP = 15;		// as NetDataManager names it
+
+		// Sets what the account holds of a currency; the Asset of the change as acks send it (remain: the new count).
+		LD.Asset SetHeld(int iCurrency, long lValue, long lCount, long lChange)
+		{
+			LD.Character kCharacter;
+			switch (iCurrency)
+			{
+			case CURRENCY_TYPE.ITEM:
+				if (lCount > 0)
+					Account.items[lValue.ToString()] = new LD.Item { idx = (int)lValue, count = (int)lCount };
+				else
+					Account.items.Remove(lValue.ToString());
+				break;
+			case CURRENCY_TYPE.ENERGY: Account.energy.count = (int)lCount; break;
+			case CURRENCY_TYPE.SOUL_STONE:
+				if (kData.characters.TryGetValue(lValue.ToString(), out kCharacter))
+					kCharacter.soulStone = (int)lCount;
+				break;
+			case CURRENCY_ACCOUNT_EXP: Account.exp = lCount; break;
+			default: Account.assets[iCurrency.ToString()] = lCount; break;
+			}
+			return new LD.Asset { currency = iCurrency, count = (int)lChange, value = (int)lValue, remain = (int)lCount };
+		}
+
+		// Refuses the request with the shortage result the game shows unless the account holds lCount of the currency.
+		void Need(int iCurrency, long lCount, long lValue = 0)
+		{
+			if (Held(iCurrency, lValue) < lCount)
+				throw new Refused(iCurrency == CURRENCY_TYPE.ENERGY ? "__game_enter_lack" : iCurrency == CURRENCY_TYPE.SOUL_STONE ? "__character_soul_stone_lack" : "Not_Enough_Capital");
+		}
+
+		// Checks a cost against the account (refusing when short) and spends it; the Asset as acks send it.
+		LD.Asset Spend(int iCurrency, long lCount, long lValue = 0)
+		{
+			Need(iCurrency, lCount, lValue);
+			return SetHeld(iCurrency, lValue, Held(iCurrency, lValue) - lCount, lCount);
+		}
+
+		// Adds lCount of a currency to the account; the Asset as acks send it.
+		LD.Asset Gain(int iCurrency, long lCount, long lValue = 0)
+		{
+			return SetHeld(iCurrency, lValue, Held(iCurrency, lValue) + lCount, lCount);
+		}
+
+		// Pays the rows of a Table_Reward RewardID (Type: the currency, Value, Count) into the account and kReward.assets.
+		void PayReward(long lRewardID, LD.GameReward kReward)
+		{
+			foreach (JsonData kRow in Rows("Reward", "RewardID", lRewardID))
+				kReward.assets.Add(Gain((int)kRow[Column("Reward", "Type")], (int)kRow[Column("Reward", "Count")], (int)kRow[Column("Reward", "Value")]));
 		}
 		#endregion
 
