@@ -266,6 +266,8 @@ public partial class NetDataManager
 			return;
 
 		SetCurrency(kAsset.currency, kAsset.remain, kAsset.value);
+		// the top bar shows the new amounts
+		EventListener.TriggerEvent("UpdateAccInfo");
 	}
 
 	public void SetAssetInfo(List<Asset> listAsset, bool bIsPay = false)

@@ -130,10 +130,11 @@ public partial class NetDataManager
 	public EFShopGetGoods.Ack.Goods GetGoodsInfo(int iCategory, int iIndex)
 	{
 		EFShopGetGoods.Ack kAck;
-		if (!kNetData.shopGetGoodsDic.TryGetValue(iCategory, out kAck) || iIndex < 0 || iIndex >= kAck.goodsList.Count)
+		if (!kNetData.shopGetGoodsDic.TryGetValue(iCategory, out kAck))
 			return null;
 
-		return kAck.goodsList[iIndex];
+		// the callers pass the goods' idx (the key of the shop's item list and of the buy request)
+		return kAck.goodsList.Find(x => x.idx == iIndex);
 	}
 
 	public List<EFShopGetGoods.Ack.Goods> GetShopGetGoodsInfoListByCategoryType(int iCategory)
@@ -155,13 +156,18 @@ public partial class NetDataManager
 		if (arrCategory == null)
 			return listGoods;
 
+		bool bFetched = false;
 		foreach (RowDataContainer.ShopCategory.DataSegment kCategory in arrCategory)
 		{
 			EFShopGetGoods.Ack kAck;
 			if (kNetData.shopGetGoodsDic.TryGetValue(kCategory.Category_Type, out kAck))
+			{
 				listGoods.AddRange(kAck.goodsList);
+				bFetched = true;
+			}
 		}
-		return listGoods;
+		// null until the group's goods were fetched (the shop then asks the server for them)
+		return bFetched ? listGoods : null;
 	}
 
 	/// <summary>

@@ -485,6 +485,20 @@ namespace GameServer
 		}
 		#endregion
 
+		#region 상점 목록, 뽑기, 기금 (issue 27)
+		// The goods of a shop category: the table's Goods rows of that category, each by its Index (the idx EFShopBuyGoods buys).
+		public void EFShopGetGoods(LD.EFShopGetGoods.Req req, LD.EFShopGetGoods.Ack ack)
+		{
+			foreach (JsonData kGoods in Rows("Goods", "Category", req.category))
+				ack.goodsList.Add(new LD.EFShopGetGoods.Ack.Goods { idx = (int)kGoods[Column("Goods", "Index")], type = (int)kGoods[Column("Goods", "Kind")],
+					value = (int)kGoods[Column("Goods", "ID")], count = (int)kGoods[Column("Goods", "Count_Max")],
+					currency = (int)kGoods[Column("Goods", "Currency")], price = (int)kGoods[Column("Goods", "Price_Max")] });
+			ack.category = req.category;
+			ack.slots = ack.goodsList.Count;
+			ack.endDate = DateTime.Today.AddDays(1);
+		}
+		#endregion
+
 		#region 친구
 		public void EFFriendsList(LD.EFFriendsList.Req req, LD.EFFriendsList.Ack ack)
 		{

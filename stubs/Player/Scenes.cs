@@ -161,6 +161,7 @@ namespace Player
 			kLobby.JewelNPC = Child(kLobby.JewelRoot, "JewelNPC");
 			kLobby.JewelCamera = Child(kLobby.JewelRoot, "JewelCamera");
 			kLobby.NomarlShopNPC = Child(kLobby.NormalShopGroupObj, "NormalShopNPC");
+			kLobby.NomarlShopNPC.AddComponent<Animator>();
 		}
 	}
 }

@@ -28,7 +28,7 @@ public class UIGrid : MonoBehaviour
 	public int maxPerLine = 0;
 	public float cellWidth = 200f;
 	public float cellHeight = 200f;
-	public bool hideInactive = true;
+	public bool hideInactive = false;
 	public bool repositionNow = false;
 	public OnReposition onReposition;
 	public System.Comparison<Transform> onCustomSort;
