@@ -63,22 +63,24 @@ namespace Player
 		}
 
 		// "Name" finds an active object of that name (front-most panel first, then the scene); "A/B/C" a path from an
-		// object named A. "(Clone)" may be left off.
+		// object named A; "Name#2" the second of that name. "(Clone)" may be left off.
 		public static GameObject Find(string strPath)
 		{
 			if (string.IsNullOrEmpty(strPath)) return null;
-			string[] a = strPath.Split('/');
+			int iHash = strPath.LastIndexOf('#'), iSkip = iHash > 0 ? int.Parse(strPath.Substring(iHash + 1)) - 1 : 0;
+			string[] a = (iHash > 0 ? strPath.Substring(0, iHash) : strPath).Split('/');
 			List<Transform> ltRoots = new List<Transform>();
 			List<BasePanel> ltPanels = Panels();
 			ltPanels.Reverse();
 			foreach (BasePanel p in ltPanels) ltRoots.AddRange(p.GetComponentsInChildren<Transform>());
 			foreach (Transform t in Object.FindObjectsOfType<Transform>()) ltRoots.Add(t);
+			HashSet<Transform> kSeen = new HashSet<Transform>();
 			foreach (Transform t in ltRoots)
 			{
-				if (Name(t.gameObject) != a[0]) continue;
+				if (Name(t.gameObject) != a[0] || !kSeen.Add(t)) continue;
 				Transform r = t;
 				for (int i = 1; i < a.Length && r != null; i++) r = Child(r, a[i]);
-				if (r != null && r.gameObject.activeInHierarchy) return r.gameObject;
+				if (r != null && r.gameObject.activeInHierarchy && iSkip-- == 0) return r.gameObject;
 			}
 			return null;
 		}
