@@ -25,6 +25,7 @@ namespace GameServer
 			public LD.EFFriendsList.Ack friends = new LD.EFFriendsList.Ack();
 			public List<LD.EFMailBoxList.Ack.Inbox> mails = new List<LD.EFMailBoxList.Ack.Inbox>();
 			public List<LD.EFGetRecommendFriend.Ack.Data> users = new List<LD.EFGetRecommendFriend.Ack.Data>();
+			public List<LD.EFFriendBossList.Boss> friendBosses = new List<LD.EFFriendBossList.Boss>();	// bosses friends found
 		}
 
 		readonly AccountData kData;
@@ -44,6 +45,8 @@ namespace GameServer
 			kGameData = JsonMapper.ToObject(File.ReadAllText(Path.Combine(strDataDir, "tables/Table_GameData.json")));
 			kGameData["Goods"] = JsonMapper.ToObject(File.ReadAllText(Path.Combine(strDataDir, "tables/Table_Shop.json")))["Goods"];
 			kGameData["ItemList"] = JsonMapper.ToObject(File.ReadAllText(Path.Combine(strDataDir, "tables/Table_Item.json")))["ItemList"];
+			kGameData["Reward"] = JsonMapper.ToObject(File.ReadAllText(Path.Combine(strDataDir, "tables/Table_Reward.json")))["Reward"];
+			kGameData["FixC"] = JsonMapper.ToObject(File.ReadAllText(Path.Combine(strDataDir, "tables/Table_General.json")))["FixC"];
 		}
 
 		public string Handle(string strName, string strBody, bool bEncrypt)
@@ -607,6 +610,73 @@ namespace GameServer
 		}
 		#endregion
 
+		#region 친구 보스, 유물 (issue 21)
+		// The bosses friends found that have time left.
+		public void EFFriendBossList(LD.EFFriendBossList.Req req, LD.EFFriendBossList.Ack ack)
+		{
+			ack.iList = kData.friendBosses.FindAll(kBoss => kBoss.ttl > DateTime.Now);
+		}
+
+		// Relics (currency 25, blessed 26) opened: each pays the reward row the depot previews (FRIEND_DUNGEON_REWARD_DISPLAY).
+		public void EFRelicOpen(LD.EFRelicOpen.Req req, LD.EFRelicOpen.Ack ack)
+		{
+			int iCount = Math.Max(1, req.count);
+			if (!Spend(req.currency, iCount, iCount, ack))
+				return;
+			ack.relic.Add(new LD.Asset { currency = req.currency, count = iCount, remain = (int)Held(req.currency) });
+			for (int i = 0; i < iCount; ++i)
+				ack.rewards.Add(PayReward((int)FixC("FRIEND_DUNGEON_REWARD_DISPLAY")));
+		}
+
+		// Relics blessed (25 -> 26) at the price of Goods category 31: row 0 in dia (type 1), row 1 in candles (type 2).
+		public void EFRelicBless(LD.EFRelicBless.Req req, LD.EFRelicBless.Ack ack)
+		{
+			int iCount = Math.Max(1, req.count);
+			List<JsonData> kGoods = new List<JsonData>(Rows("Goods", "Category", 31));
+			JsonData kPrice = kGoods[req.type == 2 ? 1 : 0];
+			int iCurrency = (int)kPrice[Column("Goods", "Currency")];
+			if (!Spend(25, iCount, iCount, ack) || !Spend(iCurrency, (int)kPrice[Column("Goods", "Price_Max")] * iCount, 0, ack))
+				return;
+			ack.costs.Add(new LD.Asset { currency = iCurrency, remain = (int)Held(iCurrency) });
+			Account.assets["26"] = Held(26) + iCount;
+			ack.relic.Add(new LD.Asset { currency = 25, remain = (int)Held(25) });
+			ack.relic.Add(new LD.Asset { currency = 26, remain = (int)Held(26) });
+		}
+
+		// The account's count of a currency falls by lSpend when it holds at least lNeed (and lSpend); short, the request
+		// is refused with the shortage message the game shows.
+		bool Spend(int iCurrency, long lSpend, long lNeed, LD.AckBase ack)
+		{
+			if (Held(iCurrency) < Math.Max(lSpend, lNeed))
+			{
+				ack.result = "Not_Enough_Capital";
+				return false;
+			}
+			Account.assets[iCurrency.ToString()] = Held(iCurrency) - lSpend;
+			return true;
+		}
+
+		// The rows of a Table_Reward RewardID paid to the account (Type: the currency, Count).
+		LD.GameReward PayReward(int iRewardID)
+		{
+			LD.GameReward kReward = new LD.GameReward();
+			foreach (JsonData kRow in Rows("Reward", "RewardID", iRewardID))
+			{
+				int iCurrency = (int)kRow[Column("Reward", "Type")], iCount = (int)kRow[Column("Reward", "Count")];
+				Account.assets[iCurrency.ToString()] = Held(iCurrency) + iCount;
+				kReward.assets.Add(new LD.Asset { currency = iCurrency, count = iCount, value = (int)kRow[Column("Reward", "Value")], remain = (int)Held(iCurrency) });
+			}
+			return kReward;
+		}
+
+		double FixC(string strParameter)
+		{
+			foreach (JsonData kRow in Rows("FixC", "Parameter", strParameter))
+				return double.Parse(kRow[Column("FixC", "Value")].ToString(), System.Globalization.CultureInfo.InvariantCulture);
+			return 0;
+		}
+		#endregion
+
 		#region 게임
 		// Every *GameStart: a new game key and each LinkInfo monster of the stage as "Index,gid".
 		public void GameStart(LD.GameStart.Req req, LD.GameStart.Ack ack)
@@ -672,13 +742,13 @@ namespace GameServer
 			return -1;
 		}
 
-		IEnumerable<JsonData> Rows(string strSheet, string strColumn, long lValue)
+		IEnumerable<JsonData> Rows(string strSheet, string strColumn, object kValue)
 		{
 			int iColumn = Column(strSheet, strColumn);
 			JsonData kRows = kGameData[strSheet]["rows"];
 			for (int i = 0; i < kRows.Count; ++i)
 			{
-				if (kRows[i][iColumn].ToString() == lValue.ToString())
+				if (kRows[i][iColumn].ToString() == kValue.ToString())
 					yield return kRows[i];
 			}
 		}
