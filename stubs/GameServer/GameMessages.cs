@@ -26,6 +26,9 @@ namespace GameServer
 			public List<LD.EFMailBoxList.Ack.Inbox> mails = new List<LD.EFMailBoxList.Ack.Inbox>();
 			public List<LD.EFGetRecommendFriend.Ack.Data> users = new List<LD.EFGetRecommendFriend.Ack.Data>();
 			public List<LD.EFFriendBossList.Boss> friendBosses = new List<LD.EFFriendBossList.Boss>();	// bosses friends found
+			public List<LD.EFMultiPvPBattleList.Ack.Member> others = new List<LD.EFMultiPvPBattleList.Ack.Member>();	// PVP players, their teams "1".."3"
+			public List<LD.EFPvPHistory.Result> pvpHistory = new List<LD.EFPvPHistory.Result>();
+			public Dictionary<string, LD.EFPvPHistoryStats.Ack> pvpStats = new Dictionary<string, LD.EFPvPHistoryStats.Ack>();
 		}
 
 		readonly AccountData kData;
@@ -674,6 +677,98 @@ namespace GameServer
 			foreach (JsonData kRow in Rows("FixC", "Parameter", strParameter))
 				return double.Parse(kRow[Column("FixC", "Value")].ToString(), System.Globalization.CultureInfo.InvariantCulture);
 			return 0;
+		}
+		#endregion
+
+		#region PVP (issue 21)
+		// The defence team comes back as sent (the game keeps it as the account's PVP team).
+		public void EFPvPDefendTeamSet(LD.EFPvPDefendTeamSet.Req req, LD.EFPvPDefendTeamSet.Ack ack)
+		{
+			ack.team = req.team;
+			ack.ticket = Account.pvp.ticket;
+		}
+
+		// The other players the server keeps, each with its first team; the next free refresh an hour away.
+		public void EFPvPBattleList(LD.EFPvPBattleList.Req req, LD.EFPvPBattleList.Ack ack)
+		{
+			ack.type = req.type;
+			ack.next = DateTime.Now.AddHours(1);
+			ack.points = Account.pvp.points;
+			ack.asset = new LD.Asset { currency = CURRENCY_TYPE.PVP_TICKET, remain = Account.pvp.ticket };
+			foreach (LD.EFMultiPvPBattleList.Ack.Member kOther in kData.others)
+				ack.members.Add(new LD.EFPvPBattleList.Member { uid = kOther.uid, nick = kOther.nick, level = kOther.level, points = kOther.points, ranking = Ranking(kOther.points), teamBP = kOther.teamBP, delegatee = kOther.delegatee, teams = kOther.teams["1"] });
+		}
+
+		// A PVP ticket spent (energy when none is left); the opponent's first team comes back.
+		public void EFPvPGameStart(LD.EFPvPGameStart.Req req, LD.EFPvPGameStart.Ack ack)
+		{
+			if (req.currency == CURRENCY_TYPE.PVP_TICKET ? Account.pvp.ticket <= 0 : Account.energy.count < 1)
+			{
+				ack.result = "Not_Enough_Capital";
+				return;
+			}
+			if (req.currency == CURRENCY_TYPE.PVP_TICKET)
+				Account.pvp.ticket--;
+			else
+				Account.energy.count--;
+			GameStart(req, ack);
+			ack.ticket = Account.pvp.ticket;
+			ack.asset = new LD.Asset { currency = CURRENCY_TYPE.PVP_TICKET, remain = Account.pvp.ticket };
+			kOpponent = kData.others.Find(kOther => kOther.uid == req.opponent);
+			ack.opponent = kOpponent.teams["1"];
+		}
+
+		// Won when someone of the team is alive: the points rise by the rating gain the list shows (PVP_RATING*), the
+		// fight goes into the attack history with both teams' stats.
+		public void EFPvPGameEnd(LD.EFPvPGameEnd.Req req, LD.EFPvPGameEnd.Ack ack)
+		{
+			ack.bWinner = req.endType == 0 && req.slots.Exists(kSlot => kSlot.hp > 0) ? 1 : 0;
+			ack.gainPoints = ack.bWinner == 1 ? RatingGain("PVP", Account.pvp.points, kOpponent.points) : 0;
+			ack.points = Account.pvp.points += ack.gainPoints;
+			ack.ranking = Ranking(Account.pvp.points);
+			string strKey = (kData.pvpHistory.Count + 1).ToString();
+			kData.pvpHistory.Insert(0, new LD.EFPvPHistory.Result { type = 1, historyKey = strKey, opUid = kOpponent.uid, opNick = kOpponent.nick, opLevel = kOpponent.level, joinDate = DateTime.Now, bWin = ack.bWinner, points = ack.gainPoints, delegatee = kOpponent.delegatee });
+			kData.pvpStats[strKey] = new LD.EFPvPHistoryStats.Ack { teamStats = req.teamStats, opponentStats = req.opponentStats };
+		}
+
+		public void EFPvPHistory(LD.EFPvPHistory.Req req, LD.EFPvPHistory.Ack ack)
+		{
+			ack.ticket = Account.pvp.ticket;
+			ack.atkHistory = kData.pvpHistory;
+		}
+
+		public void EFPvPHistoryStats(LD.EFPvPHistoryStats.Req req, LD.EFPvPHistoryStats.Ack ack)
+		{
+			LD.EFPvPHistoryStats.Ack kStats;
+			if (kData.pvpStats.TryGetValue(req.historyKey ?? "", out kStats))
+			{
+				ack.teamStats = kStats.teamStats;
+				ack.opponentStats = kStats.opponentStats;
+			}
+		}
+
+		// The account's place among the players the server keeps, by points.
+		public void EFGameRankData(LD.EFGameRankData.Req req, LD.EFGameRankData.Ack ack)
+		{
+			ack.rankType = req.rankType;
+			ack.subKey = req.subKey;
+			ack.total = kData.others.Count + 1;
+			ack.ranking = Ranking(Account.pvp.points);
+			ack.value = Account.pvp.points;
+		}
+
+		LD.EFMultiPvPBattleList.Ack.Member kOpponent;
+
+		int Ranking(int iPoints)
+		{
+			return 1 + kData.others.FindAll(kOther => kOther.points > iPoints).Count;
+		}
+
+		// The gain the client shows (Util.GetPVPRatingPoint): K * (1 - expected score), at least 1.
+		int RatingGain(string strMode, int iMine, int iOther)
+		{
+			double dK = FixC(strMode + (iMine >= FixC(strMode + "_RATING2_POINT") ? "_RATING2_K_FACTOR" : "_RATING1_K_FACTOR"));
+			return Math.Max(1, (int)Math.Floor(dK * (1 - 1 / (1 + Math.Pow(10, (iOther - iMine) / 400.0)))));
 		}
 		#endregion
 
