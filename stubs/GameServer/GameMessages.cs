@@ -29,6 +29,7 @@ namespace GameServer
 			public List<LD.EFMultiPvPBattleList.Ack.Member> others = new List<LD.EFMultiPvPBattleList.Ack.Member>();	// PVP players, their teams "1".."3"
 			public List<LD.EFPvPHistory.Result> pvpHistory = new List<LD.EFPvPHistory.Result>();
 			public Dictionary<string, LD.EFPvPHistoryStats.Ack> pvpStats = new Dictionary<string, LD.EFPvPHistoryStats.Ack>();
+			public List<LD.EFMultiPvPHistory.Result> multiPvPHistory = new List<LD.EFMultiPvPHistory.Result>();
 		}
 
 		readonly AccountData kData;
@@ -770,6 +771,73 @@ namespace GameServer
 			double dK = FixC(strMode + (iMine >= FixC(strMode + "_RATING2_POINT") ? "_RATING2_K_FACTOR" : "_RATING1_K_FACTOR"));
 			return Math.Max(1, (int)Math.Floor(dK * (1 - 1 / (1 + Math.Pow(10, (iOther - iMine) / 400.0)))));
 		}
+		#endregion
+
+		#region 멀티 PVP (issue 21)
+		// A defence team (turn 1..3) comes back as sent.
+		public void EFMultiPvPDefendTeamSet(LD.EFMultiPvPDefendTeamSet.Req req, LD.EFMultiPvPDefendTeamSet.Ack ack)
+		{
+			ack.turn = req.turn;
+			ack.team = req.team;
+		}
+
+		// The other players the server keeps with their three teams.
+		public void EFMultiPvPBattleList(LD.EFMultiPvPBattleList.Req req, LD.EFMultiPvPBattleList.Ack ack)
+		{
+			ack.type = req.type;
+			ack.next = DateTime.Now.AddHours(1);
+			ack.points = Account.multiPvP.points;
+			ack.asset = new LD.Asset { currency = CURRENCY_TYPE.MULTI_PVP_TICKET, remain = Account.multiPvP.ticket };
+			ack.members = kData.others;
+		}
+
+		// A multi-PVP ticket spent (energy when none is left); the opponent's first team comes back.
+		public void EFMultiPvPGameStart(LD.EFMultiPvPGameStart.Req req, LD.EFMultiPvPGameStart.Ack ack)
+		{
+			if (req.currency == CURRENCY_TYPE.MULTI_PVP_TICKET ? Account.multiPvP.ticket <= 0 : Account.energy.count < 1)
+			{
+				ack.result = "Not_Enough_Capital";
+				return;
+			}
+			if (req.currency == CURRENCY_TYPE.MULTI_PVP_TICKET)
+				Account.multiPvP.ticket--;
+			else
+				Account.energy.count--;
+			GameStart(req, ack);
+			ack.ticket = Account.multiPvP.ticket;
+			ack.asset = new LD.Asset { currency = CURRENCY_TYPE.MULTI_PVP_TICKET, remain = Account.multiPvP.ticket };
+			kOpponent = kData.others.Find(kOther => kOther.uid == req.opponent);
+			ack.opponent = kOpponent.teams["1"];
+			lTurns = new List<int>();
+		}
+
+		// One team's fight (turn) ended: won when someone of it is alive; the opponent's next team comes back while it has one,
+		// then the game is over and the points move by the rating gain when more turns were won than lost.
+		public void EFMultiPvPGameLinkEnd(LD.EFMultiPvPGameLinkEnd.Req req, LD.EFMultiPvPGameLinkEnd.Ack ack)
+		{
+			lTurns.Add(req.endType == 0 && req.slots.Exists(kSlot => kSlot.hp > 0) ? 1 : 0);
+			ack.retList = lTurns;
+			LD.Opponent kNext;
+			if (kOpponent.teams.TryGetValue((lTurns.Count + 1).ToString(), out kNext))
+			{
+				ack.opponent = kNext;
+				return;
+			}
+			ack.gameover = 1;
+			int iWon = lTurns.FindAll(i => i == 1).Count;
+			ack.gainPoints = iWon * 2 > lTurns.Count ? RatingGain("TEAMPVP", Account.multiPvP.points, kOpponent.points) : 0;
+			ack.points = Account.multiPvP.points += ack.gainPoints;
+			ack.ranking = 1 + kData.others.FindAll(kOther => kOther.points > ack.points).Count;
+			kData.multiPvPHistory.Insert(0, new LD.EFMultiPvPHistory.Result { type = 1, historyKey = "m" + (kData.multiPvPHistory.Count + 1), opUid = kOpponent.uid, opNick = kOpponent.nick, opLevel = kOpponent.level, joinDate = DateTime.Now, bWin = ack.gainPoints > 0 ? 1 : 0, points = ack.gainPoints, delegatee = kOpponent.delegatee });
+		}
+
+		public void EFMultiPvPHistory(LD.EFMultiPvPHistory.Req req, LD.EFMultiPvPHistory.Ack ack)
+		{
+			ack.ticket = Account.multiPvP.ticket;
+			ack.atkHistory = kData.multiPvPHistory;
+		}
+
+		List<int> lTurns = new List<int>();
 		#endregion
 
 		#region 게임
