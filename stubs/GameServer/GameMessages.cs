@@ -700,23 +700,11 @@ namespace GameServer
 				ack.members.Add(new LD.EFPvPBattleList.Member { uid = kOther.uid, nick = kOther.nick, level = kOther.level, points = kOther.points, ranking = Ranking(kOther.points), teamBP = kOther.teamBP, delegatee = kOther.delegatee, teams = kOther.teams["1"] });
 		}
 
-		// A PVP ticket spent (energy when none is left); the opponent's first team comes back.
 		public void EFPvPGameStart(LD.EFPvPGameStart.Req req, LD.EFPvPGameStart.Ack ack)
 		{
-			if (req.currency == CURRENCY_TYPE.PVP_TICKET ? Account.pvp.ticket <= 0 : Account.energy.count < 1)
-			{
-				ack.result = "Not_Enough_Capital";
-				return;
-			}
-			if (req.currency == CURRENCY_TYPE.PVP_TICKET)
-				Account.pvp.ticket--;
-			else
-				Account.energy.count--;
-			GameStart(req, ack);
+			ack.opponent = StartAgainst(Account.pvp, CURRENCY_TYPE.PVP_TICKET, req.currency, req.opponent, req, ack);
 			ack.ticket = Account.pvp.ticket;
 			ack.asset = new LD.Asset { currency = CURRENCY_TYPE.PVP_TICKET, remain = Account.pvp.ticket };
-			kOpponent = kData.others.Find(kOther => kOther.uid == req.opponent);
-			ack.opponent = kOpponent.teams["1"];
 		}
 
 		// Won when someone of the team is alive: the points rise by the rating gain the list shows (PVP_RATING*), the
@@ -760,6 +748,23 @@ namespace GameServer
 
 		LD.EFMultiPvPBattleList.Ack.Member kOpponent;
 
+		// A ticket of the mode spent (energy when none is left, refused when short); the opponent's first team.
+		LD.Opponent StartAgainst(LD.Account.PvP kMode, int iTicket, int iCurrency, long lOpponent, LD.GameStart.Req req, LD.GameStart.Ack ack)
+		{
+			if (iCurrency == iTicket ? kMode.ticket <= 0 : Account.energy.count < 1)
+			{
+				ack.result = "Not_Enough_Capital";
+				return null;
+			}
+			if (iCurrency == iTicket)
+				kMode.ticket--;
+			else
+				Account.energy.count--;
+			GameStart(req, ack);
+			kOpponent = kData.others.Find(kOther => kOther.uid == lOpponent);
+			return kOpponent.teams["1"];
+		}
+
 		int Ranking(int iPoints)
 		{
 			return 1 + kData.others.FindAll(kOther => kOther.points > iPoints).Count;
@@ -791,23 +796,11 @@ namespace GameServer
 			ack.members = kData.others;
 		}
 
-		// A multi-PVP ticket spent (energy when none is left); the opponent's first team comes back.
 		public void EFMultiPvPGameStart(LD.EFMultiPvPGameStart.Req req, LD.EFMultiPvPGameStart.Ack ack)
 		{
-			if (req.currency == CURRENCY_TYPE.MULTI_PVP_TICKET ? Account.multiPvP.ticket <= 0 : Account.energy.count < 1)
-			{
-				ack.result = "Not_Enough_Capital";
-				return;
-			}
-			if (req.currency == CURRENCY_TYPE.MULTI_PVP_TICKET)
-				Account.multiPvP.ticket--;
-			else
-				Account.energy.count--;
-			GameStart(req, ack);
+			ack.opponent = StartAgainst(Account.multiPvP, CURRENCY_TYPE.MULTI_PVP_TICKET, req.currency, req.opponent, req, ack);
 			ack.ticket = Account.multiPvP.ticket;
 			ack.asset = new LD.Asset { currency = CURRENCY_TYPE.MULTI_PVP_TICKET, remain = Account.multiPvP.ticket };
-			kOpponent = kData.others.Find(kOther => kOther.uid == req.opponent);
-			ack.opponent = kOpponent.teams["1"];
 			lTurns = new List<int>();
 		}
 
