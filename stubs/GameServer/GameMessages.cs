@@ -30,6 +30,7 @@ namespace GameServer
 			public List<LD.EFPvPHistory.Result> pvpHistory = new List<LD.EFPvPHistory.Result>();
 			public Dictionary<string, LD.EFPvPHistoryStats.Ack> pvpStats = new Dictionary<string, LD.EFPvPHistoryStats.Ack>();
 			public List<LD.EFMultiPvPHistory.Result> multiPvPHistory = new List<LD.EFMultiPvPHistory.Result>();
+			public Dictionary<string, LD.EFSanctumList.opInfo> sanctum = new Dictionary<string, LD.EFSanctumList.opInfo>();	// by stage order
 		}
 
 		readonly AccountData kData;
@@ -831,6 +832,75 @@ namespace GameServer
 		}
 
 		List<int> lTurns = new List<int>();
+		#endregion
+
+		#region 정령 성소 (issue 21)
+		// A sanctum stage (StageInfo of dungeon 4001, by its order) each, fought against the other players in turn;
+		// the list is at the first stage not won.
+		public void EFSanctumList(LD.EFSanctumList.Req req, LD.EFSanctumList.Ack ack)
+		{
+			foreach (JsonData kStage in Rows("StageInfo", "DungeonID", GAME_MODE.SPIRIT_SANCTUM))
+			{
+				int iPos = (int)kStage[Column("StageInfo", "StageOrder")];
+				LD.EFMultiPvPBattleList.Ack.Member kOther = kData.others[(iPos - 1) % kData.others.Count];
+				if (!kData.sanctum.ContainsKey(iPos.ToString()))
+					kData.sanctum[iPos.ToString()] = new LD.EFSanctumList.opInfo { uid = kOther.uid, nick = kOther.nick, level = kOther.level, delegatee = kOther.delegatee };
+			}
+			ack.listInfo = kData.sanctum;
+			for (ack.pos = 1; kData.sanctum.ContainsKey(ack.pos.ToString()) && kData.sanctum[ack.pos.ToString()].bWin == 1; ++ack.pos)
+				;
+			kOpponent = kData.others.Find(kOther => ack.listInfo.ContainsKey(ack.pos.ToString()) && kOther.uid == ack.listInfo[ack.pos.ToString()].uid);
+			if (kOpponent != null)
+				ack.opponent = new LD.EFPvPBattleList.Member { uid = kOpponent.uid, nick = kOpponent.nick, level = kOpponent.level, points = kOpponent.points, teamBP = kOpponent.teamBP, delegatee = kOpponent.delegatee, teams = kOpponent.teams["1"] };
+			ack.sanctumTicket = Account.sanctumTicket;
+		}
+
+		// A sanctum ticket spent (refused when none is left); the opponent's first team comes back.
+		public void EFSanctumStart(LD.EFSanctumStart.Req req, LD.EFSanctumStart.Ack ack)
+		{
+			if (Account.sanctumTicket.count <= 0)
+			{
+				ack.result = "Not_Enough_Capital";
+				return;
+			}
+			Account.sanctumTicket.count--;
+			GameStart(req, ack);
+			kOpponent = kData.others.Find(kOther => kOther.uid == req.opUid);
+			ack.opponent = kOpponent.teams["1"];
+		}
+
+		// Won as any game end is: the stage's opponent counts as beaten.
+		public void EFSanctumEnd(LD.EFSanctumEnd.Req req, LD.EFSanctumEnd.Ack ack)
+		{
+			GameEnd(req, ack);
+			ack.info = SanctumWon(ack.success == 1);
+		}
+
+		// The stage won without a fight for SPIRIT_SANCTUM_NEED_SKIPTICKET_<order> of SPIRIT_SANCTUM_NEED_CURRENCY.
+		public void EFSanctumSkip(LD.EFSanctumSkip.Req req, LD.EFSanctumSkip.Ack ack)
+		{
+			foreach (JsonData kStage in Rows("StageInfo", "StageID", req.stageIdx))
+			{
+				int iCurrency = (int)FixC("SPIRIT_SANCTUM_NEED_CURRENCY");
+				if (!Spend(iCurrency, (long)FixC("SPIRIT_SANCTUM_NEED_SKIPTICKET_" + kStage[Column("StageInfo", "StageOrder")]), 0, ack))
+					return;
+				ack.asset = new LD.Asset { currency = iCurrency, remain = (int)Held(iCurrency) };
+				lStageIdx = req.stageIdx;
+				kOpponent = kData.others.Find(kOther => kOther.uid == req.opUid);
+				ack.info = SanctumWon(true);
+			}
+		}
+
+		LD.EFSanctumList.opInfo SanctumWon(bool bWon)
+		{
+			foreach (JsonData kStage in Rows("StageInfo", "StageID", lStageIdx))
+			{
+				LD.EFSanctumList.opInfo kInfo = kData.sanctum[kStage[Column("StageInfo", "StageOrder")].ToString()];
+				kInfo.bWin = bWon ? 1 : kInfo.bWin;
+				return kInfo;
+			}
+			return new LD.EFSanctumList.opInfo();
+		}
 		#endregion
 
 		#region 게임
