@@ -2,8 +2,9 @@
 // answered with LD.<name>.Ack, written with the game's own NJson. The method named like the message fills the ack
 // from the request and one account seeded from data/server/account.json; where the request names a change (a
 // skill level, a nick, a quest step) it is applied to the account and returned. It holds no game rules (a game's
-// end is read from the team's hp the request sends). A message without a method answers its empty ack and is
-// logged. Billing (EFIAP*) is never granted.
+// end is read from the team's hp the request sends). A message without a method answers the failure result
+// "not_handled" (the game shows it as a server error) and is logged. Billing (EFIAP*) is never granted.
+// Helpers for handlers (region 재화): Held, Need, Spend, Gain, PayReward, and Refused to refuse with a code.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -31,11 +32,20 @@ namespace GameServer
 			public Dictionary<string, LD.EFPvPHistoryStats.Ack> pvpStats = new Dictionary<string, LD.EFPvPHistoryStats.Ack>();
 			public List<LD.EFMultiPvPHistory.Result> multiPvPHistory = new List<LD.EFMultiPvPHistory.Result>();
 			public Dictionary<string, LD.EFSanctumList.opInfo> sanctum = new Dictionary<string, LD.EFSanctumList.opInfo>();	// by stage order
+			public int withdrawStatus;		// LD.UserWithdrawStatus, set by EFUserWithDraw
+			public DateTime withdrawDate;
 		}
 
-		readonly AccountData kData;
+		// A handler throws it to refuse the request: the answer is an empty ack whose result is the code, which the game shows.
+		public class Refused : Exception
+		{
+			public Refused(string strCode) : base(strCode) {}
+		}
+
+		AccountData kData;				// the account of the last EFUserLogin (the seed account until then)
+		readonly Dictionary<string, AccountData> dicAccounts = new Dictionary<string, AccountData>();	// by the ID typed at login
 		readonly int iVersion;
-		readonly JsonData kGameData;		// Table_GameData: LinkInfo gives a stage's monsters, StageInfo its dungeon
+		readonly JsonData kGameData;		// every sheet of data/tables/Table_*.json by its name, e.g. StageInfo, Goods, Reward
 		string strSessionKey = string.Empty;
 		long lGameKey = 0;
 		long lStageIdx = 0;
@@ -47,11 +57,14 @@ namespace GameServer
 		{
 			this.iVersion = iVersion;
 			kData = NJson.Decode<AccountData>(File.ReadAllText(Path.Combine(strDataDir, "server/account.json")));
-			kGameData = JsonMapper.ToObject(File.ReadAllText(Path.Combine(strDataDir, "tables/Table_GameData.json")));
-			kGameData["Goods"] = JsonMapper.ToObject(File.ReadAllText(Path.Combine(strDataDir, "tables/Table_Shop.json")))["Goods"];
-			kGameData["ItemList"] = JsonMapper.ToObject(File.ReadAllText(Path.Combine(strDataDir, "tables/Table_Item.json")))["ItemList"];
-			kGameData["Reward"] = JsonMapper.ToObject(File.ReadAllText(Path.Combine(strDataDir, "tables/Table_Reward.json")))["Reward"];
-			kGameData["FixC"] = JsonMapper.ToObject(File.ReadAllText(Path.Combine(strDataDir, "tables/Table_General.json")))["FixC"];
+			dicAccounts["guest01"] = kData;
+			kGameData = new JsonData();
+			foreach (string strFile in Directory.GetFiles(Path.Combine(strDataDir, "tables"), "Table_*.json"))
+			{
+				JsonData kTables = JsonMapper.ToObject(File.ReadAllText(strFile));
+				foreach (string strSheet in kTables.Keys)
+					kGameData[strSheet] = kTables[strSheet];
+			}
 		}
 
 		public string Handle(string strName, string strBody, bool bEncrypt)
@@ -78,6 +91,7 @@ namespace GameServer
 				if (kMethod == null || kReq == null)
 				{
 					Console.WriteLine("Not handled: " + strName + " " + strBody);
+					kAck = new LD.AckBase { result = "not_handled" };
 				}
 				else
 				{
@@ -85,8 +99,8 @@ namespace GameServer
 					try { kMethod.Invoke(this, new object[] { kReq, kAck }); }
 					catch (TargetInvocationException e)
 					{
-						Console.WriteLine(strName + " failed: " + e.InnerException);
-						kAck.result = "server_error";
+						Console.WriteLine(strName + (e.InnerException is Refused ? " refused: " + e.InnerException.Message : " failed: " + e.InnerException));
+						kAck = new LD.AckBase { result = e.InnerException is Refused ? e.InnerException.Message : "server_error" };
 					}
 				}
 				return NJson.Encode(kAck);
@@ -105,8 +119,18 @@ namespace GameServer
 			ack.dataVersion = iVersion;
 		}
 
+		// One account per typed ID: a new ID gets a new account as the game makes one (level 1, no nick, the intro ahead).
 		public void EFUserLogin(LD.EFUserLogin.Req req, LD.EFUserLogin.Ack ack)
 		{
+			string strID = req.userKey ?? string.Empty;
+			if (!dicAccounts.TryGetValue(strID, out kData))
+			{
+				kData = new AccountData();
+				kData.account.uid = 1001 + dicAccounts.Count;
+				kData.account.level = 1;
+				kData.account.createDate = DateTime.Now;
+				dicAccounts[strID] = kData;
+			}
 			ack.count = 1;
 			ack.serverTime = DateTime.Now;
 		}
@@ -128,7 +152,19 @@ namespace GameServer
 
 		public void EFUserWithdrawStatus(LD.EFUserWithdrawStatus.Req req, LD.EFUserWithdrawStatus.Ack ack)
 		{
-			ack.status = (int)LD.UserWithdrawStatus.NONE;
+			ack.status = kData.withdrawStatus;
+			ack.date = kData.withdrawDate;
+		}
+
+		public void EFUserWithDraw(LD.EFUserWithDraw.Req req, LD.EFUserWithDraw.Ack ack)
+		{
+			kData.withdrawStatus = (int)LD.UserWithdrawStatus.WITHDRAW;
+			kData.withdrawDate = DateTime.Now;
+		}
+
+		public void EFUserWithdrawCancel(LD.EFUserWithdrawCancel.Req req, LD.EFUserWithdrawCancel.Ack ack)
+		{
+			kData.withdrawStatus = (int)LD.UserWithdrawStatus.NONE;
 		}
 
 		public void EFAccountData(LD.EFAccountData.Req req, LD.EFAccountData.Ack ack)
@@ -179,6 +215,12 @@ namespace GameServer
 		{
 			Account.nick = req.nick;
 			ack.nick = req.nick;
+		}
+
+		// The clan the account has joined, as the account holds it (gid 0: none).
+		public void EFClanMyInfo(LD.EFClanMyInfo.Req req, LD.EFClanMyInfo.Ack ack)
+		{
+			ack.joinClan = Account.joinClan;
 		}
 
 		public void EFDelegateeSet(LD.EFDelegateeSet.Req req, LD.EFDelegateeSet.Ack ack)
@@ -471,12 +513,6 @@ namespace GameServer
 			ack.idx = req.idx;
 		}
 
-		long Held(int iCurrency)
-		{
-			long lCount;
-			Account.assets.TryGetValue(iCurrency.ToString(), out lCount);
-			return lCount;
-		}
 
 		// Billing is not served: no paid product is ever granted.
 		public void EFIAPCheckGoods(LD.EFIAPCheckGoods.Req req, LD.EFIAPCheckGoods.Ack ack)
@@ -626,11 +662,13 @@ namespace GameServer
 		public void EFRelicOpen(LD.EFRelicOpen.Req req, LD.EFRelicOpen.Ack ack)
 		{
 			int iCount = Math.Max(1, req.count);
-			if (!Spend(req.currency, iCount, iCount, ack))
-				return;
+			Spend(req.currency, iCount);
 			ack.relic.Add(new LD.Asset { currency = req.currency, count = iCount, remain = (int)Held(req.currency) });
 			for (int i = 0; i < iCount; ++i)
-				ack.rewards.Add(PayReward((int)FixC("FRIEND_DUNGEON_REWARD_DISPLAY")));
+			{
+				ack.rewards.Add(new LD.GameReward());
+				PayReward((long)FixC("FRIEND_DUNGEON_REWARD_DISPLAY"), ack.rewards[i]);
+			}
 		}
 
 		// Relics blessed (25 -> 26) at the price of Goods category 31: row 0 in dia (type 1), row 1 in candles (type 2).
@@ -640,38 +678,13 @@ namespace GameServer
 			List<JsonData> kGoods = new List<JsonData>(Rows("Goods", "Category", 31));
 			JsonData kPrice = kGoods[req.type == 2 ? 1 : 0];
 			int iCurrency = (int)kPrice[Column("Goods", "Currency")];
-			if (!Spend(25, iCount, iCount, ack) || !Spend(iCurrency, (int)kPrice[Column("Goods", "Price_Max")] * iCount, 0, ack))
-				return;
+			Need(iCurrency, (int)kPrice[Column("Goods", "Price_Max")] * iCount);
+			Spend(25, iCount);
+			Spend(iCurrency, (int)kPrice[Column("Goods", "Price_Max")] * iCount);
 			ack.costs.Add(new LD.Asset { currency = iCurrency, remain = (int)Held(iCurrency) });
 			Account.assets["26"] = Held(26) + iCount;
 			ack.relic.Add(new LD.Asset { currency = 25, remain = (int)Held(25) });
 			ack.relic.Add(new LD.Asset { currency = 26, remain = (int)Held(26) });
-		}
-
-		// The account's count of a currency falls by lSpend when it holds at least lNeed (and lSpend); short, the request
-		// is refused with the shortage message the game shows.
-		bool Spend(int iCurrency, long lSpend, long lNeed, LD.AckBase ack)
-		{
-			if (Held(iCurrency) < Math.Max(lSpend, lNeed))
-			{
-				ack.result = "Not_Enough_Capital";
-				return false;
-			}
-			Account.assets[iCurrency.ToString()] = Held(iCurrency) - lSpend;
-			return true;
-		}
-
-		// The rows of a Table_Reward RewardID paid to the account (Type: the currency, Count).
-		LD.GameReward PayReward(int iRewardID)
-		{
-			LD.GameReward kReward = new LD.GameReward();
-			foreach (JsonData kRow in Rows("Reward", "RewardID", iRewardID))
-			{
-				int iCurrency = (int)kRow[Column("Reward", "Type")], iCount = (int)kRow[Column("Reward", "Count")];
-				Account.assets[iCurrency.ToString()] = Held(iCurrency) + iCount;
-				kReward.assets.Add(new LD.Asset { currency = iCurrency, count = iCount, value = (int)kRow[Column("Reward", "Value")], remain = (int)Held(iCurrency) });
-			}
-			return kReward;
 		}
 
 		double FixC(string strParameter)
@@ -753,10 +766,7 @@ namespace GameServer
 		LD.Opponent StartAgainst(LD.Account.PvP kMode, int iTicket, int iCurrency, long lOpponent, LD.GameStart.Req req, LD.GameStart.Ack ack)
 		{
 			if (iCurrency == iTicket ? kMode.ticket <= 0 : Account.energy.count < 1)
-			{
-				ack.result = "Not_Enough_Capital";
-				return null;
-			}
+				throw new Refused(iCurrency == iTicket ? "Not_Enough_Capital" : "__game_enter_lack");
 			if (iCurrency == iTicket)
 				kMode.ticket--;
 			else
@@ -859,10 +869,7 @@ namespace GameServer
 		public void EFSanctumStart(LD.EFSanctumStart.Req req, LD.EFSanctumStart.Ack ack)
 		{
 			if (Account.sanctumTicket.count <= 0)
-			{
-				ack.result = "Not_Enough_Capital";
-				return;
-			}
+				throw new Refused("Not_Enough_Capital");
 			Account.sanctumTicket.count--;
 			GameStart(req, ack);
 			kOpponent = kData.others.Find(kOther => kOther.uid == req.opUid);
@@ -882,9 +889,7 @@ namespace GameServer
 			foreach (JsonData kStage in Rows("StageInfo", "StageID", req.stageIdx))
 			{
 				int iCurrency = (int)FixC("SPIRIT_SANCTUM_NEED_CURRENCY");
-				if (!Spend(iCurrency, (long)FixC("SPIRIT_SANCTUM_NEED_SKIPTICKET_" + kStage[Column("StageInfo", "StageOrder")]), 0, ack))
-					return;
-				ack.asset = new LD.Asset { currency = iCurrency, remain = (int)Held(iCurrency) };
+				ack.asset = Spend(iCurrency, (long)FixC("SPIRIT_SANCTUM_NEED_SKIPTICKET_" + kStage[Column("StageInfo", "StageOrder")]));
 				lStageIdx = req.stageIdx;
 				kOpponent = kData.others.Find(kOther => kOther.uid == req.opUid);
 				ack.info = SanctumWon(true);
@@ -900,6 +905,77 @@ namespace GameServer
 				return kInfo;
 			}
 			return new LD.EFSanctumList.opInfo();
+		}
+		#endregion
+
+		#region 재화 (helpers every handler uses)
+		// What the account holds of a currency, as the game's NetDataManager reads it (lValue: the item ID or charGrp).
+		long Held(int iCurrency, long lValue = 0)
+		{
+			LD.Item kItem;
+			LD.Character kCharacter;
+			long lCount;
+			switch (iCurrency)
+			{
+			case CURRENCY_TYPE.ITEM: return Account.items.TryGetValue(lValue.ToString(), out kItem) ? kItem.count : 0;
+			case CURRENCY_TYPE.ENERGY: return Account.energy.count;
+			case CURRENCY_TYPE.SOUL_STONE: return kData.characters.TryGetValue(lValue.ToString(), out kCharacter) ? kCharacter.soulStone : 0;
+			case CURRENCY_ACCOUNT_EXP: return Account.exp;
+			}
+			Account.assets.TryGetValue(iCurrency.ToString(), out lCount);
+			return lCount;
+		}
+
+		const int CURRENCY_ACCOUNT_EXP = 15;		// as NetDataManager names it
+
+		// Sets what the account holds of a currency; the Asset of the change as acks send it (remain: the new count).
+		LD.Asset SetHeld(int iCurrency, long lValue, long lCount, long lChange)
+		{
+			LD.Character kCharacter;
+			switch (iCurrency)
+			{
+			case CURRENCY_TYPE.ITEM:
+				if (lCount > 0)
+					Account.items[lValue.ToString()] = new LD.Item { idx = (int)lValue, count = (int)lCount };
+				else
+					Account.items.Remove(lValue.ToString());
+				break;
+			case CURRENCY_TYPE.ENERGY: Account.energy.count = (int)lCount; break;
+			case CURRENCY_TYPE.SOUL_STONE:
+				if (kData.characters.TryGetValue(lValue.ToString(), out kCharacter))
+					kCharacter.soulStone = (int)lCount;
+				break;
+			case CURRENCY_ACCOUNT_EXP: Account.exp = lCount; break;
+			default: Account.assets[iCurrency.ToString()] = lCount; break;
+			}
+			return new LD.Asset { currency = iCurrency, count = (int)lChange, value = (int)lValue, remain = (int)lCount };
+		}
+
+		// Refuses the request with the shortage result the game shows unless the account holds lCount of the currency.
+		void Need(int iCurrency, long lCount, long lValue = 0)
+		{
+			if (Held(iCurrency, lValue) < lCount)
+				throw new Refused(iCurrency == CURRENCY_TYPE.ENERGY ? "__game_enter_lack" : iCurrency == CURRENCY_TYPE.SOUL_STONE ? "__character_soul_stone_lack" : "Not_Enough_Capital");
+		}
+
+		// Checks a cost against the account (refusing when short) and spends it; the Asset as acks send it.
+		LD.Asset Spend(int iCurrency, long lCount, long lValue = 0)
+		{
+			Need(iCurrency, lCount, lValue);
+			return SetHeld(iCurrency, lValue, Held(iCurrency, lValue) - lCount, lCount);
+		}
+
+		// Adds lCount of a currency to the account; the Asset as acks send it.
+		LD.Asset Gain(int iCurrency, long lCount, long lValue = 0)
+		{
+			return SetHeld(iCurrency, lValue, Held(iCurrency, lValue) + lCount, lCount);
+		}
+
+		// Pays the rows of a Table_Reward RewardID (Type: the currency, Value, Count) into the account and kReward.assets.
+		void PayReward(long lRewardID, LD.GameReward kReward)
+		{
+			foreach (JsonData kRow in Rows("Reward", "RewardID", lRewardID))
+				kReward.assets.Add(Gain((int)kRow[Column("Reward", "Type")], (int)kRow[Column("Reward", "Count")], (int)kRow[Column("Reward", "Value")]));
 		}
 		#endregion
 
