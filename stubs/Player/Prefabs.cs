@@ -7,7 +7,7 @@
 //                         from that callback list (onClick, onChange, onSubmit), as the inspector wires it
 //   field=value           an inspector value: a plain value (string[] comma-separated), "@asset" (that placeholder
 //                         prefab), "/A/B" (the object at that path in the prefab, or its component of the field's type);
-//                         for arrays a comma-separated list, an empty entry is null.
+//                         for arrays a comma-separated list (of values or of such references), an empty entry is null.
 // Values are set once on the loaded prefab; each instance copies them.
 using System;
 using System.Collections;
@@ -42,7 +42,8 @@ namespace Player
 					{
 						string[] aItems = strValue.Split(',');
 						Array arr = Array.CreateInstance(f.FieldType.GetElementType(), aItems.Length);
-						for (int i = 0; i < aItems.Length; i++) arr.SetValue(Ref(go, aItems[i], f.FieldType.GetElementType()), i);
+						Type tItem = f.FieldType.GetElementType();
+						for (int i = 0; i < aItems.Length; i++) arr.SetValue(typeof(Object).IsAssignableFrom(tItem) ? Ref(go, aItems[i], tItem) : Program.Value(tItem, aItems[i]), i);
 						f.SetValue(c, arr);
 					}
 					else if (strValue.StartsWith("@") || strValue.StartsWith("/")) f.SetValue(c, Ref(go, strValue, f.FieldType));
