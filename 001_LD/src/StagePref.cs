@@ -40,6 +40,7 @@ public class StagePref : MonoBehaviour
 			}
 
 			stageButtonList[i].SetActive(true);
+			stageButtonList[i].name = stageDatas[i].StageOrder.ToString();
 			stageButtonList[i].GetComponent<ExtraObjectScript>().data = stageDatas[i];
 
 			string[] icon_position = design.Icon_Position[i].Split(new char[] { ',' });
@@ -50,8 +51,17 @@ public class StagePref : MonoBehaviour
 			stageButtonList[i].SetActive(false);
 	}
 
+	// A stage not yet open (the one before it not cleared) names the stage to clear first.
 	private void SelectStage(GameObject go)
 	{
+		RowDataContainer.StageInfo.DataSegment stageData = (RowDataContainer.StageInfo.DataSegment)go.GetComponent<ExtraObjectScript>().data;
+		if (!Util.EnterAbleNormalStageCheck(stageData))
+		{
+			RowDataContainer.StageInfo.DataSegment[] stageDatas = TableManager.GetStageInfoByDungeonID(stageData.DungeonID);
+			RowDataContainer.StageInfo.DataSegment needStage = stageData.StageOrder > 1 ? stageDatas[stageData.StageOrder - 2] : TableManager.GetStageInfoByStageID(TableManager.GetDungeonInfoByDungeonID(stageData.DungeonID).Need_Stage);
+			Singleton<GameManager>.instance.PopupManager.ShowMessageByCode("Need_Clear_Stage", new object[] { needStage == null ? string.Empty : needStage.StageName });
+			return;
+		}
 		Singleton<GameManager>.instance.GamedataManager.SetSelectStageData((RowDataContainer.StageInfo.DataSegment)go.GetComponent<ExtraObjectScript>().data);
 		Singleton<GameManager>.instance.UIManager.ShowPanel(UI_PANEL.STAGE_MAP_ENTER_PAENL, go.GetComponent<ExtraObjectScript>().data);
 	}
