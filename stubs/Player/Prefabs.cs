@@ -7,7 +7,7 @@
 //                         from that callback list (onClick, onChange, onSubmit), as the inspector wires it
 //   field=value           an inspector value: a plain value (string[] comma-separated), "@asset" (that placeholder
 //                         prefab), "/A/B" (the object at that path in the prefab, or its component of the field's type);
-//                         for arrays and lists a comma-separated list, an empty entry is null; an entry of a
+//                         for arrays and lists a comma-separated list (values or such references), an empty entry is null; an entry of a
 //                         [Serializable] object is "field:value ..." (space-separated); no value: null.
 //                         "A.B" names field B on the object that reference field A holds ("/A/B" paths stay the prefab's).
 // Values are set once on the loaded prefab; each instance copies them.
@@ -97,6 +97,7 @@ namespace Player
 		// An entry of a list of [Serializable] objects: its fields given as "field:value" pairs, space-separated.
 		static object Entry(Type t, string strItem)
 		{
+			if (t.IsPrimitive || t.IsEnum) return Program.Value(t, strItem);
 			object o = Activator.CreateInstance(t);
 			foreach (string strPair in strItem.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries))
 			{

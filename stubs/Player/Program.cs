@@ -48,7 +48,6 @@ namespace Player
 			string strMap = Setting("resource_map", "001_LD/data/resource_map.txt");
 			if (File.Exists(strMap)) Prefabs.ReadResourceMap(File.ReadAllLines(strMap));
 			else Print("no resource map at " + Path.GetFullPath(strMap));
-			foreach (string strTMP in new[] { "Character/Knight/Hero", "Character/Archer/Hero", "Character/Priest/Hero", "Monster/Wildboar/Monster", "Monster/Ogre/Monster" }) ((GameObject)Resources.Load(strTMP)).GetComponent<LDPawn>().ltOverrideClipInfos.Add(new LDPawn.OverrideClipInfo()); // TMPHACK
 
 			fFrameTime = 1f / float.Parse(Setting("fps", "30"), System.Globalization.CultureInfo.InvariantCulture);
 			iFrameSleepMs = int.Parse(Setting("frame_sleep_ms", "5"));
