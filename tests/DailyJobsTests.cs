@@ -48,9 +48,6 @@ public class DailyJobsTests : IDisposable
 	[Fact]
 	public void AchievementRewardIsClaimedFromTheList()
 	{
-		// The prefab's list holds no tooltip (the placeholder gives every reference a blank child).
-		EFUIWrapContent kWrap = ((GameObject)Resources.Load("UI/AchievementPanel")).GetComponent<AchievementPanel>().warpContent;
-		UnityEngine.Object.DestroyImmediate(kWrap.ToolTipPrefab);
 		AchievementPanel kPanel = kUI.ShowPanel(UI_PANEL.ACHIEVEMENT_PANEL).GetComponent<AchievementPanel>();
 		Assert.True(UICamera.Click(kPanel.DugeonTab.gameObject));
 		AchievementItem kItem = null;

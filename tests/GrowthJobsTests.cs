@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 
 // Growth jobs of the lobby through their own panels, logged in against the game server stand-in: a training slot,
-// a spirit's level-up and an inventory jewel's enchant. What the prefabs hold that these screens reach for is set first.
+// a spirit's level-up and an inventory jewel's enchant.
 public class GrowthJobsTests : IDisposable
 {
 	readonly GameServer.Server kServer;
@@ -20,10 +20,7 @@ public class GrowthJobsTests : IDisposable
 
 		kServer = World.Serve(strCdnDir);
 		Assert.True((Singleton<GameManager>.instance.LDRepository.kRepository = new RowDataContainer.Repository()).LoadAllTablesFromPath(strCdnDir));
-		LD.Account account = World.LogIn();
-		LD.EFCharacterDetail.Req detailReq = new LD.EFCharacterDetail.Req();
-		detailReq.charGrps.AddRange(account.charGrps);
-		kNetData.SetCharacterList(World.Send<LD.EFCharacterDetail.Ack>(detailReq).characters);
+		World.EnterLobby();
 	}
 
 	public void Dispose()

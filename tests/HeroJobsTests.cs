@@ -13,8 +13,6 @@ public class HeroJobsTests : IDisposable
 {
 	readonly GameServer.Server kServer;
 	readonly string strCdnDir = Path.Combine(Path.GetTempPath(), "ld-hero-" + Guid.NewGuid().ToString("N"));
-	readonly GameObject kLobbyObj;
-	readonly StateBase kLastState;
 	readonly bool bTablesLoaded;
 	readonly NetDataManager kNetData;
 	readonly UIManager kUI;
@@ -30,43 +28,17 @@ public class HeroJobsTests : IDisposable
 		RowDataContainer.Repository kRepository = Singleton<GameManager>.instance.LDRepository.kRepository;
 		bTablesLoaded = kRepository.GetTableDataCount() == 0 && kRepository.LoadAllTablesFromPath(strCdnDir);
 
-		// Login, the account and its characters, stored as the login screens store them.
-		LD.Account account = World.LogIn();
-		LD.EFCharacterDetail.Req detailReq = new LD.EFCharacterDetail.Req();
-		detailReq.charGrps.AddRange(account.charGrps);
-		kNetData.SetCharacterList(World.Send<LD.EFCharacterDetail.Ack>(detailReq).characters);
-
-		// The lobby scene's state object with its groups (not started; the panels only notify it).
-		kLobbyObj = new GameObject("APP_STATE_LOBBY");
-		kLobbyObj.SetActive(false);
-		APP_STATE_LOBBY kLobby = kLobbyObj.AddComponent<APP_STATE_LOBBY>();
-		kLobby.UIGroupObj = Child(kLobbyObj, "UIGroup");
-		kLobby.MainGroupObj = Child(kLobbyObj, "MainGroup");
-		kLobby.LuckShopGroupObj = Child(kLobbyObj, "LuckShopGroup");
-		kLobby.SpiritLuckShopGroupObj = Child(kLobbyObj, "SpiritLuckShopGroup");
-		kLobby.NormalShopGroupObj = Child(kLobbyObj, "NormalShopGroup");
-		kLobby.CharGetDirectionGroup = Child(kLobbyObj, "CharGetDirectionGroup");
-		kLastState = Singleton<GameManager>.instance.AppStateManager.GetAppStateBase();
-		Singleton<GameManager>.instance.AppStateManager.SetCurrentState(AppStateManager.APP_STATE.APP_STATE_LOBBY, kLobby);
+		World.EnterLobby();
 	}
 
 	public void Dispose()
 	{
 		kUI.HideAllPanel(true);
 		CharacterDetailEquipment.CurrentEquipmentInfoState = CharacterDetailEquipment.EquipmentInfoState.Info;
-		Singleton<GameManager>.instance.AppStateManager.SetCurrentState(AppStateManager.APP_STATE.APP_STATE_NONE, kLastState);
-		UnityEngine.Object.Destroy(kLobbyObj);
 		if (bTablesLoaded)
 			Singleton<GameManager>.instance.LDRepository.kRepository.RemoveContentsFromCache();
 		kServer.Stop();
 		Directory.Delete(strCdnDir, true);
-	}
-
-	static GameObject Child(GameObject kParent, string strName)
-	{
-		GameObject kChild = new GameObject(strName);
-		kChild.transform.parent = kParent.transform;
-		return kChild;
 	}
 
 	CharacterDetailPanel ShowDetail(int iCharGrp, CharacterDetailPanel.CharacterDetailPanelType eType)

@@ -21,19 +21,7 @@ public class StageJobsTests : IDisposable
 		kServer = World.Serve(strCdnDir);
 		Assert.True((kGameManager.LDRepository.kRepository = new RowDataContainer.Repository()).LoadAllTablesFromPath(strCdnDir));
 
-		NetDataManager kNetData = kGameManager.NetdataManager;
-		LD.Account account = World.LogIn();
-		LD.EFCharacterDetail.Req detailReq = new LD.EFCharacterDetail.Req();
-		detailReq.charGrps.AddRange(account.charGrps);
-		kNetData.SetCharacterList(World.Send<LD.EFCharacterDetail.Ack>(detailReq).characters);
-
-		// The lobby's state object with its groups (not started; the panels only notify it).
-		GameObject kLobbyObj = new GameObject("APP_STATE_LOBBY");
-		kLobbyObj.SetActive(false);
-		APP_STATE_LOBBY kLobby = kLobbyObj.AddComponent<APP_STATE_LOBBY>();
-		foreach (string strGroup in new[] { "UIGroupObj", "MainGroupObj", "LuckShopGroupObj", "SpiritLuckShopGroupObj", "NormalShopGroupObj", "CharGetDirectionGroup" })
-			typeof(APP_STATE_LOBBY).GetField(strGroup).SetValue(kLobby, new GameObject(strGroup));
-		kGameManager.AppStateManager.SetCurrentState(AppStateManager.APP_STATE.APP_STATE_LOBBY, kLobby);
+		World.EnterLobby();
 
 		// The stage the map's stage button picked.
 		kStage = TableManager.GetStageInfoByStageID(100101);
@@ -122,5 +110,18 @@ public class StageJobsTests : IDisposable
 		Assert.Null(kGameManager.UIManager.GetPanel(UI_PANEL.RESULT_PANEL));
 		Assert.Equal(iGold, kGameManager.NetdataManager.GetCurrency(CURRENCY_TYPE.GOLD));
 		Assert.Null(kGameManager.NetdataManager.GetStageByDungeonID(1001, 2));
+	}
+
+	// The second stage fought frame by frame (at most ten minutes of game time): the team beats the link's monsters and
+	// the game sends its end; the result panel shows the victory.
+	[Fact]
+	public void BattleIsFoughtToItsEndAndWon()
+	{
+		NormalGame kGame = StartSecondStage();
+		for (int iFrame = 0; iFrame < 36000 && kGameManager.NetdataManager.GetGameEndState() == 0; ++iFrame)
+			Engine.RunFrame(1.0f / 60.0f);
+		World.Pump(() => kGameManager.UIManager.GetPanel(UI_PANEL.RESULT_PANEL) != null);
+		Assert.True(kGame.IsGameClear());
+		Assert.Empty(kGame.LinkList[0].LinkTeam.PlayerList);
 	}
 }

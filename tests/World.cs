@@ -65,6 +65,19 @@ public static class World
 		return kAccount;
 	}
 
+	// Logged in with the account's heroes stored as the login stores them, then scene "Lobby_02" as the login loads it,
+	// until its main panel is open.
+	public static LD.Account EnterLobby()
+	{
+		LD.Account kAccount = LogIn();
+		LD.EFCharacterDetail.Req req = new LD.EFCharacterDetail.Req();
+		req.charGrps.AddRange(kAccount.charGrps);
+		Singleton<GameManager>.instance.NetdataManager.SetCharacterList(Send<LD.EFCharacterDetail.Ack>(req).characters);
+		Application.LoadLevel("Lobby_02");
+		Pump(() => Singleton<GameManager>.instance.UIManager.GetPanel(UI_PANEL.MAIN_PANEL) != null);
+		return kAccount;
+	}
+
 	// Frames until bDone holds (at most 15 s).
 	public static void Pump(Func<bool> bDone)
 	{
