@@ -23,7 +23,7 @@ namespace Player
 		public static bool IsOpen(string strPanel)
 		{
 			foreach (BasePanel p in Panels()) if (p.GetType().Name == strPanel || Name(p.gameObject) == strPanel) return true;
-			return false;
+			return Find(strPanel) != null;	// or an object shown by that name (a list row)
 		}
 
 		public static void PrintIfChanged()
