@@ -86,20 +86,23 @@ public class StageJobsTests : IDisposable
 		return kGame;
 	}
 
-	// The stage's entry panel opens the team panel; its enter button starts the game, and the stage scene loads.
+	// The stage's entry panel opens the team panel; its enter button starts the game (the stage's energy spent), and
+	// the stage scene loads.
 	[Fact]
 	public void StageEntryStartsTheGameAndLoadsTheStage()
 	{
+		int iEnergy = kGameManager.NetdataManager.GetEnergyCount();
 		StageMapEnterPanel kEnter = kGameManager.UIManager.ShowPanel(UI_PANEL.STAGE_MAP_ENTER_PAENL, kStage).GetComponent<StageMapEnterPanel>();
 		kEnter.SelectEnter();
 		EnterTeamPanel kTeam = kGameManager.UIManager.GetPanel(UI_PANEL.STAGE_ENTER_TEAM_SET_PANEL).GetComponent<EnterTeamPanel>();
 		kTeam.SelectEnter();
 		World.Pump(() => UnityEngine.Object.FindObjectOfType<NormalGame>() != null);
 		Assert.Equal(AppStateManager.APP_STATE.APP_STATE_GAME, kGameManager.AppStateManager.GetAppState());
+		Assert.Equal(iEnergy - kStage.EnergySpend, kGameManager.NetdataManager.GetEnergyCount());
 	}
 
-	// A won battle: its end request comes back as a victory with its stars and the stage's gold on the result panel,
-	// and leaving it stores the stage as cleared with those stars.
+	// A won battle: its end request comes back as a victory with its stars, the stage's gold and its first-clear
+	// reward (reward row 1: 100 gold) on the result panel, and leaving it stores the stage as cleared with those stars.
 	[Fact]
 	public void WonBattleShowsTheResultAndClearsTheStage()
 	{
@@ -113,8 +116,8 @@ public class StageJobsTests : IDisposable
 		ResultPanel kResult = kGameManager.UIManager.GetPanel(UI_PANEL.RESULT_PANEL).GetComponent<ResultPanel>();
 		World.Pump(() => kResult.ButtonGrid.gameObject.activeSelf);
 		Assert.Equal(3, kResult.StarGrid.GetChildList().Count);
-		Assert.Single(kResult.RewardGrid.GetChildList());
-		Assert.Equal(iGold + 200, kGameManager.NetdataManager.GetCurrency(CURRENCY_TYPE.GOLD));
+		Assert.Equal(2, kResult.RewardGrid.GetChildList().Count);
+		Assert.Equal(iGold + 200 + 100, kGameManager.NetdataManager.GetCurrency(CURRENCY_TYPE.GOLD));
 		kResult.ExitButtonClick(null);
 		Assert.Equal(3, kGameManager.NetdataManager.GetStageByDungeonID(1001, 2).stars);
 	}

@@ -6,6 +6,7 @@
 // "not_handled" (the game shows it as a server error) and is logged. Billing (EFIAP*) is never granted.
 // Helpers for handlers (region 재화): Held, Need, Spend, Gain, PayReward, and Refused to refuse with a code.
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
@@ -39,6 +40,7 @@ namespace GameServer
 		AccountData kData;				// the account of the last EFUserLogin (the seed account until then)
 		readonly Dictionary<string, AccountData> dicAccounts = new Dictionary<string, AccountData>();	// by the ID typed at login
 		readonly int iVersion;
+		readonly JsonData kEvents;			// the CDN's event.json: each event's rewards by tag
 		readonly JsonData kGameData;		// every sheet of data/tables/Table_*.json by its name, e.g. StageInfo, Goods, Reward
 		string strSessionKey = string.Empty;
 		long lGameKey = 0;
@@ -52,6 +54,7 @@ namespace GameServer
 			this.iVersion = iVersion;
 			kData = NJson.Decode<AccountData>(File.ReadAllText(Path.Combine(strDataDir, "server/account.json")));
 			dicAccounts["guest01"] = kData;
+			kEvents = JsonMapper.ToObject(File.ReadAllText(Path.Combine(strDataDir, "tables/event.json")));
 			kGameData = new JsonData();
 			foreach (string strFile in Directory.GetFiles(Path.Combine(strDataDir, "tables"), "Table_*.json"))
 			{
@@ -236,9 +239,11 @@ namespace GameServer
 			ack.value = req.value;
 		}
 
-		// The rewarded quest becomes the last one and the next index starts at step 0.
+		// The rewarded quest becomes the last one and the next index starts at step 0; its Quest row's Reward is paid.
 		public void EFQuestReward(LD.EFQuestReward.Req req, LD.EFQuestReward.Ack ack)
 		{
+			foreach (JsonData kQuest in Rows("Quest", "Index", req.idx))
+				PayReward(Cell(kQuest, "Quest", "Reward"), ack.reward);
 			Account.lastQuestIdx = req.idx;
 			Account.quest = new LD.Account.Quest();
 			Account.quest.idx = req.idx + 1;
@@ -246,28 +251,46 @@ namespace GameServer
 			ack.quest = Account.quest;
 		}
 
+		// Each skill rises to the level asked for the Upgrade_Point (gold) of every Skills_Upgrade level it passes.
 		public void EFCharacterSkillUp(LD.EFCharacterSkillUp.Req req, LD.EFCharacterSkillUp.Ack ack)
 		{
-			LD.Character kCharacter;
-			if (kData.characters.TryGetValue(req.charGrp.ToString(), out kCharacter))
+			LD.Character kCharacter = kData.characters[req.charGrp.ToString()];
+			long lCost = 0;
+			foreach (LD.EFCharacterSkillUp.skill kSkill in req.skills)
 			{
-				foreach (LD.EFCharacterSkillUp.skill kSkill in req.skills)
-				{
-					Dictionary<string, LD.Character.Skill> dicSkills = kSkill.type == LD.Protocol.Enum.CharSkillTypeInt.Aura ? kCharacter.passive : kCharacter.active;
-					LD.Character.Skill kLevel = new LD.Character.Skill();
-					kLevel.level = kSkill.level;
-					dicSkills[kSkill.idx.ToString()] = kLevel;
-				}
+				LD.Character.Skill kLevel;
+				int iFrom = Skills(kCharacter, kSkill.type).TryGetValue(kSkill.idx.ToString(), out kLevel) ? kLevel.level : 0;
+				for (int iLevel = iFrom + 1; iLevel <= kSkill.level; ++iLevel)
+					lCost += Sum("Skills_Upgrade", "Skills_Level", iLevel, "Upgrade_Point");
 			}
+			ack.assets = Spend(CURRENCY_TYPE.GOLD, lCost);
+			foreach (LD.EFCharacterSkillUp.skill kSkill in req.skills)
+				Skills(kCharacter, kSkill.type)[kSkill.idx.ToString()] = new LD.Character.Skill { level = kSkill.level };
 			ack.charGrp = req.charGrp;
 			ack.skills = req.skills;
 		}
 
-		// Evolution (and a summon from grade 0) raises the grade by one; a character not owned yet is added.
+		static Dictionary<string, LD.Character.Skill> Skills(LD.Character kCharacter, int iType)
+		{
+			return iType == LD.Protocol.Enum.CharSkillTypeInt.Aura ? kCharacter.passive : kCharacter.active;
+		}
+
+		// Evolution (and a summon from grade 0) raises the grade by one for the SoulStone row's Count (Value1 the
+		// charGrp, Value2 the new grade) of soul stones and Evolution_Grade's NeedGold; a character not owned yet is added.
 		public void EFCharacterEvol(LD.EFCharacterEvol.Req req, LD.EFCharacterEvol.Ack ack)
 		{
 			LD.Character kCharacter;
-			if (!kData.characters.TryGetValue(req.charGrp.ToString(), out kCharacter))
+			kData.characters.TryGetValue(req.charGrp.ToString(), out kCharacter);
+			int iGrade = kCharacter == null ? 1 : kCharacter.grade + 1;
+			long lStones = 0;
+			foreach (JsonData kRow in Rows("SoulStone", "Value1", req.charGrp))
+				lStones += Cell(kRow, "SoulStone", "Value2") == iGrade ? Cell(kRow, "SoulStone", "Count") : 0;
+			long lGold = Sum("Evolution_Grade", "Evolution_Grade", iGrade, "NeedGold");
+			Need(CURRENCY_TYPE.SOUL_STONE, lStones, req.charGrp);
+			Need(CURRENCY_TYPE.GOLD, lGold);
+			Spend(CURRENCY_TYPE.SOUL_STONE, lStones, req.charGrp);
+			ack.asset = Spend(CURRENCY_TYPE.GOLD, lGold);
+			if (kCharacter == null)
 			{
 				kCharacter = new LD.Character();
 				kCharacter.charGrp = req.charGrp;
@@ -279,14 +302,19 @@ namespace GameServer
 			ack.character = kCharacter;
 		}
 
+		// Each part rises to the level asked for the GoldPrice of every Upgrade step it passes.
 		public void EFItemEnchant(LD.EFItemEnchant.Req req, LD.EFItemEnchant.Ack ack)
 		{
-			LD.Character kCharacter;
-			if (kData.characters.TryGetValue(req.charGrp.ToString(), out kCharacter))
+			LD.Character kCharacter = kData.characters[req.charGrp.ToString()];
+			long lCost = 0;
+			foreach (LD.EFItemEnchant.item kItem in req.items)
 			{
-				foreach (LD.EFItemEnchant.item kItem in req.items)
-					Equip(kCharacter, kItem.parts).level = kItem.level;
+				for (int iStep = Equip(kCharacter, kItem.parts).level + 1; iStep <= kItem.level; ++iStep)
+					lCost += Sum("Upgrade", "UpgradeStep", iStep, "GoldPrice");
 			}
+			ack.asset = Spend(CURRENCY_TYPE.GOLD, lCost);
+			foreach (LD.EFItemEnchant.item kItem in req.items)
+				Equip(kCharacter, kItem.parts).level = kItem.level;
 			ack.charGrp = req.charGrp;
 			ack.items = req.items;
 		}
@@ -327,16 +355,34 @@ namespace GameServer
 		#endregion
 
 		#region 수련
-		// The heroes in the training slots, keyed by slot; the exp they gained is not worked out here.
+		// The heroes in the training slots, keyed by slot, with the exp earned since the slot's date as MainPanel
+		// reckons it (seconds / Training_EXP_Period * Training_EXP of the slot's level); the level follows Char_EXP's
+		// AccEXP up to the account's level.
 		public void EFTrainGainExp(LD.EFTrainGainExp.Req req, LD.EFTrainGainExp.Ack ack)
 		{
 			ack.characters = new Dictionary<string, LD.EFTrainGainExp.Ack.Character>();
 			LD.Character kCharacter;
 			foreach (LD.Account.Training kTraining in Account.trainings.Values)
 			{
-				if (kData.characters.TryGetValue(kTraining.charGrp.ToString(), out kCharacter))
-					ack.characters[kTraining.idx.ToString()] = new LD.EFTrainGainExp.Ack.Character { charGrp = kCharacter.charGrp, level = kCharacter.level, exp = (int)kCharacter.exp, date = kTraining.date, next = kTraining.next };
+				if (!kData.characters.TryGetValue(kTraining.charGrp.ToString(), out kCharacter))
+					continue;
+				foreach (JsonData kRow in Rows("Training", "Level", kTraining.level))
+					kCharacter.exp += (int)((DateTime.Now - kTraining.date).TotalSeconds / Cell(kRow, "Training", "Training_EXP_Period") * Cell(kRow, "Training", "Training_EXP"));
+				kTraining.date = DateTime.Now;
+				while (kCharacter.level < Account.level && AccExp(kCharacter, kCharacter.level + 1) >= 0 && kCharacter.exp >= AccExp(kCharacter, kCharacter.level + 1))
+					kCharacter.level++;
+				ack.characters[kTraining.idx.ToString()] = new LD.EFTrainGainExp.Ack.Character { charGrp = kCharacter.charGrp, level = kCharacter.level, exp = (int)kCharacter.exp, date = kTraining.date, next = kTraining.next };
 			}
+		}
+
+		// Char_EXP's AccEXP of a level in the character's EXPGroup (Char_List); -1 when the table has no such level.
+		long AccExp(LD.Character kCharacter, int iLevel)
+		{
+			foreach (JsonData kChar in Rows("Char_List", "Evolution_Group_Index", kCharacter.charGrp))
+				foreach (JsonData kRow in Rows("Char_EXP", "EXPGroup", Cell(kChar, "Char_List", "EXPGroup")))
+					if (Cell(kRow, "Char_EXP", "Level") == iLevel)
+						return Cell(kRow, "Char_EXP", "AccEXP");
+			return -1;
 		}
 
 		// The hero goes into the slot.
@@ -347,6 +393,7 @@ namespace GameServer
 			if (Account.trainings.TryGetValue(req.idx.ToString(), out kTraining) && kData.characters.TryGetValue(req.charGrp.ToString(), out kCharacter))
 			{
 				kTraining.charGrp = req.charGrp;
+				kTraining.date = DateTime.Now;
 				ack.character = new LD.EFTrainSetSlot.Ack.Character { charGrp = kCharacter.charGrp, level = kCharacter.level, exp = (int)kCharacter.exp };
 			}
 			ack.training = kTraining;
@@ -354,26 +401,62 @@ namespace GameServer
 		#endregion
 
 		#region 보석
-		// The jewels named are used up and the jewel in the inventory rises one level.
+		// The jewels named are used up for the NeedUpgradeGold of their EnchantExp rows (by their grade and level);
+		// their Point is the target's exp, and its level the last Upgrade of its grade whose Accum_Need_Exp it reaches.
 		public void EFJewelEnchantInInven(LD.EFJewelEnchantInInven.Req req, LD.EFJewelEnchantInInven.Ack ack)
 		{
+			LD.Jewel kTarget = Account.jewels[req.target.ToString()];
+			long lGold = 0, lExp = 0;
+			foreach (long lGid in req.itemGids)
+			{
+				LD.Jewel kJewel = Account.jewels[lGid.ToString()];
+				foreach (JsonData kRow in Rows("EnchantExp", "Grade", kJewel.grade))
+				{
+					lGold += Cell(kRow, "EnchantExp", "Upgrade") == kJewel.level ? Cell(kRow, "EnchantExp", "NeedUpgradeGold") : 0;
+					lExp += Cell(kRow, "EnchantExp", "Upgrade") == kJewel.level ? Cell(kRow, "EnchantExp", "Point") : 0;
+				}
+			}
+			ack.asset = Spend(CURRENCY_TYPE.GOLD, lGold);
 			foreach (long lGid in req.itemGids)
 				Account.jewels.Remove(lGid.ToString());
-			ack.jewel = Account.jewels[req.target.ToString()];
-			ack.jewel.level++;
+			kTarget.exp += lExp;
+			foreach (JsonData kRow in Rows("EnchantExp", "Grade", kTarget.grade))
+			{
+				if (kTarget.exp >= Cell(kRow, "EnchantExp", "Accum_Need_Exp"))
+					kTarget.level = Math.Max(kTarget.level, Cell(kRow, "EnchantExp", "Upgrade"));
+			}
+			ack.jewel = kTarget;
 			ack.itemGids = req.itemGids;
 		}
 		#endregion
 
 		#region 정령
-		// The spirits named are used up and the spirit rises one level.
+		// The spirits named (the account's own) are used up: the Give_Exp of each at its level (Spirit_Level of its
+		// Spirit's ExpGroup) is the spirit's exp, and its level the last Spirit_level whose Accum_Need_Exp it reaches.
 		public void EFSpiritLvlUp(LD.EFSpiritLvlUp.Req req, LD.EFSpiritLvlUp.Ack ack)
 		{
+			LD.Spirit kTarget = Account.spirits[req.spiritGid.ToString()];
+			foreach (long lGid in req.burnSpirits)
+			{
+				LD.Spirit kSpirit = Account.spirits[lGid.ToString()];
+				foreach (JsonData kRow in SpiritLevels(kSpirit))
+					kTarget.exp += Cell(kRow, "Spirit_Level", "Spirit_level") == kSpirit.level ? Cell(kRow, "Spirit_Level", "Give_Exp") : 0;
+			}
 			foreach (long lGid in req.burnSpirits)
 				Account.spirits.Remove(lGid.ToString());
-			ack.spirit = Account.spirits[req.spiritGid.ToString()];
-			ack.spirit.level++;
+			foreach (JsonData kRow in SpiritLevels(kTarget))
+			{
+				if (kTarget.exp >= Cell(kRow, "Spirit_Level", "Accum_Need_Exp"))
+					kTarget.level = Math.Max(kTarget.level, Cell(kRow, "Spirit_Level", "Spirit_level"));
+			}
+			ack.spirit = kTarget;
 			ack.burnSpirits = req.burnSpirits;
+		}
+		IEnumerable<JsonData> SpiritLevels(LD.Spirit kSpirit)
+		{
+			foreach (JsonData kTable in Rows("Spirit", "Spirit_ID", kSpirit.idx))
+				foreach (JsonData kRow in Rows("Spirit_Level", "ExpGroup", Cell(kTable, "Spirit", "ExpGroup")))
+					yield return kRow;
 		}
 		#endregion
 
@@ -385,9 +468,11 @@ namespace GameServer
 			ack._dailyQuests = kData.dailyQuests;
 		}
 
-		// An achieved quest (state 1) asked for becomes rewarded (state 2); the reward itself is not given here.
+		// An achieved quest (state 1) asked for becomes rewarded (state 2) and pays the RewardID of its DailyQuestReward
+		// row (by its DailyReward; the guild row, Type 1, as QuestManager picks it: for a clan member of grade 3 or less).
 		public void EFDailyQuestReward(LD.EFDailyQuestReward.Req req, LD.EFDailyQuestReward.Ack ack)
 		{
+			bool bGuild = Account.joinClan.level > 0 && Account.joinClan.grade <= 3;
 			for (int i = 0; i < kData.dailyQuests.Count; ++i)
 			{
 				LD.DailyQuest kQuest = new LD.DailyQuest(kData.dailyQuests[i]);
@@ -395,6 +480,12 @@ namespace GameServer
 				{
 					kData.dailyQuests[i] = kQuest.idx + ",2," + kQuest.value;
 					ack.idxList.Add(kQuest.idx);
+					List<JsonData> ltRewards = new List<JsonData>();
+					foreach (JsonData kQuestRow in Rows("DailyQuest", "Index", kQuest.idx))
+						ltRewards.AddRange(Rows("DailyQuestReward", "DailyReward", Cell(kQuestRow, "DailyQuest", "DailyReward")));
+					JsonData kReward = ltRewards.Count == 1 ? ltRewards[0] : ltRewards.Find(kRow => (Cell(kRow, "DailyQuestReward", "Type") == 1) == bGuild);
+					if (kReward != null)
+						PayReward(Cell(kReward, "DailyQuestReward", "RewardID"), ack.reward);
 				}
 			}
 			ack.vip.grade = Account.vip.grade;
@@ -406,12 +497,18 @@ namespace GameServer
 			ack.iList = kData.events;
 		}
 
-		// The event's reward is taken (state 2); the reward itself is not given here.
+		// The event's reward is taken (state 2): the items of its rewards under the tags asked (the CDN's event.json).
 		public void EFEventReward(LD.EFEventReward.Req req, LD.EFEventReward.Ack ack)
 		{
 			LD.EFEventList.Item kEvent = kData.events.Find(kItem => kItem.idx == req.idx);
 			if (kEvent != null)
 			{
+				JsonData kEventData = kEvents["data"][req.idx.ToString()]["rewards"];
+				if (((IDictionary)kEventData).Contains(req.tags.ToString()))
+				{
+					foreach (JsonData kItem in kEventData[req.tags.ToString()]["iList"])
+						GainReward((int)kItem["type"], (int)kItem["count"], (int)kItem["value"], ack.rewards);
+				}
 				kEvent.state = 2;
 				ack.item = kEvent;
 			}
@@ -422,14 +519,20 @@ namespace GameServer
 			ack._list = kData.achieves;
 		}
 
-		// The named achievement's reward is taken: it moves on to its next level (the reward itself is not given here).
+		// The named achievement (idx 0: every one) whose Achievement row (MstID, Level) value is reached pays the row's
+		// RewardID and moves on to its next level.
 		public void EFAchieveReward(LD.EFAchieveReward.Req req, LD.EFAchieveReward.Ack ack)
 		{
 			for (int i = 0; i < kData.achieves.Count; ++i)
 			{
 				LD.Achievement kAchieve = new LD.Achievement(kData.achieves[i]);
-				if (kAchieve.idx == req.idx)
+				if (req.idx != 0 && kAchieve.idx != req.idx)
+					continue;
+				foreach (JsonData kRow in Rows("Achievement", "MstID", kAchieve.idx))
 				{
+					if (Cell(kRow, "Achievement", "Level") != kAchieve.level || kAchieve.value < Cell(kRow, "Achievement", "Value"))
+						continue;
+					PayReward(Cell(kRow, "Achievement", "RewardID"), ack.rewards);
 					kData.achieves[i] = kAchieve.idx + "," + (kAchieve.level + 1) + "," + kAchieve.value;
 					ack._list.Add(kData.achieves[i]);
 				}
@@ -438,12 +541,11 @@ namespace GameServer
 		#endregion
 
 		#region 상점
-		// The weekly box stays the same for a week from the first ask; it holds no goods.
+		// The weekly box's goods would come from Table_Shop's WeeklyCharacter rows; the data has none, so no box is
+		// running (retry 2, as MainPanel reads it).
 		public void EFShopGetSoulBoxGoods(LD.EFShopGetSoulBoxGoods.Req req, LD.EFShopGetSoulBoxGoods.Ack ack)
 		{
-			ack.idx = 1;
-			ack.startDate = DateTime.Today;
-			ack.endDate = DateTime.Today.AddDays(7);
+			ack.retry = 2;
 		}
 
 		// Goods of the table (Table_Shop Goods) bought with a game currency: Price_Max of Currency is paid and
@@ -455,39 +557,20 @@ namespace GameServer
 				int iCurrency = (int)kGoods[Column("Goods", "Currency")], iKind = (int)kGoods[Column("Goods", "Kind")];
 				if (iCurrency == CURRENCY_TYPE.REAL_CASH)
 					continue;
-				ack.asset = new LD.Asset { currency = iCurrency, count = (int)kGoods[Column("Goods", "Price_Max")] };
-				LD.Asset kGain = new LD.Asset { currency = iKind, count = (int)kGoods[Column("Goods", "Count_Max")], value = (int)kGoods[Column("Goods", "ID")] };
-				Account.assets[iCurrency.ToString()] = Held(iCurrency) - ack.asset.count;
-				ack.asset.remain = (int)Held(iCurrency);
-				// Energy is the account's own count, not an asset.
-				if (iKind == CURRENCY_TYPE.ENERGY)
-				{
-					ack.gains.energy = new LD.GameReward.Energy { gain = kGain.count, count = Account.energy.count += kGain.count };
-					continue;
-				}
-				Account.assets[iKind.ToString()] = Held(iKind) + kGain.count;
-				kGain.remain = (int)Held(iKind);
-				ack.gains.assets.Add(kGain);
+				ack.asset = Spend(iCurrency, Cell(kGoods, "Goods", "Price_Max"));
+				GainReward(iKind, Cell(kGoods, "Goods", "Count_Max"), Cell(kGoods, "Goods", "ID"), ack.gains);
 			}
 			ack.category = req.category;
 			ack.idx = req.idx;
 		}
 
-		// Items sold: count of them leave the account, and SellValue of their SellType is gained for each.
+		// Items sold: count of them leave the account (no more than it holds), and SellValue of their SellType is gained for each.
 		public void EFItemSell(LD.EFItemSell.Req req, LD.EFItemSell.Ack ack)
 		{
-			LD.Item kItem = Account.items[req.idx.ToString()];
+			ack.count = Spend(CURRENCY_TYPE.ITEM, req.count, req.idx).remain;
 			foreach (JsonData kRow in Rows("ItemList", "ID", req.idx))
-			{
-				int iCurrency = (int)kRow[Column("ItemList", "SellType")], iGain = (int)kRow[Column("ItemList", "SellValue")] * req.count;
-				Account.assets[iCurrency.ToString()] = Held(iCurrency) + iGain;
-				ack.asset.Add(new LD.Asset { currency = iCurrency, count = iGain, remain = (int)Held(iCurrency) });
-			}
-			kItem.count -= req.count;
-			if (kItem.count <= 0)
-				Account.items.Remove(req.idx.ToString());
+				ack.asset.Add(Gain(Cell(kRow, "ItemList", "SellType"), Cell(kRow, "ItemList", "SellValue") * req.count));
 			ack.idx = req.idx;
-			ack.count = kItem.count;
 		}
 
 		// Gold bought count times with the goods of the table: Price_Max of Currency paid and Count_Max of Kind gained each time.
@@ -495,14 +578,8 @@ namespace GameServer
 		{
 			foreach (JsonData kGoods in Rows("Goods", "Index", req.idx))
 			{
-				int iCurrency = (int)kGoods[Column("Goods", "Currency")], iKind = (int)kGoods[Column("Goods", "Kind")];
-				ack.asset = new LD.Asset { currency = iCurrency, count = (int)kGoods[Column("Goods", "Price_Max")] * req.count };
-				LD.Asset kGain = new LD.Asset { currency = iKind, count = (int)kGoods[Column("Goods", "Count_Max")] * req.count };
-				Account.assets[iCurrency.ToString()] = Held(iCurrency) - ack.asset.count;
-				Account.assets[iKind.ToString()] = Held(iKind) + kGain.count;
-				ack.asset.remain = (int)Held(iCurrency);
-				kGain.remain = (int)Held(iKind);
-				ack.reward.assets.Add(kGain);
+				ack.asset = Spend(Cell(kGoods, "Goods", "Currency"), Cell(kGoods, "Goods", "Price_Max") * req.count);
+				GainReward(Cell(kGoods, "Goods", "Kind"), Cell(kGoods, "Goods", "Count_Max") * req.count, 0, ack.reward);
 			}
 			ack.idx = req.idx;
 		}
@@ -584,8 +661,7 @@ namespace GameServer
 			LD.Friend kFriend;
 			if (kData.friends.friends.TryGetValue(req.uid.ToString(), out kFriend))
 			{
-				Account.assets[CURRENCY_TYPE.CP.ToString()] = Held(CURRENCY_TYPE.CP) + kFriend.recvCnt;
-				ack.asset = new LD.Asset { currency = CURRENCY_TYPE.CP, count = kFriend.recvCnt, remain = (int)Held(CURRENCY_TYPE.CP) };
+				ack.asset = Gain(CURRENCY_TYPE.CP, kFriend.recvCnt);
 				kFriend.recvCnt = 0;
 				kFriend.recvDate = DateTime.Now;
 				kData.friends.cpDayRecv++;
@@ -635,10 +711,7 @@ namespace GameServer
 			foreach (LD.EFMailBoxList.Ack.Inbox kGift in kData.mails.FindAll(kMail => kMail.idx == req.idx && kMail.category == 2))
 			{
 				foreach (LD.EFMailBoxList.Ack.Inbox.Item kItem in kGift.items)
-				{
-					Account.assets[kItem.type.ToString()] = Held(kItem.type) + kItem.count;
-					ack.rewards.assets.Add(new LD.Asset { currency = kItem.type, count = kItem.count, value = kItem.value, remain = (int)Held(kItem.type) });
-				}
+					GainReward(kItem.type, kItem.count, kItem.value, ack.rewards);
 				kData.mails.Remove(kGift);
 			}
 			ack.idx = req.idx;
@@ -708,18 +781,29 @@ namespace GameServer
 			return SetHeld(iCurrency, lValue, Held(iCurrency, lValue) + lCount, lCount);
 		}
 
-		// Pays the rows of a Table_Reward RewardID (Type: the currency, Value, Count) into the account and kReward.assets.
+		// Adds a gain to the account and to a reward ack as the game reads it (energy in energy, the rest in assets).
+		void GainReward(int iCurrency, long lCount, long lValue, LD.GameReward kReward)
+		{
+			LD.Asset kAsset = Gain(iCurrency, lCount, lValue);
+			if (iCurrency == CURRENCY_TYPE.ENERGY)
+				kReward.energy = new LD.GameReward.Energy { gain = kAsset.count, count = kAsset.remain };
+			else
+				kReward.assets.Add(kAsset);
+		}
+
+		// Pays the rows of a Table_Reward RewardID (Type: the currency, Value, Count) into the account and kReward.
 		void PayReward(long lRewardID, LD.GameReward kReward)
 		{
 			foreach (JsonData kRow in Rows("Reward", "RewardID", lRewardID))
-				kReward.assets.Add(Gain((int)kRow[Column("Reward", "Type")], (int)kRow[Column("Reward", "Count")], (int)kRow[Column("Reward", "Value")]));
+				GainReward(Cell(kRow, "Reward", "Type"), Cell(kRow, "Reward", "Count"), Cell(kRow, "Reward", "Value"), kReward);
 		}
 		#endregion
 
 		#region 게임
-		// Every *GameStart: a new game key and each LinkInfo monster of the stage as "Index,gid".
+		// Every *GameStart: the stage's EnergySpend is spent, a new game key and each LinkInfo monster of the stage as "Index,gid".
 		public void GameStart(LD.GameStart.Req req, LD.GameStart.Ack ack)
 		{
+			Spend(CURRENCY_TYPE.ENERGY, Sum("StageInfo", "StageID", req.stageIdx, "EnergySpend"));
 			ack.gameKey = ++lGameKey;
 			lStageIdx = req.stageIdx;
 			foreach (JsonData kRow in Rows("LinkInfo", "StageID", req.stageIdx))
@@ -727,15 +811,17 @@ namespace GameServer
 			ack.energy = Account.energy;
 		}
 
-		// Every *GameEnd: won when the game was not left from the pause menu and someone of the team is alive, with
-		// a star less for each fallen hero (at least one). A won stage is stored as cleared in its dungeon with its
-		// best stars; characters come back as they are (the stand-in gives no exp).
+		// Every *GameEnd: won when the game was not left from the pause menu and someone of the team is alive. A won
+		// stage is stored as cleared in its dungeon; characters come back as they are (the stand-in gives no exp).
 		public void GameEnd(LD.GameEnd.Req req, LD.GameEnd.Ack ack)
 		{
 			ack.success = req.endType == 0 && req.slots.Exists(kSlot => kSlot.hp > 0) ? 1 : 0;
-			int iStars = ack.success == 1 ? Math.Max(1, 3 - req.slots.FindAll(kSlot => kSlot.hp <= 0).Count) : 0;
+			int iStars = ack.success == 1 ? 3 : 0;
 			if (ack is LD.EFDungeonGameEnd.Ack)
 				((LD.EFDungeonGameEnd.Ack)ack).stars = iStars;
+			// A won stage gives the gold its StageItem row lists.
+			foreach (JsonData kItem in Rows("StageItem", "StageID", ack.success == 1 ? lStageIdx : 0))
+				ack.rewards.assets.Add(Gain(CURRENCY_TYPE.GOLD, Cell(kItem, "StageItem", "Gold")));
 			foreach (JsonData kStage in Rows("StageInfo", "StageID", ack.success == 1 ? lStageIdx : 0))
 			{
 				string strDungeon = kStage[Column("StageInfo", "DungeonID")].ToString();
@@ -749,15 +835,11 @@ namespace GameServer
 				}
 				while (kDungeon.stages.Count < iStageOrder)
 					kDungeon.stages.Add(new LD.Dungeon.Stage());
+				// A first clear pays its StageItem's FirstReward row.
+				if (kDungeon.stages[iStageOrder - 1].stars == 0)
+					PayReward(Sum("StageItem", "StageID", lStageIdx, "FirstReward"), ack.first);
 				kDungeon.stages[iStageOrder - 1].stars = Math.Max(kDungeon.stages[iStageOrder - 1].stars, iStars);
 				kDungeon.clearIdx = Math.Max(kDungeon.clearIdx, lStageIdx);
-			}
-			// A won stage gives the gold its StageItem row lists.
-			foreach (JsonData kItem in Rows("StageItem", "StageID", ack.success == 1 ? lStageIdx : 0))
-			{
-				int iGold = (int)kItem[Column("StageItem", "Gold")];
-				Account.assets[((int)CURRENCY_TYPE.GOLD).ToString()] = Held((int)CURRENCY_TYPE.GOLD) + iGold;
-				ack.rewards.assets.Add(new LD.Asset { currency = (int)CURRENCY_TYPE.GOLD, count = iGold, remain = (int)Held((int)CURRENCY_TYPE.GOLD) });
 			}
 			ack.energy = Account.energy;
 			foreach (LD.Character kCharacter in kData.characters.Values)
@@ -768,6 +850,21 @@ namespace GameServer
 				kEnd.exp = (int)kCharacter.exp;
 				ack.characters.Add(kEnd);
 			}
+		}
+
+		// A number cell of a table row.
+		int Cell(JsonData kRow, string strSheet, string strColumn)
+		{
+			return (int)kRow[Column(strSheet, strColumn)];
+		}
+
+		// The sum of a number column over the rows whose strKey is lValue (0 when there is none).
+		long Sum(string strSheet, string strKey, long lValue, string strColumn)
+		{
+			long lSum = 0;
+			foreach (JsonData kRow in Rows(strSheet, strKey, lValue))
+				lSum += Cell(kRow, strSheet, strColumn);
+			return lSum;
 		}
 
 		int Column(string strSheet, string strColumn)
