@@ -50,7 +50,7 @@ namespace Player
 						IList lt = f.FieldType.IsArray ? Array.CreateInstance(et, aItems.Length) : (IList)Activator.CreateInstance(f.FieldType);
 						for (int i = 0; i < aItems.Length; i++)
 						{
-							object v = typeof(Object).IsAssignableFrom(et) ? Ref(go, aItems[i], et) : et.IsPrimitive || et.IsEnum ? Program.Value(et, aItems[i]) : Entry(et, aItems[i]);
+							object v = typeof(Object).IsAssignableFrom(et) ? Ref(go, aItems[i], et) : Entry(et, aItems[i]);
 							if (f.FieldType.IsArray) lt[i] = v; else lt.Add(v);
 						}
 						if (typeof(Object).IsAssignableFrom(et)) Drop(f.GetValue(c), lt, f.Name);
