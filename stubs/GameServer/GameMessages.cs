@@ -717,14 +717,36 @@ namespace GameServer
 		#endregion
 
 		#region 게임
-		// Every *GameStart: a new game key and each LinkInfo monster of the stage as "Index,gid".
+		// Every *GameStart: the stage's EnergySpend spent, a new game key and each LinkInfo monster of the stage as
+		// "Index,gid". A skip (*GameSkip) spends the energy and its Skip_Price_Type/Count for each of its runs and
+		// pays each run the stage's reward.
 		public void GameStart(LD.GameStart.Req req, LD.GameStart.Ack ack)
 		{
+			LD.EFGameSkip.Req kSkip = req as LD.EFGameSkip.Req;
+			int iRuns = kSkip == null ? 1 : Math.Max(1, kSkip.count);
+			foreach (JsonData kStage in Rows("StageInfo", "StageID", req.stageIdx))
+			{
+				Need(CURRENCY_TYPE.ENERGY, (int)kStage[Column("StageInfo", "EnergySpend")] * iRuns);
+				if (kSkip != null)
+					((LD.EFGameSkip.Ack)ack).asset = Spend((int)kStage[Column("StageInfo", "Skip_Price_Type")], (int)kStage[Column("StageInfo", "Skip_Price_Count")] * iRuns);
+				Spend(CURRENCY_TYPE.ENERGY, (int)kStage[Column("StageInfo", "EnergySpend")] * iRuns);
+			}
 			ack.gameKey = ++lGameKey;
 			lStageIdx = req.stageIdx;
 			foreach (JsonData kRow in Rows("LinkInfo", "StageID", req.stageIdx))
 				ack._monsters.Add(kRow[Column("LinkInfo", "Index")].ToString() + "," + (++iGid));
 			ack.energy = Account.energy;
+			for (int i = 0; kSkip != null && i < iRuns; ++i)
+				((LD.EFGameSkip.Ack)ack).rewards.Add(StageReward(req.stageIdx));
+		}
+
+		// A won stage's reward: the gold its StageItem row lists.
+		LD.GameReward StageReward(long lStageIdx)
+		{
+			LD.GameReward kReward = new LD.GameReward();
+			foreach (JsonData kItem in Rows("StageItem", "StageID", lStageIdx))
+				kReward.assets.Add(Gain(CURRENCY_TYPE.GOLD, (int)kItem[Column("StageItem", "Gold")]));
+			return kReward;
 		}
 
 		// Every *GameEnd: won when the game was not left from the pause menu and someone of the team is alive, with
@@ -752,13 +774,8 @@ namespace GameServer
 				kDungeon.stages[iStageOrder - 1].stars = Math.Max(kDungeon.stages[iStageOrder - 1].stars, iStars);
 				kDungeon.clearIdx = Math.Max(kDungeon.clearIdx, lStageIdx);
 			}
-			// A won stage gives the gold its StageItem row lists.
-			foreach (JsonData kItem in Rows("StageItem", "StageID", ack.success == 1 ? lStageIdx : 0))
-			{
-				int iGold = (int)kItem[Column("StageItem", "Gold")];
-				Account.assets[((int)CURRENCY_TYPE.GOLD).ToString()] = Held((int)CURRENCY_TYPE.GOLD) + iGold;
-				ack.rewards.assets.Add(new LD.Asset { currency = (int)CURRENCY_TYPE.GOLD, count = iGold, remain = (int)Held((int)CURRENCY_TYPE.GOLD) });
-			}
+			if (ack.success == 1)
+				ack.rewards = StageReward(lStageIdx);
 			ack.energy = Account.energy;
 			foreach (LD.Character kCharacter in kData.characters.Values)
 			{
