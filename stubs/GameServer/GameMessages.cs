@@ -26,6 +26,12 @@ namespace GameServer
 			public LD.EFFriendsList.Ack friends = new LD.EFFriendsList.Ack();
 			public List<LD.EFMailBoxList.Ack.Inbox> mails = new List<LD.EFMailBoxList.Ack.Inbox>();
 			public List<LD.EFGetRecommendFriend.Ack.Data> users = new List<LD.EFGetRecommendFriend.Ack.Data>();
+			public List<LD.EFFriendBossList.Boss> friendBosses = new List<LD.EFFriendBossList.Boss>();	// bosses friends found
+			public List<LD.EFMultiPvPBattleList.Ack.Member> others = new List<LD.EFMultiPvPBattleList.Ack.Member>();	// PVP players, their teams "1".."3"
+			public List<LD.EFPvPHistory.Result> pvpHistory = new List<LD.EFPvPHistory.Result>();
+			public Dictionary<string, LD.EFPvPHistoryStats.Ack> pvpStats = new Dictionary<string, LD.EFPvPHistoryStats.Ack>();
+			public List<LD.EFMultiPvPHistory.Result> multiPvPHistory = new List<LD.EFMultiPvPHistory.Result>();
+			public Dictionary<string, LD.EFSanctumList.opInfo> sanctum = new Dictionary<string, LD.EFSanctumList.opInfo>();	// by stage order
 			public int withdrawStatus;		// LD.UserWithdrawStatus, set by EFUserWithDraw
 			public DateTime withdrawDate;
 		}
@@ -523,6 +529,20 @@ namespace GameServer
 		}
 		#endregion
 
+		#region 상점 목록, 뽑기, 기금 (issue 27)
+		// The goods of a shop category: the table's Goods rows of that category, each by its Index (the idx EFShopBuyGoods buys).
+		public void EFShopGetGoods(LD.EFShopGetGoods.Req req, LD.EFShopGetGoods.Ack ack)
+		{
+			foreach (JsonData kGoods in Rows("Goods", "Category", req.category))
+				ack.goodsList.Add(new LD.EFShopGetGoods.Ack.Goods { idx = (int)kGoods[Column("Goods", "Index")], type = (int)kGoods[Column("Goods", "Kind")],
+					value = (int)kGoods[Column("Goods", "ID")], count = (int)kGoods[Column("Goods", "Count_Max")],
+					currency = (int)kGoods[Column("Goods", "Currency")], price = (int)kGoods[Column("Goods", "Price_Max")] });
+			ack.category = req.category;
+			ack.slots = ack.goodsList.Count;
+			ack.endDate = DateTime.Today.AddDays(1);
+		}
+		#endregion
+
 		#region 친구
 		public void EFFriendsList(LD.EFFriendsList.Req req, LD.EFFriendsList.Ack ack)
 		{
@@ -642,6 +662,263 @@ namespace GameServer
 				kData.mails.Remove(kGift);
 			}
 			ack.idx = req.idx;
+		}
+		#endregion
+
+		#region 친구 보스, 유물 (issue 21)
+		// The bosses friends found that have time left.
+		public void EFFriendBossList(LD.EFFriendBossList.Req req, LD.EFFriendBossList.Ack ack)
+		{
+			ack.iList = kData.friendBosses.FindAll(kBoss => kBoss.ttl > DateTime.Now);
+		}
+
+		// Relics (currency 25, blessed 26) opened: each pays the reward row the depot previews (FRIEND_DUNGEON_REWARD_DISPLAY).
+		public void EFRelicOpen(LD.EFRelicOpen.Req req, LD.EFRelicOpen.Ack ack)
+		{
+			int iCount = Math.Max(1, req.count);
+			Spend(req.currency, iCount);
+			ack.relic.Add(new LD.Asset { currency = req.currency, count = iCount, remain = (int)Held(req.currency) });
+			for (int i = 0; i < iCount; ++i)
+			{
+				ack.rewards.Add(new LD.GameReward());
+				PayReward((long)FixC("FRIEND_DUNGEON_REWARD_DISPLAY"), ack.rewards[i]);
+			}
+		}
+
+		// Relics blessed (25 -> 26) at the price of Goods category 31: row 0 in dia (type 1), row 1 in candles (type 2).
+		public void EFRelicBless(LD.EFRelicBless.Req req, LD.EFRelicBless.Ack ack)
+		{
+			int iCount = Math.Max(1, req.count);
+			List<JsonData> kGoods = new List<JsonData>(Rows("Goods", "Category", 31));
+			JsonData kPrice = kGoods[req.type == 2 ? 1 : 0];
+			int iCurrency = (int)kPrice[Column("Goods", "Currency")];
+			Need(iCurrency, (int)kPrice[Column("Goods", "Price_Max")] * iCount);
+			Spend(25, iCount);
+			Spend(iCurrency, (int)kPrice[Column("Goods", "Price_Max")] * iCount);
+			ack.costs.Add(new LD.Asset { currency = iCurrency, remain = (int)Held(iCurrency) });
+			Account.assets["26"] = Held(26) + iCount;
+			ack.relic.Add(new LD.Asset { currency = 25, remain = (int)Held(25) });
+			ack.relic.Add(new LD.Asset { currency = 26, remain = (int)Held(26) });
+		}
+
+		double FixC(string strParameter)
+		{
+			foreach (JsonData kRow in Rows("FixC", "Parameter", strParameter))
+				return double.Parse(kRow[Column("FixC", "Value")].ToString(), System.Globalization.CultureInfo.InvariantCulture);
+			return 0;
+		}
+		#endregion
+
+		#region PVP (issue 21)
+		// The defence team comes back as sent (the game keeps it as the account's PVP team).
+		public void EFPvPDefendTeamSet(LD.EFPvPDefendTeamSet.Req req, LD.EFPvPDefendTeamSet.Ack ack)
+		{
+			ack.team = req.team;
+			ack.ticket = Account.pvp.ticket;
+		}
+
+		// The other players the server keeps, each with its first team; the next free refresh an hour away.
+		public void EFPvPBattleList(LD.EFPvPBattleList.Req req, LD.EFPvPBattleList.Ack ack)
+		{
+			ack.type = req.type;
+			ack.next = DateTime.Now.AddHours(1);
+			ack.points = Account.pvp.points;
+			ack.asset = new LD.Asset { currency = CURRENCY_TYPE.PVP_TICKET, remain = Account.pvp.ticket };
+			foreach (LD.EFMultiPvPBattleList.Ack.Member kOther in kData.others)
+				ack.members.Add(new LD.EFPvPBattleList.Member { uid = kOther.uid, nick = kOther.nick, level = kOther.level, points = kOther.points, ranking = Ranking(kOther.points), teamBP = kOther.teamBP, delegatee = kOther.delegatee, teams = kOther.teams["1"] });
+		}
+
+		public void EFPvPGameStart(LD.EFPvPGameStart.Req req, LD.EFPvPGameStart.Ack ack)
+		{
+			ack.opponent = StartAgainst(Account.pvp, CURRENCY_TYPE.PVP_TICKET, req.currency, req.opponent, req, ack);
+			ack.ticket = Account.pvp.ticket;
+			ack.asset = new LD.Asset { currency = CURRENCY_TYPE.PVP_TICKET, remain = Account.pvp.ticket };
+		}
+
+		// Won when someone of the team is alive: the points rise by the rating gain the list shows (PVP_RATING*), the
+		// fight goes into the attack history with both teams' stats.
+		public void EFPvPGameEnd(LD.EFPvPGameEnd.Req req, LD.EFPvPGameEnd.Ack ack)
+		{
+			ack.bWinner = req.endType == 0 && req.slots.Exists(kSlot => kSlot.hp > 0) ? 1 : 0;
+			ack.gainPoints = ack.bWinner == 1 ? RatingGain("PVP", Account.pvp.points, kOpponent.points) : 0;
+			ack.points = Account.pvp.points += ack.gainPoints;
+			ack.ranking = Ranking(Account.pvp.points);
+			string strKey = (kData.pvpHistory.Count + 1).ToString();
+			kData.pvpHistory.Insert(0, new LD.EFPvPHistory.Result { type = 1, historyKey = strKey, opUid = kOpponent.uid, opNick = kOpponent.nick, opLevel = kOpponent.level, joinDate = DateTime.Now, bWin = ack.bWinner, points = ack.gainPoints, delegatee = kOpponent.delegatee });
+			kData.pvpStats[strKey] = new LD.EFPvPHistoryStats.Ack { teamStats = req.teamStats, opponentStats = req.opponentStats };
+		}
+
+		public void EFPvPHistory(LD.EFPvPHistory.Req req, LD.EFPvPHistory.Ack ack)
+		{
+			ack.ticket = Account.pvp.ticket;
+			ack.atkHistory = kData.pvpHistory;
+		}
+
+		public void EFPvPHistoryStats(LD.EFPvPHistoryStats.Req req, LD.EFPvPHistoryStats.Ack ack)
+		{
+			LD.EFPvPHistoryStats.Ack kStats;
+			if (kData.pvpStats.TryGetValue(req.historyKey ?? "", out kStats))
+			{
+				ack.teamStats = kStats.teamStats;
+				ack.opponentStats = kStats.opponentStats;
+			}
+		}
+
+		// The account's place among the players the server keeps, by points.
+		public void EFGameRankData(LD.EFGameRankData.Req req, LD.EFGameRankData.Ack ack)
+		{
+			ack.rankType = req.rankType;
+			ack.subKey = req.subKey;
+			ack.total = kData.others.Count + 1;
+			ack.ranking = Ranking(Account.pvp.points);
+			ack.value = Account.pvp.points;
+		}
+
+		LD.EFMultiPvPBattleList.Ack.Member kOpponent;
+
+		// A ticket of the mode spent (energy when none is left, refused when short); the opponent's first team.
+		LD.Opponent StartAgainst(LD.Account.PvP kMode, int iTicket, int iCurrency, long lOpponent, LD.GameStart.Req req, LD.GameStart.Ack ack)
+		{
+			if (iCurrency == iTicket ? kMode.ticket <= 0 : Account.energy.count < 1)
+				throw new Refused(iCurrency == iTicket ? "Not_Enough_Capital" : "__game_enter_lack");
+			if (iCurrency == iTicket)
+				kMode.ticket--;
+			else
+				Account.energy.count--;
+			GameStart(req, ack);
+			kOpponent = kData.others.Find(kOther => kOther.uid == lOpponent);
+			return kOpponent.teams["1"];
+		}
+
+		int Ranking(int iPoints)
+		{
+			return 1 + kData.others.FindAll(kOther => kOther.points > iPoints).Count;
+		}
+
+		// The gain the client shows (Util.GetPVPRatingPoint): K * (1 - expected score), at least 1.
+		int RatingGain(string strMode, int iMine, int iOther)
+		{
+			double dK = FixC(strMode + (iMine >= FixC(strMode + "_RATING2_POINT") ? "_RATING2_K_FACTOR" : "_RATING1_K_FACTOR"));
+			return Math.Max(1, (int)Math.Floor(dK * (1 - 1 / (1 + Math.Pow(10, (iOther - iMine) / 400.0)))));
+		}
+		#endregion
+
+		#region 멀티 PVP (issue 21)
+		// A defence team (turn 1..3) comes back as sent.
+		public void EFMultiPvPDefendTeamSet(LD.EFMultiPvPDefendTeamSet.Req req, LD.EFMultiPvPDefendTeamSet.Ack ack)
+		{
+			ack.turn = req.turn;
+			ack.team = req.team;
+		}
+
+		// The other players the server keeps with their three teams.
+		public void EFMultiPvPBattleList(LD.EFMultiPvPBattleList.Req req, LD.EFMultiPvPBattleList.Ack ack)
+		{
+			ack.type = req.type;
+			ack.next = DateTime.Now.AddHours(1);
+			ack.points = Account.multiPvP.points;
+			ack.asset = new LD.Asset { currency = CURRENCY_TYPE.MULTI_PVP_TICKET, remain = Account.multiPvP.ticket };
+			ack.members = kData.others;
+		}
+
+		public void EFMultiPvPGameStart(LD.EFMultiPvPGameStart.Req req, LD.EFMultiPvPGameStart.Ack ack)
+		{
+			ack.opponent = StartAgainst(Account.multiPvP, CURRENCY_TYPE.MULTI_PVP_TICKET, req.currency, req.opponent, req, ack);
+			ack.ticket = Account.multiPvP.ticket;
+			ack.asset = new LD.Asset { currency = CURRENCY_TYPE.MULTI_PVP_TICKET, remain = Account.multiPvP.ticket };
+			lTurns = new List<int>();
+		}
+
+		// One team's fight (turn) ended: won when someone of it is alive; the opponent's next team comes back while it has one,
+		// then the game is over and the points move by the rating gain when more turns were won than lost.
+		public void EFMultiPvPGameLinkEnd(LD.EFMultiPvPGameLinkEnd.Req req, LD.EFMultiPvPGameLinkEnd.Ack ack)
+		{
+			lTurns.Add(req.endType == 0 && req.slots.Exists(kSlot => kSlot.hp > 0) ? 1 : 0);
+			ack.retList = lTurns;
+			LD.Opponent kNext;
+			if (kOpponent.teams.TryGetValue((lTurns.Count + 1).ToString(), out kNext))
+			{
+				ack.opponent = kNext;
+				return;
+			}
+			ack.gameover = 1;
+			int iWon = lTurns.FindAll(i => i == 1).Count;
+			ack.gainPoints = iWon * 2 > lTurns.Count ? RatingGain("TEAMPVP", Account.multiPvP.points, kOpponent.points) : 0;
+			ack.points = Account.multiPvP.points += ack.gainPoints;
+			ack.ranking = 1 + kData.others.FindAll(kOther => kOther.points > ack.points).Count;
+			kData.multiPvPHistory.Insert(0, new LD.EFMultiPvPHistory.Result { type = 1, historyKey = "m" + (kData.multiPvPHistory.Count + 1), opUid = kOpponent.uid, opNick = kOpponent.nick, opLevel = kOpponent.level, joinDate = DateTime.Now, bWin = ack.gainPoints > 0 ? 1 : 0, points = ack.gainPoints, delegatee = kOpponent.delegatee });
+		}
+
+		public void EFMultiPvPHistory(LD.EFMultiPvPHistory.Req req, LD.EFMultiPvPHistory.Ack ack)
+		{
+			ack.ticket = Account.multiPvP.ticket;
+			ack.atkHistory = kData.multiPvPHistory;
+		}
+
+		List<int> lTurns = new List<int>();
+		#endregion
+
+		#region 정령 성소 (issue 21)
+		// A sanctum stage (StageInfo of dungeon 4001, by its order) each, fought against the other players in turn;
+		// the list is at the first stage not won.
+		public void EFSanctumList(LD.EFSanctumList.Req req, LD.EFSanctumList.Ack ack)
+		{
+			foreach (JsonData kStage in Rows("StageInfo", "DungeonID", GAME_MODE.SPIRIT_SANCTUM))
+			{
+				int iPos = (int)kStage[Column("StageInfo", "StageOrder")];
+				LD.EFMultiPvPBattleList.Ack.Member kOther = kData.others[(iPos - 1) % kData.others.Count];
+				if (!kData.sanctum.ContainsKey(iPos.ToString()))
+					kData.sanctum[iPos.ToString()] = new LD.EFSanctumList.opInfo { uid = kOther.uid, nick = kOther.nick, level = kOther.level, delegatee = kOther.delegatee };
+			}
+			ack.listInfo = kData.sanctum;
+			for (ack.pos = 1; kData.sanctum.ContainsKey(ack.pos.ToString()) && kData.sanctum[ack.pos.ToString()].bWin == 1; ++ack.pos)
+				;
+			kOpponent = kData.others.Find(kOther => ack.listInfo.ContainsKey(ack.pos.ToString()) && kOther.uid == ack.listInfo[ack.pos.ToString()].uid);
+			if (kOpponent != null)
+				ack.opponent = new LD.EFPvPBattleList.Member { uid = kOpponent.uid, nick = kOpponent.nick, level = kOpponent.level, points = kOpponent.points, teamBP = kOpponent.teamBP, delegatee = kOpponent.delegatee, teams = kOpponent.teams["1"] };
+			ack.sanctumTicket = Account.sanctumTicket;
+		}
+
+		// A sanctum ticket spent (refused when none is left); the opponent's first team comes back.
+		public void EFSanctumStart(LD.EFSanctumStart.Req req, LD.EFSanctumStart.Ack ack)
+		{
+			if (Account.sanctumTicket.count <= 0)
+				throw new Refused("Not_Enough_Capital");
+			Account.sanctumTicket.count--;
+			GameStart(req, ack);
+			kOpponent = kData.others.Find(kOther => kOther.uid == req.opUid);
+			ack.opponent = kOpponent.teams["1"];
+		}
+
+		// Won as any game end is: the stage's opponent counts as beaten.
+		public void EFSanctumEnd(LD.EFSanctumEnd.Req req, LD.EFSanctumEnd.Ack ack)
+		{
+			GameEnd(req, ack);
+			ack.info = SanctumWon(ack.success == 1);
+		}
+
+		// The stage won without a fight for SPIRIT_SANCTUM_NEED_SKIPTICKET_<order> of SPIRIT_SANCTUM_NEED_CURRENCY.
+		public void EFSanctumSkip(LD.EFSanctumSkip.Req req, LD.EFSanctumSkip.Ack ack)
+		{
+			foreach (JsonData kStage in Rows("StageInfo", "StageID", req.stageIdx))
+			{
+				int iCurrency = (int)FixC("SPIRIT_SANCTUM_NEED_CURRENCY");
+				ack.asset = Spend(iCurrency, (long)FixC("SPIRIT_SANCTUM_NEED_SKIPTICKET_" + kStage[Column("StageInfo", "StageOrder")]));
+				lStageIdx = req.stageIdx;
+				kOpponent = kData.others.Find(kOther => kOther.uid == req.opUid);
+				ack.info = SanctumWon(true);
+			}
+		}
+
+		LD.EFSanctumList.opInfo SanctumWon(bool bWon)
+		{
+			foreach (JsonData kStage in Rows("StageInfo", "StageID", lStageIdx))
+			{
+				LD.EFSanctumList.opInfo kInfo = kData.sanctum[kStage[Column("StageInfo", "StageOrder")].ToString()];
+				kInfo.bWin = bWon ? 1 : kInfo.bWin;
+				return kInfo;
+			}
+			return new LD.EFSanctumList.opInfo();
 		}
 		#endregion
 
@@ -798,13 +1075,13 @@ namespace GameServer
 			return -1;
 		}
 
-		IEnumerable<JsonData> Rows(string strSheet, string strColumn, long lValue)
+		IEnumerable<JsonData> Rows(string strSheet, string strColumn, object kValue)
 		{
 			int iColumn = Column(strSheet, strColumn);
 			JsonData kRows = kGameData[strSheet]["rows"];
 			for (int i = 0; i < kRows.Count; ++i)
 			{
-				if (kRows[i][iColumn].ToString() == lValue.ToString())
+				if (kRows[i][iColumn].ToString() == kValue.ToString())
 					yield return kRows[i];
 			}
 		}

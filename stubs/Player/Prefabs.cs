@@ -7,8 +7,9 @@
 //                         from that callback list (onClick, onChange, onSubmit), as the inspector wires it
 //   field=value           an inspector value: a plain value (string[] comma-separated), "@asset" (that placeholder
 //                         prefab), "/A/B" (the object at that path in the prefab, or its component of the field's type);
-//                         for arrays and lists a comma-separated list (values or such references), an empty entry is null; an entry of a
-//                         [Serializable] object is "field:value ..." (space-separated); no value: null.
+//                         for arrays and lists a comma-separated list, an empty entry is null; an entry of a
+//                         [Serializable] object is "field:value ..." (space-separated), of a plain type its value; no
+//                         value: null.
 //                         "A.B" names field B on the object that reference field A holds ("/A/B" paths stay the prefab's).
 // Values are set once on the loaded prefab; each instance copies them.
 using System;
