@@ -922,6 +922,67 @@ namespace GameServer
 		}
 		#endregion
 
+		#region 영웅의 탑 (issue 20: the heroes tower)
+		readonly Dictionary<long, LD.Tower> dicTowers = new Dictionary<long, LD.Tower>();
+
+		// Today's tower day (the weekday the DailyStage rows name) from midnight, and the account's towers as
+		// "dgIdx,clearIdx" then "stageIdx,stars,count,charge" for each floor.
+		public void EFTowerInfo(LD.EFTowerInfo.Req req, LD.EFTowerInfo.Ack ack)
+		{
+			ack.resetDate = DateTime.Today;
+			ack.weekIdx = (int)DateTime.Today.DayOfWeek;
+			ack._towers = new List<string>();
+			foreach (LD.Tower kTower in dicTowers.Values)
+			{
+				string strTower = kTower.dgIdx + "," + kTower.clearIdx;
+				foreach (KeyValuePair<long, LD.Tower.Stage> kStage in kTower.stages)
+					strTower += "," + kStage.Key + "," + kStage.Value.stars + "," + kStage.Value.count + "," + kStage.Value.charge;
+				ack._towers.Add(strTower);
+			}
+		}
+
+		// A floor entered: one of its Count entries a day (plus those bought), refused with the game's message when none is left.
+		LD.Tower.Stage TowerEntry(long lStageIdx, int iRuns)
+		{
+			foreach (JsonData kStage in Rows("StageInfo", "StageID", lStageIdx))
+			{
+				long lDungeon = long.Parse(kStage[Column("StageInfo", "DungeonID")].ToString());
+				LD.Tower kTower;
+				if (!dicTowers.TryGetValue(lDungeon, out kTower))
+					dicTowers[lDungeon] = kTower = new LD.Tower { dgIdx = lDungeon };
+				LD.Tower.Stage kFloor;
+				if (!kTower.stages.TryGetValue(lStageIdx, out kFloor))
+					kTower.stages[lStageIdx] = kFloor = new LD.Tower.Stage();
+				if (kFloor.count + iRuns > (int)kStage[Column("StageInfo", "Count")] + kFloor.charge)
+					throw new Refused("Tower_Cannot_Enter");
+				kFloor.count += iRuns;
+				return kFloor;
+			}
+			return new LD.Tower.Stage();
+		}
+
+		// A floor won becomes the tower's cleared floor with its best stars.
+		public void EFTowerGameEnd(LD.EFTowerGameEnd.Req req, LD.EFTowerGameEnd.Ack ack)
+		{
+			GameEnd(req, ack);
+			foreach (LD.Tower kTower in dicTowers.Values)
+			{
+				LD.Tower.Stage kFloor;
+				if (!kTower.stages.TryGetValue(lStageIdx, out kFloor))
+					continue;
+				if (ack.success == 1)
+				{
+					kFloor.stars = Math.Max(kFloor.stars, Math.Max(1, 3 - req.slots.FindAll(kSlot => kSlot.hp <= 0).Count));
+					kTower.clearIdx = Math.Max(kTower.clearIdx, lStageIdx);
+				}
+				ack.count = kFloor.count;
+				ack.stars = kFloor.stars;
+				ack.charge = kFloor.charge;
+				ack.clearIdx = ack.success == 1 ? lStageIdx : kTower.clearIdx;
+			}
+		}
+		#endregion
+
 		#region 재화 (helpers every handler uses)
 		// What the account holds of a currency, as the game's NetDataManager reads it (lValue: the item ID or charGrp).
 		long Held(int iCurrency, long lValue = 0)
@@ -1004,6 +1065,8 @@ namespace GameServer
 			foreach (JsonData kStage in Rows("StageInfo", "StageID", req.stageIdx))
 			{
 				Need(CURRENCY_TYPE.ENERGY, (int)kStage[Column("StageInfo", "EnergySpend")] * iRuns);
+				if (req is LD.EFTowerGameStart.Req || req is LD.EFTowerGameSkip.Req)
+					TowerEntry(req.stageIdx, iRuns);
 				if (kSkip != null)
 					((LD.EFGameSkip.Ack)ack).asset = Spend((int)kStage[Column("StageInfo", "Skip_Price_Type")], (int)kStage[Column("StageInfo", "Skip_Price_Count")] * iRuns);
 				Spend(CURRENCY_TYPE.ENERGY, (int)kStage[Column("StageInfo", "EnergySpend")] * iRuns);
