@@ -995,6 +995,67 @@ namespace GameServer
 		}
 		#endregion
 
+		#region 영웅의 탑 (issue 20: the heroes tower)
+		readonly Dictionary<long, LD.Tower> dicTowers = new Dictionary<long, LD.Tower>();
+
+		// Today's tower day (the weekday the DailyStage rows name) from midnight, and the account's towers as
+		// "dgIdx,clearIdx" then "stageIdx,stars,count,charge" for each floor.
+		public void EFTowerInfo(LD.EFTowerInfo.Req req, LD.EFTowerInfo.Ack ack)
+		{
+			ack.resetDate = DateTime.Today;
+			ack.weekIdx = (int)DateTime.Today.DayOfWeek;
+			ack._towers = new List<string>();
+			foreach (LD.Tower kTower in dicTowers.Values)
+			{
+				string strTower = kTower.dgIdx + "," + kTower.clearIdx;
+				foreach (KeyValuePair<long, LD.Tower.Stage> kStage in kTower.stages)
+					strTower += "," + kStage.Key + "," + kStage.Value.stars + "," + kStage.Value.count + "," + kStage.Value.charge;
+				ack._towers.Add(strTower);
+			}
+		}
+
+		// A floor entered: one of its Count entries a day (plus those bought), refused with the game's message when none is left.
+		LD.Tower.Stage TowerEntry(long lStageIdx, int iRuns)
+		{
+			foreach (JsonData kStage in Rows("StageInfo", "StageID", lStageIdx))
+			{
+				long lDungeon = long.Parse(kStage[Column("StageInfo", "DungeonID")].ToString());
+				LD.Tower kTower;
+				if (!dicTowers.TryGetValue(lDungeon, out kTower))
+					dicTowers[lDungeon] = kTower = new LD.Tower { dgIdx = lDungeon };
+				LD.Tower.Stage kFloor;
+				if (!kTower.stages.TryGetValue(lStageIdx, out kFloor))
+					kTower.stages[lStageIdx] = kFloor = new LD.Tower.Stage();
+				if (kFloor.count + iRuns > (int)kStage[Column("StageInfo", "Count")] + kFloor.charge)
+					throw new Refused("Tower_Cannot_Enter");
+				kFloor.count += iRuns;
+				return kFloor;
+			}
+			return new LD.Tower.Stage();
+		}
+
+		// A floor won becomes the tower's cleared floor with its best stars.
+		public void EFTowerGameEnd(LD.EFTowerGameEnd.Req req, LD.EFTowerGameEnd.Ack ack)
+		{
+			GameEnd(req, ack);
+			foreach (LD.Tower kTower in dicTowers.Values)
+			{
+				LD.Tower.Stage kFloor;
+				if (!kTower.stages.TryGetValue(lStageIdx, out kFloor))
+					continue;
+				if (ack.success == 1)
+				{
+					kFloor.stars = Math.Max(kFloor.stars, Math.Max(1, 3 - req.slots.FindAll(kSlot => kSlot.hp <= 0).Count));
+					kTower.clearIdx = Math.Max(kTower.clearIdx, lStageIdx);
+				}
+				ack.count = kFloor.count;
+				ack.stars = kFloor.stars;
+				ack.charge = kFloor.charge;
+				ack.clearIdx = ack.success == 1 ? lStageIdx : kTower.clearIdx;
+			}
+		}
+		#endregion
+
 		#region 재화 (helpers every handler uses)
 		// What the account holds of a currency, as the game's NetDataManager reads it (lValue: the item ID or charGrp).
 		long Held(int iCurrency, long lValue = 0)
@@ -1077,15 +1138,38 @@ namespace GameServer
 		#endregion
 
 		#region 게임
-		// Every *GameStart: the stage's EnergySpend is spent, a new game key and each LinkInfo monster of the stage as "Index,gid".
+		// Every *GameStart: the stage's EnergySpend spent, a new game key and each LinkInfo monster of the stage as
+		// "Index,gid". A skip (*GameSkip) spends the energy and its Skip_Price_Type/Count for each of its runs and
+		// pays each run the stage's reward.
 		public void GameStart(LD.GameStart.Req req, LD.GameStart.Ack ack)
 		{
-			Spend(CURRENCY_TYPE.ENERGY, Sum("StageInfo", "StageID", req.stageIdx, "EnergySpend"));
+			LD.EFGameSkip.Req kSkip = req as LD.EFGameSkip.Req;
+			int iRuns = kSkip == null ? 1 : Math.Max(1, kSkip.count);
+			foreach (JsonData kStage in Rows("StageInfo", "StageID", req.stageIdx))
+			{
+				Need(CURRENCY_TYPE.ENERGY, (int)kStage[Column("StageInfo", "EnergySpend")] * iRuns);
+				if (req is LD.EFTowerGameStart.Req || req is LD.EFTowerGameSkip.Req)
+					TowerEntry(req.stageIdx, iRuns);
+				if (kSkip != null)
+					((LD.EFGameSkip.Ack)ack).asset = Spend((int)kStage[Column("StageInfo", "Skip_Price_Type")], (int)kStage[Column("StageInfo", "Skip_Price_Count")] * iRuns);
+				Spend(CURRENCY_TYPE.ENERGY, (int)kStage[Column("StageInfo", "EnergySpend")] * iRuns);
+			}
 			ack.gameKey = ++lGameKey;
 			lStageIdx = req.stageIdx;
 			foreach (JsonData kRow in Rows("LinkInfo", "StageID", req.stageIdx))
 				ack._monsters.Add(kRow[Column("LinkInfo", "Index")].ToString() + "," + (++iGid));
 			ack.energy = Account.energy;
+			for (int i = 0; kSkip != null && i < iRuns; ++i)
+				((LD.EFGameSkip.Ack)ack).rewards.Add(StageReward(req.stageIdx));
+		}
+
+		// A won stage's reward: the gold its StageItem row lists.
+		LD.GameReward StageReward(long lStageIdx)
+		{
+			LD.GameReward kReward = new LD.GameReward();
+			foreach (JsonData kItem in Rows("StageItem", "StageID", lStageIdx))
+				kReward.assets.Add(Gain(CURRENCY_TYPE.GOLD, (int)kItem[Column("StageItem", "Gold")]));
+			return kReward;
 		}
 
 		// Every *GameEnd: won when the game was not left from the pause menu and someone of the team is alive. A won
@@ -1096,9 +1180,6 @@ namespace GameServer
 			int iStars = ack.success == 1 ? 3 : 0;
 			if (ack is LD.EFDungeonGameEnd.Ack)
 				((LD.EFDungeonGameEnd.Ack)ack).stars = iStars;
-			// A won stage gives the gold its StageItem row lists.
-			foreach (JsonData kItem in Rows("StageItem", "StageID", ack.success == 1 ? lStageIdx : 0))
-				ack.rewards.assets.Add(Gain(CURRENCY_TYPE.GOLD, Cell(kItem, "StageItem", "Gold")));
 			foreach (JsonData kStage in Rows("StageInfo", "StageID", ack.success == 1 ? lStageIdx : 0))
 			{
 				string strDungeon = kStage[Column("StageInfo", "DungeonID")].ToString();
@@ -1118,6 +1199,8 @@ namespace GameServer
 				kDungeon.stages[iStageOrder - 1].stars = Math.Max(kDungeon.stages[iStageOrder - 1].stars, iStars);
 				kDungeon.clearIdx = Math.Max(kDungeon.clearIdx, lStageIdx);
 			}
+			if (ack.success == 1)
+				ack.rewards = StageReward(lStageIdx);
 			ack.energy = Account.energy;
 			foreach (LD.Character kCharacter in kData.characters.Values)
 			{
