@@ -25,6 +25,7 @@ namespace GameServer
 			public LD.EFFriendsList.Ack friends = new LD.EFFriendsList.Ack();
 			public List<LD.EFMailBoxList.Ack.Inbox> mails = new List<LD.EFMailBoxList.Ack.Inbox>();
 			public List<LD.EFGetRecommendFriend.Ack.Data> users = new List<LD.EFGetRecommendFriend.Ack.Data>();
+			public List<LD.Clan> clans = new List<LD.Clan>();			// guilds to find and join; the account's own is added
 		}
 
 		readonly AccountData kData;
@@ -44,6 +45,7 @@ namespace GameServer
 			kGameData = JsonMapper.ToObject(File.ReadAllText(Path.Combine(strDataDir, "tables/Table_GameData.json")));
 			kGameData["Goods"] = JsonMapper.ToObject(File.ReadAllText(Path.Combine(strDataDir, "tables/Table_Shop.json")))["Goods"];
 			kGameData["ItemList"] = JsonMapper.ToObject(File.ReadAllText(Path.Combine(strDataDir, "tables/Table_Item.json")))["ItemList"];
+			kGameData["FixC"] = JsonMapper.ToObject(File.ReadAllText(Path.Combine(strDataDir, "tables/Table_General.json")))["FixC"];
 		}
 
 		public string Handle(string strName, string strBody, bool bEncrypt)
@@ -604,6 +606,177 @@ namespace GameServer
 				kData.mails.Remove(kGift);
 			}
 			ack.idx = req.idx;
+		}
+		#endregion
+
+		#region 길드 (issue 22: guild management)
+		// Guilds are kept in memory (the seeded ones and the one the account opens); the account belongs to the one its
+		// joinClan names. An open join type takes a joining account in at once, a granting one puts it on the wait list.
+		public void EFRecommendClanGet(LD.EFRecommendClanGet.Req req, LD.EFRecommendClanGet.Ack ack)
+		{
+			ack.clans.AddRange(kData.clans.FindAll(kClan => kClan.gid != Account.joinClan.gid));
+		}
+
+		// A guild opened for GUILD_OPEN_PRICE gold (Table_General FixC), the account its master.
+		public void EFClanOpen(LD.EFClanOpen.Req req, LD.EFClanOpen.Ack ack)
+		{
+			int iPrice = (int)FixC("GUILD_OPEN_PRICE");
+			if (Held((int)CURRENCY_TYPE.GOLD) < iPrice)
+			{
+				ack.result = "Not_Enough_Capital";
+				return;
+			}
+			Account.assets[((int)CURRENCY_TYPE.GOLD).ToString()] = Held((int)CURRENCY_TYPE.GOLD) - iPrice;
+			LD.Clan kClan = new LD.Clan { gid = 1000 + kData.clans.Count, name = req.name, notice = req.intro, joinType = req.joinType, level = 1, master = Account.nick };
+			kData.clans.Add(kClan);
+			Join(kClan, (int)LD.Clan.eMemGrade.eGRD_MASTER);
+			ack.name = kClan.name;
+			ack.clanGid = kClan.gid;
+			ack.remain = (int)Held((int)CURRENCY_TYPE.GOLD);
+		}
+
+		public void EFClanFind(LD.EFClanFind.Req req, LD.EFClanFind.Ack ack)
+		{
+			ack.clan = kData.clans.Find(kClan => kClan.name == req.name);
+			if (ack.clan == null)
+				ack.result = "__clan_not_found";
+		}
+
+		public void EFClanInfoGet(LD.EFClanInfoGet.Req req, LD.EFClanInfoGet.Ack ack)
+		{
+			ack.clan = FindClan(req.clanGid);
+		}
+
+		public void EFClanSummaryGet(LD.EFClanSummaryGet.Req req, LD.EFClanSummaryGet.Ack ack)
+		{
+			ack.clan = FindClan(req.clanGid);
+			ack.grade = Account.joinClan.gid == req.clanGid ? Account.joinClan.grade : 0;
+		}
+
+		public void EFClanMyInfo(LD.EFClanMyInfo.Req req, LD.EFClanMyInfo.Ack ack)
+		{
+			ack.joinClan = Account.joinClan;
+		}
+
+		public void EFClanJoin(LD.EFClanJoin.Req req, LD.EFClanJoin.Ack ack)
+		{
+			LD.Clan kClan = FindClan(req.clanGid);
+			Join(kClan, kClan.joinType == (int)LD.Clan.eJoinType.eJOIN_AUTO ? (int)LD.Clan.eMemGrade.eGRD_NORMAL : (int)LD.Clan.eMemGrade.eGRD_WAIT);
+			ack.clanGid = kClan.gid;
+			ack.name = kClan.name;
+			ack.grade = Account.joinClan.grade;
+		}
+
+		public void EFClanOut(LD.EFClanOut.Req req, LD.EFClanOut.Ack ack)
+		{
+			LD.Clan kClan = FindClan(req.clanGid);
+			kClan.members.Remove(Account.uid.ToString());
+			kClan.waitList.Remove(Account.uid.ToString());
+			kClan.joinNum = kClan.members.Count;
+			// The last one out closes the guild.
+			if (kClan.members.Count == 0)
+				kData.clans.Remove(kClan);
+			Account.joinClan = new LD.Account.JoinClan();
+		}
+
+		public void EFClanNoticeSet(LD.EFClanNoticeSet.Req req, LD.EFClanNoticeSet.Ack ack)
+		{
+			FindClan(req.clanGid).notice = req.notice;
+		}
+
+		public void EFClanSetJoinType(LD.EFClanSetJoinType.Req req, LD.EFClanSetJoinType.Ack ack)
+		{
+			ack.joinType = FindClan(req.clanGid).joinType = req.joinType;
+		}
+
+		// flag 1 takes the applicant in, 2 refuses it.
+		public void EFClanApprove(LD.EFClanApprove.Req req, LD.EFClanApprove.Ack ack)
+		{
+			LD.Clan kClan = FindClan(req.clanGid);
+			LD.Clan.ClanWaitMem kWait = kClan.waitList[req.target.ToString()];
+			kClan.waitList.Remove(req.target.ToString());
+			ack.member = new LD.ClanMember { uid = kWait.uid, nick = kWait.nick, level = kWait.level, delegatee = kWait.delegatee, grade = (int)LD.Clan.eMemGrade.eGRD_NORMAL };
+			if (req.flag == 1)
+				kClan.members[req.target.ToString()] = ack.member;
+			kClan.joinNum = kClan.members.Count;
+			ack.flag = req.flag;
+		}
+
+		public void EFClanMemGradeSet(LD.EFClanMemGradeSet.Req req, LD.EFClanMemGradeSet.Ack ack)
+		{
+			FindClan(req.clanGid).members[req.target.ToString()].grade = req.grade;
+			ack.target = req.target;
+			ack.grade = req.grade;
+		}
+
+		public void EFClanMemKickOut(LD.EFClanMemKickOut.Req req, LD.EFClanMemKickOut.Ack ack)
+		{
+			LD.Clan kClan = FindClan(req.clanGid);
+			kClan.members.Remove(req.target.ToString());
+			kClan.joinNum = kClan.members.Count;
+			ack.target = req.target;
+		}
+
+		// The master hands the guild to target and becomes a normal member.
+		public void EFClanMstEntrust(LD.EFClanMstEntrust.Req req, LD.EFClanMstEntrust.Ack ack)
+		{
+			LD.Clan kClan = FindClan(req.clanGid);
+			kClan.members[req.target.ToString()].grade = (int)LD.Clan.eMemGrade.eGRD_MASTER;
+			kClan.members[Account.uid.ToString()].grade = Account.joinClan.grade = (int)LD.Clan.eMemGrade.eGRD_NORMAL;
+			kClan.master = kClan.members[req.target.ToString()].nick;
+			ack.target = req.target;
+			ack.before = Account.uid;
+		}
+
+		#region 길드 던전 (issue 22: guild raid)
+		// Per guild, the raid stages it has opened (by stage) as EFClanDungeonList lists them, and the last cleared.
+		readonly Dictionary<long, LD.EFClanDungeonList.Ack> dicClanStages = new Dictionary<long, LD.EFClanDungeonList.Ack>();
+
+		LD.EFClanDungeonList.Ack ClanStages(long lGid)
+		{
+			LD.EFClanDungeonList.Ack kStages;
+			if (!dicClanStages.TryGetValue(lGid, out kStages))
+				dicClanStages[lGid] = kStages = new LD.EFClanDungeonList.Ack { _list = new List<string>() };
+			return kStages;
+		}
+
+		public void EFClanDungeonList(LD.EFClanDungeonList.Req req, LD.EFClanDungeonList.Ack ack)
+		{
+			LD.EFClanDungeonList.Ack kStages = ClanStages(FindClan(req.clanGid).gid);
+			ack.clearIdx = kStages.clearIdx;
+			ack._list = new List<string>();
+			foreach (LD.EFClanDungeonList.Ack.Stage kStage in kStages.stages.Values)
+				ack._list.Add(kStage.idx + "," + kStage.state + "," + kStage.health + "," + kStage.joinNum);
+		}
+		#endregion
+
+		double FixC(string strParameter)
+		{
+			JsonData kRows = kGameData["FixC"]["rows"];
+			for (int i = 0; i < kRows.Count; ++i)
+			{
+				if ((string)kRows[i][0] == strParameter)
+					return double.Parse(kRows[i][1].ToString(), System.Globalization.CultureInfo.InvariantCulture);
+			}
+			return 0;
+		}
+
+		LD.Clan FindClan(long lGid)
+		{
+			LD.Clan kClan = kData.clans.Find(k => k.gid == lGid);
+			if (kClan == null)
+				throw new ArgumentException("no guild " + lGid);
+			return kClan;
+		}
+
+		void Join(LD.Clan kClan, int iGrade)
+		{
+			if (iGrade == (int)LD.Clan.eMemGrade.eGRD_WAIT)
+				kClan.waitList[Account.uid.ToString()] = new LD.Clan.ClanWaitMem { uid = Account.uid, nick = Account.nick, grade = iGrade, level = Account.level, delegatee = Account.delegatee, date = DateTime.Now };
+			else
+				kClan.members[Account.uid.ToString()] = new LD.ClanMember { uid = Account.uid, nick = Account.nick, grade = iGrade, level = Account.level, delegatee = Account.delegatee, lastAccess = DateTime.Now };
+			kClan.joinNum = kClan.members.Count;
+			Account.joinClan = new LD.Account.JoinClan { gid = kClan.gid, name = kClan.name, grade = iGrade, level = kClan.level, emblemIdx = kClan.emblemIdx };
 		}
 		#endregion
 

@@ -99,6 +99,7 @@ namespace Player
 		static object Ref(GameObject root, string s, Type t)
 		{
 			if (s.Length == 0) return null;
+			if (!typeof(Object).IsAssignableFrom(t)) return Program.Value(t, s);	// an array of plain values
 			GameObject go = s.StartsWith("@") ? (GameObject)Resources.Load(s.Substring(1)) : Path(root, s);
 			if (t == typeof(GameObject)) return go;
 			return go.GetComponent(t) ?? go.AddComponent(t);
