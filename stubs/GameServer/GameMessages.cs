@@ -45,6 +45,9 @@ namespace GameServer
 			kGameData = JsonMapper.ToObject(File.ReadAllText(Path.Combine(strDataDir, "tables/Table_GameData.json")));
 			kGameData["Goods"] = JsonMapper.ToObject(File.ReadAllText(Path.Combine(strDataDir, "tables/Table_Shop.json")))["Goods"];
 			kGameData["ItemList"] = JsonMapper.ToObject(File.ReadAllText(Path.Combine(strDataDir, "tables/Table_Item.json")))["ItemList"];
+			JsonData kCharacter = JsonMapper.ToObject(File.ReadAllText(Path.Combine(strDataDir, "tables/Table_Character.json")));
+			kGameData["Char_List"] = kCharacter["Char_List"];
+			kGameData["MonsterParameter"] = kCharacter["MonsterParameter"];
 			kGameData["FixC"] = JsonMapper.ToObject(File.ReadAllText(Path.Combine(strDataDir, "tables/Table_General.json")))["FixC"];
 		}
 
@@ -731,6 +734,8 @@ namespace GameServer
 		#region 길드 던전 (issue 22: guild raid)
 		// Per guild, the raid stages it has opened (by stage) as EFClanDungeonList lists them, and the last cleared.
 		readonly Dictionary<long, LD.EFClanDungeonList.Ack> dicClanStages = new Dictionary<long, LD.EFClanDungeonList.Ack>();
+		readonly Dictionary<long, Dictionary<string, long>> dicClanScores = new Dictionary<long, Dictionary<string, long>>();	// per stage, best damage per uid
+		long lLastDamage = 0;
 
 		LD.EFClanDungeonList.Ack ClanStages(long lGid)
 		{
@@ -747,6 +752,104 @@ namespace GameServer
 			ack._list = new List<string>();
 			foreach (LD.EFClanDungeonList.Ack.Stage kStage in kStages.stages.Values)
 				ack._list.Add(kStage.idx + "," + kStage.state + "," + kStage.health + "," + kStage.joinNum);
+		}
+
+		// A stage opened for its Guild_D_Toll of guild points, its boss at the HP the tables give it.
+		public void EFClanDungeonOpen(LD.EFClanDungeonOpen.Req req, LD.EFClanDungeonOpen.Ack ack)
+		{
+			LD.Clan kClan = FindClan(req.clanGid);
+			foreach (JsonData kStage in Rows("StageInfo", "StageID", req.stageIdx))
+			{
+				int iToll = (int)kStage[Column("StageInfo", "Guild_D_Toll")];
+				if (kClan.points < iToll)
+				{
+					ack.result = "Not_Enough_Capital";
+					return;
+				}
+				kClan.points -= iToll;
+				ClanStages(kClan.gid).stages[req.stageIdx] = new LD.EFClanDungeonList.Ack.Stage { idx = req.stageIdx, state = (int)LD.EFClanDungeonList.DUNGEON_STATE.eDS_Open, health = BossHealth(req.stageIdx) };
+				dicClanScores[req.stageIdx] = new Dictionary<string, long>();
+			}
+			ack.points = kClan.points;
+		}
+
+		public void EFClanDungeonDetail(LD.EFClanDungeonDetail.Req req, LD.EFClanDungeonDetail.Ack ack)
+		{
+			LD.EFClanDungeonList.Ack.Stage kStage = ClanStages(FindClan(req.clanGid).gid).stages[req.stageIdx];
+			ack.stageIdx = kStage.idx;
+			ack.state = kStage.state;
+			ack.health = kStage.health;
+			ack.joinNum = kStage.joinNum;
+			ack.openDate = DateTime.Now;
+			ack.last = lLastDamage;
+			ack.scores = dicClanScores[req.stageIdx];
+		}
+
+		// A try of an open stage (GUILD_DUNGEON_JOIN_COUNT a stage): the stage's monsters as every game start gives
+		// them, the boss at the stage's health.
+		public void EFClanDungeonStart(LD.EFClanDungeonStart.Req req, LD.EFClanDungeonStart.Ack ack)
+		{
+			LD.EFClanDungeonList.Ack.Stage kStage = ClanStages(FindClan(req.clanGid).gid).stages[req.stageIdx];
+			if (kStage.state != (int)LD.EFClanDungeonList.DUNGEON_STATE.eDS_Open || kStage.joinNum >= FixC("GUILD_DUNGEON_JOIN_COUNT"))
+			{
+				ack.result = "__game_enter_lack";
+				return;
+			}
+			GameStart(req, ack);
+			ack.joinNum = ++kStage.joinNum;
+			LD.GameStart.Ack.Monster kFirst = ack.monsters[0];
+			ack.boss = new LD.EFClanDungeonStart.Ack.Boss { idx = kFirst.idx, gid = kFirst.gid, health = kStage.health };
+		}
+
+		// The damage dealt comes off the boss; at 0 the stage is cleared. The best damage of each member is its score.
+		public void EFClanDungeonEnd(LD.EFClanDungeonEnd.Req req, LD.EFClanDungeonEnd.Ack ack)
+		{
+			LD.EFClanDungeonList.Ack kStages = ClanStages(FindClan(req.clanGid).gid);
+			LD.EFClanDungeonList.Ack.Stage kStage = kStages.stages[lStageIdx];
+			kStage.health = req.dead == 1 ? 0 : Math.Max(0, kStage.health - req.damage);
+			if (kStage.health == 0)
+			{
+				kStage.state = 0;
+				kStages.clearIdx = Math.Max(kStages.clearIdx, lStageIdx);
+			}
+			Dictionary<string, long> dicScores = dicClanScores[lStageIdx];
+			long lBest;
+			dicScores.TryGetValue(Account.uid.ToString(), out lBest);
+			dicScores[Account.uid.ToString()] = Math.Max(lBest, req.damage);
+			lLastDamage = req.damage;
+			ack.health = (int)kStage.health;
+			ack.last = (int)req.damage;
+			ack.best = (int)dicScores[Account.uid.ToString()];
+			ack.ranking = 1 + new List<long>(dicScores.Values).FindAll(l => l > ack.best).Count;
+		}
+
+		// The members' best damage on the stage (subKey), highest first.
+		public void EFClanRankerList(LD.EFClanRankerList.Req req, LD.EFClanRankerList.Ack ack)
+		{
+			LD.Clan kClan = FindClan(Account.joinClan.gid);
+			ack.subKey = req.subKey;
+			ack.first = new LD.EFClanRankerList.First { gid = kClan.gid, name = kClan.name, level = kClan.level, joinNum = kClan.joinNum };
+			Dictionary<string, long> dicScores;
+			if (!dicClanScores.TryGetValue(req.subKey, out dicScores))
+				return;
+			foreach (KeyValuePair<string, long> kScore in dicScores)
+			{
+				LD.ClanMember kMember;
+				if (kClan.members.TryGetValue(kScore.Key, out kMember))
+					ack.ranker.Add(new LD.EFClanRankerList.Item { uid = kMember.uid, nick = kMember.nick, level = kMember.level, delegatee = kMember.delegatee, joinClan = Account.joinClan, score = kScore.Value });
+			}
+			ack.ranker.Sort((x, y) => y.score.CompareTo(x.score));
+		}
+
+		// The HP of the stage's first monster: its MonsterParameter row (Char_List MonsterType, the link's grade and level).
+		long BossHealth(long lStageIdx)
+		{
+			foreach (JsonData kLink in Rows("LinkInfo", "StageID", lStageIdx))
+				foreach (JsonData kChar in Rows("Char_List", "Evolution_Group_Index", (int)kLink[Column("LinkInfo", "MonsterID")] / 100))
+					foreach (JsonData kParam in Rows("MonsterParameter", "MonsterType", (int)kChar[Column("Char_List", "MonsterType")]))
+						if ((int)kParam[Column("MonsterParameter", "MonsterGrade")] == (int)kLink[Column("LinkInfo", "Monster_Grade")] && (int)kParam[Column("MonsterParameter", "MonsterLevel")] == (int)kLink[Column("LinkInfo", "MonsterLevel")])
+							return (int)kParam[Column("MonsterParameter", "HP")];
+			return 0;
 		}
 		#endregion
 
