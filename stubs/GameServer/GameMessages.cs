@@ -848,6 +848,9 @@ namespace GameServer
 			LD.Clan kClan = FindClan(Account.joinClan.gid);
 			ack.subKey = req.subKey;
 			ack.first = new LD.EFClanRankerList.First { gid = kClan.gid, name = kClan.name, level = kClan.level, joinNum = kClan.joinNum };
+			foreach (LD.ClanMember kMaster in kClan.members.Values)
+				if (kMaster.grade == (int)LD.Clan.eMemGrade.eGRD_MASTER)
+					ack.first.master = new LD.EFClanRankerList.Item { uid = kMaster.uid, nick = kMaster.nick, level = kMaster.level, delegatee = kMaster.delegatee };
 			Dictionary<string, long> dicScores;
 			if (!dicClanScores.TryGetValue(req.subKey, out dicScores))
 				return;
