@@ -1,0 +1,185 @@
+using System;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+// Guild management, the guild raid and the guild chat against the game server stand-in, whose seed holds two guilds to
+// find: Dragons (open to all, 300 guild points, master Friend2002) and Wolves (by approval).
+public class GuildJobsTests : IDisposable
+{
+	readonly GameServer.Server kServer;
+	readonly string strCdnDir = Path.Combine(Path.GetTempPath(), "ld-guild-" + Guid.NewGuid().ToString("N"));
+	readonly bool bTablesLoaded;
+	readonly NetDataManager kNetData;
+	readonly UIManager kUI;
+
+	public GuildJobsTests()
+	{
+		World.Start();
+		kNetData = Singleton<GameManager>.instance.NetdataManager;
+		kUI = Singleton<GameManager>.instance.UIManager;
+		if (kUI.UISoundList.Count < UISound.MAX)
+			kUI.UISoundList.AddRange(new AudioClip[UISound.MAX]);
+		Player.Prefabs.ReadResourceMap(File.ReadAllLines(World.RepoPath("001_LD/data/resource_map.txt")));
+		kUI.NewObj = (GameObject)Resources.Load("UI/Common/NewObject");
+		kServer = World.Serve(strCdnDir);
+		RowDataContainer.Repository kRepository = Singleton<GameManager>.instance.LDRepository.kRepository;
+		bTablesLoaded = kRepository.GetTableDataCount() == 0 && kRepository.LoadAllTablesFromPath(strCdnDir);
+		World.LogIn();
+	}
+
+	public void Dispose()
+	{
+		kUI.HideAllPanel(true);
+		if (bTablesLoaded)
+			Singleton<GameManager>.instance.LDRepository.kRepository.RemoveContentsFromCache();
+		kServer.Stop();
+		Directory.Delete(strCdnDir, true);
+	}
+
+	T Panel<T>(UI_PANEL ePanel) where T : Component
+	{
+		World.Pump(() => kUI.GetPanel(ePanel) != null);
+		return kUI.GetPanel(ePanel).GetComponent<T>();
+	}
+
+	void Click(GameObject go)
+	{
+		Assert.True(UICamera.Click(go));
+	}
+
+	// The message popup a server refusal or a game check leaves open.
+	string Message()
+	{
+		return Panel<PopupPanel2>(UI_PANEL.POPUP_PANEL).messageLabel.text;
+	}
+
+	// Dragons found by name from the guild page and joined at once (it is open to all).
+	GuildMainPanel JoinDragons()
+	{
+		kUI.ShowGuildPanel();
+		Click(Panel<GuildCreatePanel>(UI_PANEL.GUILD_CREATE_PANEL).transform.Find("FindButton").gameObject);
+		GuildFindPopupPanel kFind = Panel<GuildFindPopupPanel>(UI_PANEL.GUILD_FIND_POPUP_PANEL);
+		Assert.True(UICamera.Type(kFind.input.gameObject, "Dragons"));
+		Click(kFind.transform.Find("FindButton").gameObject);
+		World.Pump(() => kUI.GetPanel(UI_PANEL.GUILD_MAIN_PANEL) != null && kUI.GetPanel(UI_PANEL.GUILD_MAIN_PANEL).GetComponent<GuildMainPanel>().nameLabel.text == "Dragons");
+		Click(kUI.GetPanel(UI_PANEL.GUILD_MAIN_PANEL).GetComponent<GuildMainPanel>().button02.gameObject);
+		// The page comes back as the member's own (its button leaves).
+		World.Pump(() => kUI.GetPanel(UI_PANEL.GUILD_MAIN_PANEL) != null && kUI.GetPanel(UI_PANEL.GUILD_MAIN_PANEL).GetComponent<GuildMainPanel>().button02Label.text == "Leave");
+		Assert.Equal((int)LD.Clan.eMemGrade.eGRD_NORMAL, kNetData.GetJoinClan().grade);
+		Assert.Equal("2/30 members", Panel<GuildMainPanel>(UI_PANEL.GUILD_MAIN_PANEL).memberCountLabel.text);
+		return Panel<GuildMainPanel>(UI_PANEL.GUILD_MAIN_PANEL);
+	}
+
+	// A guild founded for GUILD_OPEN_PRICE gold opens its page with the account as master; the master's notice shows
+	// on the page; leaving clears the account's guild. (Finding and joining one: JoinDragons in the raid and chat
+	// tests.)
+	[Fact]
+	public void GuildIsFoundedNoticedAndLeft()
+	{
+		long lGold = kNetData.GetCurrency(CURRENCY_TYPE.GOLD);
+		kUI.ShowGuildPanel();
+		GuildCreatePanel kCreate = Panel<GuildCreatePanel>(UI_PANEL.GUILD_CREATE_PANEL);
+		World.Pump(() => kCreate.grid.GetComponentsInChildren<GuildInfoListItem>().Length == 2);
+		Click(kCreate.transform.Find("CreateButton").gameObject);
+		GuildCreatePopupPanel kPopup = Panel<GuildCreatePopupPanel>(UI_PANEL.GUILD_CREATE_POPUP_PANEL);
+		Assert.True(UICamera.Type(kPopup.input.gameObject, "Knights"));
+		Click(kPopup.createButton.gameObject);
+		World.Pump(() => kUI.GetPanel(UI_PANEL.GUILD_MAIN_PANEL) != null);
+		GuildMainPanel kMain = Panel<GuildMainPanel>(UI_PANEL.GUILD_MAIN_PANEL);
+		Assert.Equal("Knights", kMain.nameLabel.text);
+		Assert.Equal(lGold - 100, kNetData.GetCurrency(CURRENCY_TYPE.GOLD));
+		Assert.Equal((int)LD.Clan.eMemGrade.eGRD_MASTER, kNetData.GetJoinClan().grade);
+
+		Click(kMain.button02.gameObject);		// the manage page
+		Click(kMain.button02.gameObject);		// its notice button
+		GuildNoticePopupPanel kNotice = Panel<GuildNoticePopupPanel>(UI_PANEL.GUILD_NOTICE_POPUP_PANEL);
+		Assert.True(UICamera.Type(kNotice.input.gameObject, "Raid at nine."));
+		Click(kNotice.transform.Find("OkButton").gameObject);
+		World.Pump(() => kMain.noticeLabel.text == "Raid at nine.");
+
+		Click(kMain.grid.GetComponentInChildren<GuildMemberManagerListItem>().button02.gameObject);
+		Click(Panel<PopupPanel2>(UI_PANEL.POPUP_PANEL).ButtonList[0]);
+		World.Pump(() => kNetData.GetJoinClan().gid == 0);
+
+	}
+
+	// The game's own checks and the server's refusals show their messages: a one-letter name (once the create popup
+	// closes), a name no guild has.
+	[Fact]
+	public void ShortNamesAndUnknownGuildsShowTheirMessages()
+	{
+		kUI.ShowGuildPanel();
+		Click(Panel<GuildCreatePanel>(UI_PANEL.GUILD_CREATE_PANEL).transform.Find("CreateButton").gameObject);
+		GuildCreatePopupPanel kPopup = Panel<GuildCreatePopupPanel>(UI_PANEL.GUILD_CREATE_POPUP_PANEL);
+		Assert.True(UICamera.Type(kPopup.input.gameObject, "A"));
+		Click(kPopup.createButton.gameObject);
+		Click(kPopup.transform.Find("CloseButton").gameObject);
+		Assert.Equal("Guild names are 2 to 12 characters.", Message());
+		Click(Panel<PopupPanel2>(UI_PANEL.POPUP_PANEL).ButtonList[0]);
+		Assert.Equal(0, kNetData.GetJoinClan().gid);
+
+		Click(Panel<GuildCreatePanel>(UI_PANEL.GUILD_CREATE_PANEL).transform.Find("FindButton").gameObject);
+		GuildFindPopupPanel kFind = Panel<GuildFindPopupPanel>(UI_PANEL.GUILD_FIND_POPUP_PANEL);
+		Assert.True(UICamera.Type(kFind.input.gameObject, "Nobody"));
+		Click(kFind.transform.Find("FindButton").gameObject);
+		World.Pump(() => kUI.IsReservedPopup(UI_PANEL.POPUP_PANEL));
+		Click(kFind.transform.Find("CloseButton").gameObject);
+		Assert.Equal("No guild has that name.", Message());
+	}
+
+	// A member opens a raid stage for its guild points, the boss loses what a try dealt, and the rank panel lists the
+	// member's best damage.
+	[Fact]
+	public void RaidStageIsOpenedTriedAndRanked()
+	{
+		Click(JoinDragons().dungeonButton.gameObject);
+		GuildDungeonMapPanel kMap = Panel<GuildDungeonMapPanel>(UI_PANEL.GUILD_DUNGEON_MAP_PANEL);
+		GuildStageButton kStage = null;
+		World.Pump(() => (kStage = kMap.GetComponentInChildren<GuildStageButton>()) != null && kNetData.GetClanStage() != null);
+		Click(kStage.gameObject);
+		GuildDungeonEnterPanel kEnter = Panel<GuildDungeonEnterPanel>(UI_PANEL.GUILD_DUNGEON_ENTER_PANEL);
+		World.Pump(() => kEnter.resetButton.gameObject.activeSelf);
+		Click(kEnter.resetButton.gameObject);
+		World.Pump(() => kEnter.enterButton.gameObject.activeSelf && kEnter.enterButton.isEnabled);
+		Assert.Equal(200, kNetData.GetClan().points);
+
+		// One try as the raid's game start and end send it.
+		LD.EFClanDungeonStart.Ack kStart = World.Send<LD.EFClanDungeonStart.Ack>(new LD.EFClanDungeonStart.Req { clanGid = kNetData.GetJoinClan().gid, stageIdx = 200101 }, true);
+		Assert.Equal(5000, kStart.boss.health);
+		Assert.Equal(1, kStart.joinNum);
+		LD.EFClanDungeonEnd.Ack kEnd = World.Send<LD.EFClanDungeonEnd.Ack>(new LD.EFClanDungeonEnd.Req { clanGid = kNetData.GetJoinClan().gid, gameKey = kStart.gameKey, damage = 1200 }, true);
+		Assert.Equal(3800, kEnd.health);
+		Assert.Equal(1, kEnd.ranking);
+
+		Click(kEnter.transform.Find("RankButton").gameObject);
+		GuildDungeonRankPanel kRank = Panel<GuildDungeonRankPanel>(UI_PANEL.GUILD_DUNGEON_RANK_PANEL);
+		GuildDungeonRankListItem kRow = kRank.grid.GetComponentInChildren<GuildDungeonRankListItem>();
+		Assert.Equal(kNetData.GetAccount().nick, kRow.nickLabel.text);
+		Assert.Equal("1200", kRow.scoreLabel.text);
+		Assert.Equal("Friend2002", kRank.guildMasterName.text);
+	}
+
+	// In the chat panel's guild tab two lines come back relayed on the guild channel; an empty line is not sent.
+	[Fact]
+	public void GuildChatSendsTwoLinesAndDropsAnEmptyOne()
+	{
+		JoinDragons();
+		ChatManager kChat = Singleton<GameManager>.instance.ChatManager;
+		World.Pump(() => kChat.messageClanList.Exists(o => o is LD.EFChannelJoin.Ack));		// the guild channel joined
+		kUI.ShowPanel(UI_PANEL.CHAT_PANEL);
+		ChatPanel kPanel = Panel<ChatPanel>(UI_PANEL.CHAT_PANEL);
+		Click(kPanel.tabButton[2]);
+		GameObject kSend = kPanel.inputGroup.transform.Find("SendButton").gameObject;
+		foreach (string strLine in new[] { "Hello guild", "Raid at nine", "" })
+		{
+			Assert.True(UICamera.Type(kPanel.ChatInput.gameObject, strLine));
+			Click(kSend);
+		}
+		World.Pump(() => kChat.messageClanList.FindAll(o => o is LD.EFChannelMsgRecv).Count == 2);
+		for (int i = 0; i < 20; i++)
+			Engine.RunFrame(0.02f);
+		Assert.Equal(2, kChat.messageClanList.FindAll(o => o is LD.EFChannelMsgRecv).Count);
+		World.Pump(() => Array.Exists(kPanel.chatListRoot.GetComponentsInChildren<Common_ChatLabel>(), c => c.ChatLabel.text.StartsWith("Raid at nine")));
+	}
+}
