@@ -7,8 +7,9 @@
 //                         from that callback list (onClick, onChange, onSubmit), as the inspector wires it
 //   field=value           an inspector value: a plain value (string[] comma-separated), "@asset" (that placeholder
 //                         prefab), "/A/B" (the object at that path in the prefab, or its component of the field's type);
-//                         for arrays and lists a comma-separated list (of plain values too), an empty entry is null; an entry of a
-//                         [Serializable] object is "field:value ..." (space-separated); no value: null.
+//                         for arrays and lists a comma-separated list, an empty entry is null; an entry of a
+//                         [Serializable] object is "field:value ..." (space-separated), of a plain type its value; no
+//                         value: null.
 //                         "A.B" names field B on the object that reference field A holds ("/A/B" paths stay the prefab's).
 // Values are set once on the loaded prefab; each instance copies them.
 using System;
@@ -49,7 +50,7 @@ namespace Player
 						IList lt = f.FieldType.IsArray ? Array.CreateInstance(et, aItems.Length) : (IList)Activator.CreateInstance(f.FieldType);
 						for (int i = 0; i < aItems.Length; i++)
 						{
-							object v = typeof(Object).IsAssignableFrom(et) ? Ref(go, aItems[i], et) : et.IsPrimitive ? Program.Value(et, aItems[i]) : Entry(et, aItems[i]);
+							object v = typeof(Object).IsAssignableFrom(et) ? Ref(go, aItems[i], et) : Entry(et, aItems[i]);
 							if (f.FieldType.IsArray) lt[i] = v; else lt.Add(v);
 						}
 						if (typeof(Object).IsAssignableFrom(et)) Drop(f.GetValue(c), lt, f.Name);
@@ -97,6 +98,7 @@ namespace Player
 		// An entry of a list of [Serializable] objects: its fields given as "field:value" pairs, space-separated.
 		static object Entry(Type t, string strItem)
 		{
+			if (t.IsPrimitive || t.IsEnum) return Program.Value(t, strItem);
 			object o = Activator.CreateInstance(t);
 			foreach (string strPair in strItem.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries))
 			{
