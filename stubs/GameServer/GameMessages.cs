@@ -27,6 +27,7 @@ namespace GameServer
 			public LD.EFFriendsList.Ack friends = new LD.EFFriendsList.Ack();
 			public List<LD.EFMailBoxList.Ack.Inbox> mails = new List<LD.EFMailBoxList.Ack.Inbox>();
 			public List<LD.EFGetRecommendFriend.Ack.Data> users = new List<LD.EFGetRecommendFriend.Ack.Data>();
+			public List<LD.Clan> clans = new List<LD.Clan>();			// the seed file's guilds to find and join
 			public List<LD.EFFriendBossList.Boss> friendBosses = new List<LD.EFFriendBossList.Boss>();	// bosses friends found
 			public List<LD.EFMultiPvPBattleList.Ack.Member> others = new List<LD.EFMultiPvPBattleList.Ack.Member>();	// PVP players, their teams "1".."3"
 			public List<LD.EFPvPHistory.Result> pvpHistory = new List<LD.EFPvPHistory.Result>();
@@ -61,6 +62,7 @@ namespace GameServer
 			kData = NJson.Decode<AccountData>(File.ReadAllText(Path.Combine(strDataDir, "server/account.json")));
 			dicAccounts["guest01"] = kData;
 			kEvents = JsonMapper.ToObject(File.ReadAllText(Path.Combine(strDataDir, "tables/event.json")));
+			ltClans = kData.clans;
 			kGameData = new JsonData();
 			foreach (string strFile in Directory.GetFiles(Path.Combine(strDataDir, "tables"), "Table_*.json"))
 			{
@@ -735,6 +737,253 @@ namespace GameServer
 				kData.mails.Remove(kGift);
 			}
 			ack.idx = req.idx;
+		}
+		#endregion
+
+		#region 길드 (issue 22: guild management)
+		readonly List<LD.Clan> ltClans;		// every account's guilds: the seeded ones and those opened
+		long lClanGid = 1000;
+		// Guilds are kept in memory (the seeded ones and the one the account opens); the account belongs to the one its
+		// joinClan names. An open join type takes a joining account in at once, a granting one puts it on the wait list.
+		public void EFRecommendClanGet(LD.EFRecommendClanGet.Req req, LD.EFRecommendClanGet.Ack ack)
+		{
+			ack.clans.AddRange(ltClans.FindAll(kClan => kClan.gid != Account.joinClan.gid));
+		}
+
+		// A guild opened for GUILD_OPEN_PRICE gold (Table_General FixC), the account its master.
+		public void EFClanOpen(LD.EFClanOpen.Req req, LD.EFClanOpen.Ack ack)
+		{
+			ack.remain = Spend(CURRENCY_TYPE.GOLD, (long)FixC("GUILD_OPEN_PRICE")).remain;
+			LD.Clan kClan = new LD.Clan { gid = ++lClanGid, name = req.name, notice = req.intro, joinType = req.joinType, level = 1, master = Account.nick };
+			ltClans.Add(kClan);
+			Join(kClan, (int)LD.Clan.eMemGrade.eGRD_MASTER);
+			ack.name = kClan.name;
+			ack.clanGid = kClan.gid;
+		}
+
+		public void EFClanFind(LD.EFClanFind.Req req, LD.EFClanFind.Ack ack)
+		{
+			ack.clan = ltClans.Find(kClan => kClan.name == req.name);
+			if (ack.clan == null)
+				throw new Refused("__clan_not_found");
+		}
+
+		public void EFClanInfoGet(LD.EFClanInfoGet.Req req, LD.EFClanInfoGet.Ack ack)
+		{
+			ack.clan = FindClan(req.clanGid);
+		}
+
+		public void EFClanSummaryGet(LD.EFClanSummaryGet.Req req, LD.EFClanSummaryGet.Ack ack)
+		{
+			ack.clan = FindClan(req.clanGid);
+			ack.grade = Account.joinClan.gid == req.clanGid ? Account.joinClan.grade : 0;
+		}
+
+		public void EFClanJoin(LD.EFClanJoin.Req req, LD.EFClanJoin.Ack ack)
+		{
+			LD.Clan kClan = FindClan(req.clanGid);
+			Join(kClan, kClan.joinType == (int)LD.Clan.eJoinType.eJOIN_AUTO ? (int)LD.Clan.eMemGrade.eGRD_NORMAL : (int)LD.Clan.eMemGrade.eGRD_WAIT);
+			ack.clanGid = kClan.gid;
+			ack.name = kClan.name;
+			ack.grade = Account.joinClan.grade;
+		}
+
+		public void EFClanOut(LD.EFClanOut.Req req, LD.EFClanOut.Ack ack)
+		{
+			LD.Clan kClan = FindClan(req.clanGid);
+			kClan.members.Remove(Account.uid.ToString());
+			kClan.waitList.Remove(Account.uid.ToString());
+			kClan.joinNum = kClan.members.Count;
+			// The last one out closes the guild.
+			if (kClan.members.Count == 0)
+				ltClans.Remove(kClan);
+			Account.joinClan = new LD.Account.JoinClan();
+		}
+
+		public void EFClanNoticeSet(LD.EFClanNoticeSet.Req req, LD.EFClanNoticeSet.Ack ack)
+		{
+			FindClan(req.clanGid).notice = req.notice;
+		}
+
+		public void EFClanSetJoinType(LD.EFClanSetJoinType.Req req, LD.EFClanSetJoinType.Ack ack)
+		{
+			ack.joinType = FindClan(req.clanGid).joinType = req.joinType;
+		}
+
+		// flag 1 takes the applicant in, 2 refuses it.
+		public void EFClanApprove(LD.EFClanApprove.Req req, LD.EFClanApprove.Ack ack)
+		{
+			LD.Clan kClan = FindClan(req.clanGid);
+			LD.Clan.ClanWaitMem kWait = kClan.waitList[req.target.ToString()];
+			kClan.waitList.Remove(req.target.ToString());
+			ack.member = new LD.ClanMember { uid = kWait.uid, nick = kWait.nick, level = kWait.level, delegatee = kWait.delegatee, grade = (int)LD.Clan.eMemGrade.eGRD_NORMAL };
+			if (req.flag == 1)
+				kClan.members[req.target.ToString()] = ack.member;
+			kClan.joinNum = kClan.members.Count;
+			ack.flag = req.flag;
+		}
+
+		public void EFClanMemGradeSet(LD.EFClanMemGradeSet.Req req, LD.EFClanMemGradeSet.Ack ack)
+		{
+			FindClan(req.clanGid).members[req.target.ToString()].grade = req.grade;
+			ack.target = req.target;
+			ack.grade = req.grade;
+		}
+
+		public void EFClanMemKickOut(LD.EFClanMemKickOut.Req req, LD.EFClanMemKickOut.Ack ack)
+		{
+			LD.Clan kClan = FindClan(req.clanGid);
+			kClan.members.Remove(req.target.ToString());
+			kClan.joinNum = kClan.members.Count;
+			ack.target = req.target;
+		}
+
+		// The master hands the guild to target and becomes a normal member.
+		public void EFClanMstEntrust(LD.EFClanMstEntrust.Req req, LD.EFClanMstEntrust.Ack ack)
+		{
+			LD.Clan kClan = FindClan(req.clanGid);
+			kClan.members[req.target.ToString()].grade = (int)LD.Clan.eMemGrade.eGRD_MASTER;
+			kClan.members[Account.uid.ToString()].grade = Account.joinClan.grade = (int)LD.Clan.eMemGrade.eGRD_NORMAL;
+			kClan.master = kClan.members[req.target.ToString()].nick;
+			ack.target = req.target;
+			ack.before = Account.uid;
+		}
+
+		#region 길드 던전 (issue 22: guild raid)
+		// Per guild, the raid stages it has opened (by stage) as EFClanDungeonList lists them, and the last cleared.
+		readonly Dictionary<long, LD.EFClanDungeonList.Ack> dicClanStages = new Dictionary<long, LD.EFClanDungeonList.Ack>();
+		readonly Dictionary<long, Dictionary<string, long>> dicClanScores = new Dictionary<long, Dictionary<string, long>>();	// per stage, best damage per uid
+		long lLastDamage = 0;
+
+		LD.EFClanDungeonList.Ack ClanStages(long lGid)
+		{
+			LD.EFClanDungeonList.Ack kStages;
+			if (!dicClanStages.TryGetValue(lGid, out kStages))
+				dicClanStages[lGid] = kStages = new LD.EFClanDungeonList.Ack { _list = new List<string>() };
+			return kStages;
+		}
+
+		public void EFClanDungeonList(LD.EFClanDungeonList.Req req, LD.EFClanDungeonList.Ack ack)
+		{
+			LD.EFClanDungeonList.Ack kStages = ClanStages(FindClan(req.clanGid).gid);
+			ack.clearIdx = kStages.clearIdx;
+			ack._list = new List<string>();
+			foreach (LD.EFClanDungeonList.Ack.Stage kStage in kStages.stages.Values)
+				ack._list.Add(kStage.idx + "," + kStage.state + "," + kStage.health + "," + kStage.joinNum);
+		}
+
+		// A stage opened for its Guild_D_Toll of guild points, its boss at the HP the tables give it.
+		public void EFClanDungeonOpen(LD.EFClanDungeonOpen.Req req, LD.EFClanDungeonOpen.Ack ack)
+		{
+			LD.Clan kClan = FindClan(req.clanGid);
+			foreach (JsonData kStage in Rows("StageInfo", "StageID", req.stageIdx))
+			{
+				int iToll = (int)kStage[Column("StageInfo", "Guild_D_Toll")];
+				if (kClan.points < iToll)
+					throw new Refused("Not_Enough_Capital");
+				kClan.points -= iToll;
+				ClanStages(kClan.gid).stages[req.stageIdx] = new LD.EFClanDungeonList.Ack.Stage { idx = req.stageIdx, state = (int)LD.EFClanDungeonList.DUNGEON_STATE.eDS_Open, health = BossHealth(req.stageIdx) };
+				dicClanScores[req.stageIdx] = new Dictionary<string, long>();
+			}
+			ack.points = kClan.points;
+		}
+
+		public void EFClanDungeonDetail(LD.EFClanDungeonDetail.Req req, LD.EFClanDungeonDetail.Ack ack)
+		{
+			LD.EFClanDungeonList.Ack.Stage kStage = ClanStages(FindClan(req.clanGid).gid).stages[req.stageIdx];
+			ack.stageIdx = kStage.idx;
+			ack.state = kStage.state;
+			ack.health = kStage.health;
+			ack.joinNum = kStage.joinNum;
+			ack.openDate = DateTime.Now;
+			ack.last = lLastDamage;
+			ack.scores = dicClanScores[req.stageIdx];
+		}
+
+		// A try of an open stage (GUILD_DUNGEON_JOIN_COUNT a stage): the stage's monsters as every game start gives
+		// them, the boss at the stage's health.
+		public void EFClanDungeonStart(LD.EFClanDungeonStart.Req req, LD.EFClanDungeonStart.Ack ack)
+		{
+			LD.EFClanDungeonList.Ack.Stage kStage = ClanStages(FindClan(req.clanGid).gid).stages[req.stageIdx];
+			if (kStage.state != (int)LD.EFClanDungeonList.DUNGEON_STATE.eDS_Open || kStage.joinNum >= FixC("GUILD_DUNGEON_JOIN_COUNT"))
+				throw new Refused("__game_enter_lack");
+			GameStart(req, ack);
+			ack.joinNum = ++kStage.joinNum;
+			LD.GameStart.Ack.Monster kFirst = ack.monsters[0];
+			ack.boss = new LD.EFClanDungeonStart.Ack.Boss { idx = kFirst.idx, gid = kFirst.gid, health = kStage.health };
+		}
+
+		// The damage dealt comes off the boss; at 0 the stage is cleared. The best damage of each member is its score.
+		public void EFClanDungeonEnd(LD.EFClanDungeonEnd.Req req, LD.EFClanDungeonEnd.Ack ack)
+		{
+			LD.EFClanDungeonList.Ack kStages = ClanStages(FindClan(req.clanGid).gid);
+			LD.EFClanDungeonList.Ack.Stage kStage = kStages.stages[lStageIdx];
+			kStage.health = req.dead == 1 ? 0 : Math.Max(0, kStage.health - req.damage);
+			if (kStage.health == 0)
+			{
+				kStage.state = 0;
+				kStages.clearIdx = Math.Max(kStages.clearIdx, lStageIdx);
+			}
+			Dictionary<string, long> dicScores = dicClanScores[lStageIdx];
+			long lBest;
+			dicScores.TryGetValue(Account.uid.ToString(), out lBest);
+			dicScores[Account.uid.ToString()] = Math.Max(lBest, req.damage);
+			lLastDamage = req.damage;
+			ack.health = (int)kStage.health;
+			ack.last = (int)req.damage;
+			ack.best = (int)dicScores[Account.uid.ToString()];
+			ack.ranking = 1 + new List<long>(dicScores.Values).FindAll(l => l > ack.best).Count;
+		}
+
+		// The members' best damage on the stage (subKey), highest first.
+		public void EFClanRankerList(LD.EFClanRankerList.Req req, LD.EFClanRankerList.Ack ack)
+		{
+			LD.Clan kClan = FindClan(Account.joinClan.gid);
+			ack.subKey = req.subKey;
+			ack.first = new LD.EFClanRankerList.First { gid = kClan.gid, name = kClan.name, level = kClan.level, joinNum = kClan.joinNum };
+			foreach (LD.ClanMember kMaster in kClan.members.Values)
+				if (kMaster.grade == (int)LD.Clan.eMemGrade.eGRD_MASTER)
+					ack.first.master = new LD.EFClanRankerList.Item { uid = kMaster.uid, nick = kMaster.nick, level = kMaster.level, delegatee = kMaster.delegatee };
+			Dictionary<string, long> dicScores;
+			if (!dicClanScores.TryGetValue(req.subKey, out dicScores))
+				return;
+			foreach (KeyValuePair<string, long> kScore in dicScores)
+			{
+				LD.ClanMember kMember;
+				if (kClan.members.TryGetValue(kScore.Key, out kMember))
+					ack.ranker.Add(new LD.EFClanRankerList.Item { uid = kMember.uid, nick = kMember.nick, level = kMember.level, delegatee = kMember.delegatee, joinClan = Account.joinClan, score = kScore.Value });
+			}
+			ack.ranker.Sort((x, y) => y.score.CompareTo(x.score));
+		}
+
+		// The HP of the stage's first monster: its MonsterParameter row (Char_List MonsterType, the link's grade and level).
+		long BossHealth(long lStageIdx)
+		{
+			foreach (JsonData kLink in Rows("LinkInfo", "StageID", lStageIdx))
+				foreach (JsonData kChar in Rows("Char_List", "Evolution_Group_Index", (int)kLink[Column("LinkInfo", "MonsterID")] / 100))
+					foreach (JsonData kParam in Rows("MonsterParameter", "MonsterType", (int)kChar[Column("Char_List", "MonsterType")]))
+						if ((int)kParam[Column("MonsterParameter", "MonsterGrade")] == (int)kLink[Column("LinkInfo", "Monster_Grade")] && (int)kParam[Column("MonsterParameter", "MonsterLevel")] == (int)kLink[Column("LinkInfo", "MonsterLevel")])
+							return (int)kParam[Column("MonsterParameter", "HP")];
+			return 0;
+		}
+		#endregion
+
+		LD.Clan FindClan(long lGid)
+		{
+			LD.Clan kClan = ltClans.Find(k => k.gid == lGid);
+			if (kClan == null)
+				throw new ArgumentException("no guild " + lGid);
+			return kClan;
+		}
+
+		void Join(LD.Clan kClan, int iGrade)
+		{
+			if (iGrade == (int)LD.Clan.eMemGrade.eGRD_WAIT)
+				kClan.waitList[Account.uid.ToString()] = new LD.Clan.ClanWaitMem { uid = Account.uid, nick = Account.nick, grade = iGrade, level = Account.level, delegatee = Account.delegatee, date = DateTime.Now };
+			else
+				kClan.members[Account.uid.ToString()] = new LD.ClanMember { uid = Account.uid, nick = Account.nick, grade = iGrade, level = Account.level, delegatee = Account.delegatee, lastAccess = DateTime.Now };
+			kClan.joinNum = kClan.members.Count;
+			Account.joinClan = new LD.Account.JoinClan { gid = kClan.gid, name = kClan.name, grade = iGrade, level = kClan.level, emblemIdx = kClan.emblemIdx };
 		}
 		#endregion
 
