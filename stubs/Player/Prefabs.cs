@@ -7,7 +7,8 @@
 //                         from that callback list (onClick, onChange, onSubmit), as the inspector wires it
 //   field=value           an inspector value: a plain value (string[] comma-separated), "@asset" (that placeholder
 //                         prefab), "/A/B" (the object at that path in the prefab, or its component of the field's type);
-//                         for arrays a comma-separated list, an empty entry is null.
+//                         for arrays a comma-separated list, an empty entry is null. "A.field" (in a field, target or
+//                         field= name) is a field of the object the reference field A holds.
 // Values are set once on the loaded prefab; each instance copies them.
 using System;
 using System.Collections;
@@ -33,9 +34,10 @@ namespace Player
 				int iColon = strName.IndexOf(':');
 				if (iColon > 0) { Wire(go, Target(go, strName.Substring(0, iColon)), strName.Substring(iColon + 1), strValue); continue; }
 				if (strName.Length == 0 || strName.StartsWith("/")) { AddComponents(Path(go, strName), strValue); continue; }
-				foreach (MonoBehaviour c in go.GetComponents<MonoBehaviour>())
+				int iDot = strName.LastIndexOf('.');
+				foreach (MonoBehaviour c in (iDot > 0 ? Target(go, strName.Substring(0, iDot)) : go).GetComponents<MonoBehaviour>())
 				{
-					FieldInfo f = c.GetType().GetField(strName, BindingFlags.Instance | BindingFlags.Public);
+					FieldInfo f = c.GetType().GetField(strName.Substring(iDot + 1), BindingFlags.Instance | BindingFlags.Public);
 					if (f == null) continue;
 					if (strSpec[iOp] == '+') { object v = f.GetValue(c); AddComponents(v is Component ? ((Component)v).gameObject : (GameObject)v, strValue); }
 					else if (f.FieldType.IsArray && f.FieldType != typeof(string[]))
@@ -84,16 +86,23 @@ namespace Player
 			return (strClass == null || c.GetType().Name == strClass) && c.GetType().GetMethod(strMethod) != null;
 		}
 
+		// "/A/B", or a reference field of the prefab's classes; "Field.Field" follows a field of the object the first holds.
 		static GameObject Target(GameObject root, string strTarget)
 		{
 			if (strTarget.StartsWith("/")) return Path(root, strTarget);
-			foreach (MonoBehaviour c in root.GetComponents<MonoBehaviour>())
+			GameObject go = root;
+			foreach (string strField in strTarget.Split('.'))
 			{
-				FieldInfo f = c.GetType().GetField(strTarget, BindingFlags.Instance | BindingFlags.Public);
-				object v = f != null ? f.GetValue(c) : null;
-				if (v != null) return v is Component ? ((Component)v).gameObject : (GameObject)v;
+				object v = null;
+				foreach (MonoBehaviour c in go.GetComponents<MonoBehaviour>())
+				{
+					FieldInfo f = c.GetType().GetField(strField, BindingFlags.Instance | BindingFlags.Public);
+					if ((v = f != null ? f.GetValue(c) : null) != null) break;
+				}
+				if (v == null) throw new ArgumentException("resource map: no object " + strTarget);
+				go = v is Component ? ((Component)v).gameObject : (GameObject)v;
 			}
-			throw new ArgumentException("resource map: no object " + strTarget);
+			return go;
 		}
 
 		static object Ref(GameObject root, string s, Type t)

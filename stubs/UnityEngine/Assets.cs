@@ -240,7 +240,10 @@ namespace UnityEngine
 		// reference field the inspector shows (GameObject, Transform, a component; arrays and lists of them) gets a blank child.
 		internal static void Fill(Component c, List<Type> ltChain, bool bAssetRefs = false)
 		{
-			if (c == null || ltChain.Count > 2 || ltChain.Contains(c.GetType())) return;
+			if (c == null) return;
+			// Past the depth (or a class already on the chain) no child objects are made; lists and arrays are empty, as Unity
+			// deserializes them.
+			bool bDeep = ltChain.Count > 2 || ltChain.Contains(c.GetType());
 			ltChain = new List<Type>(ltChain) { c.GetType() };
 			foreach (FieldInfo f in Engine.SerializedFields(c.GetType()))
 			{
@@ -248,6 +251,10 @@ namespace UnityEngine
 				Type ft = f.FieldType, et = ft.IsArray ? ft.GetElementType() : ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>) ? ft.GetGenericArguments()[0] : ft;
 				bool bRef = (et == typeof(GameObject) || typeof(Component).IsAssignableFrom(et)) && !et.IsAbstract && !f.IsDefined(typeof(HideInInspector), true);
 				if (ft == typeof(string)) { f.SetValue(c, ""); continue; }
+				if (bDeep && bRef && ft != et) f.SetValue(c, ft.IsArray ? Array.CreateInstance(et, 0) : Activator.CreateInstance(ft));
+				if (bDeep && bRef) continue;
+				// A field typed like a class on the way down refers to that parent (a panel's part pointing back at the panel).
+				if (bRef && ft == et && ltChain.Contains(et) && c.transform.parent != null) { f.SetValue(c, c.transform.parent.gameObject.GetComponentInParent(et)); continue; }
 				if (!bRef)
 				{
 					if (ft.IsArray) f.SetValue(c, Array.CreateInstance(et, 0));
