@@ -6,7 +6,8 @@
 //   target:list=Method    the button, toggle or input at "/A/B" or in a reference field calls Method (or Class.Method)
 //                         from that callback list (onClick, onChange, onSubmit), as the inspector wires it
 //   field=value           an inspector value: a plain value (string[] comma-separated), "@asset" (that placeholder
-//                         prefab), "/A/B" (the object at that path in the prefab, or its component of the field's type);
+//                         prefab), "/A/B" (the object at that path in the prefab, or its component of the field's type),
+//                         empty (none);
 //                         for arrays a comma-separated list, an empty entry is null. "A.field" (in a field, target or
 //                         field= name) is a field of the object the reference field A holds.
 // Values are set once on the loaded prefab; each instance copies them.
@@ -47,7 +48,7 @@ namespace Player
 						for (int i = 0; i < aItems.Length; i++) arr.SetValue(Ref(go, aItems[i], f.FieldType.GetElementType()), i);
 						f.SetValue(c, arr);
 					}
-					else if (strValue.StartsWith("@") || strValue.StartsWith("/")) f.SetValue(c, Ref(go, strValue, f.FieldType));
+					else if (strValue.StartsWith("@") || strValue.StartsWith("/") || (strValue.Length == 0 && typeof(Object).IsAssignableFrom(f.FieldType))) f.SetValue(c, Ref(go, strValue, f.FieldType));
 					else f.SetValue(c, f.FieldType == typeof(string[]) ? (object)strValue.Split(',') : Program.Value(f.FieldType, strValue));
 				}
 			}
