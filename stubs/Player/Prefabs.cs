@@ -45,7 +45,8 @@ namespace Player
 					{
 						string[] aItems = strValue.Split(',');
 						Array arr = Array.CreateInstance(f.FieldType.GetElementType(), aItems.Length);
-						for (int i = 0; i < aItems.Length; i++) arr.SetValue(Ref(go, aItems[i], f.FieldType.GetElementType()), i);
+						Type et = f.FieldType.GetElementType();
+						for (int i = 0; i < aItems.Length; i++) arr.SetValue(typeof(Object).IsAssignableFrom(et) ? Ref(go, aItems[i], et) : Program.Value(et, aItems[i]), i);
 						f.SetValue(c, arr);
 					}
 					else if (strValue.StartsWith("@") || strValue.StartsWith("/") || (strValue.Length == 0 && typeof(Object).IsAssignableFrom(f.FieldType))) f.SetValue(c, Ref(go, strValue, f.FieldType));
