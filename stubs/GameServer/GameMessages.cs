@@ -326,6 +326,106 @@ namespace GameServer
 		}
 		#endregion
 
+		#region 영웅, 장비, 제작 (issue 23)
+		// The account's slots of a kind grow by the first Goods row of its expansion category (spirits 55, jewels
+		// JEWEL_INVENTORY_ADD): its Price_Max of Currency is paid and Count_Max slots added.
+		public void EFInventoryAdd(LD.EFInventoryAdd.Req req, LD.EFInventoryAdd.Ack ack)
+		{
+			foreach (JsonData kGoods in Rows("Goods", "Category", req.type == INVEN_ADD_TYPE.SPIRIT ? 55 : GOODS_CATEGORY.JEWEL_INVENTORY_ADD))
+			{
+				ack.asset = Spend((int)kGoods[Column("Goods", "Currency")], (int)kGoods[Column("Goods", "Price_Max")]);
+				int iCount = (int)kGoods[Column("Goods", "Count_Max")];
+				ack.size = req.type == INVEN_ADD_TYPE.SPIRIT ? Account.limit.spirit += iCount : Account.limit.jewel += iCount;
+				return;
+			}
+			throw new Refused("server_error");
+		}
+
+		// Soul stones of other heroes go into the target: each NeedTransCount of the target's Char_List row taken from a
+		// hero gives it TransValue.
+		public void EFCharacterSoulEx(LD.EFCharacterSoulEx.Req req, LD.EFCharacterSoulEx.Ack ack)
+		{
+			JsonData kRow = Single(Rows("Char_List", "Evolution_Group_Index", req.charGrpTo));
+			int iNeed = (int)kRow[Column("Char_List", "NeedTransCount")], iGain = 0;
+			if ((int)kRow[Column("Char_List", "Transable")] == 0 || iNeed <= 0)
+				throw new Refused("Absorb_Cant");
+			foreach (LD.EFCharacterSoulEx.SoulItem kFrom in req.charGrpFrom)
+			{
+				ack.charGrpFrom.Add(Spend(CURRENCY_TYPE.SOUL_STONE, kFrom.count, kFrom.charGrp));
+				iGain += kFrom.count / iNeed * (int)kRow[Column("Char_List", "TransValue")];
+			}
+			ack.charGrpTo = Gain(CURRENCY_TYPE.SOUL_STONE, iGain, req.charGrpTo);
+		}
+
+		// A part evolves one grade: the Material of its Equipment_Improvement row (the hero's Attribute and Position, the
+		// part, its grade) is used up.
+		public void EFItemEvol(LD.EFItemEvol.Req req, LD.EFItemEvol.Ack ack)
+		{
+			LD.Character kCharacter = kData.characters[req.charGrp.ToString()];
+			LD.Character.Equip kEquip = Equip(kCharacter, req.parts);
+			ack.materials = SpendItems(Single(Improvement(req.charGrp, req.parts, kEquip.grade)), "Equipment_Improvement");
+			ack.charGrp = req.charGrp;
+			ack.parts = req.parts;
+			ack.grade = ++kEquip.grade;
+		}
+
+		// The hero's equipment advance rises one step once every part has reached the grade after it.
+		public void EFItemAdvance(LD.EFItemAdvance.Req req, LD.EFItemAdvance.Ack ack)
+		{
+			LD.Character kCharacter = kData.characters[req.charGrp.ToString()];
+			foreach (JsonData kParts in Rows("Char_BasicParts", "Value2", req.charGrp))
+				if (Equip(kCharacter, (int)kParts[Column("Char_BasicParts", "PartsCategory")]).grade <= kCharacter.itemAdvance)
+					throw new Refused("Item_Need_Craft");
+			ack.charGrp = req.charGrp;
+			ack.itemAdvance = ++kCharacter.itemAdvance;
+		}
+
+		// count of an item made from its Materials_Improvement row: its Gold and each Material, count times.
+		public void EFItemMake(LD.EFItemMake.Req req, LD.EFItemMake.Ack ack)
+		{
+			JsonData kRow = Single(Rows("Materials_Improvement", "ItemID", req.itemId));
+			Need(CURRENCY_TYPE.GOLD, (int)kRow[Column("Materials_Improvement", "Gold")] * req.count);
+			ack.costs = SpendItems(kRow, "Materials_Improvement", req.count);
+			ack.asset = Spend(CURRENCY_TYPE.GOLD, (int)kRow[Column("Materials_Improvement", "Gold")] * req.count);
+			LD.Asset kGain = Gain(CURRENCY_TYPE.ITEM, req.count, req.itemId);
+			ack.gain = new LD.GameReward.CItem { idx = (int)req.itemId, gain = req.count, count = kGain.remain };
+		}
+
+		// The Equipment_Improvement rows of the hero's Attribute and Position (its Char_List row) for a part and grade.
+		IEnumerable<JsonData> Improvement(int iCharGrp, int iParts, int iGrade)
+		{
+			JsonData kChar = Single(Rows("Char_List", "Evolution_Group_Index", iCharGrp));
+			foreach (JsonData kRow in Rows("Equipment_Improvement", "Attribute", (int)kChar[Column("Char_List", "Attribute")]))
+				if ((int)kRow[Column(strImprovement, "Position")] == (int)kChar[Column("Char_List", "Position")] && (int)kRow[Column(strImprovement, "Parts")] == iParts && (int)kRow[Column(strImprovement, "Grade")] == iGrade)
+					yield return kRow;
+		}
+
+		const string strImprovement = "Equipment_Improvement";
+
+		// Uses up the row's Material (item ID: count), refusing when one is short; what is left of each, as acks send it.
+		List<LD.GameReward.CItem> SpendItems(JsonData kRow, string strSheet, int iTimes = 1)
+		{
+			JsonData kMaterial = kRow[Column(strSheet, "Material")];
+			foreach (string strItem in kMaterial.Keys)
+				Need(CURRENCY_TYPE.ITEM, (int)kMaterial[strItem] * iTimes, long.Parse(strItem));
+			List<LD.GameReward.CItem> ltLeft = new List<LD.GameReward.CItem>();
+			foreach (string strItem in kMaterial.Keys)
+			{
+				LD.Asset kLeft = Spend(CURRENCY_TYPE.ITEM, (int)kMaterial[strItem] * iTimes, long.Parse(strItem));
+				ltLeft.Add(new LD.GameReward.CItem { idx = kLeft.value, gain = -kLeft.count, count = kLeft.remain });
+			}
+			return ltLeft;
+		}
+
+		// The one row a lookup must find; a request naming none fails.
+		static JsonData Single(IEnumerable<JsonData> rows)
+		{
+			foreach (JsonData kRow in rows)
+				return kRow;
+			throw new Refused("server_error");
+		}
+		#endregion
+
 		#region 수련
 		// The heroes in the training slots, keyed by slot; the exp they gained is not worked out here.
 		public void EFTrainGainExp(LD.EFTrainGainExp.Req req, LD.EFTrainGainExp.Ack ack)
