@@ -42,8 +42,6 @@ public class RosterJobsTests : IDisposable
 	public void InventoryItemIsSoldForGold()
 	{
 		int iGold = kNetData.GetCurrency(CURRENCY_TYPE.GOLD);
-		// The list's tooltip is a prefab, not a row under the list.
-		((GameObject)Resources.Load("UI/CharacterListPanel")).GetComponent<CharacterListPanel>().ItemListParent.ToolTipPrefab.transform.parent = null;
 		CharacterListPanel kList = kUI.ShowPanel(UI_PANEL.CHARACTER_LIST_PANEL).GetComponent<CharacterListPanel>();
 		kList.ChangeListType(CharacterListPanel.CharacterListTabType.INVEN);
 		Common_ItemSimple kRow = Array.Find(kList.ItemListParent.GetComponentsInChildren<Common_ItemSimple>(true), c => c.ItemInfo != null && c.ItemInfo.idx == 4001);

@@ -6,10 +6,10 @@
 //   target:list=Method    the button, toggle or input at "/A/B" or in a reference field calls Method (or Class.Method)
 //                         from that callback list (onClick, onChange, onSubmit), as the inspector wires it
 //   field=value           an inspector value: a plain value (string[] comma-separated), "@asset" (that placeholder
-//                         prefab), "/A/B" (the object at that path in the prefab, or its component of the field's type),
-//                         empty (none);
-//                         for arrays a comma-separated list, an empty entry is null. "A.field" (in a field, target or
-//                         field= name) is a field of the object the reference field A holds.
+//                         prefab), "/A/B" (the object at that path in the prefab, or its component of the field's type);
+//                         for arrays and lists a comma-separated list, an empty entry is null; an entry of a
+//                         [Serializable] object is "field:value ..." (space-separated); no value: null.
+//                         "A.B" names field B on the object that reference field A holds ("/A/B" paths stay the prefab's).
 // Values are set once on the loaded prefab; each instance copies them.
 using System;
 using System.Collections;
@@ -35,21 +35,32 @@ namespace Player
 				int iColon = strName.IndexOf(':');
 				if (iColon > 0) { Wire(go, Target(go, strName.Substring(0, iColon)), strName.Substring(iColon + 1), strValue); continue; }
 				if (strName.Length == 0 || strName.StartsWith("/")) { AddComponents(Path(go, strName), strValue); continue; }
-				int iDot = strName.LastIndexOf('.');
-				foreach (MonoBehaviour c in (iDot > 0 ? Target(go, strName.Substring(0, iDot)) : go).GetComponents<MonoBehaviour>())
+				GameObject holder = go;
+				for (int iDot; (iDot = strName.IndexOf('.')) > 0; strName = strName.Substring(iDot + 1)) holder = Target(holder, strName.Substring(0, iDot));
+				foreach (MonoBehaviour c in holder.GetComponents<MonoBehaviour>())
 				{
-					FieldInfo f = c.GetType().GetField(strName.Substring(iDot + 1), BindingFlags.Instance | BindingFlags.Public);
+					FieldInfo f = c.GetType().GetField(strName, BindingFlags.Instance | BindingFlags.Public);
 					if (f == null) continue;
-					if (strSpec[iOp] == '+') { object v = f.GetValue(c); AddComponents(v is Component ? ((Component)v).gameObject : (GameObject)v, strValue); }
-					else if (f.FieldType.IsArray && f.FieldType != typeof(string[]))
+					Type et = f.FieldType.IsArray ? f.FieldType.GetElementType() : f.FieldType.IsGenericType ? f.FieldType.GetGenericArguments()[0] : null;
+					if (strSpec[iOp] == '+') AddComponents(Obj(f.GetValue(c)), strValue);
+					else if (et != null && et != typeof(string))
 					{
 						string[] aItems = strValue.Split(',');
-						Array arr = Array.CreateInstance(f.FieldType.GetElementType(), aItems.Length);
-						Type et = f.FieldType.GetElementType();
-						for (int i = 0; i < aItems.Length; i++) arr.SetValue(typeof(Object).IsAssignableFrom(et) ? Ref(go, aItems[i], et) : Program.Value(et, aItems[i]), i);
-						f.SetValue(c, arr);
+						IList lt = f.FieldType.IsArray ? Array.CreateInstance(et, aItems.Length) : (IList)Activator.CreateInstance(f.FieldType);
+						for (int i = 0; i < aItems.Length; i++)
+						{
+							object v = typeof(Object).IsAssignableFrom(et) ? Ref(go, aItems[i], et) : Entry(et, aItems[i]);
+							if (f.FieldType.IsArray) lt[i] = v; else lt.Add(v);
+						}
+						if (typeof(Object).IsAssignableFrom(et)) Drop(f.GetValue(c), lt, f.Name);
+						f.SetValue(c, lt);
 					}
-					else if (strValue.StartsWith("@") || strValue.StartsWith("/") || (strValue.Length == 0 && typeof(Object).IsAssignableFrom(f.FieldType))) f.SetValue(c, Ref(go, strValue, f.FieldType));
+					else if (strValue.Length == 0 || strValue.StartsWith("@") || strValue.StartsWith("/"))
+					{
+						object v = Ref(go, strValue, f.FieldType);
+						Drop(f.GetValue(c), v, f.Name);
+						f.SetValue(c, v);
+					}
 					else f.SetValue(c, f.FieldType == typeof(string[]) ? (object)strValue.Split(',') : Program.Value(f.FieldType, strValue));
 				}
 			}
@@ -83,28 +94,47 @@ namespace Player
 			}
 		}
 
+		// An entry of a list: a plain value, or of [Serializable] objects its fields as "field:value" pairs, space-separated.
+		static object Entry(Type t, string strItem)
+		{
+			if (t.IsPrimitive || t.IsEnum) return Program.Value(t, strItem);
+			object o = Activator.CreateInstance(t);
+			foreach (string strPair in strItem.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries))
+			{
+				FieldInfo f = t.GetField(strPair.Substring(0, strPair.IndexOf(':')));
+				f.SetValue(o, Program.Value(f.FieldType, strPair.Substring(strPair.IndexOf(':') + 1)));
+			}
+			return o;
+		}
+
+		// The blank child a placeholder gave a reference field goes once the map says what the field holds.
+		static void Drop(object old, object now, string strField)
+		{
+			var lt = new System.Collections.Generic.List<GameObject>();
+			foreach (object o in now as IList ?? new[] { now }) lt.Add(Obj(o));
+			foreach (object o in old as IList ?? new[] { old })
+				if (Obj(o) != null && Obj(o).name == strField && !lt.Contains(Obj(o))) Object.DestroyImmediate(Obj(o));
+		}
+
+		static GameObject Obj(object o) { return o is Component ? ((Component)o).gameObject : o as GameObject; }
+
 		static bool Owns(MonoBehaviour c, string strClass, string strMethod)
 		{
 			return (strClass == null || c.GetType().Name == strClass) && c.GetType().GetMethod(strMethod) != null;
 		}
 
-		// "/A/B", or a reference field of the prefab's classes; "Field.Field" follows a field of the object the first holds.
 		static GameObject Target(GameObject root, string strTarget)
 		{
 			if (strTarget.StartsWith("/")) return Path(root, strTarget);
-			GameObject go = root;
-			foreach (string strField in strTarget.Split('.'))
+			int iDot = strTarget.LastIndexOf('.');
+			if (iDot > 0) return Target(Target(root, strTarget.Substring(0, iDot)), strTarget.Substring(iDot + 1));
+			foreach (MonoBehaviour c in root.GetComponents<MonoBehaviour>())
 			{
-				object v = null;
-				foreach (MonoBehaviour c in go.GetComponents<MonoBehaviour>())
-				{
-					FieldInfo f = c.GetType().GetField(strField, BindingFlags.Instance | BindingFlags.Public);
-					if ((v = f != null ? f.GetValue(c) : null) != null) break;
-				}
-				if (v == null) throw new ArgumentException("resource map: no object " + strTarget);
-				go = v is Component ? ((Component)v).gameObject : (GameObject)v;
+				FieldInfo f = c.GetType().GetField(strTarget, BindingFlags.Instance | BindingFlags.Public);
+				object v = f != null ? f.GetValue(c) : null;
+				if (v != null) return Obj(v);
 			}
-			return go;
+			throw new ArgumentException("resource map: no object " + strTarget);
 		}
 
 		static object Ref(GameObject root, string s, Type t)
