@@ -319,7 +319,7 @@ namespace GameServer
 			LD.Character.Equip kEquip;
 			if (!kCharacter.items.TryGetValue(iParts.ToString(), out kEquip))
 			{
-				kEquip = new LD.Character.Equip { grade = 1, level = 1 };
+				kEquip = new LD.Character.Equip { grade = 1, level = 1, jewel = new LD.Jewel() };
 				kCharacter.items[iParts.ToString()] = kEquip;
 			}
 			return kEquip;
