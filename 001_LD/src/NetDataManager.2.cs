@@ -238,6 +238,8 @@ public partial class NetDataManager
 		}
 
 		kAccount.assets[iCurrency.ToString()] = lRemain;
+		// The currency labels (the asset panel's, UIManager's cost labels) follow the new amount.
+		EventListener.TriggerEvent("UpdateAccInfo");
 	}
 
 	public bool CheckCurrency(int iCurrency, long lPrice, long lValue = 0)
