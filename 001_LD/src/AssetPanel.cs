@@ -59,6 +59,11 @@ public class AssetPanel : BasePanel
 			kPage.GetComponent<BasePanel>().BackClick();
 	}
 
+	public void SelectMail()
+	{
+		Singleton<GameManager>.instance.UIManager.ShowPanel(UI_PANEL.MAIL_PANEL);
+	}
+
 	/// <summary>
 	/// Refreshes every currency and lays the top group out again.
 	/// </summary>

@@ -7,6 +7,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using LitJson;
 
@@ -25,12 +26,15 @@ namespace GameServer
 			public LD.EFFriendsList.Ack friends = new LD.EFFriendsList.Ack();
 			public List<LD.EFMailBoxList.Ack.Inbox> mails = new List<LD.EFMailBoxList.Ack.Inbox>();
 			public List<LD.EFGetRecommendFriend.Ack.Data> users = new List<LD.EFGetRecommendFriend.Ack.Data>();
+			public Dictionary<string, LD.UserSummary> others = new Dictionary<string, LD.UserSummary>();	// friends, visits, mail: the other accounts by uid
+			public Dictionary<string, List<LD.GuestBook>> guestBooks = new Dictionary<string, List<LD.GuestBook>>();	// support boards by charGrp
 		}
 
 		readonly AccountData kData;
 		readonly int iVersion;
 		readonly JsonData kGameData;		// Table_GameData: LinkInfo gives a stage's monsters, StageInfo its dungeon
 		string strSessionKey = string.Empty;
+		string strGuestBookKey = string.Empty;
 		long lGameKey = 0;
 		long lStageIdx = 0;
 		int iGid = 0;
@@ -44,6 +48,7 @@ namespace GameServer
 			kGameData = JsonMapper.ToObject(File.ReadAllText(Path.Combine(strDataDir, "tables/Table_GameData.json")));
 			kGameData["Goods"] = JsonMapper.ToObject(File.ReadAllText(Path.Combine(strDataDir, "tables/Table_Shop.json")))["Goods"];
 			kGameData["ItemList"] = JsonMapper.ToObject(File.ReadAllText(Path.Combine(strDataDir, "tables/Table_Item.json")))["ItemList"];
+			kGameData["FixC"] = JsonMapper.ToObject(File.ReadAllText(Path.Combine(strDataDir, "tables/Table_General.json")))["FixC"];
 		}
 
 		public string Handle(string strName, string strBody, bool bEncrypt)
@@ -507,9 +512,10 @@ namespace GameServer
 		// A request to that user is sent; the list's version moves on.
 		public void EFFriendAdd(LD.EFFriendAdd.Req req, LD.EFFriendAdd.Ack ack)
 		{
-			foreach (LD.EFGetRecommendFriend.Ack.Data kUser in kData.users.FindAll(kUser => kUser.uid == req.uid))
+			LD.UserSummary kUser;
+			if (kData.others.TryGetValue(req.uid.ToString(), out kUser))
 			{
-				kData.friends.request[req.uid.ToString()] = new LD.FriendBase { uid = kUser.uid, nick = kUser.nick, level = kUser.level, clan = kUser.clan, delegatee = kUser.delegatee, accessTime = kUser.accessTime };
+				kData.friends.request[req.uid.ToString()] = new LD.FriendBase { uid = kUser.uid, nick = kUser.nick, level = kUser.level, clan = kUser.clan, delegatee = kUser.delegatee };
 				kData.friends.version++;
 			}
 		}
@@ -607,6 +613,135 @@ namespace GameServer
 		}
 		#endregion
 
+		#region 친구, 방문, 방명록, 메일 (friends, visits, the support board, mail)
+		// Another account found by its nick: bFlag 1 with the account, 0 when no account has that nick.
+		public void EFFriendFind(LD.EFFriendFind.Req req, LD.EFFriendFind.Ack ack)
+		{
+			foreach (LD.UserSummary kUser in kData.others.Values)
+			{
+				if (kUser.nick == req.nick)
+				{
+					ack.bFlag = 1;
+					ack.friend = new LD.FriendBase { uid = kUser.uid, nick = kUser.nick, level = kUser.level, clan = kUser.clan, delegatee = kUser.delegatee };
+				}
+			}
+		}
+
+		// A friend, a sent or a received request is removed; the day's deletions count up and the list's version moves on.
+		public void EFFriendDel(LD.EFFriendDel.Req req, LD.EFFriendDel.Ack ack)
+		{
+			string strUid = req.uid.ToString();
+			if (kData.friends.friends.Remove(strUid) | kData.friends.request.Remove(strUid) | kData.friends.receive.Remove(strUid))
+			{
+				kData.friends.dayDelNum++;
+				kData.friends.version++;
+			}
+			ack.dayDelNum = kData.friends.dayDelNum;
+		}
+
+		// A heart goes to every friend who can be sent one now (send date passed).
+		public void EFFriendCPAllSend(LD.EFFriendCPAllSend.Req req, LD.EFFriendCPAllSend.Ack ack)
+		{
+			ack.success = new List<long>();
+			ack.sendDate = DateTime.Today.AddDays(1);
+			foreach (LD.Friend kFriend in kData.friends.friends.Values)
+			{
+				if (kFriend.sendDate > DateTime.Now)
+					continue;
+				kFriend.sendDate = ack.sendDate;
+				kData.friends.cpDaySend++;
+				ack.success.Add(kFriend.uid);
+			}
+			ack.cpDaySend = kData.friends.cpDaySend;
+		}
+
+		// Every friend's waiting hearts become the account's friendship points (CP).
+		public void EFFriendCPAllRecv(LD.EFFriendCPAllRecv.Req req, LD.EFFriendCPAllRecv.Ack ack)
+		{
+			ack.success = new List<long>();
+			ack.recvDate = DateTime.Now;
+			int iGain = 0;
+			foreach (LD.Friend kFriend in kData.friends.friends.Values)
+			{
+				if (kFriend.recvCnt <= 0)
+					continue;
+				iGain += kFriend.recvCnt;
+				kFriend.recvCnt = 0;
+				kFriend.recvDate = ack.recvDate;
+				kData.friends.cpDayRecv++;
+				ack.success.Add(kFriend.uid);
+			}
+			Account.assets[CURRENCY_TYPE.CP.ToString()] = Held(CURRENCY_TYPE.CP) + iGain;
+			ack.asset = new LD.Asset { currency = CURRENCY_TYPE.CP, count = iGain, remain = (int)Held(CURRENCY_TYPE.CP) };
+			ack.cpDayRecv = kData.friends.cpDayRecv;
+		}
+
+		public void EFUserSummary(LD.EFUserSummary.Req req, LD.EFUserSummary.Ack ack)
+		{
+			ack.summary = kData.others[req.uid.ToString()];
+		}
+
+		// The message goes to the account of that nick (it is kept there; this account's box does not change).
+		public void EFMsgBoxSend(LD.EFMsgBoxSend.Req req, LD.EFMsgBoxSend.Ack ack)
+		{
+			if (!kData.others.Values.Any(kUser => kUser.nick == req.nick))
+				ack.result = "Search_Error";
+		}
+
+		// The guest-book server takes a write only with the key the game server handed out.
+		public void EFGuestBookGetKey(LD.EFGuestBookGetKey.Req req, LD.EFGuestBookGetKey.Ack ack)
+		{
+			strGuestBookKey = Guid.NewGuid().ToString("N");
+			ack.authKey = strGuestBookKey;
+		}
+
+		public void EFGuestBookWrite(LD.EFGuestBookWrite.Req req, LD.EFGuestBookWrite.Ack ack)
+		{
+			if (req.authKey != strGuestBookKey)
+			{
+				ack.result = "__expired_session";
+				return;
+			}
+			List<LD.GuestBook> lstBooks = GuestBooks(req.charGrp);
+			long lSeqNo = lstBooks.Count == 0 ? 1 : lstBooks.Max(kBook => kBook.seqNo) + 1;
+			lstBooks.Add(new LD.GuestBook { seqNo = lSeqNo, uid = Account.uid, nick = req.nick, level = req.level, context = req.context, date = DateTime.Now });
+		}
+
+		// The newest entries first; seqNo 0 is the first page, else the entries older than seqNo.
+		public void EFGuestBookList(LD.EFGuestBookList.Req req, LD.EFGuestBookList.Ack ack)
+		{
+			ack.books = GuestBooks(req.charGrp).Where(kBook => req.seqNo == 0 || kBook.seqNo < req.seqNo).OrderByDescending(kBook => kBook.seqNo).Take(req.count).ToList();
+		}
+
+		// The best entries: recommended more than BBS_BEST_LIKE times (as the board marks them), most recommended first.
+		public void EFGuestBookBestList(LD.EFGuestBookBestList.Req req, LD.EFGuestBookBestList.Ack ack)
+		{
+			int iBestLike = (int)Rows("FixC", "Parameter", "BBS_BEST_LIKE").First()[1];
+			ack.best = GuestBooks(req.charGrp).Where(kBook => kBook.recommend > iBestLike).OrderByDescending(kBook => kBook.recommend).ToList();
+		}
+
+		public void EFGuestBookRecommend(LD.EFGuestBookRecommend.Req req, LD.EFGuestBookRecommend.Ack ack)
+		{
+			LD.GuestBook kBook = GuestBooks(req.charGrp).First(kEntry => kEntry.seqNo == req.seqNo);
+			ack.recommend = ++kBook.recommend;
+		}
+
+		// Only the writer's own entry is deleted.
+		public void EFGuestBookDel(LD.EFGuestBookDel.Req req, LD.EFGuestBookDel.Ack ack)
+		{
+			GuestBooks(req.charGrp).RemoveAll(kBook => kBook.seqNo == req.seqNo && kBook.uid == Account.uid);
+			ack.seqNo = req.seqNo;
+		}
+
+		List<LD.GuestBook> GuestBooks(int iCharGrp)
+		{
+			List<LD.GuestBook> lstBooks;
+			if (!kData.guestBooks.TryGetValue(iCharGrp.ToString(), out lstBooks))
+				kData.guestBooks[iCharGrp.ToString()] = lstBooks = new List<LD.GuestBook>();
+			return lstBooks;
+		}
+		#endregion
+
 		#region 게임
 		// Every *GameStart: a new game key and each LinkInfo monster of the stage as "Index,gid".
 		public void GameStart(LD.GameStart.Req req, LD.GameStart.Ack ack)
@@ -672,13 +807,13 @@ namespace GameServer
 			return -1;
 		}
 
-		IEnumerable<JsonData> Rows(string strSheet, string strColumn, long lValue)
+		IEnumerable<JsonData> Rows(string strSheet, string strColumn, object oValue)
 		{
 			int iColumn = Column(strSheet, strColumn);
 			JsonData kRows = kGameData[strSheet]["rows"];
 			for (int i = 0; i < kRows.Count; ++i)
 			{
-				if (kRows[i][iColumn].ToString() == lValue.ToString())
+				if (kRows[i][iColumn].ToString() == oValue.ToString())
 					yield return kRows[i];
 			}
 		}

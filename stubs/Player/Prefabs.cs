@@ -42,7 +42,7 @@ namespace Player
 					{
 						string[] aItems = strValue.Split(',');
 						Array arr = Array.CreateInstance(f.FieldType.GetElementType(), aItems.Length);
-						for (int i = 0; i < aItems.Length; i++) arr.SetValue(Ref(go, aItems[i], f.FieldType.GetElementType()), i);
+						for (int i = 0; i < aItems.Length; i++) arr.SetValue(f.FieldType.GetElementType().IsValueType ? Program.Value(f.FieldType.GetElementType(), aItems[i]) : Ref(go, aItems[i], f.FieldType.GetElementType()), i);
 						f.SetValue(c, arr);
 					}
 					else if (strValue.StartsWith("@") || strValue.StartsWith("/")) f.SetValue(c, Ref(go, strValue, f.FieldType));
