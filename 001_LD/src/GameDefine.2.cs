@@ -400,6 +400,6 @@ namespace LD
 	/// </summary>
 	public enum FriendBFlag
 	{
-		Not_In_DB = 1,
+		Not_In_DB = 0,
 	}
 }

@@ -634,16 +634,13 @@ namespace GameServer
 			ack.idx = req.idx;
 		}
 
-		// The gift leaves the box and its items (type: the currency) are added to the account.
+		// The gift leaves the box and its items (type: the currency, value: the item ID) are added to the account.
 		public void EFGiftBoxAccept(LD.EFGiftBoxAccept.Req req, LD.EFGiftBoxAccept.Ack ack)
 		{
 			foreach (LD.EFMailBoxList.Ack.Inbox kGift in kData.mails.FindAll(kMail => kMail.idx == req.idx && kMail.category == 2))
 			{
 				foreach (LD.EFMailBoxList.Ack.Inbox.Item kItem in kGift.items)
-				{
-					Account.assets[kItem.type.ToString()] = Held(kItem.type) + kItem.count;
-					ack.rewards.assets.Add(new LD.Asset { currency = kItem.type, count = kItem.count, value = kItem.value, remain = (int)Held(kItem.type) });
-				}
+					ack.rewards.assets.Add(Gain(kItem.type, kItem.count, kItem.value));
 				kData.mails.Remove(kGift);
 			}
 			ack.idx = req.idx;
