@@ -3,8 +3,8 @@ using System.IO;
 using UnityEngine;
 using Xunit;
 
-// Friends and the mailbox against the game server stand-in, whose seed account has one friend with hearts waiting,
-// one friend request received, one other user, one unread mail and one gift of 100 gold.
+// Friends and the mailbox against the game server stand-in, whose seed account has two friends with hearts waiting,
+// one friend request received, one other user, two unread mails and three gifts (100 and 50 gold, two items).
 public class SocialJobsTests : IDisposable
 {
 	readonly GameServer.Server kServer;
@@ -47,7 +47,7 @@ public class SocialJobsTests : IDisposable
 		kUI.ShowFriendPanel();
 		World.Pump(() => kUI.GetPanel(UI_PANEL.FRIEND_MAIN_PANEL) != null);
 		FriendMainPanel kPanel = kUI.GetPanel(UI_PANEL.FRIEND_MAIN_PANEL).GetComponent<FriendMainPanel>();
-		Assert.Equal("1/30", kPanel.friendCountLabel.text);
+		Assert.Equal("2/30", kPanel.friendCountLabel.text);
 		FriendListItem kRow = kPanel.friendGrid.GetComponentInChildren<FriendListItem>();
 		Assert.Equal("Friend2002", kRow.nameLabel.text);
 		Assert.True(kRow.sendButton.isEnabled);
@@ -56,7 +56,7 @@ public class SocialJobsTests : IDisposable
 
 		kPanel.SelectTab(kPanel.tabButton[1]);
 		kPanel.approveGrid.GetComponentInChildren<FriendApproveListItem>().SelectApprove();
-		World.Pump(() => kNetData.GetFriendsList().friends.Count == 2);
+		World.Pump(() => kNetData.GetFriendsList().friends.Count == 3);
 		Assert.Equal("0/30", kPanel.approveCountLabel.text);
 
 		kPanel.SelectTab(kPanel.tabButton[2]);
@@ -65,8 +65,8 @@ public class SocialJobsTests : IDisposable
 		World.Pump(() => kPanel.requestCountLabel.text == "1/30");
 	}
 
-	// The mailbox counts come from the server; reading the mail leaves none unread, and taking all gifts
-	// adds the gift's gold to the account.
+	// The mailbox counts come from the server; reading a mail leaves one unread, and taking all gifts
+	// adds the gifts' gold to the account.
 	[Fact]
 	public void MailIsReadAndGiftsAreTaken()
 	{
@@ -74,17 +74,17 @@ public class SocialJobsTests : IDisposable
 		LD.EFMailBoxList.Ack.Inbox[] arrMails = null, arrGifts = null;
 		kMail.CheckMailInfo(kMails => arrMails = kMails, kGifts => arrGifts = kGifts);
 		World.Pump(() => arrMails != null && arrGifts != null);
-		Assert.Equal(2, kMail.NewMailCount());
+		Assert.Equal(5, kMail.NewMailCount());
 		Assert.Equal("Hello!", arrMails[0].context);
 
 		bool bRead = false;
 		kMail.ReadMail(1, arrMails[0].idx, () => bRead = true);
 		World.Pump(() => bRead);
-		Assert.Equal(0, kMail.NewMailCount(1));
+		Assert.Equal(1, kMail.NewMailCount(1));
 
 		int iGold = kNetData.GetCurrency(CURRENCY_TYPE.GOLD);
 		kMail.RewardAllGift();
-		World.Pump(() => kNetData.GetCurrency(CURRENCY_TYPE.GOLD) == iGold + 100);
+		World.Pump(() => kNetData.GetCurrency(CURRENCY_TYPE.GOLD) == iGold + 150);
 		Assert.Empty(kMail.GiftList);
 	}
 }
