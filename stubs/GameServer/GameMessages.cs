@@ -29,6 +29,7 @@ namespace GameServer
 			public List<LD.EFGetRecommendFriend.Ack.Data> users = new List<LD.EFGetRecommendFriend.Ack.Data>();
 			public Dictionary<string, LD.UserSummary> players = new Dictionary<string, LD.UserSummary>();	// friends, visits, mail: the other accounts by uid
 			public Dictionary<string, List<LD.GuestBook>> guestBooks = new Dictionary<string, List<LD.GuestBook>>();	// support boards by charGrp
+			public Dictionary<string, long> coupons = new Dictionary<string, long>();	// coupon codes not used yet: their Table_Reward RewardID
 			public List<LD.EFFriendBossList.Boss> friendBosses = new List<LD.EFFriendBossList.Boss>();	// bosses friends found
 			public List<LD.EFMultiPvPBattleList.Ack.Member> others = new List<LD.EFMultiPvPBattleList.Ack.Member>();	// PVP players, their teams "1".."3"
 			public List<LD.EFPvPHistory.Result> pvpHistory = new List<LD.EFPvPHistory.Result>();
@@ -1046,6 +1047,18 @@ namespace GameServer
 				return kInfo;
 			}
 			return new LD.EFSanctumList.opInfo();
+		}
+		#endregion
+
+		#region 쿠폰 (coupons, issue 26)
+		// A coupon not used yet pays its reward row once; any other code is refused as unknown.
+		public void EFUseCoupon(LD.EFUseCoupon.Req req, LD.EFUseCoupon.Ack ack)
+		{
+			long lRewardID;
+			if (!kData.coupons.TryGetValue(req.code, out lRewardID))
+				throw new Refused("UNKNOWN_COUPON");
+			kData.coupons.Remove(req.code);
+			PayReward(lRewardID, ack.rewards);
 		}
 		#endregion
 
