@@ -1062,6 +1062,27 @@ namespace GameServer
 		}
 		#endregion
 
+		#region 랭킹 (rankings, issue 26)
+		// The PVP ranking: this account and the players the server keeps, by points, as "uid,ranking,nick,level,icon,bg,
+		// points,clan name,clan gid,emblem" rows; the other rankings have no scores kept here and list no one.
+		public void EFTopRankerList(LD.EFTopRankerList.Req req, LD.EFTopRankerList.Ack ack)
+		{
+			ack.rankType = req.rankType;
+			ack.subKey = req.subKey;
+			ack._list = new List<string>();
+			if (req.rankType != (int)LD.EFTopRankerList.RankType.ePVP_SINGLE_MODE)
+				return;
+			List<LD.EFMultiPvPBattleList.Ack.Member> lstRanked = new List<LD.EFMultiPvPBattleList.Ack.Member>(kData.others);
+			lstRanked.Add(new LD.EFMultiPvPBattleList.Ack.Member { uid = Account.uid, nick = Account.nick, level = Account.level, points = Account.pvp.points, delegatee = Account.delegatee });
+			lstRanked.Sort((a, b) => b.points.CompareTo(a.points));
+			for (int i = 0; i < lstRanked.Count; ++i)
+			{
+				LD.EFMultiPvPBattleList.Ack.Member k = lstRanked[i];
+				ack._list.Add(string.Join(",", new object[] { k.uid, i + 1, k.nick, k.level, k.delegatee.idx, k.delegatee.bg, k.points, k.clan.name, k.clan.gid, k.clan.emblemIdx }));
+			}
+		}
+		#endregion
+
 		#region 재화 (helpers every handler uses)
 		// What the account holds of a currency, as the game's NetDataManager reads it (lValue: the item ID or charGrp).
 		long Held(int iCurrency, long lValue = 0)
