@@ -9,6 +9,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using LitJson;
 
@@ -28,6 +29,9 @@ namespace GameServer
 			public List<LD.EFMailBoxList.Ack.Inbox> mails = new List<LD.EFMailBoxList.Ack.Inbox>();
 			public List<LD.EFGetRecommendFriend.Ack.Data> users = new List<LD.EFGetRecommendFriend.Ack.Data>();
 			public List<LD.Clan> clans = new List<LD.Clan>();			// the seed file's guilds to find and join
+			public Dictionary<string, LD.UserSummary> players = new Dictionary<string, LD.UserSummary>();	// friends, visits, mail: the other accounts by uid
+			public Dictionary<string, List<LD.GuestBook>> guestBooks = new Dictionary<string, List<LD.GuestBook>>();	// support boards by charGrp
+			public Dictionary<string, long> coupons = new Dictionary<string, long>();	// coupon codes not used yet: their Table_Reward RewardID
 			public List<LD.EFFriendBossList.Boss> friendBosses = new List<LD.EFFriendBossList.Boss>();	// bosses friends found
 			public List<LD.EFMultiPvPBattleList.Ack.Member> others = new List<LD.EFMultiPvPBattleList.Ack.Member>();	// PVP players, their teams "1".."3"
 			public List<LD.EFPvPHistory.Result> pvpHistory = new List<LD.EFPvPHistory.Result>();
@@ -50,6 +54,7 @@ namespace GameServer
 		readonly JsonData kEvents;			// the CDN's event.json: each event's rewards by tag
 		readonly JsonData kGameData;		// every sheet of data/tables/Table_*.json by its name, e.g. StageInfo, Goods, Reward
 		string strSessionKey = string.Empty;
+		string strGuestBookKey = string.Empty;
 		long lGameKey = 0;
 		long lStageIdx = 0;
 		int iGid = 0;
@@ -744,9 +749,10 @@ namespace GameServer
 		// A request to that user is sent; the list's version moves on.
 		public void EFFriendAdd(LD.EFFriendAdd.Req req, LD.EFFriendAdd.Ack ack)
 		{
-			foreach (LD.EFGetRecommendFriend.Ack.Data kUser in kData.users.FindAll(kUser => kUser.uid == req.uid))
+			LD.UserSummary kUser;
+			if (kData.players.TryGetValue(req.uid.ToString(), out kUser))
 			{
-				kData.friends.request[req.uid.ToString()] = new LD.FriendBase { uid = kUser.uid, nick = kUser.nick, level = kUser.level, clan = kUser.clan, delegatee = kUser.delegatee, accessTime = kUser.accessTime };
+				kData.friends.request[req.uid.ToString()] = new LD.FriendBase { uid = kUser.uid, nick = kUser.nick, level = kUser.level, clan = kUser.clan, delegatee = kUser.delegatee };
 				kData.friends.version++;
 			}
 		}
@@ -827,7 +833,7 @@ namespace GameServer
 			ack.idx = req.idx;
 		}
 
-		// The gift leaves the box and its items (type: the currency) are added to the account.
+		// The gift leaves the box and its items (type: the currency, value: the item ID) are added to the account.
 		public void EFGiftBoxAccept(LD.EFGiftBoxAccept.Req req, LD.EFGiftBoxAccept.Ack ack)
 		{
 			foreach (LD.EFMailBoxList.Ack.Inbox kGift in kData.mails.FindAll(kMail => kMail.idx == req.idx && kMail.category == 2))
@@ -1084,6 +1090,131 @@ namespace GameServer
 				kClan.members[Account.uid.ToString()] = new LD.ClanMember { uid = Account.uid, nick = Account.nick, grade = iGrade, level = Account.level, delegatee = Account.delegatee, lastAccess = DateTime.Now };
 			kClan.joinNum = kClan.members.Count;
 			Account.joinClan = new LD.Account.JoinClan { gid = kClan.gid, name = kClan.name, grade = iGrade, level = kClan.level, emblemIdx = kClan.emblemIdx };
+		}
+		#endregion
+
+		#region 친구, 방문, 방명록, 메일 (friends, visits, the support board, mail)
+		// Another account found by its nick: bFlag 1 with the account, 0 when no account has that nick.
+		public void EFFriendFind(LD.EFFriendFind.Req req, LD.EFFriendFind.Ack ack)
+		{
+			foreach (LD.UserSummary kUser in kData.players.Values)
+			{
+				if (kUser.nick == req.nick)
+				{
+					ack.bFlag = 1;
+					ack.friend = new LD.FriendBase { uid = kUser.uid, nick = kUser.nick, level = kUser.level, clan = kUser.clan, delegatee = kUser.delegatee };
+				}
+			}
+		}
+
+		// A friend, a sent or a received request is removed; the day's deletions count up and the list's version moves on.
+		public void EFFriendDel(LD.EFFriendDel.Req req, LD.EFFriendDel.Ack ack)
+		{
+			string strUid = req.uid.ToString();
+			if (kData.friends.friends.Remove(strUid) | kData.friends.request.Remove(strUid) | kData.friends.receive.Remove(strUid))
+			{
+				kData.friends.dayDelNum++;
+				kData.friends.version++;
+			}
+			ack.dayDelNum = kData.friends.dayDelNum;
+		}
+
+		// A heart goes to every friend who can be sent one now (send date passed).
+		public void EFFriendCPAllSend(LD.EFFriendCPAllSend.Req req, LD.EFFriendCPAllSend.Ack ack)
+		{
+			ack.success = new List<long>();
+			ack.sendDate = DateTime.Today.AddDays(1);
+			foreach (LD.Friend kFriend in kData.friends.friends.Values)
+			{
+				if (kFriend.sendDate > DateTime.Now)
+					continue;
+				kFriend.sendDate = ack.sendDate;
+				kData.friends.cpDaySend++;
+				ack.success.Add(kFriend.uid);
+			}
+			ack.cpDaySend = kData.friends.cpDaySend;
+		}
+
+		// Every friend's waiting hearts become the account's friendship points (CP).
+		public void EFFriendCPAllRecv(LD.EFFriendCPAllRecv.Req req, LD.EFFriendCPAllRecv.Ack ack)
+		{
+			ack.success = new List<long>();
+			ack.recvDate = DateTime.Now;
+			int iGain = 0;
+			foreach (LD.Friend kFriend in kData.friends.friends.Values)
+			{
+				if (kFriend.recvCnt <= 0)
+					continue;
+				iGain += kFriend.recvCnt;
+				kFriend.recvCnt = 0;
+				kFriend.recvDate = ack.recvDate;
+				kData.friends.cpDayRecv++;
+				ack.success.Add(kFriend.uid);
+			}
+			ack.asset = Gain(CURRENCY_TYPE.CP, iGain);
+			ack.cpDayRecv = kData.friends.cpDayRecv;
+		}
+
+		public void EFUserSummary(LD.EFUserSummary.Req req, LD.EFUserSummary.Ack ack)
+		{
+			ack.summary = kData.players[req.uid.ToString()];
+		}
+
+		// The message goes to the account of that nick (it is kept there; this account's box does not change).
+		public void EFMsgBoxSend(LD.EFMsgBoxSend.Req req, LD.EFMsgBoxSend.Ack ack)
+		{
+			if (!kData.players.Values.Any(kUser => kUser.nick == req.nick))
+				throw new Refused("Search_Error");
+		}
+
+		// The guest-book server takes a write only with the key the game server handed out.
+		public void EFGuestBookGetKey(LD.EFGuestBookGetKey.Req req, LD.EFGuestBookGetKey.Ack ack)
+		{
+			strGuestBookKey = Guid.NewGuid().ToString("N");
+			ack.authKey = strGuestBookKey;
+		}
+
+		public void EFGuestBookWrite(LD.EFGuestBookWrite.Req req, LD.EFGuestBookWrite.Ack ack)
+		{
+			if (req.authKey != strGuestBookKey)
+				throw new Refused("__expired_session");
+			List<LD.GuestBook> lstBooks = GuestBooks(req.charGrp);
+			long lSeqNo = lstBooks.Count == 0 ? 1 : lstBooks.Max(kBook => kBook.seqNo) + 1;
+			lstBooks.Add(new LD.GuestBook { seqNo = lSeqNo, uid = Account.uid, nick = req.nick, level = req.level, context = req.context, date = DateTime.Now });
+		}
+
+		// The newest entries first; seqNo 0 is the first page, else the entries older than seqNo.
+		public void EFGuestBookList(LD.EFGuestBookList.Req req, LD.EFGuestBookList.Ack ack)
+		{
+			ack.books = GuestBooks(req.charGrp).Where(kBook => req.seqNo == 0 || kBook.seqNo < req.seqNo).OrderByDescending(kBook => kBook.seqNo).Take(req.count).ToList();
+		}
+
+		// The best entries: recommended more than BBS_BEST_LIKE times (as the board marks them), most recommended first.
+		public void EFGuestBookBestList(LD.EFGuestBookBestList.Req req, LD.EFGuestBookBestList.Ack ack)
+		{
+			int iBestLike = (int)Rows("FixC", "Parameter", "BBS_BEST_LIKE").First()[1];
+			ack.best = GuestBooks(req.charGrp).Where(kBook => kBook.recommend > iBestLike).OrderByDescending(kBook => kBook.recommend).ToList();
+		}
+
+		public void EFGuestBookRecommend(LD.EFGuestBookRecommend.Req req, LD.EFGuestBookRecommend.Ack ack)
+		{
+			LD.GuestBook kBook = GuestBooks(req.charGrp).First(kEntry => kEntry.seqNo == req.seqNo);
+			ack.recommend = ++kBook.recommend;
+		}
+
+		// Only the writer's own entry is deleted.
+		public void EFGuestBookDel(LD.EFGuestBookDel.Req req, LD.EFGuestBookDel.Ack ack)
+		{
+			GuestBooks(req.charGrp).RemoveAll(kBook => kBook.seqNo == req.seqNo && kBook.uid == Account.uid);
+			ack.seqNo = req.seqNo;
+		}
+
+		List<LD.GuestBook> GuestBooks(int iCharGrp)
+		{
+			List<LD.GuestBook> lstBooks;
+			if (!kData.guestBooks.TryGetValue(iCharGrp.ToString(), out lstBooks))
+				kData.guestBooks[iCharGrp.ToString()] = lstBooks = new List<LD.GuestBook>();
+			return lstBooks;
 		}
 		#endregion
 
@@ -1401,6 +1532,39 @@ namespace GameServer
 				ack.stars = kFloor.stars;
 				ack.charge = kFloor.charge;
 				ack.clearIdx = ack.success == 1 ? lStageIdx : kTower.clearIdx;
+			}
+		}
+		#endregion
+
+		#region 쿠폰 (coupons, issue 26)
+		// A coupon not used yet pays its reward row once; any other code is refused as unknown.
+		public void EFUseCoupon(LD.EFUseCoupon.Req req, LD.EFUseCoupon.Ack ack)
+		{
+			long lRewardID;
+			if (!kData.coupons.TryGetValue(req.code, out lRewardID))
+				throw new Refused("UNKNOWN_COUPON");
+			kData.coupons.Remove(req.code);
+			PayReward(lRewardID, ack.rewards);
+		}
+		#endregion
+
+		#region 랭킹 (rankings, issue 26)
+		// The PVP ranking: this account and the players the server keeps, by points, as "uid,ranking,nick,level,icon,bg,
+		// points,clan name,clan gid,emblem" rows; the other rankings have no scores kept here and list no one.
+		public void EFTopRankerList(LD.EFTopRankerList.Req req, LD.EFTopRankerList.Ack ack)
+		{
+			ack.rankType = req.rankType;
+			ack.subKey = req.subKey;
+			ack._list = new List<string>();
+			if (req.rankType != (int)LD.EFTopRankerList.RankType.ePVP_SINGLE_MODE)
+				return;
+			List<LD.EFMultiPvPBattleList.Ack.Member> lstRanked = new List<LD.EFMultiPvPBattleList.Ack.Member>(kData.others);
+			lstRanked.Add(new LD.EFMultiPvPBattleList.Ack.Member { uid = Account.uid, nick = Account.nick, level = Account.level, points = Account.pvp.points, delegatee = Account.delegatee });
+			lstRanked.Sort((a, b) => b.points.CompareTo(a.points));
+			for (int i = 0; i < lstRanked.Count; ++i)
+			{
+				LD.EFMultiPvPBattleList.Ack.Member k = lstRanked[i];
+				ack._list.Add(string.Join(",", new object[] { k.uid, i + 1, k.nick, k.level, k.delegatee.idx, k.delegatee.bg, k.points, k.clan.name, k.clan.gid, k.clan.emblemIdx }));
 			}
 		}
 		#endregion
