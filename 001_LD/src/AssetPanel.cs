@@ -41,6 +41,14 @@ public class AssetPanel : BasePanel
 		SelectBack();
 	}
 
+	/// <summary>
+	/// The option button of the top bar opens the options.
+	/// </summary>
+	public void SelectOption()
+	{
+		Singleton<GameManager>.instance.UIManager.ShowPanel(UI_PANEL.OPTION_PANEL);
+	}
+
 	public void SetTitle(string strTitle)
 	{
 		if (TitleLabel != null)

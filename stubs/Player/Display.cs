@@ -1,5 +1,6 @@
 // The start: what the screen holds, in text (nothing is drawn): the open panels (active BasePanel objects), the texts of
-// their labels, their buttons and input fields. Also finds an object by name or path for the typed commands.
+// their labels, their buttons (a toggle that is on: "(on)") and input fields. Also finds an object by name or path for the
+// typed commands.
 using System.Collections.Generic;
 using System.Text;
 using UnityEngine;
@@ -53,7 +54,7 @@ namespace Player
 					UIInput input = go.GetComponent<UIInput>();
 					if (input != null) ltInputs.Add(Name(go) + "=\"" + input.value + "\"");
 					else if (go.GetComponent<UIButton>() != null || go.GetComponent<UIEventListener>() != null || go.GetComponent<UIEventTrigger>() != null)
-						ltButtons.Add(Name(go) + (go.collider != null && !go.collider.enabled ? "(off)" : ""));
+						ltButtons.Add(Name(go) + (go.collider != null && !go.collider.enabled ? "(off)" : "") + (go.GetComponent<UIToggle>() != null && go.GetComponent<UIToggle>().value ? "(on)" : ""));
 				}
 				if (ltLabels.Count > 0) sb.Append("\n    labels: ").Append(string.Join(" ", ltLabels.ToArray()));
 				if (ltInputs.Count > 0) sb.Append("\n    inputs: ").Append(string.Join(" ", ltInputs.ToArray()));

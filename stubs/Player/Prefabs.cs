@@ -9,7 +9,7 @@
 //                         prefab), "/A/B" (the object at that path in the prefab, or its component of the field's type);
 //                         for arrays and lists a comma-separated list (values or references), an empty entry is null; an entry of a
 //                         [Serializable] object is "field:value ..." (space-separated); no value: null.
-//                         "A.B" names field B on the object that reference field A holds ("/A/B" paths stay the prefab's).
+//                         "A.B" names field B on the object that reference field A (or path "/A") holds.
 // Values are set once on the loaded prefab; each instance copies them.
 using System;
 using System.Collections;
@@ -34,7 +34,7 @@ namespace Player
 				string strName = iOp < 0 ? strSpec : strSpec.Substring(0, iOp), strValue = iOp < 0 ? "" : strSpec.Substring(iOp + 1);
 				int iColon = strName.IndexOf(':');
 				if (iColon > 0) { Wire(go, Target(go, strName.Substring(0, iColon)), strName.Substring(iColon + 1), strValue); continue; }
-				if (strName.Length == 0 || strName.StartsWith("/")) { AddComponents(Path(go, strName), strValue); continue; }
+				if (strName.Length == 0 || strName.StartsWith("/") && strName.IndexOf('.') < 0) { AddComponents(Path(go, strName), strValue); continue; }
 				GameObject holder = go;
 				for (int iDot; (iDot = strName.IndexOf('.')) > 0; strName = strName.Substring(iDot + 1)) holder = Target(holder, strName.Substring(0, iDot));
 				foreach (MonoBehaviour c in holder.GetComponents<MonoBehaviour>())
