@@ -39,7 +39,7 @@ namespace Player
 				for (int iDot; (iDot = strName.IndexOf('.')) > 0; strName = strName.Substring(iDot + 1)) holder = Target(holder, strName.Substring(0, iDot));
 				foreach (MonoBehaviour c in holder.GetComponents<MonoBehaviour>())
 				{
-					FieldInfo f = c.GetType().GetField(strName, BindingFlags.Instance | BindingFlags.Public);
+					FieldInfo f = c.GetType().GetField(strName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);	// [SerializeField] ones too (a label's mText)
 					if (f == null) continue;
 					Type et = f.FieldType.IsArray ? f.FieldType.GetElementType() : f.FieldType.IsGenericType ? f.FieldType.GetGenericArguments()[0] : null;
 					if (strSpec[iOp] == '+') AddComponents(Obj(f.GetValue(c)), strValue);
