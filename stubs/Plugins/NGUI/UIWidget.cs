@@ -174,7 +174,7 @@ public class UIWidget : UIRect
 
 public class UILabel : UIWidget
 {
-	string mText = "";
+	[SerializeField] string mText = "";
 	public Font trueTypeFont;
 	public bool supportEncoding = true;
 	public bool applyGradient = false;
