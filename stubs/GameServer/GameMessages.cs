@@ -529,6 +529,37 @@ namespace GameServer
 		}
 		#endregion
 
+		#region 계정 레벨, 푸시 (issue 28)
+		// The account goes up a level for each Account_Level row whose accumulated exp (AccEXP) it has reached, and is
+		// paid that level's RewardID; bFlag 1 when it rose.
+		public void EFAccountLvlCheck(LD.EFAccountLvlCheck.Req req, LD.EFAccountLvlCheck.Ack ack)
+		{
+			for (bool bUp = true; bUp;)
+			{
+				bUp = false;
+				foreach (JsonData kRow in Rows("Account_Level", "Level", Account.level + 1))
+				{
+					if (Account.exp < (int)kRow[Column("Account_Level", "AccEXP")])
+						continue;
+					Account.level++;
+					PayReward((int)kRow[Column("Account_Level", "RewardID")], ack.rewards);
+					bUp = true;
+					ack.bFlag = 1;
+				}
+			}
+			ack.level = Account.level;
+			ack.exp = Account.exp;
+		}
+
+		// Which pushes the account takes (category 1: on), kept per account.
+		readonly Dictionary<AccountData, LD.EFPushRecvSet.Req> dicPush = new Dictionary<AccountData, LD.EFPushRecvSet.Req>();
+
+		public void EFPushRecvSet(LD.EFPushRecvSet.Req req, LD.EFPushRecvSet.Ack ack)
+		{
+			dicPush[kData] = req;
+		}
+		#endregion
+
 		#region 상점 목록, 뽑기, 기금 (issue 27)
 		// The goods of a shop category: the table's Goods rows of that category, each by its Index (the idx EFShopBuyGoods buys).
 		public void EFShopGetGoods(LD.EFShopGetGoods.Req req, LD.EFShopGetGoods.Ack ack)

@@ -1,6 +1,7 @@
 // Plain stand-in of the game server: a small HTTP/1.1 server on 127.0.0.1 over TcpListener. POST /<message name>
 // goes to the game messages (always answered with 200), GET of a file name the CDN folder holds serves that file
-// (whatever folders lead to it), and a WebSocket upgrade goes to the chat.
+// (whatever folders lead to it), GET .../branch/getzone answers the platform's zone lookup with this server's
+// addresses and .../urgent-notice/info with no notice, and a WebSocket upgrade goes to the chat.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -95,6 +96,23 @@ namespace GameServer
 						bool bEncrypt = dicHeaders.TryGetValue("Content-Type", out strContentType) && strContentType.StartsWith("mode=3");
 						string strReply = kMessages.Handle(strPath.Trim('/'), Encoding.UTF8.GetString(aBody), bEncrypt);
 						Reply(kStream, "200 OK", "application/json; charset=utf-8", Encoding.UTF8.GetBytes(strReply));
+						return;
+					}
+
+					// The platform's branch server (issue 28): the zone lookup names this server for every address.
+					if (strPath.EndsWith("/branch/getzone"))
+					{
+						string strHere = "http://127.0.0.1:" + Port;
+						Reply(kStream, "200 OK", "application/json; charset=utf-8", Encoding.UTF8.GetBytes("{\"sys\":\"" + strHere + "\",\"bill\":\"" + strHere
+							+ "\",\"account\":\"" + strHere + "\",\"content\":\"" + strHere + "\",\"push\":\"" + strHere + "\",\"game_server\":\"" + strHere
+							+ "\",\"game_cdn\":\"127.0.0.1:" + Port + "\"}"));
+						return;
+					}
+
+					// Its urgent notice: none (the code -700 the game takes for "no notice").
+					if (strPath.EndsWith("/urgent-notice/info"))
+					{
+						Reply(kStream, "200 OK", "application/json; charset=utf-8", Encoding.UTF8.GetBytes("{\"status\":\"0\",\"error\":{\"errorCode\":\"-700\"}}"));
 						return;
 					}
 

@@ -43,6 +43,8 @@ namespace Player
 
 			NetworkMessenger.LocalServerAddress = Setting("server", "127.0.0.1");
 			NetworkMessenger.LocalServerPort = Setting("port", "8030");
+			// The platform SDK's branch (zone lookup) server: this machine unless set.
+			Welmeza.DradevoManager.BranchServer = Setting("branch", NetworkMessenger.LocalServerAddress + ":" + NetworkMessenger.LocalServerPort);
 
 			Resources.Folder = Path.GetFullPath(Setting("resources", "001_LD/src/Resources"));
 			string strMap = Setting("resource_map", "001_LD/data/resource_map.txt");

@@ -1,5 +1,5 @@
 // Stands in for the publisher's native platform SDK (outside code), the parts that name no game type:
-// errors, auth types, the native callback object, the signed-in user (none: no one signs in here),
+// errors, auth types, the native callback object, the signed-in user (a local guest, or none),
 // in-app items and the Android bridge base. Native calls do not reach any device here.
 using System.Collections.Generic;
 using SimpleJSON;
@@ -42,7 +42,7 @@ public class DradevoUser
 	static readonly DradevoUser kInstance = new DradevoUser();
 	public static DradevoUser Instance { get { return kInstance; } }
 
-	public Welmeza.LocalUser LocalUser { get; private set; }
+	public Welmeza.LocalUser LocalUser { get; set; }	// set by the sign-in stand-in
 	public List<string> Services { get; private set; }
 
 	DradevoUser()

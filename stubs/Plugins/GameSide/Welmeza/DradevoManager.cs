@@ -1,6 +1,6 @@
 // Stands in for the publisher's native platform SDK manager (outside code). It names the game's own SDK enums
-// (LanguageType, Market, LogLevel, DradevoProfileViewType), so it is built with the game. No one signs in here:
-// the session answers closed, tokens are empty, screens only log.
+// (LanguageType, Market, LogLevel, DradevoProfileViewType), so it is built with the game. Only a plain local guest
+// session opens (DradevoSessionRequest), tokens are empty, screens only log; the zone lookup goes to this machine.
 using System.Collections.Generic;
 using FenriDor;
 using UnityEngine;
@@ -12,7 +12,7 @@ namespace Welmeza
 		bool bAllowedEULA = false;
 		List<string> ltPromotionItems = new List<string>();
 
-		public bool IsOpened() { return false; }
+		public bool IsOpened() { return DradevoUser.Instance.LocalUser != null; }
 		public bool HasAccount() { return false; }
 		public bool IsAlreadyLogin() { return false; }
 		public bool IsAllowedEULA() { return bAllowedEULA; }
@@ -56,10 +56,27 @@ namespace Welmeza
 
 		public static string GetDeviceId() { return SystemInfo.deviceUniqueIdentifier; }
 
+		// The zone lookup goes to BranchServer (host:port, the start's setting "branch": this machine) in place of the
+		// branch host the game names; the path is the game's.
+		public static string BranchServer = "127.0.0.1:8030";
+
 		public static void GetGlobalServerInfo(string url, LDAction<bool, string> callback)
 		{
-			Debug.Log("[Dradevo] GetGlobalServerInfo " + url + ": no platform server here");
-			callback(false, string.Empty);
+			string strLocal = "http://" + BranchServer + new System.Uri(url).PathAndQuery;
+			Debug.Log("[Dradevo] GetGlobalServerInfo " + url + " at " + strLocal);
+			string strReply;
+			try
+			{
+				using (System.Net.WebClient kClient = new System.Net.WebClient())
+					strReply = kClient.DownloadString(strLocal);
+			}
+			catch (System.Net.WebException e)
+			{
+				Debug.Log("[Dradevo] GetGlobalServerInfo: " + e.Message);
+				callback(false, string.Empty);
+				return;
+			}
+			callback(true, strReply);
 		}
 	}
 }
