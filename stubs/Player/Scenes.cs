@@ -56,6 +56,14 @@ namespace Player
 			kGame.teamController = (TeamController)go.AddComponent(tTeam);
 			kGame.teamController.TeamNumber = 1;
 			kGame.CameraController = kCamera;
+			if (kGame is IntroGameNew)
+			{
+				// The prologue's closing movie (the movie stand-in ends as soon as it plays).
+				GameObject movie = Child(go, "IntroMoviePlayer");
+				movie.AddComponent<MobileMoviePlayer>();
+				movie.SetActive(false);
+				((IntroGameNew)kGame).introMoviePlayer = movie;
+			}
 			GameObject start = new GameObject("StartLink");
 			foreach (RowDataContainer.StartLink.DataSegment kStart in TableManager.GetStartLinkInfos(kLast.StageData.Stage_Resource)) Child(start, kStart.StartLink);
 			kGame.StartLink = start.transform;
