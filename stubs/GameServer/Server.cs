@@ -1,7 +1,7 @@
 // Plain stand-in of the game server: a small HTTP/1.1 server on 127.0.0.1 over TcpListener. POST /<message name>
 // goes to the game messages (always answered with 200), GET of a file name the CDN folder holds serves that file
 // (whatever folders lead to it), GET .../branch/getzone answers the platform's zone lookup with this server's
-// addresses and .../urgent-notice/info with no notice, and a WebSocket upgrade goes to the chat.
+// addresses, .../urgent-notice/info and .../image-notice/list with no notice, and a WebSocket upgrade goes to the chat.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -106,6 +106,13 @@ namespace GameServer
 						Reply(kStream, "200 OK", "application/json; charset=utf-8", Encoding.UTF8.GetBytes("{\"sys\":\"" + strHere + "\",\"bill\":\"" + strHere
 							+ "\",\"account\":\"" + strHere + "\",\"content\":\"" + strHere + "\",\"push\":\"" + strHere + "\",\"game_server\":\"" + strHere
 							+ "\",\"game_cdn\":\"127.0.0.1:" + Port + "\"}"));
+						return;
+					}
+
+					// Its image notices: none.
+					if (strPath.EndsWith("/image-notice/list"))
+					{
+						Reply(kStream, "200 OK", "application/json; charset=utf-8", Encoding.UTF8.GetBytes("{\"result\":\"0\"}"));
 						return;
 					}
 
