@@ -9,8 +9,8 @@
 //                         prefab), "/A/B" (the object at that path in the prefab, or its component of the field's type);
 //                         for arrays and lists a comma-separated list, an empty entry is null; an entry of a
 //                         [Serializable] object is "field:value ..." (space-separated), of a plain type its value; no
-//                         value: null.
-//                         "A.B" names field B on the object that reference field A (or path "/A") holds.
+//                         value: null. "A.B" names field B on the object that reference field A (or path "/A") holds;
+//                         "/A/B" values stay paths in the prefab.
 // Values are set once on the loaded prefab; each instance copies them.
 using System;
 using System.Collections;
@@ -141,7 +141,8 @@ namespace Player
 			if (s.Length == 0) return null;
 			GameObject go = s.StartsWith("@") ? (GameObject)Resources.Load(s.Substring(1)) : Path(root, s);
 			if (t == typeof(GameObject)) return go;
-			return go.GetComponent(t) ?? go.AddComponent(t);
+			if (go.GetComponent(t) == null) AddComponents(go, t.Name);
+			return go.GetComponent(t);
 		}
 
 		static GameObject Path(GameObject root, string strPath)
