@@ -701,6 +701,51 @@ namespace GameServer
 			ack.relic.Add(new LD.Asset { currency = 26, remain = (int)Held(26) });
 		}
 
+		LD.EFFriendBossList.Boss kBoss;
+
+		// A ruins fight: the entry goods (free the first time, FRIEND_BOSS_ENTER on a retry) spent and the account joins
+		// the boss; the boss is the stage's last LinkInfo monster, with the health it has left.
+		public void EFFriendBossStart(LD.EFFriendBossStart.Req req, LD.EFFriendBossStart.Ack ack)
+		{
+			kBoss = kData.friendBosses.Find(kFound => kFound.owner.uid == req.uid && kFound.ttl > DateTime.Now);
+			List<JsonData> kCosts = new List<JsonData>(Rows("Goods", "Category", req.retry == 1 ? GOODS_CATEGORY.FRIEND_BOSS_ENTER : GOODS_CATEGORY.FRIEND_BOSS_ENTER_FREE));
+			kCosts.ForEach(kGoods => Need((int)kGoods[Column("Goods", "Currency")], (int)kGoods[Column("Goods", "Price_Max")]));
+			ack.cost = new List<LD.Asset>();
+			kCosts.ForEach(kGoods => ack.cost.Add(Spend((int)kGoods[Column("Goods", "Currency")], (int)kGoods[Column("Goods", "Price_Max")])));
+			GameStart(req, ack);
+			string strUid = Account.uid.ToString();
+			if (!kBoss.joins.ContainsKey(strUid))
+				kBoss.joins[strUid] = new LD.EFFriendBossList.Join { uid = Account.uid, nick = Account.nick, level = Account.level, delegatee = Account.delegatee };
+			ack.join = kBoss.joins[strUid];
+			ack.join.num++;
+			string[] arrBoss = ack._monsters[ack._monsters.Count - 1].Split(',');
+			ack.boss = new LD.EFFriendBossStart.Ack.Boss { idx = long.Parse(arrBoss[0]), gid = int.Parse(arrBoss[1]), health = kBoss.health };
+		}
+
+		// The fight's end: the boss loses the damage dealt and the account's best damage on it rises; a better reward tier
+		// reached (RankReward of class FRIEND_BOSS for the ruins stage, Min..Max of the damage) pays its reward row.
+		public void EFFriendBossEnd(LD.EFFriendBossEnd.Req req, LD.EFFriendBossEnd.Ack ack)
+		{
+			LD.EFFriendBossList.Join kJoin = kBoss.joins[Account.uid.ToString()];
+			long lTier = FriendBossTier(kJoin.max);
+			kBoss.health = Math.Max(0, kBoss.health - req.damage);
+			kJoin.max = Math.Max(kJoin.max, req.damage);
+			if (FriendBossTier(kJoin.max) != lTier)
+				PayReward(FriendBossTier(kJoin.max), ack.rewards);
+			ack.boss = kBoss;
+			ack.energy = Account.energy;
+		}
+
+		long FriendBossTier(long lDamage)
+		{
+			foreach (JsonData kRow in Rows("RankReward", "RewardClass", REWARD_CLASS.FRIEND_BOSS))
+			{
+				if (kRow[Column("RankReward", "RankTypeValue")].ToString() == kBoss.idx.ToString() && (int)kRow[Column("RankReward", "Min")] <= lDamage && lDamage <= (int)kRow[Column("RankReward", "Max")])
+					return (int)kRow[Column("RankReward", "RewardID")];
+			}
+			return 0;
+		}
+
 		double FixC(string strParameter)
 		{
 			foreach (JsonData kRow in Rows("FixC", "Parameter", strParameter))

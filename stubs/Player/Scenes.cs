@@ -63,7 +63,7 @@ namespace Player
 			kGame.LinkList = new System.Collections.Generic.List<LinkGroup>();
 			foreach (RowDataContainer.LinkInfo.DataSegment kInfo in TableManager.GetLinkInfosByStageID(kLast.StageData.StageID))
 			{
-				if (GameObject.Find(kInfo.LinkPosition) != null) continue;
+				if (kGame.LinkList.Exists(kLink => kLink.name == kInfo.LinkPosition)) continue;
 				GameObject link = new GameObject(kInfo.LinkPosition);
 				link.transform.position = new Vector3(0f, 0f, 12f * (kGame.LinkList.Count + 1));
 				link.AddComponent<BoxCollider>().size = new Vector3(10f, 2f, 8f);
