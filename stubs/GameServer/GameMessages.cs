@@ -6,8 +6,10 @@
 // "not_handled" (the game shows it as a server error) and is logged. Billing (EFIAP*) is never granted.
 // Helpers for handlers (region 재화): Held, Need, Spend, Gain, PayReward, and Refused to refuse with a code.
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using LitJson;
 
@@ -26,6 +28,10 @@ namespace GameServer
 			public LD.EFFriendsList.Ack friends = new LD.EFFriendsList.Ack();
 			public List<LD.EFMailBoxList.Ack.Inbox> mails = new List<LD.EFMailBoxList.Ack.Inbox>();
 			public List<LD.EFGetRecommendFriend.Ack.Data> users = new List<LD.EFGetRecommendFriend.Ack.Data>();
+			public List<LD.Clan> clans = new List<LD.Clan>();			// the seed file's guilds to find and join
+			public Dictionary<string, LD.UserSummary> players = new Dictionary<string, LD.UserSummary>();	// friends, visits, mail: the other accounts by uid
+			public Dictionary<string, List<LD.GuestBook>> guestBooks = new Dictionary<string, List<LD.GuestBook>>();	// support boards by charGrp
+			public Dictionary<string, long> coupons = new Dictionary<string, long>();	// coupon codes not used yet: their Table_Reward RewardID
 			public List<LD.EFFriendBossList.Boss> friendBosses = new List<LD.EFFriendBossList.Boss>();	// bosses friends found
 			public List<LD.EFMultiPvPBattleList.Ack.Member> others = new List<LD.EFMultiPvPBattleList.Ack.Member>();	// PVP players, their teams "1".."3"
 			public List<LD.EFPvPHistory.Result> pvpHistory = new List<LD.EFPvPHistory.Result>();
@@ -45,8 +51,10 @@ namespace GameServer
 		AccountData kData;				// the account of the last EFUserLogin (the seed account until then)
 		readonly Dictionary<string, AccountData> dicAccounts = new Dictionary<string, AccountData>();	// by the ID typed at login
 		readonly int iVersion;
+		readonly JsonData kEvents;			// the CDN's event.json: each event's rewards by tag
 		readonly JsonData kGameData;		// every sheet of data/tables/Table_*.json by its name, e.g. StageInfo, Goods, Reward
 		string strSessionKey = string.Empty;
+		string strGuestBookKey = string.Empty;
 		long lGameKey = 0;
 		long lStageIdx = 0;
 		int iGid = 0;
@@ -58,6 +66,8 @@ namespace GameServer
 			this.iVersion = iVersion;
 			kData = NJson.Decode<AccountData>(File.ReadAllText(Path.Combine(strDataDir, "server/account.json")));
 			dicAccounts["guest01"] = kData;
+			kEvents = JsonMapper.ToObject(File.ReadAllText(Path.Combine(strDataDir, "tables/event.json")));
+			ltClans = kData.clans;
 			kGameData = new JsonData();
 			foreach (string strFile in Directory.GetFiles(Path.Combine(strDataDir, "tables"), "Table_*.json"))
 			{
@@ -242,9 +252,11 @@ namespace GameServer
 			ack.value = req.value;
 		}
 
-		// The rewarded quest becomes the last one and the next index starts at step 0.
+		// The rewarded quest becomes the last one and the next index starts at step 0; its Quest row's Reward is paid.
 		public void EFQuestReward(LD.EFQuestReward.Req req, LD.EFQuestReward.Ack ack)
 		{
+			foreach (JsonData kQuest in Rows("Quest", "Index", req.idx))
+				PayReward(Cell(kQuest, "Quest", "Reward"), ack.reward);
 			Account.lastQuestIdx = req.idx;
 			Account.quest = new LD.Account.Quest();
 			Account.quest.idx = req.idx + 1;
@@ -252,28 +264,46 @@ namespace GameServer
 			ack.quest = Account.quest;
 		}
 
+		// Each skill rises to the level asked for the Upgrade_Point (gold) of every Skills_Upgrade level it passes.
 		public void EFCharacterSkillUp(LD.EFCharacterSkillUp.Req req, LD.EFCharacterSkillUp.Ack ack)
 		{
-			LD.Character kCharacter;
-			if (kData.characters.TryGetValue(req.charGrp.ToString(), out kCharacter))
+			LD.Character kCharacter = kData.characters[req.charGrp.ToString()];
+			long lCost = 0;
+			foreach (LD.EFCharacterSkillUp.skill kSkill in req.skills)
 			{
-				foreach (LD.EFCharacterSkillUp.skill kSkill in req.skills)
-				{
-					Dictionary<string, LD.Character.Skill> dicSkills = kSkill.type == LD.Protocol.Enum.CharSkillTypeInt.Aura ? kCharacter.passive : kCharacter.active;
-					LD.Character.Skill kLevel = new LD.Character.Skill();
-					kLevel.level = kSkill.level;
-					dicSkills[kSkill.idx.ToString()] = kLevel;
-				}
+				LD.Character.Skill kLevel;
+				int iFrom = Skills(kCharacter, kSkill.type).TryGetValue(kSkill.idx.ToString(), out kLevel) ? kLevel.level : 0;
+				for (int iLevel = iFrom + 1; iLevel <= kSkill.level; ++iLevel)
+					lCost += Sum("Skills_Upgrade", "Skills_Level", iLevel, "Upgrade_Point");
 			}
+			ack.assets = Spend(CURRENCY_TYPE.GOLD, lCost);
+			foreach (LD.EFCharacterSkillUp.skill kSkill in req.skills)
+				Skills(kCharacter, kSkill.type)[kSkill.idx.ToString()] = new LD.Character.Skill { level = kSkill.level };
 			ack.charGrp = req.charGrp;
 			ack.skills = req.skills;
 		}
 
-		// Evolution (and a summon from grade 0) raises the grade by one; a character not owned yet is added.
+		static Dictionary<string, LD.Character.Skill> Skills(LD.Character kCharacter, int iType)
+		{
+			return iType == LD.Protocol.Enum.CharSkillTypeInt.Aura ? kCharacter.passive : kCharacter.active;
+		}
+
+		// Evolution (and a summon from grade 0) raises the grade by one for the SoulStone row's Count (Value1 the
+		// charGrp, Value2 the new grade) of soul stones and Evolution_Grade's NeedGold; a character not owned yet is added.
 		public void EFCharacterEvol(LD.EFCharacterEvol.Req req, LD.EFCharacterEvol.Ack ack)
 		{
 			LD.Character kCharacter;
-			if (!kData.characters.TryGetValue(req.charGrp.ToString(), out kCharacter))
+			kData.characters.TryGetValue(req.charGrp.ToString(), out kCharacter);
+			int iGrade = kCharacter == null ? 1 : kCharacter.grade + 1;
+			long lStones = 0;
+			foreach (JsonData kRow in Rows("SoulStone", "Value1", req.charGrp))
+				lStones += Cell(kRow, "SoulStone", "Value2") == iGrade ? Cell(kRow, "SoulStone", "Count") : 0;
+			long lGold = Sum("Evolution_Grade", "Evolution_Grade", iGrade, "NeedGold");
+			Need(CURRENCY_TYPE.SOUL_STONE, lStones, req.charGrp);
+			Need(CURRENCY_TYPE.GOLD, lGold);
+			Spend(CURRENCY_TYPE.SOUL_STONE, lStones, req.charGrp);
+			ack.asset = Spend(CURRENCY_TYPE.GOLD, lGold);
+			if (kCharacter == null)
 			{
 				kCharacter = new LD.Character();
 				kCharacter.charGrp = req.charGrp;
@@ -285,14 +315,19 @@ namespace GameServer
 			ack.character = kCharacter;
 		}
 
+		// Each part rises to the level asked for the GoldPrice of every Upgrade step it passes.
 		public void EFItemEnchant(LD.EFItemEnchant.Req req, LD.EFItemEnchant.Ack ack)
 		{
-			LD.Character kCharacter;
-			if (kData.characters.TryGetValue(req.charGrp.ToString(), out kCharacter))
+			LD.Character kCharacter = kData.characters[req.charGrp.ToString()];
+			long lCost = 0;
+			foreach (LD.EFItemEnchant.item kItem in req.items)
 			{
-				foreach (LD.EFItemEnchant.item kItem in req.items)
-					Equip(kCharacter, kItem.parts).level = kItem.level;
+				for (int iStep = Equip(kCharacter, kItem.parts).level + 1; iStep <= kItem.level; ++iStep)
+					lCost += Sum("Upgrade", "UpgradeStep", iStep, "GoldPrice");
 			}
+			ack.asset = Spend(CURRENCY_TYPE.GOLD, lCost);
+			foreach (LD.EFItemEnchant.item kItem in req.items)
+				Equip(kCharacter, kItem.parts).level = kItem.level;
 			ack.charGrp = req.charGrp;
 			ack.items = req.items;
 		}
@@ -325,24 +360,142 @@ namespace GameServer
 			LD.Character.Equip kEquip;
 			if (!kCharacter.items.TryGetValue(iParts.ToString(), out kEquip))
 			{
-				kEquip = new LD.Character.Equip { grade = 1, level = 1 };
+				kEquip = new LD.Character.Equip { grade = 1, level = 1, jewel = new LD.Jewel() };
 				kCharacter.items[iParts.ToString()] = kEquip;
 			}
 			return kEquip;
 		}
 		#endregion
 
+		#region 영웅, 장비, 제작 (issue 23)
+		// The account's slots of a kind grow by the first Goods row of its expansion category (spirits 55, jewels
+		// JEWEL_INVENTORY_ADD): its Price_Max of Currency is paid and Count_Max slots added.
+		public void EFInventoryAdd(LD.EFInventoryAdd.Req req, LD.EFInventoryAdd.Ack ack)
+		{
+			foreach (JsonData kGoods in Rows("Goods", "Category", req.type == INVEN_ADD_TYPE.SPIRIT ? 55 : GOODS_CATEGORY.JEWEL_INVENTORY_ADD))
+			{
+				ack.asset = Spend((int)kGoods[Column("Goods", "Currency")], (int)kGoods[Column("Goods", "Price_Max")]);
+				int iCount = (int)kGoods[Column("Goods", "Count_Max")];
+				ack.size = req.type == INVEN_ADD_TYPE.SPIRIT ? Account.limit.spirit += iCount : Account.limit.jewel += iCount;
+				return;
+			}
+			throw new Refused("server_error");
+		}
+
+		// Soul stones of other heroes go into the target: each NeedTransCount of the target's Char_List row taken from a
+		// hero gives it TransValue.
+		public void EFCharacterSoulEx(LD.EFCharacterSoulEx.Req req, LD.EFCharacterSoulEx.Ack ack)
+		{
+			JsonData kRow = Single(Rows("Char_List", "Evolution_Group_Index", req.charGrpTo));
+			int iNeed = (int)kRow[Column("Char_List", "NeedTransCount")], iGain = 0;
+			if ((int)kRow[Column("Char_List", "Transable")] == 0 || iNeed <= 0)
+				throw new Refused("Absorb_Cant");
+			foreach (LD.EFCharacterSoulEx.SoulItem kFrom in req.charGrpFrom)
+			{
+				ack.charGrpFrom.Add(Spend(CURRENCY_TYPE.SOUL_STONE, kFrom.count, kFrom.charGrp));
+				iGain += kFrom.count / iNeed * (int)kRow[Column("Char_List", "TransValue")];
+			}
+			ack.charGrpTo = Gain(CURRENCY_TYPE.SOUL_STONE, iGain, req.charGrpTo);
+		}
+
+		// A part evolves one grade: the Material of its Equipment_Improvement row (the hero's Attribute and Position, the
+		// part, its grade) is used up.
+		public void EFItemEvol(LD.EFItemEvol.Req req, LD.EFItemEvol.Ack ack)
+		{
+			LD.Character kCharacter = kData.characters[req.charGrp.ToString()];
+			LD.Character.Equip kEquip = Equip(kCharacter, req.parts);
+			ack.materials = SpendItems(Single(Improvement(req.charGrp, req.parts, kEquip.grade)), "Equipment_Improvement");
+			ack.charGrp = req.charGrp;
+			ack.parts = req.parts;
+			ack.grade = ++kEquip.grade;
+		}
+
+		// The hero's equipment advance rises one step once every part has reached the grade after it.
+		public void EFItemAdvance(LD.EFItemAdvance.Req req, LD.EFItemAdvance.Ack ack)
+		{
+			LD.Character kCharacter = kData.characters[req.charGrp.ToString()];
+			foreach (JsonData kParts in Rows("Char_BasicParts", "Value2", req.charGrp))
+				if (Equip(kCharacter, (int)kParts[Column("Char_BasicParts", "PartsCategory")]).grade <= kCharacter.itemAdvance)
+					throw new Refused("Item_Need_Craft");
+			ack.charGrp = req.charGrp;
+			ack.itemAdvance = ++kCharacter.itemAdvance;
+		}
+
+		// count of an item made from its Materials_Improvement row: its Gold and each Material, count times.
+		public void EFItemMake(LD.EFItemMake.Req req, LD.EFItemMake.Ack ack)
+		{
+			JsonData kRow = Single(Rows("Materials_Improvement", "ItemID", req.itemId));
+			Need(CURRENCY_TYPE.GOLD, (int)kRow[Column("Materials_Improvement", "Gold")] * req.count);
+			ack.costs = SpendItems(kRow, "Materials_Improvement", req.count);
+			ack.asset = Spend(CURRENCY_TYPE.GOLD, (int)kRow[Column("Materials_Improvement", "Gold")] * req.count);
+			LD.Asset kGain = Gain(CURRENCY_TYPE.ITEM, req.count, req.itemId);
+			ack.gain = new LD.GameReward.CItem { idx = (int)req.itemId, gain = req.count, count = kGain.remain };
+		}
+
+		// The Equipment_Improvement rows of the hero's Attribute and Position (its Char_List row) for a part and grade.
+		IEnumerable<JsonData> Improvement(int iCharGrp, int iParts, int iGrade)
+		{
+			JsonData kChar = Single(Rows("Char_List", "Evolution_Group_Index", iCharGrp));
+			foreach (JsonData kRow in Rows("Equipment_Improvement", "Attribute", (int)kChar[Column("Char_List", "Attribute")]))
+				if ((int)kRow[Column(strImprovement, "Position")] == (int)kChar[Column("Char_List", "Position")] && (int)kRow[Column(strImprovement, "Parts")] == iParts && (int)kRow[Column(strImprovement, "Grade")] == iGrade)
+					yield return kRow;
+		}
+
+		const string strImprovement = "Equipment_Improvement";
+
+		// Uses up the row's Material (item ID: count), refusing when one is short; what is left of each, as acks send it.
+		List<LD.GameReward.CItem> SpendItems(JsonData kRow, string strSheet, int iTimes = 1)
+		{
+			JsonData kMaterial = kRow[Column(strSheet, "Material")];
+			foreach (string strItem in kMaterial.Keys)
+				Need(CURRENCY_TYPE.ITEM, (int)kMaterial[strItem] * iTimes, long.Parse(strItem));
+			List<LD.GameReward.CItem> ltLeft = new List<LD.GameReward.CItem>();
+			foreach (string strItem in kMaterial.Keys)
+			{
+				LD.Asset kLeft = Spend(CURRENCY_TYPE.ITEM, (int)kMaterial[strItem] * iTimes, long.Parse(strItem));
+				ltLeft.Add(new LD.GameReward.CItem { idx = kLeft.value, gain = -kLeft.count, count = kLeft.remain });
+			}
+			return ltLeft;
+		}
+
+		// The one row a lookup must find; a request naming none fails.
+		static JsonData Single(IEnumerable<JsonData> rows)
+		{
+			foreach (JsonData kRow in rows)
+				return kRow;
+			throw new Refused("server_error");
+		}
+		#endregion
+
 		#region 수련
-		// The heroes in the training slots, keyed by slot; the exp they gained is not worked out here.
+		// The heroes in the training slots, keyed by slot, with the exp earned since the slot's date as MainPanel
+		// reckons it (seconds / Training_EXP_Period * Training_EXP of the slot's level); the level follows Char_EXP's
+		// AccEXP up to the account's level.
 		public void EFTrainGainExp(LD.EFTrainGainExp.Req req, LD.EFTrainGainExp.Ack ack)
 		{
 			ack.characters = new Dictionary<string, LD.EFTrainGainExp.Ack.Character>();
 			LD.Character kCharacter;
 			foreach (LD.Account.Training kTraining in Account.trainings.Values)
 			{
-				if (kData.characters.TryGetValue(kTraining.charGrp.ToString(), out kCharacter))
-					ack.characters[kTraining.idx.ToString()] = new LD.EFTrainGainExp.Ack.Character { charGrp = kCharacter.charGrp, level = kCharacter.level, exp = (int)kCharacter.exp, date = kTraining.date, next = kTraining.next };
+				if (!kData.characters.TryGetValue(kTraining.charGrp.ToString(), out kCharacter))
+					continue;
+				foreach (JsonData kRow in Rows("Training", "Level", kTraining.level))
+					kCharacter.exp += (int)((DateTime.Now - kTraining.date).TotalSeconds / Cell(kRow, "Training", "Training_EXP_Period") * Cell(kRow, "Training", "Training_EXP"));
+				kTraining.date = DateTime.Now;
+				while (kCharacter.level < Account.level && AccExp(kCharacter, kCharacter.level + 1) >= 0 && kCharacter.exp >= AccExp(kCharacter, kCharacter.level + 1))
+					kCharacter.level++;
+				ack.characters[kTraining.idx.ToString()] = new LD.EFTrainGainExp.Ack.Character { charGrp = kCharacter.charGrp, level = kCharacter.level, exp = (int)kCharacter.exp, date = kTraining.date, next = kTraining.next };
 			}
+		}
+
+		// Char_EXP's AccEXP of a level in the character's EXPGroup (Char_List); -1 when the table has no such level.
+		long AccExp(LD.Character kCharacter, int iLevel)
+		{
+			foreach (JsonData kChar in Rows("Char_List", "Evolution_Group_Index", kCharacter.charGrp))
+				foreach (JsonData kRow in Rows("Char_EXP", "EXPGroup", Cell(kChar, "Char_List", "EXPGroup")))
+					if (Cell(kRow, "Char_EXP", "Level") == iLevel)
+						return Cell(kRow, "Char_EXP", "AccEXP");
+			return -1;
 		}
 
 		// The hero goes into the slot.
@@ -353,6 +506,7 @@ namespace GameServer
 			if (Account.trainings.TryGetValue(req.idx.ToString(), out kTraining) && kData.characters.TryGetValue(req.charGrp.ToString(), out kCharacter))
 			{
 				kTraining.charGrp = req.charGrp;
+				kTraining.date = DateTime.Now;
 				ack.character = new LD.EFTrainSetSlot.Ack.Character { charGrp = kCharacter.charGrp, level = kCharacter.level, exp = (int)kCharacter.exp };
 			}
 			ack.training = kTraining;
@@ -360,26 +514,62 @@ namespace GameServer
 		#endregion
 
 		#region 보석
-		// The jewels named are used up and the jewel in the inventory rises one level.
+		// The jewels named are used up for the NeedUpgradeGold of their EnchantExp rows (by their grade and level);
+		// their Point is the target's exp, and its level the last Upgrade of its grade whose Accum_Need_Exp it reaches.
 		public void EFJewelEnchantInInven(LD.EFJewelEnchantInInven.Req req, LD.EFJewelEnchantInInven.Ack ack)
 		{
+			LD.Jewel kTarget = Account.jewels[req.target.ToString()];
+			long lGold = 0, lExp = 0;
+			foreach (long lGid in req.itemGids)
+			{
+				LD.Jewel kJewel = Account.jewels[lGid.ToString()];
+				foreach (JsonData kRow in Rows("EnchantExp", "Grade", kJewel.grade))
+				{
+					lGold += Cell(kRow, "EnchantExp", "Upgrade") == kJewel.level ? Cell(kRow, "EnchantExp", "NeedUpgradeGold") : 0;
+					lExp += Cell(kRow, "EnchantExp", "Upgrade") == kJewel.level ? Cell(kRow, "EnchantExp", "Point") : 0;
+				}
+			}
+			ack.asset = Spend(CURRENCY_TYPE.GOLD, lGold);
 			foreach (long lGid in req.itemGids)
 				Account.jewels.Remove(lGid.ToString());
-			ack.jewel = Account.jewels[req.target.ToString()];
-			ack.jewel.level++;
+			kTarget.exp += lExp;
+			foreach (JsonData kRow in Rows("EnchantExp", "Grade", kTarget.grade))
+			{
+				if (kTarget.exp >= Cell(kRow, "EnchantExp", "Accum_Need_Exp"))
+					kTarget.level = Math.Max(kTarget.level, Cell(kRow, "EnchantExp", "Upgrade"));
+			}
+			ack.jewel = kTarget;
 			ack.itemGids = req.itemGids;
 		}
 		#endregion
 
 		#region 정령
-		// The spirits named are used up and the spirit rises one level.
+		// The spirits named (the account's own) are used up: the Give_Exp of each at its level (Spirit_Level of its
+		// Spirit's ExpGroup) is the spirit's exp, and its level the last Spirit_level whose Accum_Need_Exp it reaches.
 		public void EFSpiritLvlUp(LD.EFSpiritLvlUp.Req req, LD.EFSpiritLvlUp.Ack ack)
 		{
+			LD.Spirit kTarget = Account.spirits[req.spiritGid.ToString()];
+			foreach (long lGid in req.burnSpirits)
+			{
+				LD.Spirit kSpirit = Account.spirits[lGid.ToString()];
+				foreach (JsonData kRow in SpiritLevels(kSpirit))
+					kTarget.exp += Cell(kRow, "Spirit_Level", "Spirit_level") == kSpirit.level ? Cell(kRow, "Spirit_Level", "Give_Exp") : 0;
+			}
 			foreach (long lGid in req.burnSpirits)
 				Account.spirits.Remove(lGid.ToString());
-			ack.spirit = Account.spirits[req.spiritGid.ToString()];
-			ack.spirit.level++;
+			foreach (JsonData kRow in SpiritLevels(kTarget))
+			{
+				if (kTarget.exp >= Cell(kRow, "Spirit_Level", "Accum_Need_Exp"))
+					kTarget.level = Math.Max(kTarget.level, Cell(kRow, "Spirit_Level", "Spirit_level"));
+			}
+			ack.spirit = kTarget;
 			ack.burnSpirits = req.burnSpirits;
+		}
+		IEnumerable<JsonData> SpiritLevels(LD.Spirit kSpirit)
+		{
+			foreach (JsonData kTable in Rows("Spirit", "Spirit_ID", kSpirit.idx))
+				foreach (JsonData kRow in Rows("Spirit_Level", "ExpGroup", Cell(kTable, "Spirit", "ExpGroup")))
+					yield return kRow;
 		}
 		#endregion
 
@@ -391,9 +581,11 @@ namespace GameServer
 			ack._dailyQuests = kData.dailyQuests;
 		}
 
-		// An achieved quest (state 1) asked for becomes rewarded (state 2); the reward itself is not given here.
+		// An achieved quest (state 1) asked for becomes rewarded (state 2) and pays the RewardID of its DailyQuestReward
+		// row (by its DailyReward; the guild row, Type 1, as QuestManager picks it: for a clan member of grade 3 or less).
 		public void EFDailyQuestReward(LD.EFDailyQuestReward.Req req, LD.EFDailyQuestReward.Ack ack)
 		{
+			bool bGuild = Account.joinClan.level > 0 && Account.joinClan.grade <= 3;
 			for (int i = 0; i < kData.dailyQuests.Count; ++i)
 			{
 				LD.DailyQuest kQuest = new LD.DailyQuest(kData.dailyQuests[i]);
@@ -401,6 +593,12 @@ namespace GameServer
 				{
 					kData.dailyQuests[i] = kQuest.idx + ",2," + kQuest.value;
 					ack.idxList.Add(kQuest.idx);
+					List<JsonData> ltRewards = new List<JsonData>();
+					foreach (JsonData kQuestRow in Rows("DailyQuest", "Index", kQuest.idx))
+						ltRewards.AddRange(Rows("DailyQuestReward", "DailyReward", Cell(kQuestRow, "DailyQuest", "DailyReward")));
+					JsonData kReward = ltRewards.Count == 1 ? ltRewards[0] : ltRewards.Find(kRow => (Cell(kRow, "DailyQuestReward", "Type") == 1) == bGuild);
+					if (kReward != null)
+						PayReward(Cell(kReward, "DailyQuestReward", "RewardID"), ack.reward);
 				}
 			}
 			ack.vip.grade = Account.vip.grade;
@@ -412,12 +610,18 @@ namespace GameServer
 			ack.iList = kData.events;
 		}
 
-		// The event's reward is taken (state 2); the reward itself is not given here.
+		// The event's reward is taken (state 2): the items of its rewards under the tags asked (the CDN's event.json).
 		public void EFEventReward(LD.EFEventReward.Req req, LD.EFEventReward.Ack ack)
 		{
 			LD.EFEventList.Item kEvent = kData.events.Find(kItem => kItem.idx == req.idx);
 			if (kEvent != null)
 			{
+				JsonData kEventData = kEvents["data"][req.idx.ToString()]["rewards"];
+				if (((IDictionary)kEventData).Contains(req.tags.ToString()))
+				{
+					foreach (JsonData kItem in kEventData[req.tags.ToString()]["iList"])
+						GainReward((int)kItem["type"], (int)kItem["count"], (int)kItem["value"], ack.rewards);
+				}
 				kEvent.state = 2;
 				ack.item = kEvent;
 			}
@@ -428,14 +632,20 @@ namespace GameServer
 			ack._list = kData.achieves;
 		}
 
-		// The named achievement's reward is taken: it moves on to its next level (the reward itself is not given here).
+		// The named achievement (idx 0: every one) whose Achievement row (MstID, Level) value is reached pays the row's
+		// RewardID and moves on to its next level.
 		public void EFAchieveReward(LD.EFAchieveReward.Req req, LD.EFAchieveReward.Ack ack)
 		{
 			for (int i = 0; i < kData.achieves.Count; ++i)
 			{
 				LD.Achievement kAchieve = new LD.Achievement(kData.achieves[i]);
-				if (kAchieve.idx == req.idx)
+				if (req.idx != 0 && kAchieve.idx != req.idx)
+					continue;
+				foreach (JsonData kRow in Rows("Achievement", "MstID", kAchieve.idx))
 				{
+					if (Cell(kRow, "Achievement", "Level") != kAchieve.level || kAchieve.value < Cell(kRow, "Achievement", "Value"))
+						continue;
+					PayReward(Cell(kRow, "Achievement", "RewardID"), ack.rewards);
 					kData.achieves[i] = kAchieve.idx + "," + (kAchieve.level + 1) + "," + kAchieve.value;
 					ack._list.Add(kData.achieves[i]);
 				}
@@ -444,12 +654,11 @@ namespace GameServer
 		#endregion
 
 		#region 상점
-		// The weekly box stays the same for a week from the first ask; it holds no goods.
+		// The weekly box's goods would come from Table_Shop's WeeklyCharacter rows; the data has none, so no box is
+		// running (retry 2, as MainPanel reads it).
 		public void EFShopGetSoulBoxGoods(LD.EFShopGetSoulBoxGoods.Req req, LD.EFShopGetSoulBoxGoods.Ack ack)
 		{
-			ack.idx = 1;
-			ack.startDate = DateTime.Today;
-			ack.endDate = DateTime.Today.AddDays(7);
+			ack.retry = 2;
 		}
 
 		// Goods of the table (Table_Shop Goods) bought with a game currency: Price_Max of Currency is paid and
@@ -461,39 +670,20 @@ namespace GameServer
 				int iCurrency = (int)kGoods[Column("Goods", "Currency")], iKind = (int)kGoods[Column("Goods", "Kind")];
 				if (iCurrency == CURRENCY_TYPE.REAL_CASH)
 					continue;
-				ack.asset = new LD.Asset { currency = iCurrency, count = (int)kGoods[Column("Goods", "Price_Max")] };
-				LD.Asset kGain = new LD.Asset { currency = iKind, count = (int)kGoods[Column("Goods", "Count_Max")], value = (int)kGoods[Column("Goods", "ID")] };
-				Account.assets[iCurrency.ToString()] = Held(iCurrency) - ack.asset.count;
-				ack.asset.remain = (int)Held(iCurrency);
-				// Energy is the account's own count, not an asset.
-				if (iKind == CURRENCY_TYPE.ENERGY)
-				{
-					ack.gains.energy = new LD.GameReward.Energy { gain = kGain.count, count = Account.energy.count += kGain.count };
-					continue;
-				}
-				Account.assets[iKind.ToString()] = Held(iKind) + kGain.count;
-				kGain.remain = (int)Held(iKind);
-				ack.gains.assets.Add(kGain);
+				ack.asset = Spend(iCurrency, Cell(kGoods, "Goods", "Price_Max"));
+				GainReward(iKind, Cell(kGoods, "Goods", "Count_Max"), Cell(kGoods, "Goods", "ID"), ack.gains);
 			}
 			ack.category = req.category;
 			ack.idx = req.idx;
 		}
 
-		// Items sold: count of them leave the account, and SellValue of their SellType is gained for each.
+		// Items sold: count of them leave the account (no more than it holds), and SellValue of their SellType is gained for each.
 		public void EFItemSell(LD.EFItemSell.Req req, LD.EFItemSell.Ack ack)
 		{
-			LD.Item kItem = Account.items[req.idx.ToString()];
+			ack.count = Spend(CURRENCY_TYPE.ITEM, req.count, req.idx).remain;
 			foreach (JsonData kRow in Rows("ItemList", "ID", req.idx))
-			{
-				int iCurrency = (int)kRow[Column("ItemList", "SellType")], iGain = (int)kRow[Column("ItemList", "SellValue")] * req.count;
-				Account.assets[iCurrency.ToString()] = Held(iCurrency) + iGain;
-				ack.asset.Add(new LD.Asset { currency = iCurrency, count = iGain, remain = (int)Held(iCurrency) });
-			}
-			kItem.count -= req.count;
-			if (kItem.count <= 0)
-				Account.items.Remove(req.idx.ToString());
+				ack.asset.Add(Gain(Cell(kRow, "ItemList", "SellType"), Cell(kRow, "ItemList", "SellValue") * req.count));
 			ack.idx = req.idx;
-			ack.count = kItem.count;
 		}
 
 		// Gold bought count times with the goods of the table: Price_Max of Currency paid and Count_Max of Kind gained each time.
@@ -501,14 +691,8 @@ namespace GameServer
 		{
 			foreach (JsonData kGoods in Rows("Goods", "Index", req.idx))
 			{
-				int iCurrency = (int)kGoods[Column("Goods", "Currency")], iKind = (int)kGoods[Column("Goods", "Kind")];
-				ack.asset = new LD.Asset { currency = iCurrency, count = (int)kGoods[Column("Goods", "Price_Max")] * req.count };
-				LD.Asset kGain = new LD.Asset { currency = iKind, count = (int)kGoods[Column("Goods", "Count_Max")] * req.count };
-				Account.assets[iCurrency.ToString()] = Held(iCurrency) - ack.asset.count;
-				Account.assets[iKind.ToString()] = Held(iKind) + kGain.count;
-				ack.asset.remain = (int)Held(iCurrency);
-				kGain.remain = (int)Held(iKind);
-				ack.reward.assets.Add(kGain);
+				ack.asset = Spend(Cell(kGoods, "Goods", "Currency"), Cell(kGoods, "Goods", "Price_Max") * req.count);
+				GainReward(Cell(kGoods, "Goods", "Kind"), Cell(kGoods, "Goods", "Count_Max") * req.count, 0, ack.reward);
 			}
 			ack.idx = req.idx;
 		}
@@ -526,6 +710,37 @@ namespace GameServer
 			Console.WriteLine("Billing: EFIAPGainRewards grants nothing");
 			ack.receipt = req.receipt;
 			ack.recvGift = req.recvGift;
+		}
+		#endregion
+
+		#region 계정 레벨, 푸시 (issue 28)
+		// The account goes up a level for each Account_Level row whose accumulated exp (AccEXP) it has reached, and is
+		// paid that level's RewardID; bFlag 1 when it rose.
+		public void EFAccountLvlCheck(LD.EFAccountLvlCheck.Req req, LD.EFAccountLvlCheck.Ack ack)
+		{
+			for (bool bUp = true; bUp;)
+			{
+				bUp = false;
+				foreach (JsonData kRow in Rows("Account_Level", "Level", Account.level + 1))
+				{
+					if (Account.exp < (int)kRow[Column("Account_Level", "AccEXP")])
+						continue;
+					Account.level++;
+					PayReward((int)kRow[Column("Account_Level", "RewardID")], ack.rewards);
+					bUp = true;
+					ack.bFlag = 1;
+				}
+			}
+			ack.level = Account.level;
+			ack.exp = Account.exp;
+		}
+
+		// Which pushes the account takes (category 1: on), kept per account.
+		readonly Dictionary<AccountData, LD.EFPushRecvSet.Req> dicPush = new Dictionary<AccountData, LD.EFPushRecvSet.Req>();
+
+		public void EFPushRecvSet(LD.EFPushRecvSet.Req req, LD.EFPushRecvSet.Ack ack)
+		{
+			dicPush[kData] = req;
 		}
 		#endregion
 
@@ -565,9 +780,10 @@ namespace GameServer
 		// A request to that user is sent; the list's version moves on.
 		public void EFFriendAdd(LD.EFFriendAdd.Req req, LD.EFFriendAdd.Ack ack)
 		{
-			foreach (LD.EFGetRecommendFriend.Ack.Data kUser in kData.users.FindAll(kUser => kUser.uid == req.uid))
+			LD.UserSummary kUser;
+			if (kData.players.TryGetValue(req.uid.ToString(), out kUser))
 			{
-				kData.friends.request[req.uid.ToString()] = new LD.FriendBase { uid = kUser.uid, nick = kUser.nick, level = kUser.level, clan = kUser.clan, delegatee = kUser.delegatee, accessTime = kUser.accessTime };
+				kData.friends.request[req.uid.ToString()] = new LD.FriendBase { uid = kUser.uid, nick = kUser.nick, level = kUser.level, clan = kUser.clan, delegatee = kUser.delegatee };
 				kData.friends.version++;
 			}
 		}
@@ -604,8 +820,7 @@ namespace GameServer
 			LD.Friend kFriend;
 			if (kData.friends.friends.TryGetValue(req.uid.ToString(), out kFriend))
 			{
-				Account.assets[CURRENCY_TYPE.CP.ToString()] = Held(CURRENCY_TYPE.CP) + kFriend.recvCnt;
-				ack.asset = new LD.Asset { currency = CURRENCY_TYPE.CP, count = kFriend.recvCnt, remain = (int)Held(CURRENCY_TYPE.CP) };
+				ack.asset = Gain(CURRENCY_TYPE.CP, kFriend.recvCnt);
 				kFriend.recvCnt = 0;
 				kFriend.recvDate = DateTime.Now;
 				kData.friends.cpDayRecv++;
@@ -649,19 +864,388 @@ namespace GameServer
 			ack.idx = req.idx;
 		}
 
-		// The gift leaves the box and its items (type: the currency) are added to the account.
+		// The gift leaves the box and its items (type: the currency, value: the item ID) are added to the account.
 		public void EFGiftBoxAccept(LD.EFGiftBoxAccept.Req req, LD.EFGiftBoxAccept.Ack ack)
 		{
 			foreach (LD.EFMailBoxList.Ack.Inbox kGift in kData.mails.FindAll(kMail => kMail.idx == req.idx && kMail.category == 2))
 			{
 				foreach (LD.EFMailBoxList.Ack.Inbox.Item kItem in kGift.items)
-				{
-					Account.assets[kItem.type.ToString()] = Held(kItem.type) + kItem.count;
-					ack.rewards.assets.Add(new LD.Asset { currency = kItem.type, count = kItem.count, value = kItem.value, remain = (int)Held(kItem.type) });
-				}
+					GainReward(kItem.type, kItem.count, kItem.value, ack.rewards);
 				kData.mails.Remove(kGift);
 			}
 			ack.idx = req.idx;
+		}
+		#endregion
+
+		#region 길드 (issue 22: guild management)
+		readonly List<LD.Clan> ltClans;		// every account's guilds: the seeded ones and those opened
+		long lClanGid = 1000;
+		// Guilds are kept in memory (the seeded ones and the one the account opens); the account belongs to the one its
+		// joinClan names. An open join type takes a joining account in at once, a granting one puts it on the wait list.
+		public void EFRecommendClanGet(LD.EFRecommendClanGet.Req req, LD.EFRecommendClanGet.Ack ack)
+		{
+			ack.clans.AddRange(ltClans.FindAll(kClan => kClan.gid != Account.joinClan.gid));
+		}
+
+		// A guild opened for GUILD_OPEN_PRICE gold (Table_General FixC), the account its master.
+		public void EFClanOpen(LD.EFClanOpen.Req req, LD.EFClanOpen.Ack ack)
+		{
+			ack.remain = Spend(CURRENCY_TYPE.GOLD, (long)FixC("GUILD_OPEN_PRICE")).remain;
+			LD.Clan kClan = new LD.Clan { gid = ++lClanGid, name = req.name, notice = req.intro, joinType = req.joinType, level = 1, master = Account.nick };
+			ltClans.Add(kClan);
+			Join(kClan, (int)LD.Clan.eMemGrade.eGRD_MASTER);
+			ack.name = kClan.name;
+			ack.clanGid = kClan.gid;
+		}
+
+		public void EFClanFind(LD.EFClanFind.Req req, LD.EFClanFind.Ack ack)
+		{
+			ack.clan = ltClans.Find(kClan => kClan.name == req.name);
+			if (ack.clan == null)
+				throw new Refused("__clan_not_found");
+		}
+
+		public void EFClanInfoGet(LD.EFClanInfoGet.Req req, LD.EFClanInfoGet.Ack ack)
+		{
+			ack.clan = FindClan(req.clanGid);
+		}
+
+		public void EFClanSummaryGet(LD.EFClanSummaryGet.Req req, LD.EFClanSummaryGet.Ack ack)
+		{
+			ack.clan = FindClan(req.clanGid);
+			ack.grade = Account.joinClan.gid == req.clanGid ? Account.joinClan.grade : 0;
+		}
+
+		public void EFClanJoin(LD.EFClanJoin.Req req, LD.EFClanJoin.Ack ack)
+		{
+			LD.Clan kClan = FindClan(req.clanGid);
+			Join(kClan, kClan.joinType == (int)LD.Clan.eJoinType.eJOIN_AUTO ? (int)LD.Clan.eMemGrade.eGRD_NORMAL : (int)LD.Clan.eMemGrade.eGRD_WAIT);
+			ack.clanGid = kClan.gid;
+			ack.name = kClan.name;
+			ack.grade = Account.joinClan.grade;
+		}
+
+		public void EFClanOut(LD.EFClanOut.Req req, LD.EFClanOut.Ack ack)
+		{
+			LD.Clan kClan = FindClan(req.clanGid);
+			kClan.members.Remove(Account.uid.ToString());
+			kClan.waitList.Remove(Account.uid.ToString());
+			kClan.joinNum = kClan.members.Count;
+			// The last one out closes the guild.
+			if (kClan.members.Count == 0)
+				ltClans.Remove(kClan);
+			Account.joinClan = new LD.Account.JoinClan();
+		}
+
+		public void EFClanNoticeSet(LD.EFClanNoticeSet.Req req, LD.EFClanNoticeSet.Ack ack)
+		{
+			FindClan(req.clanGid).notice = req.notice;
+		}
+
+		public void EFClanSetJoinType(LD.EFClanSetJoinType.Req req, LD.EFClanSetJoinType.Ack ack)
+		{
+			ack.joinType = FindClan(req.clanGid).joinType = req.joinType;
+		}
+
+		// flag 1 takes the applicant in, 2 refuses it.
+		public void EFClanApprove(LD.EFClanApprove.Req req, LD.EFClanApprove.Ack ack)
+		{
+			LD.Clan kClan = FindClan(req.clanGid);
+			LD.Clan.ClanWaitMem kWait = kClan.waitList[req.target.ToString()];
+			kClan.waitList.Remove(req.target.ToString());
+			ack.member = new LD.ClanMember { uid = kWait.uid, nick = kWait.nick, level = kWait.level, delegatee = kWait.delegatee, grade = (int)LD.Clan.eMemGrade.eGRD_NORMAL };
+			if (req.flag == 1)
+				kClan.members[req.target.ToString()] = ack.member;
+			kClan.joinNum = kClan.members.Count;
+			ack.flag = req.flag;
+		}
+
+		public void EFClanMemGradeSet(LD.EFClanMemGradeSet.Req req, LD.EFClanMemGradeSet.Ack ack)
+		{
+			FindClan(req.clanGid).members[req.target.ToString()].grade = req.grade;
+			ack.target = req.target;
+			ack.grade = req.grade;
+		}
+
+		public void EFClanMemKickOut(LD.EFClanMemKickOut.Req req, LD.EFClanMemKickOut.Ack ack)
+		{
+			LD.Clan kClan = FindClan(req.clanGid);
+			kClan.members.Remove(req.target.ToString());
+			kClan.joinNum = kClan.members.Count;
+			ack.target = req.target;
+		}
+
+		// The master hands the guild to target and becomes a normal member.
+		public void EFClanMstEntrust(LD.EFClanMstEntrust.Req req, LD.EFClanMstEntrust.Ack ack)
+		{
+			LD.Clan kClan = FindClan(req.clanGid);
+			kClan.members[req.target.ToString()].grade = (int)LD.Clan.eMemGrade.eGRD_MASTER;
+			kClan.members[Account.uid.ToString()].grade = Account.joinClan.grade = (int)LD.Clan.eMemGrade.eGRD_NORMAL;
+			kClan.master = kClan.members[req.target.ToString()].nick;
+			ack.target = req.target;
+			ack.before = Account.uid;
+		}
+
+		#region 길드 던전 (issue 22: guild raid)
+		// Per guild, the raid stages it has opened (by stage) as EFClanDungeonList lists them, and the last cleared.
+		readonly Dictionary<long, LD.EFClanDungeonList.Ack> dicClanStages = new Dictionary<long, LD.EFClanDungeonList.Ack>();
+		readonly Dictionary<long, Dictionary<string, long>> dicClanScores = new Dictionary<long, Dictionary<string, long>>();	// per stage, best damage per uid
+		long lLastDamage = 0;
+
+		LD.EFClanDungeonList.Ack ClanStages(long lGid)
+		{
+			LD.EFClanDungeonList.Ack kStages;
+			if (!dicClanStages.TryGetValue(lGid, out kStages))
+				dicClanStages[lGid] = kStages = new LD.EFClanDungeonList.Ack { _list = new List<string>() };
+			return kStages;
+		}
+
+		public void EFClanDungeonList(LD.EFClanDungeonList.Req req, LD.EFClanDungeonList.Ack ack)
+		{
+			LD.EFClanDungeonList.Ack kStages = ClanStages(FindClan(req.clanGid).gid);
+			ack.clearIdx = kStages.clearIdx;
+			ack._list = new List<string>();
+			foreach (LD.EFClanDungeonList.Ack.Stage kStage in kStages.stages.Values)
+				ack._list.Add(kStage.idx + "," + kStage.state + "," + kStage.health + "," + kStage.joinNum);
+		}
+
+		// A stage opened for its Guild_D_Toll of guild points, its boss at the HP the tables give it.
+		public void EFClanDungeonOpen(LD.EFClanDungeonOpen.Req req, LD.EFClanDungeonOpen.Ack ack)
+		{
+			LD.Clan kClan = FindClan(req.clanGid);
+			foreach (JsonData kStage in Rows("StageInfo", "StageID", req.stageIdx))
+			{
+				int iToll = (int)kStage[Column("StageInfo", "Guild_D_Toll")];
+				if (kClan.points < iToll)
+					throw new Refused("Not_Enough_Capital");
+				kClan.points -= iToll;
+				ClanStages(kClan.gid).stages[req.stageIdx] = new LD.EFClanDungeonList.Ack.Stage { idx = req.stageIdx, state = (int)LD.EFClanDungeonList.DUNGEON_STATE.eDS_Open, health = BossHealth(req.stageIdx) };
+				dicClanScores[req.stageIdx] = new Dictionary<string, long>();
+			}
+			ack.points = kClan.points;
+		}
+
+		public void EFClanDungeonDetail(LD.EFClanDungeonDetail.Req req, LD.EFClanDungeonDetail.Ack ack)
+		{
+			LD.EFClanDungeonList.Ack.Stage kStage = ClanStages(FindClan(req.clanGid).gid).stages[req.stageIdx];
+			ack.stageIdx = kStage.idx;
+			ack.state = kStage.state;
+			ack.health = kStage.health;
+			ack.joinNum = kStage.joinNum;
+			ack.openDate = DateTime.Now;
+			ack.last = lLastDamage;
+			ack.scores = dicClanScores[req.stageIdx];
+		}
+
+		// A try of an open stage (GUILD_DUNGEON_JOIN_COUNT a stage): the stage's monsters as every game start gives
+		// them, the boss at the stage's health.
+		public void EFClanDungeonStart(LD.EFClanDungeonStart.Req req, LD.EFClanDungeonStart.Ack ack)
+		{
+			LD.EFClanDungeonList.Ack.Stage kStage = ClanStages(FindClan(req.clanGid).gid).stages[req.stageIdx];
+			if (kStage.state != (int)LD.EFClanDungeonList.DUNGEON_STATE.eDS_Open || kStage.joinNum >= FixC("GUILD_DUNGEON_JOIN_COUNT"))
+				throw new Refused("__game_enter_lack");
+			GameStart(req, ack);
+			ack.joinNum = ++kStage.joinNum;
+			LD.GameStart.Ack.Monster kFirst = ack.monsters[0];
+			ack.boss = new LD.EFClanDungeonStart.Ack.Boss { idx = kFirst.idx, gid = kFirst.gid, health = kStage.health };
+		}
+
+		// The damage dealt comes off the boss; at 0 the stage is cleared. The best damage of each member is its score.
+		public void EFClanDungeonEnd(LD.EFClanDungeonEnd.Req req, LD.EFClanDungeonEnd.Ack ack)
+		{
+			LD.EFClanDungeonList.Ack kStages = ClanStages(FindClan(req.clanGid).gid);
+			LD.EFClanDungeonList.Ack.Stage kStage = kStages.stages[lStageIdx];
+			kStage.health = req.dead == 1 ? 0 : Math.Max(0, kStage.health - req.damage);
+			if (kStage.health == 0)
+			{
+				kStage.state = 0;
+				kStages.clearIdx = Math.Max(kStages.clearIdx, lStageIdx);
+			}
+			Dictionary<string, long> dicScores = dicClanScores[lStageIdx];
+			long lBest;
+			dicScores.TryGetValue(Account.uid.ToString(), out lBest);
+			dicScores[Account.uid.ToString()] = Math.Max(lBest, req.damage);
+			lLastDamage = req.damage;
+			ack.health = (int)kStage.health;
+			ack.last = (int)req.damage;
+			ack.best = (int)dicScores[Account.uid.ToString()];
+			ack.ranking = 1 + new List<long>(dicScores.Values).FindAll(l => l > ack.best).Count;
+		}
+
+		// The members' best damage on the stage (subKey), highest first.
+		public void EFClanRankerList(LD.EFClanRankerList.Req req, LD.EFClanRankerList.Ack ack)
+		{
+			LD.Clan kClan = FindClan(Account.joinClan.gid);
+			ack.subKey = req.subKey;
+			ack.first = new LD.EFClanRankerList.First { gid = kClan.gid, name = kClan.name, level = kClan.level, joinNum = kClan.joinNum };
+			foreach (LD.ClanMember kMaster in kClan.members.Values)
+				if (kMaster.grade == (int)LD.Clan.eMemGrade.eGRD_MASTER)
+					ack.first.master = new LD.EFClanRankerList.Item { uid = kMaster.uid, nick = kMaster.nick, level = kMaster.level, delegatee = kMaster.delegatee };
+			Dictionary<string, long> dicScores;
+			if (!dicClanScores.TryGetValue(req.subKey, out dicScores))
+				return;
+			foreach (KeyValuePair<string, long> kScore in dicScores)
+			{
+				LD.ClanMember kMember;
+				if (kClan.members.TryGetValue(kScore.Key, out kMember))
+					ack.ranker.Add(new LD.EFClanRankerList.Item { uid = kMember.uid, nick = kMember.nick, level = kMember.level, delegatee = kMember.delegatee, joinClan = Account.joinClan, score = kScore.Value });
+			}
+			ack.ranker.Sort((x, y) => y.score.CompareTo(x.score));
+		}
+
+		// The HP of the stage's first monster: its MonsterParameter row (Char_List MonsterType, the link's grade and level).
+		long BossHealth(long lStageIdx)
+		{
+			foreach (JsonData kLink in Rows("LinkInfo", "StageID", lStageIdx))
+				foreach (JsonData kChar in Rows("Char_List", "Evolution_Group_Index", (int)kLink[Column("LinkInfo", "MonsterID")] / 100))
+					foreach (JsonData kParam in Rows("MonsterParameter", "MonsterType", (int)kChar[Column("Char_List", "MonsterType")]))
+						if ((int)kParam[Column("MonsterParameter", "MonsterGrade")] == (int)kLink[Column("LinkInfo", "Monster_Grade")] && (int)kParam[Column("MonsterParameter", "MonsterLevel")] == (int)kLink[Column("LinkInfo", "MonsterLevel")])
+							return (int)kParam[Column("MonsterParameter", "HP")];
+			return 0;
+		}
+		#endregion
+
+		LD.Clan FindClan(long lGid)
+		{
+			LD.Clan kClan = ltClans.Find(k => k.gid == lGid);
+			if (kClan == null)
+				throw new ArgumentException("no guild " + lGid);
+			return kClan;
+		}
+
+		void Join(LD.Clan kClan, int iGrade)
+		{
+			if (iGrade == (int)LD.Clan.eMemGrade.eGRD_WAIT)
+				kClan.waitList[Account.uid.ToString()] = new LD.Clan.ClanWaitMem { uid = Account.uid, nick = Account.nick, grade = iGrade, level = Account.level, delegatee = Account.delegatee, date = DateTime.Now };
+			else
+				kClan.members[Account.uid.ToString()] = new LD.ClanMember { uid = Account.uid, nick = Account.nick, grade = iGrade, level = Account.level, delegatee = Account.delegatee, lastAccess = DateTime.Now };
+			kClan.joinNum = kClan.members.Count;
+			Account.joinClan = new LD.Account.JoinClan { gid = kClan.gid, name = kClan.name, grade = iGrade, level = kClan.level, emblemIdx = kClan.emblemIdx };
+		}
+		#endregion
+
+		#region 친구, 방문, 방명록, 메일 (friends, visits, the support board, mail)
+		// Another account found by its nick: bFlag 1 with the account, 0 when no account has that nick.
+		public void EFFriendFind(LD.EFFriendFind.Req req, LD.EFFriendFind.Ack ack)
+		{
+			foreach (LD.UserSummary kUser in kData.players.Values)
+			{
+				if (kUser.nick == req.nick)
+				{
+					ack.bFlag = 1;
+					ack.friend = new LD.FriendBase { uid = kUser.uid, nick = kUser.nick, level = kUser.level, clan = kUser.clan, delegatee = kUser.delegatee };
+				}
+			}
+		}
+
+		// A friend, a sent or a received request is removed; the day's deletions count up and the list's version moves on.
+		public void EFFriendDel(LD.EFFriendDel.Req req, LD.EFFriendDel.Ack ack)
+		{
+			string strUid = req.uid.ToString();
+			if (kData.friends.friends.Remove(strUid) | kData.friends.request.Remove(strUid) | kData.friends.receive.Remove(strUid))
+			{
+				kData.friends.dayDelNum++;
+				kData.friends.version++;
+			}
+			ack.dayDelNum = kData.friends.dayDelNum;
+		}
+
+		// A heart goes to every friend who can be sent one now (send date passed).
+		public void EFFriendCPAllSend(LD.EFFriendCPAllSend.Req req, LD.EFFriendCPAllSend.Ack ack)
+		{
+			ack.success = new List<long>();
+			ack.sendDate = DateTime.Today.AddDays(1);
+			foreach (LD.Friend kFriend in kData.friends.friends.Values)
+			{
+				if (kFriend.sendDate > DateTime.Now)
+					continue;
+				kFriend.sendDate = ack.sendDate;
+				kData.friends.cpDaySend++;
+				ack.success.Add(kFriend.uid);
+			}
+			ack.cpDaySend = kData.friends.cpDaySend;
+		}
+
+		// Every friend's waiting hearts become the account's friendship points (CP).
+		public void EFFriendCPAllRecv(LD.EFFriendCPAllRecv.Req req, LD.EFFriendCPAllRecv.Ack ack)
+		{
+			ack.success = new List<long>();
+			ack.recvDate = DateTime.Now;
+			int iGain = 0;
+			foreach (LD.Friend kFriend in kData.friends.friends.Values)
+			{
+				if (kFriend.recvCnt <= 0)
+					continue;
+				iGain += kFriend.recvCnt;
+				kFriend.recvCnt = 0;
+				kFriend.recvDate = ack.recvDate;
+				kData.friends.cpDayRecv++;
+				ack.success.Add(kFriend.uid);
+			}
+			ack.asset = Gain(CURRENCY_TYPE.CP, iGain);
+			ack.cpDayRecv = kData.friends.cpDayRecv;
+		}
+
+		public void EFUserSummary(LD.EFUserSummary.Req req, LD.EFUserSummary.Ack ack)
+		{
+			ack.summary = kData.players[req.uid.ToString()];
+		}
+
+		// The message goes to the account of that nick (it is kept there; this account's box does not change).
+		public void EFMsgBoxSend(LD.EFMsgBoxSend.Req req, LD.EFMsgBoxSend.Ack ack)
+		{
+			if (!kData.players.Values.Any(kUser => kUser.nick == req.nick))
+				throw new Refused("Search_Error");
+		}
+
+		// The guest-book server takes a write only with the key the game server handed out.
+		public void EFGuestBookGetKey(LD.EFGuestBookGetKey.Req req, LD.EFGuestBookGetKey.Ack ack)
+		{
+			strGuestBookKey = Guid.NewGuid().ToString("N");
+			ack.authKey = strGuestBookKey;
+		}
+
+		public void EFGuestBookWrite(LD.EFGuestBookWrite.Req req, LD.EFGuestBookWrite.Ack ack)
+		{
+			if (req.authKey != strGuestBookKey)
+				throw new Refused("__expired_session");
+			List<LD.GuestBook> lstBooks = GuestBooks(req.charGrp);
+			long lSeqNo = lstBooks.Count == 0 ? 1 : lstBooks.Max(kBook => kBook.seqNo) + 1;
+			lstBooks.Add(new LD.GuestBook { seqNo = lSeqNo, uid = Account.uid, nick = req.nick, level = req.level, context = req.context, date = DateTime.Now });
+		}
+
+		// The newest entries first; seqNo 0 is the first page, else the entries older than seqNo.
+		public void EFGuestBookList(LD.EFGuestBookList.Req req, LD.EFGuestBookList.Ack ack)
+		{
+			ack.books = GuestBooks(req.charGrp).Where(kBook => req.seqNo == 0 || kBook.seqNo < req.seqNo).OrderByDescending(kBook => kBook.seqNo).Take(req.count).ToList();
+		}
+
+		// The best entries: recommended more than BBS_BEST_LIKE times (as the board marks them), most recommended first.
+		public void EFGuestBookBestList(LD.EFGuestBookBestList.Req req, LD.EFGuestBookBestList.Ack ack)
+		{
+			int iBestLike = (int)Rows("FixC", "Parameter", "BBS_BEST_LIKE").First()[1];
+			ack.best = GuestBooks(req.charGrp).Where(kBook => kBook.recommend > iBestLike).OrderByDescending(kBook => kBook.recommend).ToList();
+		}
+
+		public void EFGuestBookRecommend(LD.EFGuestBookRecommend.Req req, LD.EFGuestBookRecommend.Ack ack)
+		{
+			LD.GuestBook kBook = GuestBooks(req.charGrp).First(kEntry => kEntry.seqNo == req.seqNo);
+			ack.recommend = ++kBook.recommend;
+		}
+
+		// Only the writer's own entry is deleted.
+		public void EFGuestBookDel(LD.EFGuestBookDel.Req req, LD.EFGuestBookDel.Ack ack)
+		{
+			GuestBooks(req.charGrp).RemoveAll(kBook => kBook.seqNo == req.seqNo && kBook.uid == Account.uid);
+			ack.seqNo = req.seqNo;
+		}
+
+		List<LD.GuestBook> GuestBooks(int iCharGrp)
+		{
+			List<LD.GuestBook> lstBooks;
+			if (!kData.guestBooks.TryGetValue(iCharGrp.ToString(), out lstBooks))
+				kData.guestBooks[iCharGrp.ToString()] = lstBooks = new List<LD.GuestBook>();
+			return lstBooks;
 		}
 		#endregion
 
@@ -699,6 +1283,51 @@ namespace GameServer
 			Account.assets["26"] = Held(26) + iCount;
 			ack.relic.Add(new LD.Asset { currency = 25, remain = (int)Held(25) });
 			ack.relic.Add(new LD.Asset { currency = 26, remain = (int)Held(26) });
+		}
+
+		LD.EFFriendBossList.Boss kBoss;
+
+		// A ruins fight: the entry goods (free the first time, FRIEND_BOSS_ENTER on a retry) spent and the account joins
+		// the boss; the boss is the stage's last LinkInfo monster, with the health it has left.
+		public void EFFriendBossStart(LD.EFFriendBossStart.Req req, LD.EFFriendBossStart.Ack ack)
+		{
+			kBoss = kData.friendBosses.Find(kFound => kFound.owner.uid == req.uid && kFound.ttl > DateTime.Now);
+			List<JsonData> kCosts = new List<JsonData>(Rows("Goods", "Category", req.retry == 1 ? GOODS_CATEGORY.FRIEND_BOSS_ENTER : GOODS_CATEGORY.FRIEND_BOSS_ENTER_FREE));
+			kCosts.ForEach(kGoods => Need((int)kGoods[Column("Goods", "Currency")], (int)kGoods[Column("Goods", "Price_Max")]));
+			ack.cost = new List<LD.Asset>();
+			kCosts.ForEach(kGoods => ack.cost.Add(Spend((int)kGoods[Column("Goods", "Currency")], (int)kGoods[Column("Goods", "Price_Max")])));
+			GameStart(req, ack);
+			string strUid = Account.uid.ToString();
+			if (!kBoss.joins.ContainsKey(strUid))
+				kBoss.joins[strUid] = new LD.EFFriendBossList.Join { uid = Account.uid, nick = Account.nick, level = Account.level, delegatee = Account.delegatee };
+			ack.join = kBoss.joins[strUid];
+			ack.join.num++;
+			string[] arrBoss = ack._monsters[ack._monsters.Count - 1].Split(',');
+			ack.boss = new LD.EFFriendBossStart.Ack.Boss { idx = long.Parse(arrBoss[0]), gid = int.Parse(arrBoss[1]), health = kBoss.health };
+		}
+
+		// The fight's end: the boss loses the damage dealt and the account's best damage on it rises; a better reward tier
+		// reached (RankReward of class FRIEND_BOSS for the ruins stage, Min..Max of the damage) pays its reward row.
+		public void EFFriendBossEnd(LD.EFFriendBossEnd.Req req, LD.EFFriendBossEnd.Ack ack)
+		{
+			LD.EFFriendBossList.Join kJoin = kBoss.joins[Account.uid.ToString()];
+			long lTier = FriendBossTier(kJoin.max);
+			kBoss.health = Math.Max(0, kBoss.health - req.damage);
+			kJoin.max = Math.Max(kJoin.max, req.damage);
+			if (FriendBossTier(kJoin.max) != lTier)
+				PayReward(FriendBossTier(kJoin.max), ack.rewards);
+			ack.boss = kBoss;
+			ack.energy = Account.energy;
+		}
+
+		long FriendBossTier(long lDamage)
+		{
+			foreach (JsonData kRow in Rows("RankReward", "RewardClass", REWARD_CLASS.FRIEND_BOSS))
+			{
+				if (kRow[Column("RankReward", "RankTypeValue")].ToString() == kBoss.idx.ToString() && (int)kRow[Column("RankReward", "Min")] <= lDamage && lDamage <= (int)kRow[Column("RankReward", "Max")])
+					return (int)kRow[Column("RankReward", "RewardID")];
+			}
+			return 0;
 		}
 
 		double FixC(string strParameter)
@@ -922,6 +1551,100 @@ namespace GameServer
 		}
 		#endregion
 
+		#region 영웅의 탑 (issue 20: the heroes tower)
+		readonly Dictionary<long, LD.Tower> dicTowers = new Dictionary<long, LD.Tower>();
+
+		// Today's tower day (the weekday the DailyStage rows name) from midnight, and the account's towers as
+		// "dgIdx,clearIdx" then "stageIdx,stars,count,charge" for each floor.
+		public void EFTowerInfo(LD.EFTowerInfo.Req req, LD.EFTowerInfo.Ack ack)
+		{
+			ack.resetDate = DateTime.Today;
+			ack.weekIdx = (int)DateTime.Today.DayOfWeek;
+			ack._towers = new List<string>();
+			foreach (LD.Tower kTower in dicTowers.Values)
+			{
+				string strTower = kTower.dgIdx + "," + kTower.clearIdx;
+				foreach (KeyValuePair<long, LD.Tower.Stage> kStage in kTower.stages)
+					strTower += "," + kStage.Key + "," + kStage.Value.stars + "," + kStage.Value.count + "," + kStage.Value.charge;
+				ack._towers.Add(strTower);
+			}
+		}
+
+		// A floor entered: one of its Count entries a day (plus those bought), refused with the game's message when none is left.
+		LD.Tower.Stage TowerEntry(long lStageIdx, int iRuns)
+		{
+			foreach (JsonData kStage in Rows("StageInfo", "StageID", lStageIdx))
+			{
+				long lDungeon = long.Parse(kStage[Column("StageInfo", "DungeonID")].ToString());
+				LD.Tower kTower;
+				if (!dicTowers.TryGetValue(lDungeon, out kTower))
+					dicTowers[lDungeon] = kTower = new LD.Tower { dgIdx = lDungeon };
+				LD.Tower.Stage kFloor;
+				if (!kTower.stages.TryGetValue(lStageIdx, out kFloor))
+					kTower.stages[lStageIdx] = kFloor = new LD.Tower.Stage();
+				if (kFloor.count + iRuns > (int)kStage[Column("StageInfo", "Count")] + kFloor.charge)
+					throw new Refused("Tower_Cannot_Enter");
+				kFloor.count += iRuns;
+				return kFloor;
+			}
+			return new LD.Tower.Stage();
+		}
+
+		// A floor won becomes the tower's cleared floor with its best stars.
+		public void EFTowerGameEnd(LD.EFTowerGameEnd.Req req, LD.EFTowerGameEnd.Ack ack)
+		{
+			GameEnd(req, ack);
+			foreach (LD.Tower kTower in dicTowers.Values)
+			{
+				LD.Tower.Stage kFloor;
+				if (!kTower.stages.TryGetValue(lStageIdx, out kFloor))
+					continue;
+				if (ack.success == 1)
+				{
+					kFloor.stars = Math.Max(kFloor.stars, Math.Max(1, 3 - req.slots.FindAll(kSlot => kSlot.hp <= 0).Count));
+					kTower.clearIdx = Math.Max(kTower.clearIdx, lStageIdx);
+				}
+				ack.count = kFloor.count;
+				ack.stars = kFloor.stars;
+				ack.charge = kFloor.charge;
+				ack.clearIdx = ack.success == 1 ? lStageIdx : kTower.clearIdx;
+			}
+		}
+		#endregion
+
+		#region 쿠폰 (coupons, issue 26)
+		// A coupon not used yet pays its reward row once; any other code is refused as unknown.
+		public void EFUseCoupon(LD.EFUseCoupon.Req req, LD.EFUseCoupon.Ack ack)
+		{
+			long lRewardID;
+			if (!kData.coupons.TryGetValue(req.code, out lRewardID))
+				throw new Refused("UNKNOWN_COUPON");
+			kData.coupons.Remove(req.code);
+			PayReward(lRewardID, ack.rewards);
+		}
+		#endregion
+
+		#region 랭킹 (rankings, issue 26)
+		// The PVP ranking: this account and the players the server keeps, by points, as "uid,ranking,nick,level,icon,bg,
+		// points,clan name,clan gid,emblem" rows; the other rankings have no scores kept here and list no one.
+		public void EFTopRankerList(LD.EFTopRankerList.Req req, LD.EFTopRankerList.Ack ack)
+		{
+			ack.rankType = req.rankType;
+			ack.subKey = req.subKey;
+			ack._list = new List<string>();
+			if (req.rankType != (int)LD.EFTopRankerList.RankType.ePVP_SINGLE_MODE)
+				return;
+			List<LD.EFMultiPvPBattleList.Ack.Member> lstRanked = new List<LD.EFMultiPvPBattleList.Ack.Member>(kData.others);
+			lstRanked.Add(new LD.EFMultiPvPBattleList.Ack.Member { uid = Account.uid, nick = Account.nick, level = Account.level, points = Account.pvp.points, delegatee = Account.delegatee });
+			lstRanked.Sort((a, b) => b.points.CompareTo(a.points));
+			for (int i = 0; i < lstRanked.Count; ++i)
+			{
+				LD.EFMultiPvPBattleList.Ack.Member k = lstRanked[i];
+				ack._list.Add(string.Join(",", new object[] { k.uid, i + 1, k.nick, k.level, k.delegatee.idx, k.delegatee.bg, k.points, k.clan.name, k.clan.gid, k.clan.emblemIdx }));
+			}
+		}
+		#endregion
+
 		#region 재화 (helpers every handler uses)
 		// What the account holds of a currency, as the game's NetDataManager reads it (lValue: the item ID or charGrp).
 		long Held(int iCurrency, long lValue = 0)
@@ -985,32 +1708,65 @@ namespace GameServer
 			return SetHeld(iCurrency, lValue, Held(iCurrency, lValue) + lCount, lCount);
 		}
 
-		// Pays the rows of a Table_Reward RewardID (Type: the currency, Value, Count) into the account and kReward.assets.
+		// Adds a gain to the account and to a reward ack as the game reads it (energy in energy, the rest in assets).
+		void GainReward(int iCurrency, long lCount, long lValue, LD.GameReward kReward)
+		{
+			LD.Asset kAsset = Gain(iCurrency, lCount, lValue);
+			if (iCurrency == CURRENCY_TYPE.ENERGY)
+				kReward.energy = new LD.GameReward.Energy { gain = kAsset.count, count = kAsset.remain };
+			else
+				kReward.assets.Add(kAsset);
+		}
+
+		// Pays the rows of a Table_Reward RewardID (Type: the currency, Value, Count) into the account and kReward.
 		void PayReward(long lRewardID, LD.GameReward kReward)
 		{
 			foreach (JsonData kRow in Rows("Reward", "RewardID", lRewardID))
-				kReward.assets.Add(Gain((int)kRow[Column("Reward", "Type")], (int)kRow[Column("Reward", "Count")], (int)kRow[Column("Reward", "Value")]));
+				GainReward(Cell(kRow, "Reward", "Type"), Cell(kRow, "Reward", "Count"), Cell(kRow, "Reward", "Value"), kReward);
 		}
 		#endregion
 
 		#region 게임
-		// Every *GameStart: a new game key and each LinkInfo monster of the stage as "Index,gid".
+		// Every *GameStart: the stage's EnergySpend spent, a new game key and each LinkInfo monster of the stage as
+		// "Index,gid". A skip (*GameSkip) spends the energy and its Skip_Price_Type/Count for each of its runs and
+		// pays each run the stage's reward.
 		public void GameStart(LD.GameStart.Req req, LD.GameStart.Ack ack)
 		{
+			LD.EFGameSkip.Req kSkip = req as LD.EFGameSkip.Req;
+			int iRuns = kSkip == null ? 1 : Math.Max(1, kSkip.count);
+			foreach (JsonData kStage in Rows("StageInfo", "StageID", req.stageIdx))
+			{
+				Need(CURRENCY_TYPE.ENERGY, (int)kStage[Column("StageInfo", "EnergySpend")] * iRuns);
+				if (req is LD.EFTowerGameStart.Req || req is LD.EFTowerGameSkip.Req)
+					TowerEntry(req.stageIdx, iRuns);
+				if (kSkip != null)
+					((LD.EFGameSkip.Ack)ack).asset = Spend((int)kStage[Column("StageInfo", "Skip_Price_Type")], (int)kStage[Column("StageInfo", "Skip_Price_Count")] * iRuns);
+				Spend(CURRENCY_TYPE.ENERGY, (int)kStage[Column("StageInfo", "EnergySpend")] * iRuns);
+			}
 			ack.gameKey = ++lGameKey;
 			lStageIdx = req.stageIdx;
 			foreach (JsonData kRow in Rows("LinkInfo", "StageID", req.stageIdx))
 				ack._monsters.Add(kRow[Column("LinkInfo", "Index")].ToString() + "," + (++iGid));
 			ack.energy = Account.energy;
+			for (int i = 0; kSkip != null && i < iRuns; ++i)
+				((LD.EFGameSkip.Ack)ack).rewards.Add(StageReward(req.stageIdx));
 		}
 
-		// Every *GameEnd: won when the game was not left from the pause menu and someone of the team is alive, with
-		// a star less for each fallen hero (at least one). A won stage is stored as cleared in its dungeon with its
-		// best stars; characters come back as they are (the stand-in gives no exp).
+		// A won stage's reward: the gold its StageItem row lists.
+		LD.GameReward StageReward(long lStageIdx)
+		{
+			LD.GameReward kReward = new LD.GameReward();
+			foreach (JsonData kItem in Rows("StageItem", "StageID", lStageIdx))
+				kReward.assets.Add(Gain(CURRENCY_TYPE.GOLD, (int)kItem[Column("StageItem", "Gold")]));
+			return kReward;
+		}
+
+		// Every *GameEnd: won when the game was not left from the pause menu and someone of the team is alive. A won
+		// stage is stored as cleared in its dungeon; characters come back as they are (the stand-in gives no exp).
 		public void GameEnd(LD.GameEnd.Req req, LD.GameEnd.Ack ack)
 		{
 			ack.success = req.endType == 0 && req.slots.Exists(kSlot => kSlot.hp > 0) ? 1 : 0;
-			int iStars = ack.success == 1 ? Math.Max(1, 3 - req.slots.FindAll(kSlot => kSlot.hp <= 0).Count) : 0;
+			int iStars = ack.success == 1 ? 3 : 0;
 			if (ack is LD.EFDungeonGameEnd.Ack)
 				((LD.EFDungeonGameEnd.Ack)ack).stars = iStars;
 			foreach (JsonData kStage in Rows("StageInfo", "StageID", ack.success == 1 ? lStageIdx : 0))
@@ -1026,16 +1782,14 @@ namespace GameServer
 				}
 				while (kDungeon.stages.Count < iStageOrder)
 					kDungeon.stages.Add(new LD.Dungeon.Stage());
+				// A first clear pays its StageItem's FirstReward row.
+				if (kDungeon.stages[iStageOrder - 1].stars == 0)
+					PayReward(Sum("StageItem", "StageID", lStageIdx, "FirstReward"), ack.first);
 				kDungeon.stages[iStageOrder - 1].stars = Math.Max(kDungeon.stages[iStageOrder - 1].stars, iStars);
 				kDungeon.clearIdx = Math.Max(kDungeon.clearIdx, lStageIdx);
 			}
-			// A won stage gives the gold its StageItem row lists.
-			foreach (JsonData kItem in Rows("StageItem", "StageID", ack.success == 1 ? lStageIdx : 0))
-			{
-				int iGold = (int)kItem[Column("StageItem", "Gold")];
-				Account.assets[((int)CURRENCY_TYPE.GOLD).ToString()] = Held((int)CURRENCY_TYPE.GOLD) + iGold;
-				ack.rewards.assets.Add(new LD.Asset { currency = (int)CURRENCY_TYPE.GOLD, count = iGold, remain = (int)Held((int)CURRENCY_TYPE.GOLD) });
-			}
+			if (ack.success == 1)
+				ack.rewards = StageReward(lStageIdx);
 			ack.energy = Account.energy;
 			foreach (LD.Character kCharacter in kData.characters.Values)
 			{
@@ -1045,6 +1799,21 @@ namespace GameServer
 				kEnd.exp = (int)kCharacter.exp;
 				ack.characters.Add(kEnd);
 			}
+		}
+
+		// A number cell of a table row.
+		int Cell(JsonData kRow, string strSheet, string strColumn)
+		{
+			return (int)kRow[Column(strSheet, strColumn)];
+		}
+
+		// The sum of a number column over the rows whose strKey is lValue (0 when there is none).
+		long Sum(string strSheet, string strKey, long lValue, string strColumn)
+		{
+			long lSum = 0;
+			foreach (JsonData kRow in Rows(strSheet, strKey, lValue))
+				lSum += Cell(kRow, strSheet, strColumn);
+			return lSum;
 		}
 
 		int Column(string strSheet, string strColumn)

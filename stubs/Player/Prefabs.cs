@@ -40,7 +40,7 @@ namespace Player
 				for (int iDot; (iDot = strName.IndexOf('.')) > 0; strName = strName.Substring(iDot + 1)) holder = Target(holder, strName.Substring(0, iDot));
 				foreach (MonoBehaviour c in holder.GetComponents<MonoBehaviour>())
 				{
-					FieldInfo f = c.GetType().GetField(strName, BindingFlags.Instance | BindingFlags.Public);
+					FieldInfo f = c.GetType().GetField(strName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);	// [SerializeField] ones too (a label's mText)
 					if (f == null) continue;
 					Type et = f.FieldType.IsArray ? f.FieldType.GetElementType() : f.FieldType.IsGenericType ? f.FieldType.GetGenericArguments()[0] : null;
 					if (strSpec[iOp] == '+') AddComponents(Obj(f.GetValue(c)), strValue);
@@ -95,7 +95,7 @@ namespace Player
 			}
 		}
 
-		// An entry of a list of [Serializable] objects: its fields given as "field:value" pairs, space-separated.
+		// An entry of a list: a plain value, or of [Serializable] objects its fields as "field:value" pairs, space-separated.
 		static object Entry(Type t, string strItem)
 		{
 			if (t.IsPrimitive || t.IsEnum) return Program.Value(t, strItem);
@@ -127,6 +127,8 @@ namespace Player
 		static GameObject Target(GameObject root, string strTarget)
 		{
 			if (strTarget.StartsWith("/")) return Path(root, strTarget);
+			int iDot = strTarget.LastIndexOf('.');
+			if (iDot > 0) return Target(Target(root, strTarget.Substring(0, iDot)), strTarget.Substring(iDot + 1));
 			foreach (MonoBehaviour c in root.GetComponents<MonoBehaviour>())
 			{
 				FieldInfo f = c.GetType().GetField(strTarget, BindingFlags.Instance | BindingFlags.Public);
