@@ -36,10 +36,12 @@ public class DailyJobsTests : IDisposable
 		Singleton<GameManager>.instance.LDRepository.kRepository = new RowDataContainer.Repository();
 	}
 
-	// The list comes back with the quest achieved; the claim-all button takes its reward and the row shows it done.
+	// The list comes back with the quest achieved; the claim-all button takes its reward (its reward row: 100 gold)
+	// and the row shows it done.
 	[Fact]
 	public void DailyQuestRewardIsClaimedFromThePanel()
 	{
+		int iGold = Singleton<GameManager>.instance.NetdataManager.GetCurrency(CURRENCY_TYPE.GOLD);
 		DailyQuestPanel kPanel = kUI.ShowPanel(UI_PANEL.DAILY_QUEST_PANEL).GetComponent<DailyQuestPanel>();
 		DailyQuestItem kItem = kPanel.dailyQuestGrid.GetComponentInChildren<DailyQuestItem>();
 		World.Pump(() => kItem.RewardButton.activeSelf);
@@ -47,6 +49,7 @@ public class DailyJobsTests : IDisposable
 		Assert.True(UICamera.Click(kPanel.AllReceiveButton));
 		World.Pump(() => kItem.CompleteImage.activeSelf);
 		Assert.False(kPanel.AllReceiveButton.collider.enabled);
+		Assert.Equal(iGold + 100, Singleton<GameManager>.instance.NetdataManager.GetCurrency(CURRENCY_TYPE.GOLD));
 	}
 
 	// The dungeon tab shows the achievement reached, marked new; its reward button takes it and the row shows it done.

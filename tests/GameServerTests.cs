@@ -6,7 +6,9 @@ using Xunit;
 
 // The game server stand-in, started in-process on a free port, answers the game's own LDNetworkManager: the login
 // sequence as the login panels send it, a request sent encrypted (mode=3) whose change the account keeps, and the
-// chat over the WebSocket as ChatManager drives it.
+// chat over the WebSocket as ChatManager drives it. Its general rules: a request it has no handler for fails and the
+// game shows its server error; each typed ID keeps its own account; a cost is checked against the account and spent,
+// and refused with the game's shortage message when the account is short.
 public class GameServerTests : IDisposable
 {
 	readonly GameServer.Server kServer;
@@ -20,6 +22,8 @@ public class GameServerTests : IDisposable
 
 	public void Dispose()
 	{
+		Singleton<GameManager>.instance.UIManager.HideAllPanel(true);
+		Singleton<GameManager>.instance.LDRepository.kRepository = new RowDataContainer.Repository();
 		kServer.Stop();
 		Directory.Delete(strCdnDir, true);
 	}
@@ -73,5 +77,62 @@ public class GameServerTests : IDisposable
 
 		chat.SendEFChannelMessage("hello", LD.EFChannelMessage.Req.CHANNELTYPE.NORMAL);
 		World.Pump(() => chat.messageNormalList.Exists(m => m is LD.EFChannelMsgRecv && ((LD.EFChannelMsgRecv)m).msg == "hello"));
+	}
+
+	// A request the server refuses, sent as the panels send it: its callback never runs and the game's popup shows.
+	string Refused(LD.ReqBase req)
+	{
+		Player.Prefabs.ReadResourceMap(File.ReadAllLines(World.RepoPath("001_LD/data/resource_map.txt")));
+		Assert.True((Singleton<GameManager>.instance.LDRepository.kRepository = new RowDataContainer.Repository()).LoadAllTablesFromPath(strCdnDir));
+		bool bCalled = false;
+		req.SetLoading(INDICATOR_TYPE.NONE_INDICATOR);
+		req.SetCallBack(data => bCalled = true);
+		Singleton<GameManager>.instance.NetworkManager.Send(NetworkManager.HTTPServerType.ServerType_Game, req);
+		UIManager kUI = Singleton<GameManager>.instance.UIManager;
+		World.Pump(() => kUI.GetPanel(UI_PANEL.POPUP_PANEL) != null);
+		Assert.False(bCalled);
+		return kUI.GetPanel(UI_PANEL.POPUP_PANEL).GetComponent<PopupPanel2>().messageLabel.text;
+	}
+
+	[Fact]
+	public void RequestWithoutHandlerShowsTheServerError()
+	{
+		ClientLogin();
+		Assert.Equal("SERVER ERROR\nCODE: not_handled", Refused(new LD.EFPvPTest.Req()));
+	}
+
+	// A new ID is a new account as the game makes one (level 1, no nick, the intro ahead); guest01 is the seed; each
+	// keeps what it was told, the withdraw state too.
+	[Fact]
+	public void EachTypedIdKeepsItsOwnAccount()
+	{
+		ClientLogin();
+		World.Send<LD.EFUserLogin.Ack>(new LD.EFUserLogin.Req { userKey = "newcomer" });
+		LD.Account kNew = World.Send<LD.EFAccountData.Ack>(new LD.EFAccountData.Req()).account;
+		Assert.True(kNew.level == 1 && string.IsNullOrEmpty(kNew.nick) && kNew.lastQuestIdx == 0 && kNew.quest.idx == 0);
+		World.Send<LD.EFNickUpdate.Ack>(new LD.EFNickUpdate.Req { nick = "Newcomer" });
+		World.Send<LD.EFUserWithDraw.Ack>(new LD.EFUserWithDraw.Req());
+
+		World.Send<LD.EFUserLogin.Ack>(new LD.EFUserLogin.Req { userKey = "guest01" });
+		Assert.Equal("Guest1001", World.Send<LD.EFAccountData.Ack>(new LD.EFAccountData.Req()).account.nick);
+		Assert.Equal((int)LD.UserWithdrawStatus.NONE, World.Send<LD.EFUserWithdrawStatus.Ack>(new LD.EFUserWithdrawStatus.Req()).status);
+
+		World.Send<LD.EFUserLogin.Ack>(new LD.EFUserLogin.Req { userKey = "newcomer" });
+		Assert.Equal("Newcomer", World.Send<LD.EFAccountData.Ack>(new LD.EFAccountData.Req()).account.nick);
+		Assert.Equal((int)LD.UserWithdrawStatus.WITHDRAW, World.Send<LD.EFUserWithdrawStatus.Ack>(new LD.EFUserWithdrawStatus.Req()).status);
+		World.Send<LD.EFUserWithdrawCancel.Ack>(new LD.EFUserWithdrawCancel.Req());
+		Assert.Equal((int)LD.UserWithdrawStatus.NONE, World.Send<LD.EFUserWithdrawStatus.Ack>(new LD.EFUserWithdrawStatus.Req()).status);
+	}
+
+	// The gold pouch (Goods 1: 10 gems) bought twice takes its price each time; twenty gold buys (Goods 8: 20 gems
+	// each) cost more than the 280 gems left and are refused with the game's shortage message, nothing spent.
+	[Fact]
+	public void CostIsSpentAndRefusedWhenShort()
+	{
+		ClientLogin();
+		Assert.Equal(290, World.Send<LD.EFShopBuyGoods.Ack>(new LD.EFShopBuyGoods.Req { category = 1, idx = 1 }).asset.remain);
+		Assert.Equal(280, World.Send<LD.EFShopBuyGoods.Ack>(new LD.EFShopBuyGoods.Req { category = 1, idx = 1 }).asset.remain);
+		Assert.Equal("Not enough currency.", Refused(new LD.EFShopChargeGold.Req { idx = 8, count = 20 }));
+		Assert.Equal(280L, World.Send<LD.EFAccountData.Ack>(new LD.EFAccountData.Req()).account.assets[CURRENCY_TYPE.DIA.ToString()]);
 	}
 }

@@ -107,6 +107,8 @@ namespace GameServer
 						LD.EFChannelJoin.Req kReq = NJson.Decode<LD.EFChannelJoin.Req>(kPacket.json);
 						lock (ltMembers)
 							kMember.dicChannels[kReq.channelType] = kReq.idx;
+						if (kReq.channelType == LD.EFChannelJoin.Req.CHANNELTYPE.NORMAL)
+							kMessages.JoinChannel(kReq.idx);
 
 						LD.EFChannelJoin.Ack kAck = new LD.EFChannelJoin.Ack();
 						kAck.result = "success";

@@ -35,6 +35,7 @@ namespace GameServer
 			public Dictionary<string, LD.EFSanctumList.opInfo> sanctum = new Dictionary<string, LD.EFSanctumList.opInfo>();	// by stage order
 			public int withdrawStatus;		// LD.UserWithdrawStatus, set by EFUserWithDraw
 			public DateTime withdrawDate;
+			public string channel = "1";		// the normal chat channel it joined last
 		}
 
 		// A handler throws it to refuse the request: the answer is an empty ack whose result is the code, which the game shows.
@@ -201,9 +202,17 @@ namespace GameServer
 			ack.itemVersion = req.itemVersion;
 		}
 
+		// The normal chat channel the account joined last (the first one before it joined any).
 		public void EFGetChannelIdx(LD.EFGetChannelIdx.Req req, LD.EFGetChannelIdx.Ack ack)
 		{
-			ack.idx = "1";
+			ack.idx = kData.channel;
+		}
+
+		// The chat tells which normal channel the account joined.
+		public void JoinChannel(string strIdx)
+		{
+			lock (this)
+				kData.channel = strIdx;
 		}
 		#endregion
 

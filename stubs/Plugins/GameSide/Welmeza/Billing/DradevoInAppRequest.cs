@@ -1,6 +1,6 @@
 // Stands in for the publisher SDK's billing requests (outside code). It names the game's DradevoInventory,
-// IStoreInfo and FenriDor delegates, so it is built with the game. Billing answers unpaid: a purchase is
-// cancelled unless a test's own call put one in with SetTestPurchase.
+// IStoreInfo and FenriDor delegates, so it is built with the game. Billing answers unpaid: every purchase is
+// cancelled.
 using System.Collections.Generic;
 using FenriDor;
 using SimpleJSON;
@@ -26,9 +26,6 @@ namespace Welmeza.Billing
 	public class DradevoInAppRequest
 	{
 		const int PURCHASE_CANCELLED = -1005;
-		static readonly Dictionary<string, string> dicTestPurchases = new Dictionary<string, string>();
-
-		public static void SetTestPurchase(string sku, string paymentKey) { dicTestPurchases[sku] = paymentKey; }
 
 		public static void RequestStartSetup(string userKey, LDAction<bool, DradevoException> callback)
 		{
@@ -48,13 +45,6 @@ namespace Welmeza.Billing
 
 		public static void RequestBuyItem(string sku, int price, string itemInfo, string toUserKey, LDAction<string, DradevoException> callback)
 		{
-			string paymentKey;
-			if (dicTestPurchases.TryGetValue(sku, out paymentKey))
-			{
-				dicTestPurchases.Remove(sku);
-				callback(paymentKey, null);
-				return;
-			}
 			Debug.Log("[Dradevo] BuyItem " + sku + ": cancelled, no payment here");
 			callback(null, new DradevoException(PURCHASE_CANCELLED, "purchase cancelled"));
 		}
