@@ -86,7 +86,9 @@ namespace GameServer
 				object kReq = kReqType == null ? null : NJson.Decode(strBody, kReqType);
 
 				MethodInfo kMethod = GetType().GetMethod(strName);
-				if (kMethod == null && kAck is LD.GameStart.Ack)
+				if (kMethod == null && kAck is LD.EFGameSkip.Ack)
+					kMethod = GetType().GetMethod("GameSkip");
+				else if (kMethod == null && kAck is LD.GameStart.Ack)
 					kMethod = GetType().GetMethod("GameStart");
 				else if (kMethod == null && kAck is LD.GameEnd.Ack)
 					kMethod = GetType().GetMethod("GameEnd");
@@ -1128,13 +1130,52 @@ namespace GameServer
 				kDungeon.clearIdx = Math.Max(kDungeon.clearIdx, lStageIdx);
 			}
 			ack.energy = Account.energy;
-			foreach (LD.Character kCharacter in kData.characters.Values)
+			ack.characters = Characters();
+		}
+
+		// Every *Skip: count runs of the stage, each spending its EnergySpend and Skip_Price_Count of its Skip_Price_Type
+		// (Skip_Price_Value: the item) and paying the gold its StageItem row lists; characters come back as they are.
+		public void GameSkip(LD.EFGameSkip.Req req, LD.EFGameSkip.Ack ack)
+		{
+			int iCount = Math.Max(1, req.count);
+			foreach (JsonData kStage in Rows("StageInfo", "StageID", req.stageIdx))
 			{
-				LD.GameEnd.Ack.Character kEnd = new LD.GameEnd.Ack.Character();
-				kEnd.charGrp = kCharacter.charGrp;
-				kEnd.level = kCharacter.level;
-				kEnd.exp = (int)kCharacter.exp;
-				ack.characters.Add(kEnd);
+				int iType = Cell(kStage, "StageInfo", "Skip_Price_Type"), iValue = Cell(kStage, "StageInfo", "Skip_Price_Value");
+				long lEnergy = Cell(kStage, "StageInfo", "EnergySpend") * iCount, lPrice = iType == 0 ? 0 : Cell(kStage, "StageInfo", "Skip_Price_Count") * iCount;
+				Need(CURRENCY_TYPE.ENERGY, lEnergy);
+				Need(iType, lPrice, iValue);
+				Spend(CURRENCY_TYPE.ENERGY, lEnergy);
+				if (iType != 0)
+					ack.asset = Spend(iType, lPrice, iValue);
+			}
+			for (int i = 0; i < iCount; ++i)
+			{
+				LD.GameReward kRun = new LD.GameReward();
+				foreach (JsonData kItem in Rows("StageItem", "StageID", req.stageIdx))
+					kRun.assets.Add(Gain(CURRENCY_TYPE.GOLD, Cell(kItem, "StageItem", "Gold")));
+				ack.rewards.Add(kRun);
+			}
+			ack.energy = Account.energy;
+			ack.characters = Characters();
+		}
+
+		// The account's characters as game ends send them back.
+		List<LD.GameEnd.Ack.Character> Characters()
+		{
+			List<LD.GameEnd.Ack.Character> ltCharacters = new List<LD.GameEnd.Ack.Character>();
+			foreach (LD.Character kCharacter in kData.characters.Values)
+				ltCharacters.Add(new LD.GameEnd.Ack.Character { charGrp = kCharacter.charGrp, level = kCharacter.level, exp = (int)kCharacter.exp });
+			return ltCharacters;
+		}
+
+		// Skip tickets bought: the first Goods row of the SKIP_TICKET category costs Price_Min of its Currency a ticket.
+		public void EFSkipTicketBuy(LD.EFSkipTicketBuy.Req req, LD.EFSkipTicketBuy.Ack ack)
+		{
+			foreach (JsonData kGoods in Rows("Goods", "Category", GOODS_CATEGORY.SKIP_TICKET))
+			{
+				ack.assets.Add(Spend(Cell(kGoods, "Goods", "Currency"), Cell(kGoods, "Goods", "Price_Min") * req.count));
+				ack.assets.Add(Gain(CURRENCY_TYPE.SKIP_TICKET, req.count));
+				break;
 			}
 		}
 
