@@ -941,6 +941,14 @@ namespace GameServer
 			}
 		}
 
+		// The heroes battle's day and the account's entries (issue 20).
+		public void EFSTDungeonInfo(LD.EFSTDungeonInfo.Req req, LD.EFSTDungeonInfo.Ack ack)
+		{
+			ack.resetDate = DateTime.Today;
+			ack.weekIdx = (int)DateTime.Today.DayOfWeek;
+			ack.stDungeons = Account.stDungeons;
+		}
+
 		// A floor entered: one of its Count entries a day (plus those bought), refused with the game's message when none is left.
 		LD.Tower.Stage TowerEntry(long lStageIdx, int iRuns)
 		{
