@@ -126,4 +126,81 @@ public class StageJobsTests : IDisposable
 		Assert.Equal(iGold, kGameManager.NetdataManager.GetCurrency(CURRENCY_TYPE.GOLD));
 		Assert.Null(kGameManager.NetdataManager.GetStageByDungeonID(1001, 2));
 	}
+
+	// The stage map lists the first dungeon's stages from its StageDesign row: the stage after the last cleared one
+	// opens its entry panel, the one after that names the stage to clear first.
+	[Fact]
+	public void StageMapOpensTheNextStageAndLocksTheOneAfter()
+	{
+		GameObject kMap = kGameManager.UIManager.ShowPanel(UI_PANEL.STAGE_MAP_PANEL);
+		Func<string, GameObject> stageButton = strOrder => Array.Find(kMap.GetComponentsInChildren<Transform>(), t => t.name == strOrder && t.parent.name == "stageButtonRoot" && t.gameObject.activeInHierarchy).gameObject;
+		Assert.True(UICamera.Click(stageButton("3")));
+		Assert.Equal("Clear Boar Den first.", kGameManager.UIManager.GetPanel(UI_PANEL.POPUP_PANEL).GetComponent<PopupPanel2>().messageLabel.text);
+		Assert.Null(kGameManager.UIManager.GetPanel(UI_PANEL.STAGE_MAP_ENTER_PAENL));
+		kGameManager.UIManager.HidePanel(UI_PANEL.POPUP_PANEL);
+		Assert.True(UICamera.Click(stageButton("2")));
+		Assert.Equal(100102, kGameManager.GamedataManager.GetSelectStage(GAME_MODE.NORMAL).StageID);
+		Assert.NotNull(kGameManager.UIManager.GetPanel(UI_PANEL.STAGE_MAP_ENTER_PAENL));
+	}
+
+	// A skip of the first stage as the team panel sends it: one run's reward on the skip result, its skip ticket and
+	// its energy spent, the stage's gold paid.
+	[Fact]
+	public void SkipSpendsItsTicketAndEnergyAndPaysTheStageReward()
+	{
+		NetDataManager kNetData = kGameManager.NetdataManager;
+		int iGold = kNetData.GetCurrency(CURRENCY_TYPE.GOLD), iTickets = kNetData.GetCurrency(CURRENCY_TYPE.SKIP_TICKET), iEnergy = kNetData.GetCurrency(CURRENCY_TYPE.ENERGY);
+		List<LD.Character> ltTeam = kNetData.GetUseAbleCharacterList();
+		var dicSkills = new Dictionary<int, List<long>>();
+		var dicNormal = new Dictionary<int, long>();
+		foreach (LD.Character kHero in ltTeam)
+		{
+			dicSkills[kHero.charGrp] = new List<long>();
+			dicNormal[kHero.charGrp] = kHero.charGrp * 1000 + 1;
+		}
+		kGameManager.NetworkManager.GameStartReq(-(int)GAME_MODE.NORMAL, ltTeam, dicSkills, dicSkills, dicNormal, 1);
+		World.Pump(() => kGameManager.UIManager.GetPanel(UI_PANEL.SKIP_RESULT_ONE_PANEL) != null);
+		Assert.Equal(iTickets - kStage.Skip_Price_Count, kNetData.GetCurrency(CURRENCY_TYPE.SKIP_TICKET));
+		Assert.Equal(iEnergy - kStage.EnergySpend, kNetData.GetCurrency(CURRENCY_TYPE.ENERGY));
+		Assert.Equal(iGold + 100, kNetData.GetCurrency(CURRENCY_TYPE.GOLD));
+	}
+
+	// A request the server stand-in refuses, sent as the panels send it: the game shows the refusal's message.
+	string Refusal(LD.ReqBase req)
+	{
+		kGameManager.NetworkManager.Send(NetworkManager.HTTPServerType.ServerType_Game, req, false);
+		World.Pump(() => kGameManager.UIManager.GetPanel(UI_PANEL.POPUP_PANEL) != null);
+		string strMessage = kGameManager.UIManager.GetPanel(UI_PANEL.POPUP_PANEL).GetComponent<PopupPanel2>().messageLabel.text;
+		kGameManager.UIManager.HidePanel(UI_PANEL.POPUP_PANEL);
+		return strMessage;
+	}
+
+	// The server stand-in refuses a start the account's energy does not cover, and spends nothing for it.
+	[Fact]
+	public void StartBeyondTheEnergyIsRefusedAndSpendsNothing()
+	{
+		Assert.Equal("Not enough energy to enter.", Refusal(new LD.EFDungeonGameSkip.Req { stageIdx = kStage.StageID, count = 20 }));
+		LD.Account kAccount = World.Send<LD.EFAccountData.Ack>(new LD.EFAccountData.Req()).account;
+		Assert.Equal(kGameManager.NetdataManager.GetCurrency(CURRENCY_TYPE.SKIP_TICKET), (int)kAccount.assets[CURRENCY_TYPE.SKIP_TICKET.ToString()]);
+		Assert.Equal(kGameManager.NetdataManager.GetCurrency(CURRENCY_TYPE.ENERGY), kAccount.energy.count);
+	}
+
+	// A tower floor takes as many entries a day as its Count: a won run clears the floor with its stars, the tower
+	// info lists it, and the entry past the count is refused with the game's message.
+	[Fact]
+	public void TowerFloorClearsAndTakesItsDailyEntriesOnly()
+	{
+		RowDataContainer.StageInfo.DataSegment kFloor = TableManager.GetStageInfoByStageID(101101);
+		World.Send<LD.EFTowerGameStart.Ack>(new LD.EFTowerGameStart.Req { stageIdx = kFloor.StageID });
+		LD.EFTowerGameEnd.Req endReq = new LD.EFTowerGameEnd.Req();
+		endReq.slots.Add(new LD.GameEnd.Req.Character { hp = 10 });
+		LD.EFTowerGameEnd.Ack endAck = World.Send<LD.EFTowerGameEnd.Ack>(endReq);
+		Assert.Equal(kFloor.StageID, endAck.clearIdx);
+		Assert.Equal(1, endAck.count);
+		Assert.Equal(3, endAck.stars);
+		for (int i = 1; i < kFloor.Count; ++i)
+			World.Send<LD.EFTowerGameStart.Ack>(new LD.EFTowerGameStart.Req { stageIdx = kFloor.StageID });
+		Assert.Equal("No entries left on this floor today.", Refusal(new LD.EFTowerGameStart.Req { stageIdx = kFloor.StageID }));
+		Assert.Equal(kFloor.Count, World.Send<LD.EFTowerInfo.Ack>(new LD.EFTowerInfo.Req()).towers[kFloor.DungeonID].stages[kFloor.StageID].count);
+	}
 }

@@ -1777,6 +1777,9 @@ namespace GameServer
 			int iStars = ack.success == 1 ? 3 : 0;
 			if (ack is LD.EFDungeonGameEnd.Ack)
 				((LD.EFDungeonGameEnd.Ack)ack).stars = iStars;
+			// The stage's reward first: the game applies the first clear's after it (the later count stands).
+			if (ack.success == 1)
+				ack.rewards = StageReward(lStageIdx);
 			foreach (JsonData kStage in Rows("StageInfo", "StageID", ack.success == 1 ? lStageIdx : 0))
 			{
 				string strDungeon = kStage[Column("StageInfo", "DungeonID")].ToString();
@@ -1796,8 +1799,6 @@ namespace GameServer
 				kDungeon.stages[iStageOrder - 1].stars = Math.Max(kDungeon.stages[iStageOrder - 1].stars, iStars);
 				kDungeon.clearIdx = Math.Max(kDungeon.clearIdx, lStageIdx);
 			}
-			if (ack.success == 1)
-				ack.rewards = StageReward(lStageIdx);
 			ack.energy = Account.energy;
 			foreach (LD.Character kCharacter in kData.characters.Values)
 			{
