@@ -1653,6 +1653,45 @@ namespace GameServer
 		}
 		#endregion
 
+		#region 고대 던전 (issue 20: the weekly dungeon)
+		// A weekly dungeon entered: one of the Allcount entries of its stages (plus those bought), refused with the
+		// game's message when none is left.
+		LD.Account.WeeklyDungeon WeeklyEntry(long lStageIdx, int iRuns)
+		{
+			foreach (JsonData kStage in Rows("StageInfo", "StageID", lStageIdx))
+			{
+				string strDungeon = kStage[Column("StageInfo", "DungeonID")].ToString();
+				LD.Account.WeeklyDungeon kWeekly;
+				if (!Account.weeklyDungeons.TryGetValue(strDungeon, out kWeekly))
+					Account.weeklyDungeons[strDungeon] = kWeekly = new LD.Account.WeeklyDungeon { dgIdx = long.Parse(strDungeon), resetDate = DateTime.Today };
+				if (kWeekly.joinCount + iRuns > (int)kStage[Column("StageInfo", "Allcount")] + kWeekly.addCount)
+					throw new Refused("Not_Available_Anymore");
+				kWeekly.joinCount += iRuns;
+				return kWeekly;
+			}
+			return new LD.Account.WeeklyDungeon();
+		}
+
+		// A won stage keeps its best stars; the entries counted so far come back.
+		public void EFAncientGameEnd(LD.EFAncientGameEnd.Req req, LD.EFAncientGameEnd.Ack ack)
+		{
+			GameEnd(req, ack);
+			foreach (LD.Account.WeeklyDungeon kWeekly in Account.weeklyDungeons.Values)
+			{
+				foreach (JsonData kStage in Rows("StageInfo", "StageID", lStageIdx))
+				{
+					if (kStage[Column("StageInfo", "DungeonID")].ToString() != kWeekly.dgIdx.ToString())
+						continue;
+					int iStars;
+					kWeekly.stars.TryGetValue(lStageIdx.ToString(), out iStars);
+					kWeekly.stars[lStageIdx.ToString()] = ack.stars = Math.Max(iStars, ack.success == 1 ? 3 : 0);
+					ack.joinCount = kWeekly.joinCount;
+					ack.addCount = kWeekly.addCount;
+				}
+			}
+		}
+		#endregion
+
 		#region 재화 (helpers every handler uses)
 		// What the account holds of a currency, as the game's NetDataManager reads it (lValue: the item ID or charGrp).
 		long Held(int iCurrency, long lValue = 0)
@@ -1747,6 +1786,8 @@ namespace GameServer
 				Need(CURRENCY_TYPE.ENERGY, (int)kStage[Column("StageInfo", "EnergySpend")] * iRuns);
 				if (req is LD.EFTowerGameStart.Req || req is LD.EFTowerGameSkip.Req)
 					TowerEntry(req.stageIdx, iRuns);
+				if (req is LD.EFAncientGameStart.Req || req is LD.EFAncientGameSkip.Req)
+					WeeklyEntry(req.stageIdx, iRuns);
 				if (kSkip != null)
 					((LD.EFGameSkip.Ack)ack).asset = Spend((int)kStage[Column("StageInfo", "Skip_Price_Type")], (int)kStage[Column("StageInfo", "Skip_Price_Count")] * iRuns);
 				Spend(CURRENCY_TYPE.ENERGY, (int)kStage[Column("StageInfo", "EnergySpend")] * iRuns);

@@ -5,7 +5,7 @@
 //   field+Comp,...        components on the object the reference field holds (a collider, a sprite)
 //   target:list=Method    the button, toggle or input at "/A/B" or in a reference field calls Method (or Class.Method)
 //                         from that callback list (onClick, onChange, onSubmit), as the inspector wires it
-//   field=value           an inspector value: a plain value (string[] comma-separated), "@asset" (that placeholder
+//   field=value           an inspector value: a plain value (string[] comma-separated), "@asset" (that placeholder, or asset
 //                         prefab), "/A/B" (the object at that path in the prefab, or its component of the field's type);
 //                         for arrays and lists a comma-separated list, an empty entry is null; an entry of a
 //                         [Serializable] object is "field:value ..." (space-separated), of a plain type its value; no
@@ -141,6 +141,7 @@ namespace Player
 		static object Ref(GameObject root, string s, Type t)
 		{
 			if (s.Length == 0) return null;
+			if (s.StartsWith("@") && t != typeof(GameObject) && !typeof(Component).IsAssignableFrom(t)) return Resources.Load(s.Substring(1), t);
 			GameObject go = s.StartsWith("@") ? (GameObject)Resources.Load(s.Substring(1)) : Path(root, s);
 			if (t == typeof(GameObject)) return go;
 			if (go.GetComponent(t) == null) AddComponents(go, t.Name);
