@@ -1818,7 +1818,7 @@ namespace GameServer
 			int iStars = ack.success == 1 ? 3 : 0;
 			if (ack is LD.EFDungeonGameEnd.Ack)
 				((LD.EFDungeonGameEnd.Ack)ack).stars = iStars;
-			// The stage's reward first: the game applies the first clear's after it (the later count stands).
+			// The stage's gold before the first-clear reward: the game takes each asset's remain in that order.
 			if (ack.success == 1)
 				ack.rewards = StageReward(lStageIdx);
 			foreach (JsonData kStage in Rows("StageInfo", "StageID", ack.success == 1 ? lStageIdx : 0))
