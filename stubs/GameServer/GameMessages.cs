@@ -779,8 +779,8 @@ namespace GameServer
 		#region 길드 던전 (issue 22: guild raid)
 		// Per guild, the raid stages it has opened (by stage) as EFClanDungeonList lists them, and the last cleared.
 		readonly Dictionary<long, LD.EFClanDungeonList.Ack> dicClanStages = new Dictionary<long, LD.EFClanDungeonList.Ack>();
-		readonly Dictionary<long, Dictionary<string, long>> dicClanScores = new Dictionary<long, Dictionary<string, long>>();	// per stage, best damage per uid
-		long lLastDamage = 0;
+		readonly Dictionary<string, Dictionary<string, long>> dicClanScores = new Dictionary<string, Dictionary<string, long>>();	// by "gid/stage": best damage per uid
+		readonly Dictionary<string, long> dicLastDamage = new Dictionary<string, long>();		// by "gid/stage/uid"
 
 		LD.EFClanDungeonList.Ack ClanStages(long lGid)
 		{
@@ -810,7 +810,7 @@ namespace GameServer
 					throw new Refused("Not_Enough_Capital");
 				kClan.points -= iToll;
 				ClanStages(kClan.gid).stages[req.stageIdx] = new LD.EFClanDungeonList.Ack.Stage { idx = req.stageIdx, state = (int)LD.EFClanDungeonList.DUNGEON_STATE.eDS_Open, health = BossHealth(req.stageIdx) };
-				dicClanScores[req.stageIdx] = new Dictionary<string, long>();
+				dicClanScores[kClan.gid + "/" + req.stageIdx] = new Dictionary<string, long>();
 			}
 			ack.points = kClan.points;
 		}
@@ -823,8 +823,8 @@ namespace GameServer
 			ack.health = kStage.health;
 			ack.joinNum = kStage.joinNum;
 			ack.openDate = DateTime.Now;
-			ack.last = lLastDamage;
-			ack.scores = dicClanScores[req.stageIdx];
+			dicLastDamage.TryGetValue(req.clanGid + "/" + req.stageIdx + "/" + Account.uid, out ack.last);
+			ack.scores = dicClanScores[req.clanGid + "/" + req.stageIdx];
 		}
 
 		// A try of an open stage (GUILD_DUNGEON_JOIN_COUNT a stage): the stage's monsters as every game start gives
@@ -851,11 +851,11 @@ namespace GameServer
 				kStage.state = 0;
 				kStages.clearIdx = Math.Max(kStages.clearIdx, lStageIdx);
 			}
-			Dictionary<string, long> dicScores = dicClanScores[lStageIdx];
+			Dictionary<string, long> dicScores = dicClanScores[req.clanGid + "/" + lStageIdx];
 			long lBest;
 			dicScores.TryGetValue(Account.uid.ToString(), out lBest);
 			dicScores[Account.uid.ToString()] = Math.Max(lBest, req.damage);
-			lLastDamage = req.damage;
+			dicLastDamage[req.clanGid + "/" + lStageIdx + "/" + Account.uid] = req.damage;
 			ack.health = (int)kStage.health;
 			ack.last = (int)req.damage;
 			ack.best = (int)dicScores[Account.uid.ToString()];
@@ -872,7 +872,7 @@ namespace GameServer
 				if (kMaster.grade == (int)LD.Clan.eMemGrade.eGRD_MASTER)
 					ack.first.master = new LD.EFClanRankerList.Item { uid = kMaster.uid, nick = kMaster.nick, level = kMaster.level, delegatee = kMaster.delegatee };
 			Dictionary<string, long> dicScores;
-			if (!dicClanScores.TryGetValue(req.subKey, out dicScores))
+			if (!dicClanScores.TryGetValue(kClan.gid + "/" + req.subKey, out dicScores))
 				return;
 			foreach (KeyValuePair<string, long> kScore in dicScores)
 			{
