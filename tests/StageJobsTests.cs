@@ -18,15 +18,6 @@ public class StageJobsTests : IDisposable
 	{
 		Engine.SetDataPath(strCdnDir + "-data");
 		kGameManager = World.Start();
-		// As the start holds it: the UI root kept with the GameManager across scene loads.
-		GameObject.Find("UIRoot").transform.parent = kGameManager.transform;
-		Resources.Folder = World.RepoPath("001_LD/src/Resources");
-		Player.Prefabs.ReadResourceMap(File.ReadAllLines(World.RepoPath("001_LD/data/resource_map.txt")));
-		Player.Scenes.Register();
-		kGameManager.UIManager.NewObj = (GameObject)Resources.Load("UI/Common/NewObject");
-		kGameManager.UIManager.PointObj = (GameObject)Resources.Load("UI/Common/PointObject");
-		while (kGameManager.UIManager.UISoundList.Count <= (int)LobbyUIManager.UI_SOUND.FRIEND_ORE_RELIC_OPEN)
-			kGameManager.UIManager.UISoundList.Add(new AudioClip());
 		kServer = World.Serve(strCdnDir);
 		Assert.True((kGameManager.LDRepository.kRepository = new RowDataContainer.Repository()).LoadAllTablesFromPath(strCdnDir));
 
@@ -82,20 +73,23 @@ public class StageJobsTests : IDisposable
 		return kGame;
 	}
 
-	// The stage's entry panel opens the team panel; its enter button starts the game, and the stage scene loads.
+	// The stage's entry panel opens the team panel; its enter button starts the game (the stage's energy spent), and
+	// the stage scene loads.
 	[Fact]
 	public void StageEntryStartsTheGameAndLoadsTheStage()
 	{
+		int iEnergy = kGameManager.NetdataManager.GetEnergyCount();
 		StageMapEnterPanel kEnter = kGameManager.UIManager.ShowPanel(UI_PANEL.STAGE_MAP_ENTER_PAENL, kStage).GetComponent<StageMapEnterPanel>();
 		kEnter.SelectEnter();
 		EnterTeamPanel kTeam = kGameManager.UIManager.GetPanel(UI_PANEL.STAGE_ENTER_TEAM_SET_PANEL).GetComponent<EnterTeamPanel>();
 		kTeam.SelectEnter();
 		World.Pump(() => UnityEngine.Object.FindObjectOfType<NormalGame>() != null);
 		Assert.Equal(AppStateManager.APP_STATE.APP_STATE_GAME, kGameManager.AppStateManager.GetAppState());
+		Assert.Equal(iEnergy - kStage.EnergySpend, kGameManager.NetdataManager.GetEnergyCount());
 	}
 
-	// A won battle: its end request comes back as a victory with its stars and the stage's gold on the result panel,
-	// and leaving it stores the stage as cleared with those stars.
+	// A won battle: its end request comes back as a victory with its stars, the stage's gold and its first-clear
+	// reward (reward row 1: 100 gold) on the result panel, and leaving it stores the stage as cleared with those stars.
 	[Fact]
 	public void WonBattleShowsTheResultAndClearsTheStage()
 	{
@@ -109,8 +103,8 @@ public class StageJobsTests : IDisposable
 		ResultPanel kResult = kGameManager.UIManager.GetPanel(UI_PANEL.RESULT_PANEL).GetComponent<ResultPanel>();
 		World.Pump(() => kResult.ButtonGrid.gameObject.activeSelf);
 		Assert.Equal(3, kResult.StarGrid.GetChildList().Count);
-		Assert.Single(kResult.RewardGrid.GetChildList());
-		Assert.Equal(iGold + 200, kGameManager.NetdataManager.GetCurrency(CURRENCY_TYPE.GOLD));
+		Assert.Equal(2, kResult.RewardGrid.GetChildList().Count);
+		Assert.Equal(iGold + 200 + 100, kGameManager.NetdataManager.GetCurrency(CURRENCY_TYPE.GOLD));
 		kResult.ExitButtonClick(null);
 		Assert.Equal(3, kGameManager.NetdataManager.GetStageByDungeonID(1001, 2).stars);
 	}
