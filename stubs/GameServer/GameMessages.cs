@@ -432,6 +432,101 @@ namespace GameServer
 		}
 		#endregion
 
+		#region 보석, 정령, 수련 슬롯 (issue 24)
+		// A jewel in a hero's part rises one level, the jewels named used up and the NeedUpgradeGold of their EnchantExp
+		// rows (their grade and level) paid.
+		public void EFJewelEnchant(LD.EFJewelEnchant.Req req, LD.EFJewelEnchant.Ack ack)
+		{
+			LD.Jewel kJewel = Equip(kData.characters[req.charGrp.ToString()], req.parts).jewel;
+			int iGold = 0;
+			foreach (long lGid in req.itemGids)
+				iGold += (int)Single(EnchantExp(Account.jewels[lGid.ToString()]))[Column("EnchantExp", "NeedUpgradeGold")];
+			ack.asset = Spend(CURRENCY_TYPE.GOLD, iGold);
+			foreach (long lGid in req.itemGids)
+				Account.jewels.Remove(lGid.ToString());
+			kJewel.level++;
+			ack.charGrp = req.charGrp;
+			ack.parts = req.parts;
+			ack.itemGids = req.itemGids;
+			ack.jewel = kJewel;
+		}
+
+		// An inventory jewel rises one grade at level 0 for the NeedGold of the next grade's first EnchantExp row.
+		public void EFJewelEvolInInven(LD.EFJewelEvolInInven.Req req, LD.EFJewelEvolInInven.Ack ack)
+		{
+			LD.Jewel kJewel = Account.jewels[req.target.ToString()];
+			ack.asset = Spend(CURRENCY_TYPE.GOLD, (int)Single(EnchantExp(new LD.Jewel { grade = kJewel.grade + 1 }))[Column("EnchantExp", "NeedGold")]);
+			kJewel.grade++;
+			kJewel.level = 0;
+			ack.target = req.target;
+			ack.jewel = kJewel;
+		}
+
+		// An inventory jewel shines (JEWEL_STATE.SHINE: its EnchantStatus ShineLink row) for the first goods row of category 45.
+		public void EFJewelPromotionInInven(LD.EFJewelPromotionInInven.Req req, LD.EFJewelPromotionInInven.Ack ack)
+		{
+			LD.Jewel kJewel = Account.jewels[req.target.ToString()];
+			JsonData kGoods = Single(Rows("Goods", "Category", 45));
+			ack.asset = Spend((int)kGoods[Column("Goods", "Currency")], (int)kGoods[Column("Goods", "Price_Max")]);
+			kJewel.idx = (int)Single(Rows("EnchantStatus", "Index_Item", kJewel.idx))[Column("EnchantStatus", "ShineLink")];
+			ack.jewel = kJewel;
+		}
+
+		// The EnchantExp rows of a jewel's grade and level.
+		IEnumerable<JsonData> EnchantExp(LD.Jewel kJewel)
+		{
+			foreach (JsonData kRow in Rows("EnchantExp", "Grade", kJewel.grade))
+				if ((int)kRow[Column("EnchantExp", "Upgrade")] == kJewel.level)
+					yield return kRow;
+		}
+
+		// A spirit goes from the account onto the hero; one it replaces is gone (delSpiritGid).
+		public void EFSpiritEquip(LD.EFSpiritEquip.Req req, LD.EFSpiritEquip.Ack ack)
+		{
+			LD.Character kCharacter = kData.characters[req.charGrp.ToString()];
+			if (kCharacter.spirit != null)
+				ack.delSpiritGid = kCharacter.spirit.gid;
+			kCharacter.spirit = ack.spirit = Account.spirits[req.spiritGid.ToString()];
+			Account.spirits.Remove(req.spiritGid.ToString());
+			ack.replaceType = req.replaceType;
+			ack.character = kCharacter;
+		}
+
+		// The hero's spirit rises one level, the spirits named used up.
+		public void EFSpiritEquipLvlUp(LD.EFSpiritEquipLvlUp.Req req, LD.EFSpiritEquipLvlUp.Ack ack)
+		{
+			LD.Character kCharacter = kData.characters[req.charGrp.ToString()];
+			foreach (long lGid in req.burnSpirits)
+				Account.spirits.Remove(lGid.ToString());
+			kCharacter.spirit.level++;
+			ack.character = kCharacter;
+			ack.burnSpirits = req.burnSpirits;
+		}
+
+		// A training slot opens at level 1 for the TRAINING_SLOT goods row whose ID is the slot.
+		public void EFTrainingSlotAdd(LD.EFTrainingSlotAdd.Req req, LD.EFTrainingSlotAdd.Ack ack)
+		{
+			foreach (JsonData kGoods in Rows("Goods", "Category", GOODS_CATEGORY.TRAINING_SLOT))
+			{
+				if ((int)kGoods[Column("Goods", "ID")] != req.slot)
+					continue;
+				ack.asset = Spend((int)kGoods[Column("Goods", "Currency")], (int)kGoods[Column("Goods", "Price_Min")]);
+				Account.trainings[req.slot.ToString()] = ack.slot = new LD.Account.Training { idx = req.slot, level = 1 };
+				return;
+			}
+			throw new Refused("server_error");
+		}
+
+		// A training slot rises one level for the Upgrade_Price in Currency_Type of the Training row of the next level.
+		public void EFTrainingLvlUp(LD.EFTrainingLvlUp.Req req, LD.EFTrainingLvlUp.Ack ack)
+		{
+			LD.Account.Training kTraining = Account.trainings[req.slot.ToString()];
+			JsonData kRow = Single(Rows("Training", "Level", kTraining.level + 1));
+			ack.asset = Spend((int)kRow[Column("Training", "Currency_Type")], (int)kRow[Column("Training", "Upgrade_Price")]);
+			ack.level = ++kTraining.level;
+		}
+		#endregion
+
 		#region 수련
 		// The heroes in the training slots, keyed by slot; the exp they gained is not worked out here.
 		public void EFTrainGainExp(LD.EFTrainGainExp.Req req, LD.EFTrainGainExp.Ack ack)
