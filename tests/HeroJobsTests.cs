@@ -69,6 +69,7 @@ public class HeroJobsTests : IDisposable
 		Resources.Folder = World.RepoPath("001_LD/src/Resources");
 		Player.Prefabs.ReadResourceMap(File.ReadAllLines(World.RepoPath("001_LD/data/resource_map.txt")));
 		kUI.NewObj = (GameObject)Resources.Load("UI/Common/NewObject");
+		kUI.PointObj = (GameObject)Resources.Load("UI/Common/PointObject");
 	}
 
 	static GameObject Child(GameObject kParent, string strName)
@@ -94,8 +95,7 @@ public class HeroJobsTests : IDisposable
 		Assert.Equal("2", kInfo.reforgeMinLabel.text);
 	}
 
-	// The weapon picked while the level-up view is open; its level-up button raises the weapon one level. (The
-	// equipment list is given its hero only: its slots need ItemList rows the table data lacks.)
+	// The weapon picked while the level-up view is open; its level-up button raises the weapon one level.
 	[Fact]
 	public void EquipmentLevelUpRaisesThePart()
 	{
@@ -110,5 +110,49 @@ public class HeroJobsTests : IDisposable
 		World.Pump(() => kNetData.GetCharacterEquip(103, 1) != null && kNetData.GetCharacterEquip(103, 1).level == 2);
 		// The cost of raising every part to the hero's level is less by the level bought.
 		Assert.NotEqual(strAllCost, kLevelUp.AllLevelupPriceLabel.text);
+	}
+
+	// The weapon's evolution view, its material, the make button: one iron ore is made from three scraps and 100 gold
+	// (its Materials_Improvement row).
+	[Fact]
+	public void CraftingMakesTheMaterialFromItsRow()
+	{
+		int iGold = kNetData.GetCurrency(CURRENCY_TYPE.GOLD);
+		CharacterDetailPanel kDetail = ShowDetail(101, CharacterDetailPanel.CharacterDetailPanelType.LevelInfo);
+		Assert.True(UICamera.Click(kDetail.EquipmentList.EquipmentGrid.transform.FindChild("1").gameObject));
+		Assert.True(UICamera.Click(kDetail.Equipment.InfoObject.EvolutionButton));
+		Assert.True(UICamera.Click(kDetail.Equipment.EvolutionObject.MaterialItemGrid.GetComponentInChildren<Common_Item>().gameObject));
+		Assert.True(UICamera.Click(kDetail.Equipment.MakeObject.MakeButton.gameObject));
+		World.Pump(() => kNetData.GetAccItemCountByItemID(4101) == 4);
+		Assert.Equal(4, kNetData.GetAccItemCountByItemID(4102));
+		Assert.Equal(iGold - 100, kNetData.GetCurrency(CURRENCY_TYPE.GOLD));
+	}
+
+	// A craft the account cannot pay (three iron ores need nine scraps, seven held) is refused with the shortage
+	// message the game shows, and nothing is spent.
+	[Fact]
+	public void CraftTheAccountCannotPayShowsTheShortage()
+	{
+		LD.EFItemMake.Req req = new LD.EFItemMake.Req { itemId = 4101, count = 3 };
+		req.SetCallBack(data => { });
+		Singleton<GameManager>.instance.NetworkManager.Send(NetworkManager.HTTPServerType.ServerType_Game, req, false);
+		World.Pump(() => kUI.GetPanel(UI_PANEL.POPUP_PANEL) != null);
+		Assert.Contains("Not enough currency.", Array.ConvertAll(kUI.GetPanel(UI_PANEL.POPUP_PANEL).GetComponentsInChildren<UILabel>(), l => l.text));
+		Assert.Equal(7, kNetData.GetAccItemCountByItemID(4102));
+	}
+
+	// The jewel tab's extend button, the buy popup's confirm: ten more jewel slots for 50 diamonds (the expansion goods).
+	[Fact]
+	public void JewelSlotsGrowByTheExpansionGoods()
+	{
+		int iDia = kNetData.GetCurrency(CURRENCY_TYPE.DIA);
+		CharacterListPanel kList = kUI.ShowPanel(UI_PANEL.CHARACTER_LIST_PANEL).GetComponent<CharacterListPanel>();
+		kList.ChangeListType(CharacterListPanel.CharacterListTabType.JEWEL);
+		CharacterListJewelInven kJewels = kList.JewelListObject.GetComponent<CharacterListJewelInven>();
+		Assert.Equal(" / 100", kJewels.JewelMaxCount.text);
+		Assert.True(UICamera.Click(kJewels.ExtendButton));
+		Assert.True(UICamera.Click(Player.Display.Find("commonCurrencyButtonPrf")));
+		World.Pump(() => kNetData.GetAccLimitJewel() == 110);
+		Assert.Equal(iDia - 50, kNetData.GetCurrency(CURRENCY_TYPE.DIA));
 	}
 }
