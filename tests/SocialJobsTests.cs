@@ -87,4 +87,108 @@ public class SocialJobsTests : IDisposable
 		World.Pump(() => kNetData.GetCurrency(CURRENCY_TYPE.GOLD) == iGold + 150);
 		Assert.Empty(kMail.GiftList);
 	}
+
+	// Issue 25: the friend screen's search, hearts to all and delete, a friend's summary and visit down to his hero's
+	// support board, and mail written from the top bar, through the screens' wired buttons.
+	string Message()
+	{
+		return kUI.GetPanel(UI_PANEL.POPUP_PANEL).GetComponent<PopupPanel2>().messageLabel.text;
+	}
+
+	// An unknown nick shows Search_Error, a known one is found; hearts go to all and waiting ones become points;
+	// a friend is deleted only after the confirm.
+	[Fact]
+	public void FriendScreenFindsSendsToAllAndDeletes()
+	{
+		kUI.ShowFriendPanel();
+		World.Pump(() => kUI.GetPanel(UI_PANEL.FRIEND_MAIN_PANEL) != null);
+		FriendMainPanel kPanel = kUI.GetPanel(UI_PANEL.FRIEND_MAIN_PANEL).GetComponent<FriendMainPanel>();
+		kPanel.findInput.value = "Nobody";
+		Assert.True(UICamera.Click(kPanel.transform.Find("Groups/2/FindButton").gameObject));
+		World.Pump(() => kUI.GetPanel(UI_PANEL.POPUP_PANEL) != null);
+		Assert.Equal("No player has that nickname.", Message());
+		kUI.HidePanel(UI_PANEL.POPUP_PANEL);
+		kPanel.findInput.value = "Guest2004";
+		Assert.True(UICamera.Click(kPanel.transform.Find("Groups/2/FindButton").gameObject));
+		World.Pump(() => kPanel.recommendGrid.GetComponentInChildren<FriendRecommendItem>(true) != null);
+		Assert.Equal("Guest2004", kPanel.recommendGrid.GetComponentInChildren<FriendRecommendItem>(true).nameLabel.text);
+
+		Assert.True(UICamera.Click(kPanel.heartButton.gameObject));
+		World.Pump(() => kNetData.GetFriendsList().cpDaySend == 2);
+		int iPoints = kNetData.GetCurrency(CURRENCY_TYPE.CP);
+		Assert.True(UICamera.Click(kPanel.heartButton.gameObject));
+		World.Pump(() => kNetData.GetCurrency(CURRENCY_TYPE.CP) == iPoints + 8);
+
+		Assert.True(UICamera.Click(kPanel.friendGrid.transform.Find("2002/DeleteButton").gameObject));
+		World.Pump(() => kUI.GetPanel(UI_PANEL.POPUP_PANEL) != null);
+		Assert.Equal("Delete this friend? Deleted today: 0/10", Message());
+		Assert.Equal(2, kNetData.GetFriendsList().friends.Count);
+		Assert.True(UICamera.Click(kUI.GetPanel(UI_PANEL.POPUP_PANEL).GetComponentInChildren<UIButton>().gameObject));
+		World.Pump(() => kNetData.GetFriendsList().friends.Count == 1);
+		Assert.Equal("1/30", kPanel.friendCountLabel.text);
+	}
+
+	// The summary opens from the friend's row and leads to his visit, his heroes, one hero and its support board,
+	// where an entry is written on the guest-book address and another one recommended.
+	[Fact]
+	public void FriendsSummaryLeadsToHisHeroesSupportBoard()
+	{
+		Assert.Equal("127.0.0.1", NetworkMessenger.GuestBookAddress);
+		kUI.ShowFriendPanel();
+		World.Pump(() => kUI.GetPanel(UI_PANEL.FRIEND_MAIN_PANEL) != null);
+		FriendMainPanel kFriends = kUI.GetPanel(UI_PANEL.FRIEND_MAIN_PANEL).GetComponent<FriendMainPanel>();
+		Assert.True(UICamera.Click(kFriends.friendGrid.transform.Find("2002/SummaryButton").gameObject));
+		World.Pump(() => kUI.GetPanel(UI_PANEL.USER_SUMMARY_POPUP_PANEL) != null);
+		UserSummaryPopupPanel kSummary = kUI.GetPanel(UI_PANEL.USER_SUMMARY_POPUP_PANEL).GetComponent<UserSummaryPopupPanel>();
+		Assert.Equal("Friend2002", kSummary.nameLabel.text);
+		Assert.True(UICamera.Click(kSummary.transform.Find("VisitButton").gameObject));
+		World.Pump(() => kUI.GetPanel(UI_PANEL.VISIT_PANEL) != null);
+		VisitPanel kVisit = kUI.GetPanel(UI_PANEL.VISIT_PANEL).GetComponent<VisitPanel>();
+		Assert.Equal("Friend2002", kVisit.nameLabel.text);
+
+		Assert.True(UICamera.Click(kVisit.transform.Find("CharacterButton").gameObject));
+		VisitCharacterListPanel kHeroes = kUI.GetPanel(UI_PANEL.VISIT_CHARACTER_LIST_PANEL).GetComponent<VisitCharacterListPanel>();
+		Common_CharacterSimple kHero = kHeroes.CharacterListParent.GetComponentInChildren<Common_CharacterSimple>();
+		Assert.Equal(2, kHeroes.CharacterListParent.GetComponentsInChildren<Common_CharacterSimple>().Length);
+		Assert.True(UICamera.Click(kHero.gameObject));
+		VisitCharacterDetailPanel kDetail = kUI.GetPanel(UI_PANEL.VISIT_CHARACTER_DETAIL_PANEL).GetComponent<VisitCharacterDetailPanel>();
+		Assert.True(UICamera.Click(kDetail.transform.Find("SupportBoardButton").gameObject));
+		SupportBoardPanel kBoard = kUI.GetPanel(UI_PANEL.SUPPORT_BOARD_PANEL).GetComponent<SupportBoardPanel>();
+		World.Pump(() => kBoard.listRoot.GetComponentsInChildren<SupportBoardListItem>().Length > 0);
+
+		kBoard.ChatInput.value = "Go!";
+		Assert.True(UICamera.Click(kBoard.transform.Find("WriteButton").gameObject));
+		World.Pump(() => Array.Exists(kBoard.listRoot.GetComponentsInChildren<SupportBoardListItem>(), k => k.descLabel.text == "Go!"));
+		SupportBoardListItem kOther = Array.Find(kBoard.listRoot.GetComponentsInChildren<SupportBoardListItem>(), k => k.nickLabel.text == "Friend2005");
+		Assert.True(UICamera.Click(kOther.transform.Find("MessageRoot/RecommendButton").gameObject));
+		World.Pump(() => kOther.recommandCountLabel.text == "3");
+	}
+
+	// The top bar opens the mail; a nick no one has finds no one, a found friend is written to.
+	[Fact]
+	public void MailFromTheTopBarIsWrittenToAFoundPlayer()
+	{
+		kUI.ShowPanel(UI_PANEL.ASSET_PANEL);
+		Assert.True(UICamera.Click(kUI.GetPanel(UI_PANEL.ASSET_PANEL).transform.Find("Anchor_TopRight/MailButton").gameObject));
+		MailPanel kMail = kUI.GetPanel(UI_PANEL.MAIL_PANEL).GetComponent<MailPanel>();
+		Assert.True(UICamera.Click(kMail.MailTap.gameObject));
+		World.Pump(() => kMail.WriteButton.activeSelf);
+		Assert.True(UICamera.Click(kMail.WriteButton));
+		FindUserPanel kFind = kUI.GetPanel(UI_PANEL.FIND_USER_PANEL).GetComponent<FindUserPanel>();
+		GameObject kWriteButton = kFind.transform.Find("ETCFindGroup/WriteButton").gameObject;
+		kFind.ETCNickInput.value = "Nobody";
+		EventDelegate.Execute(kFind.ETCNickInput.onSubmit);
+		World.Pump(() => kFind.ETCNickResultLabel.text == "No player has that nickname.");
+		Assert.True(UICamera.Click(kWriteButton));
+		Assert.Null(kUI.GetPanel(UI_PANEL.MAIL_WRITE_PANEL));
+		kFind.ETCNickInput.value = "Friend2005";
+		EventDelegate.Execute(kFind.ETCNickInput.onSubmit);
+		World.Pump(() => UICamera.Click(kWriteButton) && kUI.GetPanel(UI_PANEL.MAIL_WRITE_PANEL) != null);
+		MailWritePanel kWrite = kUI.GetPanel(UI_PANEL.MAIL_WRITE_PANEL).GetComponent<MailWritePanel>();
+		Assert.Equal("To: Friend2005", kWrite.NameLabel.text);
+		kWrite.ContextInput.value = "Hi";
+		Assert.True(UICamera.Click(kWrite.transform.Find("SendButton").gameObject));
+		World.Pump(() => kUI.GetPanel(UI_PANEL.MAIL_WRITE_PANEL) == null && kUI.GetPanel(UI_PANEL.POPUP_PANEL) != null);
+		Assert.Equal("The message was sent.", Message());
+	}
 }
