@@ -28,10 +28,10 @@ namespace GameServer
 			public LD.EFFriendsList.Ack friends = new LD.EFFriendsList.Ack();
 			public List<LD.EFMailBoxList.Ack.Inbox> mails = new List<LD.EFMailBoxList.Ack.Inbox>();
 			public List<LD.EFGetRecommendFriend.Ack.Data> users = new List<LD.EFGetRecommendFriend.Ack.Data>();
+			public List<LD.Clan> clans = new List<LD.Clan>();			// the seed file's guilds to find and join
 			public Dictionary<string, LD.UserSummary> players = new Dictionary<string, LD.UserSummary>();	// friends, visits, mail: the other accounts by uid
 			public Dictionary<string, List<LD.GuestBook>> guestBooks = new Dictionary<string, List<LD.GuestBook>>();	// support boards by charGrp
 			public Dictionary<string, long> coupons = new Dictionary<string, long>();	// coupon codes not used yet: their Table_Reward RewardID
-			public List<LD.Clan> clans = new List<LD.Clan>();			// the seed file's guilds to find and join
 			public List<LD.EFFriendBossList.Boss> friendBosses = new List<LD.EFFriendBossList.Boss>();	// bosses friends found
 			public List<LD.EFMultiPvPBattleList.Ack.Member> others = new List<LD.EFMultiPvPBattleList.Ack.Member>();	// PVP players, their teams "1".."3"
 			public List<LD.EFPvPHistory.Result> pvpHistory = new List<LD.EFPvPHistory.Result>();
@@ -713,6 +713,37 @@ namespace GameServer
 		}
 		#endregion
 
+		#region 계정 레벨, 푸시 (issue 28)
+		// The account goes up a level for each Account_Level row whose accumulated exp (AccEXP) it has reached, and is
+		// paid that level's RewardID; bFlag 1 when it rose.
+		public void EFAccountLvlCheck(LD.EFAccountLvlCheck.Req req, LD.EFAccountLvlCheck.Ack ack)
+		{
+			for (bool bUp = true; bUp;)
+			{
+				bUp = false;
+				foreach (JsonData kRow in Rows("Account_Level", "Level", Account.level + 1))
+				{
+					if (Account.exp < (int)kRow[Column("Account_Level", "AccEXP")])
+						continue;
+					Account.level++;
+					PayReward((int)kRow[Column("Account_Level", "RewardID")], ack.rewards);
+					bUp = true;
+					ack.bFlag = 1;
+				}
+			}
+			ack.level = Account.level;
+			ack.exp = Account.exp;
+		}
+
+		// Which pushes the account takes (category 1: on), kept per account.
+		readonly Dictionary<AccountData, LD.EFPushRecvSet.Req> dicPush = new Dictionary<AccountData, LD.EFPushRecvSet.Req>();
+
+		public void EFPushRecvSet(LD.EFPushRecvSet.Req req, LD.EFPushRecvSet.Ack ack)
+		{
+			dicPush[kData] = req;
+		}
+		#endregion
+
 		#region 상점 목록, 뽑기, 기금 (issue 27)
 		// The goods of a shop category: the table's Goods rows of that category, each by its Index (the idx EFShopBuyGoods buys).
 		public void EFShopGetGoods(LD.EFShopGetGoods.Req req, LD.EFShopGetGoods.Ack ack)
@@ -843,131 +874,6 @@ namespace GameServer
 				kData.mails.Remove(kGift);
 			}
 			ack.idx = req.idx;
-		}
-		#endregion
-
-		#region 친구, 방문, 방명록, 메일 (friends, visits, the support board, mail)
-		// Another account found by its nick: bFlag 1 with the account, 0 when no account has that nick.
-		public void EFFriendFind(LD.EFFriendFind.Req req, LD.EFFriendFind.Ack ack)
-		{
-			foreach (LD.UserSummary kUser in kData.players.Values)
-			{
-				if (kUser.nick == req.nick)
-				{
-					ack.bFlag = 1;
-					ack.friend = new LD.FriendBase { uid = kUser.uid, nick = kUser.nick, level = kUser.level, clan = kUser.clan, delegatee = kUser.delegatee };
-				}
-			}
-		}
-
-		// A friend, a sent or a received request is removed; the day's deletions count up and the list's version moves on.
-		public void EFFriendDel(LD.EFFriendDel.Req req, LD.EFFriendDel.Ack ack)
-		{
-			string strUid = req.uid.ToString();
-			if (kData.friends.friends.Remove(strUid) | kData.friends.request.Remove(strUid) | kData.friends.receive.Remove(strUid))
-			{
-				kData.friends.dayDelNum++;
-				kData.friends.version++;
-			}
-			ack.dayDelNum = kData.friends.dayDelNum;
-		}
-
-		// A heart goes to every friend who can be sent one now (send date passed).
-		public void EFFriendCPAllSend(LD.EFFriendCPAllSend.Req req, LD.EFFriendCPAllSend.Ack ack)
-		{
-			ack.success = new List<long>();
-			ack.sendDate = DateTime.Today.AddDays(1);
-			foreach (LD.Friend kFriend in kData.friends.friends.Values)
-			{
-				if (kFriend.sendDate > DateTime.Now)
-					continue;
-				kFriend.sendDate = ack.sendDate;
-				kData.friends.cpDaySend++;
-				ack.success.Add(kFriend.uid);
-			}
-			ack.cpDaySend = kData.friends.cpDaySend;
-		}
-
-		// Every friend's waiting hearts become the account's friendship points (CP).
-		public void EFFriendCPAllRecv(LD.EFFriendCPAllRecv.Req req, LD.EFFriendCPAllRecv.Ack ack)
-		{
-			ack.success = new List<long>();
-			ack.recvDate = DateTime.Now;
-			int iGain = 0;
-			foreach (LD.Friend kFriend in kData.friends.friends.Values)
-			{
-				if (kFriend.recvCnt <= 0)
-					continue;
-				iGain += kFriend.recvCnt;
-				kFriend.recvCnt = 0;
-				kFriend.recvDate = ack.recvDate;
-				kData.friends.cpDayRecv++;
-				ack.success.Add(kFriend.uid);
-			}
-			ack.asset = Gain(CURRENCY_TYPE.CP, iGain);
-			ack.cpDayRecv = kData.friends.cpDayRecv;
-		}
-
-		public void EFUserSummary(LD.EFUserSummary.Req req, LD.EFUserSummary.Ack ack)
-		{
-			ack.summary = kData.players[req.uid.ToString()];
-		}
-
-		// The message goes to the account of that nick (it is kept there; this account's box does not change).
-		public void EFMsgBoxSend(LD.EFMsgBoxSend.Req req, LD.EFMsgBoxSend.Ack ack)
-		{
-			if (!kData.players.Values.Any(kUser => kUser.nick == req.nick))
-				throw new Refused("Search_Error");
-		}
-
-		// The guest-book server takes a write only with the key the game server handed out.
-		public void EFGuestBookGetKey(LD.EFGuestBookGetKey.Req req, LD.EFGuestBookGetKey.Ack ack)
-		{
-			strGuestBookKey = Guid.NewGuid().ToString("N");
-			ack.authKey = strGuestBookKey;
-		}
-
-		public void EFGuestBookWrite(LD.EFGuestBookWrite.Req req, LD.EFGuestBookWrite.Ack ack)
-		{
-			if (req.authKey != strGuestBookKey)
-				throw new Refused("__expired_session");
-			List<LD.GuestBook> lstBooks = GuestBooks(req.charGrp);
-			long lSeqNo = lstBooks.Count == 0 ? 1 : lstBooks.Max(kBook => kBook.seqNo) + 1;
-			lstBooks.Add(new LD.GuestBook { seqNo = lSeqNo, uid = Account.uid, nick = req.nick, level = req.level, context = req.context, date = DateTime.Now });
-		}
-
-		// The newest entries first; seqNo 0 is the first page, else the entries older than seqNo.
-		public void EFGuestBookList(LD.EFGuestBookList.Req req, LD.EFGuestBookList.Ack ack)
-		{
-			ack.books = GuestBooks(req.charGrp).Where(kBook => req.seqNo == 0 || kBook.seqNo < req.seqNo).OrderByDescending(kBook => kBook.seqNo).Take(req.count).ToList();
-		}
-
-		// The best entries: recommended more than BBS_BEST_LIKE times (as the board marks them), most recommended first.
-		public void EFGuestBookBestList(LD.EFGuestBookBestList.Req req, LD.EFGuestBookBestList.Ack ack)
-		{
-			int iBestLike = (int)Rows("FixC", "Parameter", "BBS_BEST_LIKE").First()[1];
-			ack.best = GuestBooks(req.charGrp).Where(kBook => kBook.recommend > iBestLike).OrderByDescending(kBook => kBook.recommend).ToList();
-		}
-
-		public void EFGuestBookRecommend(LD.EFGuestBookRecommend.Req req, LD.EFGuestBookRecommend.Ack ack)
-		{
-			LD.GuestBook kBook = GuestBooks(req.charGrp).First(kEntry => kEntry.seqNo == req.seqNo);
-			ack.recommend = ++kBook.recommend;
-		}
-
-		// Only the writer's own entry is deleted.
-		public void EFGuestBookDel(LD.EFGuestBookDel.Req req, LD.EFGuestBookDel.Ack ack)
-		{
-			GuestBooks(req.charGrp).RemoveAll(kBook => kBook.seqNo == req.seqNo && kBook.uid == Account.uid);
-			ack.seqNo = req.seqNo;
-		}
-
-		List<LD.GuestBook> GuestBooks(int iCharGrp)
-		{
-			List<LD.GuestBook> lstBooks;
-			if (!kData.guestBooks.TryGetValue(iCharGrp.ToString(), out lstBooks))
-				kData.guestBooks[iCharGrp.ToString()] = lstBooks = new List<LD.GuestBook>();
-			return lstBooks;
 		}
 		#endregion
 
@@ -1218,6 +1124,131 @@ namespace GameServer
 		}
 		#endregion
 
+		#region 친구, 방문, 방명록, 메일 (friends, visits, the support board, mail)
+		// Another account found by its nick: bFlag 1 with the account, 0 when no account has that nick.
+		public void EFFriendFind(LD.EFFriendFind.Req req, LD.EFFriendFind.Ack ack)
+		{
+			foreach (LD.UserSummary kUser in kData.players.Values)
+			{
+				if (kUser.nick == req.nick)
+				{
+					ack.bFlag = 1;
+					ack.friend = new LD.FriendBase { uid = kUser.uid, nick = kUser.nick, level = kUser.level, clan = kUser.clan, delegatee = kUser.delegatee };
+				}
+			}
+		}
+
+		// A friend, a sent or a received request is removed; the day's deletions count up and the list's version moves on.
+		public void EFFriendDel(LD.EFFriendDel.Req req, LD.EFFriendDel.Ack ack)
+		{
+			string strUid = req.uid.ToString();
+			if (kData.friends.friends.Remove(strUid) | kData.friends.request.Remove(strUid) | kData.friends.receive.Remove(strUid))
+			{
+				kData.friends.dayDelNum++;
+				kData.friends.version++;
+			}
+			ack.dayDelNum = kData.friends.dayDelNum;
+		}
+
+		// A heart goes to every friend who can be sent one now (send date passed).
+		public void EFFriendCPAllSend(LD.EFFriendCPAllSend.Req req, LD.EFFriendCPAllSend.Ack ack)
+		{
+			ack.success = new List<long>();
+			ack.sendDate = DateTime.Today.AddDays(1);
+			foreach (LD.Friend kFriend in kData.friends.friends.Values)
+			{
+				if (kFriend.sendDate > DateTime.Now)
+					continue;
+				kFriend.sendDate = ack.sendDate;
+				kData.friends.cpDaySend++;
+				ack.success.Add(kFriend.uid);
+			}
+			ack.cpDaySend = kData.friends.cpDaySend;
+		}
+
+		// Every friend's waiting hearts become the account's friendship points (CP).
+		public void EFFriendCPAllRecv(LD.EFFriendCPAllRecv.Req req, LD.EFFriendCPAllRecv.Ack ack)
+		{
+			ack.success = new List<long>();
+			ack.recvDate = DateTime.Now;
+			int iGain = 0;
+			foreach (LD.Friend kFriend in kData.friends.friends.Values)
+			{
+				if (kFriend.recvCnt <= 0)
+					continue;
+				iGain += kFriend.recvCnt;
+				kFriend.recvCnt = 0;
+				kFriend.recvDate = ack.recvDate;
+				kData.friends.cpDayRecv++;
+				ack.success.Add(kFriend.uid);
+			}
+			ack.asset = Gain(CURRENCY_TYPE.CP, iGain);
+			ack.cpDayRecv = kData.friends.cpDayRecv;
+		}
+
+		public void EFUserSummary(LD.EFUserSummary.Req req, LD.EFUserSummary.Ack ack)
+		{
+			ack.summary = kData.players[req.uid.ToString()];
+		}
+
+		// The message goes to the account of that nick (it is kept there; this account's box does not change).
+		public void EFMsgBoxSend(LD.EFMsgBoxSend.Req req, LD.EFMsgBoxSend.Ack ack)
+		{
+			if (!kData.players.Values.Any(kUser => kUser.nick == req.nick))
+				throw new Refused("Search_Error");
+		}
+
+		// The guest-book server takes a write only with the key the game server handed out.
+		public void EFGuestBookGetKey(LD.EFGuestBookGetKey.Req req, LD.EFGuestBookGetKey.Ack ack)
+		{
+			strGuestBookKey = Guid.NewGuid().ToString("N");
+			ack.authKey = strGuestBookKey;
+		}
+
+		public void EFGuestBookWrite(LD.EFGuestBookWrite.Req req, LD.EFGuestBookWrite.Ack ack)
+		{
+			if (req.authKey != strGuestBookKey)
+				throw new Refused("__expired_session");
+			List<LD.GuestBook> lstBooks = GuestBooks(req.charGrp);
+			long lSeqNo = lstBooks.Count == 0 ? 1 : lstBooks.Max(kBook => kBook.seqNo) + 1;
+			lstBooks.Add(new LD.GuestBook { seqNo = lSeqNo, uid = Account.uid, nick = req.nick, level = req.level, context = req.context, date = DateTime.Now });
+		}
+
+		// The newest entries first; seqNo 0 is the first page, else the entries older than seqNo.
+		public void EFGuestBookList(LD.EFGuestBookList.Req req, LD.EFGuestBookList.Ack ack)
+		{
+			ack.books = GuestBooks(req.charGrp).Where(kBook => req.seqNo == 0 || kBook.seqNo < req.seqNo).OrderByDescending(kBook => kBook.seqNo).Take(req.count).ToList();
+		}
+
+		// The best entries: recommended more than BBS_BEST_LIKE times (as the board marks them), most recommended first.
+		public void EFGuestBookBestList(LD.EFGuestBookBestList.Req req, LD.EFGuestBookBestList.Ack ack)
+		{
+			int iBestLike = (int)Rows("FixC", "Parameter", "BBS_BEST_LIKE").First()[1];
+			ack.best = GuestBooks(req.charGrp).Where(kBook => kBook.recommend > iBestLike).OrderByDescending(kBook => kBook.recommend).ToList();
+		}
+
+		public void EFGuestBookRecommend(LD.EFGuestBookRecommend.Req req, LD.EFGuestBookRecommend.Ack ack)
+		{
+			LD.GuestBook kBook = GuestBooks(req.charGrp).First(kEntry => kEntry.seqNo == req.seqNo);
+			ack.recommend = ++kBook.recommend;
+		}
+
+		// Only the writer's own entry is deleted.
+		public void EFGuestBookDel(LD.EFGuestBookDel.Req req, LD.EFGuestBookDel.Ack ack)
+		{
+			GuestBooks(req.charGrp).RemoveAll(kBook => kBook.seqNo == req.seqNo && kBook.uid == Account.uid);
+			ack.seqNo = req.seqNo;
+		}
+
+		List<LD.GuestBook> GuestBooks(int iCharGrp)
+		{
+			List<LD.GuestBook> lstBooks;
+			if (!kData.guestBooks.TryGetValue(iCharGrp.ToString(), out lstBooks))
+				kData.guestBooks[iCharGrp.ToString()] = lstBooks = new List<LD.GuestBook>();
+			return lstBooks;
+		}
+		#endregion
+
 		#region 친구 보스, 유물 (issue 21)
 		// The bosses friends found that have time left.
 		public void EFFriendBossList(LD.EFFriendBossList.Req req, LD.EFFriendBossList.Ack ack)
@@ -1252,6 +1283,51 @@ namespace GameServer
 			Account.assets["26"] = Held(26) + iCount;
 			ack.relic.Add(new LD.Asset { currency = 25, remain = (int)Held(25) });
 			ack.relic.Add(new LD.Asset { currency = 26, remain = (int)Held(26) });
+		}
+
+		LD.EFFriendBossList.Boss kBoss;
+
+		// A ruins fight: the entry goods (free the first time, FRIEND_BOSS_ENTER on a retry) spent and the account joins
+		// the boss; the boss is the stage's last LinkInfo monster, with the health it has left.
+		public void EFFriendBossStart(LD.EFFriendBossStart.Req req, LD.EFFriendBossStart.Ack ack)
+		{
+			kBoss = kData.friendBosses.Find(kFound => kFound.owner.uid == req.uid && kFound.ttl > DateTime.Now);
+			List<JsonData> kCosts = new List<JsonData>(Rows("Goods", "Category", req.retry == 1 ? GOODS_CATEGORY.FRIEND_BOSS_ENTER : GOODS_CATEGORY.FRIEND_BOSS_ENTER_FREE));
+			kCosts.ForEach(kGoods => Need((int)kGoods[Column("Goods", "Currency")], (int)kGoods[Column("Goods", "Price_Max")]));
+			ack.cost = new List<LD.Asset>();
+			kCosts.ForEach(kGoods => ack.cost.Add(Spend((int)kGoods[Column("Goods", "Currency")], (int)kGoods[Column("Goods", "Price_Max")])));
+			GameStart(req, ack);
+			string strUid = Account.uid.ToString();
+			if (!kBoss.joins.ContainsKey(strUid))
+				kBoss.joins[strUid] = new LD.EFFriendBossList.Join { uid = Account.uid, nick = Account.nick, level = Account.level, delegatee = Account.delegatee };
+			ack.join = kBoss.joins[strUid];
+			ack.join.num++;
+			string[] arrBoss = ack._monsters[ack._monsters.Count - 1].Split(',');
+			ack.boss = new LD.EFFriendBossStart.Ack.Boss { idx = long.Parse(arrBoss[0]), gid = int.Parse(arrBoss[1]), health = kBoss.health };
+		}
+
+		// The fight's end: the boss loses the damage dealt and the account's best damage on it rises; a better reward tier
+		// reached (RankReward of class FRIEND_BOSS for the ruins stage, Min..Max of the damage) pays its reward row.
+		public void EFFriendBossEnd(LD.EFFriendBossEnd.Req req, LD.EFFriendBossEnd.Ack ack)
+		{
+			LD.EFFriendBossList.Join kJoin = kBoss.joins[Account.uid.ToString()];
+			long lTier = FriendBossTier(kJoin.max);
+			kBoss.health = Math.Max(0, kBoss.health - req.damage);
+			kJoin.max = Math.Max(kJoin.max, req.damage);
+			if (FriendBossTier(kJoin.max) != lTier)
+				PayReward(FriendBossTier(kJoin.max), ack.rewards);
+			ack.boss = kBoss;
+			ack.energy = Account.energy;
+		}
+
+		long FriendBossTier(long lDamage)
+		{
+			foreach (JsonData kRow in Rows("RankReward", "RewardClass", REWARD_CLASS.FRIEND_BOSS))
+			{
+				if (kRow[Column("RankReward", "RankTypeValue")].ToString() == kBoss.idx.ToString() && (int)kRow[Column("RankReward", "Min")] <= lDamage && lDamage <= (int)kRow[Column("RankReward", "Max")])
+					return (int)kRow[Column("RankReward", "RewardID")];
+			}
+			return 0;
 		}
 
 		double FixC(string strParameter)
@@ -1475,39 +1551,6 @@ namespace GameServer
 		}
 		#endregion
 
-		#region 쿠폰 (coupons, issue 26)
-		// A coupon not used yet pays its reward row once; any other code is refused as unknown.
-		public void EFUseCoupon(LD.EFUseCoupon.Req req, LD.EFUseCoupon.Ack ack)
-		{
-			long lRewardID;
-			if (!kData.coupons.TryGetValue(req.code, out lRewardID))
-				throw new Refused("UNKNOWN_COUPON");
-			kData.coupons.Remove(req.code);
-			PayReward(lRewardID, ack.rewards);
-		}
-		#endregion
-
-		#region 랭킹 (rankings, issue 26)
-		// The PVP ranking: this account and the players the server keeps, by points, as "uid,ranking,nick,level,icon,bg,
-		// points,clan name,clan gid,emblem" rows; the other rankings have no scores kept here and list no one.
-		public void EFTopRankerList(LD.EFTopRankerList.Req req, LD.EFTopRankerList.Ack ack)
-		{
-			ack.rankType = req.rankType;
-			ack.subKey = req.subKey;
-			ack._list = new List<string>();
-			if (req.rankType != (int)LD.EFTopRankerList.RankType.ePVP_SINGLE_MODE)
-				return;
-			List<LD.EFMultiPvPBattleList.Ack.Member> lstRanked = new List<LD.EFMultiPvPBattleList.Ack.Member>(kData.others);
-			lstRanked.Add(new LD.EFMultiPvPBattleList.Ack.Member { uid = Account.uid, nick = Account.nick, level = Account.level, points = Account.pvp.points, delegatee = Account.delegatee });
-			lstRanked.Sort((a, b) => b.points.CompareTo(a.points));
-			for (int i = 0; i < lstRanked.Count; ++i)
-			{
-				LD.EFMultiPvPBattleList.Ack.Member k = lstRanked[i];
-				ack._list.Add(string.Join(",", new object[] { k.uid, i + 1, k.nick, k.level, k.delegatee.idx, k.delegatee.bg, k.points, k.clan.name, k.clan.gid, k.clan.emblemIdx }));
-			}
-		}
-		#endregion
-
 		#region 영웅의 탑 (issue 20: the heroes tower)
 		readonly Dictionary<long, LD.Tower> dicTowers = new Dictionary<long, LD.Tower>();
 
@@ -1565,6 +1608,39 @@ namespace GameServer
 				ack.stars = kFloor.stars;
 				ack.charge = kFloor.charge;
 				ack.clearIdx = ack.success == 1 ? lStageIdx : kTower.clearIdx;
+			}
+		}
+		#endregion
+
+		#region 쿠폰 (coupons, issue 26)
+		// A coupon not used yet pays its reward row once; any other code is refused as unknown.
+		public void EFUseCoupon(LD.EFUseCoupon.Req req, LD.EFUseCoupon.Ack ack)
+		{
+			long lRewardID;
+			if (!kData.coupons.TryGetValue(req.code, out lRewardID))
+				throw new Refused("UNKNOWN_COUPON");
+			kData.coupons.Remove(req.code);
+			PayReward(lRewardID, ack.rewards);
+		}
+		#endregion
+
+		#region 랭킹 (rankings, issue 26)
+		// The PVP ranking: this account and the players the server keeps, by points, as "uid,ranking,nick,level,icon,bg,
+		// points,clan name,clan gid,emblem" rows; the other rankings have no scores kept here and list no one.
+		public void EFTopRankerList(LD.EFTopRankerList.Req req, LD.EFTopRankerList.Ack ack)
+		{
+			ack.rankType = req.rankType;
+			ack.subKey = req.subKey;
+			ack._list = new List<string>();
+			if (req.rankType != (int)LD.EFTopRankerList.RankType.ePVP_SINGLE_MODE)
+				return;
+			List<LD.EFMultiPvPBattleList.Ack.Member> lstRanked = new List<LD.EFMultiPvPBattleList.Ack.Member>(kData.others);
+			lstRanked.Add(new LD.EFMultiPvPBattleList.Ack.Member { uid = Account.uid, nick = Account.nick, level = Account.level, points = Account.pvp.points, delegatee = Account.delegatee });
+			lstRanked.Sort((a, b) => b.points.CompareTo(a.points));
+			for (int i = 0; i < lstRanked.Count; ++i)
+			{
+				LD.EFMultiPvPBattleList.Ack.Member k = lstRanked[i];
+				ack._list.Add(string.Join(",", new object[] { k.uid, i + 1, k.nick, k.level, k.delegatee.idx, k.delegatee.bg, k.points, k.clan.name, k.clan.gid, k.clan.emblemIdx }));
 			}
 		}
 		#endregion
