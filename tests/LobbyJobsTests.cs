@@ -88,6 +88,8 @@ public class LobbyJobsTests : IDisposable
 			Assert.NotNull(kGameManager.UIManager.GetPanel(UI_PANEL.INDICATOR_PANEL));
 			World.Pump(() => kGameManager.UIManager.GetPanel(UI_PANEL.INDICATOR_PANEL) == null);
 			Assert.Equal(iDia, kGameManager.NetdataManager.GetCurrency(CURRENCY_TYPE.DIA));
+			// The game's own message says so.
+			Assert.Equal("The purchase was cancelled.", kGameManager.UIManager.GetPanel(UI_PANEL.POPUP_PANEL).GetComponent<PopupPanel2>().messageLabel.text);
 		}
 		finally
 		{

@@ -1,0 +1,84 @@
+using System;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+// The shop screens through the game's own panels against the game server stand-in (issue 27): the tabs and goods
+// from the table, a buy paid by the row's price, the shortage prompt on to the gold top-up, the sale shop's offers,
+// the bless and fund offers.
+public class ShopJobsTests : IDisposable
+{
+	readonly GameServer.Server kServer;
+	readonly string strCdnDir = Path.Combine(Path.GetTempPath(), "ld-shop-" + Guid.NewGuid().ToString("N"));
+	readonly GameManager kGameManager;
+
+	public ShopJobsTests()
+	{
+		kGameManager = World.Start();
+		kServer = World.Serve(strCdnDir);
+		Assert.True((kGameManager.LDRepository.kRepository = new RowDataContainer.Repository()).LoadAllTablesFromPath(strCdnDir));
+		World.LogIn();
+	}
+
+	public void Dispose()
+	{
+		kGameManager.UIManager.HideAllPanel(true);
+		kServer.Stop();
+		Directory.Delete(strCdnDir, true);
+		kGameManager.LDRepository.kRepository = new RowDataContainer.Repository();
+	}
+
+	// The shop on a tab of server goods (as the tab click sets it), its n-th goods clicked.
+	ShopPopupPanel ShowGoods(int iCategoryGroup, int iGoods)
+	{
+		// In the lobby scene, whose shop group holds the shop's NPC.
+		Application.LoadLevel("Lobby_02");
+		World.Pump(() => kGameManager.UIManager.GetPanel(UI_PANEL.MAIN_PANEL) != null);
+		ShopPanel kShop = kGameManager.UIManager.ShowPanel(UI_PANEL.SHOP_PANEL, iCategoryGroup).GetComponent<ShopPanel>();
+		World.Pump(() => kShop.grid.transform.childCount > iGoods);
+		Assert.True(UICamera.Click(kShop.grid.transform.GetChild(iGoods).gameObject));
+		return kGameManager.UIManager.GetPanel(UI_PANEL.SHOP_POPUP_PANEL).GetComponent<ShopPopupPanel>();
+	}
+
+	[Fact]
+	public void ShopTabListsTheTableGoodsAndABuyPaysTheRowPrice()
+	{
+		NetDataManager kNetData = kGameManager.NetdataManager;
+		int iGold = kNetData.GetCurrency(CURRENCY_TYPE.GOLD), iDia = kNetData.GetCurrency(CURRENCY_TYPE.DIA);
+		// The resource tab: three goods of category 25; the first, 5000 gold for 15 gems.
+		ShopPopupPanel kPopup = ShowGoods(SHOP_CATEGORY_GROUP.RESOURCE, 0);
+		Assert.Equal(3, kGameManager.UIManager.GetPanel(UI_PANEL.SHOP_PANEL).GetComponent<ShopPanel>().grid.transform.childCount);
+		Assert.True(UICamera.Click(kPopup.shopBasePopup.buyButton));
+		World.Pump(() => kNetData.GetCurrency(CURRENCY_TYPE.GOLD) == iGold + 5000);
+		Assert.Equal(iDia - 15, kNetData.GetCurrency(CURRENCY_TYPE.DIA));
+	}
+
+	[Fact]
+	public void ShortGoldShowsThePromptWhoseGoToShopOpensTheGoldTopUp()
+	{
+		// The potion crate costs 100,000 gold, more than the account holds.
+		ShopPopupPanel kPopup = ShowGoods(SHOP_CATEGORY_GROUP.STUFF, 1);
+		Assert.True(UICamera.Click(kPopup.shopBasePopup.buyButton));
+		PopupPanel2 kPrompt = kGameManager.UIManager.GetPanel(UI_PANEL.POPUP_PANEL).GetComponent<PopupPanel2>();
+		Assert.Equal("Not enough Gold. Go to the Gold shop?", kPrompt.messageLabel.text);
+		Assert.True(UICamera.Click(kPrompt.ButtonList[0]));
+		Assert.NotNull(kGameManager.UIManager.GetPanel(UI_PANEL.GOLD_SHOP_PANEL));
+		Assert.Null(kGameManager.UIManager.GetPanel(UI_PANEL.SHOP_POPUP_PANEL));
+	}
+
+	[Fact]
+	public void SaleShopListsItsOffersAndBlessAndFundOpen()
+	{
+		// The offers run by date: the server's time, as the user login sets it.
+		kGameManager.NetdataManager.SetServerTime(World.Send<LD.EFUserLogin.Ack>(new LD.EFUserLogin.Req { userKey = "guest01" }).serverTime);
+		SaleShopPanel kSale = kGameManager.UIManager.ShowPanel(UI_PANEL.SALE_SHOP_PANEL).GetComponent<SaleShopPanel>();
+		Assert.Equal(2, kSale.Grid.transform.childCount);
+		kGameManager.UIManager.HidePanel(UI_PANEL.SALE_SHOP_PANEL);
+		ShopPeriodPanel kBless = kGameManager.UIManager.ShowPanel(UI_PANEL.SHOP_PERIOD_PANEL).GetComponent<ShopPeriodPanel>();
+		Assert.Equal("Bless 30 days", kBless.nameLabel.text);
+		kGameManager.UIManager.HidePanel(UI_PANEL.SHOP_PERIOD_PANEL);
+		// The growth fund with its seven tiers, not yet bought.
+		Assert.NotNull(kGameManager.UIManager.ShowPanel(UI_PANEL.FUND_PANEL));
+		Assert.True(kGameManager.UIManager.GetPanel(UI_PANEL.FUND_PANEL).GetComponent<FundPanel>().stateGroup[0].activeSelf);
+	}
+}
