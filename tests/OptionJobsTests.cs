@@ -3,7 +3,8 @@ using System.IO;
 using UnityEngine;
 using Xunit;
 
-// The option screen against the game server stand-in: the logout back to the start.
+// The option screen, opened from the top bar, against the game server stand-in: the logout back to the start, the
+// sound and push toggles kept, the withdrawal (issue 28).
 public class OptionJobsTests : IDisposable
 {
 	readonly GameServer.Server kServer;
@@ -30,12 +31,43 @@ public class OptionJobsTests : IDisposable
 		kGameManager.LDRepository.kRepository = new RowDataContainer.Repository();
 	}
 
+	// The option tab opened from the top bar's setting button.
 	OptionSetting ShowOptionTab()
 	{
-		OptionPanel kPanel = kGameManager.UIManager.ShowPanel(UI_PANEL.OPTION_PANEL).GetComponent<OptionPanel>();
-		kPanel.SetOption();
+		AssetPanel kBar = kGameManager.UIManager.ShowPanel(UI_PANEL.ASSET_PANEL).GetComponent<AssetPanel>();
+		Assert.True(UICamera.Click(kBar.transform.Find("Anchor_TopRight/SettingButton").gameObject));
+		OptionPanel kPanel = kGameManager.UIManager.GetPanel(UI_PANEL.OPTION_PANEL).GetComponent<OptionPanel>();
+		Assert.True(UICamera.Click(kPanel.optionButton));
 		Engine.RunFrame(0.02f);
 		return kPanel.optionGroup.GetComponent<OptionSetting>();
+	}
+
+	[Fact]
+	public void SoundAndPushTogglesAreKeptWhenEntered()
+	{
+		OptionSetting kSetting = ShowOptionTab();
+		Transform kGroup = kSetting.GameOptionGroup.transform.Find("GameOptionGroup");
+		Assert.True(UICamera.Click(kGroup.Find("BGMGroup/0").gameObject));
+		Assert.True(UICamera.Click(kGroup.Find("PushGroup/0").gameObject));
+		Assert.False(kGroup.Find("BGMGroup/1").GetComponent<UIToggle>().value);
+		Assert.True(UICamera.Click(kSetting.transform.Find("EnterButton").gameObject));
+		Assert.Null(kGameManager.UIManager.GetPanel(UI_PANEL.OPTION_PANEL));
+		// Kept where the next start reads them.
+		Assert.False(kGameManager.OptionManager.bBGMStatus);
+		Assert.Equal(0, PlayerPrefs.GetInt(kGameManager.OptionManager.strPrefsPrefix + "bPushStatus", 1));
+	}
+
+	[Fact]
+	public void WithdrawAsksAndTheAccountIsWithdrawnUntilCancelled()
+	{
+		OptionSetting kSetting = ShowOptionTab();
+		kSetting.WithDrawButtonClick();
+		PopupPanel2 kAsk = kGameManager.UIManager.GetPanel(UI_PANEL.POPUP_PANEL).GetComponent<PopupPanel2>();
+		Assert.Equal(TableManager.GetMessageByCode("Game_Drop_Out").Message, kAsk.messageLabel.text);
+		Assert.True(UICamera.Click(kAsk.ButtonList[0]));
+		World.Pump(() => kGameManager.UIManager.GetPanel(UI_PANEL.POPUP_PANEL) != null && kGameManager.UIManager.GetPanel(UI_PANEL.POPUP_PANEL).GetComponent<PopupPanel2>().messageLabel.text == TableManager.GetMessageByCode("Game_Drop_Out_Ok").Message);
+		// What the next login reads to offer the cancel.
+		Assert.Equal((int)LD.UserWithdrawStatus.WITHDRAW, World.Send<LD.EFUserWithdrawStatus.Ack>(new LD.EFUserWithdrawStatus.Req()).status);
 	}
 
 	[Fact]
