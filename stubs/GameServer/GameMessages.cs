@@ -9,6 +9,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using LitJson;
 
@@ -28,6 +29,9 @@ namespace GameServer
 			public List<LD.EFMailBoxList.Ack.Inbox> mails = new List<LD.EFMailBoxList.Ack.Inbox>();
 			public List<LD.EFGetRecommendFriend.Ack.Data> users = new List<LD.EFGetRecommendFriend.Ack.Data>();
 			public List<LD.Clan> clans = new List<LD.Clan>();			// the seed file's guilds to find and join
+			public Dictionary<string, LD.UserSummary> players = new Dictionary<string, LD.UserSummary>();	// friends, visits, mail: the other accounts by uid
+			public Dictionary<string, List<LD.GuestBook>> guestBooks = new Dictionary<string, List<LD.GuestBook>>();	// support boards by charGrp
+			public Dictionary<string, long> coupons = new Dictionary<string, long>();	// coupon codes not used yet: their Table_Reward RewardID
 			public List<LD.EFFriendBossList.Boss> friendBosses = new List<LD.EFFriendBossList.Boss>();	// bosses friends found
 			public List<LD.EFMultiPvPBattleList.Ack.Member> others = new List<LD.EFMultiPvPBattleList.Ack.Member>();	// PVP players, their teams "1".."3"
 			public List<LD.EFPvPHistory.Result> pvpHistory = new List<LD.EFPvPHistory.Result>();
@@ -50,6 +54,7 @@ namespace GameServer
 		readonly JsonData kEvents;			// the CDN's event.json: each event's rewards by tag
 		readonly JsonData kGameData;		// every sheet of data/tables/Table_*.json by its name, e.g. StageInfo, Goods, Reward
 		string strSessionKey = string.Empty;
+		string strGuestBookKey = string.Empty;
 		long lGameKey = 0;
 		long lStageIdx = 0;
 		int iGid = 0;
@@ -355,10 +360,110 @@ namespace GameServer
 			LD.Character.Equip kEquip;
 			if (!kCharacter.items.TryGetValue(iParts.ToString(), out kEquip))
 			{
-				kEquip = new LD.Character.Equip { grade = 1, level = 1 };
+				kEquip = new LD.Character.Equip { grade = 1, level = 1, jewel = new LD.Jewel() };
 				kCharacter.items[iParts.ToString()] = kEquip;
 			}
 			return kEquip;
+		}
+		#endregion
+
+		#region 영웅, 장비, 제작 (issue 23)
+		// The account's slots of a kind grow by the first Goods row of its expansion category (spirits 55, jewels
+		// JEWEL_INVENTORY_ADD): its Price_Max of Currency is paid and Count_Max slots added.
+		public void EFInventoryAdd(LD.EFInventoryAdd.Req req, LD.EFInventoryAdd.Ack ack)
+		{
+			foreach (JsonData kGoods in Rows("Goods", "Category", req.type == INVEN_ADD_TYPE.SPIRIT ? 55 : GOODS_CATEGORY.JEWEL_INVENTORY_ADD))
+			{
+				ack.asset = Spend((int)kGoods[Column("Goods", "Currency")], (int)kGoods[Column("Goods", "Price_Max")]);
+				int iCount = (int)kGoods[Column("Goods", "Count_Max")];
+				ack.size = req.type == INVEN_ADD_TYPE.SPIRIT ? Account.limit.spirit += iCount : Account.limit.jewel += iCount;
+				return;
+			}
+			throw new Refused("server_error");
+		}
+
+		// Soul stones of other heroes go into the target: each NeedTransCount of the target's Char_List row taken from a
+		// hero gives it TransValue.
+		public void EFCharacterSoulEx(LD.EFCharacterSoulEx.Req req, LD.EFCharacterSoulEx.Ack ack)
+		{
+			JsonData kRow = Single(Rows("Char_List", "Evolution_Group_Index", req.charGrpTo));
+			int iNeed = (int)kRow[Column("Char_List", "NeedTransCount")], iGain = 0;
+			if ((int)kRow[Column("Char_List", "Transable")] == 0 || iNeed <= 0)
+				throw new Refused("Absorb_Cant");
+			foreach (LD.EFCharacterSoulEx.SoulItem kFrom in req.charGrpFrom)
+			{
+				ack.charGrpFrom.Add(Spend(CURRENCY_TYPE.SOUL_STONE, kFrom.count, kFrom.charGrp));
+				iGain += kFrom.count / iNeed * (int)kRow[Column("Char_List", "TransValue")];
+			}
+			ack.charGrpTo = Gain(CURRENCY_TYPE.SOUL_STONE, iGain, req.charGrpTo);
+		}
+
+		// A part evolves one grade: the Material of its Equipment_Improvement row (the hero's Attribute and Position, the
+		// part, its grade) is used up.
+		public void EFItemEvol(LD.EFItemEvol.Req req, LD.EFItemEvol.Ack ack)
+		{
+			LD.Character kCharacter = kData.characters[req.charGrp.ToString()];
+			LD.Character.Equip kEquip = Equip(kCharacter, req.parts);
+			ack.materials = SpendItems(Single(Improvement(req.charGrp, req.parts, kEquip.grade)), "Equipment_Improvement");
+			ack.charGrp = req.charGrp;
+			ack.parts = req.parts;
+			ack.grade = ++kEquip.grade;
+		}
+
+		// The hero's equipment advance rises one step once every part has reached the grade after it.
+		public void EFItemAdvance(LD.EFItemAdvance.Req req, LD.EFItemAdvance.Ack ack)
+		{
+			LD.Character kCharacter = kData.characters[req.charGrp.ToString()];
+			foreach (JsonData kParts in Rows("Char_BasicParts", "Value2", req.charGrp))
+				if (Equip(kCharacter, (int)kParts[Column("Char_BasicParts", "PartsCategory")]).grade <= kCharacter.itemAdvance)
+					throw new Refused("Item_Need_Craft");
+			ack.charGrp = req.charGrp;
+			ack.itemAdvance = ++kCharacter.itemAdvance;
+		}
+
+		// count of an item made from its Materials_Improvement row: its Gold and each Material, count times.
+		public void EFItemMake(LD.EFItemMake.Req req, LD.EFItemMake.Ack ack)
+		{
+			JsonData kRow = Single(Rows("Materials_Improvement", "ItemID", req.itemId));
+			Need(CURRENCY_TYPE.GOLD, (int)kRow[Column("Materials_Improvement", "Gold")] * req.count);
+			ack.costs = SpendItems(kRow, "Materials_Improvement", req.count);
+			ack.asset = Spend(CURRENCY_TYPE.GOLD, (int)kRow[Column("Materials_Improvement", "Gold")] * req.count);
+			LD.Asset kGain = Gain(CURRENCY_TYPE.ITEM, req.count, req.itemId);
+			ack.gain = new LD.GameReward.CItem { idx = (int)req.itemId, gain = req.count, count = kGain.remain };
+		}
+
+		// The Equipment_Improvement rows of the hero's Attribute and Position (its Char_List row) for a part and grade.
+		IEnumerable<JsonData> Improvement(int iCharGrp, int iParts, int iGrade)
+		{
+			JsonData kChar = Single(Rows("Char_List", "Evolution_Group_Index", iCharGrp));
+			foreach (JsonData kRow in Rows("Equipment_Improvement", "Attribute", (int)kChar[Column("Char_List", "Attribute")]))
+				if ((int)kRow[Column(strImprovement, "Position")] == (int)kChar[Column("Char_List", "Position")] && (int)kRow[Column(strImprovement, "Parts")] == iParts && (int)kRow[Column(strImprovement, "Grade")] == iGrade)
+					yield return kRow;
+		}
+
+		const string strImprovement = "Equipment_Improvement";
+
+		// Uses up the row's Material (item ID: count), refusing when one is short; what is left of each, as acks send it.
+		List<LD.GameReward.CItem> SpendItems(JsonData kRow, string strSheet, int iTimes = 1)
+		{
+			JsonData kMaterial = kRow[Column(strSheet, "Material")];
+			foreach (string strItem in kMaterial.Keys)
+				Need(CURRENCY_TYPE.ITEM, (int)kMaterial[strItem] * iTimes, long.Parse(strItem));
+			List<LD.GameReward.CItem> ltLeft = new List<LD.GameReward.CItem>();
+			foreach (string strItem in kMaterial.Keys)
+			{
+				LD.Asset kLeft = Spend(CURRENCY_TYPE.ITEM, (int)kMaterial[strItem] * iTimes, long.Parse(strItem));
+				ltLeft.Add(new LD.GameReward.CItem { idx = kLeft.value, gain = -kLeft.count, count = kLeft.remain });
+			}
+			return ltLeft;
+		}
+
+		// The one row a lookup must find; a request naming none fails.
+		static JsonData Single(IEnumerable<JsonData> rows)
+		{
+			foreach (JsonData kRow in rows)
+				return kRow;
+			throw new Refused("server_error");
 		}
 		#endregion
 
@@ -675,9 +780,10 @@ namespace GameServer
 		// A request to that user is sent; the list's version moves on.
 		public void EFFriendAdd(LD.EFFriendAdd.Req req, LD.EFFriendAdd.Ack ack)
 		{
-			foreach (LD.EFGetRecommendFriend.Ack.Data kUser in kData.users.FindAll(kUser => kUser.uid == req.uid))
+			LD.UserSummary kUser;
+			if (kData.players.TryGetValue(req.uid.ToString(), out kUser))
 			{
-				kData.friends.request[req.uid.ToString()] = new LD.FriendBase { uid = kUser.uid, nick = kUser.nick, level = kUser.level, clan = kUser.clan, delegatee = kUser.delegatee, accessTime = kUser.accessTime };
+				kData.friends.request[req.uid.ToString()] = new LD.FriendBase { uid = kUser.uid, nick = kUser.nick, level = kUser.level, clan = kUser.clan, delegatee = kUser.delegatee };
 				kData.friends.version++;
 			}
 		}
@@ -758,7 +864,7 @@ namespace GameServer
 			ack.idx = req.idx;
 		}
 
-		// The gift leaves the box and its items (type: the currency) are added to the account.
+		// The gift leaves the box and its items (type: the currency, value: the item ID) are added to the account.
 		public void EFGiftBoxAccept(LD.EFGiftBoxAccept.Req req, LD.EFGiftBoxAccept.Ack ack)
 		{
 			foreach (LD.EFMailBoxList.Ack.Inbox kGift in kData.mails.FindAll(kMail => kMail.idx == req.idx && kMail.category == 2))
@@ -1018,6 +1124,131 @@ namespace GameServer
 		}
 		#endregion
 
+		#region 친구, 방문, 방명록, 메일 (friends, visits, the support board, mail)
+		// Another account found by its nick: bFlag 1 with the account, 0 when no account has that nick.
+		public void EFFriendFind(LD.EFFriendFind.Req req, LD.EFFriendFind.Ack ack)
+		{
+			foreach (LD.UserSummary kUser in kData.players.Values)
+			{
+				if (kUser.nick == req.nick)
+				{
+					ack.bFlag = 1;
+					ack.friend = new LD.FriendBase { uid = kUser.uid, nick = kUser.nick, level = kUser.level, clan = kUser.clan, delegatee = kUser.delegatee };
+				}
+			}
+		}
+
+		// A friend, a sent or a received request is removed; the day's deletions count up and the list's version moves on.
+		public void EFFriendDel(LD.EFFriendDel.Req req, LD.EFFriendDel.Ack ack)
+		{
+			string strUid = req.uid.ToString();
+			if (kData.friends.friends.Remove(strUid) | kData.friends.request.Remove(strUid) | kData.friends.receive.Remove(strUid))
+			{
+				kData.friends.dayDelNum++;
+				kData.friends.version++;
+			}
+			ack.dayDelNum = kData.friends.dayDelNum;
+		}
+
+		// A heart goes to every friend who can be sent one now (send date passed).
+		public void EFFriendCPAllSend(LD.EFFriendCPAllSend.Req req, LD.EFFriendCPAllSend.Ack ack)
+		{
+			ack.success = new List<long>();
+			ack.sendDate = DateTime.Today.AddDays(1);
+			foreach (LD.Friend kFriend in kData.friends.friends.Values)
+			{
+				if (kFriend.sendDate > DateTime.Now)
+					continue;
+				kFriend.sendDate = ack.sendDate;
+				kData.friends.cpDaySend++;
+				ack.success.Add(kFriend.uid);
+			}
+			ack.cpDaySend = kData.friends.cpDaySend;
+		}
+
+		// Every friend's waiting hearts become the account's friendship points (CP).
+		public void EFFriendCPAllRecv(LD.EFFriendCPAllRecv.Req req, LD.EFFriendCPAllRecv.Ack ack)
+		{
+			ack.success = new List<long>();
+			ack.recvDate = DateTime.Now;
+			int iGain = 0;
+			foreach (LD.Friend kFriend in kData.friends.friends.Values)
+			{
+				if (kFriend.recvCnt <= 0)
+					continue;
+				iGain += kFriend.recvCnt;
+				kFriend.recvCnt = 0;
+				kFriend.recvDate = ack.recvDate;
+				kData.friends.cpDayRecv++;
+				ack.success.Add(kFriend.uid);
+			}
+			ack.asset = Gain(CURRENCY_TYPE.CP, iGain);
+			ack.cpDayRecv = kData.friends.cpDayRecv;
+		}
+
+		public void EFUserSummary(LD.EFUserSummary.Req req, LD.EFUserSummary.Ack ack)
+		{
+			ack.summary = kData.players[req.uid.ToString()];
+		}
+
+		// The message goes to the account of that nick (it is kept there; this account's box does not change).
+		public void EFMsgBoxSend(LD.EFMsgBoxSend.Req req, LD.EFMsgBoxSend.Ack ack)
+		{
+			if (!kData.players.Values.Any(kUser => kUser.nick == req.nick))
+				throw new Refused("Search_Error");
+		}
+
+		// The guest-book server takes a write only with the key the game server handed out.
+		public void EFGuestBookGetKey(LD.EFGuestBookGetKey.Req req, LD.EFGuestBookGetKey.Ack ack)
+		{
+			strGuestBookKey = Guid.NewGuid().ToString("N");
+			ack.authKey = strGuestBookKey;
+		}
+
+		public void EFGuestBookWrite(LD.EFGuestBookWrite.Req req, LD.EFGuestBookWrite.Ack ack)
+		{
+			if (req.authKey != strGuestBookKey)
+				throw new Refused("__expired_session");
+			List<LD.GuestBook> lstBooks = GuestBooks(req.charGrp);
+			long lSeqNo = lstBooks.Count == 0 ? 1 : lstBooks.Max(kBook => kBook.seqNo) + 1;
+			lstBooks.Add(new LD.GuestBook { seqNo = lSeqNo, uid = Account.uid, nick = req.nick, level = req.level, context = req.context, date = DateTime.Now });
+		}
+
+		// The newest entries first; seqNo 0 is the first page, else the entries older than seqNo.
+		public void EFGuestBookList(LD.EFGuestBookList.Req req, LD.EFGuestBookList.Ack ack)
+		{
+			ack.books = GuestBooks(req.charGrp).Where(kBook => req.seqNo == 0 || kBook.seqNo < req.seqNo).OrderByDescending(kBook => kBook.seqNo).Take(req.count).ToList();
+		}
+
+		// The best entries: recommended more than BBS_BEST_LIKE times (as the board marks them), most recommended first.
+		public void EFGuestBookBestList(LD.EFGuestBookBestList.Req req, LD.EFGuestBookBestList.Ack ack)
+		{
+			int iBestLike = (int)Rows("FixC", "Parameter", "BBS_BEST_LIKE").First()[1];
+			ack.best = GuestBooks(req.charGrp).Where(kBook => kBook.recommend > iBestLike).OrderByDescending(kBook => kBook.recommend).ToList();
+		}
+
+		public void EFGuestBookRecommend(LD.EFGuestBookRecommend.Req req, LD.EFGuestBookRecommend.Ack ack)
+		{
+			LD.GuestBook kBook = GuestBooks(req.charGrp).First(kEntry => kEntry.seqNo == req.seqNo);
+			ack.recommend = ++kBook.recommend;
+		}
+
+		// Only the writer's own entry is deleted.
+		public void EFGuestBookDel(LD.EFGuestBookDel.Req req, LD.EFGuestBookDel.Ack ack)
+		{
+			GuestBooks(req.charGrp).RemoveAll(kBook => kBook.seqNo == req.seqNo && kBook.uid == Account.uid);
+			ack.seqNo = req.seqNo;
+		}
+
+		List<LD.GuestBook> GuestBooks(int iCharGrp)
+		{
+			List<LD.GuestBook> lstBooks;
+			if (!kData.guestBooks.TryGetValue(iCharGrp.ToString(), out lstBooks))
+				kData.guestBooks[iCharGrp.ToString()] = lstBooks = new List<LD.GuestBook>();
+			return lstBooks;
+		}
+		#endregion
+
 		#region 친구 보스, 유물 (issue 21)
 		// The bosses friends found that have time left.
 		public void EFFriendBossList(LD.EFFriendBossList.Req req, LD.EFFriendBossList.Ack ack)
@@ -1052,6 +1283,51 @@ namespace GameServer
 			Account.assets["26"] = Held(26) + iCount;
 			ack.relic.Add(new LD.Asset { currency = 25, remain = (int)Held(25) });
 			ack.relic.Add(new LD.Asset { currency = 26, remain = (int)Held(26) });
+		}
+
+		LD.EFFriendBossList.Boss kBoss;
+
+		// A ruins fight: the entry goods (free the first time, FRIEND_BOSS_ENTER on a retry) spent and the account joins
+		// the boss; the boss is the stage's last LinkInfo monster, with the health it has left.
+		public void EFFriendBossStart(LD.EFFriendBossStart.Req req, LD.EFFriendBossStart.Ack ack)
+		{
+			kBoss = kData.friendBosses.Find(kFound => kFound.owner.uid == req.uid && kFound.ttl > DateTime.Now);
+			List<JsonData> kCosts = new List<JsonData>(Rows("Goods", "Category", req.retry == 1 ? GOODS_CATEGORY.FRIEND_BOSS_ENTER : GOODS_CATEGORY.FRIEND_BOSS_ENTER_FREE));
+			kCosts.ForEach(kGoods => Need((int)kGoods[Column("Goods", "Currency")], (int)kGoods[Column("Goods", "Price_Max")]));
+			ack.cost = new List<LD.Asset>();
+			kCosts.ForEach(kGoods => ack.cost.Add(Spend((int)kGoods[Column("Goods", "Currency")], (int)kGoods[Column("Goods", "Price_Max")])));
+			GameStart(req, ack);
+			string strUid = Account.uid.ToString();
+			if (!kBoss.joins.ContainsKey(strUid))
+				kBoss.joins[strUid] = new LD.EFFriendBossList.Join { uid = Account.uid, nick = Account.nick, level = Account.level, delegatee = Account.delegatee };
+			ack.join = kBoss.joins[strUid];
+			ack.join.num++;
+			string[] arrBoss = ack._monsters[ack._monsters.Count - 1].Split(',');
+			ack.boss = new LD.EFFriendBossStart.Ack.Boss { idx = long.Parse(arrBoss[0]), gid = int.Parse(arrBoss[1]), health = kBoss.health };
+		}
+
+		// The fight's end: the boss loses the damage dealt and the account's best damage on it rises; a better reward tier
+		// reached (RankReward of class FRIEND_BOSS for the ruins stage, Min..Max of the damage) pays its reward row.
+		public void EFFriendBossEnd(LD.EFFriendBossEnd.Req req, LD.EFFriendBossEnd.Ack ack)
+		{
+			LD.EFFriendBossList.Join kJoin = kBoss.joins[Account.uid.ToString()];
+			long lTier = FriendBossTier(kJoin.max);
+			kBoss.health = Math.Max(0, kBoss.health - req.damage);
+			kJoin.max = Math.Max(kJoin.max, req.damage);
+			if (FriendBossTier(kJoin.max) != lTier)
+				PayReward(FriendBossTier(kJoin.max), ack.rewards);
+			ack.boss = kBoss;
+			ack.energy = Account.energy;
+		}
+
+		long FriendBossTier(long lDamage)
+		{
+			foreach (JsonData kRow in Rows("RankReward", "RewardClass", REWARD_CLASS.FRIEND_BOSS))
+			{
+				if (kRow[Column("RankReward", "RankTypeValue")].ToString() == kBoss.idx.ToString() && (int)kRow[Column("RankReward", "Min")] <= lDamage && lDamage <= (int)kRow[Column("RankReward", "Max")])
+					return (int)kRow[Column("RankReward", "RewardID")];
+			}
+			return 0;
 		}
 
 		double FixC(string strParameter)
@@ -1336,6 +1612,39 @@ namespace GameServer
 		}
 		#endregion
 
+		#region 쿠폰 (coupons, issue 26)
+		// A coupon not used yet pays its reward row once; any other code is refused as unknown.
+		public void EFUseCoupon(LD.EFUseCoupon.Req req, LD.EFUseCoupon.Ack ack)
+		{
+			long lRewardID;
+			if (!kData.coupons.TryGetValue(req.code, out lRewardID))
+				throw new Refused("UNKNOWN_COUPON");
+			kData.coupons.Remove(req.code);
+			PayReward(lRewardID, ack.rewards);
+		}
+		#endregion
+
+		#region 랭킹 (rankings, issue 26)
+		// The PVP ranking: this account and the players the server keeps, by points, as "uid,ranking,nick,level,icon,bg,
+		// points,clan name,clan gid,emblem" rows; the other rankings have no scores kept here and list no one.
+		public void EFTopRankerList(LD.EFTopRankerList.Req req, LD.EFTopRankerList.Ack ack)
+		{
+			ack.rankType = req.rankType;
+			ack.subKey = req.subKey;
+			ack._list = new List<string>();
+			if (req.rankType != (int)LD.EFTopRankerList.RankType.ePVP_SINGLE_MODE)
+				return;
+			List<LD.EFMultiPvPBattleList.Ack.Member> lstRanked = new List<LD.EFMultiPvPBattleList.Ack.Member>(kData.others);
+			lstRanked.Add(new LD.EFMultiPvPBattleList.Ack.Member { uid = Account.uid, nick = Account.nick, level = Account.level, points = Account.pvp.points, delegatee = Account.delegatee });
+			lstRanked.Sort((a, b) => b.points.CompareTo(a.points));
+			for (int i = 0; i < lstRanked.Count; ++i)
+			{
+				LD.EFMultiPvPBattleList.Ack.Member k = lstRanked[i];
+				ack._list.Add(string.Join(",", new object[] { k.uid, i + 1, k.nick, k.level, k.delegatee.idx, k.delegatee.bg, k.points, k.clan.name, k.clan.gid, k.clan.emblemIdx }));
+			}
+		}
+		#endregion
+
 		#region 재화 (helpers every handler uses)
 		// What the account holds of a currency, as the game's NetDataManager reads it (lValue: the item ID or charGrp).
 		long Held(int iCurrency, long lValue = 0)
@@ -1460,6 +1769,9 @@ namespace GameServer
 			int iStars = ack.success == 1 ? 3 : 0;
 			if (ack is LD.EFDungeonGameEnd.Ack)
 				((LD.EFDungeonGameEnd.Ack)ack).stars = iStars;
+			// The stage's gold before the first-clear reward: the game takes each asset's remain in that order.
+			if (ack.success == 1)
+				ack.rewards = StageReward(lStageIdx);
 			foreach (JsonData kStage in Rows("StageInfo", "StageID", ack.success == 1 ? lStageIdx : 0))
 			{
 				string strDungeon = kStage[Column("StageInfo", "DungeonID")].ToString();
@@ -1479,8 +1791,6 @@ namespace GameServer
 				kDungeon.stages[iStageOrder - 1].stars = Math.Max(kDungeon.stages[iStageOrder - 1].stars, iStars);
 				kDungeon.clearIdx = Math.Max(kDungeon.clearIdx, lStageIdx);
 			}
-			if (ack.success == 1)
-				ack.rewards = StageReward(lStageIdx);
 			ack.energy = Account.energy;
 			foreach (LD.Character kCharacter in kData.characters.Values)
 			{

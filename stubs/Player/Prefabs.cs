@@ -95,7 +95,7 @@ namespace Player
 			}
 		}
 
-		// An entry of a list of [Serializable] objects: its fields given as "field:value" pairs, space-separated.
+		// An entry of a list: a plain value, or of [Serializable] objects its fields as "field:value" pairs, space-separated.
 		static object Entry(Type t, string strItem)
 		{
 			if (t.IsPrimitive || t.IsEnum) return Program.Value(t, strItem);
@@ -127,6 +127,8 @@ namespace Player
 		static GameObject Target(GameObject root, string strTarget)
 		{
 			if (strTarget.StartsWith("/")) return Path(root, strTarget);
+			int iDot = strTarget.LastIndexOf('.');
+			if (iDot > 0) return Target(Target(root, strTarget.Substring(0, iDot)), strTarget.Substring(iDot + 1));
 			foreach (MonoBehaviour c in root.GetComponents<MonoBehaviour>())
 			{
 				FieldInfo f = c.GetType().GetField(strTarget, BindingFlags.Instance | BindingFlags.Public);
