@@ -61,10 +61,12 @@ namespace Player
 			kGame.StartLink = start.transform;
 
 			kGame.LinkList = new System.Collections.Generic.List<LinkGroup>();
-			foreach (RowDataContainer.LinkInfo.DataSegment kInfo in TableManager.GetLinkInfosByStageID(kLast.StageData.StageID))
+			// The PVP modes fight in the one group named Link1 (PVPGame.InitLink).
+			string[] arrLinks = tGame == typeof(PVPGame) ? new string[] { "Link1" } : Array.ConvertAll(TableManager.GetLinkInfosByStageID(kLast.StageData.StageID), kInfo => kInfo.LinkPosition);
+			foreach (string strLink in arrLinks)
 			{
-				if (kGame.LinkList.Exists(kLink => kLink.name == kInfo.LinkPosition)) continue;
-				GameObject link = new GameObject(kInfo.LinkPosition);
+				if (kGame.LinkList.Exists(kLink => kLink.name == strLink)) continue;
+				GameObject link = new GameObject(strLink);
 				link.transform.position = new Vector3(0f, 0f, 12f * (kGame.LinkList.Count + 1));
 				link.AddComponent<BoxCollider>().size = new Vector3(10f, 2f, 8f);
 				LinkGroup kLink = (LinkGroup)link.AddComponent(tLink);

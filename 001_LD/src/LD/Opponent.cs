@@ -13,7 +13,7 @@ namespace LD
 		public class Character
 		{
 			public int charGrp;
-			public int charIdx;
+			public long charIdx;
 			public int gid;
 			public int grade;
 			public int level;
