@@ -51,7 +51,7 @@ public class GameServerTests : IDisposable
 	public void RequestWithoutHandlerShowsTheServerError()
 	{
 		ClientLogin();
-		Assert.Equal("SERVER ERROR\nCODE: not_handled", Refused(new LD.EFPvPTest.Req()));
+		Assert.Equal("Something went wrong.", Refused(new LD.EFPvPTest.Req()));	// the table's common_server_message
 	}
 
 	// A new ID is a new account as the game makes one (level 1, no nick, the intro ahead); guest01 is the seed; each
