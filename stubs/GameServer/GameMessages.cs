@@ -9,6 +9,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using LitJson;
 
@@ -27,6 +28,10 @@ namespace GameServer
 			public LD.EFFriendsList.Ack friends = new LD.EFFriendsList.Ack();
 			public List<LD.EFMailBoxList.Ack.Inbox> mails = new List<LD.EFMailBoxList.Ack.Inbox>();
 			public List<LD.EFGetRecommendFriend.Ack.Data> users = new List<LD.EFGetRecommendFriend.Ack.Data>();
+			public List<LD.Clan> clans = new List<LD.Clan>();			// the seed file's guilds to find and join
+			public Dictionary<string, LD.UserSummary> players = new Dictionary<string, LD.UserSummary>();	// friends, visits, mail: the other accounts by uid
+			public Dictionary<string, List<LD.GuestBook>> guestBooks = new Dictionary<string, List<LD.GuestBook>>();	// support boards by charGrp
+			public Dictionary<string, long> coupons = new Dictionary<string, long>();	// coupon codes not used yet: their Table_Reward RewardID
 			public List<LD.EFFriendBossList.Boss> friendBosses = new List<LD.EFFriendBossList.Boss>();	// bosses friends found
 			public List<LD.EFMultiPvPBattleList.Ack.Member> others = new List<LD.EFMultiPvPBattleList.Ack.Member>();	// PVP players, their teams "1".."3"
 			public List<LD.EFPvPHistory.Result> pvpHistory = new List<LD.EFPvPHistory.Result>();
@@ -50,6 +55,7 @@ namespace GameServer
 		readonly JsonData kEvents;			// the CDN's event.json: each event's rewards by tag
 		readonly JsonData kGameData;		// every sheet of data/tables/Table_*.json by its name, e.g. StageInfo, Goods, Reward
 		string strSessionKey = string.Empty;
+		string strGuestBookKey = string.Empty;
 		long lGameKey = 0;
 		long lStageIdx = 0;
 		int iGid = 0;
@@ -62,6 +68,7 @@ namespace GameServer
 			kData = NJson.Decode<AccountData>(File.ReadAllText(Path.Combine(strDataDir, "server/account.json")));
 			dicAccounts["guest01"] = kData;
 			kEvents = JsonMapper.ToObject(File.ReadAllText(Path.Combine(strDataDir, "tables/event.json")));
+			ltClans = kData.clans;
 			kGameData = new JsonData();
 			foreach (string strFile in Directory.GetFiles(Path.Combine(strDataDir, "tables"), "Table_*.json"))
 			{
@@ -86,9 +93,7 @@ namespace GameServer
 				object kReq = kReqType == null ? null : NJson.Decode(strBody, kReqType);
 
 				MethodInfo kMethod = GetType().GetMethod(strName);
-				if (kMethod == null && kAck is LD.EFGameSkip.Ack)
-					kMethod = GetType().GetMethod("GameSkip");
-				else if (kMethod == null && kAck is LD.GameStart.Ack)
+				if (kMethod == null && kAck is LD.GameStart.Ack)
 					kMethod = GetType().GetMethod("GameStart");
 				else if (kMethod == null && kAck is LD.GameEnd.Ack)
 					kMethod = GetType().GetMethod("GameEnd");
@@ -364,10 +369,110 @@ namespace GameServer
 			LD.Character.Equip kEquip;
 			if (!kCharacter.items.TryGetValue(iParts.ToString(), out kEquip))
 			{
-				kEquip = new LD.Character.Equip { grade = 1, level = 1 };
+				kEquip = new LD.Character.Equip { grade = 1, level = 1, jewel = new LD.Jewel() };
 				kCharacter.items[iParts.ToString()] = kEquip;
 			}
 			return kEquip;
+		}
+		#endregion
+
+		#region 영웅, 장비, 제작 (issue 23)
+		// The account's slots of a kind grow by the first Goods row of its expansion category (spirits 55, jewels
+		// JEWEL_INVENTORY_ADD): its Price_Max of Currency is paid and Count_Max slots added.
+		public void EFInventoryAdd(LD.EFInventoryAdd.Req req, LD.EFInventoryAdd.Ack ack)
+		{
+			foreach (JsonData kGoods in Rows("Goods", "Category", req.type == INVEN_ADD_TYPE.SPIRIT ? 55 : GOODS_CATEGORY.JEWEL_INVENTORY_ADD))
+			{
+				ack.asset = Spend((int)kGoods[Column("Goods", "Currency")], (int)kGoods[Column("Goods", "Price_Max")]);
+				int iCount = (int)kGoods[Column("Goods", "Count_Max")];
+				ack.size = req.type == INVEN_ADD_TYPE.SPIRIT ? Account.limit.spirit += iCount : Account.limit.jewel += iCount;
+				return;
+			}
+			throw new Refused("server_error");
+		}
+
+		// Soul stones of other heroes go into the target: each NeedTransCount of the target's Char_List row taken from a
+		// hero gives it TransValue.
+		public void EFCharacterSoulEx(LD.EFCharacterSoulEx.Req req, LD.EFCharacterSoulEx.Ack ack)
+		{
+			JsonData kRow = Single(Rows("Char_List", "Evolution_Group_Index", req.charGrpTo));
+			int iNeed = (int)kRow[Column("Char_List", "NeedTransCount")], iGain = 0;
+			if ((int)kRow[Column("Char_List", "Transable")] == 0 || iNeed <= 0)
+				throw new Refused("Absorb_Cant");
+			foreach (LD.EFCharacterSoulEx.SoulItem kFrom in req.charGrpFrom)
+			{
+				ack.charGrpFrom.Add(Spend(CURRENCY_TYPE.SOUL_STONE, kFrom.count, kFrom.charGrp));
+				iGain += kFrom.count / iNeed * (int)kRow[Column("Char_List", "TransValue")];
+			}
+			ack.charGrpTo = Gain(CURRENCY_TYPE.SOUL_STONE, iGain, req.charGrpTo);
+		}
+
+		// A part evolves one grade: the Material of its Equipment_Improvement row (the hero's Attribute and Position, the
+		// part, its grade) is used up.
+		public void EFItemEvol(LD.EFItemEvol.Req req, LD.EFItemEvol.Ack ack)
+		{
+			LD.Character kCharacter = kData.characters[req.charGrp.ToString()];
+			LD.Character.Equip kEquip = Equip(kCharacter, req.parts);
+			ack.materials = SpendItems(Single(Improvement(req.charGrp, req.parts, kEquip.grade)), "Equipment_Improvement");
+			ack.charGrp = req.charGrp;
+			ack.parts = req.parts;
+			ack.grade = ++kEquip.grade;
+		}
+
+		// The hero's equipment advance rises one step once every part has reached the grade after it.
+		public void EFItemAdvance(LD.EFItemAdvance.Req req, LD.EFItemAdvance.Ack ack)
+		{
+			LD.Character kCharacter = kData.characters[req.charGrp.ToString()];
+			foreach (JsonData kParts in Rows("Char_BasicParts", "Value2", req.charGrp))
+				if (Equip(kCharacter, (int)kParts[Column("Char_BasicParts", "PartsCategory")]).grade <= kCharacter.itemAdvance)
+					throw new Refused("Item_Need_Craft");
+			ack.charGrp = req.charGrp;
+			ack.itemAdvance = ++kCharacter.itemAdvance;
+		}
+
+		// count of an item made from its Materials_Improvement row: its Gold and each Material, count times.
+		public void EFItemMake(LD.EFItemMake.Req req, LD.EFItemMake.Ack ack)
+		{
+			JsonData kRow = Single(Rows("Materials_Improvement", "ItemID", req.itemId));
+			Need(CURRENCY_TYPE.GOLD, (int)kRow[Column("Materials_Improvement", "Gold")] * req.count);
+			ack.costs = SpendItems(kRow, "Materials_Improvement", req.count);
+			ack.asset = Spend(CURRENCY_TYPE.GOLD, (int)kRow[Column("Materials_Improvement", "Gold")] * req.count);
+			LD.Asset kGain = Gain(CURRENCY_TYPE.ITEM, req.count, req.itemId);
+			ack.gain = new LD.GameReward.CItem { idx = (int)req.itemId, gain = req.count, count = kGain.remain };
+		}
+
+		// The Equipment_Improvement rows of the hero's Attribute and Position (its Char_List row) for a part and grade.
+		IEnumerable<JsonData> Improvement(int iCharGrp, int iParts, int iGrade)
+		{
+			JsonData kChar = Single(Rows("Char_List", "Evolution_Group_Index", iCharGrp));
+			foreach (JsonData kRow in Rows("Equipment_Improvement", "Attribute", (int)kChar[Column("Char_List", "Attribute")]))
+				if ((int)kRow[Column(strImprovement, "Position")] == (int)kChar[Column("Char_List", "Position")] && (int)kRow[Column(strImprovement, "Parts")] == iParts && (int)kRow[Column(strImprovement, "Grade")] == iGrade)
+					yield return kRow;
+		}
+
+		const string strImprovement = "Equipment_Improvement";
+
+		// Uses up the row's Material (item ID: count), refusing when one is short; what is left of each, as acks send it.
+		List<LD.GameReward.CItem> SpendItems(JsonData kRow, string strSheet, int iTimes = 1)
+		{
+			JsonData kMaterial = kRow[Column(strSheet, "Material")];
+			foreach (string strItem in kMaterial.Keys)
+				Need(CURRENCY_TYPE.ITEM, (int)kMaterial[strItem] * iTimes, long.Parse(strItem));
+			List<LD.GameReward.CItem> ltLeft = new List<LD.GameReward.CItem>();
+			foreach (string strItem in kMaterial.Keys)
+			{
+				LD.Asset kLeft = Spend(CURRENCY_TYPE.ITEM, (int)kMaterial[strItem] * iTimes, long.Parse(strItem));
+				ltLeft.Add(new LD.GameReward.CItem { idx = kLeft.value, gain = -kLeft.count, count = kLeft.remain });
+			}
+			return ltLeft;
+		}
+
+		// The one row a lookup must find; a request naming none fails.
+		static JsonData Single(IEnumerable<JsonData> rows)
+		{
+			foreach (JsonData kRow in rows)
+				return kRow;
+			throw new Refused("server_error");
 		}
 		#endregion
 
@@ -617,6 +722,37 @@ namespace GameServer
 		}
 		#endregion
 
+		#region 계정 레벨, 푸시 (issue 28)
+		// The account goes up a level for each Account_Level row whose accumulated exp (AccEXP) it has reached, and is
+		// paid that level's RewardID; bFlag 1 when it rose.
+		public void EFAccountLvlCheck(LD.EFAccountLvlCheck.Req req, LD.EFAccountLvlCheck.Ack ack)
+		{
+			for (bool bUp = true; bUp;)
+			{
+				bUp = false;
+				foreach (JsonData kRow in Rows("Account_Level", "Level", Account.level + 1))
+				{
+					if (Account.exp < (int)kRow[Column("Account_Level", "AccEXP")])
+						continue;
+					Account.level++;
+					PayReward((int)kRow[Column("Account_Level", "RewardID")], ack.rewards);
+					bUp = true;
+					ack.bFlag = 1;
+				}
+			}
+			ack.level = Account.level;
+			ack.exp = Account.exp;
+		}
+
+		// Which pushes the account takes (category 1: on), kept per account.
+		readonly Dictionary<AccountData, LD.EFPushRecvSet.Req> dicPush = new Dictionary<AccountData, LD.EFPushRecvSet.Req>();
+
+		public void EFPushRecvSet(LD.EFPushRecvSet.Req req, LD.EFPushRecvSet.Ack ack)
+		{
+			dicPush[kData] = req;
+		}
+		#endregion
+
 		#region 상점 목록, 뽑기, 기금 (issue 27)
 		// The goods of a shop category: the table's Goods rows of that category, each by its Index (the idx EFShopBuyGoods buys).
 		public void EFShopGetGoods(LD.EFShopGetGoods.Req req, LD.EFShopGetGoods.Ack ack)
@@ -653,9 +789,10 @@ namespace GameServer
 		// A request to that user is sent; the list's version moves on.
 		public void EFFriendAdd(LD.EFFriendAdd.Req req, LD.EFFriendAdd.Ack ack)
 		{
-			foreach (LD.EFGetRecommendFriend.Ack.Data kUser in kData.users.FindAll(kUser => kUser.uid == req.uid))
+			LD.UserSummary kUser;
+			if (kData.players.TryGetValue(req.uid.ToString(), out kUser))
 			{
-				kData.friends.request[req.uid.ToString()] = new LD.FriendBase { uid = kUser.uid, nick = kUser.nick, level = kUser.level, clan = kUser.clan, delegatee = kUser.delegatee, accessTime = kUser.accessTime };
+				kData.friends.request[req.uid.ToString()] = new LD.FriendBase { uid = kUser.uid, nick = kUser.nick, level = kUser.level, clan = kUser.clan, delegatee = kUser.delegatee };
 				kData.friends.version++;
 			}
 		}
@@ -736,7 +873,7 @@ namespace GameServer
 			ack.idx = req.idx;
 		}
 
-		// The gift leaves the box and its items (type: the currency) are added to the account.
+		// The gift leaves the box and its items (type: the currency, value: the item ID) are added to the account.
 		public void EFGiftBoxAccept(LD.EFGiftBoxAccept.Req req, LD.EFGiftBoxAccept.Ack ack)
 		{
 			foreach (LD.EFMailBoxList.Ack.Inbox kGift in kData.mails.FindAll(kMail => kMail.idx == req.idx && kMail.category == 2))
@@ -746,6 +883,378 @@ namespace GameServer
 				kData.mails.Remove(kGift);
 			}
 			ack.idx = req.idx;
+		}
+		#endregion
+
+		#region 길드 (issue 22: guild management)
+		readonly List<LD.Clan> ltClans;		// every account's guilds: the seeded ones and those opened
+		long lClanGid = 1000;
+		// Guilds are kept in memory (the seeded ones and the one the account opens); the account belongs to the one its
+		// joinClan names. An open join type takes a joining account in at once, a granting one puts it on the wait list.
+		public void EFRecommendClanGet(LD.EFRecommendClanGet.Req req, LD.EFRecommendClanGet.Ack ack)
+		{
+			ack.clans.AddRange(ltClans.FindAll(kClan => kClan.gid != Account.joinClan.gid));
+		}
+
+		// A guild opened for GUILD_OPEN_PRICE gold (Table_General FixC), the account its master.
+		public void EFClanOpen(LD.EFClanOpen.Req req, LD.EFClanOpen.Ack ack)
+		{
+			ack.remain = Spend(CURRENCY_TYPE.GOLD, (long)FixC("GUILD_OPEN_PRICE")).remain;
+			LD.Clan kClan = new LD.Clan { gid = ++lClanGid, name = req.name, notice = req.intro, joinType = req.joinType, level = 1, master = Account.nick };
+			ltClans.Add(kClan);
+			Join(kClan, (int)LD.Clan.eMemGrade.eGRD_MASTER);
+			ack.name = kClan.name;
+			ack.clanGid = kClan.gid;
+		}
+
+		public void EFClanFind(LD.EFClanFind.Req req, LD.EFClanFind.Ack ack)
+		{
+			ack.clan = ltClans.Find(kClan => kClan.name == req.name);
+			if (ack.clan == null)
+				throw new Refused("__clan_not_found");
+		}
+
+		public void EFClanInfoGet(LD.EFClanInfoGet.Req req, LD.EFClanInfoGet.Ack ack)
+		{
+			ack.clan = FindClan(req.clanGid);
+		}
+
+		public void EFClanSummaryGet(LD.EFClanSummaryGet.Req req, LD.EFClanSummaryGet.Ack ack)
+		{
+			ack.clan = FindClan(req.clanGid);
+			ack.grade = Account.joinClan.gid == req.clanGid ? Account.joinClan.grade : 0;
+		}
+
+		public void EFClanJoin(LD.EFClanJoin.Req req, LD.EFClanJoin.Ack ack)
+		{
+			LD.Clan kClan = FindClan(req.clanGid);
+			Join(kClan, kClan.joinType == (int)LD.Clan.eJoinType.eJOIN_AUTO ? (int)LD.Clan.eMemGrade.eGRD_NORMAL : (int)LD.Clan.eMemGrade.eGRD_WAIT);
+			ack.clanGid = kClan.gid;
+			ack.name = kClan.name;
+			ack.grade = Account.joinClan.grade;
+		}
+
+		public void EFClanOut(LD.EFClanOut.Req req, LD.EFClanOut.Ack ack)
+		{
+			LD.Clan kClan = FindClan(req.clanGid);
+			kClan.members.Remove(Account.uid.ToString());
+			kClan.waitList.Remove(Account.uid.ToString());
+			kClan.joinNum = kClan.members.Count;
+			// The last one out closes the guild.
+			if (kClan.members.Count == 0)
+				ltClans.Remove(kClan);
+			Account.joinClan = new LD.Account.JoinClan();
+		}
+
+		public void EFClanNoticeSet(LD.EFClanNoticeSet.Req req, LD.EFClanNoticeSet.Ack ack)
+		{
+			FindClan(req.clanGid).notice = req.notice;
+		}
+
+		public void EFClanSetJoinType(LD.EFClanSetJoinType.Req req, LD.EFClanSetJoinType.Ack ack)
+		{
+			ack.joinType = FindClan(req.clanGid).joinType = req.joinType;
+		}
+
+		// flag 1 takes the applicant in, 2 refuses it.
+		public void EFClanApprove(LD.EFClanApprove.Req req, LD.EFClanApprove.Ack ack)
+		{
+			LD.Clan kClan = FindClan(req.clanGid);
+			LD.Clan.ClanWaitMem kWait = kClan.waitList[req.target.ToString()];
+			kClan.waitList.Remove(req.target.ToString());
+			ack.member = new LD.ClanMember { uid = kWait.uid, nick = kWait.nick, level = kWait.level, delegatee = kWait.delegatee, grade = (int)LD.Clan.eMemGrade.eGRD_NORMAL };
+			if (req.flag == 1)
+				kClan.members[req.target.ToString()] = ack.member;
+			kClan.joinNum = kClan.members.Count;
+			ack.flag = req.flag;
+		}
+
+		public void EFClanMemGradeSet(LD.EFClanMemGradeSet.Req req, LD.EFClanMemGradeSet.Ack ack)
+		{
+			FindClan(req.clanGid).members[req.target.ToString()].grade = req.grade;
+			ack.target = req.target;
+			ack.grade = req.grade;
+		}
+
+		public void EFClanMemKickOut(LD.EFClanMemKickOut.Req req, LD.EFClanMemKickOut.Ack ack)
+		{
+			LD.Clan kClan = FindClan(req.clanGid);
+			kClan.members.Remove(req.target.ToString());
+			kClan.joinNum = kClan.members.Count;
+			ack.target = req.target;
+		}
+
+		// The master hands the guild to target and becomes a normal member.
+		public void EFClanMstEntrust(LD.EFClanMstEntrust.Req req, LD.EFClanMstEntrust.Ack ack)
+		{
+			LD.Clan kClan = FindClan(req.clanGid);
+			kClan.members[req.target.ToString()].grade = (int)LD.Clan.eMemGrade.eGRD_MASTER;
+			kClan.members[Account.uid.ToString()].grade = Account.joinClan.grade = (int)LD.Clan.eMemGrade.eGRD_NORMAL;
+			kClan.master = kClan.members[req.target.ToString()].nick;
+			ack.target = req.target;
+			ack.before = Account.uid;
+		}
+
+		#region 길드 던전 (issue 22: guild raid)
+		// Per guild, the raid stages it has opened (by stage) as EFClanDungeonList lists them, and the last cleared.
+		readonly Dictionary<long, LD.EFClanDungeonList.Ack> dicClanStages = new Dictionary<long, LD.EFClanDungeonList.Ack>();
+		readonly Dictionary<long, Dictionary<string, long>> dicClanScores = new Dictionary<long, Dictionary<string, long>>();	// per stage, best damage per uid
+		long lLastDamage = 0;
+
+		LD.EFClanDungeonList.Ack ClanStages(long lGid)
+		{
+			LD.EFClanDungeonList.Ack kStages;
+			if (!dicClanStages.TryGetValue(lGid, out kStages))
+				dicClanStages[lGid] = kStages = new LD.EFClanDungeonList.Ack { _list = new List<string>() };
+			return kStages;
+		}
+
+		public void EFClanDungeonList(LD.EFClanDungeonList.Req req, LD.EFClanDungeonList.Ack ack)
+		{
+			LD.EFClanDungeonList.Ack kStages = ClanStages(FindClan(req.clanGid).gid);
+			ack.clearIdx = kStages.clearIdx;
+			ack._list = new List<string>();
+			foreach (LD.EFClanDungeonList.Ack.Stage kStage in kStages.stages.Values)
+				ack._list.Add(kStage.idx + "," + kStage.state + "," + kStage.health + "," + kStage.joinNum);
+		}
+
+		// A stage opened for its Guild_D_Toll of guild points, its boss at the HP the tables give it.
+		public void EFClanDungeonOpen(LD.EFClanDungeonOpen.Req req, LD.EFClanDungeonOpen.Ack ack)
+		{
+			LD.Clan kClan = FindClan(req.clanGid);
+			foreach (JsonData kStage in Rows("StageInfo", "StageID", req.stageIdx))
+			{
+				int iToll = (int)kStage[Column("StageInfo", "Guild_D_Toll")];
+				if (kClan.points < iToll)
+					throw new Refused("Not_Enough_Capital");
+				kClan.points -= iToll;
+				ClanStages(kClan.gid).stages[req.stageIdx] = new LD.EFClanDungeonList.Ack.Stage { idx = req.stageIdx, state = (int)LD.EFClanDungeonList.DUNGEON_STATE.eDS_Open, health = BossHealth(req.stageIdx) };
+				dicClanScores[req.stageIdx] = new Dictionary<string, long>();
+			}
+			ack.points = kClan.points;
+		}
+
+		public void EFClanDungeonDetail(LD.EFClanDungeonDetail.Req req, LD.EFClanDungeonDetail.Ack ack)
+		{
+			LD.EFClanDungeonList.Ack.Stage kStage = ClanStages(FindClan(req.clanGid).gid).stages[req.stageIdx];
+			ack.stageIdx = kStage.idx;
+			ack.state = kStage.state;
+			ack.health = kStage.health;
+			ack.joinNum = kStage.joinNum;
+			ack.openDate = DateTime.Now;
+			ack.last = lLastDamage;
+			ack.scores = dicClanScores[req.stageIdx];
+		}
+
+		// A try of an open stage (GUILD_DUNGEON_JOIN_COUNT a stage): the stage's monsters as every game start gives
+		// them, the boss at the stage's health.
+		public void EFClanDungeonStart(LD.EFClanDungeonStart.Req req, LD.EFClanDungeonStart.Ack ack)
+		{
+			LD.EFClanDungeonList.Ack.Stage kStage = ClanStages(FindClan(req.clanGid).gid).stages[req.stageIdx];
+			if (kStage.state != (int)LD.EFClanDungeonList.DUNGEON_STATE.eDS_Open || kStage.joinNum >= FixC("GUILD_DUNGEON_JOIN_COUNT"))
+				throw new Refused("__game_enter_lack");
+			GameStart(req, ack);
+			ack.joinNum = ++kStage.joinNum;
+			LD.GameStart.Ack.Monster kFirst = ack.monsters[0];
+			ack.boss = new LD.EFClanDungeonStart.Ack.Boss { idx = kFirst.idx, gid = kFirst.gid, health = kStage.health };
+		}
+
+		// The damage dealt comes off the boss; at 0 the stage is cleared. The best damage of each member is its score.
+		public void EFClanDungeonEnd(LD.EFClanDungeonEnd.Req req, LD.EFClanDungeonEnd.Ack ack)
+		{
+			LD.EFClanDungeonList.Ack kStages = ClanStages(FindClan(req.clanGid).gid);
+			LD.EFClanDungeonList.Ack.Stage kStage = kStages.stages[lStageIdx];
+			kStage.health = req.dead == 1 ? 0 : Math.Max(0, kStage.health - req.damage);
+			if (kStage.health == 0)
+			{
+				kStage.state = 0;
+				kStages.clearIdx = Math.Max(kStages.clearIdx, lStageIdx);
+			}
+			Dictionary<string, long> dicScores = dicClanScores[lStageIdx];
+			long lBest;
+			dicScores.TryGetValue(Account.uid.ToString(), out lBest);
+			dicScores[Account.uid.ToString()] = Math.Max(lBest, req.damage);
+			lLastDamage = req.damage;
+			ack.health = (int)kStage.health;
+			ack.last = (int)req.damage;
+			ack.best = (int)dicScores[Account.uid.ToString()];
+			ack.ranking = 1 + new List<long>(dicScores.Values).FindAll(l => l > ack.best).Count;
+		}
+
+		// The members' best damage on the stage (subKey), highest first.
+		public void EFClanRankerList(LD.EFClanRankerList.Req req, LD.EFClanRankerList.Ack ack)
+		{
+			LD.Clan kClan = FindClan(Account.joinClan.gid);
+			ack.subKey = req.subKey;
+			ack.first = new LD.EFClanRankerList.First { gid = kClan.gid, name = kClan.name, level = kClan.level, joinNum = kClan.joinNum };
+			foreach (LD.ClanMember kMaster in kClan.members.Values)
+				if (kMaster.grade == (int)LD.Clan.eMemGrade.eGRD_MASTER)
+					ack.first.master = new LD.EFClanRankerList.Item { uid = kMaster.uid, nick = kMaster.nick, level = kMaster.level, delegatee = kMaster.delegatee };
+			Dictionary<string, long> dicScores;
+			if (!dicClanScores.TryGetValue(req.subKey, out dicScores))
+				return;
+			foreach (KeyValuePair<string, long> kScore in dicScores)
+			{
+				LD.ClanMember kMember;
+				if (kClan.members.TryGetValue(kScore.Key, out kMember))
+					ack.ranker.Add(new LD.EFClanRankerList.Item { uid = kMember.uid, nick = kMember.nick, level = kMember.level, delegatee = kMember.delegatee, joinClan = Account.joinClan, score = kScore.Value });
+			}
+			ack.ranker.Sort((x, y) => y.score.CompareTo(x.score));
+		}
+
+		// The HP of the stage's first monster: its MonsterParameter row (Char_List MonsterType, the link's grade and level).
+		long BossHealth(long lStageIdx)
+		{
+			foreach (JsonData kLink in Rows("LinkInfo", "StageID", lStageIdx))
+				foreach (JsonData kChar in Rows("Char_List", "Evolution_Group_Index", (int)kLink[Column("LinkInfo", "MonsterID")] / 100))
+					foreach (JsonData kParam in Rows("MonsterParameter", "MonsterType", (int)kChar[Column("Char_List", "MonsterType")]))
+						if ((int)kParam[Column("MonsterParameter", "MonsterGrade")] == (int)kLink[Column("LinkInfo", "Monster_Grade")] && (int)kParam[Column("MonsterParameter", "MonsterLevel")] == (int)kLink[Column("LinkInfo", "MonsterLevel")])
+							return (int)kParam[Column("MonsterParameter", "HP")];
+			return 0;
+		}
+		#endregion
+
+		LD.Clan FindClan(long lGid)
+		{
+			LD.Clan kClan = ltClans.Find(k => k.gid == lGid);
+			if (kClan == null)
+				throw new ArgumentException("no guild " + lGid);
+			return kClan;
+		}
+
+		void Join(LD.Clan kClan, int iGrade)
+		{
+			if (iGrade == (int)LD.Clan.eMemGrade.eGRD_WAIT)
+				kClan.waitList[Account.uid.ToString()] = new LD.Clan.ClanWaitMem { uid = Account.uid, nick = Account.nick, grade = iGrade, level = Account.level, delegatee = Account.delegatee, date = DateTime.Now };
+			else
+				kClan.members[Account.uid.ToString()] = new LD.ClanMember { uid = Account.uid, nick = Account.nick, grade = iGrade, level = Account.level, delegatee = Account.delegatee, lastAccess = DateTime.Now };
+			kClan.joinNum = kClan.members.Count;
+			Account.joinClan = new LD.Account.JoinClan { gid = kClan.gid, name = kClan.name, grade = iGrade, level = kClan.level, emblemIdx = kClan.emblemIdx };
+		}
+		#endregion
+
+		#region 친구, 방문, 방명록, 메일 (friends, visits, the support board, mail)
+		// Another account found by its nick: bFlag 1 with the account, 0 when no account has that nick.
+		public void EFFriendFind(LD.EFFriendFind.Req req, LD.EFFriendFind.Ack ack)
+		{
+			foreach (LD.UserSummary kUser in kData.players.Values)
+			{
+				if (kUser.nick == req.nick)
+				{
+					ack.bFlag = 1;
+					ack.friend = new LD.FriendBase { uid = kUser.uid, nick = kUser.nick, level = kUser.level, clan = kUser.clan, delegatee = kUser.delegatee };
+				}
+			}
+		}
+
+		// A friend, a sent or a received request is removed; the day's deletions count up and the list's version moves on.
+		public void EFFriendDel(LD.EFFriendDel.Req req, LD.EFFriendDel.Ack ack)
+		{
+			string strUid = req.uid.ToString();
+			if (kData.friends.friends.Remove(strUid) | kData.friends.request.Remove(strUid) | kData.friends.receive.Remove(strUid))
+			{
+				kData.friends.dayDelNum++;
+				kData.friends.version++;
+			}
+			ack.dayDelNum = kData.friends.dayDelNum;
+		}
+
+		// A heart goes to every friend who can be sent one now (send date passed).
+		public void EFFriendCPAllSend(LD.EFFriendCPAllSend.Req req, LD.EFFriendCPAllSend.Ack ack)
+		{
+			ack.success = new List<long>();
+			ack.sendDate = DateTime.Today.AddDays(1);
+			foreach (LD.Friend kFriend in kData.friends.friends.Values)
+			{
+				if (kFriend.sendDate > DateTime.Now)
+					continue;
+				kFriend.sendDate = ack.sendDate;
+				kData.friends.cpDaySend++;
+				ack.success.Add(kFriend.uid);
+			}
+			ack.cpDaySend = kData.friends.cpDaySend;
+		}
+
+		// Every friend's waiting hearts become the account's friendship points (CP).
+		public void EFFriendCPAllRecv(LD.EFFriendCPAllRecv.Req req, LD.EFFriendCPAllRecv.Ack ack)
+		{
+			ack.success = new List<long>();
+			ack.recvDate = DateTime.Now;
+			int iGain = 0;
+			foreach (LD.Friend kFriend in kData.friends.friends.Values)
+			{
+				if (kFriend.recvCnt <= 0)
+					continue;
+				iGain += kFriend.recvCnt;
+				kFriend.recvCnt = 0;
+				kFriend.recvDate = ack.recvDate;
+				kData.friends.cpDayRecv++;
+				ack.success.Add(kFriend.uid);
+			}
+			ack.asset = Gain(CURRENCY_TYPE.CP, iGain);
+			ack.cpDayRecv = kData.friends.cpDayRecv;
+		}
+
+		public void EFUserSummary(LD.EFUserSummary.Req req, LD.EFUserSummary.Ack ack)
+		{
+			ack.summary = kData.players[req.uid.ToString()];
+		}
+
+		// The message goes to the account of that nick (it is kept there; this account's box does not change).
+		public void EFMsgBoxSend(LD.EFMsgBoxSend.Req req, LD.EFMsgBoxSend.Ack ack)
+		{
+			if (!kData.players.Values.Any(kUser => kUser.nick == req.nick))
+				throw new Refused("Search_Error");
+		}
+
+		// The guest-book server takes a write only with the key the game server handed out.
+		public void EFGuestBookGetKey(LD.EFGuestBookGetKey.Req req, LD.EFGuestBookGetKey.Ack ack)
+		{
+			strGuestBookKey = Guid.NewGuid().ToString("N");
+			ack.authKey = strGuestBookKey;
+		}
+
+		public void EFGuestBookWrite(LD.EFGuestBookWrite.Req req, LD.EFGuestBookWrite.Ack ack)
+		{
+			if (req.authKey != strGuestBookKey)
+				throw new Refused("__expired_session");
+			List<LD.GuestBook> lstBooks = GuestBooks(req.charGrp);
+			long lSeqNo = lstBooks.Count == 0 ? 1 : lstBooks.Max(kBook => kBook.seqNo) + 1;
+			lstBooks.Add(new LD.GuestBook { seqNo = lSeqNo, uid = Account.uid, nick = req.nick, level = req.level, context = req.context, date = DateTime.Now });
+		}
+
+		// The newest entries first; seqNo 0 is the first page, else the entries older than seqNo.
+		public void EFGuestBookList(LD.EFGuestBookList.Req req, LD.EFGuestBookList.Ack ack)
+		{
+			ack.books = GuestBooks(req.charGrp).Where(kBook => req.seqNo == 0 || kBook.seqNo < req.seqNo).OrderByDescending(kBook => kBook.seqNo).Take(req.count).ToList();
+		}
+
+		// The best entries: recommended more than BBS_BEST_LIKE times (as the board marks them), most recommended first.
+		public void EFGuestBookBestList(LD.EFGuestBookBestList.Req req, LD.EFGuestBookBestList.Ack ack)
+		{
+			int iBestLike = (int)Rows("FixC", "Parameter", "BBS_BEST_LIKE").First()[1];
+			ack.best = GuestBooks(req.charGrp).Where(kBook => kBook.recommend > iBestLike).OrderByDescending(kBook => kBook.recommend).ToList();
+		}
+
+		public void EFGuestBookRecommend(LD.EFGuestBookRecommend.Req req, LD.EFGuestBookRecommend.Ack ack)
+		{
+			LD.GuestBook kBook = GuestBooks(req.charGrp).First(kEntry => kEntry.seqNo == req.seqNo);
+			ack.recommend = ++kBook.recommend;
+		}
+
+		// Only the writer's own entry is deleted.
+		public void EFGuestBookDel(LD.EFGuestBookDel.Req req, LD.EFGuestBookDel.Ack ack)
+		{
+			GuestBooks(req.charGrp).RemoveAll(kBook => kBook.seqNo == req.seqNo && kBook.uid == Account.uid);
+			ack.seqNo = req.seqNo;
+		}
+
+		List<LD.GuestBook> GuestBooks(int iCharGrp)
+		{
+			List<LD.GuestBook> lstBooks;
+			if (!kData.guestBooks.TryGetValue(iCharGrp.ToString(), out lstBooks))
+				kData.guestBooks[iCharGrp.ToString()] = lstBooks = new List<LD.GuestBook>();
+			return lstBooks;
 		}
 		#endregion
 
@@ -783,6 +1292,51 @@ namespace GameServer
 			Account.assets["26"] = Held(26) + iCount;
 			ack.relic.Add(new LD.Asset { currency = 25, remain = (int)Held(25) });
 			ack.relic.Add(new LD.Asset { currency = 26, remain = (int)Held(26) });
+		}
+
+		LD.EFFriendBossList.Boss kBoss;
+
+		// A ruins fight: the entry goods (free the first time, FRIEND_BOSS_ENTER on a retry) spent and the account joins
+		// the boss; the boss is the stage's last LinkInfo monster, with the health it has left.
+		public void EFFriendBossStart(LD.EFFriendBossStart.Req req, LD.EFFriendBossStart.Ack ack)
+		{
+			kBoss = kData.friendBosses.Find(kFound => kFound.owner.uid == req.uid && kFound.ttl > DateTime.Now);
+			List<JsonData> kCosts = new List<JsonData>(Rows("Goods", "Category", req.retry == 1 ? GOODS_CATEGORY.FRIEND_BOSS_ENTER : GOODS_CATEGORY.FRIEND_BOSS_ENTER_FREE));
+			kCosts.ForEach(kGoods => Need((int)kGoods[Column("Goods", "Currency")], (int)kGoods[Column("Goods", "Price_Max")]));
+			ack.cost = new List<LD.Asset>();
+			kCosts.ForEach(kGoods => ack.cost.Add(Spend((int)kGoods[Column("Goods", "Currency")], (int)kGoods[Column("Goods", "Price_Max")])));
+			GameStart(req, ack);
+			string strUid = Account.uid.ToString();
+			if (!kBoss.joins.ContainsKey(strUid))
+				kBoss.joins[strUid] = new LD.EFFriendBossList.Join { uid = Account.uid, nick = Account.nick, level = Account.level, delegatee = Account.delegatee };
+			ack.join = kBoss.joins[strUid];
+			ack.join.num++;
+			string[] arrBoss = ack._monsters[ack._monsters.Count - 1].Split(',');
+			ack.boss = new LD.EFFriendBossStart.Ack.Boss { idx = long.Parse(arrBoss[0]), gid = int.Parse(arrBoss[1]), health = kBoss.health };
+		}
+
+		// The fight's end: the boss loses the damage dealt and the account's best damage on it rises; a better reward tier
+		// reached (RankReward of class FRIEND_BOSS for the ruins stage, Min..Max of the damage) pays its reward row.
+		public void EFFriendBossEnd(LD.EFFriendBossEnd.Req req, LD.EFFriendBossEnd.Ack ack)
+		{
+			LD.EFFriendBossList.Join kJoin = kBoss.joins[Account.uid.ToString()];
+			long lTier = FriendBossTier(kJoin.max);
+			kBoss.health = Math.Max(0, kBoss.health - req.damage);
+			kJoin.max = Math.Max(kJoin.max, req.damage);
+			if (FriendBossTier(kJoin.max) != lTier)
+				PayReward(FriendBossTier(kJoin.max), ack.rewards);
+			ack.boss = kBoss;
+			ack.energy = Account.energy;
+		}
+
+		long FriendBossTier(long lDamage)
+		{
+			foreach (JsonData kRow in Rows("RankReward", "RewardClass", REWARD_CLASS.FRIEND_BOSS))
+			{
+				if (kRow[Column("RankReward", "RankTypeValue")].ToString() == kBoss.idx.ToString() && (int)kRow[Column("RankReward", "Min")] <= lDamage && lDamage <= (int)kRow[Column("RankReward", "Max")])
+					return (int)kRow[Column("RankReward", "RewardID")];
+			}
+			return 0;
 		}
 
 		double FixC(string strParameter)
@@ -1006,6 +1560,100 @@ namespace GameServer
 		}
 		#endregion
 
+		#region 영웅의 탑 (issue 20: the heroes tower)
+		readonly Dictionary<long, LD.Tower> dicTowers = new Dictionary<long, LD.Tower>();
+
+		// Today's tower day (the weekday the DailyStage rows name) from midnight, and the account's towers as
+		// "dgIdx,clearIdx" then "stageIdx,stars,count,charge" for each floor.
+		public void EFTowerInfo(LD.EFTowerInfo.Req req, LD.EFTowerInfo.Ack ack)
+		{
+			ack.resetDate = DateTime.Today;
+			ack.weekIdx = (int)DateTime.Today.DayOfWeek;
+			ack._towers = new List<string>();
+			foreach (LD.Tower kTower in dicTowers.Values)
+			{
+				string strTower = kTower.dgIdx + "," + kTower.clearIdx;
+				foreach (KeyValuePair<long, LD.Tower.Stage> kStage in kTower.stages)
+					strTower += "," + kStage.Key + "," + kStage.Value.stars + "," + kStage.Value.count + "," + kStage.Value.charge;
+				ack._towers.Add(strTower);
+			}
+		}
+
+		// A floor entered: one of its Count entries a day (plus those bought), refused with the game's message when none is left.
+		LD.Tower.Stage TowerEntry(long lStageIdx, int iRuns)
+		{
+			foreach (JsonData kStage in Rows("StageInfo", "StageID", lStageIdx))
+			{
+				long lDungeon = long.Parse(kStage[Column("StageInfo", "DungeonID")].ToString());
+				LD.Tower kTower;
+				if (!dicTowers.TryGetValue(lDungeon, out kTower))
+					dicTowers[lDungeon] = kTower = new LD.Tower { dgIdx = lDungeon };
+				LD.Tower.Stage kFloor;
+				if (!kTower.stages.TryGetValue(lStageIdx, out kFloor))
+					kTower.stages[lStageIdx] = kFloor = new LD.Tower.Stage();
+				if (kFloor.count + iRuns > (int)kStage[Column("StageInfo", "Count")] + kFloor.charge)
+					throw new Refused("Tower_Cannot_Enter");
+				kFloor.count += iRuns;
+				return kFloor;
+			}
+			return new LD.Tower.Stage();
+		}
+
+		// A floor won becomes the tower's cleared floor with its best stars.
+		public void EFTowerGameEnd(LD.EFTowerGameEnd.Req req, LD.EFTowerGameEnd.Ack ack)
+		{
+			GameEnd(req, ack);
+			foreach (LD.Tower kTower in dicTowers.Values)
+			{
+				LD.Tower.Stage kFloor;
+				if (!kTower.stages.TryGetValue(lStageIdx, out kFloor))
+					continue;
+				if (ack.success == 1)
+				{
+					kFloor.stars = Math.Max(kFloor.stars, Math.Max(1, 3 - req.slots.FindAll(kSlot => kSlot.hp <= 0).Count));
+					kTower.clearIdx = Math.Max(kTower.clearIdx, lStageIdx);
+				}
+				ack.count = kFloor.count;
+				ack.stars = kFloor.stars;
+				ack.charge = kFloor.charge;
+				ack.clearIdx = ack.success == 1 ? lStageIdx : kTower.clearIdx;
+			}
+		}
+		#endregion
+
+		#region 쿠폰 (coupons, issue 26)
+		// A coupon not used yet pays its reward row once; any other code is refused as unknown.
+		public void EFUseCoupon(LD.EFUseCoupon.Req req, LD.EFUseCoupon.Ack ack)
+		{
+			long lRewardID;
+			if (!kData.coupons.TryGetValue(req.code, out lRewardID))
+				throw new Refused("UNKNOWN_COUPON");
+			kData.coupons.Remove(req.code);
+			PayReward(lRewardID, ack.rewards);
+		}
+		#endregion
+
+		#region 랭킹 (rankings, issue 26)
+		// The PVP ranking: this account and the players the server keeps, by points, as "uid,ranking,nick,level,icon,bg,
+		// points,clan name,clan gid,emblem" rows; the other rankings have no scores kept here and list no one.
+		public void EFTopRankerList(LD.EFTopRankerList.Req req, LD.EFTopRankerList.Ack ack)
+		{
+			ack.rankType = req.rankType;
+			ack.subKey = req.subKey;
+			ack._list = new List<string>();
+			if (req.rankType != (int)LD.EFTopRankerList.RankType.ePVP_SINGLE_MODE)
+				return;
+			List<LD.EFMultiPvPBattleList.Ack.Member> lstRanked = new List<LD.EFMultiPvPBattleList.Ack.Member>(kData.others);
+			lstRanked.Add(new LD.EFMultiPvPBattleList.Ack.Member { uid = Account.uid, nick = Account.nick, level = Account.level, points = Account.pvp.points, delegatee = Account.delegatee });
+			lstRanked.Sort((a, b) => b.points.CompareTo(a.points));
+			for (int i = 0; i < lstRanked.Count; ++i)
+			{
+				LD.EFMultiPvPBattleList.Ack.Member k = lstRanked[i];
+				ack._list.Add(string.Join(",", new object[] { k.uid, i + 1, k.nick, k.level, k.delegatee.idx, k.delegatee.bg, k.points, k.clan.name, k.clan.gid, k.clan.emblemIdx }));
+			}
+		}
+		#endregion
+
 		#region 재화 (helpers every handler uses)
 		// What the account holds of a currency, as the game's NetDataManager reads it (lValue: the item ID or charGrp).
 		long Held(int iCurrency, long lValue = 0)
@@ -1088,15 +1736,38 @@ namespace GameServer
 		#endregion
 
 		#region 게임
-		// Every *GameStart: the stage's EnergySpend is spent, a new game key and each LinkInfo monster of the stage as "Index,gid".
+		// Every *GameStart: the stage's EnergySpend spent, a new game key and each LinkInfo monster of the stage as
+		// "Index,gid". A skip (*GameSkip) spends the energy and its Skip_Price_Type/Count for each of its runs and
+		// pays each run the stage's reward.
 		public void GameStart(LD.GameStart.Req req, LD.GameStart.Ack ack)
 		{
-			Spend(CURRENCY_TYPE.ENERGY, Sum("StageInfo", "StageID", req.stageIdx, "EnergySpend"));
+			LD.EFGameSkip.Req kSkip = req as LD.EFGameSkip.Req;
+			int iRuns = kSkip == null ? 1 : Math.Max(1, kSkip.count);
+			foreach (JsonData kStage in Rows("StageInfo", "StageID", req.stageIdx))
+			{
+				Need(CURRENCY_TYPE.ENERGY, (int)kStage[Column("StageInfo", "EnergySpend")] * iRuns);
+				if (req is LD.EFTowerGameStart.Req || req is LD.EFTowerGameSkip.Req)
+					TowerEntry(req.stageIdx, iRuns);
+				if (kSkip != null)
+					((LD.EFGameSkip.Ack)ack).asset = Spend((int)kStage[Column("StageInfo", "Skip_Price_Type")], (int)kStage[Column("StageInfo", "Skip_Price_Count")] * iRuns);
+				Spend(CURRENCY_TYPE.ENERGY, (int)kStage[Column("StageInfo", "EnergySpend")] * iRuns);
+			}
 			ack.gameKey = ++lGameKey;
 			lStageIdx = req.stageIdx;
 			foreach (JsonData kRow in Rows("LinkInfo", "StageID", req.stageIdx))
 				ack._monsters.Add(kRow[Column("LinkInfo", "Index")].ToString() + "," + (++iGid));
 			ack.energy = Account.energy;
+			for (int i = 0; kSkip != null && i < iRuns; ++i)
+				((LD.EFGameSkip.Ack)ack).rewards.Add(StageReward(req.stageIdx));
+		}
+
+		// A won stage's reward: the gold its StageItem row lists.
+		LD.GameReward StageReward(long lStageIdx)
+		{
+			LD.GameReward kReward = new LD.GameReward();
+			foreach (JsonData kItem in Rows("StageItem", "StageID", lStageIdx))
+				kReward.assets.Add(Gain(CURRENCY_TYPE.GOLD, (int)kItem[Column("StageItem", "Gold")]));
+			return kReward;
 		}
 
 		// Every *GameEnd: won when the game was not left from the pause menu and someone of the team is alive. A won
@@ -1107,9 +1778,8 @@ namespace GameServer
 			int iStars = ack.success == 1 ? 3 : 0;
 			if (ack is LD.EFDungeonGameEnd.Ack)
 				((LD.EFDungeonGameEnd.Ack)ack).stars = iStars;
-			// A won stage gives the gold its StageItem row lists.
-			foreach (JsonData kItem in Rows("StageItem", "StageID", ack.success == 1 ? lStageIdx : 0))
-				ack.rewards.assets.Add(Gain(CURRENCY_TYPE.GOLD, Cell(kItem, "StageItem", "Gold")));
+			if (ack.success == 1)
+				ack.rewards = StageReward(lStageIdx);
 			foreach (JsonData kStage in Rows("StageInfo", "StageID", ack.success == 1 ? lStageIdx : 0))
 			{
 				string strDungeon = kStage[Column("StageInfo", "DungeonID")].ToString();
@@ -1128,32 +1798,6 @@ namespace GameServer
 					PayReward(Sum("StageItem", "StageID", lStageIdx, "FirstReward"), ack.first);
 				kDungeon.stages[iStageOrder - 1].stars = Math.Max(kDungeon.stages[iStageOrder - 1].stars, iStars);
 				kDungeon.clearIdx = Math.Max(kDungeon.clearIdx, lStageIdx);
-			}
-			ack.energy = Account.energy;
-			ack.characters = Characters();
-		}
-
-		// Every *Skip: count runs of the stage, each spending its EnergySpend and Skip_Price_Count of its Skip_Price_Type
-		// (Skip_Price_Value: the item) and paying the gold its StageItem row lists; characters come back as they are.
-		public void GameSkip(LD.EFGameSkip.Req req, LD.EFGameSkip.Ack ack)
-		{
-			int iCount = Math.Max(1, req.count);
-			foreach (JsonData kStage in Rows("StageInfo", "StageID", req.stageIdx))
-			{
-				int iType = Cell(kStage, "StageInfo", "Skip_Price_Type"), iValue = Cell(kStage, "StageInfo", "Skip_Price_Value");
-				long lEnergy = Cell(kStage, "StageInfo", "EnergySpend") * iCount, lPrice = iType == 0 ? 0 : Cell(kStage, "StageInfo", "Skip_Price_Count") * iCount;
-				Need(CURRENCY_TYPE.ENERGY, lEnergy);
-				Need(iType, lPrice, iValue);
-				Spend(CURRENCY_TYPE.ENERGY, lEnergy);
-				if (iType != 0)
-					ack.asset = Spend(iType, lPrice, iValue);
-			}
-			for (int i = 0; i < iCount; ++i)
-			{
-				LD.GameReward kRun = new LD.GameReward();
-				foreach (JsonData kItem in Rows("StageItem", "StageID", req.stageIdx))
-					kRun.assets.Add(Gain(CURRENCY_TYPE.GOLD, Cell(kItem, "StageItem", "Gold")));
-				ack.rewards.Add(kRun);
 			}
 			ack.energy = Account.energy;
 			ack.characters = Characters();

@@ -56,6 +56,14 @@ namespace Player
 			kGame.teamController = (TeamController)go.AddComponent(tTeam);
 			kGame.teamController.TeamNumber = 1;
 			kGame.CameraController = kCamera;
+			if (kGame is IntroGameNew)
+			{
+				// The prologue's closing movie (the movie stand-in ends as soon as it plays).
+				GameObject movie = Child(go, "IntroMoviePlayer");
+				movie.AddComponent<MobileMoviePlayer>();
+				movie.SetActive(false);
+				((IntroGameNew)kGame).introMoviePlayer = movie;
+			}
 			GameObject start = new GameObject("StartLink");
 			foreach (RowDataContainer.StartLink.DataSegment kStart in TableManager.GetStartLinkInfos(kLast.StageData.Stage_Resource)) Child(start, kStart.StartLink);
 			kGame.StartLink = start.transform;
@@ -63,7 +71,7 @@ namespace Player
 			kGame.LinkList = new System.Collections.Generic.List<LinkGroup>();
 			foreach (RowDataContainer.LinkInfo.DataSegment kInfo in TableManager.GetLinkInfosByStageID(kLast.StageData.StageID))
 			{
-				if (GameObject.Find(kInfo.LinkPosition) != null) continue;
+				if (kGame.LinkList.Exists(l => l.name == kInfo.LinkPosition)) continue;	// a start link may carry the same name
 				GameObject link = new GameObject(kInfo.LinkPosition);
 				link.transform.position = new Vector3(0f, 0f, 12f * (kGame.LinkList.Count + 1));
 				link.AddComponent<BoxCollider>().size = new Vector3(10f, 2f, 8f);
