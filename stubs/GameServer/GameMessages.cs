@@ -93,9 +93,7 @@ namespace GameServer
 				object kReq = kReqType == null ? null : NJson.Decode(strBody, kReqType);
 
 				MethodInfo kMethod = GetType().GetMethod(strName);
-				if (kMethod == null && kAck is LD.EFGameSkip.Ack)
-					kMethod = GetType().GetMethod("GameSkip");
-				else if (kMethod == null && kAck is LD.GameStart.Ack)
+				if (kMethod == null && kAck is LD.GameStart.Ack)
 					kMethod = GetType().GetMethod("GameStart");
 				else if (kMethod == null && kAck is LD.GameEnd.Ack)
 					kMethod = GetType().GetMethod("GameEnd");
@@ -1945,32 +1943,6 @@ namespace GameServer
 					PayReward(Sum("StageItem", "StageID", lStageIdx, "FirstReward"), ack.first);
 				kDungeon.stages[iStageOrder - 1].stars = Math.Max(kDungeon.stages[iStageOrder - 1].stars, iStars);
 				kDungeon.clearIdx = Math.Max(kDungeon.clearIdx, lStageIdx);
-			}
-			ack.energy = Account.energy;
-			ack.characters = Characters();
-		}
-
-		// Every *Skip: count runs of the stage, each spending its EnergySpend and Skip_Price_Count of its Skip_Price_Type
-		// (Skip_Price_Value: the item) and paying the gold its StageItem row lists; characters come back as they are.
-		public void GameSkip(LD.EFGameSkip.Req req, LD.EFGameSkip.Ack ack)
-		{
-			int iCount = Math.Max(1, req.count);
-			foreach (JsonData kStage in Rows("StageInfo", "StageID", req.stageIdx))
-			{
-				int iType = Cell(kStage, "StageInfo", "Skip_Price_Type"), iValue = Cell(kStage, "StageInfo", "Skip_Price_Value");
-				long lEnergy = Cell(kStage, "StageInfo", "EnergySpend") * iCount, lPrice = iType == 0 ? 0 : Cell(kStage, "StageInfo", "Skip_Price_Count") * iCount;
-				Need(CURRENCY_TYPE.ENERGY, lEnergy);
-				Need(iType, lPrice, iValue);
-				Spend(CURRENCY_TYPE.ENERGY, lEnergy);
-				if (iType != 0)
-					ack.asset = Spend(iType, lPrice, iValue);
-			}
-			for (int i = 0; i < iCount; ++i)
-			{
-				LD.GameReward kRun = new LD.GameReward();
-				foreach (JsonData kItem in Rows("StageItem", "StageID", req.stageIdx))
-					kRun.assets.Add(Gain(CURRENCY_TYPE.GOLD, Cell(kItem, "StageItem", "Gold")));
-				ack.rewards.Add(kRun);
 			}
 			ack.energy = Account.energy;
 			ack.characters = Characters();
