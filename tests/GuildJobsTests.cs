@@ -18,10 +18,6 @@ public class GuildJobsTests : IDisposable
 		World.Start();
 		kNetData = Singleton<GameManager>.instance.NetdataManager;
 		kUI = Singleton<GameManager>.instance.UIManager;
-		if (kUI.UISoundList.Count < UISound.MAX)
-			kUI.UISoundList.AddRange(new AudioClip[UISound.MAX]);
-		Player.Prefabs.ReadResourceMap(File.ReadAllLines(World.RepoPath("001_LD/data/resource_map.txt")));
-		kUI.NewObj = (GameObject)Resources.Load("UI/Common/NewObject");
 		kServer = World.Serve(strCdnDir);
 		RowDataContainer.Repository kRepository = Singleton<GameManager>.instance.LDRepository.kRepository;
 		bTablesLoaded = kRepository.GetTableDataCount() == 0 && kRepository.LoadAllTablesFromPath(strCdnDir);
