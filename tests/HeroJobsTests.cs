@@ -13,8 +13,6 @@ public class HeroJobsTests : IDisposable
 {
 	readonly GameServer.Server kServer;
 	readonly string strCdnDir = Path.Combine(Path.GetTempPath(), "ld-hero-" + Guid.NewGuid().ToString("N"));
-	readonly GameObject kLobbyObj;
-	readonly StateBase kLastState;
 	readonly bool bTablesLoaded;
 	readonly NetDataManager kNetData;
 	readonly UIManager kUI;
@@ -30,43 +28,17 @@ public class HeroJobsTests : IDisposable
 		RowDataContainer.Repository kRepository = Singleton<GameManager>.instance.LDRepository.kRepository;
 		bTablesLoaded = kRepository.GetTableDataCount() == 0 && kRepository.LoadAllTablesFromPath(strCdnDir);
 
-		// Login, the account and its characters, stored as the login screens store them.
-		LD.Account account = World.LogIn();
-		LD.EFCharacterDetail.Req detailReq = new LD.EFCharacterDetail.Req();
-		detailReq.charGrps.AddRange(account.charGrps);
-		kNetData.SetCharacterList(World.Send<LD.EFCharacterDetail.Ack>(detailReq).characters);
-
-		// The lobby scene's state object with its groups (not started; the panels only notify it).
-		kLobbyObj = new GameObject("APP_STATE_LOBBY");
-		kLobbyObj.SetActive(false);
-		APP_STATE_LOBBY kLobby = kLobbyObj.AddComponent<APP_STATE_LOBBY>();
-		kLobby.UIGroupObj = Child(kLobbyObj, "UIGroup");
-		kLobby.MainGroupObj = Child(kLobbyObj, "MainGroup");
-		kLobby.LuckShopGroupObj = Child(kLobbyObj, "LuckShopGroup");
-		kLobby.SpiritLuckShopGroupObj = Child(kLobbyObj, "SpiritLuckShopGroup");
-		kLobby.NormalShopGroupObj = Child(kLobbyObj, "NormalShopGroup");
-		kLobby.CharGetDirectionGroup = Child(kLobbyObj, "CharGetDirectionGroup");
-		kLastState = Singleton<GameManager>.instance.AppStateManager.GetAppStateBase();
-		Singleton<GameManager>.instance.AppStateManager.SetCurrentState(AppStateManager.APP_STATE.APP_STATE_LOBBY, kLobby);
+		World.EnterLobby();
 	}
 
 	public void Dispose()
 	{
 		kUI.HideAllPanel(true);
 		CharacterDetailEquipment.CurrentEquipmentInfoState = CharacterDetailEquipment.EquipmentInfoState.Info;
-		Singleton<GameManager>.instance.AppStateManager.SetCurrentState(AppStateManager.APP_STATE.APP_STATE_NONE, kLastState);
-		UnityEngine.Object.Destroy(kLobbyObj);
 		if (bTablesLoaded)
 			Singleton<GameManager>.instance.LDRepository.kRepository.RemoveContentsFromCache();
 		kServer.Stop();
 		Directory.Delete(strCdnDir, true);
-	}
-
-	static GameObject Child(GameObject kParent, string strName)
-	{
-		GameObject kChild = new GameObject(strName);
-		kChild.transform.parent = kParent.transform;
-		return kChild;
 	}
 
 	CharacterDetailPanel ShowDetail(int iCharGrp, CharacterDetailPanel.CharacterDetailPanelType eType)
@@ -85,8 +57,7 @@ public class HeroJobsTests : IDisposable
 		Assert.Equal("2", kInfo.reforgeMinLabel.text);
 	}
 
-	// The weapon picked while the level-up view is open; its level-up button raises the weapon one level. (The
-	// equipment list is given its hero only: its slots need ItemList rows the table data lacks.)
+	// The weapon picked while the level-up view is open; its level-up button raises the weapon one level.
 	[Fact]
 	public void EquipmentLevelUpRaisesThePart()
 	{
@@ -101,5 +72,49 @@ public class HeroJobsTests : IDisposable
 		World.Pump(() => kNetData.GetCharacterEquip(103, 1) != null && kNetData.GetCharacterEquip(103, 1).level == 2);
 		// The cost of raising every part to the hero's level is less by the level bought.
 		Assert.NotEqual(strAllCost, kLevelUp.AllLevelupPriceLabel.text);
+	}
+
+	// The weapon's evolution view, its material, the make button: one iron ore is made from three scraps and 100 gold
+	// (its Materials_Improvement row).
+	[Fact]
+	public void CraftingMakesTheMaterialFromItsRow()
+	{
+		int iGold = kNetData.GetCurrency(CURRENCY_TYPE.GOLD);
+		CharacterDetailPanel kDetail = ShowDetail(101, CharacterDetailPanel.CharacterDetailPanelType.LevelInfo);
+		Assert.True(UICamera.Click(kDetail.EquipmentList.EquipmentGrid.transform.FindChild("1").gameObject));
+		Assert.True(UICamera.Click(kDetail.Equipment.InfoObject.EvolutionButton));
+		Assert.True(UICamera.Click(kDetail.Equipment.EvolutionObject.MaterialItemGrid.GetComponentInChildren<Common_Item>().gameObject));
+		Assert.True(UICamera.Click(kDetail.Equipment.MakeObject.MakeButton.gameObject));
+		World.Pump(() => kNetData.GetAccItemCountByItemID(4101) == 4);
+		Assert.Equal(4, kNetData.GetAccItemCountByItemID(4102));
+		Assert.Equal(iGold - 100, kNetData.GetCurrency(CURRENCY_TYPE.GOLD));
+	}
+
+	// A craft the account cannot pay (three iron ores need nine scraps, seven held) is refused with the shortage
+	// message the game shows, and nothing is spent.
+	[Fact]
+	public void CraftTheAccountCannotPayShowsTheShortage()
+	{
+		LD.EFItemMake.Req req = new LD.EFItemMake.Req { itemId = 4101, count = 3 };
+		req.SetCallBack(data => { });
+		Singleton<GameManager>.instance.NetworkManager.Send(NetworkManager.HTTPServerType.ServerType_Game, req, false);
+		World.Pump(() => kUI.GetPanel(UI_PANEL.POPUP_PANEL) != null);
+		Assert.Contains("Not enough currency.", Array.ConvertAll(kUI.GetPanel(UI_PANEL.POPUP_PANEL).GetComponentsInChildren<UILabel>(), l => l.text));
+		Assert.Equal(7, kNetData.GetAccItemCountByItemID(4102));
+	}
+
+	// The jewel tab's extend button, the buy popup's confirm: ten more jewel slots for 50 diamonds (the expansion goods).
+	[Fact]
+	public void JewelSlotsGrowByTheExpansionGoods()
+	{
+		int iDia = kNetData.GetCurrency(CURRENCY_TYPE.DIA);
+		CharacterListPanel kList = kUI.ShowPanel(UI_PANEL.CHARACTER_LIST_PANEL).GetComponent<CharacterListPanel>();
+		kList.ChangeListType(CharacterListPanel.CharacterListTabType.JEWEL);
+		CharacterListJewelInven kJewels = kList.JewelListObject.GetComponent<CharacterListJewelInven>();
+		Assert.Equal(" / 100", kJewels.JewelMaxCount.text);
+		Assert.True(UICamera.Click(kJewels.ExtendButton));
+		Assert.True(UICamera.Click(Player.Display.Find("commonCurrencyButtonPrf")));
+		World.Pump(() => kNetData.GetAccLimitJewel() == 110);
+		Assert.Equal(iDia - 50, kNetData.GetCurrency(CURRENCY_TYPE.DIA));
 	}
 }
