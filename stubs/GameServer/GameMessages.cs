@@ -507,6 +507,13 @@ namespace GameServer
 			ack.jewel = kJewel;
 		}
 
+		// The account's jewel trees as the game reads them: "idx,type,level,count,enable,date" (date in Unix seconds).
+		public void EFJewelTreeInfo(LD.EFJewelTreeInfo.Req req, LD.EFJewelTreeInfo.Ack ack)
+		{
+			foreach (LD.JewelTree kTree in Account.jewelTrees.Values)
+				ack._list.Add(string.Join(",", kTree.idx, kTree.type, kTree.level, kTree.count, kTree.enable, (long)(kTree.date - new DateTime(1970, 1, 1)).TotalSeconds));
+		}
+
 		// The EnchantExp rows of a jewel's grade and level.
 		IEnumerable<JsonData> EnchantExp(LD.Jewel kJewel)
 		{
