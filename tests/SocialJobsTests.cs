@@ -99,16 +99,6 @@ public class SocialJobsTests : IDisposable
 		kUI.ShowFriendPanel();
 		World.Pump(() => kUI.GetPanel(UI_PANEL.FRIEND_MAIN_PANEL) != null);
 		FriendMainPanel kPanel = kUI.GetPanel(UI_PANEL.FRIEND_MAIN_PANEL).GetComponent<FriendMainPanel>();
-		kPanel.findInput.value = "Nobody";
-		Assert.True(UICamera.Click(kPanel.transform.Find("Groups/2/FindButton").gameObject));
-		World.Pump(() => kUI.GetPanel(UI_PANEL.POPUP_PANEL) != null);
-		Assert.Equal("No player has that nickname.", Message());
-		kUI.HidePanel(UI_PANEL.POPUP_PANEL);
-		kPanel.findInput.value = "Guest2004";
-		Assert.True(UICamera.Click(kPanel.transform.Find("Groups/2/FindButton").gameObject));
-		World.Pump(() => kPanel.recommendGrid.GetComponentInChildren<FriendRecommendItem>(true) != null);
-		Assert.Equal("Guest2004", kPanel.recommendGrid.GetComponentInChildren<FriendRecommendItem>(true).nameLabel.text);
-
 		Assert.True(UICamera.Click(kPanel.heartButton.gameObject));
 		World.Pump(() => kNetData.GetFriendsList().cpDaySend == 2);
 		int iPoints = kNetData.GetCurrency(CURRENCY_TYPE.CP);
@@ -119,9 +109,19 @@ public class SocialJobsTests : IDisposable
 		World.Pump(() => kUI.GetPanel(UI_PANEL.POPUP_PANEL) != null);
 		Assert.Equal("Delete this friend? Deleted today: 0/10", Message());
 		Assert.Equal(2, kNetData.GetFriendsList().friends.Count);
-		Assert.True(UICamera.Click(kUI.GetPanel(UI_PANEL.POPUP_PANEL).GetComponentInChildren<UIButton>().gameObject));
-		World.Pump(() => kNetData.GetFriendsList().friends.Count == 1);
-		Assert.Equal("1/30", kPanel.friendCountLabel.text);
+		Assert.True(UICamera.Click(Player.Display.Find("Common_LabelButton")));
+		World.Pump(() => kNetData.GetFriendsList().friends.Count == 1 && kPanel.friendCountLabel.text == "1/30");
+
+		kPanel.SelectTab(kPanel.tabButton[2]);
+		kPanel.findInput.value = "Nobody";
+		Assert.True(UICamera.Click(kPanel.transform.Find("Groups/2/FindButton").gameObject));
+		World.Pump(() => kUI.GetPanel(UI_PANEL.POPUP_PANEL) != null);
+		Assert.Equal("No player has that nickname.", Message());
+		kUI.HidePanel(UI_PANEL.POPUP_PANEL);
+		kPanel.findInput.value = "Guest2004";
+		Assert.True(UICamera.Click(kPanel.transform.Find("Groups/2/FindButton").gameObject));
+		World.Pump(() => kPanel.recommendGrid.GetComponentInChildren<FriendRecommendItem>(true) != null);
+		Assert.Equal("Guest2004", kPanel.recommendGrid.GetComponentInChildren<FriendRecommendItem>(true).nameLabel.text);
 	}
 
 	// The summary opens from the friend's row and leads to his visit, his heroes, one hero and its support board,
@@ -130,6 +130,13 @@ public class SocialJobsTests : IDisposable
 	public void FriendsSummaryLeadsToHisHeroesSupportBoard()
 	{
 		Assert.Equal("127.0.0.1", NetworkMessenger.GuestBookAddress);
+		// The visit stands in the lobby scene (its hero positions).
+		LD.EFCharacterDetail.Req detailReq = new LD.EFCharacterDetail.Req();
+		detailReq.charGrps.AddRange(kNetData.GetAccount().charGrps);
+		kNetData.SetCharacterList(World.Send<LD.EFCharacterDetail.Ack>(detailReq).characters);
+		Player.Scenes.Register();
+		Application.LoadLevel("Lobby_02");
+		World.Pump(() => kUI.GetPanel(UI_PANEL.MAIN_PANEL) != null);
 		kUI.ShowFriendPanel();
 		World.Pump(() => kUI.GetPanel(UI_PANEL.FRIEND_MAIN_PANEL) != null);
 		FriendMainPanel kFriends = kUI.GetPanel(UI_PANEL.FRIEND_MAIN_PANEL).GetComponent<FriendMainPanel>();
