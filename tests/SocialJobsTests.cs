@@ -193,5 +193,7 @@ public class SocialJobsTests : IDisposable
 		Assert.True(UICamera.Click(kWrite.transform.Find("SendButton").gameObject));
 		World.Pump(() => kUI.GetPanel(UI_PANEL.MAIL_WRITE_PANEL) == null && kUI.GetPanel(UI_PANEL.POPUP_PANEL) != null);
 		Assert.Equal("The message was sent.", Message());
+		// The mail page leaves the game's event list as it found it (the next test's gifts refresh no old page).
+		kUI.HidePanel(UI_PANEL.MAIL_PANEL);
 	}
 }
