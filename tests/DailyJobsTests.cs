@@ -79,4 +79,48 @@ public class DailyJobsTests : IDisposable
 		World.Pump(() => kPanel.grid.transform.childCount == 0);
 		Assert.False(kPanel.eventInfoGroup.activeSelf);
 	}
+
+	// Issue 26: the event screen's coupon takes a good code once (its reward row's gold arrives) and shows UNKNOWN_COUPON
+	// for one the server does not know.
+	[Fact]
+	public void CouponFromTheEventScreenPaysItsReward()
+	{
+		NetDataManager kNetData = Singleton<GameManager>.instance.NetdataManager;
+		kUI.ShowPanel(UI_PANEL.EVENT_MAIN_PAENL);
+		World.Pump(() => kUI.GetPanel(UI_PANEL.EVENT_MAIN_PAENL) != null);
+		Assert.True(UICamera.Click(kUI.GetPanel(UI_PANEL.EVENT_MAIN_PAENL).transform.Find("CouponButton").gameObject));
+		CouponPanel kCoupon = kUI.GetPanel(UI_PANEL.COUPON_PANEL).GetComponent<CouponPanel>();
+		kCoupon.input.value = "WRONG-CODE-0000-0000";
+		Assert.True(UICamera.Click(kCoupon.transform.Find("OKButton").gameObject));
+		World.Pump(() => kUI.GetPanel(UI_PANEL.POPUP_PANEL) != null);
+		Assert.Equal("This coupon code is not valid.", kUI.GetPanel(UI_PANEL.POPUP_PANEL).GetComponent<PopupPanel2>().messageLabel.text);
+		kUI.HidePanel(UI_PANEL.POPUP_PANEL);
+		int iGold = kNetData.GetCurrency(CURRENCY_TYPE.GOLD);
+		kCoupon.input.value = "LDCOUPON-2026-GOLD";
+		Assert.True(UICamera.Click(kCoupon.transform.Find("OKButton").gameObject));
+		World.Pump(() => kNetData.GetCurrency(CURRENCY_TYPE.GOLD) == iGold + 100 && kUI.GetPanel(UI_PANEL.COUPON_PANEL) == null);
+	}
+
+	// Issue 26: the ranking opens on the PVP ranking: the server's accounts by points, this account second.
+	[Fact]
+	public void RankingListsTheAccountsInOrder()
+	{
+		RankingPanel kPanel = kUI.ShowPanel(UI_PANEL.RANKING_PANEL).GetComponent<RankingPanel>();
+		World.Pump(() => kPanel.rankWrapContent.GetComponentsInChildren<PVPUserListItem>().Length == 3);
+		string[] arrNicks = Array.ConvertAll(kPanel.rankWrapContent.GetComponentsInChildren<PVPUserListItem>(), k => k.topLabel.text);
+		Assert.Equal(new[] { "Friend2002", "Guest1001", "Guest2004" }, arrNicks);
+		Assert.Equal("Guest1001", kPanel.myRankRoot.GetComponentInChildren<PVPUserListItem>().topLabel.text);
+	}
+
+	// Issue 26: the collection lists the heroes; a hero's detail shows its skills and a skill its tooltip.
+	[Fact]
+	public void CollectionShowsAHerosSkillTooltip()
+	{
+		CollectionPanel kPanel = kUI.ShowPanel(UI_PANEL.COLLECTION_PANEL, 0).GetComponent<CollectionPanel>();
+		Assert.True(UICamera.Click(kPanel.listGrid.transform.Find("101").gameObject));
+		CollectionDetailPanel kDetail = kUI.GetPanel(UI_PANEL.COLLECTION_DETAIL_PANEL).GetComponent<CollectionDetailPanel>();
+		Assert.True(UICamera.Click(kDetail.skillGrid.transform.Find("101002").gameObject));
+		SkillTooltipPanel kTooltip = UnityEngine.Object.FindObjectOfType<SkillTooltipPanel>();
+		Assert.Equal(new LDSkillProperty(101002, 1).SkillName, kTooltip.skillNameLabel.text);
+	}
 }
