@@ -654,11 +654,15 @@ namespace GameServer
 		#endregion
 
 		#region 상점
-		// The weekly box's goods would come from Table_Shop's WeeklyCharacter rows; the data has none, so no box is
-		// running (retry 2, as MainPanel reads it).
+		// The weekly box: Table_Shop's WeeklyCharacter rows (the week's hero first), the same for a week from today.
 		public void EFShopGetSoulBoxGoods(LD.EFShopGetSoulBoxGoods.Req req, LD.EFShopGetSoulBoxGoods.Ack ack)
 		{
-			ack.retry = 2;
+			ack.idx = 1;
+			ack.startDate = DateTime.Today;
+			ack.endDate = DateTime.Today.AddDays(7);
+			foreach (JsonData kRow in Rows("WeeklyCharacter", "Event_Type", 1))
+				ack.goodsList.Add(new LD.EFShopGetGoods.Ack.Goods { idx = (int)kRow[Column("WeeklyCharacter", "Index")], type = (int)kRow[Column("WeeklyCharacter", "Type")],
+					value = (int)kRow[Column("WeeklyCharacter", "Value")], count = (int)kRow[Column("WeeklyCharacter", "Count")] });
 		}
 
 		// Goods of the table (Table_Shop Goods) bought with a game currency: Price_Max of Currency is paid and
