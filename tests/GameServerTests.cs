@@ -4,9 +4,9 @@ using System.Threading;
 using UnityEngine;
 using Xunit;
 
-// The game server stand-in, started in-process on a free port, answers the game's own LDNetworkManager: the login
-// sequence as the login panels send it, a request sent encrypted (mode=3) whose change the account keeps, and the
-// chat over the WebSocket as ChatManager drives it.
+// The game server stand-in's general rules, through the game's own LDNetworkManager: a request it has no handler for
+// fails and the game shows its server error; each typed ID keeps its own account; a cost is checked against the
+// account and spent, and refused with the game's shortage message when the account is short.
 public class GameServerTests : IDisposable
 {
 	readonly GameServer.Server kServer;
@@ -20,6 +20,8 @@ public class GameServerTests : IDisposable
 
 	public void Dispose()
 	{
+		Singleton<GameManager>.instance.UIManager.HideAllPanel(true);
+		Singleton<GameManager>.instance.LDRepository.kRepository = new RowDataContainer.Repository();
 		kServer.Stop();
 		Directory.Delete(strCdnDir, true);
 	}
@@ -31,47 +33,59 @@ public class GameServerTests : IDisposable
 		return ack;
 	}
 
-	[Fact]
-	public void LoginSequenceReachesTheAccountAndItsCharacters()
+	// A request the server refuses, sent as the panels send it: its callback never runs and the game's popup shows.
+	string Refused(LD.ReqBase req)
 	{
-		LD.EFClientLogin.Ack loginAck = ClientLogin();
-		Assert.Equal(0, loginAck.flag);
-		Assert.False(string.IsNullOrEmpty(loginAck.appSessionKey));
-		Assert.Equal(1L, loginAck.dataVersion);
-
-		Assert.NotEqual(default(DateTime), World.Send<LD.EFUserLogin.Ack>(new LD.EFUserLogin.Req { userKey = "guest01" }).serverTime);
-		Assert.Equal("success", World.Send<LD.EFUserServerListIn.Ack>(new LD.EFUserServerListIn.Req { serverGroup = 1 }).result);
-
-		LD.Account account = World.Send<LD.EFAccountData.Ack>(new LD.EFAccountData.Req()).account;
-		Assert.False(string.IsNullOrEmpty(account.nick));
-		Assert.True(account.lastQuestIdx > 1 && account.quest.idx > 1 && account.quest.value1 > 1);
-
-		LD.EFCharacterDetail.Req detailReq = new LD.EFCharacterDetail.Req();
-		detailReq.charGrps.AddRange(account.charGrps);
-		LD.EFCharacterDetail.Ack detailAck = World.Send<LD.EFCharacterDetail.Ack>(detailReq);
-		Assert.Equal(account.charGrps.Count, detailAck.characters.Count);
-		foreach (int iCharGrp in account.charGrps)
-			Assert.Equal(iCharGrp, detailAck.characters[iCharGrp.ToString()].charGrp);
+		Assert.True((Singleton<GameManager>.instance.LDRepository.kRepository = new RowDataContainer.Repository()).LoadAllTablesFromPath(strCdnDir));
+		bool bCalled = false;
+		req.SetLoading(INDICATOR_TYPE.NONE_INDICATOR);
+		req.SetCallBack(data => bCalled = true);
+		Singleton<GameManager>.instance.NetworkManager.Send(NetworkManager.HTTPServerType.ServerType_Game, req);
+		UIManager kUI = Singleton<GameManager>.instance.UIManager;
+		World.Pump(() => kUI.GetPanel(UI_PANEL.POPUP_PANEL) != null);
+		Assert.False(bCalled);
+		return kUI.GetPanel(UI_PANEL.POPUP_PANEL).GetComponent<PopupPanel2>().messageLabel.text;
 	}
 
 	[Fact]
-	public void EncryptedNickUpdateIsKeptByTheAccount()
+	public void RequestWithoutHandlerShowsTheServerError()
 	{
 		ClientLogin();
-		Assert.Equal("Renamed", World.Send<LD.EFNickUpdate.Ack>(new LD.EFNickUpdate.Req { nick = "Renamed" }, true).nick);
-		Assert.Equal("Renamed", World.Send<LD.EFAccountData.Ack>(new LD.EFAccountData.Req()).account.nick);
+		Assert.Equal("SERVER ERROR\nCODE: not_handled", Refused(new LD.EFPvPTest.Req()));
 	}
 
+	// A new ID is a new account as the game makes one (level 1, no nick, the intro ahead); guest01 is the seed; each
+	// keeps what it was told, the withdraw state too.
 	[Fact]
-	public void ChatJoinsTheChannelAndRelaysAMessage()
+	public void EachTypedIdKeepsItsOwnAccount()
 	{
 		ClientLogin();
-		ChatManager chat = Singleton<GameManager>.instance.ChatManager;
-		// ConnectChannel asks EFGetChannelIdx first (with a loading indicator, which needs the UI).
-		chat.SendEFChangeChannel(World.Send<LD.EFGetChannelIdx.Ack>(new LD.EFGetChannelIdx.Req()).idx);
-		World.Pump(() => chat.ChannelID == 1);
+		World.Send<LD.EFUserLogin.Ack>(new LD.EFUserLogin.Req { userKey = "newcomer" });
+		LD.Account kNew = World.Send<LD.EFAccountData.Ack>(new LD.EFAccountData.Req()).account;
+		Assert.True(kNew.level == 1 && string.IsNullOrEmpty(kNew.nick) && kNew.lastQuestIdx == 0 && kNew.quest.idx == 0);
+		World.Send<LD.EFNickUpdate.Ack>(new LD.EFNickUpdate.Req { nick = "Newcomer" });
+		World.Send<LD.EFUserWithDraw.Ack>(new LD.EFUserWithDraw.Req());
 
-		chat.SendEFChannelMessage("hello", LD.EFChannelMessage.Req.CHANNELTYPE.NORMAL);
-		World.Pump(() => chat.messageNormalList.Exists(m => m is LD.EFChannelMsgRecv && ((LD.EFChannelMsgRecv)m).msg == "hello"));
+		World.Send<LD.EFUserLogin.Ack>(new LD.EFUserLogin.Req { userKey = "guest01" });
+		Assert.Equal("Guest1001", World.Send<LD.EFAccountData.Ack>(new LD.EFAccountData.Req()).account.nick);
+		Assert.Equal((int)LD.UserWithdrawStatus.NONE, World.Send<LD.EFUserWithdrawStatus.Ack>(new LD.EFUserWithdrawStatus.Req()).status);
+
+		World.Send<LD.EFUserLogin.Ack>(new LD.EFUserLogin.Req { userKey = "newcomer" });
+		Assert.Equal("Newcomer", World.Send<LD.EFAccountData.Ack>(new LD.EFAccountData.Req()).account.nick);
+		Assert.Equal((int)LD.UserWithdrawStatus.WITHDRAW, World.Send<LD.EFUserWithdrawStatus.Ack>(new LD.EFUserWithdrawStatus.Req()).status);
+		World.Send<LD.EFUserWithdrawCancel.Ack>(new LD.EFUserWithdrawCancel.Req());
+		Assert.Equal((int)LD.UserWithdrawStatus.NONE, World.Send<LD.EFUserWithdrawStatus.Ack>(new LD.EFUserWithdrawStatus.Req()).status);
+	}
+
+	// The gold pouch (Goods 1: 10 gems) bought twice takes its price each time; twenty gold buys (Goods 8: 20 gems
+	// each) cost more than the 280 gems left and are refused with the game's shortage message, nothing spent.
+	[Fact]
+	public void CostIsSpentAndRefusedWhenShort()
+	{
+		ClientLogin();
+		Assert.Equal(290, World.Send<LD.EFShopBuyGoods.Ack>(new LD.EFShopBuyGoods.Req { category = 1, idx = 1 }).asset.remain);
+		Assert.Equal(280, World.Send<LD.EFShopBuyGoods.Ack>(new LD.EFShopBuyGoods.Req { category = 1, idx = 1 }).asset.remain);
+		Assert.Equal("Not enough currency.", Refused(new LD.EFShopChargeGold.Req { idx = 8, count = 20 }));
+		Assert.Equal(280L, World.Send<LD.EFAccountData.Ack>(new LD.EFAccountData.Req()).account.assets[CURRENCY_TYPE.DIA.ToString()]);
 	}
 }
