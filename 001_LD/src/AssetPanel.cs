@@ -38,6 +38,12 @@ public class AssetPanel : BasePanel
 	{
 		base.OnEscape();
 
+		// Over the lobby's main page there is nothing to go back to: the back key asks to quit, as on the other screens.
+		if (Singleton<GameManager>.instance.UIManager.GetPanel(UI_PANEL.MAIN_PANEL) != null)
+		{
+			Singleton<GameManager>.instance.UIManager.ShowPanel(UI_PANEL.ENDING_POPUP_PANEL, this);
+			return;
+		}
 		SelectBack();
 	}
 
