@@ -1,0 +1,118 @@
+using System;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+// The battle map's other modes (issue 21) against the game server stand-in, as their panels send them through the
+// game's NetworkManager: the friend boss (its list, a fight's end paying relics, a relic opened only when held), PVP
+// (a fight against another player moves the points and goes into the record), multi-PVP (three turns decide the
+// match) and the spirit sanctum (a fight spends its ticket, the skip its skip tickets).
+public class BattleModeJobsTests : IDisposable
+{
+	readonly GameServer.Server kServer;
+	readonly string strCdnDir = Path.Combine(Path.GetTempPath(), "ld-modes-" + Guid.NewGuid().ToString("N"));
+	readonly GameManager kGameManager;
+	readonly LD.Account kAccount;
+
+	public BattleModeJobsTests()
+	{
+		Engine.SetDataPath(strCdnDir + "-data");
+		kGameManager = World.Start();
+		kServer = World.Serve(strCdnDir);
+		Assert.True((kGameManager.LDRepository.kRepository = new RowDataContainer.Repository()).LoadAllTablesFromPath(strCdnDir));
+		kAccount = World.LogIn();
+	}
+
+	public void Dispose()
+	{
+		kGameManager.UIManager.HideAllPanel(true);
+		kServer.Stop();
+		Directory.Delete(strCdnDir, true);
+		Directory.Delete(strCdnDir + "-data", true);
+		kGameManager.LDRepository.kRepository = new RowDataContainer.Repository();
+	}
+
+	// A request the server refuses: the game shows the refusal's message (the table's text for its code).
+	string Refused(LD.ReqBase req)
+	{
+		req.SetLoading(INDICATOR_TYPE.NONE_INDICATOR);
+		kGameManager.NetworkManager.Send(NetworkManager.HTTPServerType.ServerType_Game, req, false);
+		World.Pump(() => kGameManager.UIManager.GetPanel(UI_PANEL.POPUP_PANEL) != null);
+		return kGameManager.UIManager.GetPanel(UI_PANEL.POPUP_PANEL).GetComponent<PopupPanel2>().messageLabel.text;
+	}
+
+	static LD.GameEnd.Req.Character Alive()
+	{
+		return new LD.GameEnd.Req.Character { charIdx = 10101, hp = 1 };
+	}
+
+	// The boss a friend found is listed; a fight's damage lowers its health and reaches the reward tier that pays two
+	// relics; opening more relics than held is refused with the game's shortage message.
+	[Fact]
+	public void FriendBossFightPaysRelicsAndOpeningNeedsThem()
+	{
+		LD.EFFriendBossList.Boss kBoss = World.Send<LD.EFFriendBossList.Ack>(new LD.EFFriendBossList.Req()).iList[0];
+		long lRelics = kAccount.assets["25"];
+		World.Send<LD.EFFriendBossStart.Ack>(new LD.EFFriendBossStart.Req { uid = kBoss.owner.uid, stageIdx = kBoss.idx });
+		LD.EFFriendBossEnd.Ack kEnd = World.Send<LD.EFFriendBossEnd.Ack>(new LD.EFFriendBossEnd.Req { damage = 1200 });
+		Assert.Equal(kBoss.health - 1200, kEnd.boss.health);
+		Assert.Equal(lRelics + 2, kEnd.rewards.assets[0].remain);
+
+		Assert.Equal(TableManager.GetMessageByCode("Not_Enough_Capital").Message, Refused(new LD.EFRelicOpen.Req { currency = 25, count = (int)lRelics + 3 }));
+	}
+
+	// A won fight against a listed player spends a ticket, raises the points by the gain the list showed and is
+	// listed in the record.
+	[Fact]
+	public void PvPFightMovesThePointsAndIsRecorded()
+	{
+		LD.EFPvPBattleList.Ack kList = World.Send<LD.EFPvPBattleList.Ack>(new LD.EFPvPBattleList.Req());
+		Assert.Equal(2, kList.members.Count);
+		LD.EFPvPBattleList.Member kOther = kList.members[1];
+		LD.EFPvPGameStart.Ack kStart = World.Send<LD.EFPvPGameStart.Ack>(new LD.EFPvPGameStart.Req { stageIdx = 170101, opponent = kOther.uid, currency = CURRENCY_TYPE.PVP_TICKET });
+		Assert.Equal(kAccount.pvp.ticket - 1, kStart.ticket);
+		LD.EFPvPGameEnd.Req kEndReq = new LD.EFPvPGameEnd.Req();
+		kEndReq.slots.Add(Alive());
+		LD.EFPvPGameEnd.Ack kEnd = World.Send<LD.EFPvPGameEnd.Ack>(kEndReq);
+		int iGain = Util.GetPVPRatingPoint(kList.points, kOther.points);
+		Assert.Equal(kList.points + iGain, kEnd.points);
+		LD.EFPvPHistory.Result kRecord = World.Send<LD.EFPvPHistory.Ack>(new LD.EFPvPHistory.Req()).atkHistory[0];
+		Assert.Equal(kOther.uid, kRecord.opUid);
+		Assert.Equal(iGain, kRecord.points);
+	}
+
+	// The opponent's teams come one by one; two turns won of three win the match, one won loses it and leaves the points.
+	[Fact]
+	public void MultiPvPMatchIsDecidedByTheTurnsWon()
+	{
+		LD.EFMultiPvPBattleList.Ack kList = World.Send<LD.EFMultiPvPBattleList.Ack>(new LD.EFMultiPvPBattleList.Req());
+		World.Send<LD.EFMultiPvPGameStart.Ack>(new LD.EFMultiPvPGameStart.Req { stageIdx = 190101, opponent = kList.members[0].uid, currency = CURRENCY_TYPE.MULTI_PVP_TICKET });
+		LD.EFMultiPvPGameLinkEnd.Req kWon = new LD.EFMultiPvPGameLinkEnd.Req();
+		kWon.slots.Add(Alive());
+		Assert.NotNull(World.Send<LD.EFMultiPvPGameLinkEnd.Ack>(kWon).opponent);
+		World.Send<LD.EFMultiPvPGameLinkEnd.Ack>(new LD.EFMultiPvPGameLinkEnd.Req());
+		LD.EFMultiPvPGameLinkEnd.Ack kEnd = World.Send<LD.EFMultiPvPGameLinkEnd.Ack>(new LD.EFMultiPvPGameLinkEnd.Req());
+		Assert.Equal(1, kEnd.gameover);
+		Assert.Equal(new[] { 1, 0, 0 }, kEnd.retList.ToArray());
+		Assert.Equal(kList.points, kEnd.points);
+	}
+
+	// The sanctum lists its stages; a fight spends the one ticket, the next is refused; the skip spends the stage's
+	// skip tickets and wins the stage.
+	[Fact]
+	public void SanctumFightSpendsItsTicketAndSkipItsSkipTickets()
+	{
+		LD.EFSanctumList.Ack kList = World.Send<LD.EFSanctumList.Ack>(new LD.EFSanctumList.Req());
+		Assert.Equal(3, kList.listInfo.Count);
+		LD.EFSanctumStart.Req kStart = new LD.EFSanctumStart.Req { stageIdx = 400101, opUid = kList.opponent.uid };
+		World.Send<LD.EFSanctumStart.Ack>(kStart);
+		Assert.Equal(TableManager.GetMessageByCode("Not_Enough_Capital").Message, Refused(kStart));
+		kGameManager.UIManager.HideAllPanel(true);
+
+		long lSkipTickets = kAccount.assets[CURRENCY_TYPE.SKIP_TICKET.ToString()];
+		LD.EFSanctumSkip.Ack kSkip = World.Send<LD.EFSanctumSkip.Ack>(new LD.EFSanctumSkip.Req { stageIdx = 400101, opUid = kList.opponent.uid });
+		Assert.Equal(CURRENCY_TYPE.SKIP_TICKET, kSkip.asset.currency);
+		Assert.Equal(lSkipTickets - (int)TableManager.GetFixCByParameter("SPIRIT_SANCTUM_NEED_SKIPTICKET_1").Value, kSkip.asset.remain);
+		Assert.Equal(1, kSkip.info.bWin);
+	}
+}
