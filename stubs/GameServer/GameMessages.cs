@@ -1320,6 +1320,20 @@ namespace GameServer
 			ack.energy = Account.energy;
 		}
 
+		// The found boss: the ruins stage's last monster with its MonsterParameter HP (type of its class, grade, level);
+		// no table row names its time, it stays a day.
+		long FindFriendBoss(long lRuins)
+		{
+			JsonData kLink = new List<JsonData>(Rows("LinkInfo", "StageID", lRuins)).FindLast(kRow => true);
+			JsonData kClass = new List<JsonData>(Rows("Char_Evol_List", "ClassID", kLink[Column("LinkInfo", "MonsterID")]))[0];
+			JsonData kChar = new List<JsonData>(Rows("Char_List", "Evolution_Group_Index", kClass[Column("Char_Evol_List", "Evolution_Group_Index")]))[0];
+			JsonData kParameter = new List<JsonData>(Rows("MonsterParameter", "MonsterType", kChar[Column("Char_List", "MonsterType")])).Find(kRow =>
+				kRow[Column("MonsterParameter", "MonsterGrade")].ToString() == kLink[Column("LinkInfo", "Monster_Grade")].ToString() && kRow[Column("MonsterParameter", "MonsterLevel")].ToString() == kLink[Column("LinkInfo", "MonsterLevel")].ToString());
+			long lHealth = (int)kParameter[Column("MonsterParameter", "HP")];
+			kData.friendBosses.Add(new LD.EFFriendBossList.Boss { owner = new LD.EFFriendBossList.Owner { uid = Account.uid, nick = Account.nick, delegatee = Account.delegatee }, idx = lRuins, ttl = DateTime.Now.AddDays(1), max = lHealth, health = lHealth, joins = new Dictionary<string, LD.EFFriendBossList.Join>() });
+			return lRuins;
+		}
+
 		long FriendBossTier(long lDamage)
 		{
 			foreach (JsonData kRow in Rows("RankReward", "RewardClass", REWARD_CLASS.FRIEND_BOSS))
@@ -1790,6 +1804,10 @@ namespace GameServer
 					PayReward(Sum("StageItem", "StageID", lStageIdx, "FirstReward"), ack.first);
 				kDungeon.stages[iStageOrder - 1].stars = Math.Max(kDungeon.stages[iStageOrder - 1].stars, iStars);
 				kDungeon.clearIdx = Math.Max(kDungeon.clearIdx, lStageIdx);
+				// A won normal stage whose row names a ruins stage (FbossGroup) finds that boss when the account has none alive.
+				long lRuins = (int)kStage[Column("StageInfo", "FbossGroup")];
+				if (ack is LD.EFDungeonGameEnd.Ack && lRuins > 0 && !kData.friendBosses.Exists(kFound => kFound.owner.uid == Account.uid && kFound.ttl > DateTime.Now))
+					((LD.EFDungeonGameEnd.Ack)ack).friendStage = (int)FindFriendBoss(lRuins);
 			}
 			ack.energy = Account.energy;
 			foreach (LD.Character kCharacter in kData.characters.Values)
