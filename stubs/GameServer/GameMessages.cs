@@ -40,6 +40,7 @@ namespace GameServer
 			public Dictionary<string, LD.EFSanctumList.opInfo> sanctum = new Dictionary<string, LD.EFSanctumList.opInfo>();	// by stage order
 			public int withdrawStatus;		// LD.UserWithdrawStatus, set by EFUserWithDraw
 			public DateTime withdrawDate;
+			public string channel = "1";		// the normal chat channel it joined last
 		}
 
 		// A handler throws it to refuse the request: the answer is an empty ack whose result is the code, which the game shows.
@@ -92,7 +93,9 @@ namespace GameServer
 				object kReq = kReqType == null ? null : NJson.Decode(strBody, kReqType);
 
 				MethodInfo kMethod = GetType().GetMethod(strName);
-				if (kMethod == null && kAck is LD.GameStart.Ack)
+				if (kMethod == null && kAck is LD.EFGameSkip.Ack)
+					kMethod = GetType().GetMethod("GameSkip");
+				else if (kMethod == null && kAck is LD.GameStart.Ack)
 					kMethod = GetType().GetMethod("GameStart");
 				else if (kMethod == null && kAck is LD.GameEnd.Ack)
 					kMethod = GetType().GetMethod("GameEnd");
@@ -208,9 +211,17 @@ namespace GameServer
 			ack.itemVersion = req.itemVersion;
 		}
 
+		// The normal chat channel the account joined last (the first one before it joined any).
 		public void EFGetChannelIdx(LD.EFGetChannelIdx.Req req, LD.EFGetChannelIdx.Ack ack)
 		{
-			ack.idx = "1";
+			ack.idx = kData.channel;
+		}
+
+		// The chat tells which normal channel the account joined.
+		public void JoinChannel(string strIdx)
+		{
+			lock (this)
+				kData.channel = strIdx;
 		}
 		#endregion
 
@@ -464,6 +475,101 @@ namespace GameServer
 			foreach (JsonData kRow in rows)
 				return kRow;
 			throw new Refused("server_error");
+		}
+		#endregion
+
+		#region 보석, 정령, 수련 슬롯 (issue 24)
+		// A jewel in a hero's part rises one level, the jewels named used up and the NeedUpgradeGold of their EnchantExp
+		// rows (their grade and level) paid.
+		public void EFJewelEnchant(LD.EFJewelEnchant.Req req, LD.EFJewelEnchant.Ack ack)
+		{
+			LD.Jewel kJewel = Equip(kData.characters[req.charGrp.ToString()], req.parts).jewel;
+			int iGold = 0;
+			foreach (long lGid in req.itemGids)
+				iGold += (int)Single(EnchantExp(Account.jewels[lGid.ToString()]))[Column("EnchantExp", "NeedUpgradeGold")];
+			ack.asset = Spend(CURRENCY_TYPE.GOLD, iGold);
+			foreach (long lGid in req.itemGids)
+				Account.jewels.Remove(lGid.ToString());
+			kJewel.level++;
+			ack.charGrp = req.charGrp;
+			ack.parts = req.parts;
+			ack.itemGids = req.itemGids;
+			ack.jewel = kJewel;
+		}
+
+		// An inventory jewel rises one grade at level 0 for the NeedGold of the next grade's first EnchantExp row.
+		public void EFJewelEvolInInven(LD.EFJewelEvolInInven.Req req, LD.EFJewelEvolInInven.Ack ack)
+		{
+			LD.Jewel kJewel = Account.jewels[req.target.ToString()];
+			ack.asset = Spend(CURRENCY_TYPE.GOLD, (int)Single(EnchantExp(new LD.Jewel { grade = kJewel.grade + 1 }))[Column("EnchantExp", "NeedGold")]);
+			kJewel.grade++;
+			kJewel.level = 0;
+			ack.target = req.target;
+			ack.jewel = kJewel;
+		}
+
+		// An inventory jewel shines (JEWEL_STATE.SHINE: its EnchantStatus ShineLink row) for the first goods row of category 45.
+		public void EFJewelPromotionInInven(LD.EFJewelPromotionInInven.Req req, LD.EFJewelPromotionInInven.Ack ack)
+		{
+			LD.Jewel kJewel = Account.jewels[req.target.ToString()];
+			JsonData kGoods = Single(Rows("Goods", "Category", 45));
+			ack.asset = Spend((int)kGoods[Column("Goods", "Currency")], (int)kGoods[Column("Goods", "Price_Max")]);
+			kJewel.idx = (int)Single(Rows("EnchantStatus", "Index_Item", kJewel.idx))[Column("EnchantStatus", "ShineLink")];
+			ack.jewel = kJewel;
+		}
+
+		// The EnchantExp rows of a jewel's grade and level.
+		IEnumerable<JsonData> EnchantExp(LD.Jewel kJewel)
+		{
+			foreach (JsonData kRow in Rows("EnchantExp", "Grade", kJewel.grade))
+				if ((int)kRow[Column("EnchantExp", "Upgrade")] == kJewel.level)
+					yield return kRow;
+		}
+
+		// A spirit goes from the account onto the hero; one it replaces is gone (delSpiritGid).
+		public void EFSpiritEquip(LD.EFSpiritEquip.Req req, LD.EFSpiritEquip.Ack ack)
+		{
+			LD.Character kCharacter = kData.characters[req.charGrp.ToString()];
+			if (kCharacter.spirit != null)
+				ack.delSpiritGid = kCharacter.spirit.gid;
+			kCharacter.spirit = ack.spirit = Account.spirits[req.spiritGid.ToString()];
+			Account.spirits.Remove(req.spiritGid.ToString());
+			ack.replaceType = req.replaceType;
+			ack.character = kCharacter;
+		}
+
+		// The hero's spirit rises one level, the spirits named used up.
+		public void EFSpiritEquipLvlUp(LD.EFSpiritEquipLvlUp.Req req, LD.EFSpiritEquipLvlUp.Ack ack)
+		{
+			LD.Character kCharacter = kData.characters[req.charGrp.ToString()];
+			foreach (long lGid in req.burnSpirits)
+				Account.spirits.Remove(lGid.ToString());
+			kCharacter.spirit.level++;
+			ack.character = kCharacter;
+			ack.burnSpirits = req.burnSpirits;
+		}
+
+		// A training slot opens at level 1 for the TRAINING_SLOT goods row whose ID is the slot.
+		public void EFTrainingSlotAdd(LD.EFTrainingSlotAdd.Req req, LD.EFTrainingSlotAdd.Ack ack)
+		{
+			foreach (JsonData kGoods in Rows("Goods", "Category", GOODS_CATEGORY.TRAINING_SLOT))
+			{
+				if ((int)kGoods[Column("Goods", "ID")] != req.slot)
+					continue;
+				ack.asset = Spend((int)kGoods[Column("Goods", "Currency")], (int)kGoods[Column("Goods", "Price_Min")]);
+				Account.trainings[req.slot.ToString()] = ack.slot = new LD.Account.Training { idx = req.slot, level = 1 };
+				return;
+			}
+			throw new Refused("server_error");
+		}
+
+		// A training slot rises one level for the Upgrade_Price in Currency_Type of the Training row of the next level.
+		public void EFTrainingLvlUp(LD.EFTrainingLvlUp.Req req, LD.EFTrainingLvlUp.Ack ack)
+		{
+			LD.Account.Training kTraining = Account.trainings[req.slot.ToString()];
+			JsonData kRow = Single(Rows("Training", "Level", kTraining.level + 1));
+			ack.asset = Spend((int)kRow[Column("Training", "Currency_Type")], (int)kRow[Column("Training", "Upgrade_Price")]);
+			ack.level = ++kTraining.level;
 		}
 		#endregion
 
@@ -989,8 +1095,8 @@ namespace GameServer
 		#region 길드 던전 (issue 22: guild raid)
 		// Per guild, the raid stages it has opened (by stage) as EFClanDungeonList lists them, and the last cleared.
 		readonly Dictionary<long, LD.EFClanDungeonList.Ack> dicClanStages = new Dictionary<long, LD.EFClanDungeonList.Ack>();
-		readonly Dictionary<long, Dictionary<string, long>> dicClanScores = new Dictionary<long, Dictionary<string, long>>();	// per stage, best damage per uid
-		long lLastDamage = 0;
+		readonly Dictionary<string, Dictionary<string, long>> dicClanScores = new Dictionary<string, Dictionary<string, long>>();	// by "gid/stage": best damage per uid
+		readonly Dictionary<string, long> dicLastDamage = new Dictionary<string, long>();		// by "gid/stage/uid"
 
 		LD.EFClanDungeonList.Ack ClanStages(long lGid)
 		{
@@ -1020,7 +1126,7 @@ namespace GameServer
 					throw new Refused("Not_Enough_Capital");
 				kClan.points -= iToll;
 				ClanStages(kClan.gid).stages[req.stageIdx] = new LD.EFClanDungeonList.Ack.Stage { idx = req.stageIdx, state = (int)LD.EFClanDungeonList.DUNGEON_STATE.eDS_Open, health = BossHealth(req.stageIdx) };
-				dicClanScores[req.stageIdx] = new Dictionary<string, long>();
+				dicClanScores[kClan.gid + "/" + req.stageIdx] = new Dictionary<string, long>();
 			}
 			ack.points = kClan.points;
 		}
@@ -1033,8 +1139,8 @@ namespace GameServer
 			ack.health = kStage.health;
 			ack.joinNum = kStage.joinNum;
 			ack.openDate = DateTime.Now;
-			ack.last = lLastDamage;
-			ack.scores = dicClanScores[req.stageIdx];
+			dicLastDamage.TryGetValue(req.clanGid + "/" + req.stageIdx + "/" + Account.uid, out ack.last);
+			ack.scores = dicClanScores[req.clanGid + "/" + req.stageIdx];
 		}
 
 		// A try of an open stage (GUILD_DUNGEON_JOIN_COUNT a stage): the stage's monsters as every game start gives
@@ -1061,11 +1167,11 @@ namespace GameServer
 				kStage.state = 0;
 				kStages.clearIdx = Math.Max(kStages.clearIdx, lStageIdx);
 			}
-			Dictionary<string, long> dicScores = dicClanScores[lStageIdx];
+			Dictionary<string, long> dicScores = dicClanScores[req.clanGid + "/" + lStageIdx];
 			long lBest;
 			dicScores.TryGetValue(Account.uid.ToString(), out lBest);
 			dicScores[Account.uid.ToString()] = Math.Max(lBest, req.damage);
-			lLastDamage = req.damage;
+			dicLastDamage[req.clanGid + "/" + lStageIdx + "/" + Account.uid] = req.damage;
 			ack.health = (int)kStage.health;
 			ack.last = (int)req.damage;
 			ack.best = (int)dicScores[Account.uid.ToString()];
@@ -1082,7 +1188,7 @@ namespace GameServer
 				if (kMaster.grade == (int)LD.Clan.eMemGrade.eGRD_MASTER)
 					ack.first.master = new LD.EFClanRankerList.Item { uid = kMaster.uid, nick = kMaster.nick, level = kMaster.level, delegatee = kMaster.delegatee };
 			Dictionary<string, long> dicScores;
-			if (!dicClanScores.TryGetValue(req.subKey, out dicScores))
+			if (!dicClanScores.TryGetValue(kClan.gid + "/" + req.subKey, out dicScores))
 				return;
 			foreach (KeyValuePair<string, long> kScore in dicScores)
 			{
@@ -1584,6 +1690,14 @@ namespace GameServer
 			}
 		}
 
+		// The heroes battle's day and the account's entries (issue 20).
+		public void EFSTDungeonInfo(LD.EFSTDungeonInfo.Req req, LD.EFSTDungeonInfo.Ack ack)
+		{
+			ack.resetDate = DateTime.Today;
+			ack.weekIdx = (int)DateTime.Today.DayOfWeek;
+			ack.stDungeons = Account.stDungeons;
+		}
+
 		// A floor entered: one of its Count entries a day (plus those bought), refused with the game's message when none is left.
 		LD.Tower.Stage TowerEntry(long lStageIdx, int iRuns)
 		{
@@ -1655,6 +1769,45 @@ namespace GameServer
 			{
 				LD.EFMultiPvPBattleList.Ack.Member k = lstRanked[i];
 				ack._list.Add(string.Join(",", new object[] { k.uid, i + 1, k.nick, k.level, k.delegatee.idx, k.delegatee.bg, k.points, k.clan.name, k.clan.gid, k.clan.emblemIdx }));
+			}
+		}
+		#endregion
+
+		#region 고대 던전 (issue 20: the weekly dungeon)
+		// A weekly dungeon entered: one of the Allcount entries of its stages (plus those bought), refused with the
+		// game's message when none is left.
+		LD.Account.WeeklyDungeon WeeklyEntry(long lStageIdx, int iRuns)
+		{
+			foreach (JsonData kStage in Rows("StageInfo", "StageID", lStageIdx))
+			{
+				string strDungeon = kStage[Column("StageInfo", "DungeonID")].ToString();
+				LD.Account.WeeklyDungeon kWeekly;
+				if (!Account.weeklyDungeons.TryGetValue(strDungeon, out kWeekly))
+					Account.weeklyDungeons[strDungeon] = kWeekly = new LD.Account.WeeklyDungeon { dgIdx = long.Parse(strDungeon), resetDate = DateTime.Today };
+				if (kWeekly.joinCount + iRuns > (int)kStage[Column("StageInfo", "Allcount")] + kWeekly.addCount)
+					throw new Refused("Not_Available_Anymore");
+				kWeekly.joinCount += iRuns;
+				return kWeekly;
+			}
+			return new LD.Account.WeeklyDungeon();
+		}
+
+		// A won stage keeps its best stars; the entries counted so far come back.
+		public void EFAncientGameEnd(LD.EFAncientGameEnd.Req req, LD.EFAncientGameEnd.Ack ack)
+		{
+			GameEnd(req, ack);
+			foreach (LD.Account.WeeklyDungeon kWeekly in Account.weeklyDungeons.Values)
+			{
+				foreach (JsonData kStage in Rows("StageInfo", "StageID", lStageIdx))
+				{
+					if (kStage[Column("StageInfo", "DungeonID")].ToString() != kWeekly.dgIdx.ToString())
+						continue;
+					int iStars;
+					kWeekly.stars.TryGetValue(lStageIdx.ToString(), out iStars);
+					kWeekly.stars[lStageIdx.ToString()] = ack.stars = Math.Max(iStars, ack.success == 1 ? 3 : 0);
+					ack.joinCount = kWeekly.joinCount;
+					ack.addCount = kWeekly.addCount;
+				}
 			}
 		}
 		#endregion
@@ -1753,6 +1906,8 @@ namespace GameServer
 				Need(CURRENCY_TYPE.ENERGY, (int)kStage[Column("StageInfo", "EnergySpend")] * iRuns);
 				if (req is LD.EFTowerGameStart.Req || req is LD.EFTowerGameSkip.Req)
 					TowerEntry(req.stageIdx, iRuns);
+				if (req is LD.EFAncientGameStart.Req || req is LD.EFAncientGameSkip.Req)
+					WeeklyEntry(req.stageIdx, iRuns);
 				if (kSkip != null)
 					((LD.EFGameSkip.Ack)ack).asset = Spend((int)kStage[Column("StageInfo", "Skip_Price_Type")], (int)kStage[Column("StageInfo", "Skip_Price_Count")] * iRuns);
 				Spend(CURRENCY_TYPE.ENERGY, (int)kStage[Column("StageInfo", "EnergySpend")] * iRuns);
@@ -1810,13 +1965,52 @@ namespace GameServer
 					((LD.EFDungeonGameEnd.Ack)ack).friendStage = (int)FindFriendBoss(lRuins);
 			}
 			ack.energy = Account.energy;
-			foreach (LD.Character kCharacter in kData.characters.Values)
+			ack.characters = Characters();
+		}
+
+		// Every *Skip: count runs of the stage, each spending its EnergySpend and Skip_Price_Count of its Skip_Price_Type
+		// (Skip_Price_Value: the item) and paying the gold its StageItem row lists; characters come back as they are.
+		public void GameSkip(LD.EFGameSkip.Req req, LD.EFGameSkip.Ack ack)
+		{
+			int iCount = Math.Max(1, req.count);
+			foreach (JsonData kStage in Rows("StageInfo", "StageID", req.stageIdx))
 			{
-				LD.GameEnd.Ack.Character kEnd = new LD.GameEnd.Ack.Character();
-				kEnd.charGrp = kCharacter.charGrp;
-				kEnd.level = kCharacter.level;
-				kEnd.exp = (int)kCharacter.exp;
-				ack.characters.Add(kEnd);
+				int iType = Cell(kStage, "StageInfo", "Skip_Price_Type"), iValue = Cell(kStage, "StageInfo", "Skip_Price_Value");
+				long lEnergy = Cell(kStage, "StageInfo", "EnergySpend") * iCount, lPrice = iType == 0 ? 0 : Cell(kStage, "StageInfo", "Skip_Price_Count") * iCount;
+				Need(CURRENCY_TYPE.ENERGY, lEnergy);
+				Need(iType, lPrice, iValue);
+				Spend(CURRENCY_TYPE.ENERGY, lEnergy);
+				if (iType != 0)
+					ack.asset = Spend(iType, lPrice, iValue);
+			}
+			for (int i = 0; i < iCount; ++i)
+			{
+				LD.GameReward kRun = new LD.GameReward();
+				foreach (JsonData kItem in Rows("StageItem", "StageID", req.stageIdx))
+					kRun.assets.Add(Gain(CURRENCY_TYPE.GOLD, Cell(kItem, "StageItem", "Gold")));
+				ack.rewards.Add(kRun);
+			}
+			ack.energy = Account.energy;
+			ack.characters = Characters();
+		}
+
+		// The account's characters as game ends send them back.
+		List<LD.GameEnd.Ack.Character> Characters()
+		{
+			List<LD.GameEnd.Ack.Character> ltCharacters = new List<LD.GameEnd.Ack.Character>();
+			foreach (LD.Character kCharacter in kData.characters.Values)
+				ltCharacters.Add(new LD.GameEnd.Ack.Character { charGrp = kCharacter.charGrp, level = kCharacter.level, exp = (int)kCharacter.exp });
+			return ltCharacters;
+		}
+
+		// Skip tickets bought: the first Goods row of the SKIP_TICKET category costs Price_Min of its Currency a ticket.
+		public void EFSkipTicketBuy(LD.EFSkipTicketBuy.Req req, LD.EFSkipTicketBuy.Ack ack)
+		{
+			foreach (JsonData kGoods in Rows("Goods", "Category", GOODS_CATEGORY.SKIP_TICKET))
+			{
+				ack.assets.Add(Spend(Cell(kGoods, "Goods", "Currency"), Cell(kGoods, "Goods", "Price_Min") * req.count));
+				ack.assets.Add(Gain(CURRENCY_TYPE.SKIP_TICKET, req.count));
+				break;
 			}
 		}
 
