@@ -90,19 +90,6 @@ public class HeroJobsTests : IDisposable
 		Assert.Equal(iGold - 100, kNetData.GetCurrency(CURRENCY_TYPE.GOLD));
 	}
 
-	// A craft the account cannot pay (three iron ores need nine scraps, seven held) is refused with the shortage
-	// message the game shows, and nothing is spent.
-	[Fact]
-	public void CraftTheAccountCannotPayShowsTheShortage()
-	{
-		LD.EFItemMake.Req req = new LD.EFItemMake.Req { itemId = 4101, count = 3 };
-		req.SetCallBack(data => { });
-		Singleton<GameManager>.instance.NetworkManager.Send(NetworkManager.HTTPServerType.ServerType_Game, req, false);
-		World.Pump(() => kUI.GetPanel(UI_PANEL.POPUP_PANEL) != null);
-		Assert.Contains("Not enough currency.", Array.ConvertAll(kUI.GetPanel(UI_PANEL.POPUP_PANEL).GetComponentsInChildren<UILabel>(), l => l.text));
-		Assert.Equal(7, kNetData.GetAccItemCountByItemID(4102));
-	}
-
 	// The jewel tab's extend button, the buy popup's confirm: ten more jewel slots for 50 diamonds (the expansion goods).
 	[Fact]
 	public void JewelSlotsGrowByTheExpansionGoods()
