@@ -74,7 +74,10 @@ public static class World
 		req.charGrps.AddRange(kAccount.charGrps);
 		Singleton<GameManager>.instance.NetdataManager.SetCharacterList(Send<LD.EFCharacterDetail.Ack>(req).characters);
 		Application.LoadLevel("Lobby_02");
-		Pump(() => Singleton<GameManager>.instance.UIManager.GetPanel(UI_PANEL.MAIN_PANEL) != null);
+		UIManager kUI = Singleton<GameManager>.instance.UIManager;
+		Pump(() => kUI.GetPanel(UI_PANEL.MAIN_PANEL) != null && kUI.GetPanel(UI_PANEL.QUEST_PANEL) != null);
+		// The quest guide greets the lobby as a popup, behind which the game holds its message popups: closed, as a user does.
+		kUI.HidePanel(UI_PANEL.QUEST_PANEL);
 		return kAccount;
 	}
 
