@@ -93,9 +93,7 @@ namespace GameServer
 				object kReq = kReqType == null ? null : NJson.Decode(strBody, kReqType);
 
 				MethodInfo kMethod = GetType().GetMethod(strName);
-				if (kMethod == null && kAck is LD.EFGameSkip.Ack)
-					kMethod = GetType().GetMethod("GameSkip");
-				else if (kMethod == null && kAck is LD.GameStart.Ack)
+				if (kMethod == null && kAck is LD.GameStart.Ack)
 					kMethod = GetType().GetMethod("GameStart");
 				else if (kMethod == null && kAck is LD.GameEnd.Ack)
 					kMethod = GetType().GetMethod("GameEnd");
@@ -516,6 +514,13 @@ namespace GameServer
 			ack.asset = Spend((int)kGoods[Column("Goods", "Currency")], (int)kGoods[Column("Goods", "Price_Max")]);
 			kJewel.idx = (int)Single(Rows("EnchantStatus", "Index_Item", kJewel.idx))[Column("EnchantStatus", "ShineLink")];
 			ack.jewel = kJewel;
+		}
+
+		// The account's jewel trees as the game reads them: "idx,type,level,count,enable,date" (date in Unix seconds).
+		public void EFJewelTreeInfo(LD.EFJewelTreeInfo.Req req, LD.EFJewelTreeInfo.Ack ack)
+		{
+			foreach (LD.JewelTree kTree in Account.jewelTrees.Values)
+				ack._list.Add(string.Join(",", kTree.idx, kTree.type, kTree.level, kTree.count, kTree.enable, (long)(kTree.date - new DateTime(1970, 1, 1)).TotalSeconds));
 		}
 
 		// The EnchantExp rows of a jewel's grade and level.
@@ -1426,6 +1431,20 @@ namespace GameServer
 			ack.energy = Account.energy;
 		}
 
+		// The found boss: the ruins stage's last monster with its MonsterParameter HP (type of its class, grade, level);
+		// no table row names its time, it stays a day.
+		long FindFriendBoss(long lRuins)
+		{
+			JsonData kLink = new List<JsonData>(Rows("LinkInfo", "StageID", lRuins)).FindLast(kRow => true);
+			JsonData kClass = new List<JsonData>(Rows("Char_Evol_List", "ClassID", kLink[Column("LinkInfo", "MonsterID")]))[0];
+			JsonData kChar = new List<JsonData>(Rows("Char_List", "Evolution_Group_Index", kClass[Column("Char_Evol_List", "Evolution_Group_Index")]))[0];
+			JsonData kParameter = new List<JsonData>(Rows("MonsterParameter", "MonsterType", kChar[Column("Char_List", "MonsterType")])).Find(kRow =>
+				kRow[Column("MonsterParameter", "MonsterGrade")].ToString() == kLink[Column("LinkInfo", "Monster_Grade")].ToString() && kRow[Column("MonsterParameter", "MonsterLevel")].ToString() == kLink[Column("LinkInfo", "MonsterLevel")].ToString());
+			long lHealth = (int)kParameter[Column("MonsterParameter", "HP")];
+			kData.friendBosses.Add(new LD.EFFriendBossList.Boss { owner = new LD.EFFriendBossList.Owner { uid = Account.uid, nick = Account.nick, delegatee = Account.delegatee }, idx = lRuins, ttl = DateTime.Now.AddDays(1), max = lHealth, health = lHealth, joins = new Dictionary<string, LD.EFFriendBossList.Join>() });
+			return lRuins;
+		}
+
 		long FriendBossTier(long lDamage)
 		{
 			foreach (JsonData kRow in Rows("RankReward", "RewardClass", REWARD_CLASS.FRIEND_BOSS))
@@ -1945,32 +1964,10 @@ namespace GameServer
 					PayReward(Sum("StageItem", "StageID", lStageIdx, "FirstReward"), ack.first);
 				kDungeon.stages[iStageOrder - 1].stars = Math.Max(kDungeon.stages[iStageOrder - 1].stars, iStars);
 				kDungeon.clearIdx = Math.Max(kDungeon.clearIdx, lStageIdx);
-			}
-			ack.energy = Account.energy;
-			ack.characters = Characters();
-		}
-
-		// Every *Skip: count runs of the stage, each spending its EnergySpend and Skip_Price_Count of its Skip_Price_Type
-		// (Skip_Price_Value: the item) and paying the gold its StageItem row lists; characters come back as they are.
-		public void GameSkip(LD.EFGameSkip.Req req, LD.EFGameSkip.Ack ack)
-		{
-			int iCount = Math.Max(1, req.count);
-			foreach (JsonData kStage in Rows("StageInfo", "StageID", req.stageIdx))
-			{
-				int iType = Cell(kStage, "StageInfo", "Skip_Price_Type"), iValue = Cell(kStage, "StageInfo", "Skip_Price_Value");
-				long lEnergy = Cell(kStage, "StageInfo", "EnergySpend") * iCount, lPrice = iType == 0 ? 0 : Cell(kStage, "StageInfo", "Skip_Price_Count") * iCount;
-				Need(CURRENCY_TYPE.ENERGY, lEnergy);
-				Need(iType, lPrice, iValue);
-				Spend(CURRENCY_TYPE.ENERGY, lEnergy);
-				if (iType != 0)
-					ack.asset = Spend(iType, lPrice, iValue);
-			}
-			for (int i = 0; i < iCount; ++i)
-			{
-				LD.GameReward kRun = new LD.GameReward();
-				foreach (JsonData kItem in Rows("StageItem", "StageID", req.stageIdx))
-					kRun.assets.Add(Gain(CURRENCY_TYPE.GOLD, Cell(kItem, "StageItem", "Gold")));
-				ack.rewards.Add(kRun);
+				// A won normal stage whose row names a ruins stage (FbossGroup) finds that boss when the account has none alive.
+				long lRuins = (int)kStage[Column("StageInfo", "FbossGroup")];
+				if (ack is LD.EFDungeonGameEnd.Ack && lRuins > 0 && !kData.friendBosses.Exists(kFound => kFound.owner.uid == Account.uid && kFound.ttl > DateTime.Now))
+					((LD.EFDungeonGameEnd.Ack)ack).friendStage = (int)FindFriendBoss(lRuins);
 			}
 			ack.energy = Account.energy;
 			ack.characters = Characters();
