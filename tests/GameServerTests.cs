@@ -51,7 +51,7 @@ public class GameServerTests : IDisposable
 	public void RequestWithoutHandlerShowsTheServerError()
 	{
 		ClientLogin();
-		Assert.Equal("Something went wrong.", Refused(new LD.EFPvPTest.Req()));	// the table's common_server_message
+		Assert.Equal("Something went wrong.", Refused(new LD.EFBPTest.Req()));	// the table's common_server_message
 	}
 
 	// A new ID is a new account as the game makes one (level 1, no nick, the intro ahead); guest01 is the seed; each

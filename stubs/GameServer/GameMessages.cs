@@ -1538,6 +1538,18 @@ namespace GameServer
 		}
 		#endregion
 
+		#region 개발 테스트 (issue 29: the developer test panel)
+		// A PVP fight against the player of that uid, as TestPanel asks after finding them by nick: their first team,
+		// refused when the server keeps no team of theirs.
+		public void EFPvPTest(LD.EFPvPTest.Req req, LD.EFPvPTest.Ack ack)
+		{
+			kOpponent = kData.others.Find(kOther => kOther.uid == req.opUid);
+			if (kOpponent == null)
+				throw new Refused("server_error");
+			ack.opponent = kOpponent.teams["1"];
+		}
+		#endregion
+
 		#region 멀티 PVP (issue 21)
 		// A defence team (turn 1..3) comes back as sent.
 		public void EFMultiPvPDefendTeamSet(LD.EFMultiPvPDefendTeamSet.Req req, LD.EFMultiPvPDefendTeamSet.Ack ack)

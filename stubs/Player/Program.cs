@@ -3,7 +3,8 @@
 // typed commands (a script file or stdin, one a line) to the widgets; the screen is printed when the open panels change.
 //   mono Player.exe [script] [key=value ...]
 // Commands: click <object name or path>, type <object> <text>, submit <object>, back,
-//           wait <seconds>, frames <n>, waitfor <panel class> [seconds], screen, quit   (# starts a comment)
+//           wait <seconds>, frames <n>, waitfor <panel class> [seconds], screen, quit   (# starts a comment),
+//           panel <UI_PANEL name> (opens a panel through UIManager.ShowPanel, as a developer does in the editor)
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -110,6 +111,7 @@ namespace Player
 						return true;
 					}
 				case "screen": Display.Print(); return true;
+				case "panel": Singleton<GameManager>.instance.UIManager.ShowPanel((UI_PANEL)Enum.Parse(typeof(UI_PANEL), strArg)); break;
 				case "quit": return false;
 				default: Print("! unknown command: " + a[0]); return true;
 			}
