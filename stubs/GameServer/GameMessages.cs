@@ -93,9 +93,7 @@ namespace GameServer
 				object kReq = kReqType == null ? null : NJson.Decode(strBody, kReqType);
 
 				MethodInfo kMethod = GetType().GetMethod(strName);
-				if (kMethod == null && kAck is LD.EFGameSkip.Ack)
-					kMethod = GetType().GetMethod("GameSkip");
-				else if (kMethod == null && kAck is LD.GameStart.Ack)
+				if (kMethod == null && kAck is LD.GameStart.Ack)
 					kMethod = GetType().GetMethod("GameStart");
 				else if (kMethod == null && kAck is LD.GameEnd.Ack)
 					kMethod = GetType().GetMethod("GameEnd");
@@ -518,6 +516,13 @@ namespace GameServer
 			ack.jewel = kJewel;
 		}
 
+		// The account's jewel trees as the game reads them: "idx,type,level,count,enable,date" (date in Unix seconds).
+		public void EFJewelTreeInfo(LD.EFJewelTreeInfo.Req req, LD.EFJewelTreeInfo.Ack ack)
+		{
+			foreach (LD.JewelTree kTree in Account.jewelTrees.Values)
+				ack._list.Add(string.Join(",", kTree.idx, kTree.type, kTree.level, kTree.count, kTree.enable, (long)(kTree.date - new DateTime(1970, 1, 1)).TotalSeconds));
+		}
+
 		// The EnchantExp rows of a jewel's grade and level.
 		IEnumerable<JsonData> EnchantExp(LD.Jewel kJewel)
 		{
@@ -760,11 +765,20 @@ namespace GameServer
 		#endregion
 
 		#region 상점
-		// The weekly box's goods would come from Table_Shop's WeeklyCharacter rows; the data has none, so no box is
-		// running (retry 2, as MainPanel reads it).
+		// The weekly box: Table_Shop's WeeklyCharacter rows (the week's hero first, those won marked sold), the same for a
+// week from today.
 		public void EFShopGetSoulBoxGoods(LD.EFShopGetSoulBoxGoods.Req req, LD.EFShopGetSoulBoxGoods.Ack ack)
 		{
-			ack.retry = 2;
+			ack.idx = 1;
+			ack.startDate = DateTime.Today;
+			ack.endDate = DateTime.Today.AddDays(7);
+			List<int> ltWon;
+			dicSoulBoxWon.TryGetValue(kData, out ltWon);
+			foreach (JsonData kRow in Rows("WeeklyCharacter", "Event_Type", 1))
+				ack.goodsList.Add(new LD.EFShopGetGoods.Ack.Goods { idx = (int)kRow[Column("WeeklyCharacter", "Index")], type = (int)kRow[Column("WeeklyCharacter", "Type")],
+					value = (int)kRow[Column("WeeklyCharacter", "Value")], count = (int)kRow[Column("WeeklyCharacter", "Count")],
+					sold = ltWon != null && ltWon.Contains((int)kRow[Column("WeeklyCharacter", "Index")]) ? 1 : 0 });
+			ack.pickCount = ltWon == null ? 0 : ltWon.Count;
 		}
 
 		// Goods of the table (Table_Shop Goods) bought with a game currency: Price_Max of Currency is paid and
@@ -851,6 +865,36 @@ namespace GameServer
 		#endregion
 
 		#region 상점 목록, 뽑기, 기금 (issue 27)
+		// The weekly box's paid open costs the Goods row the panel shows for it (its OpenGoodsIdx in the resource map; the
+		// request names no goods); a free open (the full gauge) costs nothing. The prize is drawn by Rate among the
+		// WeeklyCharacter rows not yet won this week, and each open fills the gauge by one.
+		const int SOUL_BOX_OPEN_GOODS = 22;
+		readonly Dictionary<AccountData, List<int>> dicSoulBoxWon = new Dictionary<AccountData, List<int>>();
+		readonly Random kRandom = new Random();
+
+		public void EFShopBuySoulBoxGoods(LD.EFShopBuySoulBoxGoods.Req req, LD.EFShopBuySoulBoxGoods.Ack ack)
+		{
+			List<int> ltWon;
+			if (!dicSoulBoxWon.TryGetValue(kData, out ltWon))
+				dicSoulBoxWon[kData] = ltWon = new List<int>();
+			List<JsonData> ltLeft = new List<JsonData>(Rows("WeeklyCharacter", "Event_Type", 1));
+			ltLeft.RemoveAll(kRow => ltWon.Contains((int)kRow[Column("WeeklyCharacter", "Index")]));
+			if (req.free == 0)
+				foreach (JsonData kGoods in Rows("Goods", "Index", SOUL_BOX_OPEN_GOODS))
+					ack.asset = Spend((int)kGoods[Column("Goods", "Currency")], (int)kGoods[Column("Goods", "Price_Max")]);
+			int iRoll = kRandom.Next(Math.Max(1, ltLeft.Sum(kRow => (int)kRow[Column("WeeklyCharacter", "Rate")])));
+			foreach (JsonData kRow in ltLeft)
+			{
+				if ((iRoll -= (int)kRow[Column("WeeklyCharacter", "Rate")]) >= 0)
+					continue;
+				ack.goodsIdx = (int)kRow[Column("WeeklyCharacter", "Index")];
+				ack.gains.assets.Add(Gain((int)kRow[Column("WeeklyCharacter", "Type")], (int)kRow[Column("WeeklyCharacter", "Count")], (int)kRow[Column("WeeklyCharacter", "Value")]));
+				ltWon.Add(ack.goodsIdx);
+				break;
+			}
+			ack.pickCount = ltWon.Count;
+		}
+
 		// The goods of a shop category: the table's Goods rows of that category, each by its Index (the idx EFShopBuyGoods buys).
 		public void EFShopGetGoods(LD.EFShopGetGoods.Req req, LD.EFShopGetGoods.Ack ack)
 		{
@@ -1426,6 +1470,20 @@ namespace GameServer
 			ack.energy = Account.energy;
 		}
 
+		// The found boss: the ruins stage's last monster with its MonsterParameter HP (type of its class, grade, level);
+		// no table row names its time, it stays a day.
+		long FindFriendBoss(long lRuins)
+		{
+			JsonData kLink = new List<JsonData>(Rows("LinkInfo", "StageID", lRuins)).FindLast(kRow => true);
+			JsonData kClass = new List<JsonData>(Rows("Char_Evol_List", "ClassID", kLink[Column("LinkInfo", "MonsterID")]))[0];
+			JsonData kChar = new List<JsonData>(Rows("Char_List", "Evolution_Group_Index", kClass[Column("Char_Evol_List", "Evolution_Group_Index")]))[0];
+			JsonData kParameter = new List<JsonData>(Rows("MonsterParameter", "MonsterType", kChar[Column("Char_List", "MonsterType")])).Find(kRow =>
+				kRow[Column("MonsterParameter", "MonsterGrade")].ToString() == kLink[Column("LinkInfo", "Monster_Grade")].ToString() && kRow[Column("MonsterParameter", "MonsterLevel")].ToString() == kLink[Column("LinkInfo", "MonsterLevel")].ToString());
+			long lHealth = (int)kParameter[Column("MonsterParameter", "HP")];
+			kData.friendBosses.Add(new LD.EFFriendBossList.Boss { owner = new LD.EFFriendBossList.Owner { uid = Account.uid, nick = Account.nick, delegatee = Account.delegatee }, idx = lRuins, ttl = DateTime.Now.AddDays(1), max = lHealth, health = lHealth, joins = new Dictionary<string, LD.EFFriendBossList.Join>() });
+			return lRuins;
+		}
+
 		long FriendBossTier(long lDamage)
 		{
 			foreach (JsonData kRow in Rows("RankReward", "RewardClass", REWARD_CLASS.FRIEND_BOSS))
@@ -1957,32 +2015,10 @@ namespace GameServer
 					PayReward(Sum("StageItem", "StageID", lStageIdx, "FirstReward"), ack.first);
 				kDungeon.stages[iStageOrder - 1].stars = Math.Max(kDungeon.stages[iStageOrder - 1].stars, iStars);
 				kDungeon.clearIdx = Math.Max(kDungeon.clearIdx, lStageIdx);
-			}
-			ack.energy = Account.energy;
-			ack.characters = Characters();
-		}
-
-		// Every *Skip: count runs of the stage, each spending its EnergySpend and Skip_Price_Count of its Skip_Price_Type
-		// (Skip_Price_Value: the item) and paying the gold its StageItem row lists; characters come back as they are.
-		public void GameSkip(LD.EFGameSkip.Req req, LD.EFGameSkip.Ack ack)
-		{
-			int iCount = Math.Max(1, req.count);
-			foreach (JsonData kStage in Rows("StageInfo", "StageID", req.stageIdx))
-			{
-				int iType = Cell(kStage, "StageInfo", "Skip_Price_Type"), iValue = Cell(kStage, "StageInfo", "Skip_Price_Value");
-				long lEnergy = Cell(kStage, "StageInfo", "EnergySpend") * iCount, lPrice = iType == 0 ? 0 : Cell(kStage, "StageInfo", "Skip_Price_Count") * iCount;
-				Need(CURRENCY_TYPE.ENERGY, lEnergy);
-				Need(iType, lPrice, iValue);
-				Spend(CURRENCY_TYPE.ENERGY, lEnergy);
-				if (iType != 0)
-					ack.asset = Spend(iType, lPrice, iValue);
-			}
-			for (int i = 0; i < iCount; ++i)
-			{
-				LD.GameReward kRun = new LD.GameReward();
-				foreach (JsonData kItem in Rows("StageItem", "StageID", req.stageIdx))
-					kRun.assets.Add(Gain(CURRENCY_TYPE.GOLD, Cell(kItem, "StageItem", "Gold")));
-				ack.rewards.Add(kRun);
+				// A won normal stage whose row names a ruins stage (FbossGroup) finds that boss when the account has none alive.
+				long lRuins = (int)kStage[Column("StageInfo", "FbossGroup")];
+				if (ack is LD.EFDungeonGameEnd.Ack && lRuins > 0 && !kData.friendBosses.Exists(kFound => kFound.owner.uid == Account.uid && kFound.ttl > DateTime.Now))
+					((LD.EFDungeonGameEnd.Ack)ack).friendStage = (int)FindFriendBoss(lRuins);
 			}
 			ack.energy = Account.energy;
 			ack.characters = Characters();
