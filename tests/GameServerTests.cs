@@ -52,7 +52,7 @@ public class GameServerTests : IDisposable
 	{
 		ClientLogin();
 		// An unknown code shows the game's common server message.
-		Assert.Equal("Something went wrong.", Refused(new LD.EFPvPTest.Req()));
+		Assert.Equal("Something went wrong.", Refused(new LD.EFBPTest.Req()));
 	}
 
 	// A new ID is a new account as the game makes one (level 1, no nick, the intro ahead); guest01 is the seed; each
