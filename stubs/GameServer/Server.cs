@@ -22,10 +22,11 @@ namespace GameServer
 
 		public int Port { get { return ((IPEndPoint)kListener.LocalEndpoint).Port; } }
 
-		// Builds the CDN files from strDataDir/tables into strCdnDir and starts listening; port 0 takes a free port.
+		// Builds the CDN files from strDataDir/tables and strDataDir/bundles.txt into strCdnDir and starts listening; port 0 takes a free port.
 		public static Server Create(string strDataDir, string strCdnDir, int iPort)
 		{
 			int iVersion = Cdn.TableBuilder.Build(Path.Combine(strDataDir, "tables"), strCdnDir);
+			Cdn.BundleBuilder.Build(Path.Combine(strDataDir, "bundles.txt"), strCdnDir);	// the asset bundles (issue 29)
 
 			Server kServer = new Server();
 			kServer.strCdnDir = strCdnDir;
@@ -126,6 +127,7 @@ namespace GameServer
 					string strFile = Path.Combine(strCdnDir, Path.GetFileName(strPath));
 					if (Path.GetFileName(strPath).Length > 0 && File.Exists(strFile))
 					{
+						Console.WriteLine("CDN: " + strPath);
 						Reply(kStream, "200 OK", "application/octet-stream", File.ReadAllBytes(strFile));
 					}
 					else

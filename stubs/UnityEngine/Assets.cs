@@ -274,13 +274,37 @@ namespace UnityEngine
 		}
 	}
 
+	// A bundle file of the stand-in: the bundle's name, then the bundle paths ("A$B$name.ext") of the assets it holds,
+	// one a line. An asset it holds is its blank placeholder (Resources' one when the path runs through a Resources
+	// folder); a scene it holds can be loaded by name once the bundle is loaded (an empty scene: engine scenes are
+	// not written).
 	public class AssetBundle : Object
 	{
+		readonly List<string> m_ltAssets = new List<string>();
 		public Object mainAsset { get { return null; } }
-		internal static AssetBundle FromBytes(byte[] binary) { return new AssetBundle { name = "bundle" }; }
+		internal static AssetBundle FromBytes(byte[] binary)
+		{
+			string[] lines = Encoding.UTF8.GetString(binary).Split(new[] { '\n' }, StringSplitOptions.RemoveEmptyEntries);
+			var b = new AssetBundle { name = lines[0] };
+			for (int i = 1; i < lines.Length; i++)
+			{
+				b.m_ltAssets.Add(lines[i]);
+				string scene = Path.GetFileNameWithoutExtension(lines[i].Replace('$', '/'));
+				if (lines[i].EndsWith(".unity") && !Engine.HasScene(scene)) Engine.RegisterScene(scene, () => { });
+			}
+			return b;
+		}
 		public Object Load(string name) { return Load(name, typeof(Object)); }
-		public Object Load(string name, Type type) { return Resources.Placeholder(name, type); }
-		public Object[] LoadAll() { return new Object[0]; }
+		public Object Load(string name, Type type)
+		{
+			string held = m_ltAssets.Find(a => string.Equals(Bare(a), name, StringComparison.OrdinalIgnoreCase));
+			if (held == null) return null;
+			string path = Bare(held).Replace('$', '/');
+			int i = path.IndexOf("Resources/");
+			return Resources.Load(i >= 0 ? path.Substring(i + 10) : path, type);
+		}
+		public Object[] LoadAll() { return m_ltAssets.ConvertAll(a => Load(Bare(a))).ToArray(); }
+		static string Bare(string a) { return a.Substring(0, a.Length - Path.GetExtension(a).Length); }
 		public void Unload(bool unloadAllLoadedObjects) { m_bDestroyed = true; }
 	}
 

@@ -47,6 +47,7 @@ namespace UnityEngine
 		// field named like a prefab holds a blank asset outside the tree).
 		public static void FillReferences(Component c) { s_iAssetMode++; try { Resources.Fill(c, new List<Type>(), true); } finally { s_iAssetMode--; } }
 		public static void RegisterScene(string name, Action build) { s_dicScenes[name] = build; if (!s_ltSceneOrder.Contains(name)) s_ltSceneOrder.Add(name); }
+		public static bool HasScene(string name) { return s_dicScenes.ContainsKey(name); }
 
 		// Ends the world at once (for tests, each of which starts from an empty one): every object is destroyed with
 		// OnDisable/OnDestroy, DontDestroyOnLoad ones too; the pending coroutines, invokes, destroys and loads and the
