@@ -2,7 +2,7 @@
 // layer at the server stand-in, registers what each scene holds (Scenes.cs), runs frames at a fixed step and passes
 // typed commands (a script file or stdin, one a line) to the widgets; the screen is printed when the open panels change.
 //   mono Player.exe [script] [key=value ...]
-// Commands: click <object name or path>, type <object> <text>, submit <object>, back,
+// Commands: click <object name or path, else a GUI button's text>, type <object> <text>, submit <object>, back,
 //           wait <seconds>, frames <n>, waitfor <panel class> [seconds], screen, quit   (# starts a comment),
 //           panel <UI_PANEL name> (opens a panel through UIManager.ShowPanel, as a developer does in the editor)
 using System;
@@ -56,7 +56,7 @@ namespace Player
 			iFrameSleepMs = int.Parse(Setting("frame_sleep_ms", "5"));
 
 			Scenes.Register();
-			Application.LoadLevel(Scenes.FIRST);
+			Application.LoadLevel(Setting("scene", Scenes.FIRST));
 			RunFrames(1);
 
 			TextReader kIn = strScript != null ? new StreamReader(strScript) : Console.In;
@@ -133,8 +133,8 @@ namespace Player
 		static void Click(string strTarget)
 		{
 			GameObject go = Display.Find(strTarget);
-			if (go == null) Print("! nothing to click: " + strTarget);
-			else Report(UICamera.Click(go), strTarget);
+			if (go == null && !GUI.Press(strTarget)) Print("! nothing to click: " + strTarget);
+			else if (go != null) Report(UICamera.Click(go), strTarget);
 		}
 
 		static void RunFrames(int n)

@@ -19,6 +19,14 @@ namespace Player
 			Engine.RegisterScene("intronew", BuildStage);
 			Engine.RegisterScene("Lobby_02", BuildLobby);
 			Engine.RegisterScene("ReStart", () => State<APP_STATE_RESTART>());
+			// The demo scenes of the bundle and table loaders (opened by the setting scene=<name>): each holds its
+			// loader's object, the network addresses set for the server type as the game's start sets them.
+			foreach (Type t in new[] { typeof(DemoBundleLoader), typeof(DemoBundleManager), typeof(DemoSceneBundle), typeof(DemoRepo_FromCache), typeof(DemoRepo_FromCache_Fixed), typeof(DemoRepo_FromPath) })
+				Engine.RegisterScene(t.Name, () =>
+				{
+					NetworkMessenger.SetServerPath((SERVER_TYPE)Program.Value(typeof(SERVER_TYPE), Program.dicSettings["CurServerType"]));
+					new GameObject(t.Name).AddComponent(t);
+				});
 		}
 
 		// The loading scene; the stage it may load next (the selected stage's scene) is registered with it.

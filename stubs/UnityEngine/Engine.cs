@@ -7,6 +7,7 @@
 //   Engine.SetDataPath(string root)           folders of Application.*Path and the PlayerPrefs file
 //   Engine.quitRequested / Engine.Quit()      Application.Quit was called / send OnApplicationQuit
 //   Engine.Clear()                            destroys every object at once (each test starts from an empty world)
+//   GUI.Press(string text)                    the GUI.Button of that text shown in the last OnGUI pass is pressed in the next
 //   Input.SimulateKeyDown/Up(KeyCode), Input.SimulateMouseButtonDown/Up(int), Input.mousePosition and Screen.width/height setters
 //   Resources.AliasMap                        asset path -> class name for prefabs whose class is named otherwise
 //   Resources.Folder                          the game's own resources in plain form (text assets, animator controllers)
@@ -75,6 +76,8 @@ namespace UnityEngine
 				if (c.m_kGameObject.activeInHierarchy && (!(c is Behaviour) || ((Behaviour)c).m_bEnabled)) Call(() => ((ITick)c).Tick(Time.deltaTime));
 			}
 			SendLive(2);
+			SendLive(3);
+			GUI.EndFrame();
 			RunCoroutines(true);
 			RunDestroys();
 			RunLoads();
@@ -376,7 +379,7 @@ namespace UnityEngine
 			}
 			return b;
 		}
-		static readonly string[] s_aLoop = { "FixedUpdate", "Update", "LateUpdate" };
+		static readonly string[] s_aLoop = { "FixedUpdate", "Update", "LateUpdate", "OnGUI" };
 		static void SendLive(int iLoop)
 		{
 			foreach (MonoBehaviour mb in s_ltBehaviours.ToArray())

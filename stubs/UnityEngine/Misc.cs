@@ -7,7 +7,12 @@ namespace UnityEngine
 {
 	public static class GUI
 	{
-		public static bool Button(Rect position, string text) { return false; }
+		static string s_strPressed;
+		static List<string> s_ltShown = new List<string>(), s_ltShowing = new List<string>();
+		// Presses the button of that text in the next OnGUI pass; false when the last pass showed none.
+		public static bool Press(string text) { if (!s_ltShown.Contains(text)) return false; s_strPressed = text; return true; }
+		public static bool Button(Rect position, string text) { s_ltShowing.Add(text); return text == s_strPressed; }
+		internal static void EndFrame() { List<string> lt = s_ltShown; s_ltShown = s_ltShowing; s_ltShowing = lt; lt.Clear(); s_strPressed = null; }
 	}
 	public static class Graphics
 	{
