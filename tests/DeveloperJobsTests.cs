@@ -4,7 +4,8 @@ using UnityEngine;
 using Xunit;
 
 // The developer test panel (TEST_PANEL) opened as a developer opens it, against the game server stand-in: a nick found
-// by EFFriendFind is fought through EFPvPTest with the team the server keeps for that player.
+// by EFFriendFind is fought through EFPvPTest with the team the server keeps for that player. The asset bundle launch
+// (bBundleLoad) against the CDN stand-in's bundle collection (issue 29).
 public class DeveloperJobsTests : IDisposable
 {
 	readonly GameServer.Server kServer;
@@ -49,5 +50,39 @@ public class DeveloperJobsTests : IDisposable
 		World.Pump(() => Singleton<GameManager>.instance.GamedataManager.GetPvpVersusData() != null);
 		Assert.Equal("Friend2002", PVPReadyPanel.selectPVPMember.nick);
 		Assert.Equal(new[] { 101, 102, 103 }, Singleton<GameManager>.instance.GamedataManager.GetPvpVersusData().slots.ConvertAll(k => k.charGrp).ToArray());
+	}
+
+	// The launch downloads the collection and every bundle it lists into the cache before the login; a bundle is then
+	// read from the cache alone (the server gone) and holds the hero the lobby loads from it.
+	[Fact]
+	public void BundleLaunchCachesTheCollectionsBundlesAndLoadsTheHeroFromThem()
+	{
+		string strContent = Path.Combine(Application.persistentDataPath, BundleDefinition.strBundleContentName);
+		File.Delete(strContent);
+		BundleLoader.RemoveAllBundlesFromCache();
+		GameManager kGameManager = Singleton<GameManager>.instance;
+		kGameManager.bBundleLoad = kGameManager.bPassGoogleLogo = kGameManager.bPassUrgentNotice = true;
+		kGameManager.LDRepository.kRepository = new RowDataContainer.Repository();	// the launch loads the tables itself
+		try
+		{
+			new GameObject("APP_STATE_START").AddComponent<APP_STATE_START>();
+			World.Pump(() => Application.loadedLevelName == "GameLoading");
+			World.Pump(() => kUI.GetPanel(UI_PANEL.LOGIN_PANEL) != null);
+			BundleData[] arrBundles = BundleContentLoader.LoadContentFromFile(strContent).GetBundleDatasToArray();
+			Assert.Contains(arrBundles, b => b.strBundleName == "Character_Knight");
+			Assert.All(arrBundles, b => Assert.True(BundleLoader.CheckExistBundleFromCacheDir(b.strBundleName), b.strBundleName));
+
+			kServer.Stop();
+			bool bLoaded = false;
+			Singleton<BundleManager>.instance.LoadBundleByName("Character_Knight", () => bLoaded = true);
+			World.Pump(() => bLoaded);
+			GameObject kHero = (GameObject)Singleton<BundleManager>.instance.LoadAssetByPathWithType("Resources/Character/Knight/Hero", typeof(GameObject));
+			Assert.NotNull(kHero.GetComponent<LDPawn>());
+			Assert.Null(Singleton<BundleManager>.instance.LoadAssetByPathWithType("Resources/Character/Archer/Hero", typeof(GameObject)));
+		}
+		finally
+		{
+			kGameManager.bBundleLoad = false;
+		}
 	}
 }
