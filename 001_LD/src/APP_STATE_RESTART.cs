@@ -12,6 +12,8 @@ public class APP_STATE_RESTART : StateBase
 
 		Singleton<GameManager>.instance.DestroyObjects();
 		Singleton<GameManager>.instance.Initialize();
+		// The new state manager holds this state, which the panels closed below notify as they go.
+		Awake();
 
 		Singleton<GameManager>.instance.UIManager.HideAllPanel(false);
 

@@ -1948,11 +1948,13 @@ namespace GameServer
 		}
 
 		// Every *GameEnd: won when the game was not left from the pause menu and someone of the team is alive. A won
-		// stage is stored as cleared in its dungeon; characters come back as they are (the stand-in gives no exp).
+		// stage is stored as cleared in its dungeon and pays the account its StageItem Exp (accountExp: the new total,
+		// which the lobby's level check reads); characters come back as they are (the stand-in gives them no exp).
 		public void GameEnd(LD.GameEnd.Req req, LD.GameEnd.Ack ack)
 		{
 			ack.success = req.endType == 0 && req.slots.Exists(kSlot => kSlot.hp > 0) ? 1 : 0;
 			int iStars = ack.success == 1 ? 3 : 0;
+			ack.accountExp = (int)Gain(CURRENCY_ACCOUNT_EXP, ack.success * Sum("StageItem", "StageID", lStageIdx, "Exp")).remain;
 			if (ack is LD.EFDungeonGameEnd.Ack)
 				((LD.EFDungeonGameEnd.Ack)ack).stars = iStars;
 			// The stage's gold before the first-clear reward: the game takes each asset's remain in that order.

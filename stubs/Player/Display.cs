@@ -1,5 +1,5 @@
 // The start: what the screen holds, in text (nothing is drawn): the open panels (active BasePanel objects), the texts of
-// their labels, their buttons (a toggle that is on: "(on)") and input fields. Also finds an object by name or path for the
+// their labels, their buttons (a toggle that is on: "(on)") and input fields (a popup list: its item). Also finds an object by name or path for the
 // typed commands.
 using System.Collections.Generic;
 using System.Text;
@@ -52,7 +52,8 @@ namespace Player
 				{
 					GameObject go = t.gameObject;
 					UIInput input = go.GetComponent<UIInput>();
-					if (input != null) ltInputs.Add(Name(go) + "=\"" + input.value + "\"");
+					if (go.GetComponent<UIPopupList>() != null) ltInputs.Add(Name(go) + "=\"" + go.GetComponent<UIPopupList>().value + "\"");
+					else if (input != null) ltInputs.Add(Name(go) + "=\"" + input.value + "\"");
 					else if (go.GetComponent<UIButton>() != null || go.GetComponent<UIEventListener>() != null || go.GetComponent<UIEventTrigger>() != null)
 						ltButtons.Add(Name(go) + (go.collider != null && !go.collider.enabled ? "(off)" : "") + (go.GetComponent<UIToggle>() != null && go.GetComponent<UIToggle>().value ? "(on)" : ""));
 				}

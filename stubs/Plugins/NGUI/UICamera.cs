@@ -1,6 +1,7 @@
 // Stands in for NGUI's UICamera (outside code). No rendering or raycasts: the start (stubs/Player) delivers input
-// to a given object through the static entry points Press, Click, Drag, Scroll, Type and Submit, and the
-// object's components receive OnPress/OnClick/OnDrag/OnScroll/OnSubmit messages as NGUI sends them.
+// to a given object through the static entry points Press, Click, Drag, Scroll, Type (an input's text, a popup list's
+// item) and Submit, and the object's components receive OnPress/OnClick/OnDrag/OnScroll/OnSubmit messages as NGUI
+// sends them.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -99,8 +100,15 @@ public class UICamera : MonoBehaviour
 		return true;
 	}
 
+	// Text typed into an input; on a popup list, the item of that text picked (as its opened list's tap picks it).
 	public static bool Type(GameObject go, string text)
 	{
+		UIPopupList list = go != null ? go.GetComponent<UIPopupList>() : null;
+		if (list != null && IsReceiving(go) && list.items.Contains(text))
+		{
+			list.value = text;
+			return true;
+		}
 		UIInput input = go != null ? go.GetComponent<UIInput>() : null;
 		if (input == null || !IsReceiving(go)) return false;
 		input.value = text;
