@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 
 // The option screen, opened from the top bar, against the game server stand-in: the logout back to the start, the
-// sound and push toggles kept, the withdrawal (issue 28).
+// sound and push toggles kept, the withdrawal, the language change (issue 28).
 public class OptionJobsTests : IDisposable
 {
 	readonly GameServer.Server kServer;
@@ -24,6 +24,7 @@ public class OptionJobsTests : IDisposable
 	public void Dispose()
 	{
 		kGameManager.UIManager.HideAllPanel(true);
+		kGameManager.bGlobalLanguage = false;
 		PlayerPrefs.DeleteAll();
 		kServer.Stop();
 		Directory.Delete(strCdnDir, true);
@@ -80,5 +81,21 @@ public class OptionJobsTests : IDisposable
 		World.Pump(() => kGameManager.UIManager.GetPanel(UI_PANEL.LOGO_PANEL) != null);
 		Assert.NotSame(kLoggedIn, kGameManager.NetdataManager);
 		World.Pump(() => kGameManager.UIManager.GetPanel(UI_PANEL.LOGIN_PANEL) != null);
+	}
+
+	// The language list (open in a global build) asks before the change, then the game restarts in the chosen language;
+	// the restart's state is the one the remade state manager holds while the old panels close.
+	[Fact]
+	public void LanguageChangeAsksAndRestartsInTheChosenLanguage()
+	{
+		kGameManager.bGlobalLanguage = true;
+		OptionSetting kSetting = ShowOptionTab();
+		Assert.True(UICamera.Type(kSetting.languagePopupList.gameObject, Util.GetLanguageUIString(LANGUAGE_TYPE.JPN)));
+		PopupPanel2 kAsk = kGameManager.UIManager.GetPanel(UI_PANEL.POPUP_PANEL).GetComponent<PopupPanel2>();
+		Assert.Equal(TableManager.GetMessageByCode("Warning_Change_Language").Message, kAsk.messageLabel.text);
+		Assert.True(UICamera.Click(kAsk.ButtonList[0]));
+		World.Pump(() => kGameManager.UIManager.GetPanel(UI_PANEL.LOGO_PANEL) != null);
+		Assert.Equal(AppStateManager.APP_STATE.APP_STATE_RESTART, kGameManager.AppStateManager.GetAppState());
+		Assert.Equal(LANGUAGE_TYPE.JPN, kGameManager.CurLanguageType);
 	}
 }
