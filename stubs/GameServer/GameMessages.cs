@@ -694,6 +694,7 @@ namespace GameServer
 
 		// An achieved quest (state 1) asked for becomes rewarded (state 2) and pays the RewardID of its DailyQuestReward
 		// row (by its DailyReward; the guild row, Type 1, as QuestManager picks it: for a clan member of grade 3 or less).
+		// A claim with none of them achieved (one taken already) is refused as no longer available.
 		public void EFDailyQuestReward(LD.EFDailyQuestReward.Req req, LD.EFDailyQuestReward.Ack ack)
 		{
 			bool bGuild = Account.joinClan.level > 0 && Account.joinClan.grade <= 3;
@@ -712,6 +713,8 @@ namespace GameServer
 						PayReward(Cell(kReward, "DailyQuestReward", "RewardID"), ack.reward);
 				}
 			}
+			if (ack.idxList.Count == 0)
+				throw new Refused("Not_Available_Anymore");
 			ack.vip.grade = Account.vip.grade;
 			ack.vip.points = Account.vip.points;
 		}
@@ -744,7 +747,7 @@ namespace GameServer
 		}
 
 		// The named achievement (idx 0: every one) whose Achievement row (MstID, Level) value is reached pays the row's
-		// RewardID and moves on to its next level.
+		// RewardID and moves on to its next level; none reached (one taken already) is refused as no longer available.
 		public void EFAchieveReward(LD.EFAchieveReward.Req req, LD.EFAchieveReward.Ack ack)
 		{
 			for (int i = 0; i < kData.achieves.Count; ++i)
@@ -761,6 +764,8 @@ namespace GameServer
 					ack._list.Add(kData.achieves[i]);
 				}
 			}
+			if (ack._list.Count == 0)
+				throw new Refused("Not_Available_Anymore");
 		}
 		#endregion
 
