@@ -719,8 +719,29 @@ namespace GameServer
 			ack.vip.points = Account.vip.points;
 		}
 
+		// Issue 26: the day's first list marks today in each running login event of the CDN (category 1, type1 1: the
+		// attendance): one more day attended, that day's rewards sent to the gift box.
 		public void EFEventList(LD.EFEventList.Req req, LD.EFEventList.Ack ack)
 		{
+			foreach (string strIdx in ((IDictionary)kEvents["data"]).Keys)
+			{
+				JsonData kEvent = kEvents["data"][strIdx];
+				if ((int)kEvent["category"] != 1 || (int)kEvent["type1"] != 1 || DateTime.Parse((string)kEvent["date"]["start"]) > DateTime.Now || DateTime.Parse((string)kEvent["date"]["end"]) < DateTime.Now)
+					continue;
+				LD.EFEventList.Item kItem = kData.events.Find(k => k.idx.ToString() == strIdx);
+				if (kItem == null)
+					kData.events.Add(kItem = new LD.EFEventList.Item { idx = int.Parse(strIdx) });
+				if (kItem.joinDate.Date == DateTime.Today)
+					continue;
+				kItem.joinDate = DateTime.Now;
+				kItem.value++;
+				if (!((IDictionary)kEvent["rewards"]).Contains(kItem.value.ToString()))
+					continue;
+				LD.EFMailBoxList.Ack.Inbox kGift = new LD.EFMailBoxList.Ack.Inbox { idx = kData.mails.Count == 0 ? 1 : kData.mails.Max(k => k.idx) + 1, category = 2, state = 1, nick = (string)kEvent["title"], context = (string)kEvent["title"], date = DateTime.Now, items = new List<LD.EFMailBoxList.Ack.Inbox.Item>() };
+				foreach (JsonData kReward in kEvent["rewards"][kItem.value.ToString()]["iList"])
+					kGift.items.Add(new LD.EFMailBoxList.Ack.Inbox.Item { type = (int)kReward["type"], value = (int)kReward["value"], count = (int)kReward["count"] });
+				kData.mails.Add(kGift);
+			}
 			ack.iList = kData.events;
 		}
 
