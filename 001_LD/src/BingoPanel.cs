@@ -141,8 +141,8 @@ public class BingoPanel : BasePanel
 		Singleton<GameManager>.instance.UIManager.SetIcon(rewardIcon, Util.GetCurrencyIconSpriteName((int)ack.clearRewardType, (int)ack.clearReward));
 		rewardlabel.text = TextInterpretor.LDStringParser.Format(TableManager.ParseUICode("Bingo_Event_UI_03"), Util.GetCurrencyName((int)ack.clearRewardType, (int)ack.clearReward));
 		descLabel.text = TextInterpretor.LDStringParser.Format(TableManager.ParseUICode("Bingo_Event_UI_04"), (int)TableManager.GetFixCByParameter("EVENT_BINGO_NEED_ENERGY").Value);
-		// Event dates come from the fast-sale shop row of category 3, not from the bingo reply.
-		RowDataContainer.FastSaleShop.DataSegment fastSaleInfo = TableManager.GetFastSaleShopByCategory(3);
+		// Event dates come from the bingo's fast-sale shop row, not from the bingo reply.
+		RowDataContainer.FastSaleShop.DataSegment fastSaleInfo = TableManager.GetFastSaleShopByCategory(FAST_SALESHOP.BINGO);
 		System.DateTime startTime = System.DateTime.Parse(fastSaleInfo.BeginDate);
 		System.DateTime endTime = System.DateTime.Parse(fastSaleInfo.EndDate);
 		dateLabel.text = startTime.Year.ToString() + "." + startTime.Month.ToString() + "." + startTime.Day.ToString() + " ~ " + endTime.Year.ToString() + "." + endTime.Month.ToString() + "." + endTime.Day.ToString();

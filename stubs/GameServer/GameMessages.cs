@@ -41,6 +41,7 @@ namespace GameServer
 			public int withdrawStatus;		// LD.UserWithdrawStatus, set by EFUserWithDraw
 			public DateTime withdrawDate;
 			public string channel = "1";		// the normal chat channel it joined last
+			public LD.EFBingoInfo.Ack bingo = new LD.EFBingoInfo.Ack();	// the bingo board, its lines and energy (issue 26)
 		}
 
 		// A handler throws it to refuse the request: the answer is an empty ack whose result is the code, which the game shows.
@@ -1792,6 +1793,111 @@ namespace GameServer
 				throw new Refused("UNKNOWN_COUPON");
 			kData.coupons.Remove(req.code);
 			PayReward(lRewardID, ack.rewards);
+		}
+		#endregion
+
+		#region 튜토리얼 (the guide, issue 26)
+		// The guide done: the account's guide value becomes the next guide's index.
+		public void EFGuideSetStep(LD.EFGuideSetStep.Req req, LD.EFGuideSetStep.Ack ack)
+		{
+			Account.guide = req.guide;
+			ack.guide = Account.guide;
+		}
+		#endregion
+
+		#region 빙고 (bingo, issue 26)
+		// The lines as BingoPanel draws them (cells as row * 10 + column): 0-3 the rows, 4 the anti-diagonal, 5-8 the
+		// columns, 9 the diagonal.
+		static readonly int[][] arrBingoLines =
+		{
+			new[] { 0, 1, 2, 3 }, new[] { 10, 11, 12, 13 }, new[] { 20, 21, 22, 23 }, new[] { 30, 31, 32, 33 }, new[] { 3, 12, 21, 30 },
+			new[] { 0, 10, 20, 30 }, new[] { 1, 11, 21, 31 }, new[] { 2, 12, 22, 32 }, new[] { 3, 13, 23, 33 }, new[] { 0, 11, 22, 33 }
+		};
+		readonly Random kBingoRandom = new Random();
+
+		public void EFBingoInfo(LD.EFBingoInfo.Req req, LD.EFBingoInfo.Ack ack)
+		{
+			LD.EFBingoInfo.Ack kBingo = kData.bingo;
+			ack.boardList = kBingo.boardList;
+			ack.rewardList = kBingo.rewardList;
+			ack.clearReward = kBingo.clearReward;
+			ack.clearRewardType = kBingo.clearRewardType;
+			ack.clearRewardCount = kBingo.clearRewardCount;
+			ack.energy = kBingo.energy;
+		}
+
+		// A run spends EVENT_BINGO_NEED_ENERGY of the bingo energy (refused when short) and marks a cell (BingoMark).
+		public void EFBingoRun(LD.EFBingoRun.Req req, LD.EFBingoRun.Ack ack)
+		{
+			int iNeed = (int)FixC("EVENT_BINGO_NEED_ENERGY");
+			if (kData.bingo.energy.remain < iNeed)
+				throw new Refused("Not_Enough_Capital");
+			kData.bingo.energy.remain -= iNeed;
+			ack.board = BingoMark(ack.bingoList, ack.rewards);
+			ack.rewardList = kData.bingo.rewardList;
+			ack.energy = kData.bingo.energy;
+		}
+
+		// A special run marks a cell (BingoMark) for the price of the first goods row of category 52.
+		public void EFBingoSpecialRun(LD.EFBingoSpecialRun.Req req, LD.EFBingoSpecialRun.Ack ack)
+		{
+			JsonData kGoods = Single(Rows("Goods", "Category", 52));
+			ack.asset = Spend((int)kGoods[Column("Goods", "Currency")], (int)kGoods[Column("Goods", "Price_Max")]);
+			ack.board = BingoMark(ack.bingoList, ack.rewards);
+			ack.rewardList = kData.bingo.rewardList;
+		}
+
+		// Bingo energy bought: the first goods row of category 51, its price spent and its count gained.
+		public void EFBingoBuyEnergy(LD.EFBingoBuyEnergy.Req req, LD.EFBingoBuyEnergy.Ack ack)
+		{
+			JsonData kGoods = Single(Rows("Goods", "Category", 51));
+			ack.asset = Spend((int)kGoods[Column("Goods", "Currency")], (int)kGoods[Column("Goods", "Price_Max")]);
+			kData.bingo.energy.energy += (int)kGoods[Column("Goods", "Count_Max")];
+			kData.bingo.energy.remain += (int)kGoods[Column("Goods", "Count_Max")];
+			ack.energy = kData.bingo.energy;
+		}
+
+		// A cleared board starts over: every cell and line unmarked.
+		public void EFBingoReset(LD.EFBingoReset.Req req, LD.EFBingoReset.Ack ack)
+		{
+			LD.EFBingoInfo.Ack kBingo = kData.bingo;
+			kBingo.boardList.ForEach(ltRow => ltRow.ForEach(kCell => kCell.enable = 0));
+			kBingo.rewardList.ForEach(kLine => kLine.enable = 0);
+			ack.boardList = kBingo.boardList;
+			ack.rewardList = kBingo.rewardList;
+			ack.clearReward = kBingo.clearReward;
+			ack.clearRewardType = kBingo.clearRewardType;
+			ack.clearRewardCount = kBingo.clearRewardCount;
+		}
+
+		// A cell not marked yet, taken at random (as the panel's flashes over the board imply), is marked and its item paid;
+		// each line it completes is marked and its reward paid (ltLines), and the clear reward once all lines are.
+		LD.EFBingoRun.Pos BingoMark(List<int> ltLines, LD.GameReward kReward)
+		{
+			LD.EFBingoInfo.Ack kBingo = kData.bingo;
+			List<int> ltFree = new List<int>();
+			for (int i = 0; i < kBingo.boardList.Count; ++i)
+				for (int j = 0; j < kBingo.boardList[i].Count; ++j)
+					if (kBingo.boardList[i][j].enable == 0)
+						ltFree.Add(i * 10 + j);
+			if (ltFree.Count == 0)
+				throw new Refused("Not_Available_Anymore");
+			int iCell = ltFree[kBingoRandom.Next(ltFree.Count)];
+			LD.EFBingoInfo.Item kCell = kBingo.boardList[iCell / 10][iCell % 10];
+			kCell.enable = 1;
+			GainReward(kCell.type, kCell.count, kCell.value, kReward);
+			for (int i = 0; i < arrBingoLines.Length; ++i)
+			{
+				LD.EFBingoInfo.Item kLine = kBingo.rewardList[i];
+				if (kLine.enable == 1 || !arrBingoLines[i].All(k => kBingo.boardList[k / 10][k % 10].enable == 1))
+					continue;
+				kLine.enable = 1;
+				ltLines.Add(i);
+				GainReward(kLine.type, kLine.count, kLine.value, kReward);
+			}
+			if (ltLines.Count > 0 && kBingo.rewardList.All(kLine => kLine.enable == 1))
+				GainReward(kBingo.clearRewardType, kBingo.clearRewardCount, kBingo.clearReward, kReward);
+			return new LD.EFBingoRun.Pos { x = iCell / 10, y = iCell % 10 };
 		}
 		#endregion
 
