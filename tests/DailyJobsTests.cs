@@ -31,53 +31,106 @@ public class DailyJobsTests : IDisposable
 		Singleton<GameManager>.instance.LDRepository.kRepository = new RowDataContainer.Repository();
 	}
 
-	// The list comes back with the quest achieved; the claim-all button takes its reward (its reward row: 100 gold)
-	// and the row shows it done.
+	// The list comes back with both quests achieved; a row's reward button takes its reward (its reward row: 100 gold) and
+	// a second tap before the row shows it done is refused with the game's message; the claim-all button takes the other
+	// (10 gems).
 	[Fact]
-	public void DailyQuestRewardIsClaimedFromThePanel()
+	public void DailyQuestRewardIsClaimedOnceFromThePanel()
 	{
-		int iGold = Singleton<GameManager>.instance.NetdataManager.GetCurrency(CURRENCY_TYPE.GOLD);
+		NetDataManager kNetData = Singleton<GameManager>.instance.NetdataManager;
+		int iGold = kNetData.GetCurrency(CURRENCY_TYPE.GOLD), iDia = kNetData.GetCurrency(CURRENCY_TYPE.DIA);
 		DailyQuestPanel kPanel = kUI.ShowPanel(UI_PANEL.DAILY_QUEST_PANEL).GetComponent<DailyQuestPanel>();
 		DailyQuestItem kItem = kPanel.dailyQuestGrid.GetComponentInChildren<DailyQuestItem>();
 		World.Pump(() => kItem.RewardButton.activeSelf);
 		Assert.Equal("Clear 3 stages(3/3)", kItem.TitleLabel.text);
+		Assert.True(UICamera.Click(kItem.RewardButton));
+		Assert.True(UICamera.Click(kItem.RewardButton));
+		World.Pump(() => kItem.CompleteImage.activeSelf && kUI.GetPanel(UI_PANEL.COMMON_REWARD_PANEL) != null);
+		Assert.Equal(iGold + 100, kNetData.GetCurrency(CURRENCY_TYPE.GOLD));
+		kUI.HidePanel(UI_PANEL.COMMON_REWARD_PANEL);
+		World.Pump(() => kUI.GetPanel(UI_PANEL.POPUP_PANEL) != null);
+		Assert.Equal("Not available any more.", kUI.GetPanel(UI_PANEL.POPUP_PANEL).GetComponent<PopupPanel2>().messageLabel.text);
+		kUI.HidePanel(UI_PANEL.POPUP_PANEL);
 		Assert.True(UICamera.Click(kPanel.AllReceiveButton));
-		World.Pump(() => kItem.CompleteImage.activeSelf);
-		Assert.False(kPanel.AllReceiveButton.collider.enabled);
-		Assert.Equal(iGold + 100, Singleton<GameManager>.instance.NetdataManager.GetCurrency(CURRENCY_TYPE.GOLD));
+		World.Pump(() => kNetData.GetCurrency(CURRENCY_TYPE.DIA) == iDia + 10);
+		World.Pump(() => !kPanel.AllReceiveButton.collider.enabled);
+		Assert.Equal(iGold + 100, kNetData.GetCurrency(CURRENCY_TYPE.GOLD));
 	}
 
-	// The dungeon tab shows the achievement reached, marked new; its reward button takes it and the row shows it done.
+	// The dungeon tab shows the achievements reached, marked new; the first row's reward button takes its reward (100
+	// gold), the claim-all button (idx 0) the other (10 gems), and the tab is no longer marked new.
 	[Fact]
-	public void AchievementRewardIsClaimedFromTheList()
+	public void AchievementRewardsAreClaimedFromTheList()
 	{
+		NetDataManager kNetData = Singleton<GameManager>.instance.NetdataManager;
+		int iGold = kNetData.GetCurrency(CURRENCY_TYPE.GOLD), iDia = kNetData.GetCurrency(CURRENCY_TYPE.DIA);
 		AchievementPanel kPanel = kUI.ShowPanel(UI_PANEL.ACHIEVEMENT_PANEL).GetComponent<AchievementPanel>();
 		Assert.True(UICamera.Click(kPanel.DugeonTab.gameObject));
 		AchievementItem kItem = null;
 		World.Pump(() => (kItem = kPanel.warpContent.GetComponentInChildren<AchievementItem>()).RewardButton.activeSelf);
 		Assert.Equal("5 / 5", kItem.ProgressLabel.text);
-		Assert.NotNull(kPanel.DugeonTab.transform.FindChild("NewObject"));
 		Assert.True(UICamera.Click(kItem.RewardButton));
-		World.Pump(() => kPanel.warpContent.GetComponentInChildren<AchievementItem>().CompleteGroup.activeSelf);
-		Assert.Null(kPanel.DugeonTab.transform.FindChild("NewObject"));
+		World.Pump(() => kNetData.GetCurrency(CURRENCY_TYPE.GOLD) == iGold + 100);
+		Assert.NotNull(kPanel.DugeonTab.transform.FindChild("NewObject"));
+		kUI.HidePanel(UI_PANEL.COMMON_REWARD_PANEL);
+		Assert.True(UICamera.Click(kPanel.AllReceiveButton));
+		World.Pump(() => kNetData.GetCurrency(CURRENCY_TYPE.DIA) == iDia + 10);
+		World.Pump(() => kPanel.DugeonTab.transform.FindChild("NewObject") == null);
 	}
 
 	// The CDN's event, done and not yet rewarded, is listed and shown; its reward is taken and it leaves the list.
 	[Fact]
 	public void EventRewardIsTakenFromTheEventList()
 	{
-		GameManager kGame = Singleton<GameManager>.instance;
-		kGame.NetdataManager.SetServerTime(World.Send<LD.EFUserLogin.Ack>(new LD.EFUserLogin.Req { userKey = "guest01" }).serverTime);
-		kGame.NetdataManager.SetServerGroup(NJson.Decode<LD.ServerGroup>(File.ReadAllText(Path.Combine(strCdnDir, "groups." + kLogin.serverGroupVersion + ".json"))));
-		kGame.EventManager.SetEventVersion(kLogin.eventVersion);
-		World.Pump(() => kGame.EventManager.eventData.data.Count > 0);
+		LoadEvents();
 		EventMainPanel kPanel = kUI.ShowPanel(UI_PANEL.EVENT_MAIN_PAENL).GetComponent<EventMainPanel>();
 		World.Pump(() => kPanel.selectEventItem != null);
 		Assert.True(kPanel.eventRewardGroup.rewardButton.isEnabled);
 		kPanel.eventRewardGroup.SelectReward();
 		World.Pump(() => !kPanel.eventRewardGroup.rewardButton.isEnabled);
-		World.Pump(() => kPanel.grid.transform.childCount == 0);
-		Assert.False(kPanel.eventInfoGroup.activeSelf);
+		// The attendance stays listed, now shown.
+		World.Pump(() => kPanel.grid.transform.childCount == 1);
+		Assert.Equal(2, kPanel.selectEventItem.idx);
+	}
+
+	// Issue 26: the login's attendance calendar shows today marked (a third day, as the seed attended two) once, however
+	// often the list is asked; today's reward (300 gold) waits in the gift box.
+	[Fact]
+	public void AttendanceMarksTodayOnce()
+	{
+		LoadEvents();
+		// Shown once a day on a device: this run's device has not shown it today.
+		PlayerPrefs.DeleteKey(Singleton<GameManager>.instance.NetdataManager.GetAccountUID() + "AttendanceDayOfYear");
+		kUI.ShowAttendancePanel();
+		World.Pump(() => kUI.GetPanel(UI_PANEL.ATTENDANCE_PANEL) != null);
+		Assert.Equal("Days attended: 3", kUI.GetPanel(UI_PANEL.ATTENDANCE_PANEL).GetComponent<AttendancePanel>().descLabel.text);
+		Assert.Equal(3, World.Send<LD.EFEventList.Ack>(new LD.EFEventList.Req()).iList.Find(kItem => kItem.idx == 2).value);
+		LD.EFMailBoxList.Ack.Inbox kGift = World.Send<LD.EFMailBoxList.Ack>(new LD.EFMailBoxList.Req { category = 2 }).items.Find(kMail => kMail.context == "Daily login");
+		Assert.Equal(300, kGift.items[0].count);
+	}
+
+	// Issue 26: a bingo run spends its energy and marks a cell (its 50 gold) that completes two lines (5 gems each).
+	[Fact]
+	public void BingoRunPaysTheCellAndItsLines()
+	{
+		NetDataManager kNetData = Singleton<GameManager>.instance.NetdataManager;
+		int iGold = kNetData.GetCurrency(CURRENCY_TYPE.GOLD), iDia = kNetData.GetCurrency(CURRENCY_TYPE.DIA);
+		BingoPanel kPanel = kUI.ShowPanel(UI_PANEL.BINGO_PANEL).GetComponent<BingoPanel>();
+		World.Pump(() => kPanel.runButtonLabel.text == "Run (2)");
+		Assert.True(UICamera.Click(kPanel.transform.Find("RunButton").gameObject));
+		World.Pump(() => kPanel.runButtonLabel.text == "Run (1)");
+		World.Pump(() => kNetData.GetCurrency(CURRENCY_TYPE.GOLD) == iGold + 50);
+		Assert.Equal(iDia + 10, kNetData.GetCurrency(CURRENCY_TYPE.DIA));
+	}
+
+	// The game's event data as the login loads it: the server time, the server group and the CDN's event.json.
+	void LoadEvents()
+	{
+		GameManager kGame = Singleton<GameManager>.instance;
+		kGame.NetdataManager.SetServerTime(World.Send<LD.EFUserLogin.Ack>(new LD.EFUserLogin.Req { userKey = "guest01" }).serverTime);
+		kGame.NetdataManager.SetServerGroup(NJson.Decode<LD.ServerGroup>(File.ReadAllText(Path.Combine(strCdnDir, "groups." + kLogin.serverGroupVersion + ".json"))));
+		kGame.EventManager.SetEventVersion(kLogin.eventVersion);
+		World.Pump(() => kGame.EventManager.eventData.data.Count > 0);
 	}
 
 	// Issue 26: the event screen's coupon takes a good code once (its reward row's gold arrives) and shows UNKNOWN_COUPON

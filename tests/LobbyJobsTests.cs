@@ -58,6 +58,22 @@ public class LobbyJobsTests : IDisposable
 		Assert.Null(Singleton<GameManager>.instance.UIManager.GetPanel(UI_PANEL.QUEST_PANEL));
 	}
 
+	// Issue 26: a new account's lobby opens the first guide's told steps; the last one done moves the guide value on.
+	[Fact]
+	public void NewAccountsLobbyShowsTheFirstGuideStep()
+	{
+		World.Send<LD.EFUserLogin.Ack>(new LD.EFUserLogin.Req { userKey = "guide-newcomer" });
+		World.LogIn();
+		UIManager kUIManager = Singleton<GameManager>.instance.UIManager;
+		Application.LoadLevel("Lobby_02");
+		World.Pump(() => kUIManager.GetPanel(UI_PANEL.TUTORIAL_PANEL) != null);
+		TutorialPanel kPanel = kUIManager.GetPanel(UI_PANEL.TUTORIAL_PANEL).GetComponent<TutorialPanel>();
+		World.Pump(() => kPanel.DescLabel.text == "Welcome to the lobby, commander.");
+		Assert.True(UICamera.Click(kPanel.DescBack));
+		World.Pump(() => kPanel.DescLabel.text == "Your heroes wait on the battle map.");
+		World.Pump(() => Singleton<GameManager>.instance.NetdataManager.GetGuide() == 1);
+	}
+
 	[Fact]
 	public void GoodsBoughtFromTheShopPopupArePaidAndGained()
 	{
