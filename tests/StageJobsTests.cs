@@ -40,11 +40,11 @@ public class StageJobsTests : IDisposable
 		kGameManager.LDRepository.kRepository = new RowDataContainer.Repository();
 	}
 
-	// The second stage started as the team panel starts it (each hero with its skill and its normal attack), until
-	// its scene holds the team.
-	NormalGame StartSecondStage()
+	// A stage (the second unless named) started as the team panel starts it (each hero with its skill and its normal
+	// attack), until its scene holds the team.
+	NormalGame StartSecondStage(long lStageID = 100102)
 	{
-		kGameManager.GamedataManager.SetSelectStageData(TableManager.GetStageInfoByStageID(100102));
+		kGameManager.GamedataManager.SetSelectStageData(TableManager.GetStageInfoByStageID(lStageID));
 		var dicActive = new Dictionary<int, List<long>>();
 		var dicPassive = new Dictionary<int, List<long>>();
 		var dicNormal = new Dictionary<int, long>();
@@ -126,6 +126,44 @@ public class StageJobsTests : IDisposable
 		World.Pump(() => kGameManager.UIManager.GetPanel(UI_PANEL.RESULT_PANEL) != null);
 		Assert.True(kGame.IsGameClear());
 		Assert.Empty(kGame.LinkList[0].LinkTeam.PlayerList);
+	}
+
+	// The fourth stage's ogres (level 60) are too strong for the team: fought frame by frame, the team falls, the game
+	// sends its end and shows the fail panel; no gold is paid.
+	[Fact]
+	public void TooStrongStageIsLostOnItsOwn()
+	{
+		int iGold = kGameManager.NetdataManager.GetCurrency(CURRENCY_TYPE.GOLD);
+		NormalGame kGame = StartSecondStage(100104);
+		for (int iFrame = 0; iFrame < 36000 && kGameManager.NetdataManager.GetGameEndState() == 0; ++iFrame)
+			Engine.RunFrame(1.0f / 60.0f);
+		World.Pump(() => kGameManager.UIManager.GetPanel(UI_PANEL.STAGE_FAIL_PANEL) != null);
+		Assert.True(kGame.teamController.PlayerList.TrueForAll(kHero => kHero.GetLDPawnStat().HP <= 0f));
+		Assert.Equal(iGold, kGameManager.NetdataManager.GetCurrency(CURRENCY_TYPE.GOLD));
+	}
+
+	// A hero swapped in the team panel: the knight's card opens its skill panel, whose release button takes it out and
+	// opens the hero list; there the archer is taken out and the knight put back; OK returns to the team panel, and
+	// its enter (the smaller team confirmed) starts the game with that team.
+	[Fact]
+	public void SwappedTeamIsTheOneStarted()
+	{
+		UIManager kUI = kGameManager.UIManager;
+		kUI.ShowPanel(UI_PANEL.STAGE_MAP_ENTER_PAENL, kStage).GetComponent<StageMapEnterPanel>().SelectEnter();
+		Common_Character kKnight = Array.Find(kUI.GetPanel(UI_PANEL.STAGE_ENTER_TEAM_SET_PANEL).GetComponentsInChildren<Common_Character>(), c => c.GetComponent<ExtraObjectScript>().data is LD.Character && ((LD.Character)c.GetComponent<ExtraObjectScript>().data).charGrp == 101);
+		Assert.True(UICamera.Click(kKnight.gameObject));
+		Assert.True(UICamera.Click(kUI.GetPanel(UI_PANEL.ENTER_TEAM_SKILL_SET_PANEL).transform.Find("TeamCancelButton").gameObject));
+		Transform kList = kUI.GetPanel(UI_PANEL.ENTER_TEAM_SELECT_PANEL).transform.Find("characterScrollView/List");
+		World.Pump(() => kList.Find("101") != null);
+		Assert.True(UICamera.Click(kList.Find("102").gameObject));
+		Assert.True(UICamera.Click(kList.Find("101").gameObject));
+		Assert.True(UICamera.Click(kUI.GetPanel(UI_PANEL.ENTER_TEAM_SELECT_PANEL).GetComponent<EnterTeamSelectPanel>().OkButton));
+		kUI.GetPanel(UI_PANEL.STAGE_ENTER_TEAM_SET_PANEL).GetComponent<EnterTeamPanel>().SelectEnter();
+		Assert.True(UICamera.Click(Array.Find(kUI.GetPanel(UI_PANEL.POPUP_PANEL).GetComponentsInChildren<Transform>(), t => t.name.StartsWith("Common_LabelButton")).gameObject));
+		NormalGame kGame = null;
+		World.Pump(() => (kGame = UnityEngine.Object.FindObjectOfType<NormalGame>()) != null && kGame.teamController.PlayerList.Count > 0);
+		Assert.Equal(new[] { 103, 101 }, kGameManager.GamedataManager.GetSelectCharacterList());
+		Assert.Equal(2, kGame.teamController.PlayerList.Count);
 	}
 
 	// The stage map lists the first dungeon's stages from its StageDesign row: the stage after the last cleared one
