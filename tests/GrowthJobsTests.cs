@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 
 // Growth jobs of the lobby through their own panels, logged in against the game server stand-in: a training slot,
-// a spirit's level-up and an inventory jewel's enchant.
+// a spirit's level-up, a hero's spirit equipped and levelled up, and an inventory jewel's enchant.
 public class GrowthJobsTests : IDisposable
 {
 	readonly GameServer.Server kServer;
@@ -58,7 +58,27 @@ public class GrowthJobsTests : IDisposable
 		World.Pump(() => kUI.GetPanel(UI_PANEL.SPIRIT_DIRECTION_PANEL) != null);
 		Assert.True(UICamera.Click(kUI.GetPanel(UI_PANEL.SPIRIT_DIRECTION_PANEL).GetComponent<SpiritDirectionPanel>().BgCollider));
 		Assert.Equal(2, kNetData.GetAccSpirit(5001).level);
-		Assert.Equal("1 / 100", kPanel.SpiritCount.text);
+		Assert.Equal("3 / 100", kPanel.SpiritCount.text);
+	}
+
+	// The hero's spirit view: a spirit picked and equipped (it leaves the inventory), then levelled up with another one
+	// burnt (its Give_Exp reaches level 2 of Spirit_Level).
+	[Fact]
+	public void HeroSpiritIsEquippedAndLevelledUp()
+	{
+		CharacterDetailPanel kDetail = kUI.ShowPanel(UI_PANEL.CHARACTER_DETAIL_PANEL, kNetData.GetCharacter(102), CharacterDetailPanel.CharacterDetailPanelType.LevelInfo).GetComponent<CharacterDetailPanel>();
+		kDetail.SetRightSpiritSetting();
+		CharacterDetailSettingSpirit kSpirit = kDetail.SettingSpirit;
+		Assert.True(UICamera.Click(kSpirit.SpiritWarpcotent.GetComponentInChildren<Common_SpiritSimple>().gameObject));
+		Assert.True(UICamera.Click(kSpirit.CenterButton.gameObject));
+		World.Pump(() => kNetData.GetCharacter(102).spirit != null && kNetData.GetCharacter(102).spirit.gid != 0);
+		Assert.Null(kNetData.GetAccSpirit(kNetData.GetCharacter(102).spirit.gid));
+		kDetail.SetRightSpiritSetting();
+		Assert.True(UICamera.Click(kSpirit.LeftButton.gameObject));
+		Assert.True(UICamera.Click(kSpirit.SpiritWarpcotent.GetComponentInChildren<Common_SpiritSimple>().gameObject));
+		Assert.True(UICamera.Click(kSpirit.LeftButton.gameObject));
+		World.Pump(() => kNetData.GetCharacter(102).spirit.level == 2);
+		Assert.Equal(2, kNetData.GetAccSpiritList().Count);
 	}
 
 	// The enchant view of an inventory jewel, another jewel ticked, its button: the jewel rises a level, the other is used up.

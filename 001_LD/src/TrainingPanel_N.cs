@@ -585,8 +585,8 @@ public class TrainingPanel_N : BasePanel {
 
 	/// <summary>
 	/// Collects the per-slot ticket counts into one request and totals them for the achievement
-	/// report. The counts are zeroed right after sending, so repeated calls do not send the same
-	/// skips twice.
+	/// report. The counts are zeroed before sending (the request's indicator shows a panel, whose
+	/// OnShowPanel calls this again), so repeated calls do not send the same skips twice.
 	/// </summary>
 	public void	UpdateTrainSkipExp()
 	{
@@ -607,15 +607,15 @@ public class TrainingPanel_N : BasePanel {
 		}
 
 		if(req.skipInfo.Count > 0) {
-			req.SetCallBack(UpdateTrainSkipExpAck);
-			Singleton<GameManager>.instance.NetworkManager.Send(NetworkManager.HTTPServerType.ServerType_Game, req);
-
 			foreach (Transform child in trainingGrid.GetChildList())
 			{
 				if(child.GetComponent<TrainingListItem>().traningCount > 0) {
 					child.GetComponent<TrainingListItem>().traningCount = 0;
 				}
 			}
+
+			req.SetCallBack(UpdateTrainSkipExpAck);
+			Singleton<GameManager>.instance.NetworkManager.Send(NetworkManager.HTTPServerType.ServerType_Game, req);
 		}
 	}
 

@@ -531,25 +531,30 @@ namespace GameServer
 					yield return kRow;
 		}
 
-		// A spirit goes from the account onto the hero; one it replaces is gone (delSpiritGid).
+		// A spirit goes from the account onto the hero (delSpiritGid: the one the game takes out of the inventory); one it
+		// replaces is gone, or with the paid swap (replaceType 2, the SpiritExchangePrice row of its grade and level) back
+		// in the inventory (spirit), as SpiritEquipAck reads it.
 		public void EFSpiritEquip(LD.EFSpiritEquip.Req req, LD.EFSpiritEquip.Ack ack)
 		{
 			LD.Character kCharacter = kData.characters[req.charGrp.ToString()];
-			if (kCharacter.spirit != null)
-				ack.delSpiritGid = kCharacter.spirit.gid;
-			kCharacter.spirit = ack.spirit = Account.spirits[req.spiritGid.ToString()];
+			if (req.replaceType == 2)
+			{
+				JsonData kPrice = Rows("SpiritExchangePrice", "Grade", Cell(Single(Rows("Spirit", "Spirit_ID", kCharacter.spirit.idx)), "Spirit", "Grade")).First(kRow => Cell(kRow, "SpiritExchangePrice", "Level") == kCharacter.spirit.level);
+				ack.asset.Add(Spend(Cell(kPrice, "SpiritExchangePrice", "Exchange_Type"), Cell(kPrice, "SpiritExchangePrice", "Exchange_Count"), Cell(kPrice, "SpiritExchangePrice", "Exchange_Value")));
+				Account.spirits[kCharacter.spirit.gid.ToString()] = ack.spirit = kCharacter.spirit;
+			}
+			kCharacter.spirit = Account.spirits[req.spiritGid.ToString()];
 			Account.spirits.Remove(req.spiritGid.ToString());
+			ack.delSpiritGid = req.spiritGid;
 			ack.replaceType = req.replaceType;
 			ack.character = kCharacter;
 		}
 
-		// The hero's spirit rises one level, the spirits named used up.
+		// The hero's spirit takes the exp of the spirits named (used up), as an inventory spirit does (EFSpiritLvlUp).
 		public void EFSpiritEquipLvlUp(LD.EFSpiritEquipLvlUp.Req req, LD.EFSpiritEquipLvlUp.Ack ack)
 		{
 			LD.Character kCharacter = kData.characters[req.charGrp.ToString()];
-			foreach (long lGid in req.burnSpirits)
-				Account.spirits.Remove(lGid.ToString());
-			kCharacter.spirit.level++;
+			BurnSpirits(kCharacter.spirit, req.burnSpirits);
 			ack.character = kCharacter;
 			ack.burnSpirits = req.burnSpirits;
 		}
@@ -576,6 +581,39 @@ namespace GameServer
 			ack.asset = Spend((int)kRow[Column("Training", "Currency_Type")], (int)kRow[Column("Training", "Upgrade_Price")]);
 			ack.level = ++kTraining.level;
 		}
+
+		// Training tickets bought: the first goods row of TRAINING_TICKET costs Price_Min of its Currency raised by the
+		// PRICE_RATE row of the buy (as TrainingListItem prices it) for Count_Max tickets, while the VIP counter of that
+		// category has buys left today.
+		public void EFTrainBuyTicket(LD.EFTrainBuyTicket.Req req, LD.EFTrainBuyTicket.Ack ack)
+		{
+			LD.AckBase.VIP.Item kVip;
+			if (!Account.vip.items.TryGetValue(GOODS_CATEGORY.TRAINING_TICKET.ToString(), out kVip) || kVip.remain <= 0)
+				throw new Refused("TrainningTicket_cannot_buy");
+			JsonData kGoods = Rows("Goods", "Category", GOODS_CATEGORY.TRAINING_TICKET).First(), kRate = Rows("PRICE_RATE", "Buy_Count", kVip.count + 1).FirstOrDefault();
+			int iPrice = Cell(kGoods, "Goods", "Price_Min");
+			ack.asset = Spend(Cell(kGoods, "Goods", "Currency"), iPrice + (kRate == null ? 0 : (int)(iPrice * (Cell(kRate, "PRICE_RATE", "Training_Ticket_Rate") / 10000f))));
+			GainReward(CURRENCY_TYPE.TRAINING_TICKET, Cell(kGoods, "Goods", "Count_Max"), 0, ack.rewards);
+			kVip.count++;
+			kVip.remain--;
+			ack.vip = kVip;
+		}
+
+		// Tickets spent on training slots: each gives the slot's hero the Training_Ticket_EXP of the slot's level.
+		public void EFTrainSkipExp(LD.EFTrainSkipExp.Req req, LD.EFTrainSkipExp.Ack ack)
+		{
+			int iCount = 0;
+			foreach (LD.EFTrainSkipExp.Req.SkipInfo kSkip in req.skipInfo)
+				iCount += kSkip.count;
+			ack.asset = Spend(CURRENCY_TYPE.TRAINING_TICKET, iCount);
+			foreach (LD.EFTrainSkipExp.Req.SkipInfo kSkip in req.skipInfo)
+			{
+				LD.Account.Training kTraining = Account.trainings[kSkip.idx.ToString()];
+				LD.Character kCharacter = kData.characters[kTraining.charGrp.ToString()];
+				TrainExp(kCharacter, (long)Cell(Single(Rows("Training", "Level", kTraining.level)), "Training", "Training_Ticket_EXP") * kSkip.count);
+				ack.results.Add(new LD.EFTrainSkipExp.Ack.TrainResult { idx = kSkip.idx, character = new LD.EFTrainGainExp.Ack.Character { charGrp = kCharacter.charGrp, level = kCharacter.level, exp = (int)kCharacter.exp, date = kTraining.date, next = kTraining.next } });
+			}
+		}
 		#endregion
 
 		#region 수련
@@ -590,13 +628,25 @@ namespace GameServer
 			{
 				if (!kData.characters.TryGetValue(kTraining.charGrp.ToString(), out kCharacter))
 					continue;
+				long lGain = 0;
 				foreach (JsonData kRow in Rows("Training", "Level", kTraining.level))
-					kCharacter.exp += (int)((DateTime.Now - kTraining.date).TotalSeconds / Cell(kRow, "Training", "Training_EXP_Period") * Cell(kRow, "Training", "Training_EXP"));
+					lGain = TrainExp(kCharacter, (int)((DateTime.Now - kTraining.date).TotalSeconds / Cell(kRow, "Training", "Training_EXP_Period") * Cell(kRow, "Training", "Training_EXP")));
 				kTraining.date = DateTime.Now;
-				while (kCharacter.level < Account.level && AccExp(kCharacter, kCharacter.level + 1) >= 0 && kCharacter.exp >= AccExp(kCharacter, kCharacter.level + 1))
-					kCharacter.level++;
-				ack.characters[kTraining.idx.ToString()] = new LD.EFTrainGainExp.Ack.Character { charGrp = kCharacter.charGrp, level = kCharacter.level, exp = (int)kCharacter.exp, date = kTraining.date, next = kTraining.next };
+				ack.characters[kTraining.idx.ToString()] = new LD.EFTrainGainExp.Ack.Character { charGrp = kCharacter.charGrp, level = kCharacter.level, exp = (int)kCharacter.exp, gainExp = (int)lGain, date = kTraining.date, next = kTraining.next };
 			}
+		}
+
+		// Training exp to a hero: the level follows Char_EXP's AccEXP up to the account's level, where the exp stops at
+		// the next level's AccEXP (as TrainingListItem stops there). The exp gained.
+		long TrainExp(LD.Character kCharacter, long lExp)
+		{
+			long lBefore = kCharacter.exp;
+			kCharacter.exp += lExp;
+			while (kCharacter.level < Account.level && AccExp(kCharacter, kCharacter.level + 1) >= 0 && kCharacter.exp >= AccExp(kCharacter, kCharacter.level + 1))
+				kCharacter.level++;
+			if (kCharacter.level == Account.level && AccExp(kCharacter, kCharacter.level + 1) >= 0)
+				kCharacter.exp = Math.Min(kCharacter.exp, AccExp(kCharacter, kCharacter.level + 1));
+			return kCharacter.exp - lBefore;
 		}
 
 		// Char_EXP's AccEXP of a level in the character's EXPGroup (Char_List); -1 when the table has no such level.
@@ -660,21 +710,25 @@ namespace GameServer
 		public void EFSpiritLvlUp(LD.EFSpiritLvlUp.Req req, LD.EFSpiritLvlUp.Ack ack)
 		{
 			LD.Spirit kTarget = Account.spirits[req.spiritGid.ToString()];
-			foreach (long lGid in req.burnSpirits)
+			BurnSpirits(kTarget, req.burnSpirits);
+			ack.spirit = kTarget;
+			ack.burnSpirits = req.burnSpirits;
+		}
+		void BurnSpirits(LD.Spirit kTarget, List<long> ltBurn)
+		{
+			foreach (long lGid in ltBurn)
 			{
 				LD.Spirit kSpirit = Account.spirits[lGid.ToString()];
 				foreach (JsonData kRow in SpiritLevels(kSpirit))
 					kTarget.exp += Cell(kRow, "Spirit_Level", "Spirit_level") == kSpirit.level ? Cell(kRow, "Spirit_Level", "Give_Exp") : 0;
 			}
-			foreach (long lGid in req.burnSpirits)
+			foreach (long lGid in ltBurn)
 				Account.spirits.Remove(lGid.ToString());
 			foreach (JsonData kRow in SpiritLevels(kTarget))
 			{
 				if (kTarget.exp >= Cell(kRow, "Spirit_Level", "Accum_Need_Exp"))
 					kTarget.level = Math.Max(kTarget.level, Cell(kRow, "Spirit_Level", "Spirit_level"));
 			}
-			ack.spirit = kTarget;
-			ack.burnSpirits = req.burnSpirits;
 		}
 		IEnumerable<JsonData> SpiritLevels(LD.Spirit kSpirit)
 		{

@@ -449,9 +449,11 @@ public class UIWrapContent : MonoBehaviour
 		}
 	}
 
+	// A child already detached for destruction (NGUITools.Destroy unparents it) is left alone: its position is now a
+	// world one, which under a real UIRoot's tiny scale reads as index 0 but here as any index.
 	protected virtual void UpdateItem(Transform item, int index)
 	{
-		if (onInitializeItem == null) return;
+		if (onInitializeItem == null || item.parent != transform) return;
 		int realIndex = Mathf.RoundToInt((mHorizontal ? item.localPosition.x : item.localPosition.y) / itemSize);
 		onInitializeItem(item.gameObject, index, realIndex);
 	}
