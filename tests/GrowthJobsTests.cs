@@ -4,7 +4,8 @@ using UnityEngine;
 using Xunit;
 
 // Growth jobs of the lobby through their own panels, logged in against the game server stand-in: a training slot,
-// a spirit's level-up, a hero's spirit equipped and levelled up, and an inventory jewel's enchant.
+// a spirit's level-up, a hero's spirit equipped and levelled up, a part's jewel socketed and enchanted, and an
+// inventory jewel's enchant.
 public class GrowthJobsTests : IDisposable
 {
 	readonly GameServer.Server kServer;
@@ -81,6 +82,28 @@ public class GrowthJobsTests : IDisposable
 		Assert.Equal(2, kNetData.GetAccSpiritList().Count);
 	}
 
+	// A part's jewel view: the first jewel socketed into hero 101's weapon, then enchanted with the second one burnt (its
+	// Point reaches level 1, its NeedUpgradeGold of 100 paid).
+	[Fact]
+	public void PartJewelIsSocketedAndEnchanted()
+	{
+		int iGold = kNetData.GetCurrency(CURRENCY_TYPE.GOLD);
+		CharacterDetailPanel kDetail = kUI.ShowPanel(UI_PANEL.CHARACTER_DETAIL_PANEL, kNetData.GetCharacter(101), CharacterDetailPanel.CharacterDetailPanelType.LevelInfo).GetComponent<CharacterDetailPanel>();
+		Assert.True(UICamera.Click(kDetail.EquipmentList.EquipmentGrid.transform.FindChild("1").gameObject));
+		kDetail.Equipment.InfoObject.SettingJewelryClicked();
+		CharacterDetailEquipmentSettingJewelry kJewels = kDetail.Equipment.SettingJewelryObject;
+		Common_JewelSimple[] aCells = kJewels.JewelryWarpcotent.GetComponentsInChildren<Common_JewelSimple>();
+		Assert.True(UICamera.Click(Array.Find(aCells, kCell => kCell.JewelInfo.gid == 6001).gameObject));
+		Assert.True(UICamera.Click(kJewels.CenterButton.gameObject));
+		World.Pump(() => kNetData.GetCharacterEquip(101, 1).jewel.gid == 6001);
+		Assert.True(UICamera.Click(kJewels.LeftButton.gameObject));
+		aCells = kJewels.JewelryWarpcotent.GetComponentsInChildren<Common_JewelSimple>();
+		Assert.True(UICamera.Click(Array.Find(aCells, kCell => kCell.JewelInfo.gid == 6002).gameObject));
+		Assert.True(UICamera.Click(kJewels.LeftCostButton.gameObject));
+		World.Pump(() => kNetData.GetCharacterEquip(101, 1).jewel.level == 1);
+		Assert.Equal(iGold - 100, kNetData.GetCurrency(CURRENCY_TYPE.GOLD));
+	}
+
 	// The enchant view of an inventory jewel, another jewel ticked, its button: the jewel rises a level, the other is used up.
 	[Fact]
 	public void JewelEnchantUsesTheTickedJewel()
@@ -94,6 +117,6 @@ public class GrowthJobsTests : IDisposable
 		World.Pump(() => kUI.GetPanel(UI_PANEL.JEWEL_DIRECTION_PANEL) != null);
 		Assert.True(UICamera.Click(kUI.GetPanel(UI_PANEL.JEWEL_DIRECTION_PANEL).GetComponent<JewelDirectionPanel>().BgCollider));
 		Assert.Equal(1, kNetData.GetAccJewel(6001).level);
-		Assert.Equal("1 / 100", kPanel.JewelryCount.text);
+		Assert.Equal("3 / 100", kPanel.JewelryCount.text);
 	}
 }

@@ -477,18 +477,11 @@ namespace GameServer
 		#endregion
 
 		#region 보석, 정령, 수련 슬롯 (issue 24)
-		// A jewel in a hero's part rises one level, the jewels named used up and the NeedUpgradeGold of their EnchantExp
-		// rows (their grade and level) paid.
+		// A jewel in a hero's part takes the jewels named, as an inventory jewel does (EFJewelEnchantInInven).
 		public void EFJewelEnchant(LD.EFJewelEnchant.Req req, LD.EFJewelEnchant.Ack ack)
 		{
 			LD.Jewel kJewel = Equip(kData.characters[req.charGrp.ToString()], req.parts).jewel;
-			int iGold = 0;
-			foreach (long lGid in req.itemGids)
-				iGold += (int)Single(EnchantExp(Account.jewels[lGid.ToString()]))[Column("EnchantExp", "NeedUpgradeGold")];
-			ack.asset = Spend(CURRENCY_TYPE.GOLD, iGold);
-			foreach (long lGid in req.itemGids)
-				Account.jewels.Remove(lGid.ToString());
-			kJewel.level++;
+			ack.asset = BurnJewels(kJewel, req.itemGids);
 			ack.charGrp = req.charGrp;
 			ack.parts = req.parts;
 			ack.itemGids = req.itemGids;
@@ -680,8 +673,14 @@ namespace GameServer
 		public void EFJewelEnchantInInven(LD.EFJewelEnchantInInven.Req req, LD.EFJewelEnchantInInven.Ack ack)
 		{
 			LD.Jewel kTarget = Account.jewels[req.target.ToString()];
+			ack.asset = BurnJewels(kTarget, req.itemGids);
+			ack.jewel = kTarget;
+			ack.itemGids = req.itemGids;
+		}
+		LD.Asset BurnJewels(LD.Jewel kTarget, List<long> ltBurn)
+		{
 			long lGold = 0, lExp = 0;
-			foreach (long lGid in req.itemGids)
+			foreach (long lGid in ltBurn)
 			{
 				LD.Jewel kJewel = Account.jewels[lGid.ToString()];
 				foreach (JsonData kRow in Rows("EnchantExp", "Grade", kJewel.grade))
@@ -690,8 +689,8 @@ namespace GameServer
 					lExp += Cell(kRow, "EnchantExp", "Upgrade") == kJewel.level ? Cell(kRow, "EnchantExp", "Point") : 0;
 				}
 			}
-			ack.asset = Spend(CURRENCY_TYPE.GOLD, lGold);
-			foreach (long lGid in req.itemGids)
+			LD.Asset kAsset = Spend(CURRENCY_TYPE.GOLD, lGold);
+			foreach (long lGid in ltBurn)
 				Account.jewels.Remove(lGid.ToString());
 			kTarget.exp += lExp;
 			foreach (JsonData kRow in Rows("EnchantExp", "Grade", kTarget.grade))
@@ -699,8 +698,7 @@ namespace GameServer
 				if (kTarget.exp >= Cell(kRow, "EnchantExp", "Accum_Need_Exp"))
 					kTarget.level = Math.Max(kTarget.level, Cell(kRow, "EnchantExp", "Upgrade"));
 			}
-			ack.jewel = kTarget;
-			ack.itemGids = req.itemGids;
+			return kAsset;
 		}
 		#endregion
 
