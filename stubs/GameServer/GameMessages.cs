@@ -1707,12 +1707,57 @@ namespace GameServer
 			}
 		}
 
-		// The heroes battle's day and the account's entries (issue 20).
+		// The heroes battle's day and the account's entries left: the day's first answer gives the account the Allcount
+		// of the day's dungeon (its DailyStage row of the ST_DUNGEON type).
 		public void EFSTDungeonInfo(LD.EFSTDungeonInfo.Req req, LD.EFSTDungeonInfo.Ack ack)
 		{
 			ack.resetDate = DateTime.Today;
 			ack.weekIdx = (int)DateTime.Today.DayOfWeek;
+			DateTime kDay;
+			if (!dicSTDungeonDays.TryGetValue(Account, out kDay) || kDay != DateTime.Today)
+			{
+				dicSTDungeonDays[Account] = DateTime.Today;
+				foreach (JsonData kDaily in Rows("DailyStage", "Type", GAME_MODE.ST_DUNGEON))
+				{
+					foreach (JsonData kStage in Rows("StageInfo", "DungeonID", Cell(kDaily, "DailyStage", "Available_Day") == ack.weekIdx ? Cell(kDaily, "DailyStage", "Value") : 0))
+						Account.stDungeons.count = Cell(kStage, "StageInfo", "Allcount");
+				}
+			}
 			ack.stDungeons = Account.stDungeons;
+		}
+
+		readonly Dictionary<LD.Account, DateTime> dicSTDungeonDays = new Dictionary<LD.Account, DateTime>();
+
+		// A heroes battle entered (or skipped iRuns times): refused with the game's message without entries left, else
+		// started as every game and counted.
+		void STDungeonEntry(LD.GameStart.Req req, LD.GameStart.Ack ack, int iRuns)
+		{
+			if (Account.stDungeons.count < iRuns)
+				throw new Refused("Hero_Sparring_Dungeon_Retry");
+			GameStart(req, ack);
+			Account.stDungeons.count -= iRuns;
+		}
+
+		public void EFSTDungeonGameStart(LD.EFSTDungeonGameStart.Req req, LD.EFSTDungeonGameStart.Ack ack)
+		{
+			STDungeonEntry(req, ack, 1);
+		}
+
+		public void EFSTDungeonGameSkip(LD.EFSTDungeonGameSkip.Req req, LD.EFSTDungeonGameSkip.Ack ack)
+		{
+			STDungeonEntry(req, ack, Math.Max(1, req.count));
+			ack.count = Account.stDungeons.count;
+		}
+
+		// A won heroes battle keeps the stage's best stars; the entries left come back.
+		public void EFSTDungeonGameEnd(LD.EFSTDungeonGameEnd.Req req, LD.EFSTDungeonGameEnd.Ack ack)
+		{
+			GameEnd(req, ack);
+			LD.Account.STDungeon.Stage kStage;
+			if (!Account.stDungeons.stages.TryGetValue(lStageIdx.ToString(), out kStage))
+				Account.stDungeons.stages[lStageIdx.ToString()] = kStage = new LD.Account.STDungeon.Stage();
+			kStage.stars = ack.stars = Math.Max(kStage.stars, ack.success == 1 ? 3 : 0);
+			ack.count = Account.stDungeons.count;
 		}
 
 		// A floor entered: one of its Count entries a day (plus those bought), refused with the game's message when none is left.
