@@ -274,9 +274,8 @@ public class TeamController : MonoBehaviour
             Singleton<GameManager>.instance.GamedataManager.GetLastSelectDungeonStageData().StageData.StageID, CurrentLinkGroup.CurrentGameLinkNo, 0);
 
 
-            // In immortal mode this casts without a check, so the game state must hold an
-            // IntroGameNew.
-            if (Singleton<GameManager>.instance.GamedataManager.GetDungeonMode() == (int)GAME_MODE.IMMORTAL)
+            // The prologue's game (IntroGameNew) shows the dialogue of the link entered.
+            if (Singleton<GameManager>.instance.GamedataManager.GetDungeonMode() == (int)GAME_MODE.TUTORIAL)
             {
                 ((Singleton<GameManager>.instance.AppStateManager.GetAppStateBase() as APP_STATE_GAME).GB as IntroGameNew).CheckIntroDialogue(0);
             }

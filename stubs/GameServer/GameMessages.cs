@@ -1523,6 +1523,11 @@ namespace GameServer
 		{
 			ack.rankType = req.rankType;
 			ack.subKey = req.subKey;
+			if (req.rankType == (int)LD.EFTopRankerList.RankType.eIMMORTAL_ACCUM)
+			{
+				ImmortalRankData(req, ack);		// issue 20: the immortal temple's
+				return;
+			}
 			ack.total = kData.others.Count + 1;
 			ack.ranking = Ranking(Account.pvp.points);
 			ack.value = Account.pvp.points;
@@ -1822,6 +1827,8 @@ namespace GameServer
 			ack.rankType = req.rankType;
 			ack.subKey = req.subKey;
 			ack._list = new List<string>();
+			if (req.rankType == (int)LD.EFTopRankerList.RankType.eIMMORTAL_ACCUM)
+				ImmortalRanking(req.subKey, ack._list);		// issue 20: the immortal temple's
 			if (req.rankType != (int)LD.EFTopRankerList.RankType.ePVP_SINGLE_MODE)
 				return;
 			List<LD.EFMultiPvPBattleList.Ack.Member> lstRanked = new List<LD.EFMultiPvPBattleList.Ack.Member>(kData.others);
@@ -1871,6 +1878,145 @@ namespace GameServer
 					ack.addCount = kWeekly.addCount;
 				}
 			}
+		}
+		#endregion
+
+		#region 불멸의 신전 (issue 20: the immortal temple)
+		// The run going on by account: its floors handed out (EFImmortalLinkStart) and its start.
+		readonly Dictionary<LD.Account, int> dicImmortalLinks = new Dictionary<LD.Account, int>();
+		readonly Dictionary<LD.Account, DateTime> dicImmortalStarts = new Dictionary<LD.Account, DateTime>();
+
+		// The account's VIP row's value of a column (Immortal_Count: temples a day, Immortal_ReEnter: retries a day).
+		int Vip(string strColumn)
+		{
+			foreach (JsonData kRow in Rows("VIP", "Grade", Account.vip.grade))
+				return Cell(kRow, "VIP", strColumn);
+			return 0;
+		}
+
+		// The temple of the stage's order (its attribute) as the account keeps it.
+		LD.Account.Immortal Immortal(int iOrder)
+		{
+			LD.Account.Immortal kImmortal;
+			if (!Account.immortals.TryGetValue(iOrder.ToString(), out kImmortal))
+				Account.immortals[iOrder.ToString()] = kImmortal = new LD.Account.Immortal { idx = iOrder, attribute = iOrder };
+			return kImmortal;
+		}
+
+		// A temple entered: a temple not run today while the VIP row's Immortal_Count allows, or one with a bought retry
+		// (refused otherwise); it starts as every game, with the team at full health.
+		public void EFImmortalGameStart(LD.EFImmortalGameStart.Req req, LD.EFImmortalGameStart.Ack ack)
+		{
+			int iOrder = 0;
+			foreach (JsonData kStage in Rows("StageInfo", "StageID", req.stageIdx))
+				iOrder = Cell(kStage, "StageInfo", "StageOrder");
+			LD.Account.Immortal kImmortal = Immortal(iOrder);
+			if (kImmortal.joinDate >= DateTime.Today ? kImmortal.retry == 0 : Account.immortals.Values.Count(k => k.joinDate >= DateTime.Today) >= Vip("Immortal_Count"))
+				throw new Refused("Not_Available_Anymore");
+			GameStart(req, ack);
+			if (kImmortal.joinDate >= DateTime.Today)
+				++kImmortal.reEnter;
+			kImmortal.retry = 0;
+			kImmortal.state = IMMORTAL_STATE.START;
+			ack.joinDate = kImmortal.joinDate = DateTime.Now;
+			ack.attribute = iOrder;
+			foreach (LD.GameStart.Req.Team.Character kSlot in req.team.slots)
+				foreach (JsonData kClass in Rows("Char_Evol_List", "ClassID", kSlot.charIdx))
+					ack.slots.Add(new LD.EFImmortalGameStart.Ack.Character { charGrp = Cell(kClass, "Char_Evol_List", "Evolution_Group_Index"), health = 100, mana = 100, skills = kSlot.skills });
+			dicImmortalLinks[Account] = 0;
+			dicImmortalStarts[Account] = DateTime.Now;
+			// A jump (the IMMORTAL_STEP goods row whose ID is the floor to start on) is paid; the floors below count as cleared.
+			foreach (JsonData kStep in Rows("Goods", "Category", GOODS_CATEGORY.IMMORTAL_STEP))
+			{
+				if (Cell(kStep, "Goods", "ID") != req.startIdx)
+					continue;
+				ack.asset = Spend(Cell(kStep, "Goods", "Currency"), Cell(kStep, "Goods", "Price_Min"));
+				dicImmortalLinks[Account] = req.startIdx - 1;
+			}
+			ack.startIdx = req.startIdx;
+		}
+
+		// The next floor: the ImmotalTempleMob rows of the temple's attribute whose Grade is the floor's number (the
+		// floor before it counts as cleared); past the last floor the run ends.
+		public void EFImmortalLinkStart(LD.EFImmortalLinkStart.Req req, LD.EFImmortalLinkStart.Ack ack)
+		{
+			int iLinks = dicImmortalLinks[Account];
+			LD.Account.Immortal kImmortal = Immortal(req.attribute);
+			kImmortal.state = iLinks > 0 ? IMMORTAL_STATE.FIRST_LINK_CLEAR : IMMORTAL_STATE.START;
+			ack.link = new LD.EFImmortalLinkStart.Ack.Link { grade = iLinks, level = iLinks + 1 };
+			foreach (JsonData kMob in Rows("ImmotalTempleMob", "Attribute", req.attribute))
+			{
+				if (Cell(kMob, "ImmotalTempleMob", "Grade") == iLinks + 1)
+					ack.link.mons.Add(new LD.EFImmortalLinkStart.Ack.Link.Monster { idx = Cell(kMob, "ImmotalTempleMob", "Index"), gid = ++iGid, grade = (int)MONSTER_GRADE.EAZY });
+			}
+			ack.bEndLink = ack.link.mons.Count == 0 ? 1 : 0;
+			dicImmortalLinks[Account] = iLinks + 1;
+		}
+
+		// The run's end: the floors before the last handed out are cleared; won when it passed the last floor with
+		// someone alive, which pays the stage's reward. The temple keeps its best floor and time; its run is over today.
+		public void EFImmortalGameEnd(LD.EFImmortalGameEnd.Req req, LD.EFImmortalGameEnd.Ack ack)
+		{
+			LD.Account.Immortal kImmortal = Immortal(req.attribute);
+			bool bWon = req.slots.Exists(kSlot => kSlot.health > 0) && !Rows("ImmotalTempleMob", "Attribute", req.attribute).Any(kMob => Cell(kMob, "ImmotalTempleMob", "Grade") == dicImmortalLinks[Account]);
+			ack.maxLink = dicImmortalLinks[Account] - 1;
+			ack.lapTime = (int)(DateTime.Now - dicImmortalStarts[Account]).TotalSeconds;
+			if (ack.maxLink > kImmortal.maxLvl || ack.maxLink == kImmortal.maxLvl && (ack.lapTime < kImmortal.lapTime || kImmortal.lapTime == 0))
+			{
+				kImmortal.maxLvl = ack.maxLink;
+				kImmortal.lapTime = ack.lapTime;
+			}
+			kImmortal.state = (int)IMMORTAL_STATE.END;
+			if (bWon)
+				ack.rewards = StageReward(lStageIdx);
+			ack.stage = kImmortal;
+			List<string> ltRanking = new List<string>();
+			ImmortalRanking(req.attribute, ltRanking);
+			ack.ranking = ltRanking.FindIndex(s => s.StartsWith(Account.uid + ",")) + 1;
+			ack.energy = Account.energy;
+		}
+
+		// A retry of a temple run today, while the VIP row's Immortal_ReEnter allows: the first IMMORTAL_RESTART goods row's price.
+		public void EFImmortalGameRetry(LD.EFImmortalGameRetry.Req req, LD.EFImmortalGameRetry.Ack ack)
+		{
+			foreach (JsonData kStage in Rows("StageInfo", "StageID", req.stageIdx))
+			{
+				LD.Account.Immortal kImmortal = Immortal(Cell(kStage, "StageInfo", "StageOrder"));
+				if (kImmortal.reEnter >= Vip("Immortal_ReEnter"))
+					throw new Refused("Not_Available_Anymore");
+				foreach (JsonData kGoods in Rows("Goods", "Category", GOODS_CATEGORY.IMMORTAL_RESTART))
+				{
+					ack.asset = Spend(Cell(kGoods, "Goods", "Currency"), Cell(kGoods, "Goods", "Price_Min"));
+					break;
+				}
+				ack.retry = kImmortal.retry = 1;
+			}
+		}
+
+		// The accounts that ran the temple of the order (0: all four, their floors and times added up), best floor
+		// first then the shorter time, as EFTopRankerList's immortal rows "uid,ranking,nick,level,icon,bg,floor,time,
+		// clan name,clan gid,emblem".
+		void ImmortalRanking(int iOrder, List<string> ltRows)
+		{
+			List<AccountData> ltRanked = dicAccounts.Values.Distinct().Where(k => k.account.immortals.Count > 0).ToList();
+			Func<AccountData, int> Floor = k => k.account.immortals.Values.Where(i => iOrder == 0 || i.attribute == iOrder).Sum(i => i.maxLvl);
+			Func<AccountData, int> Time = k => k.account.immortals.Values.Where(i => iOrder == 0 || i.attribute == iOrder).Sum(i => i.lapTime);
+			ltRanked.Sort((a, b) => Floor(a) != Floor(b) ? Floor(b).CompareTo(Floor(a)) : Time(a).CompareTo(Time(b)));
+			for (int i = 0; i < ltRanked.Count; ++i)
+			{
+				LD.Account k = ltRanked[i].account;
+				ltRows.Add(string.Join(",", new object[] { k.uid, i + 1, k.nick, k.level, k.delegatee.idx, k.delegatee.bg, Floor(ltRanked[i]), Time(ltRanked[i]), k.joinClan.name, k.joinClan.gid, k.joinClan.emblemIdx }));
+			}
+		}
+
+		// The account's place in the temple's ranking (EFGameRankData of the immortal rank type).
+		void ImmortalRankData(LD.EFGameRankData.Req req, LD.EFGameRankData.Ack ack)
+		{
+			List<string> ltRows = new List<string>();
+			ImmortalRanking(req.subKey, ltRows);
+			ack.total = ltRows.Count;
+			ack.ranking = ltRows.FindIndex(s => s.StartsWith(Account.uid + ",")) + 1;
+			ack.value = ack.ranking > 0 ? long.Parse(ltRows[ack.ranking - 1].Split(',')[6]) : 0;
 		}
 		#endregion
 

@@ -64,6 +64,16 @@ namespace Player
 				movie.SetActive(false);
 				((IntroGameNew)kGame).introMoviePlayer = movie;
 			}
+			if (kGame is ImmortalTempleGame)
+			{
+				// The temple's scrolling walls (issue 20): their root, the list's root with three walls, one wall in the pool.
+				ImmortalTempleGame kTemple = (ImmortalTempleGame)kGame;
+				kTemple.WallRoot = Child(go, "WallRoot");
+				kTemple.WallListRoot = Child(kTemple.WallRoot, "WallList");
+				for (int i = 0; i < 3; i++) kTemple.WallList.Add(Child(kTemple.WallListRoot, "Wall" + i));
+				kTemple.WallPool.Add(Child(null, "Wall3"));
+				kTemple.WallPool[0].SetActive(false);
+			}
 			GameObject start = new GameObject("StartLink");
 			foreach (RowDataContainer.StartLink.DataSegment kStart in TableManager.GetStartLinkInfos(kLast.StageData.Stage_Resource)) Child(start, kStart.StartLink);
 			kGame.StartLink = start.transform;
@@ -78,7 +88,7 @@ namespace Player
 				link.transform.position = new Vector3(0f, 0f, 12f * (kGame.LinkList.Count + 1));
 				link.AddComponent<BoxCollider>().size = new Vector3(10f, 2f, 8f);
 				LinkGroup kLink = (LinkGroup)link.AddComponent(tLink);
-				kLink.LinkTeam = Child(link, "LinkTeam").AddComponent<TeamController>();
+				kLink.LinkTeam = (TeamController)Child(link, "LinkTeam").AddComponent(iMode == GAME_MODE.IMMORTAL ? typeof(ImmortalTempleEnemyTeamController) : typeof(TeamController));
 				kLink.LinkTeam.TeamNumber = 2;
 				kLink.StartBlock = Child(link, "StartBlock").AddComponent<NavMeshObstacle>();
 				kLink.EndBlock = Child(link, "EndBlock").AddComponent<NavMeshObstacle>();
