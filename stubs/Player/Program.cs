@@ -75,6 +75,12 @@ namespace Player
 
 		public static object Value(Type t, string s)
 		{
+			if (t == typeof(Vector4))
+			{
+				// "x,y,z,w" (a panel's clip region: centre, then size)
+				float[] a = Array.ConvertAll(s.Split(','), v => float.Parse(v, System.Globalization.CultureInfo.InvariantCulture));
+				return new Vector4(a[0], a[1], a[2], a[3]);
+			}
 			return t.IsEnum ? Enum.Parse(t, s) : Convert.ChangeType(s, t, System.Globalization.CultureInfo.InvariantCulture);
 		}
 
