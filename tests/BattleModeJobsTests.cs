@@ -6,7 +6,8 @@ using Xunit;
 // The battle map's other modes (issue 21) against the game server stand-in, as their panels send them through the
 // game's NetworkManager: the friend boss (its list, a fight's end paying relics, a relic opened only when held), PVP
 // (a fight against another player moves the points and goes into the record), multi-PVP (three turns decide the
-// match) and the spirit sanctum (a fight spends its ticket, the skip its skip tickets).
+// match), the spirit sanctum (a fight spends its ticket, the skip its skip tickets), the heroes battle (issue 20: the
+// day's entries) and the immortal temple (issue 20: its floors and ranking).
 public class BattleModeJobsTests : IDisposable
 {
 	readonly GameServer.Server kServer;
@@ -114,5 +115,49 @@ public class BattleModeJobsTests : IDisposable
 		Assert.Equal(CURRENCY_TYPE.SKIP_TICKET, kSkip.asset.currency);
 		Assert.Equal(lSkipTickets - (int)TableManager.GetFixCByParameter("SPIRIT_SANCTUM_NEED_SKIPTICKET_1").Value, kSkip.asset.remain);
 		Assert.Equal(1, kSkip.info.bWin);
+	}
+
+	// The heroes battle gives the day's entries (its stages' Allcount); a won fight pays the stage's gold, keeps the
+	// stars and counts the entry; past the entries the start is refused with the game's message.
+	[Fact]
+	public void HeroesBattleCountsTheDaysEntriesAndRefusesPastThem()
+	{
+		RowDataContainer.StageInfo.DataSegment kStage = TableManager.GetStageInfoByStageID(311101);
+		Assert.Equal(kStage.Allcount, World.Send<LD.EFSTDungeonInfo.Ack>(new LD.EFSTDungeonInfo.Req()).stDungeons.count);
+		LD.EFSTDungeonGameStart.Req kStart = new LD.EFSTDungeonGameStart.Req { stageIdx = kStage.StageID };
+		World.Send<LD.EFSTDungeonGameStart.Ack>(kStart);
+		LD.EFSTDungeonGameEnd.Req kEndReq = new LD.EFSTDungeonGameEnd.Req();
+		kEndReq.slots.Add(Alive());
+		LD.EFSTDungeonGameEnd.Ack kEnd = World.Send<LD.EFSTDungeonGameEnd.Ack>(kEndReq);
+		Assert.Equal(kStage.Allcount - 1, kEnd.count);
+		Assert.Equal(3, kEnd.stars);
+		Assert.Equal(TableManager.GetStageItemByStageID(kStage.StageID).Gold, kEnd.rewards.assets[0].count);
+		for (int i = 1; i < kStage.Allcount; ++i)
+			World.Send<LD.EFSTDungeonGameStart.Ack>(kStart);
+		Assert.Equal(TableManager.GetMessageByCode("Hero_Sparring_Dungeon_Retry").Message, Refused(kStart));
+	}
+
+	// A temple run hands out its floors (the attribute's ImmotalTempleMob rows by grade) until the last; its end pays
+	// the stage, keeps the floors reached and ranks the account; the same temple again that day is refused.
+	[Fact]
+	public void ImmortalTempleRunClimbsItsFloorsAndIsRanked()
+	{
+		LD.EFImmortalGameStart.Req kStart = new LD.EFImmortalGameStart.Req { stageIdx = 110101 };
+		kStart.team.slots.Add(new LD.GameStart.Req.Team.Character { charIdx = 10101 });
+		LD.EFImmortalGameStart.Ack kStarted = World.Send<LD.EFImmortalGameStart.Ack>(kStart);
+		Assert.Equal(101, kStarted.slots[0].charGrp);
+		LD.EFImmortalLinkStart.Req kLink = new LD.EFImmortalLinkStart.Req { attribute = kStarted.attribute };
+		Assert.Equal(1, World.Send<LD.EFImmortalLinkStart.Ack>(kLink).link.mons.Count);
+		Assert.Equal(1, World.Send<LD.EFImmortalLinkStart.Ack>(kLink).link.mons.Count);
+		Assert.Equal(1, World.Send<LD.EFImmortalLinkStart.Ack>(kLink).bEndLink);
+		LD.EFImmortalGameEnd.Req kEndReq = new LD.EFImmortalGameEnd.Req { attribute = kStarted.attribute };
+		kEndReq.slots.Add(new LD.EFImmortalLinkStart.Req.Character { charGrp = 101, health = 50 });
+		LD.EFImmortalGameEnd.Ack kEnd = World.Send<LD.EFImmortalGameEnd.Ack>(kEndReq);
+		Assert.Equal(2, kEnd.maxLink);
+		Assert.Equal(1, kEnd.ranking);
+		Assert.Equal(TableManager.GetStageItemByStageID(110101).Gold, kEnd.rewards.assets[0].count);
+		LD.EFTopRankerList.Ack kRanking = World.Send<LD.EFTopRankerList.Ack>(new LD.EFTopRankerList.Req { rankType = 1, subKey = kStarted.attribute });
+		Assert.Equal(2, ((LD.EFTopRankerList.ImmortalRank)kRanking.list[0]).maxLvl);
+		Assert.Equal(TableManager.GetMessageByCode("Not_Available_Anymore").Message, Refused(kStart));
 	}
 }
