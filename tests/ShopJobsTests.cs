@@ -34,6 +34,7 @@ public class ShopJobsTests : IDisposable
 		// In the lobby scene, whose shop group holds the shop's NPC.
 		Application.LoadLevel("Lobby_02");
 		World.Pump(() => kGameManager.UIManager.GetPanel(UI_PANEL.MAIN_PANEL) != null);
+		World.WaitIdle();
 		ShopPanel kShop = kGameManager.UIManager.ShowPanel(UI_PANEL.SHOP_PANEL, iCategoryGroup).GetComponent<ShopPanel>();
 		World.Pump(() => kShop.grid.transform.childCount > iGoods);
 		Assert.True(UICamera.Click(kShop.grid.transform.GetChild(iGoods).gameObject));

@@ -137,6 +137,7 @@ public class SocialJobsTests : IDisposable
 		Player.Scenes.Register();
 		Application.LoadLevel("Lobby_02");
 		World.Pump(() => kUI.GetPanel(UI_PANEL.MAIN_PANEL) != null);
+		World.WaitIdle();
 		kUI.ShowFriendPanel();
 		World.Pump(() => kUI.GetPanel(UI_PANEL.FRIEND_MAIN_PANEL) != null);
 		FriendMainPanel kFriends = kUI.GetPanel(UI_PANEL.FRIEND_MAIN_PANEL).GetComponent<FriendMainPanel>();

@@ -78,7 +78,15 @@ public static class World
 		Pump(() => kUI.GetPanel(UI_PANEL.MAIN_PANEL) != null && kUI.GetPanel(UI_PANEL.QUEST_PANEL) != null);
 		// The quest guide greets the lobby as a popup, behind which the game holds its message popups: closed, as a user does.
 		kUI.HidePanel(UI_PANEL.QUEST_PANEL);
+		WaitIdle();
 		return kAccount;
+	}
+
+	// Frames until the game's request indicator is gone: a user's first click waits for the requests a panel sent on
+	// opening (the lobby's callbacks read its buttons, gone once another page hides it).
+	public static void WaitIdle()
+	{
+		Pump(() => Singleton<GameManager>.instance.UIManager.GetPanel(UI_PANEL.INDICATOR_PANEL) == null);
 	}
 
 	// Frames until bDone holds (at most 15 s).

@@ -765,11 +765,20 @@ namespace GameServer
 		#endregion
 
 		#region 상점
-		// The weekly box's goods would come from Table_Shop's WeeklyCharacter rows; the data has none, so no box is
-		// running (retry 2, as MainPanel reads it).
+		// The weekly box: Table_Shop's WeeklyCharacter rows (the week's hero first, those won marked sold), the same for a
+// week from today.
 		public void EFShopGetSoulBoxGoods(LD.EFShopGetSoulBoxGoods.Req req, LD.EFShopGetSoulBoxGoods.Ack ack)
 		{
-			ack.retry = 2;
+			ack.idx = 1;
+			ack.startDate = DateTime.Today;
+			ack.endDate = DateTime.Today.AddDays(7);
+			List<int> ltWon;
+			dicSoulBoxWon.TryGetValue(kData, out ltWon);
+			foreach (JsonData kRow in Rows("WeeklyCharacter", "Event_Type", 1))
+				ack.goodsList.Add(new LD.EFShopGetGoods.Ack.Goods { idx = (int)kRow[Column("WeeklyCharacter", "Index")], type = (int)kRow[Column("WeeklyCharacter", "Type")],
+					value = (int)kRow[Column("WeeklyCharacter", "Value")], count = (int)kRow[Column("WeeklyCharacter", "Count")],
+					sold = ltWon != null && ltWon.Contains((int)kRow[Column("WeeklyCharacter", "Index")]) ? 1 : 0 });
+			ack.pickCount = ltWon == null ? 0 : ltWon.Count;
 		}
 
 		// Goods of the table (Table_Shop Goods) bought with a game currency: Price_Max of Currency is paid and
@@ -856,6 +865,36 @@ namespace GameServer
 		#endregion
 
 		#region 상점 목록, 뽑기, 기금 (issue 27)
+		// The weekly box's paid open costs the Goods row the panel shows for it (its OpenGoodsIdx in the resource map; the
+		// request names no goods); a free open (the full gauge) costs nothing. The prize is drawn by Rate among the
+		// WeeklyCharacter rows not yet won this week, and each open fills the gauge by one.
+		const int SOUL_BOX_OPEN_GOODS = 22;
+		readonly Dictionary<AccountData, List<int>> dicSoulBoxWon = new Dictionary<AccountData, List<int>>();
+		readonly Random kRandom = new Random();
+
+		public void EFShopBuySoulBoxGoods(LD.EFShopBuySoulBoxGoods.Req req, LD.EFShopBuySoulBoxGoods.Ack ack)
+		{
+			List<int> ltWon;
+			if (!dicSoulBoxWon.TryGetValue(kData, out ltWon))
+				dicSoulBoxWon[kData] = ltWon = new List<int>();
+			List<JsonData> ltLeft = new List<JsonData>(Rows("WeeklyCharacter", "Event_Type", 1));
+			ltLeft.RemoveAll(kRow => ltWon.Contains((int)kRow[Column("WeeklyCharacter", "Index")]));
+			if (req.free == 0)
+				foreach (JsonData kGoods in Rows("Goods", "Index", SOUL_BOX_OPEN_GOODS))
+					ack.asset = Spend((int)kGoods[Column("Goods", "Currency")], (int)kGoods[Column("Goods", "Price_Max")]);
+			int iRoll = kRandom.Next(Math.Max(1, ltLeft.Sum(kRow => (int)kRow[Column("WeeklyCharacter", "Rate")])));
+			foreach (JsonData kRow in ltLeft)
+			{
+				if ((iRoll -= (int)kRow[Column("WeeklyCharacter", "Rate")]) >= 0)
+					continue;
+				ack.goodsIdx = (int)kRow[Column("WeeklyCharacter", "Index")];
+				ack.gains.assets.Add(Gain((int)kRow[Column("WeeklyCharacter", "Type")], (int)kRow[Column("WeeklyCharacter", "Count")], (int)kRow[Column("WeeklyCharacter", "Value")]));
+				ltWon.Add(ack.goodsIdx);
+				break;
+			}
+			ack.pickCount = ltWon.Count;
+		}
+
 		// The goods of a shop category: the table's Goods rows of that category, each by its Index (the idx EFShopBuyGoods buys).
 		public void EFShopGetGoods(LD.EFShopGetGoods.Req req, LD.EFShopGetGoods.Ack ack)
 		{
