@@ -766,7 +766,7 @@ namespace GameServer
 
 		#region 상점
 		// The weekly box: Table_Shop's WeeklyCharacter rows (the week's hero first, those won marked sold), the same for a
-// week from today.
+		// week from today.
 		public void EFShopGetSoulBoxGoods(LD.EFShopGetSoulBoxGoods.Req req, LD.EFShopGetSoulBoxGoods.Ack ack)
 		{
 			ack.idx = 1;

@@ -167,9 +167,15 @@ namespace Player
 			dir.AddComponent<LobbyCameraController>();
 			kLobby.CharGetDirectionCameraInfos = CameraInfo(kLobby.CharGetDirectionGroup, "CharGetDirectionCameraInfo");
 			kLobby.CharGetDirectionPosition = Child(kLobby.CharGetDirectionGroup, "CharGetDirectionPosition").transform;
-			kLobby.JewelRoot = Child(go, "JewelRoot");
-			kLobby.JewelNPC = Child(kLobby.JewelRoot, "JewelNPC");
-			kLobby.JewelCamera = Child(kLobby.JewelRoot, "JewelCamera");
+			// The lucky shop's group: the box ring (the panel clears its children), its NPC and its camera (the main one
+			// while the group shows).
+			kLobby.JewelRoot = Child(kLobby.LuckShopGroupObj, "JewelRoot");
+			kLobby.JewelNPC = Child(kLobby.LuckShopGroupObj, "JewelNPC");
+			kLobby.JewelNPC.AddComponent<Animator>();
+			kLobby.JewelCamera = Child(kLobby.LuckShopGroupObj, "JewelCamera");
+			kLobby.JewelCamera.tag = "MainCamera";
+			kLobby.JewelCamera.AddComponent<Camera>();
+			kLobby.JewelCamera.AddComponent<Animator>();
 			kLobby.NomarlShopNPC = Child(kLobby.NormalShopGroupObj, "NormalShopNPC");
 			kLobby.NomarlShopNPC.AddComponent<Animator>();
 		}
