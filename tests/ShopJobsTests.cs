@@ -4,8 +4,8 @@ using UnityEngine;
 using Xunit;
 
 // The shop screens through the game's own panels against the game server stand-in (issue 27): the tabs and goods
-// from the table, a buy paid by the row's price, the shortage prompt on to the gold top-up, the sale shop's offers,
-// the bless and fund offers.
+// from the table, a buy paid by the row's price, the shortage prompt on to the gold top-up, the weekly box's pull,
+// the sale shop's offers, the bless and fund offers.
 public class ShopJobsTests : IDisposable
 {
 	readonly GameServer.Server kServer;
@@ -65,6 +65,26 @@ public class ShopJobsTests : IDisposable
 		Assert.True(UICamera.Click(kPrompt.ButtonList[0]));
 		Assert.NotNull(kGameManager.UIManager.GetPanel(UI_PANEL.GOLD_SHOP_PANEL));
 		Assert.Null(kGameManager.UIManager.GetPanel(UI_PANEL.SHOP_POPUP_PANEL));
+	}
+
+	// The lobby shows the weekly box's button once its goods come; the box's open pays the open goods' price (30 gems),
+	// starts the reveal and wins one prize of the box.
+	[Fact]
+	public void WeeklyGachaButtonShowsAndAPullPaysTheOpenPrice()
+	{
+		World.EnterLobby();
+		GameObject kButton = kGameManager.UIManager.GetPanel(UI_PANEL.MAIN_PANEL).GetComponent<MainPanel>().BtnArr[MainPanel.BTN_TYPE.WEEKLY_GACHA];
+		Assert.True(kButton.activeSelf);
+		long lDia = World.Send<LD.EFAccountData.Ack>(new LD.EFAccountData.Req()).account.assets[CURRENCY_TYPE.DIA.ToString()];
+		Assert.True(UICamera.Click(kButton));
+		WeeklyGachaPanel kGacha = kGameManager.UIManager.GetPanel(UI_PANEL.WEEKLY_GACHA_PANEL).GetComponent<WeeklyGachaPanel>();
+		Assert.True(UICamera.Click(kGacha.OpenButton));
+		World.Pump(() => kGameManager.UIManager.GetPanel(UI_PANEL.INPUT_BLOCK_PANEL) != null);
+		// One prize of the box won (drawn by rate: gems among them come back on top).
+		LD.EFShopGetSoulBoxGoods.Ack kBox = World.Send<LD.EFShopGetSoulBoxGoods.Ack>(new LD.EFShopGetSoulBoxGoods.Req());
+		LD.EFShopGetGoods.Ack.Goods kWon = kBox.goodsList.Find(kGoods => kGoods.sold == 1);
+		Assert.Equal(1, kBox.pickCount);
+		Assert.Equal(lDia - 30 + (kWon.type == CURRENCY_TYPE.DIA ? kWon.count : 0), World.Send<LD.EFAccountData.Ack>(new LD.EFAccountData.Req()).account.assets[CURRENCY_TYPE.DIA.ToString()]);
 	}
 
 	[Fact]
