@@ -169,6 +169,11 @@ namespace Player
 					// As a prefab gives it: its strings empty, its reference fields blank children (as the root class's).
 					Engine.FillReferences(go.AddComponent(FindType(strType)));
 				}
+			// An animator given so plays the controller named like a class of its object, as a class-named prefab's does.
+			Animator an = go.GetComponent<Animator>();
+			foreach (MonoBehaviour mb in go.GetComponents<MonoBehaviour>())
+				if (an != null && an.runtimeAnimatorController == null && System.IO.File.Exists(System.IO.Path.Combine(Resources.Folder, mb.GetType().Name + ".controller")))
+					an.runtimeAnimatorController = (RuntimeAnimatorController)Resources.Load(mb.GetType().Name, typeof(RuntimeAnimatorController));
 		}
 
 		static Type FindType(string strName)

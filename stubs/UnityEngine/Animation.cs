@@ -1,7 +1,7 @@
 // Plain stand-in of the Unity engine: Animator, legacy Animation, clips and their events; NavMeshAgent in a straight line.
 // A state lasts its clip's length (from the controller, by state name; 1 s when none) divided by speed, so the game sees it end.
 // The controller assets (states, transitions) are not here; their transitions are taken as: a bool "Is<State>" turned on,
-// or a trigger "<State>", enters <State> from its start. Play of the current state restarts it once a non-looping clip has ended.
+// a bool "b<State>" turned on where the controller has that state, or a trigger "<State>", enters <State> from its start. Play of the current state restarts it once a non-looping clip has ended.
 using System;
 using System.Collections.Generic;
 using System.Reflection;
@@ -169,9 +169,11 @@ namespace UnityEngine
 			bool bWas = GetBool(n);
 			m_dicParams[n] = v;
 			if (v && !bWas && n.Length > 2 && n.StartsWith("Is") && char.IsUpper(n[2])) Play(n.Substring(2), 0, 0f);
+			else if (v && !bWas && n.Length > 1 && n[0] == 'b' && char.IsUpper(n[1]) && Clip(n.Substring(1)) != null) Play(n.Substring(1), 0, 0f);
 		}
 		public bool GetBool(string n) { object v; return m_dicParams.TryGetValue(n, out v) && (bool)v; }
 		public void SetTrigger(string n) { Play(n, 0, 0f); }
+		public void Rebind() { m_dicParams.Clear(); m_dicLayers.Clear(); }
 
 		public void Update(float deltaTime) { Advance(deltaTime); }
 		void ITick.Tick(float dt) { Advance(dt); }

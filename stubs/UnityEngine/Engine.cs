@@ -157,6 +157,8 @@ namespace UnityEngine
 			if (!b.m_bLive) return;
 			b.m_bLive = false;
 			if (b is MonoBehaviour) Send((MonoBehaviour)b, "OnDisable", null);
+			// As in Unity, an animator turned off loses its state and parameters (it starts over when on again).
+			if (b is Animator) ((Animator)b).Rebind();
 		}
 		static void RunStarts()
 		{
