@@ -5,7 +5,7 @@ using Xunit;
 
 // The shop screens through the game's own panels against the game server stand-in (issue 27): the tabs and goods
 // from the table, a buy paid by the row's price, the shortage prompt on to the gold top-up, the weekly box's pull,
-// the sale shop's offers, the bless and fund offers.
+// a lucky box opened, the sale shop's offers, the bless and fund offers.
 public class ShopJobsTests : IDisposable
 {
 	readonly GameServer.Server kServer;
@@ -85,6 +85,29 @@ public class ShopJobsTests : IDisposable
 		LD.EFShopGetGoods.Ack.Goods kWon = kBox.goodsList.Find(kGoods => kGoods.sold == 1);
 		Assert.Equal(1, kBox.pickCount);
 		Assert.Equal(lDia - 30 + (kWon.type == CURRENCY_TYPE.DIA ? kWon.count : 0), World.Send<LD.EFAccountData.Ack>(new LD.EFAccountData.Req()).account.assets[CURRENCY_TYPE.DIA.ToString()]);
+	}
+
+	// The lucky shop's focused gem box opened: its row price (30 gems) paid, its item (one Iron Ore) arrives and shows on
+	// the result card.
+	[Fact]
+	public void LuckyBoxOpenPaysTheRowPriceAndShowsTheItem()
+	{
+		// The boxes' lookup table, as the game's loading reads it from the CDN.
+		TableManager.LoadLookupTable(NJson.Decode<LD.LookUpTable>(File.ReadAllText(Directory.GetFiles(strCdnDir, "tables.*.json")[0])));
+		LD.Account kAccount = World.EnterLobby();
+		long lDia = kAccount.assets[CURRENCY_TYPE.DIA.ToString()], lOre = kAccount.items["4101"].count;
+		Assert.True(UICamera.Click(kGameManager.UIManager.GetPanel(UI_PANEL.MAIN_PANEL).GetComponent<MainPanel>().BtnArr[MainPanel.BTN_TYPE.LUCKY_SHOP]));
+		Assert.True(UICamera.Click(kGameManager.UIManager.GetPanel(UI_PANEL.LUCKY_BOX_PANEL).GetComponent<LuckyBoxPanel>().BuyButton));
+		World.Pump(() => kGameManager.UIManager.GetPanel(UI_PANEL.LUCKY_BOX_RESULT_PANEL) != null);
+		LD.Account kAfter = World.Send<LD.EFAccountData.Ack>(new LD.EFAccountData.Req()).account;
+		Assert.Equal(lDia - 30, kAfter.assets[CURRENCY_TYPE.DIA.ToString()]);
+		Assert.Equal(lOre + 1, kAfter.items["4101"].count);
+		LuckyBoxResultItem kCard = kGameManager.UIManager.GetPanel(UI_PANEL.LUCKY_BOX_RESULT_PANEL).GetComponentInChildren<LuckyBoxResultItem>();
+		// The card is touched once it stands ready (the game's input block off).
+		World.Pump(() => kGameManager.UIManager.GetPanel(UI_PANEL.INPUT_BLOCK_PANEL) == null);
+		Assert.True(UICamera.Click(kCard.HideObj));
+		World.Pump(() => kCard.ResultItemRoot.activeSelf);
+		Assert.Equal("Iron Ore", kCard.ResultItemRoot.GetComponentInChildren<Common_Item>().itemNameLabel.text);
 	}
 
 	[Fact]
