@@ -4,8 +4,8 @@ using UnityEngine;
 using Xunit;
 
 // The shop screens through the game's own panels against the game server stand-in (issue 27): the tabs and goods
-// from the table, a buy paid by the row's price, the shortage prompt on to the gold top-up, the sale shop's offers,
-// the bless and fund offers.
+// from the table, a buy paid by the row's price, the shortage prompt on to the gold top-up, the weekly box's pull,
+// a lucky box opened, the sale shop's offers, the bless and fund offers.
 public class ShopJobsTests : IDisposable
 {
 	readonly GameServer.Server kServer;
@@ -34,6 +34,7 @@ public class ShopJobsTests : IDisposable
 		// In the lobby scene, whose shop group holds the shop's NPC.
 		Application.LoadLevel("Lobby_02");
 		World.Pump(() => kGameManager.UIManager.GetPanel(UI_PANEL.MAIN_PANEL) != null);
+		World.WaitIdle();
 		ShopPanel kShop = kGameManager.UIManager.ShowPanel(UI_PANEL.SHOP_PANEL, iCategoryGroup).GetComponent<ShopPanel>();
 		World.Pump(() => kShop.grid.transform.childCount > iGoods);
 		Assert.True(UICamera.Click(kShop.grid.transform.GetChild(iGoods).gameObject));
@@ -64,6 +65,49 @@ public class ShopJobsTests : IDisposable
 		Assert.True(UICamera.Click(kPrompt.ButtonList[0]));
 		Assert.NotNull(kGameManager.UIManager.GetPanel(UI_PANEL.GOLD_SHOP_PANEL));
 		Assert.Null(kGameManager.UIManager.GetPanel(UI_PANEL.SHOP_POPUP_PANEL));
+	}
+
+	// The lobby shows the weekly box's button once its goods come; the box's open pays the open goods' price (30 gems),
+	// starts the reveal and wins one prize of the box.
+	[Fact]
+	public void WeeklyGachaButtonShowsAndAPullPaysTheOpenPrice()
+	{
+		World.EnterLobby();
+		GameObject kButton = kGameManager.UIManager.GetPanel(UI_PANEL.MAIN_PANEL).GetComponent<MainPanel>().BtnArr[MainPanel.BTN_TYPE.WEEKLY_GACHA];
+		Assert.True(kButton.activeSelf);
+		long lDia = World.Send<LD.EFAccountData.Ack>(new LD.EFAccountData.Req()).account.assets[CURRENCY_TYPE.DIA.ToString()];
+		Assert.True(UICamera.Click(kButton));
+		WeeklyGachaPanel kGacha = kGameManager.UIManager.GetPanel(UI_PANEL.WEEKLY_GACHA_PANEL).GetComponent<WeeklyGachaPanel>();
+		Assert.True(UICamera.Click(kGacha.OpenButton));
+		World.Pump(() => kGameManager.UIManager.GetPanel(UI_PANEL.INPUT_BLOCK_PANEL) != null);
+		// One prize of the box won (drawn by rate: gems among them come back on top).
+		LD.EFShopGetSoulBoxGoods.Ack kBox = World.Send<LD.EFShopGetSoulBoxGoods.Ack>(new LD.EFShopGetSoulBoxGoods.Req());
+		LD.EFShopGetGoods.Ack.Goods kWon = kBox.goodsList.Find(kGoods => kGoods.sold == 1);
+		Assert.Equal(1, kBox.pickCount);
+		Assert.Equal(lDia - 30 + (kWon.type == CURRENCY_TYPE.DIA ? kWon.count : 0), World.Send<LD.EFAccountData.Ack>(new LD.EFAccountData.Req()).account.assets[CURRENCY_TYPE.DIA.ToString()]);
+	}
+
+	// The lucky shop's focused gem box opened: its row price (30 gems) paid, its item (one Iron Ore) arrives and shows on
+	// the result card.
+	[Fact]
+	public void LuckyBoxOpenPaysTheRowPriceAndShowsTheItem()
+	{
+		// The boxes' lookup table, as the game's loading reads it from the CDN.
+		TableManager.LoadLookupTable(NJson.Decode<LD.LookUpTable>(File.ReadAllText(Directory.GetFiles(strCdnDir, "tables.*.json")[0])));
+		LD.Account kAccount = World.EnterLobby();
+		long lDia = kAccount.assets[CURRENCY_TYPE.DIA.ToString()], lOre = kAccount.items["4101"].count;
+		Assert.True(UICamera.Click(kGameManager.UIManager.GetPanel(UI_PANEL.MAIN_PANEL).GetComponent<MainPanel>().BtnArr[MainPanel.BTN_TYPE.LUCKY_SHOP]));
+		Assert.True(UICamera.Click(kGameManager.UIManager.GetPanel(UI_PANEL.LUCKY_BOX_PANEL).GetComponent<LuckyBoxPanel>().BuyButton));
+		World.Pump(() => kGameManager.UIManager.GetPanel(UI_PANEL.LUCKY_BOX_RESULT_PANEL) != null);
+		LD.Account kAfter = World.Send<LD.EFAccountData.Ack>(new LD.EFAccountData.Req()).account;
+		Assert.Equal(lDia - 30, kAfter.assets[CURRENCY_TYPE.DIA.ToString()]);
+		Assert.Equal(lOre + 1, kAfter.items["4101"].count);
+		LuckyBoxResultItem kCard = kGameManager.UIManager.GetPanel(UI_PANEL.LUCKY_BOX_RESULT_PANEL).GetComponentInChildren<LuckyBoxResultItem>();
+		// The card is touched once it stands ready (the game's input block off).
+		World.Pump(() => kGameManager.UIManager.GetPanel(UI_PANEL.INPUT_BLOCK_PANEL) == null);
+		Assert.True(UICamera.Click(kCard.HideObj));
+		World.Pump(() => kCard.ResultItemRoot.activeSelf);
+		Assert.Equal("Iron Ore", kCard.ResultItemRoot.GetComponentInChildren<Common_Item>().itemNameLabel.text);
 	}
 
 	[Fact]
