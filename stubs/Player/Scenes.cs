@@ -165,6 +165,7 @@ namespace Player
 			kLobby.CharGetDirectionCamera = dir.AddComponent<Camera>();
 			dir.AddComponent<IPS_Vignette>();
 			dir.AddComponent<LobbyCameraController>();
+			dir.AddComponent<LobbyCameraInfo>();	// its own pose, which the summon show moves it to
 			kLobby.CharGetDirectionCameraInfos = CameraInfo(kLobby.CharGetDirectionGroup, "CharGetDirectionCameraInfo");
 			kLobby.CharGetDirectionPosition = Child(kLobby.CharGetDirectionGroup, "CharGetDirectionPosition").transform;
 			kLobby.JewelRoot = Child(go, "JewelRoot");
