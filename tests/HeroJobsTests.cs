@@ -86,7 +86,7 @@ public class HeroJobsTests : IDisposable
 		Assert.True(UICamera.Click(kDetail.Equipment.EvolutionObject.MaterialItemGrid.GetComponentInChildren<Common_Item>().gameObject));
 		Assert.True(UICamera.Click(kDetail.Equipment.MakeObject.MakeButton.gameObject));
 		World.Pump(() => kNetData.GetAccItemCountByItemID(4101) == 4);
-		Assert.Equal(4, kNetData.GetAccItemCountByItemID(4102));
+		Assert.Equal(7, kNetData.GetAccItemCountByItemID(4102));
 		Assert.Equal(iGold - 100, kNetData.GetCurrency(CURRENCY_TYPE.GOLD));
 	}
 

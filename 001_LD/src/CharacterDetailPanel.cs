@@ -218,6 +218,12 @@ public class CharacterDetailPanel : BasePanel
 		SetData(CharData, CharInfo, type);
 	}
 
+	// The hero part's ChangeInfo button: the skill tab, and from it the level tab again.
+	public void ChangeInfoClicked()
+	{
+		ChangeType(CurrentType == CharacterDetailPanelType.SkillInfo ? CharacterDetailPanelType.LevelInfo : CharacterDetailPanelType.SkillInfo);
+	}
+
 	public void RightArrowClicked()
 	{
 		// Arrow clicks are ignored until the basic view has finished loading, so a fast double

@@ -15,7 +15,7 @@ public partial class Util
 		/// may be made from owned child materials through AddNeedMaterialEvolDic; without it, only
 		/// items already owned count.
 		/// </summary>
-		public static bool EquipmentEvolutionAbleCheack(int charGrp, int partsCategory, int grade, int level, bool isCheckChild = true)
+		public static bool EquipmentEvolutionAbleCheack(int charGrp, int partsCategory, int grade, int level, bool isCheckChild = false)
 		{
 				//装備推奨強化可能かを調べる
 				//チュートリアル中はfalse

@@ -441,6 +441,75 @@ namespace GameServer
 			ack.gain = new LD.GameReward.CItem { idx = (int)req.itemId, gain = req.count, count = kGain.remain };
 		}
 
+		// The quick craft: count of an item made as EFItemMake makes it, what it lacks of each material made first the
+		// same way (the game's Util.SetFastEvolMaterialList); the Gold of every craft is checked before anything is spent.
+		public void EFItemAutoMake(LD.EFItemAutoMake.Req req, LD.EFItemAutoMake.Ack ack)
+		{
+			List<KeyValuePair<long, int>> ltCrafts = new List<KeyValuePair<long, int>>();
+			ack.asset = Craft(ltCrafts, Plan(req.itemId, req.count, new Dictionary<long, long>(), ltCrafts), ack.costs);
+			ack.gain = new LD.GameReward.CItem { idx = (int)req.itemId, gain = req.count, count = (int)Held(CURRENCY_TYPE.ITEM, req.itemId) };
+		}
+
+		// The quick evolve: the materials the part's Equipment_Improvement row lacks made as the quick craft makes them,
+		// then the part evolves as EFItemEvol does it.
+		public void EFItemAutoEvol(LD.EFItemAutoEvol.Req req, LD.EFItemAutoEvol.Ack ack)
+		{
+			LD.Character.Equip kEquip = Equip(kData.characters[req.charGrp.ToString()], req.parts);
+			JsonData kRow = Single(Improvement(req.charGrp, req.parts, kEquip.grade));
+			JsonData kMaterial = kRow[Column(strImprovement, "Material")];
+			Dictionary<long, long> dicHeld = new Dictionary<long, long>();
+			List<KeyValuePair<long, int>> ltCrafts = new List<KeyValuePair<long, int>>();
+			long lGold = 0;
+			foreach (string strItem in kMaterial.Keys)
+				lGold += PlanShort(long.Parse(strItem), (int)kMaterial[strItem], dicHeld, ltCrafts);
+			ack.asset = Craft(ltCrafts, lGold, ack.costs);
+			ack.materials = SpendItems(kRow, strImprovement);
+			ack.gain = ack.materials[0];
+			ack.charGrp = req.charGrp;
+			ack.parts = req.parts;
+			ack.grade = ++kEquip.grade;
+		}
+
+		// What is short of iNeed of an item (counted in dicHeld) planned as crafts; their gold.
+		long PlanShort(long lItem, int iNeed, Dictionary<long, long> dicHeld, List<KeyValuePair<long, int>> ltCrafts)
+		{
+			if (!dicHeld.ContainsKey(lItem))
+				dicHeld[lItem] = Held(CURRENCY_TYPE.ITEM, lItem);
+			long lGold = dicHeld[lItem] < iNeed ? Plan(lItem, (int)(iNeed - dicHeld[lItem]), dicHeld, ltCrafts) : 0;
+			dicHeld[lItem] -= iNeed;
+			return lGold;
+		}
+
+		// iCount crafts of an item from its Materials_Improvement row, after those its materials need (refused when an
+		// item short has no row); their gold.
+		long Plan(long lItem, int iCount, Dictionary<long, long> dicHeld, List<KeyValuePair<long, int>> ltCrafts)
+		{
+			JsonData kRow = null;
+			foreach (JsonData kFound in Rows("Materials_Improvement", "ItemID", lItem))
+				kRow = kFound;
+			if (kRow == null)
+				throw new Refused("Not_Enough_Capital");
+			JsonData kMaterial = kRow[Column("Materials_Improvement", "Material")];
+			long lGold = (long)Cell(kRow, "Materials_Improvement", "Gold") * iCount;
+			foreach (string strItem in kMaterial.Keys)
+				lGold += PlanShort(long.Parse(strItem), (int)kMaterial[strItem] * iCount, dicHeld, ltCrafts);
+			ltCrafts.Add(new KeyValuePair<long, int>(lItem, iCount));
+			dicHeld[lItem] = (dicHeld.ContainsKey(lItem) ? dicHeld[lItem] : Held(CURRENCY_TYPE.ITEM, lItem)) + iCount;
+			return lGold;
+		}
+
+		// The planned crafts made in order once their gold is held: materials used up (what is left in ltLeft), items gained.
+		LD.Asset Craft(List<KeyValuePair<long, int>> ltCrafts, long lGold, List<LD.GameReward.CItem> ltLeft)
+		{
+			Need(CURRENCY_TYPE.GOLD, lGold);
+			foreach (KeyValuePair<long, int> kCraft in ltCrafts)
+			{
+				ltLeft.AddRange(SpendItems(Single(Rows("Materials_Improvement", "ItemID", kCraft.Key)), "Materials_Improvement", kCraft.Value));
+				Gain(CURRENCY_TYPE.ITEM, kCraft.Value, kCraft.Key);
+			}
+			return Spend(CURRENCY_TYPE.GOLD, lGold);
+		}
+
 		// The Equipment_Improvement rows of the hero's Attribute and Position (its Char_List row) for a part and grade.
 		IEnumerable<JsonData> Improvement(int iCharGrp, int iParts, int iGrade)
 		{
