@@ -11,7 +11,8 @@ public class EFUIWrapContent : UIWrapContent
 	{
 		CacheScrollView();
 
-		int iLast = Mathf.Max(0, iCount - 1);
+		// NGUI takes equal bounds as no limit, so a list of one or none still spans two indexes (the second past its end).
+		int iLast = Mathf.Max(1, iCount - 1);
 		minIndex = mHorizontal ? 0 : -iLast;
 		maxIndex = mHorizontal ? iLast : 0;
 	}

@@ -298,7 +298,8 @@ namespace GameServer
 		}
 
 		// Evolution (and a summon from grade 0) raises the grade by one for the SoulStone row's Count (Value1 the
-		// charGrp, Value2 the new grade) of soul stones and Evolution_Grade's NeedGold; a character not owned yet is added.
+		// charGrp, Value2 the new grade) of soul stones and, past the summon (whose ack the game reads no gold from),
+		// Evolution_Grade's NeedGold; a character not owned yet is added.
 		public void EFCharacterEvol(LD.EFCharacterEvol.Req req, LD.EFCharacterEvol.Ack ack)
 		{
 			LD.Character kCharacter;
@@ -307,7 +308,7 @@ namespace GameServer
 			long lStones = 0;
 			foreach (JsonData kRow in Rows("SoulStone", "Value1", req.charGrp))
 				lStones += Cell(kRow, "SoulStone", "Value2") == iGrade ? Cell(kRow, "SoulStone", "Count") : 0;
-			long lGold = Sum("Evolution_Grade", "Evolution_Grade", iGrade, "NeedGold");
+			long lGold = iGrade > 1 ? Sum("Evolution_Grade", "Evolution_Grade", iGrade, "NeedGold") : 0;
 			Need(CURRENCY_TYPE.SOUL_STONE, lStones, req.charGrp);
 			Need(CURRENCY_TYPE.GOLD, lGold);
 			Spend(CURRENCY_TYPE.SOUL_STONE, lStones, req.charGrp);
