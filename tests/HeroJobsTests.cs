@@ -7,8 +7,6 @@ using Xunit;
 
 // The hero growth jobs of the lobby's hero detail screen (CharacterDetailPanel), logged in through the game server
 // stand-in: the panel's button sends its request, and the ack comes back into NetDataManager and the panel.
-// (Evolution is left out: its ack reopens the level tab, whose equipment slots need ItemList/ItemColor rows the
-// table data lacks, and a callback that throws stops the game's request queue for every later request.)
 public class HeroJobsTests : IDisposable
 {
 	readonly GameServer.Server kServer;
@@ -46,15 +44,78 @@ public class HeroJobsTests : IDisposable
 		return kUI.ShowPanel(UI_PANEL.CHARACTER_DETAIL_PANEL, kNetData.GetCharacter(iCharGrp), eType).GetComponent<CharacterDetailPanel>();
 	}
 
-	// The skill tab selects the hero's first skill; its upgrade button raises it one level, and the slider starts there.
+	// The hero part's ChangeInfo button opens the skill tab on the hero's first skill; its upgrade button raises it one
+	// level, and the slider starts there.
 	[Fact]
 	public void SkillUpgradeRaisesTheSelectedSkill()
 	{
-		CharacterDetailSkillInfo kInfo = ShowDetail(101, CharacterDetailPanel.CharacterDetailPanelType.SkillInfo).SkillInfo;
+		CharacterDetailPanel kDetail = ShowDetail(101, CharacterDetailPanel.CharacterDetailPanelType.LevelInfo);
+		Assert.True(UICamera.Click(kDetail.Basic.ChangeInfoButton));
+		CharacterDetailSkillInfo kInfo = kDetail.SkillInfo;
 		Assert.Equal("1", kInfo.reforgeMinLabel.text);
 		Assert.True(UICamera.Click(kInfo.skillReforgeButton));
 		World.Pump(() => kNetData.GetMyCharacterSkillLevel(101, 101002) == 2);
 		Assert.Equal("2", kInfo.reforgeMinLabel.text);
+	}
+
+	// The evolution view's button: the Knight rises to grade 2 for its SoulStone row's 20 stones and Evolution_Grade's
+	// 5000 gold, and the evolution show opens over the detail page.
+	[Fact]
+	public void HeroEvolutionSpendsStonesAndGold()
+	{
+		int iGold = kNetData.GetCurrency(CURRENCY_TYPE.GOLD);
+		CharacterDetailPanel kDetail = ShowDetail(101, CharacterDetailPanel.CharacterDetailPanelType.EvolutionInfo);
+		Assert.True(UICamera.Click(kDetail.EvolutionObject.evolutionButton));
+		World.Pump(() => kUI.GetPanel(UI_PANEL.CHARACTER_GET_DIRECTION_PANEL) != null);
+		Assert.Equal(2, kNetData.GetCharacter(101).grade);
+		Assert.Equal(5, kNetData.GetCharacter(101).soulStone);
+		Assert.Equal(iGold - 5000, kNetData.GetCurrency(CURRENCY_TYPE.GOLD));
+		Assert.NotNull(kUI.GetPanel(UI_PANEL.CHARACTER_DETAIL_PANEL));
+	}
+
+	// The suction button, the Squire's cell, the suction and its warning's OK: five of the Squire's stones give the
+	// Knight one (its Char_List NeedTransCount and TransValue).
+	[Fact]
+	public void SuctionMovesAnotherHerosSoulStones()
+	{
+		CharacterDetailPanel kDetail = ShowDetail(101, CharacterDetailPanel.CharacterDetailPanelType.LevelInfo);
+		Assert.True(UICamera.Click(kDetail.LevelInfo.SuctionButton));
+		SoulStoneSuctionPanel kSuction = kUI.GetPanel(UI_PANEL.SOULSTONE_SUCTION_PANEL).GetComponent<SoulStoneSuctionPanel>();
+		World.Pump(() => kSuction.CharacterWrapContent.GetComponentInChildren<Common_Character>() != null && kSuction.CharacterWrapContent.GetComponentInChildren<Common_Character>().characterInfo != null);
+		Assert.True(UICamera.Click(kSuction.CharacterWrapContent.GetComponentInChildren<Common_Character>().gameObject));
+		Assert.True(UICamera.Click(kSuction.SuctionButton));
+		Assert.True(UICamera.Click(kUI.GetPanel(UI_PANEL.POPUP_PANEL).GetComponent<PopupPanel2>().ButtonList[0]));
+		World.Pump(() => kNetData.GetCharacter(101).soulStone == 26);
+		Assert.Equal(7, kNetData.GetCharacter(104).soulStone);
+	}
+
+	// A hero whose table row allows no suction: the game's own message.
+	[Fact]
+	public void SuctionOfAHeroThatAllowsNoneIsRefused()
+	{
+		CharacterDetailPanel kDetail = ShowDetail(103, CharacterDetailPanel.CharacterDetailPanelType.LevelInfo);
+		Assert.True(UICamera.Click(kDetail.LevelInfo.SuctionButton));
+		Assert.Equal("This hero's soul stones cannot be absorbed.", kUI.GetPanel(UI_PANEL.POPUP_PANEL).GetComponent<PopupPanel2>().messageLabel.text);
+	}
+
+	// Every part raised to the hero's level, then the evolve-all: three parts evolve with the ore held, three with ore
+	// made from scrap (100 gold each, EFItemAutoEvol); the advance button then raises the equipment advance.
+	[Fact]
+	public void EvolveAllMakesTheMissingOreAndTheAdvanceFollows()
+	{
+		int iGold = kNetData.GetCurrency(CURRENCY_TYPE.GOLD);
+		CharacterDetailPanel kDetail = ShowDetail(101, CharacterDetailPanel.CharacterDetailPanelType.LevelInfo);
+		Assert.True(UICamera.Click(kDetail.EquipmentList.EquipmentGrid.transform.FindChild("1").gameObject));
+		Assert.True(UICamera.Click(kDetail.Equipment.InfoObject.LevelUpButton));
+		Assert.True(UICamera.Click(kDetail.Equipment.LevelUpObject.AllLevelUpButton));
+		World.Pump(() => kNetData.GetCharacterEquip(101, 6).level == 5);
+		Assert.True(UICamera.Click(kDetail.Equipment.InfoObject.EvolutionButton));
+		Assert.True(UICamera.Click(kDetail.Equipment.EvolutionObject.RightButton));
+		World.Pump(() => kNetData.GetCharacterEquip(101, 6).grade == 2 && kDetail.Equipment.EvolutionObject.CenterButton.activeSelf);
+		Assert.Equal(iGold - 8400 - 300, kNetData.GetCurrency(CURRENCY_TYPE.GOLD));
+		Assert.Equal(1, kNetData.GetAccItemCountByItemID(4102));
+		Assert.True(UICamera.Click(kDetail.Equipment.EvolutionObject.CenterButton));
+		World.Pump(() => kNetData.GetItemAdvanceCount(101) == 2);
 	}
 
 	// The weapon picked while the level-up view is open; its level-up button raises the weapon one level.
@@ -88,6 +149,32 @@ public class HeroJobsTests : IDisposable
 		World.Pump(() => kNetData.GetAccItemCountByItemID(4101) == 4);
 		Assert.Equal(7, kNetData.GetAccItemCountByItemID(4102));
 		Assert.Equal(iGold - 100, kNetData.GetCurrency(CURRENCY_TYPE.GOLD));
+	}
+
+	// Two parts evolved (one ore each), the first part's grade-2 material (an ingot of two ore) and its quick craft: the
+	// ore it lacks is made from three scraps first (EFItemAutoMake), 100 and 200 gold by their rows.
+	[Fact]
+	public void QuickCraftMakesTheMissingMaterialFirst()
+	{
+		CharacterDetailPanel kDetail = ShowDetail(101, CharacterDetailPanel.CharacterDetailPanelType.LevelInfo);
+		Assert.True(UICamera.Click(kDetail.EquipmentList.EquipmentGrid.transform.FindChild("1").gameObject));
+		Assert.True(UICamera.Click(kDetail.Equipment.InfoObject.LevelUpButton));
+		Assert.True(UICamera.Click(kDetail.Equipment.LevelUpObject.AllLevelUpButton));
+		World.Pump(() => kNetData.GetCharacterEquip(101, 6).level == 5);
+		Assert.True(UICamera.Click(kDetail.Equipment.InfoObject.EvolutionButton));
+		Assert.True(UICamera.Click(kDetail.Equipment.EvolutionObject.LeftButton));
+		World.Pump(() => kNetData.GetCharacterEquip(101, 1).grade == 2);
+		Assert.True(UICamera.Click(kDetail.EquipmentList.EquipmentGrid.transform.FindChild("2").gameObject));
+		Assert.True(UICamera.Click(kDetail.Equipment.EvolutionObject.LeftButton));
+		World.Pump(() => kNetData.GetCharacterEquip(101, 2).grade == 2);
+		int iGold = kNetData.GetCurrency(CURRENCY_TYPE.GOLD);
+		Assert.True(UICamera.Click(kDetail.EquipmentList.EquipmentGrid.transform.FindChild("1").gameObject));
+		Assert.True(UICamera.Click(kDetail.Equipment.EvolutionObject.MaterialItemGrid.GetComponentInChildren<Common_Item>().gameObject));
+		Assert.True(UICamera.Click(kDetail.Equipment.MakeObject.MakeButton.gameObject));
+		World.Pump(() => kNetData.GetAccItemCountByItemID(4103) == 1);
+		Assert.Equal(0, kNetData.GetAccItemCountByItemID(4101));
+		Assert.Equal(7, kNetData.GetAccItemCountByItemID(4102));
+		Assert.Equal(iGold - 300, kNetData.GetCurrency(CURRENCY_TYPE.GOLD));
 	}
 
 	// The jewel tab's extend button, the buy popup's confirm: ten more jewel slots for 50 diamonds (the expansion goods).
