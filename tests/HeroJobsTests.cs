@@ -104,18 +104,25 @@ public class HeroJobsTests : IDisposable
 	public void EvolveAllMakesTheMissingOreAndTheAdvanceFollows()
 	{
 		int iGold = kNetData.GetCurrency(CURRENCY_TYPE.GOLD);
-		CharacterDetailPanel kDetail = ShowDetail(101, CharacterDetailPanel.CharacterDetailPanelType.LevelInfo);
-		Assert.True(UICamera.Click(kDetail.EquipmentList.EquipmentGrid.transform.FindChild("1").gameObject));
-		Assert.True(UICamera.Click(kDetail.Equipment.InfoObject.LevelUpButton));
-		Assert.True(UICamera.Click(kDetail.Equipment.LevelUpObject.AllLevelUpButton));
-		World.Pump(() => kNetData.GetCharacterEquip(101, 6).level == 5);
-		Assert.True(UICamera.Click(kDetail.Equipment.InfoObject.EvolutionButton));
+		CharacterDetailPanel kDetail = KnightsPartsAtHisLevel();
 		Assert.True(UICamera.Click(kDetail.Equipment.EvolutionObject.RightButton));
 		World.Pump(() => kNetData.GetCharacterEquip(101, 6).grade == 2 && kDetail.Equipment.EvolutionObject.CenterButton.activeSelf);
 		Assert.Equal(iGold - 8400 - 300, kNetData.GetCurrency(CURRENCY_TYPE.GOLD));
 		Assert.Equal(1, kNetData.GetAccItemCountByItemID(4102));
 		Assert.True(UICamera.Click(kDetail.Equipment.EvolutionObject.CenterButton));
 		World.Pump(() => kNetData.GetItemAdvanceCount(101) == 2);
+	}
+
+	// The Knight's weapon, the level-up view's all-parts button (every part to the hero's level 5), the evolution view.
+	CharacterDetailPanel KnightsPartsAtHisLevel()
+	{
+		CharacterDetailPanel kDetail = ShowDetail(101, CharacterDetailPanel.CharacterDetailPanelType.LevelInfo);
+		Assert.True(UICamera.Click(kDetail.EquipmentList.EquipmentGrid.transform.FindChild("1").gameObject));
+		Assert.True(UICamera.Click(kDetail.Equipment.InfoObject.LevelUpButton));
+		Assert.True(UICamera.Click(kDetail.Equipment.LevelUpObject.AllLevelUpButton));
+		World.Pump(() => kNetData.GetCharacterEquip(101, 6).level == 5);
+		Assert.True(UICamera.Click(kDetail.Equipment.InfoObject.EvolutionButton));
+		return kDetail;
 	}
 
 	// The weapon picked while the level-up view is open; its level-up button raises the weapon one level.
@@ -156,12 +163,7 @@ public class HeroJobsTests : IDisposable
 	[Fact]
 	public void QuickCraftMakesTheMissingMaterialFirst()
 	{
-		CharacterDetailPanel kDetail = ShowDetail(101, CharacterDetailPanel.CharacterDetailPanelType.LevelInfo);
-		Assert.True(UICamera.Click(kDetail.EquipmentList.EquipmentGrid.transform.FindChild("1").gameObject));
-		Assert.True(UICamera.Click(kDetail.Equipment.InfoObject.LevelUpButton));
-		Assert.True(UICamera.Click(kDetail.Equipment.LevelUpObject.AllLevelUpButton));
-		World.Pump(() => kNetData.GetCharacterEquip(101, 6).level == 5);
-		Assert.True(UICamera.Click(kDetail.Equipment.InfoObject.EvolutionButton));
+		CharacterDetailPanel kDetail = KnightsPartsAtHisLevel();
 		Assert.True(UICamera.Click(kDetail.Equipment.EvolutionObject.LeftButton));
 		World.Pump(() => kNetData.GetCharacterEquip(101, 1).grade == 2);
 		Assert.True(UICamera.Click(kDetail.EquipmentList.EquipmentGrid.transform.FindChild("2").gameObject));
