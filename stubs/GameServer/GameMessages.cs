@@ -510,11 +510,97 @@ namespace GameServer
 			ack.jewel = kJewel;
 		}
 
-		// The account's jewel trees as the game reads them: "idx,type,level,count,enable,date" (date in Unix seconds).
+		// The trees of the JewelTree rows as the game reads them: "idx,type,level,count,enable,date" (date in Unix seconds);
+		// one the account has not planted is at level 1, not enabled (the game keeps each listed tree and fills it on a buy).
 		public void EFJewelTreeInfo(LD.EFJewelTreeInfo.Req req, LD.EFJewelTreeInfo.Ack ack)
 		{
-			foreach (LD.JewelTree kTree in Account.jewelTrees.Values)
+			foreach (JsonData kRow in kGameData["JewelTree"]["rows"])
+			{
+				LD.JewelTree kTree = JewelTree(Cell(kRow, "JewelTree", "Index"));
 				ack._list.Add(string.Join(",", kTree.idx, kTree.type, kTree.level, kTree.count, kTree.enable, (long)(kTree.date - new DateTime(1970, 1, 1)).TotalSeconds));
+			}
+		}
+
+		// A tree is planted for its row's Price_Value of Price_Curency when the account meets its level and VIP needs (a
+		// guild's tree opens through the guild); it starts growing.
+		public void EFJewelTreeBuy(LD.EFJewelTreeBuy.Req req, LD.EFJewelTreeBuy.Ack ack)
+		{
+			JsonData kRow = Single(Rows("JewelTree", "Index", req.idx));
+			LD.JewelTree kTree = JewelTree(req.idx);
+			if (kTree.enable != 0 || Cell(kRow, "JewelTree", "OpenNeedGuild") == 1 || Cell(kRow, "JewelTree", "OpenNeedLevel") > Account.level || Cell(kRow, "JewelTree", "OpenNeedVIPGrade") > Account.vip.grade)
+				throw new Refused("server_error");
+			ack.asset = Spend(Cell(kRow, "JewelTree", "Price_Curency"), Cell(kRow, "JewelTree", "Price_Value"));
+			kTree.enable = 1;
+			kTree.date = DateTime.Now.AddMinutes(JewelTreePrices().Last().Item1);
+			Account.jewelTrees[req.idx] = kTree;
+			ack.idx = kTree.idx; ack.type = kTree.type; ack.level = kTree.level; ack.count = kTree.count; ack.enable = kTree.enable; ack.date = kTree.date;
+		}
+
+		// A grown tree is harvested.
+		public void EFJewelTreeHarvest(LD.EFJewelTreeHarvest.Req req, LD.EFJewelTreeHarvest.Ack ack)
+		{
+			LD.JewelTree kTree = JewelTree(req.idx);
+			if (kTree.enable == 0 || kTree.date > DateTime.Now)
+				throw new Refused("server_error");
+			HarvestJewelTree(kTree, ack.rewards);
+			ack.idx = kTree.idx; ack.type = kTree.type; ack.level = kTree.level; ack.count = kTree.count; ack.date = kTree.date;
+		}
+
+		// A growing tree is harvested at once for the price of its time left, as the game shows it: the JewelTreePrice row
+		// of the minutes left (the last but one past them), its TimePrice of the tree's type, in the currency of the
+		// JEWEL_TREE_SPEED goods of that type.
+		public void EFJewelTreeHarvestFast(LD.EFJewelTreeHarvestFast.Req req, LD.EFJewelTreeHarvestFast.Ack ack)
+		{
+			LD.JewelTree kTree = JewelTree(req.idx);
+			if (kTree.enable == 0)
+				throw new Refused("server_error");
+			List<Tuple<int, int, int>> ltPrices = JewelTreePrices();
+			int iMinutes = (int)Math.Round(Math.Max(0, (kTree.date - DateTime.Now).TotalSeconds)) / 60;
+			Tuple<int, int, int> kPrice = ltPrices.Take(ltPrices.Count - 1).Last(kStep => kStep.Item1 <= iMinutes);
+			JsonData kGoods = Single(Rows("Goods", "ID", (int)RowDataContainer.Goods.GoodsID.JEWEL_TREE_SPEED_0 + kTree.type));
+			ack.asset = Spend(Cell(kGoods, "Goods", "Currency"), kTree.type == JEWELTREE_TYPE.NORMAL ? kPrice.Item2 : kPrice.Item3);
+			HarvestJewelTree(kTree, ack.rewards);
+			ack.idx = kTree.idx; ack.type = kTree.type; ack.level = kTree.level; ack.count = kTree.count; ack.date = kTree.date;
+		}
+
+		readonly Random kTreeRandom = new Random();
+		long lJewelGid = 7000;
+
+		// The account's tree of a JewelTree row, or one not planted yet.
+		LD.JewelTree JewelTree(int iIdx)
+		{
+			LD.JewelTree kTree;
+			if (!Account.jewelTrees.TryGetValue(iIdx, out kTree))
+				kTree = new LD.JewelTree { idx = iIdx, type = Cell(Single(Rows("JewelTree", "Index", iIdx)), "JewelTree", "JewelTreeType"), level = 1, date = DateTime.Now };
+			return kTree;
+		}
+
+		// The JewelTreePrice rows as (TimeInterval minutes, TimePrice_Normal, TimePrice_Rare) by TimeInterval: the last one
+		// is where the prices end, the time a tree takes to grow.
+		List<Tuple<int, int, int>> JewelTreePrices()
+		{
+			return kGameData["JewelTreePrice"]["rows"].Cast<JsonData>().Select(kRow => Tuple.Create(Cell(kRow, "JewelTreePrice", "TimeInterval"), Cell(kRow, "JewelTreePrice", "TimePrice_Normal"), Cell(kRow, "JewelTreePrice", "TimePrice_Rare"))).OrderBy(kStep => kStep.Item1).ToList();
+		}
+
+		// A harvest: HarvestValue_Min to _Max jewels of the tree's JewelTreeLevel row, each shining (ShineHarvest, else
+		// NormalHarvest) at the tree's ShineHarvestRate raised by the level's (both in 1/10000, as the tree's info shows
+		// it); the jewels count towards the next level's NeedHarvestValue, and the tree grows again.
+		void HarvestJewelTree(LD.JewelTree kTree, LD.GameReward kReward)
+		{
+			JsonData kLevel = Rows("JewelTreeLevel", "Level", kTree.level).First(kRow => Cell(kRow, "JewelTreeLevel", "TreeType") == kTree.type);
+			float fShine = Cell(Single(Rows("JewelTree", "Index", kTree.idx)), "JewelTree", "ShineHarvestRate") / 10000f * (1f + Cell(kLevel, "JewelTreeLevel", "ShineHarvestRate") / 10000f);
+			int iCount = kTreeRandom.Next(Cell(kLevel, "JewelTreeLevel", "HarvestValue_Min"), Cell(kLevel, "JewelTreeLevel", "HarvestValue_Max") + 1);
+			for (int i = 0; i < iCount; i++)
+			{
+				int iItem = Cell(kLevel, "JewelTreeLevel", kTreeRandom.NextDouble() < fShine ? "ShineHarvest" : "NormalHarvest");
+				LD.Jewel kJewel = new LD.Jewel { gid = ++lJewelGid, idx = iItem, grade = Cell(Single(Rows("EnchantStatus", "Index_Item", iItem)), "EnchantStatus", "Grade") };
+				Account.jewels[kJewel.gid.ToString()] = kJewel;
+				kReward.jewels.Add(kJewel);
+			}
+			kTree.count += iCount;
+			if (Rows("JewelTreeLevel", "Level", kTree.level + 1).Any(kRow => Cell(kRow, "JewelTreeLevel", "TreeType") == kTree.type && kTree.count >= Cell(kRow, "JewelTreeLevel", "NeedHarvestValue")))
+				kTree.level++;
+			kTree.date = DateTime.Now.AddMinutes(JewelTreePrices().Last().Item1);
 		}
 
 		// The EnchantExp rows of a jewel's grade and level.

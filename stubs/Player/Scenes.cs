@@ -122,6 +122,7 @@ namespace Player
 			UIManager kUIManager = go.AddComponent<UIManager>();
 			kUIManager.NewObj = (GameObject)Resources.Load("UI/Common/NewObject");		// the "new" badge and the point marker
 			kUIManager.PointObj = (GameObject)Resources.Load("UI/Common/PointObject");
+			kUIManager.JewelEffectList = new System.Collections.Generic.List<GameObject> { (GameObject)Resources.Load("UI/Common/JewelEffect") };	// a shining jewel's glow
 			// The UI sounds (blank placeholder clips): the common UISound entries, then the lobby's LobbyUIManager.UI_SOUND.
 			while (kUIManager.UISoundList.Count <= (int)LobbyUIManager.UI_SOUND.FRIEND_ORE_RELIC_OPEN) kUIManager.UISoundList.Add(new AudioClip());
 			foreach (var kv in Program.dicSettings)
