@@ -5,7 +5,7 @@ using Xunit;
 
 // Growth jobs of the lobby through their own panels, logged in against the game server stand-in: a training slot,
 // a spirit's level-up, a hero's spirit equipped and levelled up, a part's jewel socketed and enchanted, and an
-// inventory jewel's enchant.
+// inventory jewel's enchant, a jewel tree planted and harvested.
 public class GrowthJobsTests : IDisposable
 {
 	readonly GameServer.Server kServer;
@@ -118,5 +118,29 @@ public class GrowthJobsTests : IDisposable
 		Assert.True(UICamera.Click(kUI.GetPanel(UI_PANEL.JEWEL_DIRECTION_PANEL).GetComponent<JewelDirectionPanel>().BgCollider));
 		Assert.Equal(1, kNetData.GetAccJewel(6001).level);
 		Assert.Equal("3 / 100", kPanel.JewelryCount.text);
+	}
+
+	// The forest's first tree planted for its JewelTree row's 1000 gold, then harvested at once (past the 3 s the tree
+	// ignores taps after a buy) for the price of the minutes left (JewelTreePrice minute 1: 20 gold): the level 1 row's
+	// one or two jewels arrive.
+	[Fact]
+	public void JewelTreeIsPlantedAndHarvestedAtOnce()
+	{
+		// The trees' times count from the server's clock, which the login panel's EFUserLogin sets (left out by World).
+		kNetData.SetServerTime(World.Send<LD.EFHeartBeat.Ack>(new LD.EFHeartBeat.Req()).serverTime);
+		int iGold = kNetData.GetCurrency(CURRENCY_TYPE.GOLD), iJewels = kNetData.GetAccJewelList().Count;
+		JewelForestPanel kPanel = kUI.ShowPanel(UI_PANEL.JEWEL_FOREST_PANEL).GetComponent<JewelForestPanel>();
+		World.Pump(() => kPanel.JewelTreeRootArray[0].GetComponentInChildren<Common_JewelTreeItem>() != null);
+		Common_JewelTreeItem kTree = kPanel.JewelTreeRootArray[0].GetComponentInChildren<Common_JewelTreeItem>();
+		Assert.True(UICamera.Click(kTree.Button));
+		Assert.True(UICamera.Click(Player.Display.Find("commonCurrencyButtonPrf")));
+		World.Pump(() => kTree.CurrencyButton.activeSelf);
+		Assert.Equal(iGold - 1000, kNetData.GetCurrency(CURRENCY_TYPE.GOLD));
+		float fBought = Time.realtimeSinceStartup;
+		World.Pump(() => Time.realtimeSinceStartup - fBought > 3f);
+		Assert.True(UICamera.Click(kTree.CurrencyButton));
+		World.Pump(() => kNetData.GetAccJewelList().Count > iJewels);
+		Assert.InRange(kNetData.GetAccJewelList().Count, iJewels + 1, iJewels + 2);
+		Assert.Equal(iGold - 1020, kNetData.GetCurrency(CURRENCY_TYPE.GOLD));
 	}
 }
