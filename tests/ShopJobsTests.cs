@@ -67,6 +67,35 @@ public class ShopJobsTests : IDisposable
 		Assert.Null(kGameManager.UIManager.GetPanel(UI_PANEL.SHOP_POPUP_PANEL));
 	}
 
+	// Energy run short by playing (twelve starts of the first stage, 5 each of the seed's 60): the team panel's enter
+	// shows the energy prompt, whose "go to shop" opens the energy top-up; a buy pays the row's 10 gems for its 50
+	// energy, and the enter then starts the stage (its 5 spent).
+	[Fact]
+	public void ShortEnergyPromptOpensTheEnergyTopUpAndABuyLetsTheStageStart()
+	{
+		for (int i = 0; i < 12; i++)
+			World.Send<LD.EFDungeonGameStart.Ack>(new LD.EFDungeonGameStart.Req { stageIdx = 100101 });
+		World.EnterLobby();
+		NetDataManager kNetData = kGameManager.NetdataManager;
+		int iDia = kNetData.GetCurrency(CURRENCY_TYPE.DIA);
+		RowDataContainer.StageInfo.DataSegment kStage = TableManager.GetStageInfoByStageID(100101);
+		kGameManager.GamedataManager.SetSelectDungeonData(TableManager.GetDungeonInfoByDungeonID(kStage.DungeonID));
+		kGameManager.GamedataManager.SetSelectStageData(kStage);
+		kGameManager.UIManager.ShowPanel(UI_PANEL.STAGE_MAP_ENTER_PAENL, kStage).GetComponent<StageMapEnterPanel>().SelectEnter();
+		EnterTeamPanel kTeam = kGameManager.UIManager.GetPanel(UI_PANEL.STAGE_ENTER_TEAM_SET_PANEL).GetComponent<EnterTeamPanel>();
+		kTeam.SelectEnter();
+		PopupPanel2 kPrompt = kGameManager.UIManager.GetPanel(UI_PANEL.POPUP_PANEL).GetComponent<PopupPanel2>();
+		Assert.Equal("Not enough Energy. Go to the Energy shop?", kPrompt.messageLabel.text);
+		Assert.True(UICamera.Click(kPrompt.ButtonList[0]));
+		Assert.True(UICamera.Click(kGameManager.UIManager.GetPanel(UI_PANEL.ENERGY_SHOP_PANEL).GetComponent<EnergyShopPanel>().buyButton));
+		World.Pump(() => kNetData.GetEnergyCount() == 50);
+		Assert.Equal(iDia - 10, kNetData.GetCurrency(CURRENCY_TYPE.DIA));
+		kGameManager.UIManager.HidePanel(UI_PANEL.ENERGY_SHOP_PANEL);
+		kTeam.SelectEnter();
+		World.Pump(() => kNetData.GetEnergyCount() == 45);
+		Assert.Equal(45, kNetData.GetEnergyCount());
+	}
+
 	// The lobby shows the weekly box's button once its goods come; the box's open pays the open goods' price (30 gems),
 	// starts the reveal and wins one prize of the box.
 	[Fact]

@@ -934,6 +934,11 @@ namespace GameServer
 		// Count_Max of Kind gained; both come back with what the account holds afterwards. Paid products are not sold here.
 		public void EFShopBuyGoods(LD.EFShopBuyGoods.Req req, LD.EFShopBuyGoods.Ack ack)
 		{
+			// Issue 27: a category with a VIP day counter (energy 6: the energy shop's buys left) is refused past its buys
+			// of the day and counts the buy.
+			LD.AckBase.VIP.Item kVip;
+			if (Account.vip.items.TryGetValue(req.category.ToString(), out kVip) && kVip.remain <= 0)
+				throw new Refused("Not_Available_Anymore");
 			foreach (JsonData kGoods in Rows("Goods", "Index", req.idx))
 			{
 				int iCurrency = (int)kGoods[Column("Goods", "Currency")], iKind = (int)kGoods[Column("Goods", "Kind")];
@@ -941,6 +946,12 @@ namespace GameServer
 					continue;
 				ack.asset = Spend(iCurrency, Cell(kGoods, "Goods", "Price_Max"));
 				GainReward(iKind, Cell(kGoods, "Goods", "Count_Max"), Cell(kGoods, "Goods", "ID"), ack.gains);
+			}
+			if (kVip != null)
+			{
+				kVip.count++;
+				kVip.remain--;
+				ack.vip = kVip;
 			}
 			ack.category = req.category;
 			ack.idx = req.idx;
