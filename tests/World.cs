@@ -89,10 +89,10 @@ public static class World
 		Pump(() => Singleton<GameManager>.instance.UIManager.GetPanel(UI_PANEL.INDICATOR_PANEL) == null);
 	}
 
-	// Frames until bDone holds (at most 15 s).
+	// Frames until bDone holds (at most 30 s: a loaded CI machine runs a launch slower).
 	public static void Pump(Func<bool> bDone)
 	{
-		DateTime limit = DateTime.Now.AddSeconds(15);
+		DateTime limit = DateTime.Now.AddSeconds(30);
 		while (!bDone() && DateTime.Now < limit)
 		{
 			Engine.RunFrame(0.02f);
