@@ -16,6 +16,9 @@ public static class World
 		NetworkMessenger.LocalServerPort = "1";
 		NetworkMessenger.SetServerPath(SERVER_TYPE.PRIVITIA_DEV_KOREA_SERVER);
 		Engine.Clear();
+		// A new start of the program: no handler of an earlier test's panels stays registered (their Destroy skips the
+		// removal once the game manager is gone).
+		((System.Collections.IDictionary)typeof(EventListener).GetField("dicEvents", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).GetValue(null)).Clear();
 		Resources.Folder = RepoPath("001_LD/src/Resources");
 		Player.Prefabs.ReadResourceMap(File.ReadAllLines(RepoPath("001_LD/data/resource_map.txt")));
 		Player.Scenes.Register();
