@@ -73,9 +73,9 @@ public class DeveloperJobsTests : IDisposable
 			Assert.All(arrBundles, b => Assert.True(BundleLoader.CheckExistBundleFromCacheDir(b.strBundleName), b.strBundleName));
 
 			kServer.Stop();
-			bool bLoaded = false;
-			Singleton<BundleManager>.instance.LoadBundleByName("Character_Knight", () => bLoaded = true);
-			World.Pump(() => bLoaded);
+			// Loaded whether this call starts the load or finds it under way from the launch.
+			Singleton<BundleManager>.instance.LoadBundleByName("Character_Knight");
+			World.Pump(() => Singleton<BundleManager>.instance.GetLoadedBundleFromCache("Character_Knight") != null);
 			GameObject kHero = (GameObject)Singleton<BundleManager>.instance.LoadAssetByPathWithType("Resources/Character/Knight/Hero", typeof(GameObject));
 			Assert.NotNull(kHero.GetComponent<LDPawn>());
 			Assert.Null(Singleton<BundleManager>.instance.LoadAssetByPathWithType("Resources/Character/Archer/Hero", typeof(GameObject)));
