@@ -1,11 +1,12 @@
 using System;
 using System.IO;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
 // The shop screens through the game's own panels against the game server stand-in (issue 27): the tabs and goods
 // from the table, a buy paid by the row's price, the shortage prompt on to the gold top-up, the weekly box's pull,
-// a lucky box opened, the sale shop's offers, the bless and fund offers.
+// a lucky box opened, the sale shop's offers, the bless and fund offers (issue 37: closed back to the lobby).
 public class ShopJobsTests : IDisposable
 {
 	readonly GameServer.Server kServer;
@@ -36,8 +37,10 @@ public class ShopJobsTests : IDisposable
 		World.Pump(() => kGameManager.UIManager.GetPanel(UI_PANEL.MAIN_PANEL) != null);
 		World.WaitIdle();
 		ShopPanel kShop = kGameManager.UIManager.ShowPanel(UI_PANEL.SHOP_PANEL, iCategoryGroup).GetComponent<ShopPanel>();
-		World.Pump(() => kShop.grid.transform.childCount > iGoods);
-		Assert.True(UICamera.Click(kShop.grid.transform.GetChild(iGoods).gameObject));
+		// The first tab's goods go to the big cards' grid.
+		Transform kGrid = iCategoryGroup == SHOP_CATEGORY_GROUP.DIA ? kShop.bigGrid.transform : kShop.grid.transform;
+		World.Pump(() => kGrid.childCount > iGoods);
+		Assert.True(UICamera.Click(kGrid.GetChild(iGoods).gameObject));
 		return kGameManager.UIManager.GetPanel(UI_PANEL.SHOP_POPUP_PANEL).GetComponent<ShopPopupPanel>();
 	}
 
@@ -45,13 +48,14 @@ public class ShopJobsTests : IDisposable
 	public void ShopTabListsTheTableGoodsAndABuyPaysTheRowPrice()
 	{
 		NetDataManager kNetData = kGameManager.NetdataManager;
-		int iGold = kNetData.GetCurrency(CURRENCY_TYPE.GOLD), iDia = kNetData.GetCurrency(CURRENCY_TYPE.DIA);
-		// The resource tab: three goods of category 25; the first, 5000 gold for 15 gems.
-		ShopPopupPanel kPopup = ShowGoods(SHOP_CATEGORY_GROUP.RESOURCE, 0);
-		Assert.Equal(3, kGameManager.UIManager.GetPanel(UI_PANEL.SHOP_PANEL).GetComponent<ShopPanel>().grid.transform.childCount);
+		int iGold = kNetData.GetCurrency(CURRENCY_TYPE.GOLD), iDia = kNetData.GetCurrency(CURRENCY_TYPE.DIA), iEnergy = kNetData.GetEnergyCount();
+		// The shop's first tab: three goods of category 1; the second, the Energy Drink, 50 energy for 5 gold.
+		ShopPopupPanel kPopup = ShowGoods(SHOP_CATEGORY_GROUP.DIA, 1);
+		Assert.Equal(3, kGameManager.UIManager.GetPanel(UI_PANEL.SHOP_PANEL).GetComponent<ShopPanel>().bigGrid.transform.childCount);
 		Assert.True(UICamera.Click(kPopup.shopBasePopup.buyButton));
-		World.Pump(() => kNetData.GetCurrency(CURRENCY_TYPE.GOLD) == iGold + 5000);
-		Assert.Equal(iDia - 15, kNetData.GetCurrency(CURRENCY_TYPE.DIA));
+		World.Pump(() => kNetData.GetEnergyCount() == iEnergy + 50);
+		Assert.Equal(iGold - 5, kNetData.GetCurrency(CURRENCY_TYPE.GOLD));
+		Assert.Equal(iDia, kNetData.GetCurrency(CURRENCY_TYPE.DIA));
 	}
 
 	[Fact]
@@ -96,10 +100,11 @@ public class ShopJobsTests : IDisposable
 		Assert.Equal(45, kNetData.GetEnergyCount());
 	}
 
-	// The lobby shows the weekly box's button once its goods come; the box's open pays the open goods' price (30 gems),
-	// starts the reveal and wins one prize of the box.
+	// The lobby shows the weekly box's button once its goods come; the account's one free open (its VIP counter) pays
+	// nothing, a second free open is refused with the game's message (issue 37); the panel opened again offers the paid
+	// open, which pays the open goods' price (30 gems). Each open starts the reveal and wins one prize of the box.
 	[Fact]
-	public void WeeklyGachaButtonShowsAndAPullPaysTheOpenPrice()
+	public void WeeklyGachaFreePullOnlyOnceAndAPullPaysTheOpenPrice()
 	{
 		World.EnterLobby();
 		GameObject kButton = kGameManager.UIManager.GetPanel(UI_PANEL.MAIN_PANEL).GetComponent<MainPanel>().BtnArr[MainPanel.BTN_TYPE.WEEKLY_GACHA];
@@ -107,51 +112,97 @@ public class ShopJobsTests : IDisposable
 		long lDia = World.Send<LD.EFAccountData.Ack>(new LD.EFAccountData.Req()).account.assets[CURRENCY_TYPE.DIA.ToString()];
 		Assert.True(UICamera.Click(kButton));
 		WeeklyGachaPanel kGacha = kGameManager.UIManager.GetPanel(UI_PANEL.WEEKLY_GACHA_PANEL).GetComponent<WeeklyGachaPanel>();
+		World.WaitIdle();
+		Assert.True(UICamera.Click(kGacha.VIPFreeOpenButton));
+		World.WaitIdle();
+		Assert.True(UICamera.Click(kGacha.VIPFreeOpenButton));
+		World.WaitIdle();
+		Assert.Equal("Not available any more.", kGameManager.UIManager.GetPanel(UI_PANEL.POPUP_PANEL).GetComponent<PopupPanel2>().messageLabel.text);
+		kGameManager.UIManager.HidePanel(UI_PANEL.POPUP_PANEL);
+		kGameManager.UIManager.HidePanel(UI_PANEL.WEEKLY_GACHA_PANEL);
+		kGacha = kGameManager.UIManager.ShowPanel(UI_PANEL.WEEKLY_GACHA_PANEL).GetComponent<WeeklyGachaPanel>();
+		World.WaitIdle();
 		Assert.True(UICamera.Click(kGacha.OpenButton));
-		World.Pump(() => kGameManager.UIManager.GetPanel(UI_PANEL.INPUT_BLOCK_PANEL) != null);
-		// One prize of the box won (drawn by rate: gems among them come back on top).
+		World.WaitIdle();
+		// Two prizes of the box won (drawn by rate: gems among them come back on top).
 		LD.EFShopGetSoulBoxGoods.Ack kBox = World.Send<LD.EFShopGetSoulBoxGoods.Ack>(new LD.EFShopGetSoulBoxGoods.Req());
-		LD.EFShopGetGoods.Ack.Goods kWon = kBox.goodsList.Find(kGoods => kGoods.sold == 1);
-		Assert.Equal(1, kBox.pickCount);
-		Assert.Equal(lDia - 30 + (kWon.type == CURRENCY_TYPE.DIA ? kWon.count : 0), World.Send<LD.EFAccountData.Ack>(new LD.EFAccountData.Req()).account.assets[CURRENCY_TYPE.DIA.ToString()]);
+		Assert.Equal(2, kBox.pickCount);
+		long lWon = kBox.goodsList.FindAll(kGoods => kGoods.sold == 1 && kGoods.type == CURRENCY_TYPE.DIA).Sum(kGoods => (long)kGoods.count);
+		Assert.Equal(lDia - 30 + lWon, World.Send<LD.EFAccountData.Ack>(new LD.EFAccountData.Req()).account.assets[CURRENCY_TYPE.DIA.ToString()]);
 	}
 
-	// The lucky shop's focused gem box opened: its row price (30 gems) paid, its item (one Iron Ore) arrives and shows on
-	// the result card.
+	// The lucky shop's ring turned by a drag on its middle from the gem box to the gold box (issue 37), which is opened:
+	// its row price (1,000 gold) paid, its item (one Potion) arrives and shows on the result card.
 	[Fact]
-	public void LuckyBoxOpenPaysTheRowPriceAndShowsTheItem()
+	public void LuckyBoxTurnedByADragOpensForTheRowPriceAndShowsTheItem()
 	{
 		// The boxes' lookup table, as the game's loading reads it from the CDN.
 		TableManager.LoadLookupTable(NJson.Decode<LD.LookUpTable>(File.ReadAllText(Directory.GetFiles(strCdnDir, "tables.*.json")[0])));
 		LD.Account kAccount = World.EnterLobby();
-		long lDia = kAccount.assets[CURRENCY_TYPE.DIA.ToString()], lOre = kAccount.items["4101"].count;
+		long lGold = kAccount.assets[CURRENCY_TYPE.GOLD.ToString()], lPotion = kAccount.items["4001"].count;
 		Assert.True(UICamera.Click(kGameManager.UIManager.GetPanel(UI_PANEL.MAIN_PANEL).GetComponent<MainPanel>().BtnArr[MainPanel.BTN_TYPE.LUCKY_SHOP]));
-		Assert.True(UICamera.Click(kGameManager.UIManager.GetPanel(UI_PANEL.LUCKY_BOX_PANEL).GetComponent<LuckyBoxPanel>().BuyButton));
+		LuckyBoxPanel kLucky = kGameManager.UIManager.GetPanel(UI_PANEL.LUCKY_BOX_PANEL).GetComponent<LuckyBoxPanel>();
+		Assert.Equal("Gem Box", kLucky.TitleLabel.text);
+		Assert.True(UICamera.Press(kLucky.MidBackObject, true) && UICamera.Drag(kLucky.MidBackObject, new Vector2(1f, 0f)));
+		UICamera.Press(kLucky.MidBackObject, false);
+		Assert.Equal("Gold Box", kLucky.TitleLabel.text);
+		Assert.True(UICamera.Click(kLucky.BuyButton));
 		World.Pump(() => kGameManager.UIManager.GetPanel(UI_PANEL.LUCKY_BOX_RESULT_PANEL) != null);
 		LD.Account kAfter = World.Send<LD.EFAccountData.Ack>(new LD.EFAccountData.Req()).account;
-		Assert.Equal(lDia - 30, kAfter.assets[CURRENCY_TYPE.DIA.ToString()]);
-		Assert.Equal(lOre + 1, kAfter.items["4101"].count);
+		Assert.Equal(lGold - 1000, kAfter.assets[CURRENCY_TYPE.GOLD.ToString()]);
+		Assert.Equal(lPotion + 1, kAfter.items["4001"].count);
 		LuckyBoxResultItem kCard = kGameManager.UIManager.GetPanel(UI_PANEL.LUCKY_BOX_RESULT_PANEL).GetComponentInChildren<LuckyBoxResultItem>();
 		// The card is touched once it stands ready (the game's input block off).
 		World.Pump(() => kGameManager.UIManager.GetPanel(UI_PANEL.INPUT_BLOCK_PANEL) == null);
 		Assert.True(UICamera.Click(kCard.HideObj));
 		World.Pump(() => kCard.ResultItemRoot.activeSelf);
-		Assert.Equal("Iron Ore", kCard.ResultItemRoot.GetComponentInChildren<Common_Item>().itemNameLabel.text);
+		Assert.Equal("Potion", kCard.ResultItemRoot.GetComponentInChildren<Common_Item>().itemNameLabel.text);
 	}
 
+	// Bless and fund open from the lobby's buttons over it and close back to it (issue 37): bless by its close button,
+	// the fund by the back key; the fund's buy on WELMEZA goes to the store, which cancels it.
 	[Fact]
-	public void SaleShopListsItsOffersAndBlessAndFundOpen()
+	public void SaleShopListsItsOffersAndBlessAndFundCloseBackToTheLobby()
 	{
 		// The offers run by date: the server's time, as the user login sets it.
 		kGameManager.NetdataManager.SetServerTime(World.Send<LD.EFUserLogin.Ack>(new LD.EFUserLogin.Req { userKey = "guest01" }).serverTime);
 		SaleShopPanel kSale = kGameManager.UIManager.ShowPanel(UI_PANEL.SALE_SHOP_PANEL).GetComponent<SaleShopPanel>();
 		Assert.Equal(2, kSale.Grid.transform.childCount);
 		kGameManager.UIManager.HidePanel(UI_PANEL.SALE_SHOP_PANEL);
-		ShopPeriodPanel kBless = kGameManager.UIManager.ShowPanel(UI_PANEL.SHOP_PERIOD_PANEL).GetComponent<ShopPeriodPanel>();
+		World.EnterLobby();
+		MainPanel kMain = kGameManager.UIManager.GetPanel(UI_PANEL.MAIN_PANEL).GetComponent<MainPanel>();
+		Assert.True(UICamera.Click(kMain.BtnArr[MainPanel.BTN_TYPE.BLESS]));
+		ShopPeriodPanel kBless = kGameManager.UIManager.GetPanel(UI_PANEL.SHOP_PERIOD_PANEL).GetComponent<ShopPeriodPanel>();
 		Assert.Equal("Bless 30 days", kBless.nameLabel.text);
-		kGameManager.UIManager.HidePanel(UI_PANEL.SHOP_PERIOD_PANEL);
+		Assert.True(UICamera.Click(kBless.closeButton));
+		Assert.Null(kGameManager.UIManager.GetPanel(UI_PANEL.SHOP_PERIOD_PANEL));
+		Assert.NotNull(kGameManager.UIManager.GetPanel(UI_PANEL.MAIN_PANEL));
 		// The growth fund with its seven tiers, not yet bought.
-		Assert.NotNull(kGameManager.UIManager.ShowPanel(UI_PANEL.FUND_PANEL));
-		Assert.True(kGameManager.UIManager.GetPanel(UI_PANEL.FUND_PANEL).GetComponent<FundPanel>().stateGroup[0].activeSelf);
+		Assert.True(UICamera.Click(kMain.BtnArr[MainPanel.BTN_TYPE.FUND]));
+		FundPanel kFund = kGameManager.UIManager.GetPanel(UI_PANEL.FUND_PANEL).GetComponent<FundPanel>();
+		Assert.True(kFund.stateGroup[0].activeSelf);
+		SDK_PLATFORM_TYPE enPlatform = kGameManager.CurPlatformType;
+		kGameManager.CurPlatformType = SDK_PLATFORM_TYPE.WELMEZA;
+		kGameManager.IsInAppInitSucceed = true;
+		try
+		{
+			World.WaitIdle();
+			Assert.True(UICamera.Click(kFund.stateGroup[0].transform.Find("BuyButton").gameObject));
+			World.Pump(() => kGameManager.UIManager.GetPanel(UI_PANEL.POPUP_PANEL) != null);
+			Assert.Equal("The purchase was cancelled.", kGameManager.UIManager.GetPanel(UI_PANEL.POPUP_PANEL).GetComponent<PopupPanel2>().messageLabel.text);
+		}
+		finally
+		{
+			kGameManager.CurPlatformType = enPlatform;
+			kGameManager.IsInAppInitSucceed = false;
+		}
+		kGameManager.UIManager.HidePanel(UI_PANEL.POPUP_PANEL);
+		World.WaitIdle();
+		Input.SimulateKeyDown(KeyCode.Escape);
+		Engine.RunFrame(0.02f);
+		Input.SimulateKeyUp(KeyCode.Escape);
+		Engine.RunFrame(0.02f);
+		Assert.Null(kGameManager.UIManager.GetPanel(UI_PANEL.FUND_PANEL));
+		Assert.NotNull(kGameManager.UIManager.GetPanel(UI_PANEL.MAIN_PANEL));
 	}
 }

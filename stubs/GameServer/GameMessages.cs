@@ -1112,9 +1112,10 @@ namespace GameServer
 
 		#region 상점 목록, 뽑기, 기금 (issue 27)
 		// The weekly box's paid open costs the Goods row the panel shows for it (its OpenGoodsIdx in the resource map; the
-		// request names no goods); a free open (the full gauge) costs nothing. The prize is drawn by Rate among the
-		// WeeklyCharacter rows not yet won this week, and each open fills the gauge by one.
-		const int SOUL_BOX_OPEN_GOODS = 22;
+		// request names no goods); a free open costs nothing while the account has one, as the panel shows its free button:
+		// the VIP counter 48 (spent by it) or the full gauge (WEEKLY_SOULBOX_POINT picks); past them it is refused. The
+		// prize is drawn by Rate among the WeeklyCharacter rows not yet won this week, and each open fills the gauge by one.
+		const int SOUL_BOX_OPEN_GOODS = 22, SOUL_BOX_FREE_VIP = 48;
 		readonly Dictionary<AccountData, List<int>> dicSoulBoxWon = new Dictionary<AccountData, List<int>>();
 		readonly Random kRandom = new Random();
 
@@ -1125,7 +1126,16 @@ namespace GameServer
 				dicSoulBoxWon[kData] = ltWon = new List<int>();
 			List<JsonData> ltLeft = new List<JsonData>(Rows("WeeklyCharacter", "Event_Type", 1));
 			ltLeft.RemoveAll(kRow => ltWon.Contains((int)kRow[Column("WeeklyCharacter", "Index")]));
-			if (req.free == 0)
+			LD.AckBase.VIP.Item kVip;
+			if (req.free != 0 && Account.vip.items.TryGetValue(SOUL_BOX_FREE_VIP.ToString(), out kVip) && kVip.remain > 0)
+			{
+				kVip.count++;
+				kVip.remain--;
+				ack.vip = kVip;
+			}
+			else if (req.free != 0 && ltWon.Count < FixC("WEEKLY_SOULBOX_POINT"))
+				throw new Refused("Not_Available_Anymore");
+			else if (req.free == 0)
 				foreach (JsonData kGoods in Rows("Goods", "Index", SOUL_BOX_OPEN_GOODS))
 					ack.asset = Spend((int)kGoods[Column("Goods", "Currency")], (int)kGoods[Column("Goods", "Price_Max")]);
 			int iRoll = kRandom.Next(Math.Max(1, ltLeft.Sum(kRow => (int)kRow[Column("WeeklyCharacter", "Rate")])));

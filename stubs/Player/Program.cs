@@ -4,7 +4,8 @@
 //   mono Player.exe [script] [key=value ...]
 // Commands: click <object name or path, else a GUI button's text>, type <object> <text>, submit <object>, back,
 //           wait <seconds>, frames <n>, waitfor <panel class> [seconds], screen, quit   (# starts a comment),
-//           panel <UI_PANEL name> (opens a panel through UIManager.ShowPanel, as a developer does in the editor)
+//           panel <UI_PANEL name> (opens a panel through UIManager.ShowPanel, as a developer does in the editor),
+//           drag <object> <dx> <dy> (a finger pressed on the object, moved by (dx, dy) and lifted: NGUI's drag events)
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -115,6 +116,14 @@ namespace Player
 						if (!Display.IsOpen(b[0])) Print("! " + b[0] + " did not open");
 						else RunFrames(1);
 						return true;
+					}
+				case "drag":
+					{
+						string[] b = strArg.Split(' ');
+						GameObject go = Display.Find(b[0]);
+						Report(b.Length == 3 && UICamera.Press(go, true) && UICamera.Drag(go, new Vector2(Num(b[1], 0f), Num(b[2], 0f))), b[0]);
+						if (UICamera.IsPressed(go)) UICamera.Press(go, false);
+						break;
 					}
 				case "screen": Display.Print(); return true;
 				case "panel": Singleton<GameManager>.instance.UIManager.ShowPanel((UI_PANEL)Enum.Parse(typeof(UI_PANEL), strArg)); break;
