@@ -160,4 +160,35 @@ public class BattleModeJobsTests : IDisposable
 		Assert.Equal(2, ((LD.EFTopRankerList.ImmortalRank)kRanking.list[0]).maxLvl);
 		Assert.Equal(TableManager.GetMessageByCode("Not_Available_Anymore").Message, Refused(kStart));
 	}
+
+	// Issue 34: a temple run left on its second floor is resumed there (its detail names the floor and the hero's
+	// health as the floor found it; the resumed start spends nothing and hands that floor out again); once ended, a
+	// bought retry taken straight spends the stage's energy, pays the stage as a won run and ends the day's runs.
+	[Fact]
+	public void ImmortalTempleRunLeftIsResumedAndARetryTakenStraight()
+	{
+		LD.EFImmortalGameStart.Req kStart = new LD.EFImmortalGameStart.Req { stageIdx = 110101 };
+		kStart.team.slots.Add(new LD.GameStart.Req.Team.Character { charIdx = 10101 });
+		LD.EFImmortalLinkStart.Req kLink = new LD.EFImmortalLinkStart.Req { attribute = World.Send<LD.EFImmortalGameStart.Ack>(kStart).attribute };
+		World.Send<LD.EFImmortalLinkStart.Ack>(kLink);
+		kLink.slots.Add(new LD.EFImmortalLinkStart.Req.Character { charGrp = 101, health = 40, mana = 20 });
+		World.Send<LD.EFImmortalLinkStart.Ack>(kLink);
+		LD.EFImmortalDetail.Ack kDetail = World.Send<LD.EFImmortalDetail.Ack>(new LD.EFImmortalDetail.Req { attribute = kLink.attribute });
+		Assert.Equal(2, kDetail.grade);
+		Assert.Equal(40, kDetail.slots[0].health);
+		LD.EFImmortalGameStart.Ack kResumed = World.Send<LD.EFImmortalGameStart.Ack>(new LD.EFImmortalGameStart.Req { stageIdx = 110101, resume = 1 });
+		Assert.Equal(40, kResumed.slots[0].health);
+		Assert.Equal(kAccount.energy.count - 5, kResumed.energy.count);
+		Assert.Equal(1, World.Send<LD.EFImmortalLinkStart.Ack>(kLink).link.grade);
+		Assert.Equal(1, World.Send<LD.EFImmortalLinkStart.Ack>(kLink).bEndLink);
+		LD.EFImmortalGameEnd.Req kEndReq = new LD.EFImmortalGameEnd.Req { attribute = kLink.attribute };
+		kEndReq.slots.AddRange(kLink.slots);
+		World.Send<LD.EFImmortalGameEnd.Ack>(kEndReq);
+
+		World.Send<LD.EFImmortalGameRetry.Ack>(new LD.EFImmortalGameRetry.Req { stageIdx = 110101 });
+		LD.EFImmortalGameSkip.Ack kSkip = World.Send<LD.EFImmortalGameSkip.Ack>(new LD.EFImmortalGameSkip.Req { stageIdx = 110101 });
+		Assert.Equal(kAccount.energy.count - 10, kSkip.energy.count);
+		Assert.Equal(TableManager.GetStageItemByStageID(110101).Gold, kSkip.rewards.assets[0].count);
+		Assert.Equal(TableManager.GetMessageByCode("Not_Available_Anymore").Message, Refused(new LD.EFImmortalGameSkip.Req { stageIdx = 110101 }));
+	}
 }

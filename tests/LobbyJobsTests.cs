@@ -45,17 +45,30 @@ public class LobbyJobsTests : IDisposable
 		Assert.Null(kUIManager.GetPanel(UI_PANEL.NICKNAME_CHANGE_PANEL));
 	}
 
+	// The seed's quest step told in the lobby (quest 2, step 1) moves on to the step that sends the player to the Boar
+	// Den (issue 34): the lobby no longer tells it, the stage's last link cleared (GameBase.LinkClear) does, and its
+	// end rewards the quest.
 	[Fact]
 	public void MainQuestStepIsToldAndRewarded()
 	{
-		bool bEnded = false;
-		Singleton<GameManager>.instance.QuestManager.CheckQuest(QuestManager.QuestCheckType.CHECK_MAIN, (bRefresh, iQuest, iStep) => bEnded = true);
-		QuestPanel kPanel = Singleton<GameManager>.instance.UIManager.GetPanel(UI_PANEL.QUEST_PANEL).GetComponent<QuestPanel>();
+		QuestManager kQuests = Singleton<GameManager>.instance.QuestManager;
+		UIManager kUIManager = Singleton<GameManager>.instance.UIManager;
+		int iEnded = 0;
+		kQuests.CheckQuest(QuestManager.QuestCheckType.CHECK_MAIN, (bRefresh, iQuest, iStep) => ++iEnded);
+		QuestPanel kPanel = kUIManager.GetPanel(UI_PANEL.QUEST_PANEL).GetComponent<QuestPanel>();
+		Assert.Equal("Your heroes are ready.", kPanel.LeftTextLabel.text);
+		kPanel.SelectSkip();
+		World.Pump(() => iEnded == 1);
+		Assert.Equal(2, Singleton<GameManager>.instance.NetdataManager.GetQuest().value1);
+		Assert.False(kQuests.CheckMainQuest());
+
+		kQuests.CheckQuest(QuestManager.QuestCheckType.CHECK_STAGE, (bRefresh, iQuest, iStep) => ++iEnded, 100102, 2, 1);
+		kPanel = kUIManager.GetPanel(UI_PANEL.QUEST_PANEL).GetComponent<QuestPanel>();
 		Assert.Equal("Enter the forest from the battle map.", kPanel.RightTextLabel.text);
 		kPanel.SelectSkip();
-		World.Pump(() => bEnded);
+		World.Pump(() => iEnded == 2);
 		Assert.Equal(3, Singleton<GameManager>.instance.NetdataManager.GetQuest().idx);
-		Assert.Null(Singleton<GameManager>.instance.UIManager.GetPanel(UI_PANEL.QUEST_PANEL));
+		Assert.Null(kUIManager.GetPanel(UI_PANEL.QUEST_PANEL));
 	}
 
 	// Issue 26: a new account's lobby opens the first guide's told steps; the last one done moves the guide value on.

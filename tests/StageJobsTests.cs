@@ -42,7 +42,7 @@ public class StageJobsTests : IDisposable
 
 	// A stage (the second unless named) started as the team panel starts it (each hero with its skill and its normal
 	// attack), until its scene holds the team.
-	NormalGame StartSecondStage(long lStageID = 100102)
+	NormalGame StartSecondStage(long lStageID = 100102, int iMode = GAME_MODE.NORMAL)
 	{
 		kGameManager.GamedataManager.SetSelectStageData(TableManager.GetStageInfoByStageID(lStageID));
 		var dicActive = new Dictionary<int, List<long>>();
@@ -55,10 +55,26 @@ public class StageJobsTests : IDisposable
 			dicPassive[kHero.charGrp] = new List<long>();
 			dicNormal[kHero.charGrp] = kHero.charGrp * 1000 + 1;
 		}
-		kGameManager.NetworkManager.GameStartReq(GAME_MODE.NORMAL, ltTeam, dicActive, dicPassive, dicNormal);
+		kGameManager.NetworkManager.GameStartReq(iMode, ltTeam, dicActive, dicPassive, dicNormal);
+		return NewGame(null);
+	}
+
+	// The game a stage start loads (another than kOld), once its scene holds the team.
+	NormalGame NewGame(NormalGame kOld)
+	{
 		NormalGame kGame = null;
-		World.Pump(() => (kGame = UnityEngine.Object.FindObjectOfType<NormalGame>()) != null && kGame.teamController.PlayerList.Count > 0);
+		World.Pump(() => (kGame = UnityEngine.Object.FindObjectOfType<NormalGame>()) != null && kGame != kOld && kGame.teamController.PlayerList.Count > 0);
 		return kGame;
+	}
+
+	// A won game's result, once its buttons show.
+	ResultPanel WonResult()
+	{
+		kGameManager.NetworkManager.GameEndReq(1);
+		World.Pump(() => kGameManager.UIManager.GetPanel(UI_PANEL.RESULT_PANEL) != null);
+		ResultPanel kResult = kGameManager.UIManager.GetPanel(UI_PANEL.RESULT_PANEL).GetComponent<ResultPanel>();
+		World.Pump(() => kResult.ButtonGrid.gameObject.activeSelf);
+		return kResult;
 	}
 
 	// The stage's entry panel opens the team panel; its enter button starts the game (the stage's energy spent), and
@@ -241,5 +257,42 @@ public class StageJobsTests : IDisposable
 			World.Send<LD.EFTowerGameStart.Ack>(new LD.EFTowerGameStart.Req { stageIdx = kFloor.StageID });
 		Assert.Equal("No entries left on this floor today.", Refusal(new LD.EFTowerGameStart.Req { stageIdx = kFloor.StageID }));
 		Assert.Equal(kFloor.Count, World.Send<LD.EFTowerInfo.Ack>(new LD.EFTowerInfo.Req()).towers[kFloor.DungeonID].stages[kFloor.StageID].count);
+	}
+
+	// Issue 34: once the lobby has told its quest step, the quest waits in a stage (the Boar Den), so the first stage's
+	// result offers Retry, which starts that stage again for its energy.
+	[Fact]
+	public void RetryAfterAWonStageStartsItAgain()
+	{
+		bool bTold = false;
+		kGameManager.QuestManager.CheckQuest(QuestManager.QuestCheckType.CHECK_MAIN, (bRefresh, iQuest, iStep) => bTold = true);
+		kGameManager.UIManager.GetPanel(UI_PANEL.QUEST_PANEL).GetComponent<QuestPanel>().SelectSkip();
+		World.Pump(() => bTold);
+		NormalGame kFirst = StartSecondStage(kStage.StageID);
+		ResultPanel kResult = WonResult();
+		int iEnergy = kGameManager.NetdataManager.GetEnergyCount();
+		Assert.True(UICamera.Click(kResult.RetryButton));
+		NewGame(kFirst);
+		Assert.Equal(kStage.StageID, kGameManager.GamedataManager.GetLastSelectDungeonStageData().StageData.StageID);
+		Assert.Equal(iEnergy - kStage.EnergySpend, kGameManager.NetdataManager.GetEnergyCount());
+	}
+
+	// Issue 34: a weekly stage's result with the week's entries used offers one more for the WEEKLY_REJOIN goods' price;
+	// bought, the gems are paid and the stage starts again.
+	[Fact]
+	public void WeeklyRetryPastTheEntriesBuysOneAndStartsAgain()
+	{
+		RowDataContainer.StageInfo.DataSegment kWeekly = TableManager.GetStageInfoByStageID(301101);
+		for (int i = 1; i < kWeekly.Allcount; ++i)
+			World.Send<LD.EFAncientGameStart.Ack>(new LD.EFAncientGameStart.Req { stageIdx = kWeekly.StageID });
+		kGameManager.GamedataManager.SetSelectDungeonData(TableManager.GetDungeonInfoByDungeonID(kWeekly.DungeonID));
+		NormalGame kFirst = StartSecondStage(kWeekly.StageID, GAME_MODE.WEEKLY);
+		ResultPanel kResult = WonResult();
+		int iGems = kGameManager.NetdataManager.GetCurrency(CURRENCY_TYPE.DIA);
+		Assert.True(UICamera.Click(kResult.RetryButton));
+		PopupPanel2 kPopup = kGameManager.UIManager.GetPanel(UI_PANEL.POPUP_PANEL).GetComponent<PopupPanel2>();
+		Assert.True(UICamera.Click(Array.Find(kPopup.buttonRoot.GetComponentsInChildren<Transform>(), t => t.name.StartsWith("commonCurrencyButtonPrf")).gameObject));
+		NewGame(kFirst);
+		Assert.Equal(iGems - TableManager.GetGoodsByCategory(GOODS_CATEGORY.WEEKLY_REJOIN)[0].Price_Max, kGameManager.NetdataManager.GetCurrency(CURRENCY_TYPE.DIA));
 	}
 }

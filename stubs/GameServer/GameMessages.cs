@@ -42,6 +42,13 @@ namespace GameServer
 			public DateTime withdrawDate;
 			public string channel = "1";		// the normal chat channel it joined last
 			public LD.EFBingoInfo.Ack bingo = new LD.EFBingoInfo.Ack();	// the bingo board, its lines and energy (issue 26)
+			// What the account's games going on name (issue 34): the stage of its last start, the friend boss, the PVP
+			// opponent and its multi-PVP turns (1 won, 0 lost), and its heroes towers by dgIdx.
+			public long stageIdx;
+			public LD.EFFriendBossList.Boss boss;
+			public LD.EFMultiPvPBattleList.Ack.Member opponent;
+			public List<int> turns = new List<int>();
+			public Dictionary<long, LD.Tower> towers = new Dictionary<long, LD.Tower>();
 		}
 
 		// A handler throws it to refuse the request: the answer is an empty ack whose result is the code, which the game shows.
@@ -58,7 +65,7 @@ namespace GameServer
 		string strSessionKey = string.Empty;
 		string strGuestBookKey = string.Empty;
 		long lGameKey = 0;
-		long lStageIdx = 0;
+		long lStageIdx { get { return kData.stageIdx; } set { kData.stageIdx = value; } }
 		int iGid = 0;
 
 		public LD.Account Account { get { return kData.account; } }
@@ -1681,7 +1688,7 @@ namespace GameServer
 			ack.relic.Add(new LD.Asset { currency = 26, remain = (int)Held(26) });
 		}
 
-		LD.EFFriendBossList.Boss kBoss;
+		LD.EFFriendBossList.Boss kBoss { get { return kData.boss; } set { kData.boss = value; } }
 
 		// A ruins fight: the entry goods (free the first time, FRIEND_BOSS_ENTER on a retry) spent and the account joins
 		// the boss; the boss is the stage's last LinkInfo monster, with the health it has left.
@@ -1818,7 +1825,7 @@ namespace GameServer
 			ack.value = Account.pvp.points;
 		}
 
-		LD.EFMultiPvPBattleList.Ack.Member kOpponent;
+		LD.EFMultiPvPBattleList.Ack.Member kOpponent { get { return kData.opponent; } set { kData.opponent = value; } }
 
 		// A ticket of the mode spent (energy when none is left, refused when short); the opponent's first team.
 		LD.Opponent StartAgainst(LD.Account.PvP kMode, int iTicket, int iCurrency, long lOpponent, LD.GameStart.Req req, LD.GameStart.Ack ack)
@@ -1911,7 +1918,7 @@ namespace GameServer
 			ack.atkHistory = kData.multiPvPHistory;
 		}
 
-		List<int> lTurns = new List<int>();
+		List<int> lTurns { get { return kData.turns; } set { kData.turns = value; } }
 		#endregion
 
 		#region 정령 성소 (issue 21)
@@ -1979,7 +1986,7 @@ namespace GameServer
 		#endregion
 
 		#region 영웅의 탑 (issue 20: the heroes tower)
-		readonly Dictionary<long, LD.Tower> dicTowers = new Dictionary<long, LD.Tower>();
+		Dictionary<long, LD.Tower> dicTowers { get { return kData.towers; } }
 
 		// Today's tower day (the weekday the DailyStage rows name) from midnight, and the account's towers as
 		// "dgIdx,clearIdx" then "stageIdx,stars,count,charge" for each floor.
@@ -2239,10 +2246,7 @@ namespace GameServer
 		{
 			foreach (JsonData kStage in Rows("StageInfo", "StageID", lStageIdx))
 			{
-				string strDungeon = kStage[Column("StageInfo", "DungeonID")].ToString();
-				LD.Account.WeeklyDungeon kWeekly;
-				if (!Account.weeklyDungeons.TryGetValue(strDungeon, out kWeekly))
-					Account.weeklyDungeons[strDungeon] = kWeekly = new LD.Account.WeeklyDungeon { dgIdx = long.Parse(strDungeon), resetDate = DateTime.Today };
+				LD.Account.WeeklyDungeon kWeekly = Weekly(kStage[Column("StageInfo", "DungeonID")].ToString());
 				if (kWeekly.joinCount + iRuns > (int)kStage[Column("StageInfo", "Allcount")] + kWeekly.addCount)
 					throw new Refused("Not_Available_Anymore");
 				kWeekly.joinCount += iRuns;
@@ -2293,26 +2297,25 @@ namespace GameServer
 			return kImmortal;
 		}
 
-		// A temple entered: a temple not run today while the VIP row's Immortal_Count allows, or one with a bought retry
-		// (refused otherwise); it starts as every game, with the team at full health.
+		// A temple entered (ImmortalEntry); it starts as every game, with the team at full health. A run left going on
+		// is resumed instead (resume: 1, issue 34).
 		public void EFImmortalGameStart(LD.EFImmortalGameStart.Req req, LD.EFImmortalGameStart.Ack ack)
 		{
-			int iOrder = 0;
-			foreach (JsonData kStage in Rows("StageInfo", "StageID", req.stageIdx))
-				iOrder = Cell(kStage, "StageInfo", "StageOrder");
+			int iOrder = StageOrder(req.stageIdx);
 			LD.Account.Immortal kImmortal = Immortal(iOrder);
-			if (kImmortal.joinDate >= DateTime.Today ? kImmortal.retry == 0 : Account.immortals.Values.Count(k => k.joinDate >= DateTime.Today) >= Vip("Immortal_Count"))
-				throw new Refused("Not_Available_Anymore");
-			GameStart(req, ack);
-			if (kImmortal.joinDate >= DateTime.Today)
-				++kImmortal.reEnter;
-			kImmortal.retry = 0;
+			if (req.resume == 1)
+			{
+				ImmortalResume(iOrder, req, ack);
+				return;
+			}
+			ImmortalEntry(kImmortal, () => GameStart(req, ack));
 			kImmortal.state = IMMORTAL_STATE.START;
-			ack.joinDate = kImmortal.joinDate = DateTime.Now;
+			ack.joinDate = kImmortal.joinDate;
 			ack.attribute = iOrder;
 			foreach (LD.GameStart.Req.Team.Character kSlot in req.team.slots)
 				foreach (JsonData kClass in Rows("Char_Evol_List", "ClassID", kSlot.charIdx))
 					ack.slots.Add(new LD.EFImmortalGameStart.Ack.Character { charGrp = Cell(kClass, "Char_Evol_List", "Evolution_Group_Index"), health = 100, mana = 100, skills = kSlot.skills });
+			dicImmortalTeams[Account] = ack.slots;
 			dicImmortalLinks[Account] = 0;
 			dicImmortalStarts[Account] = DateTime.Now;
 			// A jump (the IMMORTAL_STEP goods row whose ID is the floor to start on) is paid; the floors below count as cleared.
@@ -2331,6 +2334,7 @@ namespace GameServer
 		public void EFImmortalLinkStart(LD.EFImmortalLinkStart.Req req, LD.EFImmortalLinkStart.Ack ack)
 		{
 			int iLinks = dicImmortalLinks[Account];
+			KeepImmortalTeam(req.slots);
 			LD.Account.Immortal kImmortal = Immortal(req.attribute);
 			kImmortal.state = iLinks > 0 ? IMMORTAL_STATE.FIRST_LINK_CLEAR : IMMORTAL_STATE.START;
 			ack.link = new LD.EFImmortalLinkStart.Ack.Link { grade = iLinks, level = iLinks + 1 };
@@ -2407,6 +2411,116 @@ namespace GameServer
 			ack.total = ltRows.Count;
 			ack.ranking = ltRows.FindIndex(s => s.StartsWith(Account.uid + ",")) + 1;
 			ack.value = ack.ranking > 0 ? long.Parse(ltRows[ack.ranking - 1].Split(',')[6]) : 0;
+		}
+		#endregion
+
+		#region issue 34: the weekly dungeon's bought entry; a temple run resumed or taken straight
+		// The weekly dungeon as the account keeps it.
+		LD.Account.WeeklyDungeon Weekly(string strDungeon)
+		{
+			LD.Account.WeeklyDungeon kWeekly;
+			if (!Account.weeklyDungeons.TryGetValue(strDungeon, out kWeekly))
+				Account.weeklyDungeons[strDungeon] = kWeekly = new LD.Account.WeeklyDungeon { dgIdx = long.Parse(strDungeon), resetDate = DateTime.Today };
+			return kWeekly;
+		}
+
+		// One more entry of a weekly dungeon (the result's retry with none left): bought while the VIP row's
+		// Ancient_ReEnter is above those bought, for the first WEEKLY_REJOIN goods row's price (Price_Max, as the game
+		// shows it).
+		public void EFAncientGameTicketBuy(LD.EFAncientGameTicketBuy.Req req, LD.EFAncientGameTicketBuy.Ack ack)
+		{
+			LD.Account.WeeklyDungeon kWeekly = Weekly(req.dgIdx.ToString());
+			if (kWeekly.addCount >= Vip("Ancient_ReEnter"))
+				throw new Refused("Not_Available_Anymore");
+			foreach (JsonData kGoods in Rows("Goods", "Category", GOODS_CATEGORY.WEEKLY_REJOIN))
+			{
+				ack.asset = Spend(Cell(kGoods, "Goods", "Currency"), Cell(kGoods, "Goods", "Price_Max"));
+				break;
+			}
+			ack.dgIdx = req.dgIdx;
+			ack.addCount = ++kWeekly.addCount;
+		}
+
+		// The run's team as its last floor found it (health, mana and cooldowns as EFImmortalLinkStart reports them).
+		readonly Dictionary<LD.Account, List<LD.EFImmortalGameStart.Ack.Character>> dicImmortalTeams = new Dictionary<LD.Account, List<LD.EFImmortalGameStart.Ack.Character>>();
+
+		int StageOrder(long lStageIdx)
+		{
+			return (int)Sum("StageInfo", "StageID", lStageIdx, "StageOrder");
+		}
+
+		// A temple entered (a start or a run taken straight): a temple not run today while the VIP row's Immortal_Count
+		// allows, or one with a bought retry (refused otherwise); kPay spends what the entry costs.
+		void ImmortalEntry(LD.Account.Immortal kImmortal, Action kPay)
+		{
+			if (kImmortal.joinDate >= DateTime.Today ? kImmortal.retry == 0 : Account.immortals.Values.Count(k => k.joinDate >= DateTime.Today) >= Vip("Immortal_Count"))
+				throw new Refused("Not_Available_Anymore");
+			kPay();
+			if (kImmortal.joinDate >= DateTime.Today)
+				++kImmortal.reEnter;
+			kImmortal.retry = 0;
+			kImmortal.joinDate = DateTime.Now;
+		}
+
+		void KeepImmortalTeam(List<LD.EFImmortalLinkStart.Req.Character> ltSlots)
+		{
+			foreach (LD.EFImmortalLinkStart.Req.Character kSlot in ltSlots)
+			{
+				LD.EFImmortalGameStart.Ack.Character kKept = dicImmortalTeams[Account].Find(k => k.charGrp == kSlot.charGrp);
+				if (kKept == null)
+					continue;
+				kKept.health = kSlot.health;
+				kKept.mana = kSlot.mana;
+				kKept.coolTime = kSlot.coolTime;
+			}
+		}
+
+		// The floor of the temple's run going on today (refused when none is).
+		int ImmortalRunFloor(int iOrder)
+		{
+			LD.Account.Immortal kImmortal = Immortal(iOrder);
+			if (kImmortal.joinDate < DateTime.Today || kImmortal.state != IMMORTAL_STATE.START && kImmortal.state != IMMORTAL_STATE.FIRST_LINK_CLEAR || !dicImmortalTeams.ContainsKey(Account))
+				throw new Refused("Not_Available_Anymore");
+			return dicImmortalLinks[Account];
+		}
+
+		// The run going on in the temple (its map's enter button): the floor it is on, its time and its team.
+		public void EFImmortalDetail(LD.EFImmortalDetail.Req req, LD.EFImmortalDetail.Ack ack)
+		{
+			ack.grade = ImmortalRunFloor(req.attribute);
+			ack.lapTime = (int)(DateTime.Now - dicImmortalStarts[Account]).TotalSeconds;
+			foreach (LD.EFImmortalGameStart.Ack.Character kKept in dicImmortalTeams[Account])
+				ack.slots.Add(new LD.EFImmortalDetail.Ack.Character { charGrp = kKept.charGrp, health = kKept.health, mana = kKept.mana, coolTime = kKept.coolTime, skills = kKept.skills });
+		}
+
+		// The run going on resumed: a new game of its stage with its team as its last floor found it, that floor handed
+		// out again; nothing is spent (its start paid).
+		void ImmortalResume(int iOrder, LD.EFImmortalGameStart.Req req, LD.EFImmortalGameStart.Ack ack)
+		{
+			dicImmortalLinks[Account] = Math.Max(0, ImmortalRunFloor(iOrder) - 1);
+			ack.resume = 1;
+			ack.gameKey = ++lGameKey;
+			lStageIdx = req.stageIdx;
+			ack.energy = Account.energy;
+			ack.attribute = iOrder;
+			ack.joinDate = Immortal(iOrder).joinDate;
+			ack.lapTime = (int)(DateTime.Now - dicImmortalStarts[Account]).TotalSeconds;
+			ack.slots = dicImmortalTeams[Account];
+		}
+
+		// A temple run taken straight (the team panel's straight button): entered as a start is, for the stage's
+		// EnergySpend (the button's price); it ends at once, paying the stage's reward when the temple's best run passed
+		// its last floor (as a won run pays it).
+		public void EFImmortalGameSkip(LD.EFImmortalGameSkip.Req req, LD.EFImmortalGameSkip.Ack ack)
+		{
+			int iOrder = StageOrder(req.stageIdx);
+			LD.Account.Immortal kImmortal = Immortal(iOrder);
+			ImmortalEntry(kImmortal, () => Spend(CURRENCY_TYPE.ENERGY, Sum("StageInfo", "StageID", req.stageIdx, "EnergySpend")));
+			kImmortal.state = IMMORTAL_STATE.END;
+			if (!Rows("ImmotalTempleMob", "Attribute", iOrder).Any(kMob => Cell(kMob, "ImmotalTempleMob", "Grade") > kImmortal.maxLvl))
+				ack.rewards = StageReward(req.stageIdx);
+			ack.attribute = iOrder;
+			ack.energy = Account.energy;
 		}
 		#endregion
 
