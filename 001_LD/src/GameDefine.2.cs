@@ -80,6 +80,11 @@ public struct GAME_MODE {
 	public const int TOWER = 1001;
 	public const int IMMORTAL = 1101;
 	public const int TUTORIAL = 1201;
+	/// <summary>
+	/// The guided intro (IntroGame: its guide steps end it) whose monsters LinkGroup holds at the friend monster's
+	/// health; no dungeon has it. The prologue (TUTORIAL) runs IntroGameNew, which ends when its links' monsters fall.
+	/// </summary>
+	public const int GUIDED_INTRO = 1202;
 	public const int FRIEND_BOSS = 1401;
 	public const int PVP = 1701;
 	public const int MULTI_PVP = 1901;

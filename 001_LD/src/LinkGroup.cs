@@ -532,9 +532,9 @@ public class LinkGroup : MonoBehaviour {
 
 	void Update()
 	{
-		// In the tutorial, every monster's HP is pinned to the friend-monster health every frame,
+		// In the guided intro, every monster's HP is pinned to the friend-monster health every frame,
 		// so they cannot be worn down.
-		if(Singleton<GameManager>.instance.GamedataManager.GetDungeonMode() == (int)GAME_MODE.TUTORIAL)
+		if(Singleton<GameManager>.instance.GamedataManager.GetDungeonMode() == (int)GAME_MODE.GUIDED_INTRO)
 		{
 			// Iterates a copy because the list may change while this loop runs.
 			foreach(LDPlayerController p in LinkTeam.PlayerList.ToArray())
