@@ -1653,11 +1653,18 @@ namespace GameServer
 		}
 
 		// Relics (currency 25, blessed 26) opened: each pays the reward row the depot previews (FRIEND_DUNGEON_REWARD_DISPLAY).
+		// One (count 0) of the kind sent, or all unopened ones ("open all" sends 26 when any is blessed): the blessed ones
+		// held from 26, the rest from 25, each kind answered.
 		public void EFRelicOpen(LD.EFRelicOpen.Req req, LD.EFRelicOpen.Ack ack)
 		{
 			int iCount = Math.Max(1, req.count);
-			Spend(req.currency, iCount);
-			ack.relic.Add(new LD.Asset { currency = req.currency, count = iCount, remain = (int)Held(req.currency) });
+			int iBlessed = req.currency == 26 ? (int)Math.Min(iCount, Math.Max(1, Held(26))) : 0;
+			Need(26, iBlessed);
+			Need(25, iCount - iBlessed);
+			if (iBlessed > 0)
+				ack.relic.Add(Spend(26, iBlessed));
+			if (iCount > iBlessed)
+				ack.relic.Add(Spend(25, iCount - iBlessed));
 			for (int i = 0; i < iCount; ++i)
 			{
 				ack.rewards.Add(new LD.GameReward());
