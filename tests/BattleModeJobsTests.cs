@@ -62,6 +62,25 @@ public class BattleModeJobsTests : IDisposable
 		Assert.Equal(TableManager.GetMessageByCode("Not_Enough_Capital").Message, Refused(new LD.EFRelicOpen.Req { currency = 25, count = (int)lRelics + 3 }));
 	}
 
+	// "Open all" in the depot with a blessed relic and normal ones held (issue 34): one request opens them all, the
+	// blessed one spent from its own currency (26) and the others from theirs (25), each paying the reward row's gold.
+	[Fact]
+	public void DepotOpensAllBlessedAndNormalRelicsEachFromItsOwnCurrency()
+	{
+		int iGold = kGameManager.NetdataManager.GetCurrency(CURRENCY_TYPE.GOLD);
+		int iRelics = (int)kAccount.assets["25"];
+		FriendBossRuinsDepotPanel kDepot = kGameManager.UIManager.ShowPanel(UI_PANEL.FRIENDBOSS_RUINS_PANEL).GetComponent<FriendBossRuinsDepotPanel>();
+		World.Pump(() => kDepot.GetNormalStateItems().Length == iRelics);
+		Assert.True(UICamera.Click(kDepot.GetNormalStateItems()[0].transform.Find("kBaseLayerGroup/BlessButton").gameObject));
+		World.Pump(() => kDepot.GetBlessStateItems().Length == 1);
+		Assert.True(UICamera.Click(kDepot.kBottomOpenAllButton.gameObject));
+		World.Pump(() => kDepot.GetNotOpenStateItems().Length == 0);
+		Assert.Equal(0, kGameManager.NetdataManager.GetCurrency(25));
+		Assert.Equal(0, kGameManager.NetdataManager.GetCurrency(26));
+		// Reward row 1 (FRIEND_DUNGEON_REWARD_DISPLAY): 100 gold a relic.
+		Assert.Equal(iGold + iRelics * 100, kGameManager.NetdataManager.GetCurrency(CURRENCY_TYPE.GOLD));
+	}
+
 	// A won fight against a listed player spends a ticket, raises the points by the gain the list showed and is
 	// listed in the record.
 	[Fact]

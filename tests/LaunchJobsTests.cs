@@ -83,4 +83,23 @@ public class LaunchJobsTests : IDisposable
 		Assert.True(UICamera.Click(kLevelUp.okButton));
 		Assert.Null(kGameManager.UIManager.GetPanel(UI_PANEL.ACCOUNT_LEVELUP_PANEL));
 	}
+
+	// A new account's prologue (issue 34), started as the login starts it (StartIntro): its heroes fight its links'
+	// monsters down (none held at a health), the last link cleared plays the closing movie and opens the end panel.
+	[Fact]
+	public void NewAccountsPrologueIsFoughtToItsEndPanel()
+	{
+		World.LogIn();
+		UIManager kUI = kGameManager.UIManager;
+		Application.LoadLevel("Login");
+		World.Pump(() => kUI.GetPanel(UI_PANEL.LOGIN_PANEL) != null);
+		typeof(LoginPanel).GetMethod("StartIntro", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(kUI.GetPanel(UI_PANEL.LOGIN_PANEL).GetComponent<LoginPanel>(), null);
+		// The first link opens with its dialogue: a tap ends the line's typing, the next closes it and the fight goes on.
+		World.Pump(() => kUI.GetPanel(UI_PANEL.DIALOGUE_PANEL) != null);
+		GameObject kNext = kUI.GetPanel(UI_PANEL.DIALOGUE_PANEL).transform.Find("Background").gameObject;
+		Assert.True(UICamera.Click(kNext) && UICamera.Click(kNext));
+		for (int iFrame = 0; iFrame < 6000 && kUI.GetPanel(UI_PANEL.INTRO_END_PANEL) == null; ++iFrame)
+			Engine.RunFrame(1.0f / 60.0f);
+		Assert.NotNull(kUI.GetPanel(UI_PANEL.INTRO_END_PANEL));
+	}
 }

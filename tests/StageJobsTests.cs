@@ -97,6 +97,23 @@ public class StageJobsTests : IDisposable
 		Assert.Equal(3, kGameManager.NetdataManager.GetStageByDungeonID(1001, 2).stars);
 	}
 
+	// The result's statistics (issue 34): a bar row for each hero of the team, over the result, and closed back to it.
+	[Fact]
+	public void ResultStatisticsShowTheTeamAndCloseBackToTheResult()
+	{
+		StartSecondStage();
+		kGameManager.NetworkManager.GameEndReq(1);
+		World.Pump(() => kGameManager.UIManager.GetPanel(UI_PANEL.RESULT_PANEL) != null);
+		ResultPanel kResult = kGameManager.UIManager.GetPanel(UI_PANEL.RESULT_PANEL).GetComponent<ResultPanel>();
+		World.Pump(() => kResult.ButtonGrid.gameObject.activeSelf);
+		Assert.True(UICamera.Click(kResult.StatisticsButton));
+		BattleStatsPanel kStats = kGameManager.UIManager.GetPanel(UI_PANEL.BATTLE_STATS_PANEL).GetComponent<BattleStatsPanel>();
+		Assert.Equal(kGameManager.GamedataManager.GetSelectLDCharacterDATAList().Count, kStats.characterGrid.GetChildList().Count);
+		Assert.True(UICamera.Click(kStats.transform.Find("CloseButton").gameObject));
+		Assert.Null(kGameManager.UIManager.GetPanel(UI_PANEL.BATTLE_STATS_PANEL));
+		Assert.True(kResult.gameObject.activeInHierarchy);
+	}
+
 	// A lost battle (the whole team fallen in the first link): the fail panel, no gold and the stage not cleared.
 	[Fact]
 	public void LostBattleShowsTheFailPanelAndClearsNothing()
