@@ -2089,6 +2089,7 @@ public class LDNetworkManager : NetworkManager
         LD.EFCharacterDetail.Ack ack = NJson.Decode<LD.EFCharacterDetail.Ack>(data);
 
 		Singleton<GameManager>.instance.NetdataManager.SetCharacterList(ack.characters);
+		Singleton<GameManager>.instance.ChatManager.ConnectChannel();
 
 		Singleton<GameManager>.instance.AppStateManager.SetReserve(AppStateManager.APP_STATE.APP_STATE_GAMELOADING, "Lobby", UI_PANEL.MAIN_PANEL, GameLoadingPanel.LoadType.TYPE_LOBBY);
 		Singleton<GameManager>.instance.SceneManager.LoadLevel("GameLoading");

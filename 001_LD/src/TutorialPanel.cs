@@ -1176,7 +1176,7 @@ public class TutorialPanel : BasePanel
 				if(CurTutorialSteps[i].guideData.Clear == 1)
 				{
 					CurTutorialSteps.RemoveAt(i);
-					Singleton<GameManager>.instance.TutorialManager.NextTutorial(null);
+					Singleton<GameManager>.instance.TutorialManager.NextTutorial(CheckStep);
 					return;
 				}
 

@@ -225,14 +225,18 @@ namespace GameServer
 		#endregion
 
 		#region 계정
-		// Only this one account exists, so only its own nick is taken.
+		// A nick any account (of any ID typed at login) holds is taken.
 		public void EFNickCheck(LD.EFNickCheck.Req req, LD.EFNickCheck.Ack ack)
 		{
-			ack.bExisted = req.nick == Account.nick ? 1 : 0;
+			ack.bExisted = dicAccounts.Values.Any(kAccount => kAccount.account.nick == req.nick) ? 1 : 0;
 		}
 
+		// The first nick is free; a rename (the account tab's) costs the first Goods row of category 19 (its Price_Max).
 		public void EFNickUpdate(LD.EFNickUpdate.Req req, LD.EFNickUpdate.Ack ack)
 		{
+			JsonData kGoods = Rows("Goods", "Category", 19).First();
+			if (!string.IsNullOrEmpty(Account.nick))
+				ack.asset = Spend(Cell(kGoods, "Goods", "Currency"), Cell(kGoods, "Goods", "Price_Max"));
 			Account.nick = req.nick;
 			ack.nick = req.nick;
 		}
@@ -262,9 +266,12 @@ namespace GameServer
 			ack.value = req.value;
 		}
 
-		// The rewarded quest becomes the last one and the next index starts at step 0; its Quest row's Reward is paid.
+		// The rewarded quest becomes the last one and the next index starts at step 0; its Quest row's Reward is paid. Only
+		// the quest the account is on is paid, so once: another (one paid already) is refused as no longer available.
 		public void EFQuestReward(LD.EFQuestReward.Req req, LD.EFQuestReward.Ack ack)
 		{
+			if (req.idx != Account.quest.idx)
+				throw new Refused("Not_Available_Anymore");
 			foreach (JsonData kQuest in Rows("Quest", "Index", req.idx))
 				PayReward(Cell(kQuest, "Quest", "Reward"), ack.reward);
 			Account.lastQuestIdx = req.idx;
@@ -954,16 +961,19 @@ namespace GameServer
 			ack.iList = kData.events;
 		}
 
-		// The event's reward is taken (state 2): the items of its rewards under the tags asked (the CDN's event.json).
+		// The event's reward is taken (state 2): the items of its rewards under the tags asked (the CDN's event.json); the
+		// one-time claim of the event list (EventRewardGroup) names no tags (0) and takes every reward the group shows.
 		public void EFEventReward(LD.EFEventReward.Req req, LD.EFEventReward.Ack ack)
 		{
 			LD.EFEventList.Item kEvent = kData.events.Find(kItem => kItem.idx == req.idx);
 			if (kEvent != null)
 			{
 				JsonData kEventData = kEvents["data"][req.idx.ToString()]["rewards"];
-				if (((IDictionary)kEventData).Contains(req.tags.ToString()))
+				foreach (string strTags in ((IDictionary)kEventData).Keys)
 				{
-					foreach (JsonData kItem in kEventData[req.tags.ToString()]["iList"])
+					if (req.tags != 0 && strTags != req.tags.ToString())
+						continue;
+					foreach (JsonData kItem in kEventData[strTags]["iList"])
 						GainReward((int)kItem["type"], (int)kItem["count"], (int)kItem["value"], ack.rewards);
 				}
 				kEvent.state = 2;

@@ -137,6 +137,7 @@ public class UIToggle : MonoBehaviour
 	public static UIToggle current;
 
 	public int group = 0;
+	public bool startsActive = false;
 	public List<EventDelegate> onChange = new List<EventDelegate>();
 	public Validate validator;
 	bool mIsActive = false;
@@ -149,6 +150,8 @@ public class UIToggle : MonoBehaviour
 
 	void OnEnable() { if (!list.Contains(this)) list.Add(this); }
 	void OnDisable() { list.Remove(this); }
+	// The inspector's starting state is set on the first frame, through the validator as a click would.
+	void Start() { if (startsActive) Set(true); }
 
 	void OnClick()
 	{
