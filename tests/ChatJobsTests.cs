@@ -55,4 +55,23 @@ public class ChatJobsTests : IDisposable
 		World.Pump(() => (kRow = Array.Find(kPanel.chatListRoot.GetComponentsInChildren<Common_ChatLabel>(), c => c.ChatLabel.text == "hello there")) != null);
 		Assert.EndsWith(Singleton<GameManager>.instance.NetdataManager.GetAccount().nick + " : ", kRow.NickLabel.text);
 	}
+
+	// Issue 35: the login's last step (the heroes' details, then the lobby) joins the general channel; a line sent from the
+	// chat's general tab, opened over the lobby, comes back, and the chat closes back to the lobby.
+	[Fact]
+	public void LoginJoinsTheChatWhichClosesBackToTheLobby()
+	{
+		ChatManager kChat = Singleton<GameManager>.instance.ChatManager;
+		Singleton<GameManager>.instance.NetworkManager.CharacterListReq();
+		World.Pump(() => kUI.GetPanel(UI_PANEL.MAIN_PANEL) != null && kChat.ChannelID == 1);
+
+		ChatPanel kPanel = kUI.ShowPanel(UI_PANEL.CHAT_PANEL).GetComponent<ChatPanel>();
+		Assert.True(UICamera.Click(kPanel.tabButton[1]));
+		Assert.True(UICamera.Type(kPanel.ChatInput.gameObject, "hello lobby"));
+		Assert.True(UICamera.Click(kPanel.inputGroup.transform.Find("SendButton").gameObject));
+		World.Pump(() => kChat.messageNormalList.Exists(o => o is LD.EFChannelMsgRecv));
+		kPanel.OnEscape();
+		World.Pump(() => kUI.GetPanel(UI_PANEL.CHAT_PANEL) == null);
+		Assert.NotNull(kUI.GetPanel(UI_PANEL.MAIN_PANEL));
+	}
 }

@@ -57,17 +57,17 @@ public class DailyJobsTests : IDisposable
 		Assert.Equal(iGold + 100, kNetData.GetCurrency(CURRENCY_TYPE.GOLD));
 	}
 
-	// The dungeon tab shows the achievements reached, marked new; the first row's reward button takes its reward (100
-	// gold), the claim-all button (idx 0) the other (10 gems), and the tab is no longer marked new.
+	// The list opens on its dungeon tab (issue 35), showing the achievements reached, marked new; the first row's reward
+	// button takes its reward (100 gold), the claim-all button (idx 0) the other (10 gems), and the tab is no longer
+	// marked new.
 	[Fact]
 	public void AchievementRewardsAreClaimedFromTheList()
 	{
 		NetDataManager kNetData = Singleton<GameManager>.instance.NetdataManager;
 		int iGold = kNetData.GetCurrency(CURRENCY_TYPE.GOLD), iDia = kNetData.GetCurrency(CURRENCY_TYPE.DIA);
 		AchievementPanel kPanel = kUI.ShowPanel(UI_PANEL.ACHIEVEMENT_PANEL).GetComponent<AchievementPanel>();
-		Assert.True(UICamera.Click(kPanel.DugeonTab.gameObject));
 		AchievementItem kItem = null;
-		World.Pump(() => (kItem = kPanel.warpContent.GetComponentInChildren<AchievementItem>()).RewardButton.activeSelf);
+		World.Pump(() => (kItem = kPanel.warpContent.GetComponentInChildren<AchievementItem>()) != null && kItem.RewardButton.activeSelf);
 		Assert.Equal("5 / 5", kItem.ProgressLabel.text);
 		Assert.True(UICamera.Click(kItem.RewardButton));
 		World.Pump(() => kNetData.GetCurrency(CURRENCY_TYPE.GOLD) == iGold + 100);
@@ -78,16 +78,19 @@ public class DailyJobsTests : IDisposable
 		World.Pump(() => kPanel.DugeonTab.transform.FindChild("NewObject") == null);
 	}
 
-	// The CDN's event, done and not yet rewarded, is listed and shown; its reward is taken and it leaves the list.
+	// The CDN's event, done and not yet rewarded, is listed and shown; its reward is taken (its reward: 100 gold, issue
+	// 35) and it leaves the list.
 	[Fact]
 	public void EventRewardIsTakenFromTheEventList()
 	{
+		int iGold = Singleton<GameManager>.instance.NetdataManager.GetCurrency(CURRENCY_TYPE.GOLD);
 		LoadEvents();
 		EventMainPanel kPanel = kUI.ShowPanel(UI_PANEL.EVENT_MAIN_PAENL).GetComponent<EventMainPanel>();
 		World.Pump(() => kPanel.selectEventItem != null);
 		Assert.True(kPanel.eventRewardGroup.rewardButton.isEnabled);
 		kPanel.eventRewardGroup.SelectReward();
 		World.Pump(() => !kPanel.eventRewardGroup.rewardButton.isEnabled);
+		Assert.Equal(iGold + 100, Singleton<GameManager>.instance.NetdataManager.GetCurrency(CURRENCY_TYPE.GOLD));
 		// The attendance stays listed, now shown.
 		World.Pump(() => kPanel.grid.transform.childCount == 1);
 		Assert.Equal(2, kPanel.selectEventItem.idx);

@@ -178,4 +178,43 @@ public class GuildJobsTests : IDisposable
 		Assert.Equal(2, kChat.messageClanList.FindAll(o => o is LD.EFChannelMsgRecv).Count);
 		World.Pump(() => Array.Exists(kPanel.chatListRoot.GetComponentsInChildren<Common_ChatLabel>(), c => c.ChatLabel.text.StartsWith("Raid at nine")));
 	}
+
+	// Issue 35: a member logging in again (the guild joined before) joins the guild channel once the login reaches the
+	// lobby; a guild line comes back.
+	[Fact]
+	public void ReturningMemberJoinsTheGuildChatAtLogin()
+	{
+		World.Send<LD.EFClanJoin.Ack>(new LD.EFClanJoin.Req { clanGid = 101 });
+		World.LogIn();
+		ChatManager kChat = Singleton<GameManager>.instance.ChatManager;
+		Singleton<GameManager>.instance.NetworkManager.CharacterListReq();
+		World.Pump(() => kChat.messageClanList.Exists(o => o is LD.EFChannelJoin.Ack));
+		kChat.SetSendChatType((int)LD.EFChannelMessage.Req.CHANNELTYPE.GUILD);
+		kChat.SendEFChannelMessage("Hello again");
+		World.Pump(() => kChat.messageClanList.Exists(o => o is LD.EFChannelMsgRecv));
+	}
+
+	// Issue 35: the raid's rank and reward popups close back to the raid; the reward lists the stage's rank rows.
+	[Fact]
+	public void RaidRankAndRewardCloseBackToTheRaid()
+	{
+		Click(JoinDragons().dungeonButton.gameObject);
+		GuildStageButton kStage = null;
+		World.Pump(() => (kStage = Panel<GuildDungeonMapPanel>(UI_PANEL.GUILD_DUNGEON_MAP_PANEL).GetComponentInChildren<GuildStageButton>()) != null && kNetData.GetClanStage() != null);
+		Click(kStage.gameObject);
+		GuildDungeonEnterPanel kEnter = Panel<GuildDungeonEnterPanel>(UI_PANEL.GUILD_DUNGEON_ENTER_PANEL);
+		World.Pump(() => kEnter.resetButton.gameObject.activeSelf);
+		Click(kEnter.transform.Find("RankButton").gameObject);
+		Click(Panel<GuildDungeonRankPanel>(UI_PANEL.GUILD_DUNGEON_RANK_PANEL).transform.Find("CloseButton").gameObject);
+		World.Pump(() => kUI.GetPanel(UI_PANEL.GUILD_DUNGEON_RANK_PANEL) == null);
+		Assert.Same(kEnter.gameObject, kUI.GetPanel(UI_PANEL.GUILD_DUNGEON_ENTER_PANEL));
+
+		Click(kEnter.transform.Find("RewardButton").gameObject);
+		GuildDungeonRewardPanel kReward = Panel<GuildDungeonRewardPanel>(UI_PANEL.GUILD_DUNGEON_REWARD_PANEL);
+		GuildDungeonRewardListItem[] aRows = kReward.rankRoot.GetComponentsInChildren<GuildDungeonRewardListItem>();
+		Assert.Equal(new[] { "1place", "2place~\n30place" }, Array.ConvertAll(aRows, kRow => kRow.rankLabel.text));
+		Click(kReward.transform.Find("CloseButton").gameObject);
+		World.Pump(() => kUI.GetPanel(UI_PANEL.GUILD_DUNGEON_REWARD_PANEL) == null);
+		Assert.Same(kEnter.gameObject, kUI.GetPanel(UI_PANEL.GUILD_DUNGEON_ENTER_PANEL));
+	}
 }

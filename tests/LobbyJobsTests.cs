@@ -58,9 +58,8 @@ public class LobbyJobsTests : IDisposable
 		Assert.Null(Singleton<GameManager>.instance.UIManager.GetPanel(UI_PANEL.QUEST_PANEL));
 	}
 
-	// Issue 26: a new account's lobby opens the first guide's told steps; the last one done moves the guide value on.
-	[Fact]
-	public void NewAccountsLobbyShowsTheFirstGuideStep()
+	// A new account's lobby, up to the first guide's first told step.
+	TutorialPanel NewAccountsGuide()
 	{
 		World.Send<LD.EFUserLogin.Ack>(new LD.EFUserLogin.Req { userKey = "guide-newcomer" });
 		World.LogIn();
@@ -69,6 +68,14 @@ public class LobbyJobsTests : IDisposable
 		World.Pump(() => kUIManager.GetPanel(UI_PANEL.TUTORIAL_PANEL) != null);
 		TutorialPanel kPanel = kUIManager.GetPanel(UI_PANEL.TUTORIAL_PANEL).GetComponent<TutorialPanel>();
 		World.Pump(() => kPanel.DescLabel.text == "Welcome to the lobby, commander.");
+		return kPanel;
+	}
+
+	// Issue 26: a new account's lobby opens the first guide's told steps; the last one done moves the guide value on.
+	[Fact]
+	public void NewAccountsLobbyShowsTheFirstGuideStep()
+	{
+		TutorialPanel kPanel = NewAccountsGuide();
 		Assert.True(UICamera.Click(kPanel.DescBack));
 		World.Pump(() => kPanel.DescLabel.text == "Your heroes wait on the battle map.");
 		World.Pump(() => Singleton<GameManager>.instance.NetdataManager.GetGuide() == 1);
@@ -112,5 +119,48 @@ public class LobbyJobsTests : IDisposable
 			kGameManager.CurPlatformType = enPlatform;
 			kGameManager.IsInAppInitSucceed = false;
 		}
+	}
+
+	// Issue 35: a nickname another ID holds (the seed account's) is found taken by a second ID's check: the panel says so
+	// with the game's message.
+	[Fact]
+	public void NicknameAnotherIdHoldsIsRefused()
+	{
+		string strHeld = Singleton<GameManager>.instance.NetdataManager.GetNickName();
+		World.Send<LD.EFUserLogin.Ack>(new LD.EFUserLogin.Req { userKey = "second-id" });
+		World.LogIn();
+		NicknameChangePanel kPanel = Singleton<GameManager>.instance.UIManager.ShowPanel(UI_PANEL.NICKNAME_CHANGE_PANEL).GetComponent<NicknameChangePanel>();
+		Engine.RunFrame(0.02f);
+		Assert.True(UICamera.Type(kPanel.nickInput.gameObject, strHeld));
+		Assert.True(UICamera.Click(kPanel.checkButton));
+		World.Pump(() => kPanel.nickDescriptionLabel.text == TableManager.ParseUICode("AO_UI_6", true));
+		Assert.Equal("This nickname cannot be used.", kPanel.nickDescriptionLabel.text);
+	}
+
+	// Issue 35: the quest reward is paid for the quest the account is on, once: the quest just paid (its told step
+	// skipped), asked again past its last step, is refused with the game's message and the gold stays.
+	[Fact]
+	public void QuestRewardIsPaidOnce()
+	{
+		NetDataManager kNetData = Singleton<GameManager>.instance.NetdataManager;
+		int iGold = kNetData.GetCurrency(CURRENCY_TYPE.GOLD);
+		bool bEnded = false;
+		Singleton<GameManager>.instance.QuestManager.CheckQuest(QuestManager.QuestCheckType.CHECK_MAIN, (bRefresh, iQuest, iStep) => bEnded = true);
+		Singleton<GameManager>.instance.UIManager.GetPanel(UI_PANEL.QUEST_PANEL).GetComponent<QuestPanel>().SelectSkip();
+		World.Pump(() => bEnded);
+		Assert.Equal(iGold + 100, kNetData.GetCurrency(CURRENCY_TYPE.GOLD));
+		Singleton<GameManager>.instance.QuestManager.EndStep(2, 99);
+		World.Pump(() => Singleton<GameManager>.instance.UIManager.GetPanel(UI_PANEL.POPUP_PANEL) != null);
+		Assert.Equal("Not available any more.", Singleton<GameManager>.instance.UIManager.GetPanel(UI_PANEL.POPUP_PANEL).GetComponent<PopupPanel2>().messageLabel.text);
+		Assert.Equal(iGold + 100, kNetData.GetCurrency(CURRENCY_TYPE.GOLD));
+	}
+
+	// Issue 35: the guide's skip saves the step and closes the dialogue.
+	[Fact]
+	public void GuideSkipSavesTheStepAndClosesTheDialogue()
+	{
+		Assert.True(UICamera.Click(NewAccountsGuide().SkipButton));
+		World.Pump(() => Singleton<GameManager>.instance.UIManager.GetPanel(UI_PANEL.TUTORIAL_PANEL) == null);
+		Assert.Equal(1, Singleton<GameManager>.instance.NetdataManager.GetGuide());
 	}
 }

@@ -98,4 +98,25 @@ public class OptionJobsTests : IDisposable
 		Assert.Equal(AppStateManager.APP_STATE.APP_STATE_RESTART, kGameManager.AppStateManager.GetAppState());
 		Assert.Equal(LANGUAGE_TYPE.JPN, kGameManager.CurLanguageType);
 	}
+
+	// Issue 35: the account tab shows the account (nickname, level, no guild) and its rename's price; the login tab lists
+	// the server groups of the CDN's server list (as the server pick read it) and the server the account is on.
+	[Fact]
+	public void AccountAndLoginTabsShowTheAccountAndTheServers()
+	{
+		kGameManager.NetdataManager.SetServerGroup(NJson.Decode<LD.ServerGroup>(File.ReadAllText(Path.Combine(strCdnDir, "groups.1.json"))));
+		AssetPanel kBar = kGameManager.UIManager.ShowPanel(UI_PANEL.ASSET_PANEL).GetComponent<AssetPanel>();
+		Assert.True(UICamera.Click(kBar.transform.Find("Anchor_TopRight/SettingButton").gameObject));
+		OptionPanel kPanel = kGameManager.UIManager.GetPanel(UI_PANEL.OPTION_PANEL).GetComponent<OptionPanel>();
+		AccountInfo kAccount = kPanel.accountGroup.GetComponent<AccountInfo>();
+		World.Pump(() => kAccount.nicknameLabel.text == kGameManager.NetdataManager.GetNickName());
+		Assert.Equal("Lv.5", kAccount.accountLevelLabel.text);
+		Assert.Equal("No guild", kAccount.guildNameLabel.text);
+		Assert.Equal("100", kAccount.nickChangeCurrencyLabel.text);
+
+		Assert.True(UICamera.Click(kPanel.loginInfoButton));
+		LoginInfo kLogin = kPanel.loginInfoGroup.GetComponent<LoginInfo>();
+		World.Pump(() => kLogin.serverItemPopupList.value == "Local");
+		Assert.Equal(new[] { "1" }, kLogin.serverGroupPopupList.items.ToArray());
+	}
 }
