@@ -20,13 +20,13 @@ public enum ATTRIBUTE_RELATION {
 }
 
 /// <summary>
-/// Char_List.Position: 1 front, 2 middle, 3 rear; ALL (0) is the unfiltered tab.
+/// Char_List.Position: 3 front, 2 middle, 1 rear; ALL (0) is the unfiltered tab.
 /// </summary>
 public enum CHARACTER_POSITION {
 	ALL = 0,
-	FIRST = 1,
+	FIRST = 3,
 	SECOND = 2,
-	THIRD = 3,
+	THIRD = 1,
 }
 
 /// <summary>

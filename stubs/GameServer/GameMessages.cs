@@ -809,12 +809,14 @@ namespace GameServer
 			return -1;
 		}
 
-		// The hero goes into the slot.
+		// The hero goes into the slot; a slot not open is refused (the guild slot 99 with the game's guild message).
 		public void EFTrainSetSlot(LD.EFTrainSetSlot.Req req, LD.EFTrainSetSlot.Ack ack)
 		{
 			LD.Account.Training kTraining;
 			LD.Character kCharacter;
-			if (Account.trainings.TryGetValue(req.idx.ToString(), out kTraining) && kData.characters.TryGetValue(req.charGrp.ToString(), out kCharacter))
+			if (!Account.trainings.TryGetValue(req.idx.ToString(), out kTraining))
+				throw new Refused(req.idx == 99 ? "Need_Guild" : "server_error");
+			if (kData.characters.TryGetValue(req.charGrp.ToString(), out kCharacter))
 			{
 				kTraining.charGrp = req.charGrp;
 				kTraining.date = DateTime.Now;
@@ -856,6 +858,67 @@ namespace GameServer
 					kTarget.level = Math.Max(kTarget.level, Cell(kRow, "EnchantExp", "Upgrade"));
 			}
 			return kAsset;
+		}
+
+		// Carving (issue 36): the stats marked 1 are drawn again from the EnchantAbility rows of the jewel's EnchantStatus
+		// group (by StatusRate), for the category 46 goods row whose place by ID is the count of stats kept.
+		public void EFJewelCarveInInven(LD.EFJewelCarveInInven.Req req, LD.EFJewelCarveInInven.Ack ack)
+		{
+			ack.jewel = Account.jewels[req.target.ToString()];
+			ack.asset = CarveJewel(ack.jewel, req.stats);
+		}
+		public void EFJewelCarve(LD.EFJewelCarve.Req req, LD.EFJewelCarve.Ack ack)
+		{
+			ack.jewel = Equip(kData.characters[req.charGrp.ToString()], req.parts).jewel;
+			ack.asset = CarveJewel(ack.jewel, req.stats);
+			ack.charGrp = req.charGrp;
+			ack.parts = req.parts;
+		}
+		LD.Asset CarveJewel(LD.Jewel kJewel, List<int> ltStats)
+		{
+			int iKept = ltStats.Count(i => i == 0);
+			if (ltStats.Count != kJewel.stats.Count || iKept == ltStats.Count)
+				throw new Refused("server_error");
+			JsonData kGoods = Rows("Goods", "Category", 46).OrderBy(kRow => Cell(kRow, "Goods", "ID")).ElementAt(iKept);
+			LD.Asset kAsset = Spend(Cell(kGoods, "Goods", "Currency"), Cell(kGoods, "Goods", "Price_Max"));
+			List<JsonData> ltAbilities = Rows("EnchantAbility", "EnchantAbility_Group", Cell(Single(Rows("EnchantStatus", "Index_Item", kJewel.idx)), "EnchantStatus", "EnchantAbility")).ToList();
+			for (int i = 0; i < ltStats.Count; ++i)
+			{
+				if (ltStats[i] == 0)
+					continue;
+				int iDraw = kTreeRandom.Next(ltAbilities.Sum(kRow => Cell(kRow, "EnchantAbility", "StatusRate")));
+				JsonData kDrawn = ltAbilities.First(kRow => (iDraw -= Cell(kRow, "EnchantAbility", "StatusRate")) < 0);
+				kJewel.stats[i] = Cell(kDrawn, "EnchantAbility", "Index");
+			}
+			return kAsset;
+		}
+
+		// Transcendence (issue 36): the jewel rises one super grade for the NeedShine shining jewels (EnchantStatus Shine 1)
+		// of the next grade's EnchantStatusSuper row, named and used up, from its NeedAccountLevel.
+		public void EFJewelTranscendenceInInven(LD.EFJewelTranscendenceInInven.Req req, LD.EFJewelTranscendenceInInven.Ack ack)
+		{
+			ack.jewel = Transcend(Account.jewels[req.target.ToString()], req.itemGids);
+			ack.itemGids = req.itemGids;
+		}
+		public void EFJewelTranscendence(LD.EFJewelTranscendence.Req req, LD.EFJewelTranscendence.Ack ack)
+		{
+			ack.jewel = Transcend(Equip(kData.characters[req.charGrp.ToString()], req.parts).jewel, req.itemGids);
+			ack.itemGids = req.itemGids;
+			ack.charGrp = req.charGrp;
+			ack.parts = req.parts;
+		}
+		LD.Jewel Transcend(LD.Jewel kJewel, List<long> ltBurn)
+		{
+			JsonData kSuper = Single(Rows("EnchantStatusSuper", "SuperGrade", kJewel.superGrade + 1));
+			if (Account.level < Cell(kSuper, "EnchantStatusSuper", "NeedAccountLevel") || ltBurn.Distinct().Count() != Cell(kSuper, "EnchantStatusSuper", "NeedShine"))
+				throw new Refused("server_error");
+			foreach (long lGid in ltBurn)
+				if (lGid == kJewel.gid || !Account.jewels.ContainsKey(lGid.ToString()) || Cell(Single(Rows("EnchantStatus", "Index_Item", Account.jewels[lGid.ToString()].idx)), "EnchantStatus", "Shine") != 1)
+					throw new Refused("server_error");
+			foreach (long lGid in ltBurn)
+				Account.jewels.Remove(lGid.ToString());
+			kJewel.superGrade++;
+			return kJewel;
 		}
 		#endregion
 
