@@ -32,30 +32,74 @@ public class GrowthJobsTests : IDisposable
 		Singleton<GameManager>.instance.LDRepository.kRepository = new RowDataContainer.Repository();
 	}
 
+	// The training screen (open once its cover is gone), a slot showing its join or not, the join, then a hero from the
+	// list.
+	TrainingListItem JoinTraining(string strSlot, string strHero, bool bJoinShown)
+	{
+		TrainingPanel_N kPanel = kUI.ShowPanel(UI_PANEL.TRAINING_PANEL).GetComponent<TrainingPanel_N>();
+		World.Pump(() => !kPanel.cover.activeSelf);
+		TrainingListItem kSlot = kPanel.trainingGrid.transform.FindChild(strSlot).GetComponent<TrainingListItem>();
+		Assert.Equal(bJoinShown, kSlot.emptyGroup.activeInHierarchy);
+		kSlot.SelectJoin();
+		Assert.True(UICamera.Click(kPanel.characterGrid.transform.FindChild(strHero).gameObject));
+		return kSlot;
+	}
+
 	// The open slot's join button, then a hero from the list: the hero trains in the slot.
 	[Fact]
 	public void TrainingSlotTakesThePickedHero()
 	{
-		TrainingPanel_N kPanel = kUI.ShowPanel(UI_PANEL.TRAINING_PANEL).GetComponent<TrainingPanel_N>();
-		World.Pump(() => !kPanel.cover.activeSelf);
-		TrainingListItem kSlot = kPanel.trainingGrid.transform.FindChild("0").GetComponent<TrainingListItem>();
-		Assert.True(kSlot.emptyGroup.activeSelf);
-		kSlot.SelectJoin();
-		Assert.True(UICamera.Click(kPanel.characterGrid.transform.FindChild("102").gameObject));
+		TrainingListItem kSlot = JoinTraining("0", "102", true);
 		World.Pump(() => kSlot.selectGroup.activeSelf);
 		Assert.Same(kNetData.GetCharacter(102), kSlot.character);
 	}
 
-	// The level-up view, another spirit ticked, its button: the spirit rises a level, the ticked one is used up.
+	// The Squire summoned and joined to the open slot, three tickets bought from the slot's button and spent there (the
+	// Training row's 100 exp each): he rises to level 2 in the slot, its level-up mark shown.
+	[Fact]
+	public void TrainingHeroLevelsUpInItsSlot()
+	{
+		CharacterListPanel kList = kUI.ShowPanel(UI_PANEL.CHARACTER_LIST_PANEL).GetComponent<CharacterListPanel>();
+		Assert.True(UICamera.Click(kList.TabButton[0]));
+		Assert.True(UICamera.Click(Player.Display.Find("104")));
+		CharacterDetailPanel kDetail = kUI.GetPanel(UI_PANEL.CHARACTER_DETAIL_PANEL).GetComponent<CharacterDetailPanel>();
+		Assert.True(UICamera.Click(kDetail.LevelInfo.transform.FindChild("EvolutionButton").gameObject));
+		World.Pump(() => kNetData.GetCharacter(104).grade == 1);
+		TrainingListItem kSlot = JoinTraining("0", "104", true);
+		World.Pump(() => kSlot.trainingButton.activeSelf);
+		Assert.True(UICamera.Click(kSlot.trainingButton));
+		Assert.True(UICamera.Click(Player.Display.Find("commonCurrencyButtonPrf")));
+		World.Pump(() => kNetData.GetTrainingTicket() == 5);
+		for (int i = 0; i < 3; ++i)
+			Assert.True(UICamera.Click(kSlot.trainingButton));
+		Assert.Equal(2, kSlot.character.level);
+		Assert.True(kSlot.commonCharacter.levelUpSprite.activeSelf);
+	}
+
+	// The guild slot without a guild is locked and shows no join; joined anyway (its join, then a hero), the server
+	// refuses it with the game's guild message.
+	[Fact]
+	public void LockedGuildSlotShowsNoJoinAndIsRefused()
+	{
+		JoinTraining("99", "102", false);
+		World.Pump(() => kUI.GetPanel(UI_PANEL.POPUP_PANEL) != null);
+		Assert.Equal(TableManager.GetMessageByCode("Need_Guild").Message, kUI.GetPanel(UI_PANEL.POPUP_PANEL).GetComponent<PopupPanel2>().messageLabel.text);
+	}
+
+	// The spirit tab's row, the level-up view, another spirit ticked, its button: the spirit rises a level, the ticked one
+	// is used up.
 	[Fact]
 	public void SpiritLevelUpUsesTheTickedSpirit()
 	{
-		SpiritAdminPanel kPanel = kUI.ShowPanel(UI_PANEL.SPIRIT_ADMIN_PANEL, kNetData.GetAccSpirit(5001)).GetComponent<SpiritAdminPanel>();
-		kPanel.SelectCenterButton();
+		CharacterListPanel kList = kUI.ShowPanel(UI_PANEL.CHARACTER_LIST_PANEL).GetComponent<CharacterListPanel>();
+		kList.ChangeListType(CharacterListPanel.CharacterListTabType.SPIRIT);
+		Assert.True(UICamera.Click(Array.Find(kList.SpiritListObject.GetComponentsInChildren<Common_SpiritSimple>(), kRow => kRow.spiritInfo.gid == 5001).gameObject));
+		SpiritAdminPanel kPanel = kUI.GetPanel(UI_PANEL.SPIRIT_ADMIN_PANEL).GetComponent<SpiritAdminPanel>();
+		Assert.True(UICamera.Click(kPanel.CenterButton.gameObject));
 		foreach (Common_SpiritSimple kCell in kPanel.SpiritWarpcotent.GetComponentsInChildren<Common_SpiritSimple>())
 			if (kCell.spiritInfo.gid == 5002)
 				Assert.True(UICamera.Click(kCell.gameObject));
-		kPanel.SelectLeftButton();
+		Assert.True(UICamera.Click(kPanel.LeftButton.gameObject));
 		World.Pump(() => kUI.GetPanel(UI_PANEL.SPIRIT_DIRECTION_PANEL) != null);
 		Assert.True(UICamera.Click(kUI.GetPanel(UI_PANEL.SPIRIT_DIRECTION_PANEL).GetComponent<SpiritDirectionPanel>().BgCollider));
 		Assert.Equal(2, kNetData.GetAccSpirit(5001).level);
@@ -104,20 +148,56 @@ public class GrowthJobsTests : IDisposable
 		Assert.Equal(iGold - 100, kNetData.GetCurrency(CURRENCY_TYPE.GOLD));
 	}
 
-	// The enchant view of an inventory jewel, another jewel ticked, its button: the jewel rises a level, the other is used up.
+	// The jewel screen's level-up button, another jewel ticked, the enchant button: the jewel rises a level for the
+	// ticked one's NeedUpgradeGold (100), which is used up.
 	[Fact]
 	public void JewelEnchantUsesTheTickedJewel()
 	{
+		int iGold = kNetData.GetCurrency(CURRENCY_TYPE.GOLD);
 		JewelAdminPanel kPanel = kUI.ShowPanel(UI_PANEL.JEWEL_ADMIN_PANEL, kNetData.GetAccJewel(6001)).GetComponent<JewelAdminPanel>();
-		kPanel.CenterButtonClicked();
+		Assert.True(UICamera.Click(kPanel.CenterButton.gameObject));
 		foreach (Common_JewelSimple kCell in kPanel.JewelryWarpcotent.GetComponentsInChildren<Common_JewelSimple>())
 			if (kCell.JewelInfo.gid == 6002)
 				Assert.True(UICamera.Click(kCell.gameObject));
-		kPanel.LeftButtonClicked();
+		Assert.True(UICamera.Click(kPanel.LeftCostButton.gameObject));
 		World.Pump(() => kUI.GetPanel(UI_PANEL.JEWEL_DIRECTION_PANEL) != null);
 		Assert.True(UICamera.Click(kUI.GetPanel(UI_PANEL.JEWEL_DIRECTION_PANEL).GetComponent<JewelDirectionPanel>().BgCollider));
 		Assert.Equal(1, kNetData.GetAccJewel(6001).level);
-		Assert.Equal("3 / 100", kPanel.JewelryCount.text);
+		Assert.Equal("5 / 100", kPanel.JewelryCount.text);
+		Assert.Equal(iGold - 100, kNetData.GetCurrency(CURRENCY_TYPE.GOLD));
+	}
+
+	// The jewel screen's carve button, the first stat kept, the carve: the other stat is drawn again from the jewel's
+	// EnchantAbility group for the carve goods row of one stat kept (2,000 gold).
+	[Fact]
+	public void JewelCarveDrawsTheStatsNotKeptForItsRow()
+	{
+		int iGold = kNetData.GetCurrency(CURRENCY_TYPE.GOLD);
+		JewelAdminPanel kAdmin = kUI.ShowPanel(UI_PANEL.JEWEL_ADMIN_PANEL, kNetData.GetAccJewel(6005)).GetComponent<JewelAdminPanel>();
+		Assert.True(UICamera.Click(kAdmin.JewelInfoRoot.GetComponentInChildren<Common_JewelInfo>().CarveButton));
+		JewelCarvePanel kCarve = kUI.GetPanel(UI_PANEL.JEWEL_CARVE_PANEL).GetComponent<JewelCarvePanel>();
+		Assert.True(UICamera.Click(kCarve.JewelStatGrid.GetChild(0).GetComponent<Common_JewelCarveStat>().AbleButton));
+		Assert.True(UICamera.Click(kCarve.CarveButton));
+		World.Pump(() => kNetData.GetCurrency(CURRENCY_TYPE.GOLD) == iGold - 2000);
+		Assert.Equal(1, kNetData.GetAccJewel(6005).stats[0]);
+		Assert.InRange(kNetData.GetAccJewel(6005).stats[1], 1, 3);
+	}
+
+	// A jewel at its top grade: the jewel screen's transcend button, the warning's OK, a shining jewel ticked, the
+	// button: the jewel rises a super grade for its EnchantStatusSuper row's one shining jewel, which is used up.
+	[Fact]
+	public void JewelTranscendsWithTheShiningJewelsOfItsRow()
+	{
+		JewelAdminPanel kAdmin = kUI.ShowPanel(UI_PANEL.JEWEL_ADMIN_PANEL, kNetData.GetAccJewel(6005)).GetComponent<JewelAdminPanel>();
+		Assert.True(UICamera.Click(kAdmin.CenterButton.gameObject));
+		Assert.True(UICamera.Click(kUI.GetPanel(UI_PANEL.POPUP_PANEL).GetComponent<PopupPanel2>().ButtonList[0]));
+		JewelSuperGradePanel kPanel = kUI.GetPanel(UI_PANEL.JEWEL_SUPER_GRADE_PANEL).GetComponent<JewelSuperGradePanel>();
+		Assert.True(UICamera.Click(Array.Find(kPanel.JewelryWarpcotent.GetComponentsInChildren<Common_JewelSimple>(), kCell => kCell.JewelInfo.gid == 6006).gameObject));
+		Assert.True(UICamera.Click(kPanel.SuperGradeUpButton));
+		World.Pump(() => kUI.GetPanel(UI_PANEL.JEWEL_DIRECTION_PANEL) != null);
+		Assert.True(UICamera.Click(kUI.GetPanel(UI_PANEL.JEWEL_DIRECTION_PANEL).GetComponent<JewelDirectionPanel>().BgCollider));
+		Assert.Equal(1, kNetData.GetAccJewel(6005).superGrade);
+		Assert.Null(kNetData.GetAccJewel(6006));
 	}
 
 	// The forest's first tree planted for its JewelTree row's 1000 gold, then harvested at once (past the 3 s the tree

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Threading;
 using UnityEngine;
 using Xunit;
@@ -177,6 +178,23 @@ public class HeroJobsTests : IDisposable
 		Assert.Equal(0, kNetData.GetAccItemCountByItemID(4101));
 		Assert.Equal(7, kNetData.GetAccItemCountByItemID(4102));
 		Assert.Equal(iGold - 300, kNetData.GetCurrency(CURRENCY_TYPE.GOLD));
+	}
+
+	// The hero list's front, middle and back tabs each list the heroes whose position label reads so (Position 3, 2, 1).
+	[Fact]
+	public void PositionTabsListTheHeroesTheirLabelsName()
+	{
+		CharacterListPanel kList = kUI.ShowPanel(UI_PANEL.CHARACTER_LIST_PANEL).GetComponent<CharacterListPanel>();
+		string[] aLabels = { "Front", "Middle", "Back" };
+		int[][] aHeroes = { new[] { 101, 104 }, new[] { 102 }, new[] { 103 } };
+		for (int i = 0; i < 3; ++i)
+		{
+			Assert.True(UICamera.Click(kList.TabButton[i + 1]));
+			List<LDCharacterProperty> ltHeroes = CharacterListPanel.CurrentCharacterInfoList.FindAll(kHero => kHero != null);
+			Assert.Equal(aHeroes[i], ltHeroes.ConvertAll(kHero => kHero.Evolution_Group_Index).OrderBy(iHero => iHero));
+			foreach (LDCharacterProperty kHero in ltHeroes)
+				Assert.Equal(aLabels[i], TableManager.ParseUICode(Util.GetPositionLabelName((CHARACTER_POSITION)kHero.Position)));
+		}
 	}
 
 	// The jewel tab's extend button, the buy popup's confirm: ten more jewel slots for 50 diamonds (the expansion goods).
