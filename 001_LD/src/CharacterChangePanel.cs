@@ -45,12 +45,6 @@ public class CharacterChangePanel : BasePanel
 		}
 	}
 
-	public void SelectLink()
-	{
-		if (kChangeData != null && string.IsNullOrEmpty(kChangeData.URL) == false)
-			Application.OpenURL(kChangeData.URL);
-	}
-
 	public override void OnEscape()
 	{
 		base.OnEscape();

@@ -563,11 +563,6 @@ public class UIManager : MonoBehaviour
     }
 
 	/// <summary>
-	/// Opens a panel, or re-inits it if it is already open. For a PAGE or NOT_STACK_PAGE, it also
-	/// becomes curPagePanel. Both show callbacks fire on both paths. Returns null when the prefab
-	/// could not be loaded.
-	/// </summary>
-	/// <summary>
 	/// Loose arguments reach the panel's Init as one object[].
 	/// </summary>
 	public GameObject ShowPanel( UI_PANEL panel, params object[] datas)
@@ -575,6 +570,11 @@ public class UIManager : MonoBehaviour
 		return ShowPanel(panel, (object)datas);
 	}
 
+	/// <summary>
+	/// Opens a panel, or re-inits it if it is already open. For a PAGE or NOT_STACK_PAGE, it also
+	/// becomes curPagePanel. Both show callbacks fire on both paths. Returns null when the prefab
+	/// could not be loaded.
+	/// </summary>
 	public GameObject ShowPanel( UI_PANEL panel, object data = null)
 	{
 		// Any open tooltip is closed before another panel comes up.

@@ -12,7 +12,8 @@ namespace LD
 
 		/// <summary>
 		/// The URL is the message name: the class holding the nested Req (EFUserLogin for
-		/// EFUserLogin.Req), or a top-level type name with a trailing "Req" removed.
+		/// EFUserLogin.Req), or a top-level type name with a trailing "Req" removed; a name shorter
+		/// than three characters makes Substring throw.
 		/// </summary>
 		public ReqBase()
 		{
