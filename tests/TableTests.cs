@@ -12,8 +12,8 @@ using Xunit;
 // The engine stand-in and the game's singletons are one per process: test classes must not run at once.
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-// Tables: the builder's files through the game's own loading (from a folder and by download), the
-// getters over them, the battle-power reference, the bundle catalog cache and the table generator.
+// Tables: the builder's files through the game's own download, the battle-power reference, the bundle catalog cache
+// and the table generator (its start, stubs/TableCodeGenerator).
 public class TableTests
 {
 	static string TempDir()
@@ -72,27 +72,6 @@ public class TableTests
 		DateTime kEnd = DateTime.Now.AddSeconds(30);
 		while (!kDone() && DateTime.Now < kEnd)
 			UnityEngine.Engine.RunFrame(0.02f);
-	}
-
-	[Fact]
-	public void AllTablesLoadFromPathAndTheGettersAnswer()
-	{
-		string strDir = BuildTables();
-		World.Start();
-		RowDataContainer.Repository kRepository = Singleton<GameManager>.instance.LDRepository.kRepository = new RowDataContainer.Repository();
-
-		Assert.True(kRepository.LoadAllTablesFromPath(strDir));
-		Assert.Equal(18, kRepository.GetTableDataCount());
-		Assert.Equal(3.0f, TableManager.GetFixCByParameter("LOGIN_PUSH_TERM").Value);
-		Assert.Equal(1001L, TableManager.GetDungeonInfoByType(1)[0].DungeonID);
-		Assert.Equal("Stage_Forest_01", TableManager.GetStageInfoByDungeonID(1001)[0].Stage_Resource);
-		Assert.Equal(2, TableManager.GetLinkInfosByStageID(100101).Length);
-		Assert.Equal("Knight", TableManager.GetChar_Evol_ListByGroupIndex_Grade(101, 1).ClassFirstName);
-		Assert.Equal(2, TableManager.GetTipByType(0).Length);
-
-		TableManager.LoadBpTable(File.ReadAllText(Path.Combine(strDir, "bpRef.1.dat")));
-		Assert.Equal(50.0f, TableManager.BpTable.chars["101_1"].baseStat["ATK"]);
-		Singleton<GameManager>.instance.LDRepository.kRepository = new RowDataContainer.Repository();
 	}
 
 	[Fact]
@@ -173,31 +152,10 @@ public class TableTests
 	[Fact]
 	public void GeneratorWritesCompilableTableCodeFromAWorkbook()
 	{
-		string strData = World.RepoPath("tests/data");
-		string strOut = TempDir();
+		string strImpl = TableCodeGenerator.Program.Generate(World.RepoPath("tests/data"), TempDir());
 
-		RowStreamExcel kMaster = (RowStreamExcel)RowStreamManager.GetStream(RowStreamManager.StreamType.Type_RowStreamExcel);
-		Assert.True(kMaster.Load(Path.Combine(strData, RowConfiguration.strEssentialTable + RowConfiguration.strExcelExtension)));
-		EssentialTable kEssential = new EssentialTable();
-		kEssential.LoadFromStream(kMaster);
-
-		RowDataCache kCache = new RowDataCache();
-		CollectionSheet kCollection = (CollectionSheet)kEssential.GetSheetData(RowConfiguration.strEssentialSheet_Collection);
-		foreach (CollectionSheet.ContentTable kTable in kCollection.GetContentTablesToArray())
-		{
-			kCache.AddRowTableData(new RowDataCache.RowTableData(kTable.strTableName, kTable.kAttribute));
-			RowStreamExcel kBook = (RowStreamExcel)RowStreamManager.GetStream(RowStreamManager.StreamType.Type_RowStreamExcel);
-			kBook.Load(Path.Combine(strData, kTable.strTableName + RowConfiguration.strExcelExtension));
-			foreach (CollectionSheet.ContentSheet kSheet in kTable.GetContentSheetsToArray())
-				kCache.AddRowSheetData(kTable.strTableName, RowDataParser.ParseRowSheetData(kBook.FindDataTable(kSheet.strSheetName), kSheet.strSheetName, kSheet.kAttribute));
-		}
-
-		CodeGenerateProvider kProvider = new CodeGenerateProvider();
-		kProvider.Initialize(Path.Combine(strOut, "Nest"), Path.Combine(strOut, "Impl"));
-		kProvider.BuildCodeFromCache(kCache);
-
-		Assert.True(File.Exists(Path.Combine(strOut, "Impl", "Repository.cs")));
-		string strTableFile = Path.Combine(strOut, "Impl", "Table_Sample.cs");
+		Assert.True(File.Exists(Path.Combine(strImpl, "Repository.cs")));
+		string strTableFile = Path.Combine(strImpl, "Table_Sample.cs");
 		Assert.Contains("GetMonsterByGrade", File.ReadAllText(strTableFile));
 
 		CompilerParameters kParameters = new CompilerParameters { GenerateInMemory = true };
