@@ -8,31 +8,8 @@ using Xunit;
 // (a fight against another player moves the points and goes into the record), multi-PVP (three turns decide the
 // match), the spirit sanctum (a fight spends its ticket, the skip its skip tickets), the heroes battle (issue 20: the
 // day's entries) and the immortal temple (issue 20: its floors and ranking).
-public class BattleModeJobsTests : IDisposable
+public class BattleModeJobsTests : JobTests
 {
-	readonly GameServer.Server kServer;
-	readonly string strCdnDir = Path.Combine(Path.GetTempPath(), "ld-modes-" + Guid.NewGuid().ToString("N"));
-	readonly GameManager kGameManager;
-	readonly LD.Account kAccount;
-
-	public BattleModeJobsTests()
-	{
-		Engine.SetDataPath(strCdnDir + "-data");
-		kGameManager = World.Start();
-		kServer = World.Serve(strCdnDir);
-		Assert.True((kGameManager.LDRepository.kRepository = new RowDataContainer.Repository()).LoadAllTablesFromPath(strCdnDir));
-		kAccount = World.LogIn();
-	}
-
-	public void Dispose()
-	{
-		kGameManager.UIManager.HideAllPanel(true);
-		kServer.Stop();
-		Directory.Delete(strCdnDir, true);
-		Directory.Delete(strCdnDir + "-data", true);
-		kGameManager.LDRepository.kRepository = new RowDataContainer.Repository();
-	}
-
 	// A request the server refuses: the game shows the refusal's message (the table's text for its code).
 	string Refused(LD.ReqBase req)
 	{

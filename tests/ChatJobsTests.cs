@@ -6,33 +6,8 @@ using Xunit;
 // The chat panel against the game server stand-in: the channel joined as ChatManager connects (EFGetChannelIdx, then
 // EFChannelJoin over the WebSocket), a line typed into the panel's input and sent with Return, relayed back by the
 // stand-in as EFChannelMsgRecv, shown in the panel's list.
-public class ChatJobsTests : IDisposable
+public class ChatJobsTests : JobTests
 {
-	readonly GameServer.Server kServer;
-	readonly string strCdnDir = Path.Combine(Path.GetTempPath(), "ld-chat-" + Guid.NewGuid().ToString("N"));
-	readonly bool bTablesLoaded;
-	readonly UIManager kUI;
-
-	public ChatJobsTests()
-	{
-		World.Start();
-		NetDataManager kNetData = Singleton<GameManager>.instance.NetdataManager;
-		kUI = Singleton<GameManager>.instance.UIManager;
-		kServer = World.Serve(strCdnDir);
-		RowDataContainer.Repository kRepository = Singleton<GameManager>.instance.LDRepository.kRepository;
-		bTablesLoaded = kRepository.GetTableDataCount() == 0 && kRepository.LoadAllTablesFromPath(strCdnDir);
-		World.LogIn();
-	}
-
-	public void Dispose()
-	{
-		kUI.HideAllPanel(true);
-		if (bTablesLoaded)
-			Singleton<GameManager>.instance.LDRepository.kRepository.RemoveContentsFromCache();
-		kServer.Stop();
-		Directory.Delete(strCdnDir, true);
-	}
-
 	[Fact]
 	public void ChatPanelSendsALineAndShowsItRelayed()
 	{

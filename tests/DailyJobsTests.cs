@@ -4,33 +4,8 @@ using UnityEngine;
 using Xunit;
 
 // Daily quests, achievements and events through their lobby panels against the game server stand-in.
-public class DailyJobsTests : IDisposable
+public class DailyJobsTests : JobTests
 {
-	readonly GameServer.Server kServer;
-	readonly string strCdnDir = Path.Combine(Path.GetTempPath(), "ld-daily-" + Guid.NewGuid().ToString("N"));
-	readonly UIManager kUI;
-	readonly LD.EFClientLogin.Ack kLogin;
-
-	public DailyJobsTests()
-	{
-		World.Start();
-		kUI = Singleton<GameManager>.instance.UIManager;
-		kServer = World.Serve(strCdnDir);
-		Assert.True((Singleton<GameManager>.instance.LDRepository.kRepository = new RowDataContainer.Repository()).LoadAllTablesFromPath(strCdnDir));
-		NetDataManager kNetData = Singleton<GameManager>.instance.NetdataManager;
-		kLogin = World.Send<LD.EFClientLogin.Ack>(new LD.EFClientLogin.Req { platform = "privitia", deviceId = "test-device" });
-		kNetData.SetSessionKey(kLogin.appSessionKey);
-		kNetData.SetAccount(World.Send<LD.EFAccountData.Ack>(new LD.EFAccountData.Req()).account);
-	}
-
-	public void Dispose()
-	{
-		kUI.HideAllPanel(true);
-		kServer.Stop();
-		Directory.Delete(strCdnDir, true);
-		Singleton<GameManager>.instance.LDRepository.kRepository = new RowDataContainer.Repository();
-	}
-
 	// The list comes back with both quests achieved; a row's reward button takes its reward (its reward row: 100 gold) and
 	// a second tap before the row shows it done is refused with the game's message; the claim-all button takes the other
 	// (10 gems).
@@ -123,13 +98,12 @@ public class DailyJobsTests : IDisposable
 		Assert.Equal(iDia + 10, kNetData.GetCurrency(CURRENCY_TYPE.DIA));
 	}
 
-	// The game's event data as the login loads it: the server time, the server group and the CDN's event.json.
+	// The game's event data as the login loads it: the server group and the CDN's event.json of the login's versions.
 	void LoadEvents()
 	{
 		GameManager kGame = Singleton<GameManager>.instance;
-		kGame.NetdataManager.SetServerTime(World.Send<LD.EFUserLogin.Ack>(new LD.EFUserLogin.Req { userKey = "guest01" }).serverTime);
-		kGame.NetdataManager.SetServerGroup(NJson.Decode<LD.ServerGroup>(File.ReadAllText(Path.Combine(strCdnDir, "groups." + kLogin.serverGroupVersion + ".json"))));
-		kGame.EventManager.SetEventVersion(kLogin.eventVersion);
+		kGame.NetdataManager.SetServerGroup(NJson.Decode<LD.ServerGroup>(File.ReadAllText(Path.Combine(strCdnDir, "groups." + kNetData.GetServerGroupVersion() + ".json"))));
+		kGame.EventManager.SetEventVersion(kNetData.GetEventVersion());
 		World.Pump(() => kGame.EventManager.eventData.data.Count > 0);
 	}
 

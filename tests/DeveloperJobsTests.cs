@@ -6,29 +6,8 @@ using Xunit;
 // The developer test panel (TEST_PANEL) opened as a developer opens it, against the game server stand-in: a nick found
 // by EFFriendFind is fought through EFPvPTest with the team the server keeps for that player. The asset bundle launch
 // (bBundleLoad) against the CDN stand-in's bundle collection (issue 29).
-public class DeveloperJobsTests : IDisposable
+public class DeveloperJobsTests : JobTests
 {
-	readonly GameServer.Server kServer;
-	readonly string strCdnDir = Path.Combine(Path.GetTempPath(), "ld-developer-" + Guid.NewGuid().ToString("N"));
-	readonly UIManager kUI;
-
-	public DeveloperJobsTests()
-	{
-		World.Start();
-		kUI = Singleton<GameManager>.instance.UIManager;
-		kServer = World.Serve(strCdnDir);
-		Assert.True((Singleton<GameManager>.instance.LDRepository.kRepository = new RowDataContainer.Repository()).LoadAllTablesFromPath(strCdnDir));
-		World.LogIn();
-	}
-
-	public void Dispose()
-	{
-		kUI.HideAllPanel(true);
-		Singleton<GameManager>.instance.LDRepository.kRepository = new RowDataContainer.Repository();
-		kServer.Stop();
-		Directory.Delete(strCdnDir, true);
-	}
-
 	// A player the server keeps no team of is refused with the server's message; one with a team becomes the fight's
 	// opponent, its first team the versus data.
 	[Fact]
@@ -58,31 +37,19 @@ public class DeveloperJobsTests : IDisposable
 	public void BundleLaunchCachesTheCollectionsBundlesAndLoadsTheHeroFromThem()
 	{
 		string strContent = Path.Combine(Application.persistentDataPath, BundleDefinition.strBundleContentName);
-		File.Delete(strContent);
-		BundleLoader.RemoveAllBundlesFromCache();
-		GameManager kGameManager = Singleton<GameManager>.instance;
-		kGameManager.bBundleLoad = kGameManager.bPassGoogleLogo = kGameManager.bPassUrgentNotice = true;
-		kGameManager.LDRepository.kRepository = new RowDataContainer.Repository();	// the launch loads the tables itself
-		try
-		{
-			new GameObject("APP_STATE_START").AddComponent<APP_STATE_START>();
-			World.Pump(() => Application.loadedLevelName == "GameLoading");
-			World.Pump(() => kUI.GetPanel(UI_PANEL.LOGIN_PANEL) != null);
-			BundleData[] arrBundles = BundleContentLoader.LoadContentFromFile(strContent).GetBundleDatasToArray();
-			Assert.Contains(arrBundles, b => b.strBundleName == "Character_Knight");
-			Assert.All(arrBundles, b => Assert.True(BundleLoader.CheckExistBundleFromCacheDir(b.strBundleName), b.strBundleName));
+		World.Launch("bBundleLoad=true");
+		World.Pump(() => Application.loadedLevelName == "GameLoading");
+		World.Pump(() => kUI.GetPanel(UI_PANEL.LOGIN_PANEL) != null);
+		BundleData[] arrBundles = BundleContentLoader.LoadContentFromFile(strContent).GetBundleDatasToArray();
+		Assert.Contains(arrBundles, b => b.strBundleName == "Character_Knight");
+		Assert.All(arrBundles, b => Assert.True(BundleLoader.CheckExistBundleFromCacheDir(b.strBundleName), b.strBundleName));
 
-			kServer.Stop();
-			// Loaded whether this call starts the load or finds it under way from the launch.
-			Singleton<BundleManager>.instance.LoadBundleByName("Character_Knight");
-			World.Pump(() => Singleton<BundleManager>.instance.GetLoadedBundleFromCache("Character_Knight") != null);
-			GameObject kHero = (GameObject)Singleton<BundleManager>.instance.LoadAssetByPathWithType("Resources/Character/Knight/Hero", typeof(GameObject));
-			Assert.NotNull(kHero.GetComponent<LDPawn>());
-			Assert.Null(Singleton<BundleManager>.instance.LoadAssetByPathWithType("Resources/Character/Archer/Hero", typeof(GameObject)));
-		}
-		finally
-		{
-			kGameManager.bBundleLoad = false;
-		}
+		kServer.Stop();
+		// Loaded whether this call starts the load or finds it under way from the launch.
+		Singleton<BundleManager>.instance.LoadBundleByName("Character_Knight");
+		World.Pump(() => Singleton<BundleManager>.instance.GetLoadedBundleFromCache("Character_Knight") != null);
+		GameObject kHero = (GameObject)Singleton<BundleManager>.instance.LoadAssetByPathWithType("Resources/Character/Knight/Hero", typeof(GameObject));
+		Assert.NotNull(kHero.GetComponent<LDPawn>());
+		Assert.Null(Singleton<BundleManager>.instance.LoadAssetByPathWithType("Resources/Character/Archer/Hero", typeof(GameObject)));
 	}
 }

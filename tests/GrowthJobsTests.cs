@@ -6,30 +6,11 @@ using Xunit;
 // Growth jobs of the lobby through their own panels, logged in against the game server stand-in: a training slot,
 // a spirit's level-up, a hero's spirit equipped and levelled up, a part's jewel socketed and enchanted, and an
 // inventory jewel's enchant, a jewel tree planted and harvested.
-public class GrowthJobsTests : IDisposable
+public class GrowthJobsTests : JobTests
 {
-	readonly GameServer.Server kServer;
-	readonly string strCdnDir = Path.Combine(Path.GetTempPath(), "ld-growth-" + Guid.NewGuid().ToString("N"));
-	readonly NetDataManager kNetData;
-	readonly UIManager kUI;
-
 	public GrowthJobsTests()
 	{
-		World.Start();
-		kNetData = Singleton<GameManager>.instance.NetdataManager;
-		kUI = Singleton<GameManager>.instance.UIManager;
-
-		kServer = World.Serve(strCdnDir);
-		Assert.True((Singleton<GameManager>.instance.LDRepository.kRepository = new RowDataContainer.Repository()).LoadAllTablesFromPath(strCdnDir));
 		World.EnterLobby();
-	}
-
-	public void Dispose()
-	{
-		kUI.HideAllPanel(true);
-		kServer.Stop();
-		Directory.Delete(strCdnDir, true);
-		Singleton<GameManager>.instance.LDRepository.kRepository = new RowDataContainer.Repository();
 	}
 
 	// The open slot's join button, then a hero from the list: the hero trains in the slot.

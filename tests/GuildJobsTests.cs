@@ -5,34 +5,8 @@ using Xunit;
 
 // Guild management, the guild raid and the guild chat against the game server stand-in, whose seed holds two guilds to
 // find: Dragons (open to all, 300 guild points, master Friend2002) and Wolves (by approval).
-public class GuildJobsTests : IDisposable
+public class GuildJobsTests : JobTests
 {
-	readonly GameServer.Server kServer;
-	readonly string strCdnDir = Path.Combine(Path.GetTempPath(), "ld-guild-" + Guid.NewGuid().ToString("N"));
-	readonly bool bTablesLoaded;
-	readonly NetDataManager kNetData;
-	readonly UIManager kUI;
-
-	public GuildJobsTests()
-	{
-		World.Start();
-		kNetData = Singleton<GameManager>.instance.NetdataManager;
-		kUI = Singleton<GameManager>.instance.UIManager;
-		kServer = World.Serve(strCdnDir);
-		RowDataContainer.Repository kRepository = Singleton<GameManager>.instance.LDRepository.kRepository;
-		bTablesLoaded = kRepository.GetTableDataCount() == 0 && kRepository.LoadAllTablesFromPath(strCdnDir);
-		World.LogIn();
-	}
-
-	public void Dispose()
-	{
-		kUI.HideAllPanel(true);
-		if (bTablesLoaded)
-			Singleton<GameManager>.instance.LDRepository.kRepository.RemoveContentsFromCache();
-		kServer.Stop();
-		Directory.Delete(strCdnDir, true);
-	}
-
 	T Panel<T>(UI_PANEL ePanel) where T : Component
 	{
 		World.Pump(() => kUI.GetPanel(ePanel) != null);

@@ -7,36 +7,17 @@ using Xunit;
 
 // The hero growth jobs of the lobby's hero detail screen (CharacterDetailPanel), logged in through the game server
 // stand-in: the panel's button sends its request, and the ack comes back into NetDataManager and the panel.
-public class HeroJobsTests : IDisposable
+public class HeroJobsTests : JobTests
 {
-	readonly GameServer.Server kServer;
-	readonly string strCdnDir = Path.Combine(Path.GetTempPath(), "ld-hero-" + Guid.NewGuid().ToString("N"));
-	readonly bool bTablesLoaded;
-	readonly NetDataManager kNetData;
-	readonly UIManager kUI;
-
 	public HeroJobsTests()
 	{
-		World.Start();
-		kNetData = Singleton<GameManager>.instance.NetdataManager;
-		kUI = Singleton<GameManager>.instance.UIManager;
-
-		kServer = World.Serve(strCdnDir);
-		// The tables as the CDN gives them.
-		RowDataContainer.Repository kRepository = Singleton<GameManager>.instance.LDRepository.kRepository;
-		bTablesLoaded = kRepository.GetTableDataCount() == 0 && kRepository.LoadAllTablesFromPath(strCdnDir);
-
 		World.EnterLobby();
 	}
 
-	public void Dispose()
+	public override void Dispose()
 	{
-		kUI.HideAllPanel(true);
 		CharacterDetailEquipment.CurrentEquipmentInfoState = CharacterDetailEquipment.EquipmentInfoState.Info;
-		if (bTablesLoaded)
-			Singleton<GameManager>.instance.LDRepository.kRepository.RemoveContentsFromCache();
-		kServer.Stop();
-		Directory.Delete(strCdnDir, true);
+		base.Dispose();
 	}
 
 	CharacterDetailPanel ShowDetail(int iCharGrp, CharacterDetailPanel.CharacterDetailPanelType eType)

@@ -3,42 +3,24 @@ using System.IO;
 using UnityEngine;
 using Xunit;
 
-// The launch on the WELMEZA platform, the exit popup and the account's level-up through the game's own code against the
-// game server stand-in (issue 28).
-public class LaunchJobsTests : IDisposable
+// The launch on the WELMEZA platform and the exit popup through the game's own code against the game server stand-in
+// (issue 28; the account's level-up: StageJobsTests' won battle).
+public class LaunchJobsTests : JobTests
 {
-	readonly GameServer.Server kServer;
-	readonly string strCdnDir = Path.Combine(Path.GetTempPath(), "ld-launch-" + Guid.NewGuid().ToString("N"));
-	readonly GameManager kGameManager;
-
-	public LaunchJobsTests()
+	public LaunchJobsTests() : base(false)
 	{
-		kGameManager = World.Start();
-		kServer = World.Serve(strCdnDir);
-		Assert.True((kGameManager.LDRepository.kRepository = new RowDataContainer.Repository()).LoadAllTablesFromPath(strCdnDir));
 	}
 
-	public void Dispose()
+	public override void Dispose()
 	{
-		kGameManager.CurPlatformType = SDK_PLATFORM_TYPE.PRIVITIA;
 		DradevoUser.Instance.LocalUser = null;
-		kGameManager.UIManager.HideAllPanel(true);
-		kGameManager.AppStateManager.SetCurrentState(AppStateManager.APP_STATE.APP_STATE_NONE, null);
-		Time.timeScale = 1f;
-		PlayerPrefs.DeleteAll();
-		kServer.Stop();
-		Directory.Delete(strCdnDir, true);
-		kGameManager.LDRepository.kRepository = new RowDataContainer.Repository();
+		base.Dispose();
 	}
 
 	[Fact]
 	public void WelmezaLaunchAsksThisMachineForItsZoneAndSignsInAsALocalGuestBeforeLoading()
 	{
-		// As the start's settings give them.
-		kGameManager.CurPlatformType = SDK_PLATFORM_TYPE.WELMEZA;
-		kGameManager.bPassGoogleLogo = kGameManager.bPassUrgentNotice = true;
-		Welmeza.DradevoManager.BranchServer = "127.0.0.1:" + kServer.Port;
-		new GameObject("APP_STATE_START").AddComponent<APP_STATE_START>();
+		World.Launch("CurPlatformType=WELMEZA");
 		// The logo goes on to the table download and the login only once the platform part is through.
 		World.Pump(() => Application.loadedLevelName == "GameLoading");
 		// The platform addresses are this server's; the session is the local guest's, billing set up.
@@ -56,31 +38,5 @@ public class LaunchJobsTests : IDisposable
 		Assert.Contains(kExit.GetComponentsInChildren<UILabel>(), l => l.text == "Quit the game?");
 		Assert.True(UICamera.Click(kExit.transform.Find("CloseButton").gameObject));
 		Assert.Null(kGameManager.UIManager.GetPanel(UI_PANEL.ENDING_POPUP_PANEL));
-	}
-
-	// A won stage pays the account its StageItem Exp (the seed account is 40 short of level 6, the second stage pays 40);
-	// back in the lobby the level check finds level 6's row reached and the level-up popup shows it with its reward.
-	[Fact]
-	public void WonStageRaisesTheAccountLevelAndTheLobbyShowsTheLevelUp()
-	{
-		World.EnterLobby();
-		RowDataContainer.StageInfo.DataSegment kStage = TableManager.GetStageInfoByStageID(100102);
-		kGameManager.GamedataManager.SetSelectDungeonData(TableManager.GetDungeonInfoByDungeonID(kStage.DungeonID));
-		kGameManager.GamedataManager.SetSelectStageData(kStage);
-		kGameManager.UIManager.ShowPanel(UI_PANEL.STAGE_MAP_ENTER_PAENL, kStage).GetComponent<StageMapEnterPanel>().SelectEnter();
-		kGameManager.UIManager.GetPanel(UI_PANEL.STAGE_ENTER_TEAM_SET_PANEL).GetComponent<EnterTeamPanel>().SelectEnter();
-		NormalGame kGame = null;
-		World.Pump(() => (kGame = UnityEngine.Object.FindObjectOfType<NormalGame>()) != null && kGame.teamController.PlayerList.Count > 0);
-		// The battle won, the game sends its end with the team alive.
-		kGameManager.NetworkManager.GameEndReq(1);
-		World.Pump(() => kGameManager.UIManager.GetPanel(UI_PANEL.RESULT_PANEL) != null);
-		Assert.Equal(5, kGameManager.NetdataManager.GetAccLevel());
-		kGameManager.UIManager.GetPanel(UI_PANEL.RESULT_PANEL).GetComponent<ResultPanel>().ExitButtonClick(null);
-		World.Pump(() => kGameManager.UIManager.GetPanel(UI_PANEL.ACCOUNT_LEVELUP_PANEL) != null);
-		AccountLevelUpPanel kLevelUp = kGameManager.UIManager.GetPanel(UI_PANEL.ACCOUNT_LEVELUP_PANEL).GetComponent<AccountLevelUpPanel>();
-		Assert.Equal("Lv.6", kLevelUp.levelLabel.text);
-		Assert.Equal(6, kGameManager.NetdataManager.GetAccLevel());
-		Assert.True(UICamera.Click(kLevelUp.okButton));
-		Assert.Null(kGameManager.UIManager.GetPanel(UI_PANEL.ACCOUNT_LEVELUP_PANEL));
 	}
 }

@@ -6,30 +6,8 @@ using Xunit;
 
 // Lobby jobs through the game's own panels against the game server stand-in: the nickname change, the main
 // quest step and the shop's purchase path (an in-app product stays unpaid).
-public class LobbyJobsTests : IDisposable
+public class LobbyJobsTests : JobTests
 {
-	readonly GameServer.Server kServer;
-	readonly string strCdnDir = Path.Combine(Path.GetTempPath(), "ld-cdn-" + Guid.NewGuid().ToString("N"));
-
-	public LobbyJobsTests()
-	{
-		World.Start();
-
-		kServer = World.Serve(strCdnDir);
-		Assert.True((Singleton<GameManager>.instance.LDRepository.kRepository = new RowDataContainer.Repository()).LoadAllTablesFromPath(strCdnDir));
-
-		// Logged in as the login panels leave it: the session key and the account in NetDataManager.
-		World.LogIn();
-	}
-
-	public void Dispose()
-	{
-		Singleton<GameManager>.instance.UIManager.HideAllPanel(true);
-		kServer.Stop();
-		Directory.Delete(strCdnDir, true);
-		Singleton<GameManager>.instance.LDRepository.kRepository = new RowDataContainer.Repository();
-	}
-
 	[Fact]
 	public void NicknameChangePanelRenamesTheAccount()
 	{
@@ -62,8 +40,7 @@ public class LobbyJobsTests : IDisposable
 	[Fact]
 	public void NewAccountsLobbyShowsTheFirstGuideStep()
 	{
-		World.Send<LD.EFUserLogin.Ack>(new LD.EFUserLogin.Req { userKey = "guide-newcomer" });
-		World.LogIn();
+		World.LogIn("guide-newcomer");
 		UIManager kUIManager = Singleton<GameManager>.instance.UIManager;
 		Application.LoadLevel("Lobby_02");
 		World.Pump(() => kUIManager.GetPanel(UI_PANEL.TUTORIAL_PANEL) != null);

@@ -5,33 +5,8 @@ using Xunit;
 
 // The option screen, opened from the top bar, against the game server stand-in: the logout back to the start, the
 // sound and push toggles kept, the withdrawal, the language change (issue 28).
-public class OptionJobsTests : IDisposable
+public class OptionJobsTests : JobTests
 {
-	readonly GameServer.Server kServer;
-	readonly string strCdnDir = Path.Combine(Path.GetTempPath(), "ld-option-" + Guid.NewGuid().ToString("N"));
-	readonly GameManager kGameManager;
-
-	public OptionJobsTests()
-	{
-		Engine.SetDataPath(strCdnDir + "-data");
-		kGameManager = World.Start();
-
-		kServer = World.Serve(strCdnDir);
-		Assert.True((kGameManager.LDRepository.kRepository = new RowDataContainer.Repository()).LoadAllTablesFromPath(strCdnDir));
-		World.LogIn();
-	}
-
-	public void Dispose()
-	{
-		kGameManager.UIManager.HideAllPanel(true);
-		kGameManager.bGlobalLanguage = false;
-		PlayerPrefs.DeleteAll();
-		kServer.Stop();
-		Directory.Delete(strCdnDir, true);
-		Directory.Delete(strCdnDir + "-data", true);
-		kGameManager.LDRepository.kRepository = new RowDataContainer.Repository();
-	}
-
 	// The option tab opened from the top bar's setting button.
 	OptionSetting ShowOptionTab()
 	{

@@ -4,32 +4,8 @@ using UnityEngine;
 using Xunit;
 
 // Roster, inventory and currency top-up jobs through their own panels, logged in against the game server stand-in.
-public class RosterJobsTests : IDisposable
+public class RosterJobsTests : JobTests
 {
-	readonly GameServer.Server kServer;
-	readonly string strCdnDir = Path.Combine(Path.GetTempPath(), "ld-roster-" + Guid.NewGuid().ToString("N"));
-	readonly NetDataManager kNetData;
-	readonly UIManager kUI;
-
-	public RosterJobsTests()
-	{
-		World.Start();
-		kNetData = Singleton<GameManager>.instance.NetdataManager;
-		kUI = Singleton<GameManager>.instance.UIManager;
-
-		kServer = World.Serve(strCdnDir);
-		Assert.True((Singleton<GameManager>.instance.LDRepository.kRepository = new RowDataContainer.Repository()).LoadAllTablesFromPath(strCdnDir));
-		World.LogIn();
-	}
-
-	public void Dispose()
-	{
-		kUI.HideAllPanel(true);
-		kServer.Stop();
-		Directory.Delete(strCdnDir, true);
-		Singleton<GameManager>.instance.LDRepository.kRepository = new RowDataContainer.Repository();
-	}
-
 	// The inventory tab of the hero list, an item's sell button, the sell panel's button: the item is sold for gold.
 	[Fact]
 	public void InventoryItemIsSoldForGold()
@@ -57,18 +33,6 @@ public class RosterJobsTests : IDisposable
 		World.Pump(() => kNetData.GetCurrency(CURRENCY_TYPE.GOLD) == iGold + 10000);
 		Assert.Equal(iDia - 20, kNetData.GetCurrency(CURRENCY_TYPE.DIA));
 		Assert.Equal("+10,000", kPanel.buyEffCountLabel.text);
-		Assert.True(kPanel.buyEffIconSprite.GetComponent<TweenScale>().enabled);
-	}
-
-	// The energy shop's buy button: the energy row's diamonds are paid and its energy gained.
-	[Fact]
-	public void EnergyShopBuysEnergyWithDiamonds()
-	{
-		int iEnergy = kNetData.GetEnergyCount(), iDia = kNetData.GetCurrency(CURRENCY_TYPE.DIA);
-		EnergyShopPanel kPanel = kUI.ShowPanel(UI_PANEL.ENERGY_SHOP_PANEL).GetComponent<EnergyShopPanel>();
-		Assert.True(UICamera.Click(kPanel.buyButton));
-		World.Pump(() => kNetData.GetEnergyCount() == iEnergy + 50);
-		Assert.Equal(iDia - 10, kNetData.GetCurrency(CURRENCY_TYPE.DIA));
 		Assert.True(kPanel.buyEffIconSprite.GetComponent<TweenScale>().enabled);
 	}
 }

@@ -6,35 +6,13 @@ using Xunit;
 // The shop screens through the game's own panels against the game server stand-in (issue 27): the tabs and goods
 // from the table, a buy paid by the row's price, the shortage prompt on to the gold top-up, the weekly box's pull,
 // a lucky box opened, the sale shop's offers, the bless and fund offers.
-public class ShopJobsTests : IDisposable
+public class ShopJobsTests : JobTests
 {
-	readonly GameServer.Server kServer;
-	readonly string strCdnDir = Path.Combine(Path.GetTempPath(), "ld-shop-" + Guid.NewGuid().ToString("N"));
-	readonly GameManager kGameManager;
-
-	public ShopJobsTests()
-	{
-		kGameManager = World.Start();
-		kServer = World.Serve(strCdnDir);
-		Assert.True((kGameManager.LDRepository.kRepository = new RowDataContainer.Repository()).LoadAllTablesFromPath(strCdnDir));
-		World.LogIn();
-	}
-
-	public void Dispose()
-	{
-		kGameManager.UIManager.HideAllPanel(true);
-		kServer.Stop();
-		Directory.Delete(strCdnDir, true);
-		kGameManager.LDRepository.kRepository = new RowDataContainer.Repository();
-	}
-
 	// The shop on a tab of server goods (as the tab click sets it), its n-th goods clicked.
 	ShopPopupPanel ShowGoods(int iCategoryGroup, int iGoods)
 	{
 		// In the lobby scene, whose shop group holds the shop's NPC.
-		Application.LoadLevel("Lobby_02");
-		World.Pump(() => kGameManager.UIManager.GetPanel(UI_PANEL.MAIN_PANEL) != null);
-		World.WaitIdle();
+		World.EnterLobby();
 		ShopPanel kShop = kGameManager.UIManager.ShowPanel(UI_PANEL.SHOP_PANEL, iCategoryGroup).GetComponent<ShopPanel>();
 		World.Pump(() => kShop.grid.transform.childCount > iGoods);
 		Assert.True(UICamera.Click(kShop.grid.transform.GetChild(iGoods).gameObject));
@@ -142,8 +120,7 @@ public class ShopJobsTests : IDisposable
 	[Fact]
 	public void SaleShopListsItsOffersAndBlessAndFundOpen()
 	{
-		// The offers run by date: the server's time, as the user login sets it.
-		kGameManager.NetdataManager.SetServerTime(World.Send<LD.EFUserLogin.Ack>(new LD.EFUserLogin.Req { userKey = "guest01" }).serverTime);
+		// The offers run by date: the server's time, as the user login sets it (World.LogIn).
 		SaleShopPanel kSale = kGameManager.UIManager.ShowPanel(UI_PANEL.SALE_SHOP_PANEL).GetComponent<SaleShopPanel>();
 		Assert.Equal(2, kSale.Grid.transform.childCount);
 		kGameManager.UIManager.HidePanel(UI_PANEL.SALE_SHOP_PANEL);

@@ -5,36 +5,8 @@ using Xunit;
 
 // Friends and the mailbox against the game server stand-in, whose seed account has two friends with hearts waiting,
 // one friend request received, one other user, two unread mails and three gifts (100 and 50 gold, two items).
-public class SocialJobsTests : IDisposable
+public class SocialJobsTests : JobTests
 {
-	readonly GameServer.Server kServer;
-	readonly string strCdnDir = Path.Combine(Path.GetTempPath(), "ld-social-" + Guid.NewGuid().ToString("N"));
-	readonly bool bTablesLoaded;
-	readonly NetDataManager kNetData;
-	readonly UIManager kUI;
-
-	public SocialJobsTests()
-	{
-		World.Start();
-		kNetData = Singleton<GameManager>.instance.NetdataManager;
-		kUI = Singleton<GameManager>.instance.UIManager;
-		kServer = World.Serve(strCdnDir);
-		RowDataContainer.Repository kRepository = Singleton<GameManager>.instance.LDRepository.kRepository;
-		bTablesLoaded = kRepository.GetTableDataCount() == 0 && kRepository.LoadAllTablesFromPath(strCdnDir);
-		kNetData.SetSessionKey(World.Send<LD.EFClientLogin.Ack>(new LD.EFClientLogin.Req { platform = "privitia", deviceId = "test-device" }).appSessionKey);
-		kNetData.SetServerTime(World.Send<LD.EFUserLogin.Ack>(new LD.EFUserLogin.Req { userKey = "guest01" }).serverTime);
-		kNetData.SetAccount(World.Send<LD.EFAccountData.Ack>(new LD.EFAccountData.Req()).account);
-	}
-
-	public void Dispose()
-	{
-		kUI.HideAllPanel(true);
-		if (bTablesLoaded)
-			Singleton<GameManager>.instance.LDRepository.kRepository.RemoveContentsFromCache();
-		kServer.Stop();
-		Directory.Delete(strCdnDir, true);
-	}
-
 	// The friend screen opens on the friend list; a heart sent closes that friend's send button, the request
 	// accepted from the approve tab makes a second friend, and a recommended user asked becomes a request sent.
 	[Fact]
@@ -131,13 +103,7 @@ public class SocialJobsTests : IDisposable
 	{
 		Assert.Equal("127.0.0.1", NetworkMessenger.GuestBookAddress);
 		// The visit stands in the lobby scene (its hero positions).
-		LD.EFCharacterDetail.Req detailReq = new LD.EFCharacterDetail.Req();
-		detailReq.charGrps.AddRange(kNetData.GetAccount().charGrps);
-		kNetData.SetCharacterList(World.Send<LD.EFCharacterDetail.Ack>(detailReq).characters);
-		Player.Scenes.Register();
-		Application.LoadLevel("Lobby_02");
-		World.Pump(() => kUI.GetPanel(UI_PANEL.MAIN_PANEL) != null);
-		World.WaitIdle();
+		World.EnterLobby();
 		kUI.ShowFriendPanel();
 		World.Pump(() => kUI.GetPanel(UI_PANEL.FRIEND_MAIN_PANEL) != null);
 		FriendMainPanel kFriends = kUI.GetPanel(UI_PANEL.FRIEND_MAIN_PANEL).GetComponent<FriendMainPanel>();

@@ -7,37 +7,18 @@ using Xunit;
 // The normal stage jobs against the game server stand-in: the stage entry (the stage's entry panel, the team
 // panel, GameStart, the loading scene, the stage scene) and the battle result (the GameEnd ack, the result
 // panel, the stage cleared in NetDataManager).
-public class StageJobsTests : IDisposable
+public class StageJobsTests : JobTests
 {
-	readonly GameServer.Server kServer;
-	readonly string strCdnDir = Path.Combine(Path.GetTempPath(), "ld-stage-" + Guid.NewGuid().ToString("N"));
-	readonly GameManager kGameManager;
 	readonly RowDataContainer.StageInfo.DataSegment kStage;
 
 	public StageJobsTests()
 	{
-		Engine.SetDataPath(strCdnDir + "-data");
-		kGameManager = World.Start();
-		kServer = World.Serve(strCdnDir);
-		Assert.True((kGameManager.LDRepository.kRepository = new RowDataContainer.Repository()).LoadAllTablesFromPath(strCdnDir));
-
 		World.EnterLobby();
 
 		// The stage the map's stage button picked.
 		kStage = TableManager.GetStageInfoByStageID(100101);
 		kGameManager.GamedataManager.SetSelectDungeonData(TableManager.GetDungeonInfoByDungeonID(kStage.DungeonID));
 		kGameManager.GamedataManager.SetSelectStageData(kStage);
-	}
-
-	public void Dispose()
-	{
-		kGameManager.UIManager.HideAllPanel(true);
-		kGameManager.AppStateManager.SetCurrentState(AppStateManager.APP_STATE.APP_STATE_NONE, null);
-		Time.timeScale = 1f;
-		kServer.Stop();
-		Directory.Delete(strCdnDir, true);
-		Directory.Delete(strCdnDir + "-data", true);
-		kGameManager.LDRepository.kRepository = new RowDataContainer.Repository();
 	}
 
 	// A stage (the second unless named) started as the team panel starts it (each hero with its skill and its normal
@@ -78,6 +59,8 @@ public class StageJobsTests : IDisposable
 
 	// A won battle: its end request comes back as a victory with its stars, the stage's gold and its first-clear
 	// reward (reward row 1: 100 gold) on the result panel, and leaving it stores the stage as cleared with those stars.
+	// The stage's StageItem Exp (40) brings the seed account (40 short) to level 6: back in the lobby the level-up popup
+	// shows it.
 	[Fact]
 	public void WonBattleShowsTheResultAndClearsTheStage()
 	{
@@ -93,26 +76,15 @@ public class StageJobsTests : IDisposable
 		Assert.Equal(3, kResult.StarGrid.GetChildList().Count);
 		Assert.Equal(2, kResult.RewardGrid.GetChildList().Count);
 		Assert.Equal(iGold + 200 + 100, kGameManager.NetdataManager.GetCurrency(CURRENCY_TYPE.GOLD));
+		Assert.Equal(5, kGameManager.NetdataManager.GetAccLevel());
 		kResult.ExitButtonClick(null);
 		Assert.Equal(3, kGameManager.NetdataManager.GetStageByDungeonID(1001, 2).stars);
-	}
-
-	// A lost battle (the whole team fallen in the first link): the fail panel, no gold and the stage not cleared.
-	[Fact]
-	public void LostBattleShowsTheFailPanelAndClearsNothing()
-	{
-		int iGold = kGameManager.NetdataManager.GetCurrency(CURRENCY_TYPE.GOLD);
-		NormalGame kGame = StartSecondStage();
-		// The first link opened (its box enabled as the team sets off to it).
-		World.Pump(() => kGame.LinkList[0].GetComponent<Collider>().enabled);
-		// The team fallen, as its controller tells the game (TeamController.OnTeamAllDie).
-		foreach (LDPlayerController kHero in kGame.teamController.PlayerList)
-			kHero.GetLDPawnStat().HP = 0f;
-		kGame.OnAllTeamDie();
-		World.Pump(() => kGameManager.UIManager.GetPanel(UI_PANEL.STAGE_FAIL_PANEL) != null);
-		Assert.Null(kGameManager.UIManager.GetPanel(UI_PANEL.RESULT_PANEL));
-		Assert.Equal(iGold, kGameManager.NetdataManager.GetCurrency(CURRENCY_TYPE.GOLD));
-		Assert.Null(kGameManager.NetdataManager.GetStageByDungeonID(1001, 2));
+		World.Pump(() => kGameManager.UIManager.GetPanel(UI_PANEL.ACCOUNT_LEVELUP_PANEL) != null);
+		AccountLevelUpPanel kLevelUp = kGameManager.UIManager.GetPanel(UI_PANEL.ACCOUNT_LEVELUP_PANEL).GetComponent<AccountLevelUpPanel>();
+		Assert.Equal("Lv.6", kLevelUp.levelLabel.text);
+		Assert.Equal(6, kGameManager.NetdataManager.GetAccLevel());
+		Assert.True(UICamera.Click(kLevelUp.okButton));
+		Assert.Null(kGameManager.UIManager.GetPanel(UI_PANEL.ACCOUNT_LEVELUP_PANEL));
 	}
 
 	// The second stage fought frame by frame (at most ten minutes of game time): the team beats the link's monsters and
@@ -129,7 +101,7 @@ public class StageJobsTests : IDisposable
 	}
 
 	// The fourth stage's ogres (level 60) are too strong for the team: fought frame by frame, the team falls, the game
-	// sends its end and shows the fail panel; no gold is paid.
+	// sends its end and shows the fail panel; no gold is paid and the stage is not cleared.
 	[Fact]
 	public void TooStrongStageIsLostOnItsOwn()
 	{
@@ -140,6 +112,7 @@ public class StageJobsTests : IDisposable
 		World.Pump(() => kGameManager.UIManager.GetPanel(UI_PANEL.STAGE_FAIL_PANEL) != null);
 		Assert.True(kGame.teamController.PlayerList.TrueForAll(kHero => kHero.GetLDPawnStat().HP <= 0f));
 		Assert.Equal(iGold, kGameManager.NetdataManager.GetCurrency(CURRENCY_TYPE.GOLD));
+		Assert.Null(kGameManager.NetdataManager.GetStageByDungeonID(1001, 4));
 	}
 
 	// A hero swapped in the team panel: the knight's card opens its skill panel, whose release button takes it out and

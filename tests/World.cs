@@ -6,26 +6,38 @@ using Xunit;
 
 // What every test starts from: the start's own world (the resource map read into the placeholder prefabs, scene
 // "Start": the GameManager object with GameManager and UIManager, the UI root with its camera), and the ways the tests
-// reach the repository's files and the server stand-in.
+// reach the repository's files and the server stand-in, log in and enter the lobby. The job test classes share their
+// set-up through JobTests (below).
 public static class World
 {
-	public static GameManager Start()
+	public static GameManager Start(params string[] arrSettings)
 	{
 		// No request leaves this machine: until a test serves one, the game points at a closed local port.
 		NetworkMessenger.LocalServerAddress = "127.0.0.1";
 		NetworkMessenger.LocalServerPort = "1";
 		NetworkMessenger.SetServerPath(SERVER_TYPE.PRIVITIA_DEV_KOREA_SERVER);
+		Launch(arrSettings);
+		// Its first state (the logo, then on to the login) is left out: the tests log in by the requests themselves.
+		UnityEngine.Object.DestroyImmediate(GameObject.Find("APP_STATE_START"));
+		return Singleton<GameManager>.instance;
+	}
+
+	// Scene "Start" as the Player opens it: the GameManager's inspector values from the Player's settings, arrSettings
+	// (key=value) over them; its first state (the logo, then the launch: the table download and the login) runs on.
+	public static GameManager Launch(params string[] arrSettings)
+	{
 		Engine.Clear();
 		// A new start of the program: no handler of an earlier test's panels stays registered (their Destroy skips the
 		// removal once the game manager is gone).
 		((System.Collections.IDictionary)typeof(EventListener).GetField("dicEvents", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).GetValue(null)).Clear();
 		Resources.Folder = RepoPath("001_LD/src/Resources");
 		Player.Prefabs.ReadResourceMap(File.ReadAllLines(RepoPath("001_LD/data/resource_map.txt")));
+		Player.Program.dicSettings.Clear();
+		Player.Program.ReadSettings(File.ReadAllLines(RepoPath("stubs/Player/Player.settings")));
+		Player.Program.ReadSettings(arrSettings);
 		Player.Scenes.Register();
 		Application.LoadLevel("Start");
 		Engine.RunFrame(0.02f);
-		// Its first state (the logo, then on to the login) is left out: the tests log in by the requests themselves.
-		UnityEngine.Object.DestroyImmediate(GameObject.Find("APP_STATE_START"));
 		return Singleton<GameManager>.instance;
 	}
 
@@ -37,13 +49,15 @@ public static class World
 		return Path.Combine(strDir, strRelative);
 	}
 
-	// The server stand-in on a free port of 127.0.0.1, its CDN files in strCdnDir, and the game pointed at it.
+	// The server stand-in on a free port of 127.0.0.1, its CDN files in strCdnDir, and the game pointed at it (the
+	// platform's branch server too, as the Player's empty branch= setting does).
 	public static GameServer.Server Serve(string strCdnDir)
 	{
 		GameServer.Server kServer = GameServer.Server.Create(RepoPath("001_LD/data"), strCdnDir, 0);
 		NetworkMessenger.LocalServerAddress = "127.0.0.1";
 		NetworkMessenger.LocalServerPort = kServer.Port.ToString();
 		NetworkMessenger.SetServerPath(SERVER_TYPE.PRIVITIA_DEV_KOREA_SERVER);
+		Welmeza.DradevoManager.BranchServer = "127.0.0.1:" + kServer.Port;
 		return kServer;
 	}
 
@@ -58,21 +72,35 @@ public static class World
 		return NJson.Decode<T>(strReply);
 	}
 
-	// Logged in through the server stand-in as the login panels leave it: the session key and the account in NetDataManager.
-	public static LD.Account LogIn()
+	// Logged in through the server stand-in as the login panels leave it: the client login's session and versions, the
+	// typed ID's server time and the account in NetDataManager.
+	public static LD.Account LogIn(string strUserKey = "guest01")
 	{
 		NetDataManager kNetData = Singleton<GameManager>.instance.NetdataManager;
-		kNetData.SetSessionKey(Send<LD.EFClientLogin.Ack>(new LD.EFClientLogin.Req { platform = "privitia", deviceId = "test-device" }).appSessionKey);
+		LD.EFClientLogin.Ack kLogin = Send<LD.EFClientLogin.Ack>(new LD.EFClientLogin.Req { platform = "privitia", deviceId = "test-device" });
+		kNetData.SetSessionKey(kLogin.appSessionKey);
+		kNetData.SetService(kLogin.service);
+		kNetData.SetServerGroupVersion(kLogin.serverGroupVersion);
+		kNetData.SetEventVersion(kLogin.eventVersion);
+		kNetData.SetDataVersion(kLogin.dataVersion);
+		kNetData.SetServerTime(Send<LD.EFUserLogin.Ack>(new LD.EFUserLogin.Req { userKey = strUserKey }).serverTime);
+		return Account();
+	}
+
+	// The account as the server keeps it now, in NetDataManager.
+	public static LD.Account Account()
+	{
 		LD.Account kAccount = Send<LD.EFAccountData.Ack>(new LD.EFAccountData.Req()).account;
-		kNetData.SetAccount(kAccount);
+		Singleton<GameManager>.instance.NetdataManager.SetAccount(kAccount);
 		return kAccount;
 	}
 
-	// Logged in with the account's heroes stored as the login stores them, then scene "Lobby_02" as the login loads it,
-	// until its main panel is open.
+	// The lobby as the login leaves it (logged in first unless the world is): the account and its heroes stored as the
+	// login stores them, then scene "Lobby_02" as the login loads it, until its main panel is open.
 	public static LD.Account EnterLobby()
 	{
-		LD.Account kAccount = LogIn();
+		bool bLoggedIn = !string.IsNullOrEmpty(Singleton<GameManager>.instance.NetdataManager.GetNetData().SessionKey);
+		LD.Account kAccount = bLoggedIn ? Account() : LogIn();
 		LD.EFCharacterDetail.Req req = new LD.EFCharacterDetail.Req();
 		req.charGrps.AddRange(kAccount.charGrps);
 		Singleton<GameManager>.instance.NetdataManager.SetCharacterList(Send<LD.EFCharacterDetail.Ack>(req).characters);
@@ -102,5 +130,42 @@ public static class World
 			Thread.Sleep(5);
 		}
 		Assert.True(bDone());
+	}
+}
+
+// The world a job test runs in, one a test: its own data folder (Application.persistentDataPath, PlayerPrefs), scene
+// "Start" as the start builds it, the server stand-in with its CDN files, the tables it built loaded as the game's
+// loading loads them, and (unless bLogIn is false) logged in; a test that needs the lobby calls World.EnterLobby().
+// Dispose closes the panels and the game's state and leaves no server, folder or table behind.
+public abstract class JobTests : IDisposable
+{
+	protected readonly string strCdnDir = Path.Combine(Path.GetTempPath(), "ld-job-" + Guid.NewGuid().ToString("N"));
+	protected readonly GameServer.Server kServer;
+	protected readonly LD.Account kAccount;
+
+	// The game's managers of the running world (a new launch builds new ones).
+	protected GameManager kGameManager { get { return Singleton<GameManager>.instance; } }
+	protected NetDataManager kNetData { get { return kGameManager.NetdataManager; } }
+	protected UIManager kUI { get { return kGameManager.UIManager; } }
+
+	protected JobTests(bool bLogIn = true)
+	{
+		Engine.SetDataPath(strCdnDir + "-data");
+		World.Start();
+		kServer = World.Serve(strCdnDir);
+		Assert.True((kGameManager.LDRepository.kRepository = new RowDataContainer.Repository()).LoadAllTablesFromPath(strCdnDir));
+		if (bLogIn)
+			kAccount = World.LogIn();
+	}
+
+	public virtual void Dispose()
+	{
+		kUI.HideAllPanel(true);
+		kGameManager.AppStateManager.SetCurrentState(AppStateManager.APP_STATE.APP_STATE_NONE, null);
+		Time.timeScale = 1f;
+		kGameManager.LDRepository.kRepository = new RowDataContainer.Repository();
+		kServer.Stop();
+		Directory.Delete(strCdnDir, true);
+		Directory.Delete(strCdnDir + "-data", true);
 	}
 }

@@ -28,12 +28,7 @@ namespace Player
 			if (File.Exists(strSettingsPath)) ltLines.AddRange(File.ReadAllLines(strSettingsPath));
 			foreach (string strArg in args)
 				if (strArg.Contains("=")) ltLines.Add(strArg); else strScript = strArg;
-			foreach (string strLine in ltLines)
-			{
-				int iEq = strLine.IndexOf('=');
-				if (iEq > 0 && !strLine.TrimStart().StartsWith("#"))
-					dicSettings[strLine.Substring(0, iEq).Trim()] = strLine.Substring(iEq + 1).Trim();
-			}
+			ReadSettings(ltLines);
 
 			// The game's own log goes to a file; errors and exceptions also to the console.
 			kOut = Console.Out;
@@ -71,6 +66,17 @@ namespace Player
 			Engine.Quit();
 			Console.Out.Flush();
 			return 0;
+		}
+
+		// Settings lines (key=value; # starts a comment), later lines over earlier ones.
+		public static void ReadSettings(IEnumerable<string> ltLines)
+		{
+			foreach (string strLine in ltLines)
+			{
+				int iEq = strLine.IndexOf('=');
+				if (iEq > 0 && !strLine.TrimStart().StartsWith("#"))
+					dicSettings[strLine.Substring(0, iEq).Trim()] = strLine.Substring(iEq + 1).Trim();
+			}
 		}
 
 		public static object Value(Type t, string s)
