@@ -127,17 +127,16 @@ public class LobbyJobsTests : JobTests
 		Assert.Equal("This nickname cannot be used.", kPanel.nickDescriptionLabel.text);
 	}
 
-	// Issue 35: the quest reward is paid for the quest the account is on, once: the quest just paid (its told step
-	// skipped), asked again past its last step, is refused with the game's message and the gold stays.
+	// Issue 35: the quest reward is paid for the quest the account is on, once: the seed's quest ended past its last
+	// step is paid its reward row; asked again (the account now on the next quest), it is refused with the game's
+	// message and the gold stays.
 	[Fact]
 	public void QuestRewardIsPaidOnce()
 	{
 		NetDataManager kNetData = Singleton<GameManager>.instance.NetdataManager;
 		int iGold = kNetData.GetCurrency(CURRENCY_TYPE.GOLD);
-		bool bEnded = false;
-		Singleton<GameManager>.instance.QuestManager.CheckQuest(QuestManager.QuestCheckType.CHECK_MAIN, (bRefresh, iQuest, iStep) => bEnded = true);
-		Singleton<GameManager>.instance.UIManager.GetPanel(UI_PANEL.QUEST_PANEL).GetComponent<QuestPanel>().SelectSkip();
-		World.Pump(() => bEnded);
+		Singleton<GameManager>.instance.QuestManager.EndStep(2, 99);
+		World.Pump(() => kNetData.GetQuest().idx == 3);
 		Assert.Equal(iGold + 100, kNetData.GetCurrency(CURRENCY_TYPE.GOLD));
 		Singleton<GameManager>.instance.QuestManager.EndStep(2, 99);
 		World.Pump(() => Singleton<GameManager>.instance.UIManager.GetPanel(UI_PANEL.POPUP_PANEL) != null);
