@@ -135,6 +135,9 @@ public class LobbyJobsTests : JobTests
 	{
 		NetDataManager kNetData = Singleton<GameManager>.instance.NetdataManager;
 		int iGold = kNetData.GetCurrency(CURRENCY_TYPE.GOLD);
+		// The quest texts read and the told step shown as the lobby does, then closed as a user does.
+		Singleton<GameManager>.instance.QuestManager.CheckQuest(QuestManager.QuestCheckType.CHECK_MAIN, (bRefresh, iQuest, iStep) => { });
+		Singleton<GameManager>.instance.UIManager.HidePanel(UI_PANEL.QUEST_PANEL);
 		Singleton<GameManager>.instance.QuestManager.EndStep(2, 99);
 		World.Pump(() => kNetData.GetQuest().idx == 3);
 		Assert.Equal(iGold + 100, kNetData.GetCurrency(CURRENCY_TYPE.GOLD));
