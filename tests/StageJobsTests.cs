@@ -150,7 +150,7 @@ public class StageJobsTests : JobTests
 
 	// A hero swapped in the team panel: the knight's card opens its skill panel, whose release button takes it out and
 	// opens the hero list; there the archer is taken out and the knight put back; OK returns to the team panel, and
-	// its enter (the smaller team confirmed) starts the game with that team.
+	// its enter (the smaller team confirmed) starts the game with that team, the knight (front) before the priest (rear).
 	[Fact]
 	public void SwappedTeamIsTheOneStarted()
 	{
@@ -168,7 +168,7 @@ public class StageJobsTests : JobTests
 		Assert.True(UICamera.Click(Array.Find(kUI.GetPanel(UI_PANEL.POPUP_PANEL).GetComponentsInChildren<Transform>(), t => t.name.StartsWith("Common_LabelButton")).gameObject));
 		NormalGame kGame = null;
 		World.Pump(() => (kGame = UnityEngine.Object.FindObjectOfType<NormalGame>()) != null && kGame.teamController.PlayerList.Count > 0);
-		Assert.Equal(new[] { 103, 101 }, kGameManager.GamedataManager.GetSelectCharacterList());
+		Assert.Equal(new[] { 101, 103 }, kGameManager.GamedataManager.GetSelectCharacterList());
 		Assert.Equal(2, kGame.teamController.PlayerList.Count);
 	}
 
