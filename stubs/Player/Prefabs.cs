@@ -14,6 +14,7 @@
 // Values are set once on the loaded prefab; each instance copies them.
 using System;
 using System.Collections;
+using System.Collections.Generic;
 using System.Reflection;
 using UnityEngine;
 using Object = UnityEngine.Object;
@@ -176,11 +177,16 @@ namespace Player
 					an.runtimeAnimatorController = (RuntimeAnimatorController)Resources.Load(mb.GetType().Name, typeof(RuntimeAnimatorController));
 		}
 
+		// Classes found by name, kept for the process (each search reads every type of every assembly).
+		static readonly Dictionary<string, Type> dicTypes = new Dictionary<string, Type>();
+
 		static Type FindType(string strName)
 		{
+			Type found;
+			if (dicTypes.TryGetValue(strName, out found)) return found;
 			foreach (Assembly asm in AppDomain.CurrentDomain.GetAssemblies())
 				foreach (Type t in asm.GetTypes())
-					if (t.Name == strName && typeof(Component).IsAssignableFrom(t)) return t;
+					if (t.Name == strName && typeof(Component).IsAssignableFrom(t)) return dicTypes[strName] = t;
 			throw new ArgumentException("resource map: no component class " + strName);
 		}
 	}
