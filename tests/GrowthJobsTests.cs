@@ -187,8 +187,6 @@ public class GrowthJobsTests : JobTests
 	[Fact]
 	public void JewelTreeIsPlantedAndHarvestedAtOnce()
 	{
-		// The trees' times count from the server's clock, which the login panel's EFUserLogin sets (left out by World).
-		kNetData.SetServerTime(World.Send<LD.EFHeartBeat.Ack>(new LD.EFHeartBeat.Req()).serverTime);
 		int iGold = kNetData.GetCurrency(CURRENCY_TYPE.GOLD), iJewels = kNetData.GetAccJewelList().Count;
 		JewelForestPanel kPanel = kUI.ShowPanel(UI_PANEL.JEWEL_FOREST_PANEL).GetComponent<JewelForestPanel>();
 		World.Pump(() => kPanel.JewelTreeRootArray[0].GetComponentInChildren<Common_JewelTreeItem>() != null);
