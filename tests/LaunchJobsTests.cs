@@ -42,6 +42,7 @@ public class LaunchJobsTests : JobTests
 
 	// A new account's prologue (issue 34), started as the login starts it (StartIntro): its heroes fight its links'
 	// monsters down (none held at a health), the last link cleared plays the closing movie and opens the end panel.
+	// Its logout button (issue 41) stops the fight to ask; the question's cancel closes it and the fight goes on.
 	[Fact]
 	public void NewAccountsPrologueIsFoughtToItsEndPanel()
 	{
@@ -54,6 +55,13 @@ public class LaunchJobsTests : JobTests
 		World.Pump(() => kUI.GetPanel(UI_PANEL.DIALOGUE_PANEL) != null);
 		GameObject kNext = kUI.GetPanel(UI_PANEL.DIALOGUE_PANEL).transform.Find("Background").gameObject;
 		Assert.True(UICamera.Click(kNext) && UICamera.Click(kNext));
+		Assert.True(UICamera.Click(kUI.GetPanel(UI_PANEL.BASE_GAME_PANEL).GetComponent<BaseGamePanel>().logOutButton));
+		Assert.Equal(0f, Time.timeScale);
+		PopupPanel2 kQuestion = kUI.GetPanel(UI_PANEL.POPUP_PANEL).GetComponent<PopupPanel2>();
+		Assert.Equal(TableManager.GetMessageByCode("Login_Another").Message, kQuestion.messageLabel.text);
+		Assert.True(UICamera.Click(kQuestion.ButtonList[1]));
+		Assert.Null(kUI.GetPanel(UI_PANEL.POPUP_PANEL));
+		Assert.Equal(1f, Time.timeScale);
 		for (int iFrame = 0; iFrame < 6000 && kUI.GetPanel(UI_PANEL.INTRO_END_PANEL) == null; ++iFrame)
 			Engine.RunFrame(1.0f / 60.0f);
 		Assert.NotNull(kUI.GetPanel(UI_PANEL.INTRO_END_PANEL));

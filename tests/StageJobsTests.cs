@@ -268,7 +268,8 @@ public class StageJobsTests : JobTests
 	}
 
 	// Issue 34: a weekly stage's result with the week's entries used offers one more for the WEEKLY_REJOIN goods' price;
-	// bought, the gems are paid and the stage starts again.
+	// bought, the gems are paid and the stage starts again. Issue 41: with that rejoin (VIP 0's one) used too, Retry
+	// says no entry is left and starts nothing.
 	[Fact]
 	public void WeeklyRetryPastTheEntriesBuysOneAndStartsAgain()
 	{
@@ -282,7 +283,10 @@ public class StageJobsTests : JobTests
 		Assert.True(UICamera.Click(kResult.RetryButton));
 		PopupPanel2 kPopup = kGameManager.UIManager.GetPanel(UI_PANEL.POPUP_PANEL).GetComponent<PopupPanel2>();
 		Assert.True(UICamera.Click(Array.Find(kPopup.buttonRoot.GetComponentsInChildren<Transform>(), t => t.name.StartsWith("commonCurrencyButtonPrf")).gameObject));
-		NewGame(kFirst);
+		NormalGame kBought = NewGame(kFirst);
 		Assert.Equal(iGems - TableManager.GetGoodsByCategory(GOODS_CATEGORY.WEEKLY_REJOIN)[0].Price_Max, kGameManager.NetdataManager.GetCurrency(CURRENCY_TYPE.DIA));
+		Assert.True(UICamera.Click(WonResult().RetryButton));
+		Assert.Equal(TableManager.GetMessageByCode("__game_enter_lack").Message, kGameManager.UIManager.GetPanel(UI_PANEL.POPUP_PANEL).GetComponent<PopupPanel2>().messageLabel.text);
+		Assert.Same(kBought, UnityEngine.Object.FindObjectOfType<NormalGame>());
 	}
 }

@@ -1921,7 +1921,7 @@ namespace GameServer
 		LD.Opponent StartAgainst(LD.Account.PvP kMode, int iTicket, int iCurrency, long lOpponent, LD.GameStart.Req req, LD.GameStart.Ack ack)
 		{
 			if (iCurrency == iTicket ? kMode.ticket <= 0 : Account.energy.count < 1)
-				throw new Refused(iCurrency == iTicket ? "Not_Enough_Capital" : "__game_enter_lack");
+				throw new Refused(iCurrency == iTicket ? "Not_Enough_Capital" : "__energy_count");
 			if (iCurrency == iTicket)
 				kMode.ticket--;
 			else
@@ -2661,7 +2661,7 @@ namespace GameServer
 		void Need(int iCurrency, long lCount, long lValue = 0)
 		{
 			if (Held(iCurrency, lValue) < lCount)
-				throw new Refused(iCurrency == CURRENCY_TYPE.ENERGY ? "__game_enter_lack" : iCurrency == CURRENCY_TYPE.SOUL_STONE ? "__character_soul_stone_lack" : "Not_Enough_Capital");
+				throw new Refused(iCurrency == CURRENCY_TYPE.ENERGY ? "__energy_count" : iCurrency == CURRENCY_TYPE.SOUL_STONE ? "__character_soul_stone_lack" : "Not_Enough_Capital");
 		}
 
 		// Checks a cost against the account (refusing when short) and spends it; the Asset as acks send it.
