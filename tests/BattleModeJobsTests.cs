@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using UnityEngine;
 using Xunit;
 
@@ -157,34 +156,57 @@ public class BattleModeJobsTests : JobTests
 		Assert.Equal(TableManager.GetMessageByCode("Not_Available_Anymore").Message, Refused(kStart));
 	}
 
-	// Issue 34: a temple run left on its second floor is resumed there (its detail names the floor and the hero's
-	// health as the floor found it; the resumed start spends nothing and hands that floor out again); once ended, a
-	// bought retry taken straight spends the stage's energy, pays the stage as a won run and ends the day's runs.
+	// A temple run started as the team panel's enter starts it (the knight alone): its floors' request.
+	LD.EFImmortalLinkStart.Req TempleRunStarted(long lStage)
+	{
+		LD.EFImmortalGameStart.Req kStart = new LD.EFImmortalGameStart.Req { stageIdx = lStage };
+		kStart.team.slots.Add(new LD.GameStart.Req.Team.Character { charIdx = 10101 });
+		return new LD.EFImmortalLinkStart.Req { attribute = World.Send<LD.EFImmortalGameStart.Ack>(kStart).attribute };
+	}
+
+	// Issue 34, from the temple map as its fights leave the runs (the Aqua temple's won to its end, the Earth temple's
+	// left on its second floor): the Aqua tab's retry bought opens the team panel, whose straight button spends the
+	// stage's energy and pays the stage as a won run; the Earth tab asks to resume on the floor left, and the resumed
+	// start spends nothing and brings the hero back at the health that floor found.
 	[Fact]
 	public void ImmortalTempleRunLeftIsResumedAndARetryTakenStraight()
 	{
-		LD.EFImmortalGameStart.Req kStart = new LD.EFImmortalGameStart.Req { stageIdx = 110101 };
-		kStart.team.slots.Add(new LD.GameStart.Req.Team.Character { charIdx = 10101 });
-		LD.EFImmortalLinkStart.Req kLink = new LD.EFImmortalLinkStart.Req { attribute = World.Send<LD.EFImmortalGameStart.Ack>(kStart).attribute };
-		World.Send<LD.EFImmortalLinkStart.Ack>(kLink);
-		kLink.slots.Add(new LD.EFImmortalLinkStart.Req.Character { charGrp = 101, health = 40, mana = 20 });
-		World.Send<LD.EFImmortalLinkStart.Ack>(kLink);
-		LD.EFImmortalDetail.Ack kDetail = World.Send<LD.EFImmortalDetail.Ack>(new LD.EFImmortalDetail.Req { attribute = kLink.attribute });
-		Assert.Equal(2, kDetail.grade);
-		Assert.Equal(40, kDetail.slots[0].health);
-		LD.EFImmortalGameStart.Ack kResumed = World.Send<LD.EFImmortalGameStart.Ack>(new LD.EFImmortalGameStart.Req { stageIdx = 110101, resume = 1 });
-		Assert.Equal(40, kResumed.slots[0].health);
-		Assert.Equal(kAccount.energy.count - 5, kResumed.energy.count);
-		Assert.Equal(1, World.Send<LD.EFImmortalLinkStart.Ack>(kLink).link.grade);
-		Assert.Equal(1, World.Send<LD.EFImmortalLinkStart.Ack>(kLink).bEndLink);
-		LD.EFImmortalGameEnd.Req kEndReq = new LD.EFImmortalGameEnd.Req { attribute = kLink.attribute };
-		kEndReq.slots.AddRange(kLink.slots);
+		LD.EFImmortalLinkStart.Req kAqua = TempleRunStarted(110102);
+		for (int i = 0; i < 3; ++i)
+			World.Send<LD.EFImmortalLinkStart.Ack>(kAqua);
+		LD.EFImmortalGameEnd.Req kEndReq = new LD.EFImmortalGameEnd.Req { attribute = kAqua.attribute };
+		kEndReq.slots.Add(new LD.EFImmortalLinkStart.Req.Character { charGrp = 101, health = 50 });
 		World.Send<LD.EFImmortalGameEnd.Ack>(kEndReq);
+		LD.EFImmortalLinkStart.Req kEarth = TempleRunStarted(110101);
+		World.Send<LD.EFImmortalLinkStart.Ack>(kEarth);
+		kEarth.slots.Add(new LD.EFImmortalLinkStart.Req.Character { charGrp = 101, health = 40, mana = 20 });
+		World.Send<LD.EFImmortalLinkStart.Ack>(kEarth);
+		World.EnterLobby();
+		int iEnergy = kNetData.GetEnergyCount(), iGold = kNetData.GetCurrency(CURRENCY_TYPE.GOLD);
 
-		World.Send<LD.EFImmortalGameRetry.Ack>(new LD.EFImmortalGameRetry.Req { stageIdx = 110101 });
-		LD.EFImmortalGameSkip.Ack kSkip = World.Send<LD.EFImmortalGameSkip.Ack>(new LD.EFImmortalGameSkip.Req { stageIdx = 110101 });
-		Assert.Equal(kAccount.energy.count - 10, kSkip.energy.count);
-		Assert.Equal(TableManager.GetStageItemByStageID(110101).Gold, kSkip.rewards.assets[0].count);
-		Assert.Equal(TableManager.GetMessageByCode("Not_Available_Anymore").Message, Refused(new LD.EFImmortalGameSkip.Req { stageIdx = 110101 }));
+		ImmortalTempleMapPanel kMap = kUI.ShowPanel(UI_PANEL.IMMORTAL_TEMPLE_MAP_PANEL).GetComponent<ImmortalTempleMapPanel>();
+		Assert.True(UICamera.Click(kMap.tapGroupList[1].gameObject));
+		Assert.True(UICamera.Click(kMap.enterButton));
+		Assert.True(UICamera.Click(kUI.GetPanel(UI_PANEL.POPUP_PANEL).GetComponent<PopupPanel2>().ButtonList[0]));
+		World.Pump(() => kUI.GetPanel(UI_PANEL.STAGE_ENTER_TEAM_SET_PANEL) != null);
+		EnterTeamPanel kTeam = kUI.GetPanel(UI_PANEL.STAGE_ENTER_TEAM_SET_PANEL).GetComponent<EnterTeamPanel>();
+		World.Pump(() => kTeam.straightButton.activeInHierarchy);
+		Assert.True(UICamera.Click(kTeam.straightButton));
+		World.Pump(() => kUI.GetPanel(UI_PANEL.SKIP_RESULT_ONE_PANEL) != null);
+		Assert.Equal(iEnergy - 5, kNetData.GetEnergyCount());
+		Assert.Equal(iGold + TableManager.GetStageItemByStageID(110102).Gold, kNetData.GetCurrency(CURRENCY_TYPE.GOLD));
+		kUI.HidePanel(UI_PANEL.SKIP_RESULT_ONE_PANEL);
+		kUI.HidePanel(UI_PANEL.STAGE_ENTER_TEAM_SET_PANEL);
+
+		kMap = kUI.ShowPanel(UI_PANEL.IMMORTAL_TEMPLE_MAP_PANEL).GetComponent<ImmortalTempleMapPanel>();
+		Assert.True(UICamera.Click(kMap.tapGroupList[0].gameObject));
+		Assert.True(UICamera.Click(kMap.enterButton));
+		World.Pump(() => kUI.GetPanel(UI_PANEL.POPUP_PANEL) != null);
+		PopupPanel2 kResume = kUI.GetPanel(UI_PANEL.POPUP_PANEL).GetComponent<PopupPanel2>();
+		Assert.Equal("Continue the run in Earth Temple from floor 2?", kResume.messageLabel.text);
+		Assert.True(UICamera.Click(kResume.ButtonList[0]));
+		World.Pump(() => kGameManager.GamedataManager.GetImmortalCharInfos().Length == 1);
+		Assert.Equal(40, kGameManager.GamedataManager.GetImmortalCharInfos()[0].health);
+		Assert.Equal(iEnergy - 5, kNetData.GetEnergyCount());
 	}
 }

@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using UnityEngine;
 using Xunit;
 
@@ -13,16 +12,22 @@ public class GrowthJobsTests : JobTests
 		World.EnterLobby();
 	}
 
-	// The training screen (open once its cover is gone), a slot showing its join or not, the join, then a hero from the
-	// list.
-	TrainingListItem JoinTraining(string strSlot, string strHero, bool bJoinShown)
+	// The training screen (open once its cover is gone), a slot showing its join or not.
+	TrainingListItem TrainingSlot(string strSlot, bool bJoinShown)
 	{
 		TrainingPanel_N kPanel = kUI.ShowPanel(UI_PANEL.TRAINING_PANEL).GetComponent<TrainingPanel_N>();
 		World.Pump(() => !kPanel.cover.activeSelf);
 		TrainingListItem kSlot = kPanel.trainingGrid.transform.FindChild(strSlot).GetComponent<TrainingListItem>();
 		Assert.Equal(bJoinShown, kSlot.emptyGroup.activeInHierarchy);
+		return kSlot;
+	}
+
+	// The open slot's join, then a hero from the list.
+	TrainingListItem JoinTraining(string strSlot, string strHero)
+	{
+		TrainingListItem kSlot = TrainingSlot(strSlot, true);
 		kSlot.SelectJoin();
-		Assert.True(UICamera.Click(kPanel.characterGrid.transform.FindChild(strHero).gameObject));
+		Assert.True(UICamera.Click(kUI.GetPanel(UI_PANEL.TRAINING_PANEL).GetComponent<TrainingPanel_N>().characterGrid.transform.FindChild(strHero).gameObject));
 		return kSlot;
 	}
 
@@ -30,7 +35,7 @@ public class GrowthJobsTests : JobTests
 	[Fact]
 	public void TrainingSlotTakesThePickedHero()
 	{
-		TrainingListItem kSlot = JoinTraining("0", "102", true);
+		TrainingListItem kSlot = JoinTraining("0", "102");
 		World.Pump(() => kSlot.selectGroup.activeSelf);
 		Assert.Same(kNetData.GetCharacter(102), kSlot.character);
 	}
@@ -46,7 +51,7 @@ public class GrowthJobsTests : JobTests
 		CharacterDetailPanel kDetail = kUI.GetPanel(UI_PANEL.CHARACTER_DETAIL_PANEL).GetComponent<CharacterDetailPanel>();
 		Assert.True(UICamera.Click(kDetail.LevelInfo.transform.FindChild("EvolutionButton").gameObject));
 		World.Pump(() => kNetData.GetCharacter(104).grade == 1);
-		TrainingListItem kSlot = JoinTraining("0", "104", true);
+		TrainingListItem kSlot = JoinTraining("0", "104");
 		World.Pump(() => kSlot.trainingButton.activeSelf);
 		Assert.True(UICamera.Click(kSlot.trainingButton));
 		Assert.True(UICamera.Click(Player.Display.Find("commonCurrencyButtonPrf")));
@@ -57,14 +62,11 @@ public class GrowthJobsTests : JobTests
 		Assert.True(kSlot.commonCharacter.levelUpSprite.activeSelf);
 	}
 
-	// The guild slot without a guild is locked and shows no join; joined anyway (its join, then a hero), the server
-	// refuses it with the game's guild message.
+	// The guild slot without a guild is locked and shows no join.
 	[Fact]
-	public void LockedGuildSlotShowsNoJoinAndIsRefused()
+	public void LockedGuildSlotShowsNoJoin()
 	{
-		JoinTraining("99", "102", false);
-		World.Pump(() => kUI.GetPanel(UI_PANEL.POPUP_PANEL) != null);
-		Assert.Equal(TableManager.GetMessageByCode("Need_Guild").Message, kUI.GetPanel(UI_PANEL.POPUP_PANEL).GetComponent<PopupPanel2>().messageLabel.text);
+		TrainingSlot("99", false);
 	}
 
 	// The spirit tab's row, the level-up view, another spirit ticked, its button: the spirit rises a level, the ticked one
@@ -148,8 +150,9 @@ public class GrowthJobsTests : JobTests
 		Assert.Equal(iGold - 100, kNetData.GetCurrency(CURRENCY_TYPE.GOLD));
 	}
 
-	// The jewel screen's carve button, the first stat kept, the carve: the other stat is drawn again from the jewel's
-	// EnchantAbility group for the carve goods row of one stat kept (2,000 gold).
+	// The jewel screen's carve button, the first stat kept, the carve: the other stat (the seed's 4, which its group no
+	// longer draws: StatusRate 0) is drawn again from the jewel's EnchantAbility group by StatusRate, for the carve goods
+	// row of one stat kept (2,000 gold).
 	[Fact]
 	public void JewelCarveDrawsTheStatsNotKeptForItsRow()
 	{

@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using UnityEngine;
 using Xunit;
 
@@ -40,16 +39,24 @@ public class LaunchJobsTests : JobTests
 		Assert.Null(kGameManager.UIManager.GetPanel(UI_PANEL.ENDING_POPUP_PANEL));
 	}
 
-	// A new account's prologue (issue 34), started as the login starts it (StartIntro): its heroes fight its links'
-	// monsters down (none held at a health), the last link cleared plays the closing movie and opens the end panel.
+	// A new account's prologue (issue 34), started as the login starts it: a new ID typed into the login panel, the
+	// server picked, its nickname checked and taken; its heroes fight its links' monsters down (none held at a health),
+	// the last link cleared plays the closing movie and opens the end panel.
 	[Fact]
 	public void NewAccountsPrologueIsFoughtToItsEndPanel()
 	{
-		World.LogIn();
-		UIManager kUI = kGameManager.UIManager;
-		Application.LoadLevel("Login");
+		UIManager kUI = World.Launch().UIManager;
 		World.Pump(() => kUI.GetPanel(UI_PANEL.LOGIN_PANEL) != null);
-		typeof(LoginPanel).GetMethod("StartIntro", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(kUI.GetPanel(UI_PANEL.LOGIN_PANEL).GetComponent<LoginPanel>(), null);
+		Assert.True(UICamera.Type(Player.Display.Find("idInput"), "prologue-newcomer"));
+		Assert.True(UICamera.Submit(Player.Display.Find("idInput")));
+		World.Pump(() => Player.Display.Find("ServerSelectServerListItem") != null);
+		Assert.True(UICamera.Click(Player.Display.Find("EnterButton")));
+		World.Pump(() => kUI.GetPanel(UI_PANEL.NICKNAME_CHANGE_PANEL) != null);
+		NicknameChangePanel kNick = kUI.GetPanel(UI_PANEL.NICKNAME_CHANGE_PANEL).GetComponent<NicknameChangePanel>();
+		Assert.True(UICamera.Type(kNick.nickInput.gameObject, "Newcomer"));
+		Assert.True(UICamera.Click(kNick.checkButton));
+		World.Pump(() => kNick.nickDescriptionLabel.text == TableManager.ParseUICode("AO_UI_47", true));
+		Assert.True(UICamera.Click(kNick.okButton));
 		// The first link opens with its dialogue: a tap ends the line's typing, the next closes it and the fight goes on.
 		World.Pump(() => kUI.GetPanel(UI_PANEL.DIALOGUE_PANEL) != null);
 		GameObject kNext = kUI.GetPanel(UI_PANEL.DIALOGUE_PANEL).transform.Find("Background").gameObject;

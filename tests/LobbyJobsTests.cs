@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using System.Threading;
 using UnityEngine;
 using Xunit;
@@ -117,8 +116,7 @@ public class LobbyJobsTests : JobTests
 	public void NicknameAnotherIdHoldsIsRefused()
 	{
 		string strHeld = Singleton<GameManager>.instance.NetdataManager.GetNickName();
-		World.Send<LD.EFUserLogin.Ack>(new LD.EFUserLogin.Req { userKey = "second-id" });
-		World.LogIn();
+		World.LogIn("second-id");
 		NicknameChangePanel kPanel = Singleton<GameManager>.instance.UIManager.ShowPanel(UI_PANEL.NICKNAME_CHANGE_PANEL).GetComponent<NicknameChangePanel>();
 		Engine.RunFrame(0.02f);
 		Assert.True(UICamera.Type(kPanel.nickInput.gameObject, strHeld));
@@ -127,24 +125,24 @@ public class LobbyJobsTests : JobTests
 		Assert.Equal("This nickname cannot be used.", kPanel.nickDescriptionLabel.text);
 	}
 
-	// Issue 35: the quest reward is paid for the quest the account is on, once: the seed's quest ended past its last
-	// step is paid its reward row; asked again (the account now on the next quest), it is refused with the game's
-	// message and the gold stays.
+	// Issue 35: the quest reward is paid for the quest the account is on, once: the seed's quest paid from another
+	// device (the account now on the next quest there), this one's guide still tells its last step at the Boar Den;
+	// its skip asks the reward again, which is refused with the game's message, and the gold stays.
 	[Fact]
 	public void QuestRewardIsPaidOnce()
 	{
+		QuestManager kQuests = Singleton<GameManager>.instance.QuestManager;
 		NetDataManager kNetData = Singleton<GameManager>.instance.NetdataManager;
 		int iGold = kNetData.GetCurrency(CURRENCY_TYPE.GOLD);
-		// The quest texts read and the told step shown as the lobby does, then closed as a user does.
-		Singleton<GameManager>.instance.QuestManager.CheckQuest(QuestManager.QuestCheckType.CHECK_MAIN, (bRefresh, iQuest, iStep) => { });
-		Singleton<GameManager>.instance.UIManager.HidePanel(UI_PANEL.QUEST_PANEL);
-		Singleton<GameManager>.instance.QuestManager.EndStep(2, 99);
-		World.Pump(() => kNetData.GetQuest().idx == 3);
-		Assert.Equal(iGold + 100, kNetData.GetCurrency(CURRENCY_TYPE.GOLD));
-		Singleton<GameManager>.instance.QuestManager.EndStep(2, 99);
+		kQuests.CheckQuest(QuestManager.QuestCheckType.CHECK_MAIN, (bRefresh, iQuest, iStep) => { });
+		Singleton<GameManager>.instance.UIManager.GetPanel(UI_PANEL.QUEST_PANEL).GetComponent<QuestPanel>().SelectSkip();
+		World.Pump(() => kNetData.GetQuest().value1 == 2);
+		World.Send<LD.EFQuestReward.Ack>(new LD.EFQuestReward.Req { idx = 2 });
+		kQuests.CheckQuest(QuestManager.QuestCheckType.CHECK_STAGE, (bRefresh, iQuest, iStep) => { }, 100102, 2, 1);
+		Singleton<GameManager>.instance.UIManager.GetPanel(UI_PANEL.QUEST_PANEL).GetComponent<QuestPanel>().SelectSkip();
 		World.Pump(() => Singleton<GameManager>.instance.UIManager.GetPanel(UI_PANEL.POPUP_PANEL) != null);
 		Assert.Equal("Not available any more.", Singleton<GameManager>.instance.UIManager.GetPanel(UI_PANEL.POPUP_PANEL).GetComponent<PopupPanel2>().messageLabel.text);
-		Assert.Equal(iGold + 100, kNetData.GetCurrency(CURRENCY_TYPE.GOLD));
+		Assert.Equal(iGold, kNetData.GetCurrency(CURRENCY_TYPE.GOLD));
 	}
 
 	// Issue 35: the guide's skip saves the step and closes the dialogue.

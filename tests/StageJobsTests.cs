@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using UnityEngine;
 using Xunit;
 
@@ -23,7 +22,7 @@ public class StageJobsTests : JobTests
 
 	// A stage (the second unless named) started as the team panel starts it (each hero with its skill and its normal
 	// attack), until its scene holds the team.
-	NormalGame StartSecondStage(long lStageID = 100102, int iMode = GAME_MODE.NORMAL)
+	NormalGame StartStage(long lStageID = 100102, int iMode = GAME_MODE.NORMAL)
 	{
 		kGameManager.GamedataManager.SetSelectStageData(TableManager.GetStageInfoByStageID(lStageID));
 		var dicActive = new Dictionary<int, List<long>>();
@@ -81,7 +80,7 @@ public class StageJobsTests : JobTests
 	public void WonBattleShowsTheResultAndClearsTheStage()
 	{
 		int iGold = kGameManager.NetdataManager.GetCurrency(CURRENCY_TYPE.GOLD);
-		StartSecondStage();
+		StartStage();
 		Assert.Null(kGameManager.NetdataManager.GetStageByDungeonID(1001, 2));
 		// The battle won, the game sends its end (GameBase.DelayClearGame) with the team alive.
 		kGameManager.NetworkManager.GameEndReq(1);
@@ -107,11 +106,8 @@ public class StageJobsTests : JobTests
 	[Fact]
 	public void ResultStatisticsShowTheTeamAndCloseBackToTheResult()
 	{
-		StartSecondStage();
-		kGameManager.NetworkManager.GameEndReq(1);
-		World.Pump(() => kGameManager.UIManager.GetPanel(UI_PANEL.RESULT_PANEL) != null);
-		ResultPanel kResult = kGameManager.UIManager.GetPanel(UI_PANEL.RESULT_PANEL).GetComponent<ResultPanel>();
-		World.Pump(() => kResult.ButtonGrid.gameObject.activeSelf);
+		StartStage();
+		ResultPanel kResult = WonResult();
 		Assert.True(UICamera.Click(kResult.StatisticsButton));
 		BattleStatsPanel kStats = kGameManager.UIManager.GetPanel(UI_PANEL.BATTLE_STATS_PANEL).GetComponent<BattleStatsPanel>();
 		Assert.Equal(kGameManager.GamedataManager.GetSelectLDCharacterDATAList().Count, kStats.characterGrid.GetChildList().Count);
@@ -125,7 +121,7 @@ public class StageJobsTests : JobTests
 	[Fact]
 	public void BattleIsFoughtToItsEndAndWon()
 	{
-		NormalGame kGame = StartSecondStage();
+		NormalGame kGame = StartStage();
 		for (int iFrame = 0; iFrame < 36000 && kGameManager.NetdataManager.GetGameEndState() == 0; ++iFrame)
 			Engine.RunFrame(1.0f / 60.0f);
 		World.Pump(() => kGameManager.UIManager.GetPanel(UI_PANEL.RESULT_PANEL) != null);
@@ -139,7 +135,7 @@ public class StageJobsTests : JobTests
 	public void TooStrongStageIsLostOnItsOwn()
 	{
 		int iGold = kGameManager.NetdataManager.GetCurrency(CURRENCY_TYPE.GOLD);
-		NormalGame kGame = StartSecondStage(100104);
+		NormalGame kGame = StartStage(100104);
 		for (int iFrame = 0; iFrame < 36000 && kGameManager.NetdataManager.GetGameEndState() == 0; ++iFrame)
 			Engine.RunFrame(1.0f / 60.0f);
 		World.Pump(() => kGameManager.UIManager.GetPanel(UI_PANEL.STAGE_FAIL_PANEL) != null);
@@ -258,7 +254,7 @@ public class StageJobsTests : JobTests
 		kGameManager.QuestManager.CheckQuest(QuestManager.QuestCheckType.CHECK_MAIN, (bRefresh, iQuest, iStep) => bTold = true);
 		kGameManager.UIManager.GetPanel(UI_PANEL.QUEST_PANEL).GetComponent<QuestPanel>().SelectSkip();
 		World.Pump(() => bTold);
-		NormalGame kFirst = StartSecondStage(kStage.StageID);
+		NormalGame kFirst = StartStage(kStage.StageID);
 		ResultPanel kResult = WonResult();
 		int iEnergy = kGameManager.NetdataManager.GetEnergyCount();
 		Assert.True(UICamera.Click(kResult.RetryButton));
@@ -276,7 +272,7 @@ public class StageJobsTests : JobTests
 		for (int i = 1; i < kWeekly.Allcount; ++i)
 			World.Send<LD.EFAncientGameStart.Ack>(new LD.EFAncientGameStart.Req { stageIdx = kWeekly.StageID });
 		kGameManager.GamedataManager.SetSelectDungeonData(TableManager.GetDungeonInfoByDungeonID(kWeekly.DungeonID));
-		NormalGame kFirst = StartSecondStage(kWeekly.StageID, GAME_MODE.WEEKLY);
+		NormalGame kFirst = StartStage(kWeekly.StageID, GAME_MODE.WEEKLY);
 		ResultPanel kResult = WonResult();
 		int iGems = kGameManager.NetdataManager.GetCurrency(CURRENCY_TYPE.DIA);
 		Assert.True(UICamera.Click(kResult.RetryButton));

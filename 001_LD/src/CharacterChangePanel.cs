@@ -2,8 +2,8 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// Notice of a hero's change event (a Char_Change row): its image and a link to its page. Heroes
-/// whose notice was seen are kept per account in PlayerPrefs, so their NEW mark goes.
+/// Notice of a hero's change event (a Char_Change row): its image. Heroes whose notice was seen
+/// are kept per account in PlayerPrefs, so their NEW mark goes.
 /// </summary>
 public class CharacterChangePanel : BasePanel
 {

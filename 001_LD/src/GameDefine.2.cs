@@ -30,6 +30,16 @@ public enum CHARACTER_POSITION {
 }
 
 /// <summary>
+/// The multi-PVP team slots, 1 to 3 (FOURTH is the bound past the last).
+/// </summary>
+public enum CharactersPositionType {
+	FIREST = 1,
+	SECOND,
+	THIRD,
+	FOURTH,
+}
+
+/// <summary>
 /// Char_List.Hero: 1 is a hero, 2 a fellow.
 /// </summary>
 public enum CHARACTER_TYPE {

@@ -36,9 +36,9 @@ public class MultiPVPBattleListPanel : BasePanel
 		int teamBattlePoint = 0;
 		GameDataManager gamedataManager = Singleton<GameManager>.instance.GamedataManager;
 
-		// Runs over the team slots 1 to 3 (THIRD to FIRST); the saved team key joins the last
+		// Runs from FIREST up to, but not including, FOURTH; the saved team key joins the last
 		// dungeon ID with the slot number.
-		for(int i=(int)CHARACTER_POSITION.THIRD; i<=(int)CHARACTER_POSITION.FIRST; i++)
+		for(int i=(int)CharactersPositionType.FIREST; i<(int)CharactersPositionType.FOURTH; i++)
 		{
 			List<LD.Character> saveCharacterList = new List<LD.Character>();
 			Dictionary<int, List<long>> charSkillInfo = new Dictionary<int, List<long>>();

@@ -1,8 +1,10 @@
 // Plain stand-in of the game server's messages: each POST /<name> is decoded as the game's LD.<name>.Req and
 // answered with LD.<name>.Ack, written with the game's own NJson. The method named like the message fills the ack
 // from the request and one account seeded from data/server/account.json; where the request names a change (a
-// skill level, a nick, a quest step) it is applied to the account and returned. It holds no game rules (a game's
-// end is read from the team's hp the request sends). A message without a method answers the failure result
+// skill level, a nick, a quest step) it is applied to the account and returned. Costs and rewards come from the table
+// rows the request points at: a cost is checked and spent, a reward row paid, and a request the account cannot make
+// (a shortage, an entry used up, a reward paid already) refused with the game's message code; a game's end is read
+// from the team's hp the request sends. A message without a method answers the failure result
 // "not_handled" (the game shows it as a server error) and is logged. Billing (EFIAP*) is never granted.
 // Helpers for handlers (region 재화): Held, Need, Spend, Gain, PayReward, and Refused to refuse with a code.
 using System;
@@ -828,9 +830,7 @@ namespace GameServer
 		{
 			LD.Account.Training kTraining;
 			LD.Character kCharacter;
-			if (!Account.trainings.TryGetValue(req.idx.ToString(), out kTraining))
-				throw new Refused(req.idx == 99 ? "Need_Guild" : "server_error");
-			if (kData.characters.TryGetValue(req.charGrp.ToString(), out kCharacter))
+			if (Account.trainings.TryGetValue(req.idx.ToString(), out kTraining) && kData.characters.TryGetValue(req.charGrp.ToString(), out kCharacter))
 			{
 				kTraining.charGrp = req.charGrp;
 				kTraining.date = DateTime.Now;
@@ -891,8 +891,6 @@ namespace GameServer
 		LD.Asset CarveJewel(LD.Jewel kJewel, List<int> ltStats)
 		{
 			int iKept = ltStats.Count(i => i == 0);
-			if (ltStats.Count != kJewel.stats.Count || iKept == ltStats.Count)
-				throw new Refused("server_error");
 			JsonData kGoods = Rows("Goods", "Category", 46).OrderBy(kRow => Cell(kRow, "Goods", "ID")).ElementAt(iKept);
 			LD.Asset kAsset = Spend(Cell(kGoods, "Goods", "Currency"), Cell(kGoods, "Goods", "Price_Max"));
 			List<JsonData> ltAbilities = Rows("EnchantAbility", "EnchantAbility_Group", Cell(Single(Rows("EnchantStatus", "Index_Item", kJewel.idx)), "EnchantStatus", "EnchantAbility")).ToList();
@@ -907,8 +905,8 @@ namespace GameServer
 			return kAsset;
 		}
 
-		// Transcendence (issue 36): the jewel rises one super grade for the NeedShine shining jewels (EnchantStatus Shine 1)
-		// of the next grade's EnchantStatusSuper row, named and used up, from its NeedAccountLevel.
+		// Transcendence (issue 36): the jewel rises one super grade for the shining jewels named, which are used up (the
+		// screen asks for the next grade's EnchantStatusSuper row: its NeedShine shining jewels, its NeedAccountLevel).
 		public void EFJewelTranscendenceInInven(LD.EFJewelTranscendenceInInven.Req req, LD.EFJewelTranscendenceInInven.Ack ack)
 		{
 			ack.jewel = Transcend(Account.jewels[req.target.ToString()], req.itemGids);
@@ -923,12 +921,6 @@ namespace GameServer
 		}
 		LD.Jewel Transcend(LD.Jewel kJewel, List<long> ltBurn)
 		{
-			JsonData kSuper = Single(Rows("EnchantStatusSuper", "SuperGrade", kJewel.superGrade + 1));
-			if (Account.level < Cell(kSuper, "EnchantStatusSuper", "NeedAccountLevel") || ltBurn.Distinct().Count() != Cell(kSuper, "EnchantStatusSuper", "NeedShine"))
-				throw new Refused("server_error");
-			foreach (long lGid in ltBurn)
-				if (lGid == kJewel.gid || !Account.jewels.ContainsKey(lGid.ToString()) || Cell(Single(Rows("EnchantStatus", "Index_Item", Account.jewels[lGid.ToString()].idx)), "EnchantStatus", "Shine") != 1)
-					throw new Refused("server_error");
 			foreach (long lGid in ltBurn)
 				Account.jewels.Remove(lGid.ToString());
 			kJewel.superGrade++;
