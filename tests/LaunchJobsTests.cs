@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using UnityEngine;
 using Xunit;
 
@@ -40,17 +39,25 @@ public class LaunchJobsTests : JobTests
 		Assert.Null(kGameManager.UIManager.GetPanel(UI_PANEL.ENDING_POPUP_PANEL));
 	}
 
-	// A new account's prologue (issue 34), started as the login starts it (StartIntro): its heroes fight its links'
-	// monsters down (none held at a health), the last link cleared plays the closing movie and opens the end panel.
+	// A new account's prologue (issue 34), started as the login starts it: a new ID typed into the login panel, the
+	// server picked, its nickname checked and taken; its heroes fight its links' monsters down (none held at a health),
+	// the last link cleared plays the closing movie and opens the end panel, which shows its centre text.
 	// Its logout button (issue 41) stops the fight to ask; the question's cancel closes it and the fight goes on.
 	[Fact]
 	public void NewAccountsPrologueIsFoughtToItsEndPanel()
 	{
-		World.LogIn();
-		UIManager kUI = kGameManager.UIManager;
-		Application.LoadLevel("Login");
+		UIManager kUI = World.Launch().UIManager;
 		World.Pump(() => kUI.GetPanel(UI_PANEL.LOGIN_PANEL) != null);
-		typeof(LoginPanel).GetMethod("StartIntro", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(kUI.GetPanel(UI_PANEL.LOGIN_PANEL).GetComponent<LoginPanel>(), null);
+		Assert.True(UICamera.Type(Player.Display.Find("idInput"), "prologue-newcomer"));
+		Assert.True(UICamera.Submit(Player.Display.Find("idInput")));
+		World.Pump(() => Player.Display.Find("ServerSelectServerListItem") != null);
+		Assert.True(UICamera.Click(Player.Display.Find("EnterButton")));
+		World.Pump(() => kUI.GetPanel(UI_PANEL.NICKNAME_CHANGE_PANEL) != null);
+		NicknameChangePanel kNick = kUI.GetPanel(UI_PANEL.NICKNAME_CHANGE_PANEL).GetComponent<NicknameChangePanel>();
+		Assert.True(UICamera.Type(kNick.nickInput.gameObject, "Newcomer"));
+		Assert.True(UICamera.Click(kNick.checkButton));
+		World.Pump(() => kNick.nickDescriptionLabel.text == TableManager.ParseUICode("AO_UI_47", true));
+		Assert.True(UICamera.Click(kNick.okButton));
 		// The first link opens with its dialogue: a tap ends the line's typing, the next closes it and the fight goes on.
 		World.Pump(() => kUI.GetPanel(UI_PANEL.DIALOGUE_PANEL) != null);
 		GameObject kNext = kUI.GetPanel(UI_PANEL.DIALOGUE_PANEL).transform.Find("Background").gameObject;
@@ -65,5 +72,9 @@ public class LaunchJobsTests : JobTests
 		for (int iFrame = 0; iFrame < 6000 && kUI.GetPanel(UI_PANEL.INTRO_END_PANEL) == null; ++iFrame)
 			Engine.RunFrame(1.0f / 60.0f);
 		Assert.NotNull(kUI.GetPanel(UI_PANEL.INTRO_END_PANEL));
+		// Its centre text is the prologue's first row, line by line (issue 41).
+		IntroEndPanel kEnd = kUI.GetPanel(UI_PANEL.INTRO_END_PANEL).GetComponent<IntroEndPanel>();
+		World.Pump(() => kEnd.CenterTextGrid.transform.childCount > 0);
+		Assert.Equal(TableManager.GetIntroByIndex(1).Story, kEnd.CenterTextGrid.transform.GetChild(0).GetComponent<UILabel>().text);
 	}
 }
