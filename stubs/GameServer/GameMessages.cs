@@ -2696,7 +2696,8 @@ namespace GameServer
 		#endregion
 
 		#region 게임
-		// Every *GameStart: the stage's EnergySpend spent, a new game key and each LinkInfo monster of the stage as
+		// Every *GameStart: the stage's EnergySpend spent (not for a ruins fight: it costs the entry goods that the team
+		// panel shows and checks, spent by EFFriendBossStart), a new game key and each LinkInfo monster of the stage as
 		// "Index,gid". A skip (*GameSkip) spends the energy and its Skip_Price_Type/Count for each of its runs and
 		// pays each run the stage's reward.
 		public void GameStart(LD.GameStart.Req req, LD.GameStart.Ack ack)
@@ -2705,14 +2706,15 @@ namespace GameServer
 			int iRuns = kSkip == null ? 1 : Math.Max(1, kSkip.count);
 			foreach (JsonData kStage in Rows("StageInfo", "StageID", req.stageIdx))
 			{
-				Need(CURRENCY_TYPE.ENERGY, (int)kStage[Column("StageInfo", "EnergySpend")] * iRuns);
+				int iEnergy = req is LD.EFFriendBossStart.Req ? 0 : (int)kStage[Column("StageInfo", "EnergySpend")] * iRuns;
+				Need(CURRENCY_TYPE.ENERGY, iEnergy);
 				if (req is LD.EFTowerGameStart.Req || req is LD.EFTowerGameSkip.Req)
 					TowerEntry(req.stageIdx, iRuns);
 				if (req is LD.EFAncientGameStart.Req || req is LD.EFAncientGameSkip.Req)
 					WeeklyEntry(req.stageIdx, iRuns);
 				if (kSkip != null)
 					((LD.EFGameSkip.Ack)ack).asset = Spend((int)kStage[Column("StageInfo", "Skip_Price_Type")], (int)kStage[Column("StageInfo", "Skip_Price_Count")] * iRuns);
-				Spend(CURRENCY_TYPE.ENERGY, (int)kStage[Column("StageInfo", "EnergySpend")] * iRuns);
+				Spend(CURRENCY_TYPE.ENERGY, iEnergy);
 			}
 			ack.gameKey = ++lGameKey;
 			lStageIdx = req.stageIdx;
