@@ -58,6 +58,36 @@ public class BattleModeJobsTests : JobTests
 		Assert.Equal(iGold + iRelics * 100, kGameManager.NetdataManager.GetCurrency(CURRENCY_TYPE.GOLD));
 	}
 
+	// The ruins' Retry after a fight (issue 42), from the lobby (its heroes make the team): the team panel shows the two
+	// FRIEND_BOSS_ENTER goods' prices on its two-currency enter; confirmed, the fight starts for them. Retried until the energy is short, the start is refused
+	// with the game's message and spends nothing.
+	[Fact]
+	public void RuinsRetryChargesItsGoodsAndIsRefusedWhenShort()
+	{
+		World.EnterLobby();
+		LD.EFFriendBossList.Boss kBoss = World.Send<LD.EFFriendBossList.Ack>(new LD.EFFriendBossList.Req()).iList[0];
+		World.Send<LD.EFFriendBossStart.Ack>(new LD.EFFriendBossStart.Req { uid = kBoss.owner.uid, stageIdx = kBoss.idx });
+		FriendBossMainPanel kMain = kGameManager.UIManager.ShowPanel(UI_PANEL.FRIENDBOSS_MAIN_PANEL).GetComponent<FriendBossMainPanel>();
+		World.Pump(() => kMain.kBottomReadyToStartButtonNameLabel.text == TableManager.ParseUICode("Friend_Dungeon_UI_33", true));
+		RowDataContainer.Goods.DataSegment[] aPrice = TableManager.GetGoodsByCategory(GOODS_CATEGORY.FRIEND_BOSS_ENTER);
+		int iEnergy = kNetData.GetCurrency(aPrice[0].Currency), iGems = kNetData.GetCurrency(aPrice[1].Currency);
+		Assert.True(UICamera.Click(kMain.kBottomReadyToStartButton.gameObject));
+		EnterTeamPanel kTeam = kGameManager.UIManager.GetPanel(UI_PANEL.STAGE_ENTER_TEAM_SET_PANEL).GetComponent<EnterTeamPanel>();
+		Assert.Equal(aPrice[1].Price_Max.ToString(), kTeam.enterCurrencyTwo_CurrencyCountLabel_B.text);
+		Assert.True(UICamera.Click(kTeam.enterButton_Currency_Two));
+		PopupPanel2 kConfirm = kGameManager.UIManager.GetPanel(UI_PANEL.POPUP_PANEL).GetComponent<PopupPanel2>();
+		Assert.True(UICamera.Click(kConfirm.buttonRoot.GetComponentInChildren<Common_LabelButton>().gameObject));
+		World.Pump(() => kNetData.GetCurrency(aPrice[1].Currency) != iGems);
+		Assert.Equal(iGems - aPrice[1].Price_Max, kNetData.GetCurrency(aPrice[1].Currency));
+		Assert.Equal(iEnergy - aPrice[0].Price_Max, kNetData.GetCurrency(aPrice[0].Currency));
+
+		LD.EFFriendBossStart.Req kRetry = new LD.EFFriendBossStart.Req { uid = kBoss.owner.uid, stageIdx = kBoss.idx, retry = 1 };
+		for (int i = 1; i < iEnergy / aPrice[0].Price_Max; ++i)
+			World.Send<LD.EFFriendBossStart.Ack>(kRetry);
+		Assert.Equal(TableManager.GetMessageByCode("__game_enter_lack").Message, Refused(kRetry));
+		Assert.Equal((long)(iGems - iEnergy / aPrice[0].Price_Max * aPrice[1].Price_Max), World.Account().assets[aPrice[1].Currency.ToString()]);
+	}
+
 	// A won fight against a listed player spends a ticket, raises the points by the gain the list showed and is
 	// listed in the record.
 	[Fact]

@@ -129,6 +129,31 @@ public class GrowthJobsTests : JobTests
 		Assert.Equal(iGold - 100, kNetData.GetCurrency(CURRENCY_TYPE.GOLD));
 	}
 
+	// Issue 42: the seed's jewel with added stats (6005: ATK, DEF) socketed into the priest's weapon; back in the hero
+	// list and the priest's weapon opened again, its info view shows them, an icon each.
+	[Fact]
+	public void PartHoldingAJewelWithAddedStatsOpens()
+	{
+		CharacterListPanel kList = kUI.ShowPanel(UI_PANEL.CHARACTER_LIST_PANEL).GetComponent<CharacterListPanel>();
+		Assert.True(UICamera.Click(kList.TabButton[0]));
+		Assert.True(UICamera.Click(Player.Display.Find("103")));
+		CharacterDetailPanel kDetail = kUI.GetPanel(UI_PANEL.CHARACTER_DETAIL_PANEL).GetComponent<CharacterDetailPanel>();
+		Assert.True(UICamera.Click(kDetail.EquipmentList.EquipmentGrid.transform.FindChild("1").gameObject));
+		kDetail.Equipment.InfoObject.SettingJewelryClicked();
+		CharacterDetailEquipmentSettingJewelry kJewels = kDetail.Equipment.SettingJewelryObject;
+		Common_JewelSimple kCell = null;
+		World.Pump(() => (kCell = Array.Find(kJewels.JewelryWarpcotent.GetComponentsInChildren<Common_JewelSimple>(), c => c.JewelInfo.gid == 6005)) != null);
+		Assert.True(UICamera.Click(kCell.gameObject));
+		Assert.True(UICamera.Click(kJewels.CenterButton.gameObject));
+		World.Pump(() => kNetData.GetCharacterEquip(103, 1).jewel.gid == 6005);
+		kDetail.BackClick();
+		Assert.True(UICamera.Click(Player.Display.Find("103")));
+		Assert.True(UICamera.Click(kDetail.EquipmentList.EquipmentGrid.transform.FindChild("1").gameObject));
+		CharacterDetailEquipmentInfo kInfo = kDetail.Equipment.InfoObject;
+		Assert.Equal("[B78E58]ATK: 5\nDEF: 5\n", kInfo.JewelryStat2.text);
+		Assert.Equal(2, kInfo.JewelStatIconGrid.GetComponentsInChildren<UISprite>().Length);
+	}
+
 	// The jewel screen's level-up button, another jewel ticked, the enchant button: the jewel rises a level for the
 	// ticked one's NeedUpgradeGold (100), which is used up.
 	[Fact]

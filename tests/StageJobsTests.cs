@@ -172,6 +172,19 @@ public class StageJobsTests : JobTests
 		Assert.Equal(2, kGame.teamController.PlayerList.Count);
 	}
 
+	// Issue 42: on a stage cleared with fewer than 3 stars (and no VIP auto battle) the auto button's press shows its
+	// tooltip, which says why, and its click leaves auto off.
+	[Fact]
+	public void AutoOnAStageUnderThreeStarsShowsWhyAndStaysOff()
+	{
+		kGameManager.NetdataManager.GetStageByDungeonID(1001, 1).stars = 1;
+		StartSecondStage(kStage.StageID);
+		BaseGamePanel kPanel = kGameManager.UIManager.GetPanel(UI_PANEL.BASE_GAME_PANEL).GetComponent<BaseGamePanel>();
+		Assert.True(UICamera.Click(kPanel.autoButton));
+		Assert.Equal("[545454]" + TableManager.ParseUICode("Autoplay_Tooltip") + "[-]", UnityEngine.Object.FindObjectOfType<LDSimpleTooltip>().titleLabel.text);
+		Assert.Equal("OFF", kPanel.AutoOnOffLabel.text);
+	}
+
 	// The stage map lists the first dungeon's stages from its StageDesign row: the stage after the last cleared one
 	// opens its entry panel, the one after that names the stage to clear first.
 	[Fact]
