@@ -26,6 +26,14 @@ public class GrowthJobsTests : JobTests
 		return kSlot;
 	}
 
+	// The hero list's all tab, a hero's row clicked: its detail page.
+	CharacterDetailPanel DetailFromList(string strHero)
+	{
+		Assert.True(UICamera.Click(kUI.ShowPanel(UI_PANEL.CHARACTER_LIST_PANEL).GetComponent<CharacterListPanel>().TabButton[0]));
+		Assert.True(UICamera.Click(Player.Display.Find(strHero)));
+		return kUI.GetPanel(UI_PANEL.CHARACTER_DETAIL_PANEL).GetComponent<CharacterDetailPanel>();
+	}
+
 	// The open slot's join button, then a hero from the list: the hero trains in the slot.
 	[Fact]
 	public void TrainingSlotTakesThePickedHero()
@@ -40,10 +48,7 @@ public class GrowthJobsTests : JobTests
 	[Fact]
 	public void TrainingHeroLevelsUpInItsSlot()
 	{
-		CharacterListPanel kList = kUI.ShowPanel(UI_PANEL.CHARACTER_LIST_PANEL).GetComponent<CharacterListPanel>();
-		Assert.True(UICamera.Click(kList.TabButton[0]));
-		Assert.True(UICamera.Click(Player.Display.Find("104")));
-		CharacterDetailPanel kDetail = kUI.GetPanel(UI_PANEL.CHARACTER_DETAIL_PANEL).GetComponent<CharacterDetailPanel>();
+		CharacterDetailPanel kDetail = DetailFromList("104");
 		Assert.True(UICamera.Click(kDetail.LevelInfo.transform.FindChild("EvolutionButton").gameObject));
 		World.Pump(() => kNetData.GetCharacter(104).grade == 1);
 		TrainingListItem kSlot = JoinTraining("0", "104", true);
@@ -134,10 +139,7 @@ public class GrowthJobsTests : JobTests
 	[Fact]
 	public void PartHoldingAJewelWithAddedStatsOpens()
 	{
-		CharacterListPanel kList = kUI.ShowPanel(UI_PANEL.CHARACTER_LIST_PANEL).GetComponent<CharacterListPanel>();
-		Assert.True(UICamera.Click(kList.TabButton[0]));
-		Assert.True(UICamera.Click(Player.Display.Find("103")));
-		CharacterDetailPanel kDetail = kUI.GetPanel(UI_PANEL.CHARACTER_DETAIL_PANEL).GetComponent<CharacterDetailPanel>();
+		CharacterDetailPanel kDetail = DetailFromList("103");
 		Assert.True(UICamera.Click(kDetail.EquipmentList.EquipmentGrid.transform.FindChild("1").gameObject));
 		kDetail.Equipment.InfoObject.SettingJewelryClicked();
 		CharacterDetailEquipmentSettingJewelry kJewels = kDetail.Equipment.SettingJewelryObject;
