@@ -1084,6 +1084,14 @@ namespace GameServer
 		// week from today.
 		public void EFShopGetSoulBoxGoods(LD.EFShopGetSoulBoxGoods.Req req, LD.EFShopGetSoulBoxGoods.Ack ack)
 		{
+			// Issue 43: a reset (refresh 1) pays the reset Goods row the panel shows (its ResetGoodsIdx in the resource
+			// map) and starts a new box, none of its prizes won.
+			if (req.refresh == 1)
+			{
+				foreach (JsonData kGoods in Rows("Goods", "Index", SOUL_BOX_RESET_GOODS))
+					ack.asset = Spend(Cell(kGoods, "Goods", "Currency"), Cell(kGoods, "Goods", "Price_Max"));
+				dicSoulBoxWon.Remove(kData);
+			}
 			ack.idx = 1;
 			ack.startDate = DateTime.Today;
 			ack.endDate = DateTime.Today.AddDays(7);
@@ -1196,6 +1204,7 @@ namespace GameServer
 		// the VIP counter 48 (spent by it) or the full gauge (WEEKLY_SOULBOX_POINT picks); past them it is refused. The
 		// prize is drawn by Rate among the WeeklyCharacter rows not yet won this week, and each open fills the gauge by one.
 		const int SOUL_BOX_OPEN_GOODS = 22, SOUL_BOX_FREE_VIP = 48;
+		const int SOUL_BOX_RESET_GOODS = 23;		// issue 43: the reset's Goods row (WeeklyGachaPanel's ResetGoodsIdx)
 		readonly Dictionary<AccountData, List<int>> dicSoulBoxWon = new Dictionary<AccountData, List<int>>();
 		readonly Random kRandom = new Random();
 
