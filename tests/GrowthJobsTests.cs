@@ -107,6 +107,39 @@ public class GrowthJobsTests : JobTests
 		Assert.Equal(2, kNetData.GetAccSpiritList().Count);
 	}
 
+	// Issue 43: the hero's spirit swapped for a price: another spirit picked, the cost button, the question's OK: the
+	// SpiritExchangePrice row of the worn spirit's grade and level (20 gems) is paid and the worn one is back in the
+	// inventory; with fewer gems than that, the same swap shows the game's shortage prompt.
+	[Fact]
+	public void HeroSpiritPaidSwapPaysItsRowAndIsRefusedWhenShort()
+	{
+		CharacterDetailPanel kDetail = kUI.ShowPanel(UI_PANEL.CHARACTER_DETAIL_PANEL, kNetData.GetCharacter(102), CharacterDetailPanel.CharacterDetailPanelType.LevelInfo).GetComponent<CharacterDetailPanel>();
+		CharacterDetailSettingSpirit kSpirit = kDetail.SettingSpirit;
+		Action swap = () =>
+		{
+			kDetail.SetRightSpiritSetting();
+			Assert.True(UICamera.Click(kSpirit.RightButton.gameObject));
+			Assert.True(UICamera.Click(kSpirit.SpiritWarpcotent.GetComponentInChildren<Common_SpiritSimple>().gameObject));
+			Assert.True(UICamera.Click(kSpirit.RightCostButton.gameObject));
+			Assert.True(UICamera.Click(Player.Display.Find("commonCurrencyButtonPrf")));
+		};
+		kDetail.SetRightSpiritSetting();
+		Assert.True(UICamera.Click(kSpirit.SpiritWarpcotent.GetComponentInChildren<Common_SpiritSimple>().gameObject));
+		Assert.True(UICamera.Click(kSpirit.CenterButton.gameObject));
+		World.Pump(() => kNetData.GetCharacter(102).spirit != null && kNetData.GetCharacter(102).spirit.gid != 0);
+		long lWorn = kNetData.GetCharacter(102).spirit.gid;
+		int iDia = kNetData.GetCurrency(CURRENCY_TYPE.DIA);
+		swap();
+		World.Pump(() => kNetData.GetAccSpirit(lWorn) != null);
+		Assert.Equal(iDia - 20, kNetData.GetCurrency(CURRENCY_TYPE.DIA));
+		Assert.NotEqual(lWorn, kNetData.GetCharacter(102).spirit.gid);
+		// The gems spent below the price (a gem box of ten: 270).
+		World.Send<LD.EFShopBuyGoods.Ack>(new LD.EFShopBuyGoods.Req { category = 63, idx = 6302 });
+		World.Account();
+		swap();
+		Assert.Equal("Not enough Gems. Go to the Gems shop?", kUI.GetPanel(UI_PANEL.POPUP_PANEL).GetComponent<PopupPanel2>().messageLabel.text);
+	}
+
 	// A part's jewel view: the first jewel socketed into hero 101's weapon, then enchanted with the second one burnt (its
 	// Point reaches level 1, its NeedUpgradeGold of 100 paid).
 	[Fact]

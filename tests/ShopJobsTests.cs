@@ -109,17 +109,45 @@ public class ShopJobsTests : JobTests
 		Assert.Equal(lDia - 30 + lWon, World.Send<LD.EFAccountData.Ack>(new LD.EFAccountData.Req()).account.assets[CURRENCY_TYPE.DIA.ToString()]);
 	}
 
+	// Issue 43: the weekly box's reset, asked and confirmed, pays its goods row's 50 gems and brings a new box, none of
+	// its prizes won; with fewer gems than that, the reset button shows the game's shortage prompt.
+	[Fact]
+	public void WeeklyGachaResetPaysItsRowForANewBoxAndIsRefusedWhenShort()
+	{
+		World.Send<LD.EFShopBuySoulBoxGoods.Ack>(new LD.EFShopBuySoulBoxGoods.Req { free = 1 });
+		World.EnterLobby();
+		int iDia = kNetData.GetCurrency(CURRENCY_TYPE.DIA);
+		WeeklyGachaPanel kGacha = kGameManager.UIManager.ShowPanel(UI_PANEL.WEEKLY_GACHA_PANEL).GetComponent<WeeklyGachaPanel>();
+		World.WaitIdle();
+		Assert.Equal(1, kNetData.GetWeeklyGachaBoxPickCount());
+		Assert.True(UICamera.Click(kGacha.ResetButton));
+		Assert.True(UICamera.Click(Player.Display.Find("commonCurrencyButtonPrf")));
+		World.Pump(() => kNetData.GetWeeklyGachaBoxPickCount() == 0);
+		Assert.Equal(iDia - 50, kNetData.GetCurrency(CURRENCY_TYPE.DIA));
+		// The gems spent below the reset's price on gold pouches (10 gems each).
+		for (int iLeft = iDia - 50; iLeft >= 50;)
+			iLeft = World.Send<LD.EFShopBuyGoods.Ack>(new LD.EFShopBuyGoods.Req { category = 1, idx = 1 }).asset.remain;
+		World.Account();
+		Assert.True(UICamera.Click(kGacha.ResetButton));
+		Assert.Equal("Not enough Gems. Go to the Gems shop?", kGameManager.UIManager.GetPanel(UI_PANEL.POPUP_PANEL).GetComponent<PopupPanel2>().messageLabel.text);
+	}
+
+	// The lucky shop from the lobby's button, with the boxes' lookup table as the game's loading reads it from the CDN.
+	LuckyBoxPanel OpenLuckyShop()
+	{
+		TableManager.LoadLookupTable(NJson.Decode<LD.LookUpTable>(File.ReadAllText(Directory.GetFiles(strCdnDir, "tables.*.json")[0])));
+		Assert.True(UICamera.Click(kGameManager.UIManager.GetPanel(UI_PANEL.MAIN_PANEL).GetComponent<MainPanel>().BtnArr[MainPanel.BTN_TYPE.LUCKY_SHOP]));
+		return kGameManager.UIManager.GetPanel(UI_PANEL.LUCKY_BOX_PANEL).GetComponent<LuckyBoxPanel>();
+	}
+
 	// The lucky shop's ring turned by a drag on its middle from the gem box to the gold box (issue 37), which is opened:
 	// its row price (1,000 gold) paid, its item (one Potion) arrives and shows on the result card.
 	[Fact]
 	public void LuckyBoxTurnedByADragOpensForTheRowPriceAndShowsTheItem()
 	{
-		// The boxes' lookup table, as the game's loading reads it from the CDN.
-		TableManager.LoadLookupTable(NJson.Decode<LD.LookUpTable>(File.ReadAllText(Directory.GetFiles(strCdnDir, "tables.*.json")[0])));
 		LD.Account kAccount = World.EnterLobby();
 		long lGold = kAccount.assets[CURRENCY_TYPE.GOLD.ToString()], lPotion = kAccount.items["4001"].count;
-		Assert.True(UICamera.Click(kGameManager.UIManager.GetPanel(UI_PANEL.MAIN_PANEL).GetComponent<MainPanel>().BtnArr[MainPanel.BTN_TYPE.LUCKY_SHOP]));
-		LuckyBoxPanel kLucky = kGameManager.UIManager.GetPanel(UI_PANEL.LUCKY_BOX_PANEL).GetComponent<LuckyBoxPanel>();
+		LuckyBoxPanel kLucky = OpenLuckyShop();
 		Assert.Equal("Gem Box", kLucky.TitleLabel.text);
 		Assert.True(UICamera.Press(kLucky.MidBackObject, true) && UICamera.Drag(kLucky.MidBackObject, new Vector2(1f, 0f)));
 		UICamera.Press(kLucky.MidBackObject, false);
@@ -135,6 +163,27 @@ public class ShopJobsTests : JobTests
 		Assert.True(UICamera.Click(kCard.HideObj));
 		World.Pump(() => kCard.ResultItemRoot.activeSelf);
 		Assert.Equal("Potion", kCard.ResultItemRoot.GetComponentInChildren<Common_Item>().itemNameLabel.text);
+	}
+
+	// Issue 43: once stage 2 (the UNLOCK_SUMMON_STONE stage) is won, the ring also holds the four special boxes, one of
+	// which (affordable) it turns to; a pull of it pays its Goods row's 30 gems for one soul stone of the row's hero.
+	[Fact]
+	public void LuckyShopAfterStageTwoHoldsTheSpecialBoxesAndSellsTheirSoulStones()
+	{
+		World.EnterLobby();
+		World.Send<LD.EFDungeonGameStart.Ack>(new LD.EFDungeonGameStart.Req { stageIdx = (long)TableManager.GetFixCByParameter("UNLOCK_SUMMON_STONE").Value });
+		LD.EFDungeonGameEnd.Req kEnd = new LD.EFDungeonGameEnd.Req();
+		kEnd.slots.Add(new LD.GameEnd.Req.Character { hp = 10 });
+		World.Send<LD.EFDungeonGameEnd.Ack>(kEnd);
+		World.Account();
+		LuckyBoxPanel kLucky = OpenLuckyShop();
+		Assert.Equal(6, kLucky.JewelRoot.transform.childCount);
+		RowDataContainer.Goods.DataSegment kGoods = TableManager.GetGoodsByIndex(Array.Find(new[] { 6401, 6501, 6601, 6701 }, iIndex => TableManager.GetGoodsByIndex(iIndex).Name == kLucky.TitleLabel.text));
+		int iDia = kNetData.GetCurrency(CURRENCY_TYPE.DIA), iStones = kNetData.GetCharacter(kGoods.ID).soulStone;
+		Assert.True(UICamera.Click(kLucky.BuyButton));
+		World.Pump(() => kGameManager.UIManager.GetPanel(UI_PANEL.LUCKY_BOX_RESULT_PANEL) != null);
+		Assert.Equal(iDia - 30, kNetData.GetCurrency(CURRENCY_TYPE.DIA));
+		Assert.Equal(iStones + 1, kNetData.GetCharacter(kGoods.ID).soulStone);
 	}
 
 	// Bless and fund open from the lobby's buttons over it and close back to it (issue 37): bless by its close button,

@@ -249,6 +249,22 @@ public class StageJobsTests : JobTests
 		Assert.Equal(kFloor.Count, World.Send<LD.EFTowerInfo.Ack>(new LD.EFTowerInfo.Req()).towers[kFloor.DungeonID].stages[kFloor.StageID].count);
 	}
 
+	// Issue 43: the other towers' floors have their StageItem rows as the Fire Tower's: the Aqua Tower's first floor
+	// shows its first-clear reward on its entry panel, and a won run pays the row's gold and that reward.
+	[Fact]
+	public void OtherTowerFloorShowsItsRewardAndAWinPaysIt()
+	{
+		RowDataContainer.StageInfo.DataSegment kFloor = TableManager.GetStageInfoByStageID(102101);
+		StageMapEnterPanel kEnter = kGameManager.UIManager.ShowPanel(UI_PANEL.STAGE_MAP_ENTER_PAENL, kFloor).GetComponent<StageMapEnterPanel>();
+		Assert.Equal("100", kEnter.rewardListRoot.GetComponentInChildren<Common_Item>().itemCountLabel.text);
+		World.Send<LD.EFTowerGameStart.Ack>(new LD.EFTowerGameStart.Req { stageIdx = kFloor.StageID });
+		LD.EFTowerGameEnd.Req endReq = new LD.EFTowerGameEnd.Req();
+		endReq.slots.Add(new LD.GameEnd.Req.Character { hp = 10 });
+		LD.EFTowerGameEnd.Ack endAck = World.Send<LD.EFTowerGameEnd.Ack>(endReq);
+		Assert.Equal(150, endAck.rewards.assets[0].count);
+		Assert.Equal(100, endAck.first.assets[0].count);
+	}
+
 	// Issue 34: once the lobby has told its quest step, the quest waits in a stage (the Boar Den), so the first stage's
 	// result offers Retry, which starts that stage again for its energy.
 	[Fact]
