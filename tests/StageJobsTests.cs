@@ -174,7 +174,7 @@ public class StageJobsTests : JobTests
 	public void AutoOnAStageUnderThreeStarsShowsWhyAndStaysOff()
 	{
 		kGameManager.NetdataManager.GetStageByDungeonID(1001, 1).stars = 1;
-		StartSecondStage(kStage.StageID);
+		StartStage(kStage.StageID);
 		BaseGamePanel kPanel = kGameManager.UIManager.GetPanel(UI_PANEL.BASE_GAME_PANEL).GetComponent<BaseGamePanel>();
 		Assert.True(UICamera.Click(kPanel.autoButton));
 		Assert.Equal("[545454]" + TableManager.ParseUICode("Autoplay_Tooltip") + "[-]", UnityEngine.Object.FindObjectOfType<LDSimpleTooltip>().titleLabel.text);

@@ -1084,6 +1084,9 @@ namespace GameServer
 					ack.asset = Spend(Cell(kGoods, "Goods", "Currency"), Cell(kGoods, "Goods", "Price_Max"));
 				dicSoulBoxWon.Remove(kData);
 			}
+			// A box whose every prize is won starts anew for free: the panel asks for it (refresh 0) once the last is received.
+			else if (dicSoulBoxWon.ContainsKey(kData) && dicSoulBoxWon[kData].Count >= Rows("WeeklyCharacter", "Event_Type", 1).Count())
+				dicSoulBoxWon.Remove(kData);
 			ack.idx = 1;
 			ack.startDate = DateTime.Today;
 			ack.endDate = DateTime.Today.AddDays(7);
