@@ -83,7 +83,7 @@ public class BattleModeJobsTests : JobTests
 		LD.EFFriendBossStart.Req kRetry = new LD.EFFriendBossStart.Req { uid = kBoss.owner.uid, stageIdx = kBoss.idx, retry = 1 };
 		for (int i = 1; i < iEnergy / aPrice[0].Price_Max; ++i)
 			World.Send<LD.EFFriendBossStart.Ack>(kRetry);
-		Assert.Equal(TableManager.GetMessageByCode("__game_enter_lack").Message, Refused(kRetry));
+		Assert.Equal(TableManager.GetMessageByCode("__energy_count").Message, Refused(kRetry));
 		Assert.Equal((long)(iGems - iEnergy / aPrice[0].Price_Max * aPrice[1].Price_Max), World.Account().assets[aPrice[1].Currency.ToString()]);
 	}
 

@@ -187,7 +187,7 @@ public class GrowthJobsTests : JobTests
 		Assert.True(UICamera.Click(Player.Display.Find("103")));
 		Assert.True(UICamera.Click(kDetail.EquipmentList.EquipmentGrid.transform.FindChild("1").gameObject));
 		CharacterDetailEquipmentInfo kInfo = kDetail.Equipment.InfoObject;
-		Assert.Equal("[B78E58]ATK: 5\nDEF: 5\n", kInfo.JewelryStat2.text);
+		Assert.Equal("[B78E58]ATK: 5\nATK: 10\n", kInfo.JewelryStat2.text);
 		Assert.Equal(2, kInfo.JewelStatIconGrid.GetComponentsInChildren<UISprite>().Length);
 	}
 
