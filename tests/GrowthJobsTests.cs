@@ -147,6 +147,38 @@ public class GrowthJobsTests : JobTests
 		Assert.Equal("Not enough Gems. Go to the Gems shop?", kUI.GetPanel(UI_PANEL.POPUP_PANEL).GetComponent<PopupPanel2>().messageLabel.text);
 	}
 
+	// Issue 43: a part's jewel swapped for a price: Change, another jewel picked, the cost button, the question's OK: the
+	// EnchantExchangePrice row of the set jewel's grade and Shine (20 gems) is paid and the set one is back in the
+	// inventory; with fewer gems than that, the same swap shows the game's shortage prompt.
+	[Fact]
+	public void PartJewelPaidSwapPaysItsRowAndIsRefusedWhenShort()
+	{
+		CharacterDetailPanel kDetail = kUI.ShowPanel(UI_PANEL.CHARACTER_DETAIL_PANEL, kNetData.GetCharacter(101), CharacterDetailPanel.CharacterDetailPanelType.LevelInfo).GetComponent<CharacterDetailPanel>();
+		Assert.True(UICamera.Click(kDetail.EquipmentList.EquipmentGrid.transform.FindChild("1").gameObject));
+		kDetail.Equipment.InfoObject.SettingJewelryClicked();
+		CharacterDetailEquipmentSettingJewelry kJewels = kDetail.Equipment.SettingJewelryObject;
+		Action swap = () =>
+		{
+			Assert.True(UICamera.Click(kJewels.RightButton.gameObject));
+			Assert.True(UICamera.Click(kJewels.JewelryWarpcotent.GetComponentInChildren<Common_JewelSimple>().gameObject));
+			Assert.True(UICamera.Click(kJewels.RightCostButton.gameObject));
+			Assert.True(UICamera.Click(Player.Display.Find("commonCurrencyButtonPrf")));
+		};
+		Assert.True(UICamera.Click(Array.Find(kJewels.JewelryWarpcotent.GetComponentsInChildren<Common_JewelSimple>(), kCell => kCell.JewelInfo.gid == 6001).gameObject));
+		Assert.True(UICamera.Click(kJewels.CenterButton.gameObject));
+		World.Pump(() => kNetData.GetCharacterEquip(101, 1).jewel.gid == 6001);
+		int iDia = kNetData.GetCurrency(CURRENCY_TYPE.DIA);
+		swap();
+		World.Pump(() => kNetData.GetAccJewel(6001) != null);
+		Assert.Equal(iDia - 20, kNetData.GetCurrency(CURRENCY_TYPE.DIA));
+		Assert.NotEqual(6001, kNetData.GetCharacterEquip(101, 1).jewel.gid);
+		// The gems spent below the price (a gem box of ten: 270).
+		World.Send<LD.EFShopBuyGoods.Ack>(new LD.EFShopBuyGoods.Req { category = 63, idx = 6302 });
+		World.Account();
+		swap();
+		Assert.Equal("Not enough Gems. Go to the Gems shop?", kUI.GetPanel(UI_PANEL.POPUP_PANEL).GetComponent<PopupPanel2>().messageLabel.text);
+	}
+
 	// A part's jewel view: the first jewel socketed into hero 101's weapon, then enchanted with the second one burnt (its
 	// Point reaches level 1, its NeedUpgradeGold of 100 paid).
 	[Fact]

@@ -359,7 +359,8 @@ namespace GameServer
 			ack.items = req.items;
 		}
 
-		// The jewel moves from the account's jewels into the part; on a reroll the one it replaces goes back.
+		// The jewel moves from the account's jewels into the part; on a reroll the one it replaces goes back, for the
+		// EnchantExchangePrice row of its grade and Shine (issue 43); a change (INVEN_JEWEL) uses the old one up.
 		public void EFJewelEquip(LD.EFJewelEquip.Req req, LD.EFJewelEquip.Ack ack)
 		{
 			LD.Character kCharacter;
@@ -369,6 +370,9 @@ namespace GameServer
 				LD.Character.Equip kEquip = Equip(kCharacter, req.parts);
 				if (req.replaceType == LD.EFJewelEquip.Req.ReplaceType.JEWEL_REROLL && kEquip.jewel != null)
 				{
+					int iShine = Cell(Single(Rows("EnchantStatus", "Index_Item", kEquip.jewel.idx)), "EnchantStatus", "Shine");
+					JsonData kPrice = Rows("EnchantExchangePrice", "Grade", kEquip.jewel.grade).First(kRow => Cell(kRow, "EnchantExchangePrice", "Shine") == iShine);
+					ack.asset = Spend(Cell(kPrice, "EnchantExchangePrice", "Exchange_Type"), Cell(kPrice, "EnchantExchangePrice", "Exchange_Count"), Cell(kPrice, "EnchantExchangePrice", "Exchange_Value"));
 					Account.jewels[kEquip.jewel.gid.ToString()] = kEquip.jewel;
 					ack.swapJewel = kEquip.jewel;
 				}
