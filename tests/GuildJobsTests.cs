@@ -99,7 +99,8 @@ public class GuildJobsTests : JobTests
 	}
 
 	// A member opens a raid stage for its guild points, the boss loses what a try dealt, and the rank panel lists the
-	// member's best damage.
+	// member's best damage. The enter panel shows the boss's health as a share of its MonsterParameter row's HP (5000,
+	// issue 43), and the reward popup names each place's reward (the box its Reward row names: gems, gold).
 	[Fact]
 	public void RaidStageIsOpenedTriedAndRanked()
 	{
@@ -113,6 +114,11 @@ public class GuildJobsTests : JobTests
 		Click(kEnter.resetButton.gameObject);
 		World.Pump(() => kEnter.enterButton.gameObject.activeSelf && kEnter.enterButton.isEnabled);
 		Assert.Equal(200, kNetData.GetClan().points);
+		Click(kEnter.transform.Find("RewardButton").gameObject);
+		GuildDungeonRewardListItem[] arrRewards = Panel<GuildDungeonRewardPanel>(UI_PANEL.GUILD_DUNGEON_REWARD_PANEL).GetComponentsInChildren<GuildDungeonRewardListItem>();
+		Assert.Equal(new[] { "Gems", "Gold" }, new[] { arrRewards[0].rewardNameLabel.text, arrRewards[1].rewardNameLabel.text });
+		Assert.Equal("X 100", arrRewards[1].rewardCountLabel.text);
+		kUI.HidePanel(UI_PANEL.GUILD_DUNGEON_REWARD_PANEL);
 
 		// One try as the raid's game start and end send it.
 		LD.EFClanDungeonStart.Ack kStart = World.Send<LD.EFClanDungeonStart.Ack>(new LD.EFClanDungeonStart.Req { clanGid = kNetData.GetJoinClan().gid, stageIdx = 200101 }, true);
@@ -128,6 +134,12 @@ public class GuildJobsTests : JobTests
 		Assert.Equal(kNetData.GetAccount().nick, kRow.nickLabel.text);
 		Assert.Equal("1200", kRow.scoreLabel.text);
 		Assert.Equal("Friend2002", kRank.guildMasterName.text);
+		kUI.HidePanel(UI_PANEL.GUILD_DUNGEON_RANK_PANEL);
+		kEnter.BackClick();		// back to the raid map, and the stage again: the boss at 3800 of 5000
+		World.Pump(() => (kStage = Panel<GuildDungeonMapPanel>(UI_PANEL.GUILD_DUNGEON_MAP_PANEL).GetComponentInChildren<GuildStageButton>()) != null);
+		Click(kStage.gameObject);
+		UILabel kHealth = Panel<GuildDungeonEnterPanel>(UI_PANEL.GUILD_DUNGEON_ENTER_PANEL).bossInfoGroup.transform.Find("HPLabel").GetComponent<UILabel>();
+		World.Pump(() => kHealth.text == "76%");
 	}
 
 	// In the chat panel's guild tab two lines come back relayed on the guild channel; an empty line is not sent.

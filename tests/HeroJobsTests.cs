@@ -18,6 +18,7 @@ public class HeroJobsTests : JobTests
 	public override void Dispose()
 	{
 		CharacterDetailEquipment.CurrentEquipmentInfoState = CharacterDetailEquipment.EquipmentInfoState.Info;
+		TableManager.BpTable = null;
 		base.Dispose();
 	}
 
@@ -69,6 +70,22 @@ public class HeroJobsTests : JobTests
 		Assert.True(UICamera.Click(kUI.GetPanel(UI_PANEL.POPUP_PANEL).GetComponent<PopupPanel2>().ButtonList[0]));
 		World.Pump(() => kNetData.GetCharacter(101).soulStone == 26);
 		Assert.Equal(7, kNetData.GetCharacter(104).soulStone);
+	}
+
+	// Issue 43: the Squire summoned from its detail page (its SoulStone row's 10 stones) shows the stats and battle power
+	// of its battle-point row at level 1, and its exp from 0% (the seed's 100: Char_EXP's level 1 AccEXP).
+	[Fact]
+	public void SummonedHeroShowsItsStatsAndPower()
+	{
+		TableManager.LoadBpTable(File.ReadAllText(Path.Combine(strCdnDir, "bpRef." + kNetData.GetDataVersion() + ".dat")));		// as the loading does
+		// Opened as the hero list opens a hero not summoned: by its table data.
+		CharacterDetailPanel kDetail = kUI.ShowPanel(UI_PANEL.CHARACTER_DETAIL_PANEL, new LDCharacterProperty(104)).GetComponent<CharacterDetailPanel>();
+		Assert.True(UICamera.Click(kDetail.LevelInfo.EvolutionButton.gameObject));
+		World.Pump(() => kNetData.GetCharacter(104).grade == 1 && kUI.GetPanel(UI_PANEL.CHARACTER_GET_DIRECTION_PANEL) != null);
+		Assert.Equal(2, kNetData.GetCharacter(104).soulStone);
+		Assert.Contains("HP: [EAEAEA] 500", kDetail.LevelInfo.StatInfo.text);
+		Assert.Equal("Battle power: 295", kDetail.Basic.BattlePointLabel.text);
+		Assert.Equal("0%", kDetail.LevelInfo.Exp.text);
 	}
 
 	// A hero whose table row allows no suction: the game's own message.

@@ -74,6 +74,18 @@ public class OptionJobsTests : JobTests
 		Assert.Equal(LANGUAGE_TYPE.JPN, kGameManager.CurLanguageType);
 	}
 
+	// Issue 43: a new ID's account starts at level 1 with none of the exp its next level needs (Account_Level's AccEXP).
+	[Fact]
+	public void NewAccountsTabShowsItsExpFromZero()
+	{
+		World.LogIn("options-newcomer");
+		AssetPanel kBar = kGameManager.UIManager.ShowPanel(UI_PANEL.ASSET_PANEL).GetComponent<AssetPanel>();
+		Assert.True(UICamera.Click(kBar.transform.Find("Anchor_TopRight/SettingButton").gameObject));
+		AccountInfo kAccount = kGameManager.UIManager.GetPanel(UI_PANEL.OPTION_PANEL).GetComponent<OptionPanel>().accountGroup.GetComponent<AccountInfo>();
+		World.Pump(() => kAccount.accountLevelLabel.text == "Lv.1");
+		Assert.Equal("0/200", kAccount.accountExpLabel.text);
+	}
+
 	// Issue 35: the account tab shows the account (nickname, level, no guild) and its rename's price; the login tab lists
 	// the server groups of the CDN's server list (as the server pick read it) and the server the account is on.
 	[Fact]

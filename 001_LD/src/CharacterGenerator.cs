@@ -449,10 +449,11 @@ public class CharacterGenerator
         RowDataContainer.MonsterParameter.DataSegment MonsterParameter = TableManager.GetMonsterParameter(CharacterData.MonsterType, Grade, Level);
         if (MonsterParameter != null)
         {
-            StatInfo.ApplyData(TypeConverter.TYPE.ATK, MonsterParameter.ATK);
-            StatInfo.ApplyData(TypeConverter.TYPE.DEF, MonsterParameter.DEF);
-            StatInfo.ApplyData(TypeConverter.TYPE.HP, MonsterParameter.HP);
-            StatInfo.ApplyData(TypeConverter.TYPE.MP, MonsterParameter.MP);
+            // The row's stats are the monster's base stats (as a hero's battle-point stats are), which the raid panels read.
+            StatInfo.ApplyData(TypeConverter.TYPE.ATK, MonsterParameter.ATK, true);
+            StatInfo.ApplyData(TypeConverter.TYPE.DEF, MonsterParameter.DEF, true);
+            StatInfo.ApplyData(TypeConverter.TYPE.HP, MonsterParameter.HP, true);
+            StatInfo.ApplyData(TypeConverter.TYPE.MP, MonsterParameter.MP, true);
 
             StatInfo.DefaultCriticalRate = MonsterParameter.CRI_RAT;
             StatInfo.DefaultCriticalDamage = MonsterParameter.CRIDM_RAT;

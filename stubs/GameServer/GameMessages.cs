@@ -147,6 +147,7 @@ namespace GameServer
 				kData = new AccountData();
 				kData.account.uid = 1001 + dicAccounts.Count;
 				kData.account.level = 1;
+				kData.account.exp = Sum("Account_Level", "Level", 1, "AccEXP");
 				kData.account.createDate = DateTime.Now;
 				dicAccounts[strID] = kData;
 			}
@@ -333,6 +334,7 @@ namespace GameServer
 				kCharacter = new LD.Character();
 				kCharacter.charGrp = req.charGrp;
 				kCharacter.level = 1;
+				kCharacter.exp = AccExp(kCharacter, 1);
 				kData.characters[req.charGrp.ToString()] = kCharacter;
 				Account.charGrps.Add(req.charGrp);
 			}
@@ -1033,22 +1035,22 @@ namespace GameServer
 
 		// The event's reward is taken (state 2): the items of its rewards under the tags asked (the CDN's event.json); the
 		// one-time claim of the event list (EventRewardGroup) names no tags (0) and takes every reward the group shows.
+		// Only an event done and not yet taken (state 1) pays; another (taken, or not done) is refused as no longer available.
 		public void EFEventReward(LD.EFEventReward.Req req, LD.EFEventReward.Ack ack)
 		{
 			LD.EFEventList.Item kEvent = kData.events.Find(kItem => kItem.idx == req.idx);
-			if (kEvent != null)
+			if (kEvent == null || kEvent.state != 1)
+				throw new Refused("Not_Available_Anymore");
+			JsonData kEventData = kEvents["data"][req.idx.ToString()]["rewards"];
+			foreach (string strTags in ((IDictionary)kEventData).Keys)
 			{
-				JsonData kEventData = kEvents["data"][req.idx.ToString()]["rewards"];
-				foreach (string strTags in ((IDictionary)kEventData).Keys)
-				{
-					if (req.tags != 0 && strTags != req.tags.ToString())
-						continue;
-					foreach (JsonData kItem in kEventData[strTags]["iList"])
-						GainReward((int)kItem["type"], (int)kItem["count"], (int)kItem["value"], ack.rewards);
-				}
-				kEvent.state = 2;
-				ack.item = kEvent;
+				if (req.tags != 0 && strTags != req.tags.ToString())
+					continue;
+				foreach (JsonData kItem in kEventData[strTags]["iList"])
+					GainReward((int)kItem["type"], (int)kItem["count"], (int)kItem["value"], ack.rewards);
 			}
+			kEvent.state = 2;
+			ack.item = kEvent;
 		}
 
 		public void EFAchieveList(LD.EFAchieveList.Req req, LD.EFAchieveList.Ack ack)
