@@ -74,7 +74,8 @@ public class OptionJobsTests : JobTests
 		Assert.Equal(LANGUAGE_TYPE.JPN, kGameManager.CurLanguageType);
 	}
 
-	// Issue 43: a new ID's account starts at level 1 with none of the exp its next level needs (Account_Level's AccEXP).
+	// Issue 43: a new ID's account starts at level 1 with none of the exp its next level needs (Account_Level's level 1
+	// starts at AccEXP 0, as the server makes it).
 	[Fact]
 	public void NewAccountsTabShowsItsExpFromZero()
 	{
@@ -83,7 +84,7 @@ public class OptionJobsTests : JobTests
 		Assert.True(UICamera.Click(kBar.transform.Find("Anchor_TopRight/SettingButton").gameObject));
 		AccountInfo kAccount = kGameManager.UIManager.GetPanel(UI_PANEL.OPTION_PANEL).GetComponent<OptionPanel>().accountGroup.GetComponent<AccountInfo>();
 		World.Pump(() => kAccount.accountLevelLabel.text == "Lv.1");
-		Assert.Equal("0/200", kAccount.accountExpLabel.text);
+		Assert.Equal("0/300", kAccount.accountExpLabel.text);
 	}
 
 	// Issue 35: the account tab shows the account (nickname, level, no guild) and its rename's price; the login tab lists

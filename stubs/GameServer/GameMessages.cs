@@ -147,7 +147,6 @@ namespace GameServer
 				kData = new AccountData();
 				kData.account.uid = 1001 + dicAccounts.Count;
 				kData.account.level = 1;
-				kData.account.exp = Sum("Account_Level", "Level", 1, "AccEXP");
 				kData.account.createDate = DateTime.Now;
 				dicAccounts[strID] = kData;
 			}
@@ -334,7 +333,6 @@ namespace GameServer
 				kCharacter = new LD.Character();
 				kCharacter.charGrp = req.charGrp;
 				kCharacter.level = 1;
-				kCharacter.exp = AccExp(kCharacter, 1);
 				kData.characters[req.charGrp.ToString()] = kCharacter;
 				Account.charGrps.Add(req.charGrp);
 			}
