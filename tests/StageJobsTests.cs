@@ -148,6 +148,28 @@ public class StageJobsTests : JobTests
 		Assert.Null(kGameManager.NetdataManager.GetStageByDungeonID(1001, 4));
 	}
 
+	// Issue 43: the Squire summoned from its detail page and put in the team's empty card from the hero list starts the
+	// stage with the others: the team panel gives him a normal attack (his Char_Skill rows), and he stands in the game.
+	[Fact]
+	public void SummonedHeroJoinsTheTeamAndFights()
+	{
+		UIManager kUI = kGameManager.UIManager;
+		CharacterDetailPanel kDetail = kUI.ShowPanel(UI_PANEL.CHARACTER_DETAIL_PANEL, new LDCharacterProperty(104)).GetComponent<CharacterDetailPanel>();
+		Assert.True(UICamera.Click(kDetail.LevelInfo.EvolutionButton.gameObject));
+		World.Pump(() => kGameManager.NetdataManager.GetCharacter(104).grade == 1);
+		kUI.HideAllPanel(true);
+		kUI.ShowPanel(UI_PANEL.STAGE_MAP_ENTER_PAENL, kStage).GetComponent<StageMapEnterPanel>().SelectEnter();
+		Assert.True(UICamera.Click(Array.Find(kUI.GetPanel(UI_PANEL.STAGE_ENTER_TEAM_SET_PANEL).GetComponentsInChildren<Common_Character>(), c => c.GetComponent<ExtraObjectScript>().data == null).gameObject));
+		Transform kList = kUI.GetPanel(UI_PANEL.ENTER_TEAM_SELECT_PANEL).transform.Find("characterScrollView/List");
+		World.Pump(() => kList.Find("104") != null);
+		Assert.True(UICamera.Click(kList.Find("104").gameObject));
+		Assert.True(UICamera.Click(kUI.GetPanel(UI_PANEL.ENTER_TEAM_SELECT_PANEL).GetComponent<EnterTeamSelectPanel>().OkButton));
+		kUI.GetPanel(UI_PANEL.STAGE_ENTER_TEAM_SET_PANEL).GetComponent<EnterTeamPanel>().SelectEnter();
+		NormalGame kGame = NewGame(null);
+		Assert.Equal(4, kGame.teamController.PlayerList.Count);
+		Assert.Contains(kGame.teamController.PlayerList, kHero => kHero.GetLDPawnStat().GroupIdx == 104 && kHero.NormalAttackSlotIndex == 0);
+	}
+
 	// A hero swapped in the team panel: the knight's card opens its skill panel, whose release button takes it out and
 	// opens the hero list; there the archer is taken out and the knight put back; OK returns to the team panel, and
 	// its enter (the smaller team confirmed) starts the game with that team, the knight (front) before the priest (rear).
@@ -170,28 +192,6 @@ public class StageJobsTests : JobTests
 		World.Pump(() => (kGame = UnityEngine.Object.FindObjectOfType<NormalGame>()) != null && kGame.teamController.PlayerList.Count > 0);
 		Assert.Equal(new[] { 101, 103 }, kGameManager.GamedataManager.GetSelectCharacterList());
 		Assert.Equal(2, kGame.teamController.PlayerList.Count);
-	}
-
-	// Issue 43: the Squire summoned from its detail page and put in the team's empty card from the hero list starts the
-	// stage with the others: the team panel gives him a normal attack (his Char_Skill rows), and he stands in the game.
-	[Fact]
-	public void SummonedHeroJoinsTheTeamAndFights()
-	{
-		UIManager kUI = kGameManager.UIManager;
-		CharacterDetailPanel kDetail = kUI.ShowPanel(UI_PANEL.CHARACTER_DETAIL_PANEL, new LDCharacterProperty(104)).GetComponent<CharacterDetailPanel>();
-		Assert.True(UICamera.Click(kDetail.LevelInfo.EvolutionButton.gameObject));
-		World.Pump(() => kGameManager.NetdataManager.GetCharacter(104).grade == 1);
-		kUI.HideAllPanel(true);
-		kUI.ShowPanel(UI_PANEL.STAGE_MAP_ENTER_PAENL, kStage).GetComponent<StageMapEnterPanel>().SelectEnter();
-		Assert.True(UICamera.Click(Array.Find(kUI.GetPanel(UI_PANEL.STAGE_ENTER_TEAM_SET_PANEL).GetComponentsInChildren<Common_Character>(), c => c.GetComponent<ExtraObjectScript>().data == null).gameObject));
-		Transform kList = kUI.GetPanel(UI_PANEL.ENTER_TEAM_SELECT_PANEL).transform.Find("characterScrollView/List");
-		World.Pump(() => kList.Find("104") != null);
-		Assert.True(UICamera.Click(kList.Find("104").gameObject));
-		Assert.True(UICamera.Click(kUI.GetPanel(UI_PANEL.ENTER_TEAM_SELECT_PANEL).GetComponent<EnterTeamSelectPanel>().OkButton));
-		kUI.GetPanel(UI_PANEL.STAGE_ENTER_TEAM_SET_PANEL).GetComponent<EnterTeamPanel>().SelectEnter();
-		NormalGame kGame = NewGame(null);
-		Assert.Equal(4, kGame.teamController.PlayerList.Count);
-		Assert.Contains(kGame.teamController.PlayerList, kHero => kHero.GetLDPawnStat().GroupIdx == 104 && kHero.NormalAttackSlotIndex == 0);
 	}
 
 	// The stage map lists the first dungeon's stages from its StageDesign row: the stage after the last cleared one
