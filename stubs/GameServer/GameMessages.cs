@@ -1789,7 +1789,9 @@ namespace GameServer
 		LD.EFFriendBossList.Boss kBoss { get { return kData.boss; } set { kData.boss = value; } }
 
 		// A ruins fight: the entry goods (free the first time, FRIEND_BOSS_ENTER on a retry) spent and the account joins
-		// the boss; the boss is the stage's last LinkInfo monster, with the health it has left.
+		// the boss; the boss is the stage's last LinkInfo monster, with the health it has left. The result screen's Retry
+		// prices its rejoin from FRIEND_BOSS_REJOIN but sends the same request as the team panel's (retry 1, one join), so
+		// both are charged as the team panel shows.
 		public void EFFriendBossStart(LD.EFFriendBossStart.Req req, LD.EFFriendBossStart.Ack ack)
 		{
 			kBoss = kData.friendBosses.Find(kFound => kFound.owner.uid == req.uid && kFound.ttl > DateTime.Now);
