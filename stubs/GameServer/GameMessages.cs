@@ -1911,8 +1911,14 @@ namespace GameServer
 				return;
 			}
 			ack.total = kData.others.Count + 1;
-			ack.ranking = Ranking(Account.pvp.points);
-			ack.value = Account.pvp.points;
+			ack.ranking = Ranking(RankedMode(req.rankType).points);
+			ack.value = RankedMode(req.rankType).points;
+		}
+
+		// The account's PVP or multi-PVP (issue 42: the multi-PVP rank rewards) by the rank type asked.
+		LD.Account.PvP RankedMode(int iRankType)
+		{
+			return iRankType == (int)LD.EFTopRankerList.RankType.ePVP_MULTI_MODE ? Account.multiPvP : Account.pvp;
 		}
 
 		LD.EFMultiPvPBattleList.Ack.Member kOpponent { get { return kData.opponent; } set { kData.opponent = value; } }
@@ -2307,8 +2313,8 @@ namespace GameServer
 		#endregion
 
 		#region 랭킹 (rankings, issue 26)
-		// The PVP ranking: this account and the players the server keeps, by points, as "uid,ranking,nick,level,icon,bg,
-		// points,clan name,clan gid,emblem" rows; the other rankings have no scores kept here and list no one.
+		// The PVP or multi-PVP ranking: this account and the players the server keeps, by points, as "uid,ranking,nick,level,
+		// icon,bg,points,clan name,clan gid,emblem" rows; the other rankings have no scores kept here and list no one.
 		public void EFTopRankerList(LD.EFTopRankerList.Req req, LD.EFTopRankerList.Ack ack)
 		{
 			ack.rankType = req.rankType;
@@ -2316,10 +2322,10 @@ namespace GameServer
 			ack._list = new List<string>();
 			if (req.rankType == (int)LD.EFTopRankerList.RankType.eIMMORTAL_ACCUM)
 				ImmortalRanking(req.subKey, ack._list);		// issue 20: the immortal temple's
-			if (req.rankType != (int)LD.EFTopRankerList.RankType.ePVP_SINGLE_MODE)
+			if (req.rankType != (int)LD.EFTopRankerList.RankType.ePVP_SINGLE_MODE && req.rankType != (int)LD.EFTopRankerList.RankType.ePVP_MULTI_MODE)
 				return;
 			List<LD.EFMultiPvPBattleList.Ack.Member> lstRanked = new List<LD.EFMultiPvPBattleList.Ack.Member>(kData.others);
-			lstRanked.Add(new LD.EFMultiPvPBattleList.Ack.Member { uid = Account.uid, nick = Account.nick, level = Account.level, points = Account.pvp.points, delegatee = Account.delegatee });
+			lstRanked.Add(new LD.EFMultiPvPBattleList.Ack.Member { uid = Account.uid, nick = Account.nick, level = Account.level, points = RankedMode(req.rankType).points, delegatee = Account.delegatee });
 			lstRanked.Sort((a, b) => b.points.CompareTo(a.points));
 			for (int i = 0; i < lstRanked.Count; ++i)
 			{
