@@ -59,7 +59,7 @@ public class BattleModeJobsTests : JobTests
 	}
 
 	// A won fight against a listed player spends a ticket, raises the points by the gain the list showed and is
-	// listed in the record.
+	// listed in the record, whose row's statistics button (issue 42) opens the fight's statistics.
 	[Fact]
 	public void PvPFightMovesThePointsAndIsRecorded()
 	{
@@ -76,6 +76,30 @@ public class BattleModeJobsTests : JobTests
 		LD.EFPvPHistory.Result kRecord = World.Send<LD.EFPvPHistory.Ack>(new LD.EFPvPHistory.Req()).atkHistory[0];
 		Assert.Equal(kOther.uid, kRecord.opUid);
 		Assert.Equal(iGain, kRecord.points);
+
+		PVPRecordPanel kRecords = kUI.ShowPanel(UI_PANEL.PVP_RECORD_PANEL, LD.EFTopRankerList.RankType.ePVP_SINGLE_MODE).GetComponent<PVPRecordPanel>();
+		World.Pump(() => kRecords.grid.GetComponentInChildren<PVPRecordListItem>() != null);
+		Assert.True(UICamera.Click(kRecords.grid.GetComponentInChildren<PVPRecordListItem>().transform.Find("StatsButton").gameObject));
+		World.Pump(() => kUI.GetPanel(UI_PANEL.BATTLE_STATS_PANEL) != null);
+	}
+
+	// The list's rank-reward button (issue 42) opens the rank rewards over the list; the weekly tab lists the weekly
+	// reward tiers of the table (class 7), and the close button goes back to the list.
+	[Fact]
+	public void RankRewardsOpenOverTheListSwitchTabsAndClose()
+	{
+		World.EnterLobby();
+		GameObject kList = kUI.ShowPanel(UI_PANEL.PVP_BATTLE_LIST_PAENL);
+		World.WaitIdle();
+		Assert.True(UICamera.Click(kList.transform.Find("RankRewardButton").gameObject));
+		PVPRankRewardPanel kRewards = kUI.GetPanel(UI_PANEL.PVP_RANK_REWARD_PANEL).GetComponent<PVPRankRewardPanel>();
+		World.WaitIdle();
+		Assert.True(UICamera.Click(kRewards.transform.Find("Tab/1").gameObject));
+		World.Pump(() => kRewards.rewardGroup.activeSelf);
+		Assert.Equal(TableManager.GetRankRewardByRewardClassNRankType(7, 1).Count, Array.FindAll(kRewards.rankRewardRoot.GetComponentsInChildren<PVPRewardListItem>(), kRow => kRow.gameObject.activeSelf).Length);
+		Assert.True(UICamera.Click(kRewards.transform.Find("CloseButton").gameObject));
+		Assert.Null(kUI.GetPanel(UI_PANEL.PVP_RANK_REWARD_PANEL));
+		Assert.NotNull(kUI.GetPanel(UI_PANEL.PVP_BATTLE_LIST_PAENL));
 	}
 
 	// The opponent's teams come one by one; two turns won of three win the match, one won loses it and leaves the points.

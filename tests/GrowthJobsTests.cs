@@ -149,7 +149,8 @@ public class GrowthJobsTests : JobTests
 	}
 
 	// The jewel screen's carve button, the first stat kept, the carve: the other stat is drawn again from the jewel's
-	// EnchantAbility group for the carve goods row of one stat kept (2,000 gold).
+	// EnchantAbility group for the carve goods row of one stat kept (2,000 gold); closed, the carve goes back to the
+	// jewel screen (issue 42).
 	[Fact]
 	public void JewelCarveDrawsTheStatsNotKeptForItsRow()
 	{
@@ -162,10 +163,14 @@ public class GrowthJobsTests : JobTests
 		World.Pump(() => kNetData.GetCurrency(CURRENCY_TYPE.GOLD) == iGold - 2000);
 		Assert.Equal(1, kNetData.GetAccJewel(6005).stats[0]);
 		Assert.InRange(kNetData.GetAccJewel(6005).stats[1], 1, 3);
+		kCarve.OnEscape();
+		Assert.Null(kUI.GetPanel(UI_PANEL.JEWEL_CARVE_PANEL));
+		Assert.NotNull(kUI.GetPanel(UI_PANEL.JEWEL_ADMIN_PANEL));
 	}
 
 	// A jewel at its top grade: the jewel screen's transcend button, the warning's OK, a shining jewel ticked, the
-	// button: the jewel rises a super grade for its EnchantStatusSuper row's one shining jewel, which is used up.
+	// button: the jewel rises a super grade for its EnchantStatusSuper row's one shining jewel, which is used up;
+	// closed, the screen goes back to the jewel screen (issue 42).
 	[Fact]
 	public void JewelTranscendsWithTheShiningJewelsOfItsRow()
 	{
@@ -179,6 +184,8 @@ public class GrowthJobsTests : JobTests
 		Assert.True(UICamera.Click(kUI.GetPanel(UI_PANEL.JEWEL_DIRECTION_PANEL).GetComponent<JewelDirectionPanel>().BgCollider));
 		Assert.Equal(1, kNetData.GetAccJewel(6005).superGrade);
 		Assert.Null(kNetData.GetAccJewel(6006));
+		kPanel.OnEscape();
+		Assert.NotNull(kUI.GetPanel(UI_PANEL.JEWEL_ADMIN_PANEL));
 	}
 
 	// The forest's first tree planted for its JewelTree row's 1000 gold, then harvested at once (past the 3 s the tree

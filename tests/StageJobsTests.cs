@@ -249,15 +249,21 @@ public class StageJobsTests : JobTests
 		Assert.Equal(kFloor.Count, World.Send<LD.EFTowerInfo.Ack>(new LD.EFTowerInfo.Req()).towers[kFloor.DungeonID].stages[kFloor.StageID].count);
 	}
 
-	// Issue 34: once the lobby has told its quest step, the quest waits in a stage (the Boar Den), so the first stage's
-	// result offers Retry, which starts that stage again for its energy.
-	[Fact]
-	public void RetryAfterAWonStageStartsItAgain()
+	// The lobby tells its quest step (skipped): the quest then waits in a stage (the Boar Den).
+	void TellQuestStep()
 	{
 		bool bTold = false;
 		kGameManager.QuestManager.CheckQuest(QuestManager.QuestCheckType.CHECK_MAIN, (bRefresh, iQuest, iStep) => bTold = true);
 		kGameManager.UIManager.GetPanel(UI_PANEL.QUEST_PANEL).GetComponent<QuestPanel>().SelectSkip();
 		World.Pump(() => bTold);
+	}
+
+	// Issue 34: once the lobby has told its quest step, the quest waits in a stage (the Boar Den), so the first stage's
+	// result offers Retry, which starts that stage again for its energy.
+	[Fact]
+	public void RetryAfterAWonStageStartsItAgain()
+	{
+		TellQuestStep();
 		NormalGame kFirst = StartSecondStage(kStage.StageID);
 		ResultPanel kResult = WonResult();
 		int iEnergy = kGameManager.NetdataManager.GetEnergyCount();
@@ -265,6 +271,22 @@ public class StageJobsTests : JobTests
 		NewGame(kFirst);
 		Assert.Equal(kStage.StageID, kGameManager.GamedataManager.GetLastSelectDungeonStageData().StageData.StageID);
 		Assert.Equal(iEnergy - kStage.EnergySpend, kGameManager.NetdataManager.GetEnergyCount());
+	}
+
+	// Issue 42: a weekly stage's result left by Exit reopens the weekly map in the lobby; back from there leaves the
+	// map for the lobby (the loading and battle screens are not pages to go back to).
+	[Fact]
+	public void WeeklyResultExitThenBackReachesTheLobby()
+	{
+		TellQuestStep();
+		RowDataContainer.StageInfo.DataSegment kWeekly = TableManager.GetStageInfoByStageID(301101);
+		kGameManager.GamedataManager.SetSelectDungeonData(TableManager.GetDungeonInfoByDungeonID(kWeekly.DungeonID));
+		StartSecondStage(kWeekly.StageID, GAME_MODE.WEEKLY);
+		WonResult().ExitButtonClick(null);
+		World.Pump(() => kGameManager.UIManager.GetPanel(UI_PANEL.WEEKLY_DUNGEON_MAP_PANEL) != null);
+		kGameManager.UIManager.GetPanel(UI_PANEL.WEEKLY_DUNGEON_MAP_PANEL).GetComponent<BasePanel>().BackClick();
+		World.Pump(() => kGameManager.UIManager.GetPanel(UI_PANEL.MAIN_PANEL) != null);
+		Assert.Equal(AppStateManager.APP_STATE.APP_STATE_LOBBY, kGameManager.AppStateManager.GetAppState());
 	}
 
 	// Issue 34: a weekly stage's result with the week's entries used offers one more for the WEEKLY_REJOIN goods' price;
