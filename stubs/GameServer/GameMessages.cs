@@ -37,6 +37,7 @@ namespace GameServer
 			public List<LD.EFPvPHistory.Result> pvpHistory = new List<LD.EFPvPHistory.Result>();
 			public Dictionary<string, LD.EFPvPHistoryStats.Ack> pvpStats = new Dictionary<string, LD.EFPvPHistoryStats.Ack>();
 			public List<LD.EFMultiPvPHistory.Result> multiPvPHistory = new List<LD.EFMultiPvPHistory.Result>();
+			public Dictionary<string, LD.EFMultiPvPHistoryStats.Ack> multiPvPStats = new Dictionary<string, LD.EFMultiPvPHistoryStats.Ack>();	// by history key, each turn's teams
 			public Dictionary<string, LD.EFSanctumList.opInfo> sanctum = new Dictionary<string, LD.EFSanctumList.opInfo>();	// by stage order
 			public int withdrawStatus;		// LD.UserWithdrawStatus, set by EFUserWithDraw
 			public DateTime withdrawDate;
@@ -1994,6 +1995,17 @@ namespace GameServer
 		{
 			lTurns.Add(req.endType == 0 && req.slots.Exists(kSlot => kSlot.hp > 0) ? 1 : 0);
 			ack.retList = lTurns;
+			// The turn's stats of both teams, kept under the history key the game will have (issue 42: a record row's statistics).
+			string strKey = "m" + (kData.multiPvPHistory.Count + 1);
+			if (lTurns.Count == 1 || !kData.multiPvPStats.ContainsKey(strKey))
+				kData.multiPvPStats[strKey] = new LD.EFMultiPvPHistoryStats.Ack();
+			LD.EFMultiPvPHistoryStats.Ack kStats = kData.multiPvPStats[strKey];
+			Dictionary<string, LD.CharacterStats>[] aTeams = { kStats.teamStats1, kStats.teamStats2, kStats.teamStats3 }, aOpponents = { kStats.opponentStats1, kStats.opponentStats2, kStats.opponentStats3 };
+			if (lTurns.Count <= aTeams.Length)
+			{
+				foreach (KeyValuePair<string, LD.CharacterStats> kPair in req.teamStats) aTeams[lTurns.Count - 1][kPair.Key] = kPair.Value;
+				foreach (KeyValuePair<string, LD.CharacterStats> kPair in req.opponentStats) aOpponents[lTurns.Count - 1][kPair.Key] = kPair.Value;
+			}
 			LD.Opponent kNext;
 			if (kOpponent.teams.TryGetValue((lTurns.Count + 1).ToString(), out kNext))
 			{
@@ -2012,6 +2024,16 @@ namespace GameServer
 		{
 			ack.ticket = Account.multiPvP.ticket;
 			ack.atkHistory = kData.multiPvPHistory;
+		}
+
+		public void EFMultiPvPHistoryStats(LD.EFMultiPvPHistoryStats.Req req, LD.EFMultiPvPHistoryStats.Ack ack)
+		{
+			LD.EFMultiPvPHistoryStats.Ack kStats;
+			if (kData.multiPvPStats.TryGetValue(req.historyKey ?? "", out kStats))
+			{
+				ack.teamStats1 = kStats.teamStats1; ack.teamStats2 = kStats.teamStats2; ack.teamStats3 = kStats.teamStats3;
+				ack.opponentStats1 = kStats.opponentStats1; ack.opponentStats2 = kStats.opponentStats2; ack.opponentStats3 = kStats.opponentStats3;
+			}
 		}
 
 		List<int> lTurns { get { return kData.turns; } set { kData.turns = value; } }
