@@ -102,6 +102,20 @@ public class BattleModeJobsTests : JobTests
 		Assert.NotNull(kUI.GetPanel(UI_PANEL.PVP_BATTLE_LIST_PAENL));
 	}
 
+	// Multi-PVP's fight button opens the opponents' list over the multi-PVP screen; closed (its back key), the list goes
+	// back to that screen (issue 42).
+	[Fact]
+	public void MultiPvPOpponentsListClosesBackToItsScreen()
+	{
+		GameObject kMulti = kUI.ShowPanel(UI_PANEL.MULTI_PVP_PANEL);
+		World.WaitIdle();
+		Assert.True(UICamera.Click(kMulti.transform.Find("FightButton").gameObject));
+		World.Pump(() => kUI.GetPanel(UI_PANEL.MULTI_PVP_BATTLE_LIST_PANEL) != null);
+		kUI.GetPanel(UI_PANEL.MULTI_PVP_BATTLE_LIST_PANEL).GetComponent<BasePanel>().OnEscape();
+		Assert.Null(kUI.GetPanel(UI_PANEL.MULTI_PVP_BATTLE_LIST_PANEL));
+		Assert.NotNull(kUI.GetPanel(UI_PANEL.MULTI_PVP_PANEL));
+	}
+
 	// The opponent's teams come one by one; two turns won of three win the match, one won loses it and leaves the points.
 	[Fact]
 	public void MultiPvPMatchIsDecidedByTheTurnsWon()
