@@ -83,23 +83,22 @@ public class BattleModeJobsTests : JobTests
 		World.Pump(() => kUI.GetPanel(UI_PANEL.BATTLE_STATS_PANEL) != null);
 	}
 
-	// The list's rank-reward button (issue 42) opens the rank rewards over the list; the weekly tab lists the weekly
-	// reward tiers of the table (class 7), and the close button goes back to the list.
+	// Multi-PVP's rank-reward button (issue 42) opens the rank rewards over its screen; the weekly tab lists the
+	// multi-PVP weekly reward tiers of the table (class 17), and the close button goes back to the screen.
 	[Fact]
 	public void RankRewardsOpenOverTheListSwitchTabsAndClose()
 	{
-		World.EnterLobby();
-		GameObject kList = kUI.ShowPanel(UI_PANEL.PVP_BATTLE_LIST_PAENL);
+		GameObject kMulti = kUI.ShowPanel(UI_PANEL.MULTI_PVP_PANEL);
 		World.WaitIdle();
-		Assert.True(UICamera.Click(kList.transform.Find("RankRewardButton").gameObject));
+		Assert.True(UICamera.Click(kMulti.transform.Find("RankRewardButton").gameObject));
 		PVPRankRewardPanel kRewards = kUI.GetPanel(UI_PANEL.PVP_RANK_REWARD_PANEL).GetComponent<PVPRankRewardPanel>();
 		World.WaitIdle();
 		Assert.True(UICamera.Click(kRewards.transform.Find("Tab/1").gameObject));
 		World.Pump(() => kRewards.rewardGroup.activeSelf);
-		Assert.Equal(TableManager.GetRankRewardByRewardClassNRankType(7, 1).Count, Array.FindAll(kRewards.rankRewardRoot.GetComponentsInChildren<PVPRewardListItem>(), kRow => kRow.gameObject.activeSelf).Length);
+		Assert.Equal(TableManager.GetRankRewardByRewardClassNRankType(17, 1).Count, Array.FindAll(kRewards.rankRewardRoot.GetComponentsInChildren<PVPRewardListItem>(), kRow => kRow.gameObject.activeSelf).Length);
 		Assert.True(UICamera.Click(kRewards.transform.Find("CloseButton").gameObject));
 		Assert.Null(kUI.GetPanel(UI_PANEL.PVP_RANK_REWARD_PANEL));
-		Assert.NotNull(kUI.GetPanel(UI_PANEL.PVP_BATTLE_LIST_PAENL));
+		Assert.NotNull(kUI.GetPanel(UI_PANEL.MULTI_PVP_PANEL));
 	}
 
 	// Multi-PVP's fight button opens the opponents' list over the multi-PVP screen; closed (its back key), the list goes
@@ -117,6 +116,7 @@ public class BattleModeJobsTests : JobTests
 	}
 
 	// The opponent's teams come one by one; two turns won of three win the match, one won loses it and leaves the points.
+	// The record's statistics (issue 42) give each turn's team stats as the turn's end sent them.
 	[Fact]
 	public void MultiPvPMatchIsDecidedByTheTurnsWon()
 	{
@@ -124,12 +124,17 @@ public class BattleModeJobsTests : JobTests
 		World.Send<LD.EFMultiPvPGameStart.Ack>(new LD.EFMultiPvPGameStart.Req { stageIdx = 190101, opponent = kList.members[0].uid, currency = CURRENCY_TYPE.MULTI_PVP_TICKET });
 		LD.EFMultiPvPGameLinkEnd.Req kWon = new LD.EFMultiPvPGameLinkEnd.Req();
 		kWon.slots.Add(Alive());
+		kWon.teamStats["10101"] = new LD.CharacterStats { charIdx = 10101, hp = 1, damage = 700 };
 		Assert.NotNull(World.Send<LD.EFMultiPvPGameLinkEnd.Ack>(kWon).opponent);
 		World.Send<LD.EFMultiPvPGameLinkEnd.Ack>(new LD.EFMultiPvPGameLinkEnd.Req());
 		LD.EFMultiPvPGameLinkEnd.Ack kEnd = World.Send<LD.EFMultiPvPGameLinkEnd.Ack>(new LD.EFMultiPvPGameLinkEnd.Req());
 		Assert.Equal(1, kEnd.gameover);
 		Assert.Equal(new[] { 1, 0, 0 }, kEnd.retList.ToArray());
 		Assert.Equal(kList.points, kEnd.points);
+		LD.EFMultiPvPHistory.Result kRecord = World.Send<LD.EFMultiPvPHistory.Ack>(new LD.EFMultiPvPHistory.Req()).atkHistory[0];
+		LD.EFMultiPvPHistoryStats.Ack kStats = World.Send<LD.EFMultiPvPHistoryStats.Ack>(new LD.EFMultiPvPHistoryStats.Req { type = kRecord.type, historyKey = kRecord.historyKey });
+		Assert.Equal(700, kStats.teamStats1["10101"].damage);
+		Assert.Empty(kStats.teamStats2);
 	}
 
 	// The sanctum lists its stages; a fight spends the one ticket, the next is refused; the skip spends the stage's
