@@ -244,7 +244,7 @@ public class GrowthJobsTests : JobTests
 
 	// The jewel screen's carve button, the first stat kept, the carve: the other stat (the seed's 4, which its group no
 	// longer draws: StatusRate 0) is drawn again from the jewel's EnchantAbility group by StatusRate, for the carve goods
-	// row of one stat kept (2,000 gold).
+	// row of one stat kept (2,000 gold); closed, the carve goes back to the jewel screen (issue 42).
 	[Fact]
 	public void JewelCarveDrawsTheStatsNotKeptForItsRow()
 	{
@@ -257,10 +257,14 @@ public class GrowthJobsTests : JobTests
 		World.Pump(() => kNetData.GetCurrency(CURRENCY_TYPE.GOLD) == iGold - 2000);
 		Assert.Equal(1, kNetData.GetAccJewel(6005).stats[0]);
 		Assert.InRange(kNetData.GetAccJewel(6005).stats[1], 1, 3);
+		kCarve.OnEscape();
+		Assert.Null(kUI.GetPanel(UI_PANEL.JEWEL_CARVE_PANEL));
+		Assert.NotNull(kUI.GetPanel(UI_PANEL.JEWEL_ADMIN_PANEL));
 	}
 
 	// A jewel at its top grade: the jewel screen's transcend button, the warning's OK, a shining jewel ticked, the
-	// button: the jewel rises a super grade for its EnchantStatusSuper row's one shining jewel, which is used up.
+	// button: the jewel rises a super grade for its EnchantStatusSuper row's one shining jewel, which is used up;
+	// closed, the screen goes back to the jewel screen (issue 42).
 	[Fact]
 	public void JewelTranscendsWithTheShiningJewelsOfItsRow()
 	{
@@ -274,6 +278,8 @@ public class GrowthJobsTests : JobTests
 		Assert.True(UICamera.Click(kUI.GetPanel(UI_PANEL.JEWEL_DIRECTION_PANEL).GetComponent<JewelDirectionPanel>().BgCollider));
 		Assert.Equal(1, kNetData.GetAccJewel(6005).superGrade);
 		Assert.Null(kNetData.GetAccJewel(6006));
+		kPanel.OnEscape();
+		Assert.NotNull(kUI.GetPanel(UI_PANEL.JEWEL_ADMIN_PANEL));
 	}
 
 	// The forest's first tree planted for its JewelTree row's 1000 gold, then harvested at once (past the 3 s the tree

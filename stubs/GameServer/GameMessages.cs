@@ -39,6 +39,7 @@ namespace GameServer
 			public List<LD.EFPvPHistory.Result> pvpHistory = new List<LD.EFPvPHistory.Result>();
 			public Dictionary<string, LD.EFPvPHistoryStats.Ack> pvpStats = new Dictionary<string, LD.EFPvPHistoryStats.Ack>();
 			public List<LD.EFMultiPvPHistory.Result> multiPvPHistory = new List<LD.EFMultiPvPHistory.Result>();
+			public Dictionary<string, LD.EFMultiPvPHistoryStats.Ack> multiPvPStats = new Dictionary<string, LD.EFMultiPvPHistoryStats.Ack>();	// by history key, each turn's teams
 			public Dictionary<string, LD.EFSanctumList.opInfo> sanctum = new Dictionary<string, LD.EFSanctumList.opInfo>();	// by stage order
 			public int withdrawStatus;		// LD.UserWithdrawStatus, set by EFUserWithDraw
 			public DateTime withdrawDate;
@@ -1921,8 +1922,14 @@ namespace GameServer
 				return;
 			}
 			ack.total = kData.others.Count + 1;
-			ack.ranking = Ranking(Account.pvp.points);
-			ack.value = Account.pvp.points;
+			ack.ranking = Ranking(RankedMode(req.rankType).points);
+			ack.value = RankedMode(req.rankType).points;
+		}
+
+		// The account's PVP or multi-PVP (issue 42: the multi-PVP rank rewards) by the rank type asked.
+		LD.Account.PvP RankedMode(int iRankType)
+		{
+			return iRankType == (int)LD.EFTopRankerList.RankType.ePVP_MULTI_MODE ? Account.multiPvP : Account.pvp;
 		}
 
 		LD.EFMultiPvPBattleList.Ack.Member kOpponent { get { return kData.opponent; } set { kData.opponent = value; } }
@@ -1998,6 +2005,17 @@ namespace GameServer
 		{
 			lTurns.Add(req.endType == 0 && req.slots.Exists(kSlot => kSlot.hp > 0) ? 1 : 0);
 			ack.retList = lTurns;
+			// The turn's stats of both teams, kept under the history key the game will have (issue 42: a record row's statistics).
+			string strKey = "m" + (kData.multiPvPHistory.Count + 1);
+			if (lTurns.Count == 1 || !kData.multiPvPStats.ContainsKey(strKey))
+				kData.multiPvPStats[strKey] = new LD.EFMultiPvPHistoryStats.Ack();
+			LD.EFMultiPvPHistoryStats.Ack kStats = kData.multiPvPStats[strKey];
+			Dictionary<string, LD.CharacterStats>[] aTeams = { kStats.teamStats1, kStats.teamStats2, kStats.teamStats3 }, aOpponents = { kStats.opponentStats1, kStats.opponentStats2, kStats.opponentStats3 };
+			if (lTurns.Count <= aTeams.Length)
+			{
+				foreach (KeyValuePair<string, LD.CharacterStats> kPair in req.teamStats) aTeams[lTurns.Count - 1][kPair.Key] = kPair.Value;
+				foreach (KeyValuePair<string, LD.CharacterStats> kPair in req.opponentStats) aOpponents[lTurns.Count - 1][kPair.Key] = kPair.Value;
+			}
 			LD.Opponent kNext;
 			if (kOpponent.teams.TryGetValue((lTurns.Count + 1).ToString(), out kNext))
 			{
@@ -2016,6 +2034,16 @@ namespace GameServer
 		{
 			ack.ticket = Account.multiPvP.ticket;
 			ack.atkHistory = kData.multiPvPHistory;
+		}
+
+		public void EFMultiPvPHistoryStats(LD.EFMultiPvPHistoryStats.Req req, LD.EFMultiPvPHistoryStats.Ack ack)
+		{
+			LD.EFMultiPvPHistoryStats.Ack kStats;
+			if (kData.multiPvPStats.TryGetValue(req.historyKey ?? "", out kStats))
+			{
+				ack.teamStats1 = kStats.teamStats1; ack.teamStats2 = kStats.teamStats2; ack.teamStats3 = kStats.teamStats3;
+				ack.opponentStats1 = kStats.opponentStats1; ack.opponentStats2 = kStats.opponentStats2; ack.opponentStats3 = kStats.opponentStats3;
+			}
 		}
 
 		List<int> lTurns { get { return kData.turns; } set { kData.turns = value; } }
@@ -2317,8 +2345,8 @@ namespace GameServer
 		#endregion
 
 		#region 랭킹 (rankings, issue 26)
-		// The PVP ranking: this account and the players the server keeps, by points, as "uid,ranking,nick,level,icon,bg,
-		// points,clan name,clan gid,emblem" rows; the other rankings have no scores kept here and list no one.
+		// The PVP or multi-PVP ranking: this account and the players the server keeps, by points, as "uid,ranking,nick,level,
+		// icon,bg,points,clan name,clan gid,emblem" rows; the other rankings have no scores kept here and list no one.
 		public void EFTopRankerList(LD.EFTopRankerList.Req req, LD.EFTopRankerList.Ack ack)
 		{
 			ack.rankType = req.rankType;
@@ -2326,10 +2354,10 @@ namespace GameServer
 			ack._list = new List<string>();
 			if (req.rankType == (int)LD.EFTopRankerList.RankType.eIMMORTAL_ACCUM)
 				ImmortalRanking(req.subKey, ack._list);		// issue 20: the immortal temple's
-			if (req.rankType != (int)LD.EFTopRankerList.RankType.ePVP_SINGLE_MODE)
+			if (req.rankType != (int)LD.EFTopRankerList.RankType.ePVP_SINGLE_MODE && req.rankType != (int)LD.EFTopRankerList.RankType.ePVP_MULTI_MODE)
 				return;
 			List<LD.EFMultiPvPBattleList.Ack.Member> lstRanked = new List<LD.EFMultiPvPBattleList.Ack.Member>(kData.others);
-			lstRanked.Add(new LD.EFMultiPvPBattleList.Ack.Member { uid = Account.uid, nick = Account.nick, level = Account.level, points = Account.pvp.points, delegatee = Account.delegatee });
+			lstRanked.Add(new LD.EFMultiPvPBattleList.Ack.Member { uid = Account.uid, nick = Account.nick, level = Account.level, points = RankedMode(req.rankType).points, delegatee = Account.delegatee });
 			lstRanked.Sort((a, b) => b.points.CompareTo(a.points));
 			for (int i = 0; i < lstRanked.Count; ++i)
 			{
