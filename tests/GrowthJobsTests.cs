@@ -140,7 +140,12 @@ public class GrowthJobsTests : JobTests
 		World.Pump(() => kNetData.GetAccSpirit(lWorn) != null);
 		Assert.Equal(iDia - 20, kNetData.GetCurrency(CURRENCY_TYPE.DIA));
 		Assert.NotEqual(lWorn, kNetData.GetCharacter(102).spirit.gid);
-		// The gems spent below the price (a gem box of ten: 270).
+		SwapIsRefusedWhenShort(swap);
+	}
+
+	// The gems spent below a paid swap's price (a gem box of ten: 270), the swap again: the game's shortage prompt.
+	void SwapIsRefusedWhenShort(Action swap)
+	{
 		World.Send<LD.EFShopBuyGoods.Ack>(new LD.EFShopBuyGoods.Req { category = 63, idx = 6302 });
 		World.Account();
 		swap();
@@ -172,11 +177,7 @@ public class GrowthJobsTests : JobTests
 		World.Pump(() => kNetData.GetAccJewel(6001) != null);
 		Assert.Equal(iDia - 20, kNetData.GetCurrency(CURRENCY_TYPE.DIA));
 		Assert.NotEqual(6001, kNetData.GetCharacterEquip(101, 1).jewel.gid);
-		// The gems spent below the price (a gem box of ten: 270).
-		World.Send<LD.EFShopBuyGoods.Ack>(new LD.EFShopBuyGoods.Req { category = 63, idx = 6302 });
-		World.Account();
-		swap();
-		Assert.Equal("Not enough Gems. Go to the Gems shop?", kUI.GetPanel(UI_PANEL.POPUP_PANEL).GetComponent<PopupPanel2>().messageLabel.text);
+		SwapIsRefusedWhenShort(swap);
 	}
 
 	// A part's jewel view: the first jewel socketed into hero 101's weapon, then enchanted with the second one burnt (its
