@@ -1087,16 +1087,17 @@ namespace GameServer
 			{
 				foreach (JsonData kGoods in Rows("Goods", "Index", SOUL_BOX_RESET_GOODS))
 					ack.asset = Spend(Cell(kGoods, "Goods", "Currency"), Cell(kGoods, "Goods", "Price_Max"));
-				dicSoulBoxWon.Remove(kData);
 			}
 			// A box whose every prize is won starts anew for free: the panel asks for it (refresh 0) once the last is received.
-			else if (dicSoulBoxWon.ContainsKey(kData) && dicSoulBoxWon[kData].Count >= Rows("WeeklyCharacter", "Event_Type", 1).Count())
+			List<int> ltWon;
+			if (dicSoulBoxWon.TryGetValue(kData, out ltWon) && (req.refresh == 1 || ltWon.Count >= Rows("WeeklyCharacter", "Event_Type", 1).Count()))
+			{
 				dicSoulBoxWon.Remove(kData);
+				ltWon = null;
+			}
 			ack.idx = 1;
 			ack.startDate = DateTime.Today;
 			ack.endDate = DateTime.Today.AddDays(7);
-			List<int> ltWon;
-			dicSoulBoxWon.TryGetValue(kData, out ltWon);
 			foreach (JsonData kRow in Rows("WeeklyCharacter", "Event_Type", 1))
 				ack.goodsList.Add(new LD.EFShopGetGoods.Ack.Goods { idx = (int)kRow[Column("WeeklyCharacter", "Index")], type = (int)kRow[Column("WeeklyCharacter", "Type")],
 					value = (int)kRow[Column("WeeklyCharacter", "Value")], count = (int)kRow[Column("WeeklyCharacter", "Count")],
@@ -1922,8 +1923,9 @@ namespace GameServer
 				return;
 			}
 			ack.total = kData.others.Count + 1;
-			ack.ranking = Ranking(RankedMode(req.rankType).points);
-			ack.value = RankedMode(req.rankType).points;
+			int iPoints = RankedMode(req.rankType).points;
+			ack.ranking = Ranking(iPoints);
+			ack.value = iPoints;
 		}
 
 		// The account's PVP or multi-PVP (issue 42: the multi-PVP rank rewards) by the rank type asked.
