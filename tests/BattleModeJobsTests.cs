@@ -58,8 +58,8 @@ public class BattleModeJobsTests : JobTests
 	}
 
 	// The ruins' Retry after a fight (issue 42), from the lobby (its heroes make the team): the team panel shows the two
-	// FRIEND_BOSS_ENTER goods' prices on its two-currency enter; confirmed, the fight starts for them. Retried until the energy is short, the start is refused
-	// with the game's message and spends nothing.
+	// FRIEND_BOSS_ENTER goods' prices on its two-currency enter; confirmed, the fight starts for them. Retried until the
+	// energy is short, the start is refused with the game's message and spends nothing.
 	[Fact]
 	public void RuinsRetryChargesItsGoodsAndIsRefusedWhenShort()
 	{
@@ -145,7 +145,8 @@ public class BattleModeJobsTests : JobTests
 	}
 
 	// The opponent's teams come one by one; two turns won of three win the match, one won loses it and leaves the points.
-	// The record's statistics (issue 42) give each turn's team stats as the turn's end sent them.
+	// The record row's statistics button (issue 42) shows each turn's team stats as the turn's end sent them: the first
+	// turn's hero with his damage bar, the second turn (the arrow) none.
 	[Fact]
 	public void MultiPvPMatchIsDecidedByTheTurnsWon()
 	{
@@ -160,10 +161,18 @@ public class BattleModeJobsTests : JobTests
 		Assert.Equal(1, kEnd.gameover);
 		Assert.Equal(new[] { 1, 0, 0 }, kEnd.retList.ToArray());
 		Assert.Equal(kList.points, kEnd.points);
-		LD.EFMultiPvPHistory.Result kRecord = World.Send<LD.EFMultiPvPHistory.Ack>(new LD.EFMultiPvPHistory.Req()).atkHistory[0];
-		LD.EFMultiPvPHistoryStats.Ack kStats = World.Send<LD.EFMultiPvPHistoryStats.Ack>(new LD.EFMultiPvPHistoryStats.Req { type = kRecord.type, historyKey = kRecord.historyKey });
-		Assert.Equal(700, kStats.teamStats1["10101"].damage);
-		Assert.Empty(kStats.teamStats2);
+
+		PVPRecordPanel kRecords = kUI.ShowPanel(UI_PANEL.PVP_RECORD_PANEL, LD.EFTopRankerList.RankType.ePVP_MULTI_MODE).GetComponent<PVPRecordPanel>();
+		World.Pump(() => kRecords.grid.GetComponentInChildren<PVPRecordListItem>() != null);
+		Assert.True(UICamera.Click(kRecords.grid.GetComponentInChildren<PVPRecordListItem>().transform.Find("StatsButton").gameObject));
+		World.Pump(() => kUI.GetPanel(UI_PANEL.BATTLE_STATS_PANEL) != null);
+		BattleStatsPanel kStats = kUI.GetPanel(UI_PANEL.BATTLE_STATS_PANEL).GetComponent<BattleStatsPanel>();
+		UISlider kDamage = kStats.statsGroup[0].transform.Find("DamageSlider").GetComponent<UISlider>();
+		// 700 damage on the axis of 1,000 (the next 500 above it).
+		World.Pump(() => kDamage.value == 0.7f);
+		Assert.Equal(1, kStats.characterGrid.transform.childCount);
+		Assert.True(UICamera.Click(kStats.RightArrowGroup));
+		Assert.Equal(0, kStats.characterGrid.transform.childCount);
 	}
 
 	// The sanctum lists its stages; a fight spends the one ticket, the next is refused; the skip spends the stage's

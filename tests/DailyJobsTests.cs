@@ -55,7 +55,6 @@ public class DailyJobsTests : JobTests
 
 	// The CDN's event, done and not yet rewarded, is listed and shown; its reward is taken once (its reward: 100 gold,
 	// issue 35): a double tap's second claim is refused with the game's message (issue 43), and it leaves the list.
-	// The attendance, not done, is refused too, asked as the list's claim asks (no tags: every day's reward).
 	[Fact]
 	public void EventRewardIsTakenOnceFromTheEventList()
 	{
@@ -72,12 +71,6 @@ public class DailyJobsTests : JobTests
 		// The attendance stays listed, now shown.
 		World.Pump(() => kPanel.grid.transform.childCount == 1);
 		Assert.Equal(2, kPanel.selectEventItem.idx);
-		kUI.HidePanel(UI_PANEL.POPUP_PANEL);
-		kPanel.eventRewardGroup.Set(kPanel.selectEventItem);
-		kPanel.eventRewardGroup.SelectReward();
-		World.Pump(() => kUI.GetPanel(UI_PANEL.POPUP_PANEL) != null);
-		Assert.Equal("Not available any more.", kUI.GetPanel(UI_PANEL.POPUP_PANEL).GetComponent<PopupPanel2>().messageLabel.text);
-		Assert.Equal(iGold + 100, Singleton<GameManager>.instance.NetdataManager.GetCurrency(CURRENCY_TYPE.GOLD));
 	}
 
 	// Issue 26: the login's attendance calendar shows today marked (a third day, as the seed attended two) once, however

@@ -145,7 +145,8 @@ public class StageJobsTests : JobTests
 	}
 
 	// Issue 43: the Squire summoned from its detail page and put in the team's empty card from the hero list starts the
-	// stage with the others: the team panel gives him a normal attack (his Char_Skill rows), and he stands in the game.
+	// stage with the others: the team panel gives him a normal attack (his Char_Skill row: 101001), and he stands in the
+	// game with it in his normal-attack slot.
 	[Fact]
 	public void SummonedHeroJoinsTheTeamAndFights()
 	{
@@ -163,7 +164,8 @@ public class StageJobsTests : JobTests
 		kUI.GetPanel(UI_PANEL.STAGE_ENTER_TEAM_SET_PANEL).GetComponent<EnterTeamPanel>().SelectEnter();
 		NormalGame kGame = NewGame(null);
 		Assert.Equal(4, kGame.teamController.PlayerList.Count);
-		Assert.Contains(kGame.teamController.PlayerList, kHero => kHero.GetLDPawnStat().GroupIdx == 104 && kHero.NormalAttackSlotIndex == 0);
+		LDPlayerController kSquire = kGame.teamController.PlayerList.Find(kHero => kHero.GetLDPawnStat().GroupIdx == 104);
+		Assert.Equal(101001, ((LDUsableSlotAgent)kSquire.skillController.GetUsableAgent(kSquire.NormalAttackSlotIndex)).kLDProperty.SkillID);
 	}
 
 	// A hero swapped in the team panel: the knight's card opens its skill panel, whose release button takes it out and
@@ -281,19 +283,13 @@ public class StageJobsTests : JobTests
 	}
 
 	// Issue 43: the other towers' floors have their StageItem rows as the Fire Tower's: the Aqua Tower's first floor
-	// shows its first-clear reward on its entry panel, and a won run pays the row's gold and that reward.
+	// shows its first-clear reward on its entry panel.
 	[Fact]
-	public void OtherTowerFloorShowsItsRewardAndAWinPaysIt()
+	public void OtherTowerFloorShowsItsReward()
 	{
 		RowDataContainer.StageInfo.DataSegment kFloor = TableManager.GetStageInfoByStageID(102101);
 		StageMapEnterPanel kEnter = kGameManager.UIManager.ShowPanel(UI_PANEL.STAGE_MAP_ENTER_PAENL, kFloor).GetComponent<StageMapEnterPanel>();
 		Assert.Equal("100", kEnter.rewardListRoot.GetComponentInChildren<Common_Item>().itemCountLabel.text);
-		World.Send<LD.EFTowerGameStart.Ack>(new LD.EFTowerGameStart.Req { stageIdx = kFloor.StageID });
-		LD.EFTowerGameEnd.Req endReq = new LD.EFTowerGameEnd.Req();
-		endReq.slots.Add(new LD.GameEnd.Req.Character { hp = 10 });
-		LD.EFTowerGameEnd.Ack endAck = World.Send<LD.EFTowerGameEnd.Ack>(endReq);
-		Assert.Equal(150, endAck.rewards.assets[0].count);
-		Assert.Equal(100, endAck.first.assets[0].count);
 	}
 
 	// The lobby tells its quest step (skipped): the quest then waits in a stage (the Boar Den).

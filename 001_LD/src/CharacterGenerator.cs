@@ -449,7 +449,8 @@ public class CharacterGenerator
         RowDataContainer.MonsterParameter.DataSegment MonsterParameter = TableManager.GetMonsterParameter(CharacterData.MonsterType, Grade, Level);
         if (MonsterParameter != null)
         {
-            // The row's stats are the monster's base stats (as a hero's battle-point stats are), which the raid panels read.
+            // The row's stats are the monster's base stats (as a hero's battle-point stats are), which the
+            // raid panels read.
             StatInfo.ApplyData(TypeConverter.TYPE.ATK, MonsterParameter.ATK, true);
             StatInfo.ApplyData(TypeConverter.TYPE.DEF, MonsterParameter.DEF, true);
             StatInfo.ApplyData(TypeConverter.TYPE.HP, MonsterParameter.HP, true);

@@ -830,7 +830,7 @@ namespace GameServer
 			return -1;
 		}
 
-		// The hero goes into the slot; a slot not open is refused (the guild slot 99 with the game's guild message).
+		// The hero goes into the slot; a slot not open (the locked guild slot 99) or a hero not held changes nothing.
 		public void EFTrainSetSlot(LD.EFTrainSetSlot.Req req, LD.EFTrainSetSlot.Ack ack)
 		{
 			LD.Account.Training kTraining;
