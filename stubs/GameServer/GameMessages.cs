@@ -2315,6 +2315,39 @@ namespace GameServer
 			ack.clearRewardCount = kBingo.clearRewardCount;
 		}
 
+		// Issue 48: new rewards for the board for the price of the first goods row of category 53: each line not taken yet
+		// and the clear prize drawn by Rate among the WeeklyCharacter rows of Event_Type 3 that the reward list shows
+		// (GroupID 1 the lines', 2 the clear prize's); the lines taken keep theirs.
+		public void EFBingoChangeReward(LD.EFBingoChangeReward.Req req, LD.EFBingoChangeReward.Ack ack)
+		{
+			LD.EFBingoInfo.Ack kBingo = kData.bingo;
+			JsonData kGoods = Single(Rows("Goods", "Category", 53));
+			ack.asset = Spend((int)kGoods[Column("Goods", "Currency")], (int)kGoods[Column("Goods", "Price_Max")]);
+			foreach (LD.EFBingoInfo.Item kLine in kBingo.rewardList.Where(kLine => kLine.enable == 0))
+			{
+				JsonData kRow = BingoRewardRow(1);
+				kLine.type = (int)kRow[Column("WeeklyCharacter", "Type")];
+				kLine.value = (int)kRow[Column("WeeklyCharacter", "Value")];
+				kLine.count = (int)kRow[Column("WeeklyCharacter", "Count")];
+			}
+			JsonData kClear = BingoRewardRow(2);
+			kBingo.clearRewardType = (int)kClear[Column("WeeklyCharacter", "Type")];
+			kBingo.clearReward = (int)kClear[Column("WeeklyCharacter", "Value")];
+			kBingo.clearRewardCount = (int)kClear[Column("WeeklyCharacter", "Count")];
+			ack.rewardList = kBingo.rewardList;
+			ack.clearRewardType = kBingo.clearRewardType;
+			ack.clearReward = kBingo.clearReward;
+			ack.clearRewardCount = kBingo.clearRewardCount;
+		}
+
+		// A bingo reward row of a group, drawn by Rate.
+		JsonData BingoRewardRow(int iGroup)
+		{
+			List<JsonData> ltRows = Rows("WeeklyCharacter", "Event_Type", 3).Where(kRow => (int)kRow[Column("WeeklyCharacter", "GroupID")] == iGroup).ToList();
+			int iRoll = kBingoRandom.Next(ltRows.Sum(kRow => (int)kRow[Column("WeeklyCharacter", "Rate")]));
+			return ltRows.First(kRow => (iRoll -= (int)kRow[Column("WeeklyCharacter", "Rate")]) < 0);
+		}
+
 		// A cell not marked yet, taken at random (as the panel's flashes over the board imply), is marked and its item paid;
 		// each line it completes is marked and its reward paid (ltLines), and the clear reward once all lines are.
 		LD.EFBingoRun.Pos BingoMark(List<int> ltLines, LD.GameReward kReward)
