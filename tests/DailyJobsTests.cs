@@ -78,6 +78,15 @@ public class DailyJobsTests : JobTests
 		World.Pump(() => kUI.GetPanel(UI_PANEL.POPUP_PANEL) != null);
 		Assert.Equal("Not available any more.", kUI.GetPanel(UI_PANEL.POPUP_PANEL).GetComponent<PopupPanel2>().messageLabel.text);
 		Assert.Equal(iGold + 100, Singleton<GameManager>.instance.NetdataManager.GetCurrency(CURRENCY_TYPE.GOLD));
+		// Issue 48: opened again, the list shows only the attendance, whose layout offers no reward button, and the
+		// panel's buttons answer (the coupon).
+		kUI.HidePanel(UI_PANEL.POPUP_PANEL);
+		kUI.HidePanel(UI_PANEL.EVENT_MAIN_PAENL);
+		kPanel = kUI.ShowPanel(UI_PANEL.EVENT_MAIN_PAENL).GetComponent<EventMainPanel>();
+		World.Pump(() => kPanel.selectEventItem != null);
+		Assert.False(UICamera.Click(kPanel.eventRewardGroup.rewardButton.gameObject));
+		Assert.True(UICamera.Click(kPanel.transform.Find("CouponButton").gameObject));
+		Assert.NotNull(kUI.GetPanel(UI_PANEL.COUPON_PANEL));
 	}
 
 	// Issue 26: the login's attendance calendar shows today marked (a third day, as the seed attended two) once, however
@@ -108,6 +117,21 @@ public class DailyJobsTests : JobTests
 		World.Pump(() => kPanel.runButtonLabel.text == "Run (1)");
 		World.Pump(() => kNetData.GetCurrency(CURRENCY_TYPE.GOLD) == iGold + 50);
 		Assert.Equal(iDia + 10, kNetData.GetCurrency(CURRENCY_TYPE.DIA));
+		// Issue 48: the other run and a special run mark the last cells: the clear result opens over the board with the
+		// clear prize (100 gems) among its rewards, and its close goes back to the board.
+		World.Pump(() => kUI.GetPanel(UI_PANEL.COMMON_REWARD_PANEL) != null);
+		kUI.HidePanel(UI_PANEL.COMMON_REWARD_PANEL);
+		Assert.True(UICamera.Click(kPanel.transform.Find("RunButton").gameObject));
+		World.Pump(() => kUI.GetPanel(UI_PANEL.COMMON_REWARD_PANEL) != null);
+		kUI.HidePanel(UI_PANEL.COMMON_REWARD_PANEL);
+		Assert.True(UICamera.Click(kPanel.specailRunButton.gameObject));
+		Assert.True(UICamera.Click(kUI.GetPanel(UI_PANEL.POPUP_PANEL).GetComponent<PopupPanel2>().ButtonList[0]));
+		World.Pump(() => kUI.GetPanel(UI_PANEL.BINGO_CLEAR_RESULT_PANEL) != null);
+		BingoClearResultPanel kClear = kUI.GetPanel(UI_PANEL.BINGO_CLEAR_RESULT_PANEL).GetComponent<BingoClearResultPanel>();
+		Assert.Contains(kClear.rewardGrid.GetComponentsInChildren<Common_Item>(), kItem => kItem.itemCountLabel.text == "100" && kItem.itemNameLabel.text == "Gems");
+		Assert.True(UICamera.Click(kClear.transform.Find("CloseButton").gameObject));
+		World.Pump(() => kUI.GetPanel(UI_PANEL.BINGO_CLEAR_RESULT_PANEL) == null);
+		Assert.True(kPanel.gameObject.activeInHierarchy);
 	}
 
 	// The game's event data as the login loads it: the server group and the CDN's event.json of the login's versions.
