@@ -117,11 +117,18 @@ public class StageJobsTests : JobTests
 	}
 
 	// The second stage fought frame by frame (at most ten minutes of game time): the team beats the link's monsters and
-	// the game sends its end; the result panel shows the victory.
+	// the game sends its end; the result panel shows the victory. The Archer carries the Wisp (issue 47): its aura
+	// (Skills_Aura 1) gives him its buff's attack +10 in the battle.
 	[Fact]
 	public void BattleIsFoughtToItsEndAndWon()
 	{
+		kGameManager.NetdataManager.SetCharacter(World.Send<LD.EFSpiritEquip.Ack>(new LD.EFSpiritEquip.Req { charGrp = 102, spiritGid = 5001 }).character);
 		NormalGame kGame = StartStage();
+		LDPawnStatInfo kArcher = kGame.teamController.PlayerList.Find(kHero => kHero.GetLDPawnStat().GetGroupIndex == 102).GetLDPawnStat();
+		float fAttack = kArcher.GetAttackDamage();
+		for (int iFrame = 0; iFrame < 60; ++iFrame)
+			Engine.RunFrame(1.0f / 60.0f);
+		Assert.Equal(fAttack + 10, kArcher.GetAttackDamage());
 		for (int iFrame = 0; iFrame < 36000 && kGameManager.NetdataManager.GetGameEndState() == 0; ++iFrame)
 			Engine.RunFrame(1.0f / 60.0f);
 		World.Pump(() => kGameManager.UIManager.GetPanel(UI_PANEL.RESULT_PANEL) != null);
