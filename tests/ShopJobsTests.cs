@@ -79,8 +79,8 @@ public class ShopJobsTests : JobTests
 	}
 
 	// The lobby shows the weekly box's button once its goods come; the account's one free open (its VIP counter) pays
-	// nothing, a second free open is refused with the game's message (issue 37); the panel opened again offers the paid
-	// open, which pays the open goods' price (30 gems). Each open starts the reveal and wins one prize of the box.
+	// nothing; once its reveal ends the panel shows the next open, the paid one (issue 47), which pays the open goods'
+	// price (30 gems). Each open starts the reveal and wins one prize of the box.
 	[Fact]
 	public void WeeklyGachaFreePullOnlyOnceAndAPullPaysTheOpenPrice()
 	{
@@ -92,14 +92,9 @@ public class ShopJobsTests : JobTests
 		WeeklyGachaPanel kGacha = kGameManager.UIManager.GetPanel(UI_PANEL.WEEKLY_GACHA_PANEL).GetComponent<WeeklyGachaPanel>();
 		World.WaitIdle();
 		Assert.True(UICamera.Click(kGacha.VIPFreeOpenButton));
-		World.WaitIdle();
-		Assert.True(UICamera.Click(kGacha.VIPFreeOpenButton));
-		World.WaitIdle();
-		Assert.Equal("Not available any more.", kGameManager.UIManager.GetPanel(UI_PANEL.POPUP_PANEL).GetComponent<PopupPanel2>().messageLabel.text);
-		kGameManager.UIManager.HidePanel(UI_PANEL.POPUP_PANEL);
-		kGameManager.UIManager.HidePanel(UI_PANEL.WEEKLY_GACHA_PANEL);
-		kGacha = kGameManager.UIManager.ShowPanel(UI_PANEL.WEEKLY_GACHA_PANEL).GetComponent<WeeklyGachaPanel>();
-		World.WaitIdle();
+		World.Pump(() => kNetData.GetWeeklyGachaBoxPickCount() == 1);
+		Assert.False(kGacha.VIPFreeOpenButton.activeSelf);
+		Assert.Equal("1 / 10", kGacha.GaugeLabel.text);
 		Assert.True(UICamera.Click(kGacha.OpenButton));
 		World.WaitIdle();
 		// Two prizes of the box won (drawn by rate: gems among them come back on top).

@@ -450,6 +450,7 @@ public partial class NetDataManager
 				kGoods.sold = 1;
 		}
 		kNetData.WeeklyGachaGauge = iPickCount;
+		EventListener.TriggerEvent("WeeklyGachaInfoUpdate");
 	}
 	#endregion
 
