@@ -49,6 +49,7 @@ namespace GameServer
 			// opponent and its multi-PVP turns (1 won, 0 lost), and its heroes towers by dgIdx.
 			public long stageIdx;
 			public LD.EFFriendBossList.Boss boss;
+			public bool bossResult;			// a ruins fight ended and the ruins list was not asked since: its result screen is up
 			public LD.EFMultiPvPBattleList.Ack.Member opponent;
 			public List<int> turns = new List<int>();
 			public Dictionary<long, LD.Tower> towers = new Dictionary<long, LD.Tower>();
@@ -1750,6 +1751,7 @@ namespace GameServer
 		public void EFFriendBossList(LD.EFFriendBossList.Req req, LD.EFFriendBossList.Ack ack)
 		{
 			ack.iList = kData.friendBosses.FindAll(kBoss => kBoss.ttl > DateTime.Now);
+			kData.bossResult = false;
 		}
 
 		// Relics (currency 25, blessed 26) opened: each pays the reward row the depot previews (FRIEND_DUNGEON_REWARD_DISPLAY).
@@ -1791,13 +1793,13 @@ namespace GameServer
 		LD.EFFriendBossList.Boss kBoss { get { return kData.boss; } set { kData.boss = value; } }
 
 		// A ruins fight: the entry goods (free the first time, FRIEND_BOSS_ENTER on a retry) spent and the account joins
-		// the boss; the boss is the stage's last LinkInfo monster, with the health it has left. The result screen's Retry
-		// prices its rejoin from FRIEND_BOSS_REJOIN but sends the same request as the team panel's (retry 1, one join), so
-		// both are charged as the team panel shows.
+		// the boss; the boss is the stage's last LinkInfo monster, with the health it has left. A retry sent from the
+		// fight's result screen (no ruins list asked since the fight's end; the team panel is opened from that list) is
+		// the result's rejoin and costs the FRIEND_BOSS_REJOIN goods that screen shows and checks.
 		public void EFFriendBossStart(LD.EFFriendBossStart.Req req, LD.EFFriendBossStart.Ack ack)
 		{
 			kBoss = kData.friendBosses.Find(kFound => kFound.owner.uid == req.uid && kFound.ttl > DateTime.Now);
-			List<JsonData> kCosts = new List<JsonData>(Rows("Goods", "Category", req.retry == 1 ? GOODS_CATEGORY.FRIEND_BOSS_ENTER : GOODS_CATEGORY.FRIEND_BOSS_ENTER_FREE));
+			List<JsonData> kCosts = new List<JsonData>(Rows("Goods", "Category", req.retry != 1 ? GOODS_CATEGORY.FRIEND_BOSS_ENTER_FREE : kData.bossResult ? GOODS_CATEGORY.FRIEND_BOSS_REJOIN : GOODS_CATEGORY.FRIEND_BOSS_ENTER));
 			kCosts.ForEach(kGoods => Need((int)kGoods[Column("Goods", "Currency")], (int)kGoods[Column("Goods", "Price_Max")]));
 			ack.cost = new List<LD.Asset>();
 			kCosts.ForEach(kGoods => ack.cost.Add(Spend((int)kGoods[Column("Goods", "Currency")], (int)kGoods[Column("Goods", "Price_Max")])));
@@ -1823,6 +1825,7 @@ namespace GameServer
 				PayReward(FriendBossTier(kJoin.max), ack.rewards);
 			ack.boss = kBoss;
 			ack.energy = Account.energy;
+			kData.bossResult = true;
 		}
 
 		// The found boss: the ruins stage's last monster with its MonsterParameter HP (type of its class, grade, level);
@@ -2736,8 +2739,8 @@ namespace GameServer
 		#endregion
 
 		#region 게임
-		// Every *GameStart: the stage's EnergySpend spent (not for a ruins fight: it costs the entry goods that the team
-		// panel shows and checks, spent by EFFriendBossStart), a new game key and each LinkInfo monster of the stage as
+		// Every *GameStart: the stage's EnergySpend spent (not for a ruins fight: it costs the entry goods that its
+		// screen shows and checks, spent by EFFriendBossStart), a new game key and each LinkInfo monster of the stage as
 		// "Index,gid". A skip (*GameSkip) spends the energy and its Skip_Price_Type/Count for each of its runs and
 		// pays each run the stage's reward.
 		public void GameStart(LD.GameStart.Req req, LD.GameStart.Ack ack)
