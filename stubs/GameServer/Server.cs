@@ -1,7 +1,8 @@
 // Plain stand-in of the game server: a small HTTP/1.1 server on 127.0.0.1 over TcpListener. POST /<message name>
 // goes to the game messages (always answered with 200), GET of a file name the CDN folder holds serves that file
 // (whatever folders lead to it), GET .../branch/getzone answers the platform's zone lookup with this server's
-// addresses, .../urgent-notice/info and .../image-notice/list with no notice, and a WebSocket upgrade goes to the chat.
+// addresses, .../urgent-notice/info and .../image-notice/list with the notices of data/server/notices.json, and a
+// WebSocket upgrade goes to the chat.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -10,6 +11,7 @@ using System.Net.Sockets;
 using System.Security.Cryptography;
 using System.Text;
 using System.Threading;
+using LitJson;
 
 namespace GameServer
 {
@@ -17,6 +19,7 @@ namespace GameServer
 	{
 		TcpListener kListener;
 		string strCdnDir;
+		readonly Dictionary<string, string> dicNotices = new Dictionary<string, string>();	// the platform's notice replies by their address's end
 		GameMessages kMessages;
 		Chat kChat;
 
@@ -34,8 +37,27 @@ namespace GameServer
 			kServer.kChat = new Chat(kServer.kMessages);
 			kServer.kListener = new TcpListener(IPAddress.Loopback, iPort);
 			kServer.kListener.Start();
+			kServer.ReadNotices(Path.Combine(strDataDir, "server/notices.json"));
 			new Thread(kServer.Accept) { IsBackground = true }.Start();
 			return kServer;
+		}
+
+		// The platform's notice service (issue 47): the replies of the notice file by their address; each image notice's
+		// picture (a file name) is written into the CDN folder as a blank image, and its picture and link addresses are
+		// made this server's.
+		void ReadNotices(string strFile)
+		{
+			JsonData kNotices = JsonMapper.ToObject(File.ReadAllText(strFile));
+			JsonData kList = kNotices["/image-notice/list"]["result"];
+			for (int i = 0; kList.IsObject && i < kList["imageNotice"].Count; i++)
+			{
+				JsonData kNotice = kList["imageNotice"][i];
+				File.WriteAllBytes(Path.Combine(strCdnDir, (string)kNotice["image_path"]), Convert.FromBase64String("iVBORw0KGgoAAAANSUhEUgAAAAEAAAABCAYAAAAfFcSJAAAAC0lEQVR4nGNgAAIAAAUAAXpeqz8AAAAASUVORK5CYII="));
+				foreach (string strKey in new[] { "image_path", "image_path2", "url" })
+					kNotice[strKey] = "http://127.0.0.1:" + Port + "/" + (string)kNotice[strKey];
+			}
+			foreach (string strAddress in new[] { "/image-notice/list", "/urgent-notice/info" })
+				dicNotices[strAddress] = kNotices[strAddress].ToJson();
 		}
 
 		public void Stop()
@@ -110,18 +132,14 @@ namespace GameServer
 						return;
 					}
 
-					// Its image notices: none.
-					if (strPath.EndsWith("/image-notice/list"))
+					// Its image notices and its urgent notice, as the notice file holds them.
+					foreach (KeyValuePair<string, string> kNotice in dicNotices)
 					{
-						Reply(kStream, "200 OK", "application/json; charset=utf-8", Encoding.UTF8.GetBytes("{\"result\":\"0\"}"));
-						return;
-					}
-
-					// Its urgent notice: none (the code -700 the game takes for "no notice").
-					if (strPath.EndsWith("/urgent-notice/info"))
-					{
-						Reply(kStream, "200 OK", "application/json; charset=utf-8", Encoding.UTF8.GetBytes("{\"status\":\"0\",\"error\":{\"errorCode\":\"-700\"}}"));
-						return;
+						if (strPath.EndsWith(kNotice.Key))
+						{
+							Reply(kStream, "200 OK", "application/json; charset=utf-8", Encoding.UTF8.GetBytes(kNotice.Value));
+							return;
+						}
 					}
 
 					string strFile = Path.Combine(strCdnDir, Path.GetFileName(strPath));
