@@ -57,30 +57,66 @@ public class BattleModeJobsTests : JobTests
 		Assert.Equal(iGold + iRelics * 100, kGameManager.NetdataManager.GetCurrency(CURRENCY_TYPE.GOLD));
 	}
 
-	// The ruins' Retry after a fight (issue 42), from the lobby (its heroes make the team): the team panel shows the two
-	// FRIEND_BOSS_ENTER goods' prices on its two-currency enter; confirmed, the fight starts for them. Retried until the energy is short, the start is refused
-	// with the game's message and spends nothing.
+	// The ruins fight ended won (a new one loaded after kOld, its team in place): its result, once its buttons show.
+	ResultPanel RuinsResult(NormalGame kOld, out NormalGame kGame)
+	{
+		NormalGame kLoaded = null;
+		World.Pump(() => (kLoaded = UnityEngine.Object.FindObjectOfType<NormalGame>()) != null && kLoaded != kOld && kLoaded.teamController.PlayerList.Count > 0);
+		kGame = kLoaded;
+		kGameManager.NetworkManager.GameEndReq(1);
+		World.Pump(() => kUI.GetPanel(UI_PANEL.RESULT_PANEL) != null && kUI.GetPanel(UI_PANEL.RESULT_PANEL).GetComponent<ResultPanel>().ButtonGrid.gameObject.activeSelf);
+		return kUI.GetPanel(UI_PANEL.RESULT_PANEL).GetComponent<ResultPanel>();
+	}
+
+	// The ruins' first fight from the lobby (its heroes make the team) ends; its result's Retry (issue 47) shows the
+	// energy on its button and the FRIEND_BOSS_REJOIN goods' PVP coins in its question; confirmed, the fight starts again
+	// for exactly those, and one more rejoin, short of PVP coins, is refused. The result's Exit goes back to the ruins,
+	// whose team panel's Retry (issue 42) shows the two FRIEND_BOSS_ENTER goods' prices on its two-currency enter;
+	// confirmed, the fight starts for them. Retried until the energy is short, the start is refused with the game's
+	// message and spends nothing.
 	[Fact]
 	public void RuinsRetryChargesItsGoodsAndIsRefusedWhenShort()
 	{
 		World.EnterLobby();
 		LD.EFFriendBossList.Boss kBoss = World.Send<LD.EFFriendBossList.Ack>(new LD.EFFriendBossList.Req()).iList[0];
-		World.Send<LD.EFFriendBossStart.Ack>(new LD.EFFriendBossStart.Req { uid = kBoss.owner.uid, stageIdx = kBoss.idx });
-		FriendBossMainPanel kMain = kGameManager.UIManager.ShowPanel(UI_PANEL.FRIENDBOSS_MAIN_PANEL).GetComponent<FriendBossMainPanel>();
-		World.Pump(() => kMain.kBottomReadyToStartButtonNameLabel.text == TableManager.ParseUICode("Friend_Dungeon_UI_33", true));
+		kUI.ShowPanel(UI_PANEL.FRIENDBOSS_MAIN_PANEL);
+		World.WaitIdle();
+		Assert.True(UICamera.Click(kUI.GetPanel(UI_PANEL.FRIENDBOSS_MAIN_PANEL).GetComponent<FriendBossMainPanel>().kBottomReadyToStartButton.gameObject));
+		Assert.True(UICamera.Click(kUI.GetPanel(UI_PANEL.STAGE_ENTER_TEAM_SET_PANEL).GetComponent<EnterTeamPanel>().enterButton));
+		NormalGame kGame;
+		ResultPanel kResult = RuinsResult(null, out kGame);
+		int iCoins = kNetData.GetCurrency(CURRENCY_TYPE.PVP_COIN), iEnergy = kNetData.GetCurrency(CURRENCY_TYPE.ENERGY), iGems = kNetData.GetCurrency(CURRENCY_TYPE.DIA);
+		Assert.True(UICamera.Click(kResult.RetryButton));
+		PopupPanel2 kConfirm = kUI.GetPanel(UI_PANEL.POPUP_PANEL).GetComponent<PopupPanel2>();
+		int iShown = int.Parse(kConfirm.messageLabel.text.Substring(kConfirm.messageLabel.text.LastIndexOf(' ') + 1));
+		Assert.True(UICamera.Click(kConfirm.buttonRoot.GetComponentInChildren<Common_LabelButton>().gameObject));
+		World.Pump(() => kNetData.GetCurrency(CURRENCY_TYPE.PVP_COIN) != iCoins);
+		Assert.Equal(iCoins - iShown, kNetData.GetCurrency(CURRENCY_TYPE.PVP_COIN));
+		Assert.Equal(iEnergy - int.Parse(kResult.RetryCurrencyLabel.text), kNetData.GetCurrency(CURRENCY_TYPE.ENERGY));
+		Assert.Equal(iGems, kNetData.GetCurrency(CURRENCY_TYPE.DIA));
+		LD.EFFriendBossStart.Req kRetry = new LD.EFFriendBossStart.Req { uid = kBoss.owner.uid, stageIdx = kBoss.idx, retry = 1 };
+		kResult = RuinsResult(kGame, out kGame);
+		Assert.Equal(TableManager.GetMessageByCode("Not_Enough_Capital").Message, Refused(kRetry));
+		Assert.True(UICamera.Click(kUI.GetPanel(UI_PANEL.POPUP_PANEL).GetComponent<PopupPanel2>().buttonRoot.GetComponentInChildren<Common_LabelButton>().gameObject));
+
+		// Exit: the lobby opens on its main panel under the quest guide (closed, as EnterLobby closes it), then the ruins.
+		Assert.True(UICamera.Click(kResult.ExitButton));
+		World.Pump(() => kUI.GetPanel(UI_PANEL.QUEST_PANEL) != null);
+		kUI.HidePanel(UI_PANEL.QUEST_PANEL);
+		FriendBossMainPanel kMain = kUI.ShowPanel(UI_PANEL.FRIENDBOSS_MAIN_PANEL).GetComponent<FriendBossMainPanel>();
+		World.WaitIdle();
 		RowDataContainer.Goods.DataSegment[] aPrice = TableManager.GetGoodsByCategory(GOODS_CATEGORY.FRIEND_BOSS_ENTER);
-		int iEnergy = kNetData.GetCurrency(aPrice[0].Currency), iGems = kNetData.GetCurrency(aPrice[1].Currency);
+		iEnergy = kNetData.GetCurrency(aPrice[0].Currency);
 		Assert.True(UICamera.Click(kMain.kBottomReadyToStartButton.gameObject));
 		EnterTeamPanel kTeam = kGameManager.UIManager.GetPanel(UI_PANEL.STAGE_ENTER_TEAM_SET_PANEL).GetComponent<EnterTeamPanel>();
 		Assert.Equal(aPrice[1].Price_Max.ToString(), kTeam.enterCurrencyTwo_CurrencyCountLabel_B.text);
 		Assert.True(UICamera.Click(kTeam.enterButton_Currency_Two));
-		PopupPanel2 kConfirm = kGameManager.UIManager.GetPanel(UI_PANEL.POPUP_PANEL).GetComponent<PopupPanel2>();
+		kConfirm = kUI.GetPanel(UI_PANEL.POPUP_PANEL).GetComponent<PopupPanel2>();
 		Assert.True(UICamera.Click(kConfirm.buttonRoot.GetComponentInChildren<Common_LabelButton>().gameObject));
 		World.Pump(() => kNetData.GetCurrency(aPrice[1].Currency) != iGems);
 		Assert.Equal(iGems - aPrice[1].Price_Max, kNetData.GetCurrency(aPrice[1].Currency));
 		Assert.Equal(iEnergy - aPrice[0].Price_Max, kNetData.GetCurrency(aPrice[0].Currency));
 
-		LD.EFFriendBossStart.Req kRetry = new LD.EFFriendBossStart.Req { uid = kBoss.owner.uid, stageIdx = kBoss.idx, retry = 1 };
 		for (int i = 1; i < iEnergy / aPrice[0].Price_Max; ++i)
 			World.Send<LD.EFFriendBossStart.Ack>(kRetry);
 		Assert.Equal(TableManager.GetMessageByCode("__energy_count").Message, Refused(kRetry));
