@@ -153,4 +153,20 @@ public class LobbyJobsTests : JobTests
 		World.Pump(() => Singleton<GameManager>.instance.UIManager.GetPanel(UI_PANEL.TUTORIAL_PANEL) == null);
 		Assert.Equal(1, Singleton<GameManager>.instance.NetdataManager.GetGuide());
 	}
+
+	// Issue 47: on the WELMEZA platform the lobby asks the platform's notice service (this server, as the launch's zone
+	// lookup names it) for its image notices: the first shows, its picture served; its next button shows the second.
+	[Fact]
+	public void WelmezaLobbyShowsItsNoticesOneByOne()
+	{
+		kGameManager.CurPlatformType = SDK_PLATFORM_TYPE.WELMEZA;
+		NetworkMessenger.WelmezaSys = "http://127.0.0.1:" + kServer.Port;
+		World.EnterLobby();
+		World.Pump(() => kUI.GetPanel(UI_PANEL.NOTICE_POPUP_PANEL) != null);
+		NoticePopupPanel kNotice = kUI.GetPanel(UI_PANEL.NOTICE_POPUP_PANEL).GetComponent<NoticePopupPanel>();
+		Assert.Equal(kGameManager.PluginManager.GetWelmezaNoticeInfo(0).imagePath, kNotice.UrlTexture.GetComponent<DownloadTexture>().url);
+		World.Pump(() => kNotice.UrlTexture.GetComponent<UITexture>().mainTexture != null);
+		Assert.True(UICamera.Click(kNotice.transform.Find("RightButton").gameObject));
+		World.Pump(() => kNotice.UrlTexture.GetComponent<DownloadTexture>().url == kGameManager.PluginManager.GetWelmezaNoticeInfo(1).imagePath);
+	}
 }
