@@ -790,9 +790,16 @@ public class EnterTeamSelectPanel : BasePanel
             0,
             2
         });
-        // The list is rebuilt so the evolved hero loses the spawn button and can be picked.
-        this.UpdateCharacterList(this.position, this.sortType1, this.sortType2);
+        // The list is rebuilt so the evolved hero loses the spawn button and can be picked: once the show has closed,
+        // as it hides this panel, whose coroutines cannot run meanwhile.
+        EventListener.RegistEvent(AllHideGetDirection);
 		Singleton<GameManager>.instance.TutorialManager.CheckTutorial(TutorialCheckType.CHECK_LOBBY, 0L, 0, 0);
+    }
+
+    public void AllHideGetDirection()
+    {
+        EventListener.RemoveEvent(AllHideGetDirection);
+        this.UpdateCharacterList(this.position, this.sortType1, this.sortType2);
     }
 
 	/// <summary>

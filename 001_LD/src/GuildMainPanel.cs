@@ -468,6 +468,7 @@ public class GuildMainPanel : BasePanel
 
 	public void SelectEmblemChange()
 	{
+		Singleton<GameManager>.instance.UIManager.ShowPanel(UI_PANEL.GUILD_EMBLEM_PANEL);
 	}
 
 	public void SelectJoinType()

@@ -2654,6 +2654,50 @@ namespace GameServer
 		}
 		#endregion
 
+		#region issue 48: the teams that cleared a stage; the temple's rank rewards
+		// The accounts the server keeps whose dungeon holds the stage cleared, each with its stars and its last team as its
+		// heroes stand now (a hero's class is the Char_Evol_List row of its grade).
+		public void EFStageClearDeck(LD.EFStageClearDeck.Req req, LD.EFStageClearDeck.Ack ack)
+		{
+			foreach (JsonData kStage in Rows("StageInfo", "StageID", req.stageIdx))
+			{
+				int iOrder = Cell(kStage, "StageInfo", "StageOrder");
+				foreach (AccountData k in dicAccounts.Values.Distinct())
+				{
+					LD.Dungeon kDungeon;
+					if (!k.account.dungeons.TryGetValue(kStage[Column("StageInfo", "DungeonID")].ToString(), out kDungeon) || kDungeon.stages.Count < iOrder || kDungeon.stages[iOrder - 1].stars == 0)
+						continue;
+					LD.EFStageClearDeck.Item kItem = new LD.EFStageClearDeck.Item { key = k.account.uid, uid = k.account.uid, nick = k.account.nick, level = k.account.level, stars = kDungeon.stages[iOrder - 1].stars, delegatee = k.account.delegatee, joinClan = k.account.joinClan };
+					LD.Character kHero;
+					foreach (LD.Account.Team.Character kSlot in k.account.lastTeam.slots)
+						if (k.characters.TryGetValue(kSlot.charGrp.ToString(), out kHero))
+							foreach (JsonData kClass in Rows("Char_Evol_List", "Evolution_Group_Index", kHero.charGrp).Where(r => Cell(r, "Char_Evol_List", "Evolution_Grade") == kHero.grade))
+								kItem.team.slots.Add(new LD.Account.Team.Character { charGrp = kHero.charGrp, charIdx = Cell(kClass, "Char_Evol_List", "ClassID"), grade = kHero.grade, level = kHero.level, itemAdvance = kHero.itemAdvance });
+					ack.list.Add(kItem);
+				}
+			}
+		}
+
+		// The account's best place in the temple's rankings (0 all temples, else a temple it has run): count the best
+		// ranking, rate the best share of the ranked; idx -1 when it is in none.
+		public void EFImmortalRank(LD.EFImmortalRank.Req req, LD.EFImmortalRank.Ack ack)
+		{
+			ack.count.idx = ack.rate.idx = -1;
+			foreach (int iOrder in new[] { 0 }.Concat(Account.immortals.Values.Select(i => i.attribute).OrderBy(i => i)))
+			{
+				List<string> ltRows = new List<string>();
+				ImmortalRanking(iOrder, ltRows);
+				int iRanking = ltRows.FindIndex(s => s.StartsWith(Account.uid + ",")) + 1;
+				if (iRanking == 0)
+					continue;
+				if (ack.count.idx == -1 || iRanking < ack.count.ranking)
+					ack.count = new LD.EFImmortalRank.Ack.Data { idx = iOrder, total = ltRows.Count, ranking = iRanking };
+				if (ack.rate.idx == -1 || (long)iRanking * ack.rate.total < (long)ack.rate.ranking * ltRows.Count)
+					ack.rate = new LD.EFImmortalRank.Ack.Data { idx = iOrder, total = ltRows.Count, ranking = iRanking };
+			}
+		}
+		#endregion
+
 		#region 재화 (helpers every handler uses)
 		// What the account holds of a currency, as the game's NetDataManager reads it (lValue: the item ID or charGrp).
 		long Held(int iCurrency, long lValue = 0)
