@@ -206,7 +206,8 @@ public class BattleModeJobsTests : JobTests
 	}
 
 	// A temple run hands out its floors (the attribute's ImmotalTempleMob rows by grade) until the last; its end pays
-	// the stage, keeps the floors reached and ranks the account; the same temple again that day is refused.
+	// the stage, keeps the floors reached and ranks the account (also for the rank rewards); the same temple again that
+	// day is refused.
 	[Fact]
 	public void ImmortalTempleRunClimbsItsFloorsAndIsRanked()
 	{
@@ -226,6 +227,9 @@ public class BattleModeJobsTests : JobTests
 		Assert.Equal(TableManager.GetStageItemByStageID(110101).Gold, kEnd.rewards.assets[0].count);
 		LD.EFTopRankerList.Ack kRanking = World.Send<LD.EFTopRankerList.Ack>(new LD.EFTopRankerList.Req { rankType = 1, subKey = kStarted.attribute });
 		Assert.Equal(2, ((LD.EFTopRankerList.ImmortalRank)kRanking.list[0]).maxLvl);
+		// Issue 48: the rank rewards' request gives the account's best place, first of one in all temples (idx 0).
+		LD.EFImmortalRank.Ack kRank = World.Send<LD.EFImmortalRank.Ack>(new LD.EFImmortalRank.Req());
+		Assert.Equal(new[] { 0, 1, 1 }, new[] { kRank.count.idx, kRank.count.ranking, kRank.count.total });
 		Assert.Equal(TableManager.GetMessageByCode("Not_Available_Anymore").Message, Refused(kStart));
 	}
 

@@ -48,8 +48,8 @@ public class GrowthJobsTests : JobTests
 		Assert.Same(kNetData.GetCharacter(102), kSlot.character);
 	}
 
-	// The Squire summoned and joined to the open slot, three tickets bought from the slot's button and spent there (the
-	// Training row's 100 exp each): he rises to level 2 in the slot, its level-up mark shown.
+	// The Squire summoned and joined to the open slot, three tickets bought from the slot's button (asked once a tap) and
+	// spent there (the Training row's 100 exp each): he rises to level 2 in the slot, its level-up mark shown.
 	[Fact]
 	public void TrainingHeroLevelsUpInItsSlot()
 	{
@@ -58,7 +58,9 @@ public class GrowthJobsTests : JobTests
 		World.Pump(() => kNetData.GetCharacter(104).grade == 1);
 		TrainingListItem kSlot = JoinTraining("0", "104");
 		World.Pump(() => kSlot.trainingButton.activeSelf);
-		Assert.True(UICamera.Click(kSlot.trainingButton));
+		// With no tickets the press asks to buy them, once (issue 48): the tap's click is spent on it.
+		Assert.False(UICamera.Click(kSlot.trainingButton));
+		Assert.False(kUI.IsReservedPopup(UI_PANEL.POPUP_PANEL));
 		Assert.True(UICamera.Click(Player.Display.Find("commonCurrencyButtonPrf")));
 		World.Pump(() => kNetData.GetTrainingTicket() == 5);
 		for (int i = 0; i < 3; ++i)

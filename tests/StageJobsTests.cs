@@ -166,6 +166,25 @@ public class StageJobsTests : JobTests
 		Assert.Contains(kGame.teamController.PlayerList, kHero => kHero.GetLDPawnStat().GroupIdx == 104 && kHero.NormalAttackSlotIndex == 0);
 	}
 
+	// Issue 48: the Squire summoned from the team's hero list (his spawn card) shows there, to be picked, once the summon
+	// show closes: the show hides the list, which is rebuilt when it has closed.
+	[Fact]
+	public void HeroSummonedFromTheTeamListShowsThereOnceTheShowCloses()
+	{
+		UIManager kUI = kGameManager.UIManager;
+		kUI.ShowPanel(UI_PANEL.STAGE_MAP_ENTER_PAENL, kStage).GetComponent<StageMapEnterPanel>().SelectEnter();
+		Assert.True(UICamera.Click(Array.Find(kUI.GetPanel(UI_PANEL.STAGE_ENTER_TEAM_SET_PANEL).GetComponentsInChildren<Common_Character>(), c => c.GetComponent<ExtraObjectScript>().data == null).gameObject));
+		Transform kList = kUI.GetPanel(UI_PANEL.ENTER_TEAM_SELECT_PANEL).transform.Find("characterScrollView/List");
+		World.Pump(() => kList.Find("104") != null);
+		Assert.True(UICamera.Click(kList.Find("104").gameObject));
+		World.Pump(() => kUI.GetPanel(UI_PANEL.CHARACTER_GET_DIRECTION_PANEL) != null);
+		float fShown = Time.realtimeSinceStartup;
+		World.Pump(() => Time.realtimeSinceStartup - fShown > 2f);
+		kUI.GetPanel(UI_PANEL.CHARACTER_GET_DIRECTION_PANEL).GetComponent<BasePanel>().OnEscape();
+		World.Pump(() => kList.Find("104") != null);
+		Assert.Equal(1, ((LD.Character)kList.Find("104").GetComponent<ExtraObjectScript>().data).grade);
+	}
+
 	// A hero swapped in the team panel: the knight's card opens its skill panel, whose release button takes it out and
 	// opens the hero list; there the archer is taken out and the knight put back; OK returns to the team panel, and
 	// its enter (the smaller team confirmed) starts the game with that team, the knight (front) before the priest (rear).
