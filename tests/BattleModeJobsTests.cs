@@ -93,7 +93,7 @@ public class BattleModeJobsTests : JobTests
 	public void PvPFightMovesThePointsAndIsRecorded()
 	{
 		LD.EFPvPBattleList.Ack kList = World.Send<LD.EFPvPBattleList.Ack>(new LD.EFPvPBattleList.Req());
-		Assert.Equal(2, kList.members.Count);
+		Assert.Equal(4, kList.members.Count);
 		LD.EFPvPBattleList.Member kOther = kList.members[1];
 		LD.EFPvPGameStart.Ack kStart = World.Send<LD.EFPvPGameStart.Ack>(new LD.EFPvPGameStart.Req { stageIdx = 170101, opponent = kOther.uid, currency = CURRENCY_TYPE.PVP_TICKET });
 		Assert.Equal(kAccount.pvp.ticket - 1, kStart.ticket);

@@ -1865,14 +1865,15 @@ namespace GameServer
 			ack.ticket = Account.pvp.ticket;
 		}
 
-		// The other players the server keeps, each with its first team; the next free refresh an hour away.
+		// Four opponents (the list's four rows, its ready screen's arrows step round four), taken in turn from the other
+		// players the server keeps, each with its first team; the next free refresh an hour away.
 		public void EFPvPBattleList(LD.EFPvPBattleList.Req req, LD.EFPvPBattleList.Ack ack)
 		{
 			ack.type = req.type;
 			ack.next = DateTime.Now.AddHours(1);
 			ack.points = Account.pvp.points;
 			ack.asset = new LD.Asset { currency = CURRENCY_TYPE.PVP_TICKET, remain = Account.pvp.ticket };
-			foreach (LD.EFMultiPvPBattleList.Ack.Member kOther in kData.others)
+			foreach (LD.EFMultiPvPBattleList.Ack.Member kOther in FourOthers())
 				ack.members.Add(new LD.EFPvPBattleList.Member { uid = kOther.uid, nick = kOther.nick, level = kOther.level, points = kOther.points, ranking = Ranking(kOther.points), teamBP = kOther.teamBP, delegatee = kOther.delegatee, teams = kOther.teams["1"] });
 		}
 
@@ -1983,14 +1984,22 @@ namespace GameServer
 			ack.team = req.team;
 		}
 
-		// The other players the server keeps with their three teams.
+		// Four opponents, as the PVP list's, with their three teams.
 		public void EFMultiPvPBattleList(LD.EFMultiPvPBattleList.Req req, LD.EFMultiPvPBattleList.Ack ack)
 		{
 			ack.type = req.type;
 			ack.next = DateTime.Now.AddHours(1);
 			ack.points = Account.multiPvP.points;
 			ack.asset = new LD.Asset { currency = CURRENCY_TYPE.MULTI_PVP_TICKET, remain = Account.multiPvP.ticket };
-			ack.members = kData.others;
+			ack.members = FourOthers();
+		}
+
+		List<LD.EFMultiPvPBattleList.Ack.Member> FourOthers()
+		{
+			List<LD.EFMultiPvPBattleList.Ack.Member> lstFour = new List<LD.EFMultiPvPBattleList.Ack.Member>();
+			for (int i = 0; i < 4; i++)
+				lstFour.Add(kData.others[i % kData.others.Count]);
+			return lstFour;
 		}
 
 		public void EFMultiPvPGameStart(LD.EFMultiPvPGameStart.Req req, LD.EFMultiPvPGameStart.Ack ack)
