@@ -1685,6 +1685,11 @@ namespace GameServer
 		public void EFUserSummary(LD.EFUserSummary.Req req, LD.EFUserSummary.Ack ack)
 		{
 			ack.summary = kData.players[req.uid.ToString()];
+			// Issue 48: a player the server keeps for PVP shows the three teams it fights multi-PVP with (the view of a
+			// multi-PVP rank row).
+			LD.EFMultiPvPBattleList.Ack.Member kOther = kData.others.Find(k => k.uid == req.uid);
+			if (kOther != null)
+				ack.summary.multiPvPTeam = NJson.Decode<Dictionary<string, LD.Account.Team>>(NJson.Encode(kOther.teams));
 		}
 
 		// The message goes to the account of that nick (it is kept there; this account's box does not change).
