@@ -1989,13 +1989,19 @@ namespace GameServer
 			ack.team = req.team;
 		}
 
-		// Four opponents, as the PVP list's, with their three teams.
+		// Four opponents, as the PVP list's, with their three teams. A paid refresh (type 3, before the free one is due) costs
+		// the first Goods row of category 30 (its Price_Max); the gems left come back as the asset.
 		public void EFMultiPvPBattleList(LD.EFMultiPvPBattleList.Req req, LD.EFMultiPvPBattleList.Ack ack)
 		{
 			ack.type = req.type;
 			ack.next = DateTime.Now.AddHours(1);
 			ack.points = Account.multiPvP.points;
 			ack.asset = new LD.Asset { currency = CURRENCY_TYPE.MULTI_PVP_TICKET, remain = Account.multiPvP.ticket };
+			if (req.type == 3)
+			{
+				JsonData kGoods = Rows("Goods", "Category", 30).First();
+				ack.asset = Spend(Cell(kGoods, "Goods", "Currency"), Cell(kGoods, "Goods", "Price_Max"));
+			}
 			ack.members = FourOthers();
 		}
 
