@@ -232,7 +232,8 @@ public class StageJobsTests : JobTests
 	}
 
 	// The stage map lists the first dungeon's stages from its StageDesign row: the stage after the last cleared one
-	// opens its entry panel, the one after that names the stage to clear first.
+	// opens its entry panel, the one after that names the stage to clear first; its difficulty button turns it to the
+	// hard forest.
 	[Fact]
 	public void StageMapOpensTheNextStageAndLocksTheOneAfter()
 	{
@@ -245,6 +246,14 @@ public class StageJobsTests : JobTests
 		Assert.True(UICamera.Click(stageButton("2")));
 		Assert.Equal(100102, kGameManager.GamedataManager.GetSelectStage(GAME_MODE.NORMAL).StageID);
 		Assert.NotNull(kGameManager.UIManager.GetPanel(UI_PANEL.STAGE_MAP_ENTER_PAENL));
+		// The difficulty group's button turns the map to the hard forest, whose first stage waits for the normal forest's
+		// last.
+		kGameManager.UIManager.HidePanel(UI_PANEL.STAGE_MAP_ENTER_PAENL);
+		Assert.True(UICamera.Click(kMap.transform.Find("DiffGroup/2").gameObject));
+		Assert.Equal(1002, kGameManager.GamedataManager.GetSelectDungeonData(1).DungeonID);
+		Assert.True(UICamera.Click(Array.Find(kMap.GetComponentsInChildren<ExtraObjectScript>(),
+			k => (k.data as RowDataContainer.StageInfo.DataSegment)?.StageID == 100201).gameObject));
+		Assert.Equal("Clear Ogre Lair first.", kGameManager.UIManager.GetPanel(UI_PANEL.POPUP_PANEL).GetComponent<PopupPanel2>().messageLabel.text);
 	}
 
 	// A skip of the first stage as the team panel sends it: one run's reward on the skip result, its skip ticket and

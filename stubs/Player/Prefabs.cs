@@ -71,7 +71,8 @@ namespace Player
 		// A callback list (UIButton.onClick, UIToggle.onChange, UIInput.onSubmit) on the target calls a public method, as
 		// NGUI's inspector wires it: "Method" of the prefab's own class, else of a class on the target, its parents or the
 		// prefab's children; "Class.Method" names the class. A GameObject or component parameter gets the target, a bool
-		// the target toggle's state, a string the target popup list's selection.
+		// the target toggle's state, a string the target popup list's selection, an object the data the target's
+		// ExtraObjectScript holds (a button that hands its handler the value the panel stored on it).
 		static void Wire(GameObject root, GameObject target, string strList, string strMethod)
 		{
 			int iDot = strMethod.IndexOf('.');
@@ -92,6 +93,7 @@ namespace Player
 				for (int i = 0; i < aParams.Length; i++)
 					if (aParams[i].ParameterType == typeof(bool)) { d.parameters[i].obj = target.GetComponent<UIToggle>(); d.parameters[i].field = "value"; }
 					else if (aParams[i].ParameterType == typeof(string)) { d.parameters[i].obj = target.GetComponent<UIPopupList>(); d.parameters[i].field = "value"; }
+					else if (aParams[i].ParameterType == typeof(object) && target.GetComponent<ExtraObjectScript>() != null) { d.parameters[i].obj = target.GetComponent<ExtraObjectScript>(); d.parameters[i].field = "data"; }
 					else d.parameters[i].obj = target;
 				((System.Collections.Generic.List<EventDelegate>)f.GetValue(c)).Add(d);
 			}
