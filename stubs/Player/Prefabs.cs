@@ -156,7 +156,7 @@ namespace Player
 			foreach (string strName in strPath.Trim('/').Split(new[] { '/' }, StringSplitOptions.RemoveEmptyEntries))
 			{
 				Transform ch = t.Find(strName);
-				if (ch == null) { ch = new GameObject(strName).transform; ch.SetParent(t, false); }
+				if (ch == null) ch = Engine.AddPrefabChild(t, strName).transform;
 				t = ch;
 			}
 			return t.gameObject;

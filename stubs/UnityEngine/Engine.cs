@@ -47,6 +47,15 @@ namespace UnityEngine
 		// A component the start adds to a prefab gets what a prefab gives it (Resources: empty strings, blank children; a
 		// field named like a prefab holds a blank asset outside the tree).
 		public static void FillReferences(Component c) { s_iAssetMode++; try { Resources.Fill(c, new List<Type>(), true); } finally { s_iAssetMode--; } }
+		// A child the start adds to a prefab (a path of the resource map) is part of the asset, as the blank children a prefab
+		// gets, not an object of the world (which would keep it, with its components, in the lists every frame walks).
+		public static GameObject AddPrefabChild(Transform parent, string name)
+		{
+			bool bAsset = parent.m_kGameObject.m_bAsset;
+			if (bAsset) s_iAssetMode++;
+			try { GameObject go = new GameObject(name); go.m_kTransform.SetParent(parent, false); return go; }
+			finally { if (bAsset) s_iAssetMode--; }
+		}
 		public static void RegisterScene(string name, Action build) { s_dicScenes[name] = build; if (!s_ltSceneOrder.Contains(name)) s_ltSceneOrder.Add(name); }
 		public static bool HasScene(string name) { return s_dicScenes.ContainsKey(name); }
 
