@@ -180,7 +180,6 @@ public class StageJobsTests : JobTests
 	[Fact]
 	public void HeroSummonedFromTheTeamListShowsThereOnceTheShowCloses()
 	{
-		UIManager kUI = kGameManager.UIManager;
 		kUI.ShowPanel(UI_PANEL.STAGE_MAP_ENTER_PAENL, kStage).GetComponent<StageMapEnterPanel>().SelectEnter();
 		Assert.True(UICamera.Click(Array.Find(kUI.GetPanel(UI_PANEL.STAGE_ENTER_TEAM_SET_PANEL).GetComponentsInChildren<Common_Character>(), c => c.GetComponent<ExtraObjectScript>().data == null).gameObject));
 		Transform kList = kUI.GetPanel(UI_PANEL.ENTER_TEAM_SELECT_PANEL).transform.Find("characterScrollView/List");

@@ -904,11 +904,16 @@ namespace GameServer
 			{
 				if (ltStats[i] == 0)
 					continue;
-				int iDraw = kTreeRandom.Next(ltAbilities.Sum(kRow => Cell(kRow, "EnchantAbility", "StatusRate")));
-				JsonData kDrawn = ltAbilities.First(kRow => (iDraw -= Cell(kRow, "EnchantAbility", "StatusRate")) < 0);
-				kJewel.stats[i] = Cell(kDrawn, "EnchantAbility", "Index");
+				kJewel.stats[i] = Cell(Drawn(ltAbilities, "EnchantAbility", "StatusRate", kTreeRandom), "EnchantAbility", "Index");
 			}
 			return kAsset;
+		}
+
+		// One of the rows, drawn by its rate column (a row's chance is its rate over the rows' sum).
+		JsonData Drawn(List<JsonData> ltRows, string strSheet, string strRate, Random kRandom)
+		{
+			int iDraw = kRandom.Next(ltRows.Sum(kRow => Cell(kRow, strSheet, strRate)));
+			return ltRows.First(kRow => (iDraw -= Cell(kRow, strSheet, strRate)) < 0);
 		}
 
 		// Transcendence (issue 36): the jewel rises one super grade for the shining jewels named, which are used up (the
@@ -2345,18 +2350,18 @@ namespace GameServer
 		{
 			LD.EFBingoInfo.Ack kBingo = kData.bingo;
 			JsonData kGoods = Single(Rows("Goods", "Category", 53));
-			ack.asset = Spend((int)kGoods[Column("Goods", "Currency")], (int)kGoods[Column("Goods", "Price_Max")]);
+			ack.asset = Spend(Cell(kGoods, "Goods", "Currency"), Cell(kGoods, "Goods", "Price_Max"));
 			foreach (LD.EFBingoInfo.Item kLine in kBingo.rewardList.Where(kLine => kLine.enable == 0))
 			{
 				JsonData kRow = BingoRewardRow(1);
-				kLine.type = (int)kRow[Column("WeeklyCharacter", "Type")];
-				kLine.value = (int)kRow[Column("WeeklyCharacter", "Value")];
-				kLine.count = (int)kRow[Column("WeeklyCharacter", "Count")];
+				kLine.type = Cell(kRow, "WeeklyCharacter", "Type");
+				kLine.value = Cell(kRow, "WeeklyCharacter", "Value");
+				kLine.count = Cell(kRow, "WeeklyCharacter", "Count");
 			}
 			JsonData kClear = BingoRewardRow(2);
-			kBingo.clearRewardType = (int)kClear[Column("WeeklyCharacter", "Type")];
-			kBingo.clearReward = (int)kClear[Column("WeeklyCharacter", "Value")];
-			kBingo.clearRewardCount = (int)kClear[Column("WeeklyCharacter", "Count")];
+			kBingo.clearRewardType = Cell(kClear, "WeeklyCharacter", "Type");
+			kBingo.clearReward = Cell(kClear, "WeeklyCharacter", "Value");
+			kBingo.clearRewardCount = Cell(kClear, "WeeklyCharacter", "Count");
 			ack.rewardList = kBingo.rewardList;
 			ack.clearRewardType = kBingo.clearRewardType;
 			ack.clearReward = kBingo.clearReward;
@@ -2366,9 +2371,7 @@ namespace GameServer
 		// A bingo reward row of a group, drawn by Rate.
 		JsonData BingoRewardRow(int iGroup)
 		{
-			List<JsonData> ltRows = Rows("WeeklyCharacter", "Event_Type", 3).Where(kRow => (int)kRow[Column("WeeklyCharacter", "GroupID")] == iGroup).ToList();
-			int iRoll = kBingoRandom.Next(ltRows.Sum(kRow => (int)kRow[Column("WeeklyCharacter", "Rate")]));
-			return ltRows.First(kRow => (iRoll -= (int)kRow[Column("WeeklyCharacter", "Rate")]) < 0);
+			return Drawn(Rows("WeeklyCharacter", "Event_Type", 3).Where(kRow => Cell(kRow, "WeeklyCharacter", "GroupID") == iGroup).ToList(), "WeeklyCharacter", "Rate", kBingoRandom);
 		}
 
 		// A cell not marked yet, taken at random (as the panel's flashes over the board imply), is marked and its item paid;
