@@ -45,8 +45,23 @@ public class ShopJobsTests : JobTests
 		PopupPanel2 kPrompt = kGameManager.UIManager.GetPanel(UI_PANEL.POPUP_PANEL).GetComponent<PopupPanel2>();
 		Assert.Equal("Not enough Gold. Go to the Gold shop?", kPrompt.messageLabel.text);
 		Assert.True(UICamera.Click(kPrompt.ButtonList[0]));
-		Assert.NotNull(kGameManager.UIManager.GetPanel(UI_PANEL.GOLD_SHOP_PANEL));
 		Assert.Null(kGameManager.UIManager.GetPanel(UI_PANEL.SHOP_POPUP_PANEL));
+		// Issue 52: the gold shop counts its buys of the day down (the VIP row's 3) at 20 gems each, each buy paying 10%
+		// more gold than the one before; past the last one the server's refusal shows the game's message.
+		GoldShopPanel kGoldShop = kGameManager.UIManager.GetPanel(UI_PANEL.GOLD_SHOP_PANEL).GetComponent<GoldShopPanel>();
+		int iGold = kNetData.GetCurrency(CURRENCY_TYPE.GOLD), iDia = kNetData.GetCurrency(CURRENCY_TYPE.DIA);
+		Assert.Equal("3 left", kGoldShop.leftCountLabel.text);
+		for (int i = 0; i < 3; i++)
+		{
+			Assert.True(UICamera.Click(kGoldShop.buyButton));
+			World.Pump(() => kGoldShop.leftCountLabel.text == (2 - i) + " left");
+		}
+		Assert.Equal(iGold + 10000 + 11000 + 12000, kNetData.GetCurrency(CURRENCY_TYPE.GOLD));
+		Assert.Equal(iDia - 60, kNetData.GetCurrency(CURRENCY_TYPE.DIA));
+		Assert.True(UICamera.Click(kGoldShop.buyButton));
+		World.Pump(() => kGameManager.UIManager.GetPanel(UI_PANEL.POPUP_PANEL) != null);
+		Assert.Equal("Not available any more.", kGameManager.UIManager.GetPanel(UI_PANEL.POPUP_PANEL).GetComponent<PopupPanel2>().messageLabel.text);
+		Assert.Equal(iDia - 60, kNetData.GetCurrency(CURRENCY_TYPE.DIA));
 	}
 
 	// Energy run short by playing (twelve starts of the first stage, 5 each of the seed's 60): the team panel's enter
@@ -69,9 +84,13 @@ public class ShopJobsTests : JobTests
 		PopupPanel2 kPrompt = kGameManager.UIManager.GetPanel(UI_PANEL.POPUP_PANEL).GetComponent<PopupPanel2>();
 		Assert.Equal("Not enough Energy. Go to the Energy shop?", kPrompt.messageLabel.text);
 		Assert.True(UICamera.Click(kPrompt.ButtonList[0]));
-		Assert.True(UICamera.Click(kGameManager.UIManager.GetPanel(UI_PANEL.ENERGY_SHOP_PANEL).GetComponent<EnergyShopPanel>().buyButton));
+		EnergyShopPanel kEnergyShop = kGameManager.UIManager.GetPanel(UI_PANEL.ENERGY_SHOP_PANEL).GetComponent<EnergyShopPanel>();
+		Assert.Equal("5 left", kEnergyShop.leftCountLabel.text);
+		Assert.True(UICamera.Click(kEnergyShop.buyButton));
 		World.Pump(() => kNetData.GetEnergyCount() == 50);
 		Assert.Equal(iDia - 10, kNetData.GetCurrency(CURRENCY_TYPE.DIA));
+		// Issue 52: the buy counts down the shop's buys of the day on its label.
+		Assert.Equal("4 left", kEnergyShop.leftCountLabel.text);
 		kGameManager.UIManager.HidePanel(UI_PANEL.ENERGY_SHOP_PANEL);
 		kTeam.SelectEnter();
 		World.Pump(() => kNetData.GetEnergyCount() == 45);
@@ -94,6 +113,9 @@ public class ShopJobsTests : JobTests
 		Assert.True(UICamera.Click(kGacha.VIPFreeOpenButton));
 		World.Pump(() => kNetData.GetWeeklyGachaBoxPickCount() == 1);
 		Assert.False(kGacha.VIPFreeOpenButton.activeSelf);
+		// Issue 52: the next free open comes within the week (its countdown in hours:minutes:seconds).
+		World.Pump(() => kGacha.DescSubLabel.text.Contains("Next free open in "));
+		Assert.InRange(int.Parse(System.Text.RegularExpressions.Regex.Match(kGacha.DescSubLabel.text, @"Next free open in (\d+):").Groups[1].Value), 1, 7 * 24);
 		Assert.Equal("1 / 10", kGacha.GaugeLabel.text);
 		Assert.True(UICamera.Click(kGacha.OpenButton));
 		World.WaitIdle();

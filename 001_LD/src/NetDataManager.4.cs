@@ -264,13 +264,14 @@ public partial class NetDataManager
 		return Math.Max(kVipData.Acc_Exp - kNetData.Account.vip.points, 0);
 	}
 
-	/// <summary> A daily counter (purchases, free opens, re-entries) the server keeps per goods category. </summary>
+	/// <summary> A daily counter (purchases, free opens, re-entries) the server keeps per goods category; the shops showing it redraw. </summary>
 	public void SetVipItem(AckBase.VIP.Item kItem)
 	{
 		if (kItem == null || kItem.idx == 0)
 			return;
 
 		kNetData.Account.vip.items[kItem.idx.ToString()] = kItem;
+		EventListener.TriggerEvent("UpdateVipInfo");
 	}
 
 	AckBase.VIP.Item GetVipItem(int iCategory)

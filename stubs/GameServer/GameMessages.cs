@@ -1115,11 +1115,7 @@ namespace GameServer
 		// Count_Max of Kind gained; both come back with what the account holds afterwards. Paid products are not sold here.
 		public void EFShopBuyGoods(LD.EFShopBuyGoods.Req req, LD.EFShopBuyGoods.Ack ack)
 		{
-			// Issue 27: a category with a VIP day counter (energy 6: the energy shop's buys left) is refused past its buys
-			// of the day and counts the buy.
-			LD.AckBase.VIP.Item kVip;
-			if (Account.vip.items.TryGetValue(req.category.ToString(), out kVip) && kVip.remain <= 0)
-				throw new Refused("Not_Available_Anymore");
+			LD.AckBase.VIP.Item kVip = VipBuys(req.category, 1);
 			foreach (JsonData kGoods in Rows("Goods", "Index", req.idx))
 			{
 				int iCurrency = (int)kGoods[Column("Goods", "Currency")], iKind = (int)kGoods[Column("Goods", "Kind")];
@@ -1147,13 +1143,42 @@ namespace GameServer
 			ack.idx = req.idx;
 		}
 
-		// Gold bought count times with the goods of the table: Price_Max of Currency paid and Count_Max of Kind gained each time.
+		// Issues 27, 52: a category with a VIP day counter (energy 6, gold 5: the shop's buys left) is refused past its buys of
+		// the day; the handler counts the buys. Null when the account keeps no counter of the category.
+		LD.AckBase.VIP.Item VipBuys(int iCategory, int iCount)
+		{
+			LD.AckBase.VIP.Item kVip;
+			if (Account.vip.items.TryGetValue(iCategory.ToString(), out kVip) && kVip.remain < iCount)
+				throw new Refused("Not_Available_Anymore");
+			return kVip;
+		}
+
+		// Gold bought count times with the goods of the table: Price_Max of Currency paid each time, and Count_Max of Kind
+		// at the account level's Gold_Shop_Rate (in 1/10000) gained, GOLD_PURCHASE_BONUS percent more for each buy done
+		// today, rounded down to hundreds (as GoldShopPanel shows it); counted by the category's VIP counter (issue 52).
 		public void EFShopChargeGold(LD.EFShopChargeGold.Req req, LD.EFShopChargeGold.Ack ack)
 		{
 			foreach (JsonData kGoods in Rows("Goods", "Index", req.idx))
 			{
+				LD.AckBase.VIP.Item kVip = VipBuys(Cell(kGoods, "Goods", "Category"), req.count);
 				ack.asset = Spend(Cell(kGoods, "Goods", "Currency"), Cell(kGoods, "Goods", "Price_Max") * req.count);
-				GainReward(Cell(kGoods, "Goods", "Kind"), Cell(kGoods, "Goods", "Count_Max") * req.count, 0, ack.reward);
+				int iGold = 0;
+				foreach (JsonData kLevel in Rows("Account_Level", "Level", Account.level))
+				{
+					for (int i = 0; i < req.count; i++)
+					{
+						int iValue = (int)Math.Round(Cell(kGoods, "Goods", "Count_Max") * Cell(kLevel, "Account_Level", "Gold_Shop_Rate") / 10000f);
+						iValue += (int)Math.Round(iValue * ((kVip == null ? 0 : kVip.count) + i) * FixC("GOLD_PURCHASE_BONUS") * 0.01f);
+						iGold += iValue - iValue % 100;
+					}
+				}
+				GainReward(Cell(kGoods, "Goods", "Kind"), iGold, 0, ack.reward);
+				if (kVip != null)
+				{
+					kVip.count += req.count;
+					kVip.remain -= req.count;
+					ack.vip = kVip;
+				}
 			}
 			ack.idx = req.idx;
 		}
@@ -1227,6 +1252,7 @@ namespace GameServer
 			{
 				kVip.count++;
 				kVip.remain--;
+				kVip.date = DateTime.Today.AddDays(7);		// issue 52: the next free open comes with the next week's box
 				ack.vip = kVip;
 			}
 			else if (req.free != 0 && ltWon.Count < FixC("WEEKLY_SOULBOX_POINT"))
