@@ -211,6 +211,10 @@ public class ShopJobsTests : JobTests
 		// The offers run by date: the server's time, as the user login sets it (World.LogIn).
 		SaleShopPanel kSale = kGameManager.UIManager.ShowPanel(UI_PANEL.SALE_SHOP_PANEL).GetComponent<SaleShopPanel>();
 		Assert.Equal(2, kSale.Grid.transform.childCount);
+		// Issue 52: each offer's picture, named by its row, comes from the CDN.
+		SaleShopItem[] arrOffers = kSale.Grid.GetComponentsInChildren<SaleShopItem>();
+		Assert.Equal(new[] { "Sale_Gold_Pouch.png", "Sale_Energy_Drink.png" }, Array.ConvertAll(arrOffers, kOffer => Path.GetFileName(kOffer.TextureImg.GetComponent<DownloadTexture>().url)));
+		World.Pump(() => Array.TrueForAll(arrOffers, kOffer => kOffer.TextureImg.mainTexture != null));
 		kGameManager.UIManager.HidePanel(UI_PANEL.SALE_SHOP_PANEL);
 		World.EnterLobby();
 		MainPanel kMain = kGameManager.UIManager.GetPanel(UI_PANEL.MAIN_PANEL).GetComponent<MainPanel>();

@@ -38,6 +38,7 @@ namespace GameServer
 			kServer.kListener = new TcpListener(IPAddress.Loopback, iPort);
 			kServer.kListener.Start();
 			kServer.ReadNotices(Path.Combine(strDataDir, "server/notices.json"));
+			kServer.ReadSalePictures(Path.Combine(strDataDir, "tables/Table_Shop.json"));
 			new Thread(kServer.Accept) { IsBackground = true }.Start();
 			return kServer;
 		}
@@ -52,12 +53,33 @@ namespace GameServer
 			for (int i = 0; kList.IsObject && i < kList["imageNotice"].Count; i++)
 			{
 				JsonData kNotice = kList["imageNotice"][i];
-				File.WriteAllBytes(Path.Combine(strCdnDir, (string)kNotice["image_path"]), Convert.FromBase64String("iVBORw0KGgoAAAANSUhEUgAAAAEAAAABCAYAAAAfFcSJAAAAC0lEQVR4nGNgAAIAAAUAAXpeqz8AAAAASUVORK5CYII="));
+				WriteBlankPicture((string)kNotice["image_path"]);
 				foreach (string strKey in new[] { "image_path", "image_path2", "url" })
 					kNotice[strKey] = "http://127.0.0.1:" + Port + "/" + (string)kNotice[strKey];
 			}
 			foreach (string strAddress in new[] { "/image-notice/list", "/urgent-notice/info" })
 				dicNotices[strAddress] = kNotices[strAddress].ToJson();
+		}
+
+		// The sale offers' pictures (issue 52): each InductionPayment_IMAGE_URL row's Image_URL (a file name) is written into
+		// the CDN folder as a blank image, as the notices' are.
+		void ReadSalePictures(string strFile)
+		{
+			JsonData kSheet = JsonMapper.ToObject(File.ReadAllText(strFile))["InductionPayment_IMAGE_URL"];
+			for (int i = 0; i < kSheet["rows"].Count; i++)
+			{
+				for (int c = 0; c < kSheet["columns"].Count; c++)
+				{
+					if ((string)kSheet["columns"][c] == "Image_URL")
+						WriteBlankPicture((string)kSheet["rows"][i][c]);
+				}
+			}
+		}
+
+		// A picture the CDN serves (by its file name, whatever folders lead to it): a blank image.
+		void WriteBlankPicture(string strName)
+		{
+			File.WriteAllBytes(Path.Combine(strCdnDir, strName), Convert.FromBase64String("iVBORw0KGgoAAAANSUhEUgAAAAEAAAABCAYAAAAfFcSJAAAAC0lEQVR4nGNgAAIAAAUAAXpeqz8AAAAASUVORK5CYII="));
 		}
 
 		public void Stop()
