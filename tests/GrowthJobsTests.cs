@@ -281,6 +281,8 @@ public class GrowthJobsTests : JobTests
 		Assert.True(UICamera.Click(kUI.GetPanel(UI_PANEL.JEWEL_DIRECTION_PANEL).GetComponent<JewelDirectionPanel>().BgCollider));
 		Assert.Equal(1, kNetData.GetAccJewel(6005).superGrade);
 		Assert.Null(kNetData.GetAccJewel(6006));
+		// The screen sets its sort again, which refills its list (issue 52): the used-up jewel is no longer offered.
+		Assert.Empty(kPanel.JewelryWarpcotent.GetComponentsInChildren<Common_JewelSimple>());
 		kPanel.OnEscape();
 		Assert.NotNull(kUI.GetPanel(UI_PANEL.JEWEL_ADMIN_PANEL));
 	}

@@ -307,9 +307,9 @@ public class UIPopupList : MonoBehaviour
 	public string value
 	{
 		get { return mSelectedItem; }
+		// As NGUI's: each assignment notifies, of the same item too (a panel refills its list by setting it again).
 		set
 		{
-			if (mSelectedItem == value) return;
 			mSelectedItem = value;
 			if (mSelectedItem == null) return;
 			UIPopupList prev = current;
