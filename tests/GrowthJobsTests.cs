@@ -39,13 +39,22 @@ public class GrowthJobsTests : JobTests
 		return kUI.GetPanel(UI_PANEL.CHARACTER_DETAIL_PANEL).GetComponent<CharacterDetailPanel>();
 	}
 
-	// The open slot's join button, then a hero from the list: the hero trains in the slot.
+	// The open slot's join button, then a hero from the list: the hero trains in the slot. The slot's upgrade button, the
+	// popup's: the slot rises to level 2 for its Training row's 3,000 gold, and with no row above it offers no upgrade.
 	[Fact]
-	public void TrainingSlotTakesThePickedHero()
+	public void TrainingSlotTakesThePickedHeroAndIsUpgraded()
 	{
 		TrainingListItem kSlot = JoinTraining("0", "102");
 		World.Pump(() => kSlot.selectGroup.activeSelf);
 		Assert.Same(kNetData.GetCharacter(102), kSlot.character);
+		int iGold = kNetData.GetCurrency(CURRENCY_TYPE.GOLD);
+		Assert.Equal("Upgrade to Lv.2", kSlot.upgradeDescLabel.text);
+		Assert.True(UICamera.Click(kSlot.upgradeButton));
+		Assert.True(UICamera.Click(kUI.GetPanel(UI_PANEL.TRAINING_SLOT_UPGRADE_PANEL).transform.Find("UpgradeButton").gameObject));
+		World.Pump(() => kNetData.GetCurrency(CURRENCY_TYPE.GOLD) == iGold - 3000);
+		Assert.Equal("Lv.2", kSlot.levelLabel.text);
+		Assert.False(kSlot.upgradeDescLabel.gameObject.activeInHierarchy);
+		Assert.False(kSlot.upgradeToolTipLabel.gameObject.activeInHierarchy);
 	}
 
 	// The Squire summoned and joined to the open slot, three tickets bought from the slot's button (asked once a tap) and
