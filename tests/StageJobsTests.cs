@@ -253,6 +253,12 @@ public class StageJobsTests : JobTests
 		Assert.True(UICamera.Click(Array.Find(kMap.GetComponentsInChildren<ExtraObjectScript>(),
 			k => (k.data as RowDataContainer.StageInfo.DataSegment)?.StageID == 100201).gameObject));
 		Assert.Equal("Clear Ogre Lair first.", kGameManager.UIManager.GetPanel(UI_PANEL.POPUP_PANEL).GetComponent<PopupPanel2>().messageLabel.text);
+		// The previous-dungeon arrow slides back to the normal forest: its stages and the hard forest's beside it, once
+		// each (the window's slots past the table's dungeons show no map, issue 52).
+		kGameManager.UIManager.HidePanel(UI_PANEL.POPUP_PANEL);
+		Assert.True(UICamera.Click(kMap.GetComponent<StagePanel>().preButton));
+		World.Pump(() => kGameManager.GamedataManager.GetSelectDungeonData(1).DungeonID == 1001);
+		Assert.Equal("1 2 3 4 1 2", string.Join(" ", Array.ConvertAll(Array.FindAll(kMap.GetComponentsInChildren<Transform>(), t => t.parent != null && t.parent.name == "stageButtonRoot"), t => t.name)));
 	}
 
 	// A skip of the first stage as the team panel sends it: one run's reward on the skip result, its skip ticket and

@@ -15,6 +15,8 @@ public class StagePref : MonoBehaviour
 	public void Set(long dungeonID)
 	{
 		RowDataContainer.DungeonInfo.DataSegment dungeonData = TableManager.GetDungeonInfoByDungeonID(dungeonID);
+		// The map's window wraps to dungeon IDs past the table's: that slot shows no map (not the one it showed before).
+		gameObject.SetActive(dungeonData != null);
 		if (dungeonData == null)
 			return;
 
