@@ -1692,10 +1692,13 @@ namespace GameServer
 		{
 			ack.summary = kData.players[req.uid.ToString()];
 			// Issue 48: a player the server keeps for PVP shows the three teams it fights multi-PVP with (the view of a
-			// multi-PVP rank row).
+			// multi-PVP rank row); issue 52: the first of them, its PVP team, as team "2" (the view of a PVP rank row).
 			LD.EFMultiPvPBattleList.Ack.Member kOther = kData.others.Find(k => k.uid == req.uid);
 			if (kOther != null)
+			{
 				ack.summary.multiPvPTeam = NJson.Decode<Dictionary<string, LD.Account.Team>>(NJson.Encode(kOther.teams));
+				ack.summary.team["2"] = ack.summary.multiPvPTeam["1"];
+			}
 		}
 
 		// The message goes to the account of that nick (it is kept there; this account's box does not change).
@@ -1871,23 +1874,28 @@ namespace GameServer
 		#endregion
 
 		#region PVP (issue 21)
-		// The defence team comes back as sent (the game keeps it as the account's PVP team).
+		// The defence team is kept as the account's PVP team (the login's account data gives it back), each hero by its
+		// class's Char_Evol_List row; it comes back as sent.
 		public void EFPvPDefendTeamSet(LD.EFPvPDefendTeamSet.Req req, LD.EFPvPDefendTeamSet.Ack ack)
 		{
+			Account.pvpTeam = new LD.Account.Team();
+			foreach (LD.GameStart.Req.Team.Character kSlot in req.team.slots)
+				foreach (JsonData kClass in Rows("Char_Evol_List", "ClassID", kSlot.charIdx))
+					Account.pvpTeam.slots.Add(new LD.Account.Team.Character { charGrp = Cell(kClass, "Char_Evol_List", "Evolution_Group_Index"), charIdx = (int)kSlot.charIdx, skills = kSlot.skills, stats = kSlot.stats });
 			ack.team = req.team;
 			ack.ticket = Account.pvp.ticket;
 		}
 
-		// Four opponents (the list's four rows, its ready screen's arrows step round four), taken in turn from the other
-		// players the server keeps, each with its first team; the next free refresh an hour away.
+		// The other players the server keeps (the list's four rows, its ready screen's arrows step round them), each with its
+		// first team and its place with this account counted; the next free refresh an hour away.
 		public void EFPvPBattleList(LD.EFPvPBattleList.Req req, LD.EFPvPBattleList.Ack ack)
 		{
 			ack.type = req.type;
 			ack.next = DateTime.Now.AddHours(1);
 			ack.points = Account.pvp.points;
 			ack.asset = new LD.Asset { currency = CURRENCY_TYPE.PVP_TICKET, remain = Account.pvp.ticket };
-			foreach (LD.EFMultiPvPBattleList.Ack.Member kOther in FourOthers())
-				ack.members.Add(new LD.EFPvPBattleList.Member { uid = kOther.uid, nick = kOther.nick, level = kOther.level, points = kOther.points, ranking = Ranking(kOther.points), teamBP = kOther.teamBP, delegatee = kOther.delegatee, teams = kOther.teams["1"] });
+			foreach (LD.EFMultiPvPBattleList.Ack.Member kOther in kData.others)
+				ack.members.Add(new LD.EFPvPBattleList.Member { uid = kOther.uid, nick = kOther.nick, level = kOther.level, points = kOther.points, ranking = Ranking(kOther.points) + (Account.pvp.points > kOther.points ? 1 : 0), teamBP = kOther.teamBP, delegatee = kOther.delegatee, teams = kOther.teams["1"] });
 		}
 
 		public void EFPvPGameStart(LD.EFPvPGameStart.Req req, LD.EFPvPGameStart.Ack ack)
@@ -1997,7 +2005,7 @@ namespace GameServer
 			ack.team = req.team;
 		}
 
-		// Four opponents, as the PVP list's, with their three teams. A paid refresh (type 3, before the free one is due) costs
+		// The opponents, as the PVP list's, with their three teams. A paid refresh (type 3, before the free one is due) costs
 		// the first Goods row of category 30 (its Price_Max); the gems left come back as the asset.
 		public void EFMultiPvPBattleList(LD.EFMultiPvPBattleList.Req req, LD.EFMultiPvPBattleList.Ack ack)
 		{
@@ -2010,15 +2018,7 @@ namespace GameServer
 				JsonData kGoods = Rows("Goods", "Category", 30).First();
 				ack.asset = Spend(Cell(kGoods, "Goods", "Currency"), Cell(kGoods, "Goods", "Price_Max"));
 			}
-			ack.members = FourOthers();
-		}
-
-		List<LD.EFMultiPvPBattleList.Ack.Member> FourOthers()
-		{
-			List<LD.EFMultiPvPBattleList.Ack.Member> lstFour = new List<LD.EFMultiPvPBattleList.Ack.Member>();
-			for (int i = 0; i < 4; i++)
-				lstFour.Add(kData.others[i % kData.others.Count]);
-			return lstFour;
+			ack.members = kData.others;
 		}
 
 		public void EFMultiPvPGameStart(LD.EFMultiPvPGameStart.Req req, LD.EFMultiPvPGameStart.Ack ack)
