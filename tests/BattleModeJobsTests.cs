@@ -129,7 +129,6 @@ public class BattleModeJobsTests : JobTests
 	public void PvPFightMovesThePointsAndIsRecorded()
 	{
 		LD.EFPvPBattleList.Ack kList = World.Send<LD.EFPvPBattleList.Ack>(new LD.EFPvPBattleList.Req());
-		Assert.Equal(4, kList.members.Count);
 		LD.EFPvPBattleList.Member kOther = kList.members[1];
 		LD.EFPvPGameStart.Ack kStart = World.Send<LD.EFPvPGameStart.Ack>(new LD.EFPvPGameStart.Req { stageIdx = 170101, opponent = kOther.uid, currency = CURRENCY_TYPE.PVP_TICKET });
 		Assert.Equal(kAccount.pvp.ticket - 1, kStart.ticket);
@@ -146,6 +145,31 @@ public class BattleModeJobsTests : JobTests
 		World.Pump(() => kRecords.grid.GetComponentInChildren<PVPRecordListItem>() != null);
 		Assert.True(UICamera.Click(kRecords.grid.GetComponentInChildren<PVPRecordListItem>().transform.Find("StatsButton").gameObject));
 		World.Pump(() => kUI.GetPanel(UI_PANEL.BATTLE_STATS_PANEL) != null);
+	}
+
+	// The PVP list shows the four players the server keeps, each once (issue 52); its team button edits the defence team:
+	// the knight taken out in the hero list, OK sends the team. A new login gives that team back: the list shows it.
+	[Fact]
+	public void PvPListShowsFourPlayersAndItsDefenceTeamOutlastsALogin()
+	{
+		World.EnterLobby();
+		PVPBattleListPanel kList = kUI.ShowPanel(UI_PANEL.PVP_BATTLE_LIST_PAENL).GetComponent<PVPBattleListPanel>();
+		World.Pump(() => Array.TrueForAll(kList.otherTeam, k => k.gameObject.activeSelf));
+		Assert.Equal(4, new System.Collections.Generic.HashSet<string>(Array.ConvertAll(kList.otherTeam, k => k.nameLabel.text)).Count);
+		Assert.True(UICamera.Click(kList.transform.Find("TeamButton").gameObject));
+		Assert.True(UICamera.Click(Array.Find(kUI.GetPanel(UI_PANEL.STAGE_ENTER_TEAM_SET_PANEL).GetComponentsInChildren<Common_Character>(), c => c.GetComponent<ExtraObjectScript>().data == null).gameObject));
+		Transform kHeroes = kUI.GetPanel(UI_PANEL.ENTER_TEAM_SELECT_PANEL).transform.Find("characterScrollView/List");
+		World.Pump(() => kHeroes.Find("101") != null);
+		Assert.True(UICamera.Click(kHeroes.Find("101").gameObject));
+		Assert.True(UICamera.Click(kUI.GetPanel(UI_PANEL.ENTER_TEAM_SELECT_PANEL).GetComponent<EnterTeamSelectPanel>().OkButton));
+		World.Pump(() => kUI.GetPanel(UI_PANEL.ENTER_TEAM_SELECT_PANEL) == null);
+		kUI.HideAllPanel(true);
+
+		World.LogIn();
+		World.EnterLobby();
+		kList = kUI.ShowPanel(UI_PANEL.PVP_BATTLE_LIST_PAENL).GetComponent<PVPBattleListPanel>();
+		World.Pump(() => kList.myTeam.grid.GetComponentsInChildren<Common_Character>().Length > 0);
+		Assert.Equal(new[] { 102, 103 }, Array.ConvertAll(kList.myTeam.grid.GetComponentsInChildren<Common_Character>(), c => c.characterInfo.charGrp));
 	}
 
 	// Multi-PVP's rank-reward button (issue 42) opens the rank rewards over its screen; the weekly tab lists the

@@ -157,15 +157,20 @@ public class DailyJobsTests : JobTests
 		World.Pump(() => kNetData.GetCurrency(CURRENCY_TYPE.GOLD) == iGold + 100 && kUI.GetPanel(UI_PANEL.COUPON_PANEL) == null);
 	}
 
-	// Issue 26: the ranking opens on the PVP ranking: the server's accounts by points, this account second.
+	// Issue 26: the ranking opens on the PVP ranking: the server's accounts by points, this account third. A row's view
+	// shows that player's PVP team (issue 52: Friend2002's two heroes).
 	[Fact]
 	public void RankingListsTheAccountsInOrder()
 	{
 		RankingPanel kPanel = kUI.ShowPanel(UI_PANEL.RANKING_PANEL).GetComponent<RankingPanel>();
-		World.Pump(() => kPanel.rankWrapContent.GetComponentsInChildren<PVPUserListItem>().Length == 3);
+		World.Pump(() => kPanel.rankWrapContent.GetComponentsInChildren<PVPUserListItem>().Length == 5);
 		string[] arrNicks = Array.ConvertAll(kPanel.rankWrapContent.GetComponentsInChildren<PVPUserListItem>(), k => k.topLabel.text);
-		Assert.Equal(new[] { "Friend2002", "Guest1001", "Guest2004" }, arrNicks);
+		Assert.Equal(new[] { "Friend2005", "Friend2002", "Guest1001", "Guest2004", "Guest2003" }, arrNicks);
 		Assert.Equal("Guest1001", kPanel.myRankRoot.GetComponentInChildren<PVPUserListItem>().topLabel.text);
+		Assert.True(UICamera.Click(kPanel.rankWrapContent.GetComponentsInChildren<PVPUserListItem>()[1].transform.Find("button").gameObject));
+		World.Pump(() => kUI.GetPanel(UI_PANEL.PVP_VIEW_PANEL) != null);
+		UIGrid kTeam = kUI.GetPanel(UI_PANEL.PVP_VIEW_PANEL).GetComponent<PVPViewPanel>().viewOtherGroup.grid;
+		World.Pump(() => kTeam.GetComponentsInChildren<Common_Character>().Length == 2);
 	}
 
 	// Issue 26: the collection lists the heroes; a hero's detail shows its skills and a skill its tooltip.

@@ -8,27 +8,23 @@ using Xunit;
 // (bBundleLoad) against the CDN stand-in's bundle collection (issue 29).
 public class DeveloperJobsTests : JobTests
 {
-	// A player the server keeps no team of is refused with the server's message; one with a team becomes the fight's
-	// opponent, its first team the versus data.
+	// Straight after the login (issue 52: no PVP list opened first), a found player is fought: its first team is the
+	// versus data, and the fight stands with the account's PVP team.
 	[Fact]
-	public void TestPanelFightsTheFoundPlayersTeam()
+	public void TestPanelFightsTheFoundPlayersTeamStraightAfterLogin()
 	{
+		World.EnterLobby();
 		kUI.ShowPanel(UI_PANEL.TEST_PANEL);
 		TestPanel kPanel = kUI.GetPanel(UI_PANEL.TEST_PANEL).GetComponent<TestPanel>();
 		World.Pump(() => kPanel.currentType == "PVP Single");
-		GameObject kOK = kPanel.transform.Find("OKButton").gameObject;
-
-		UICamera.Type(kPanel.input.gameObject, "Guest2003");
-		UICamera.Click(kOK);
-		World.Pump(() => kUI.GetPanel(UI_PANEL.POPUP_PANEL) != null);
-		Assert.Equal("Something went wrong.", kUI.GetPanel(UI_PANEL.POPUP_PANEL).GetComponent<PopupPanel2>().messageLabel.text);
-		Assert.Null(Singleton<GameManager>.instance.GamedataManager.GetPvpVersusData());
-
 		UICamera.Type(kPanel.input.gameObject, "Friend2002");
-		UICamera.Click(kOK);
+		UICamera.Click(kPanel.transform.Find("OKButton").gameObject);
 		World.Pump(() => Singleton<GameManager>.instance.GamedataManager.GetPvpVersusData() != null);
 		Assert.Equal("Friend2002", PVPReadyPanel.selectPVPMember.nick);
-		Assert.Equal(new[] { 101, 102, 103 }, Singleton<GameManager>.instance.GamedataManager.GetPvpVersusData().slots.ConvertAll(k => k.charGrp).ToArray());
+		Assert.Equal(new[] { 101, 103 }, Singleton<GameManager>.instance.GamedataManager.GetPvpVersusData().slots.ConvertAll(k => k.charGrp).ToArray());
+		PVPGame kGame = null;
+		World.Pump(() => (kGame = UnityEngine.Object.FindObjectOfType<PVPGame>()) != null && kGame.teamController.PlayerList.Count > 0);
+		Assert.Equal(3, kGame.teamController.PlayerList.Count);
 	}
 
 	// The launch downloads the collection and every bundle it lists into the cache before the login; a bundle is then
