@@ -96,7 +96,8 @@ public class SocialJobsTests : JobTests
 	}
 
 	// The summary opens from the friend's row and leads to his visit, his heroes, one hero and its support board,
-	// where an entry is written on the guest-book address and another one recommended.
+	// whose latest tab shows another player's entry before any post (issue 53), where an entry is written on the
+	// guest-book address and another one recommended.
 	[Fact]
 	public void FriendsSummaryLeadsToHisHeroesSupportBoard()
 	{
@@ -124,6 +125,8 @@ public class SocialJobsTests : JobTests
 		Assert.True(UICamera.Click(kDetail.transform.Find("SupportBoardButton").gameObject));
 		SupportBoardPanel kBoard = kUI.GetPanel(UI_PANEL.SUPPORT_BOARD_PANEL).GetComponent<SupportBoardPanel>();
 		World.Pump(() => kBoard.listRoot.GetComponentsInChildren<SupportBoardListItem>().Length > 0);
+		Assert.True(UICamera.Click(kBoard.transform.Find("LatelyButton").gameObject));
+		World.Pump(() => Array.Exists(kBoard.listRoot.GetComponentsInChildren<SupportBoardListItem>(), k => k.descLabel.text == "Great tank."));
 
 		kBoard.ChatInput.value = "Go!";
 		Assert.True(UICamera.Click(kBoard.transform.Find("WriteButton").gameObject));

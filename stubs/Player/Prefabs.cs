@@ -72,7 +72,8 @@ namespace Player
 		// NGUI's inspector wires it: "Method" of the prefab's own class, else of a class on the target, its parents or the
 		// prefab's children; "Class.Method" names the class. A GameObject or component parameter gets the target, a bool
 		// the target toggle's state, a string the target popup list's selection, an object the data the target's
-		// ExtraObjectScript holds (a button that hands its handler the value the panel stored on it).
+		// ExtraObjectScript holds (a button that hands its handler the value the panel stored on it); another value
+		// (an optional number) is left unset, its default.
 		static void Wire(GameObject root, GameObject target, string strList, string strMethod)
 		{
 			int iDot = strMethod.IndexOf('.');
@@ -94,7 +95,7 @@ namespace Player
 					if (aParams[i].ParameterType == typeof(bool)) { d.parameters[i].obj = target.GetComponent<UIToggle>(); d.parameters[i].field = "value"; }
 					else if (aParams[i].ParameterType == typeof(string)) { d.parameters[i].obj = target.GetComponent<UIPopupList>(); d.parameters[i].field = "value"; }
 					else if (aParams[i].ParameterType == typeof(object) && target.GetComponent<ExtraObjectScript>() != null) { d.parameters[i].obj = target.GetComponent<ExtraObjectScript>(); d.parameters[i].field = "data"; }
-					else d.parameters[i].obj = target;
+					else if (!aParams[i].ParameterType.IsValueType) d.parameters[i].obj = target;
 				((System.Collections.Generic.List<EventDelegate>)f.GetValue(c)).Add(d);
 			}
 		}
