@@ -157,7 +157,9 @@ public class DailyJobsTests : JobTests
 		World.Pump(() => kNetData.GetCurrency(CURRENCY_TYPE.GOLD) == iGold + 100 && kUI.GetPanel(UI_PANEL.COUPON_PANEL) == null);
 	}
 
-	// Issue 26: the ranking opens on the PVP ranking: the server's accounts by points, this account second.
+	// Issue 26: the ranking opens on the PVP ranking: the server's accounts by points, this account second. Issue 53: its
+	// multi-PVP tab lists them by their multi-PVP points, its temple tab the temple's ranking (no run kept: none listed,
+	// this account's row at floor 0).
 	[Fact]
 	public void RankingListsTheAccountsInOrder()
 	{
@@ -166,6 +168,13 @@ public class DailyJobsTests : JobTests
 		string[] arrNicks = Array.ConvertAll(kPanel.rankWrapContent.GetComponentsInChildren<PVPUserListItem>(), k => k.topLabel.text);
 		Assert.Equal(new[] { "Friend2002", "Guest1001", "Guest2004" }, arrNicks);
 		Assert.Equal("Guest1001", kPanel.myRankRoot.GetComponentInChildren<PVPUserListItem>().topLabel.text);
+		Assert.True(UICamera.Click(kPanel.transform.Find("Buttons/16,0").gameObject));
+		World.Pump(() => kPanel.rankWrapContent.GetComponentsInChildren<PVPUserListItem>().Length == 3);
+		Assert.Equal(new[] { "Honor : 1040", "Honor : 1000", "Honor : 980" }, Array.ConvertAll(kPanel.rankWrapContent.GetComponentsInChildren<PVPUserListItem>(), k => k.botLabel.text));
+		Assert.True(UICamera.Click(kPanel.transform.Find("Buttons/1,0").gameObject));
+		World.Pump(() => kPanel.myRankRoot.GetComponentInChildren<PVPUserListItem>() != null);
+		Assert.Equal("Floor 0[FFFFFF] / 00:00:00[-]", kPanel.myRankRoot.GetComponentInChildren<PVPUserListItem>().botLabel.text);
+		Assert.Empty(kPanel.rankWrapContent.GetComponentsInChildren<PVPUserListItem>());
 	}
 
 	// Issue 26: the collection lists the heroes; a hero's detail shows its skills and a skill its tooltip.
