@@ -155,6 +155,8 @@ public class ShopJobsTests : JobTests
 		LuckyBoxResultItem kCard = kGameManager.UIManager.GetPanel(UI_PANEL.LUCKY_BOX_RESULT_PANEL).GetComponentInChildren<LuckyBoxResultItem>();
 		// The card is touched once it stands ready (the game's input block off).
 		World.Pump(() => kGameManager.UIManager.GetPanel(UI_PANEL.INPUT_BLOCK_PANEL) == null);
+		// Issue 53: one card offers no open-all: its label stands in its hidden button.
+		Assert.False(kGameManager.UIManager.GetPanel(UI_PANEL.LUCKY_BOX_RESULT_PANEL).GetComponent<LuckyBoxResultPanel>().AllOpenLabel.gameObject.activeInHierarchy);
 		Assert.True(UICamera.Click(kCard.HideObj));
 		World.Pump(() => kCard.ResultItemRoot.activeSelf);
 		Assert.Equal("Potion", kCard.ResultItemRoot.GetComponentInChildren<Common_Item>().itemNameLabel.text);
