@@ -136,15 +136,18 @@ public class SocialJobsTests : JobTests
 		World.Pump(() => kOther.recommandCountLabel.text == "3");
 	}
 
-	// The top bar opens the mail; a nick no one has finds no one, a found friend is written to.
+	// The top bar opens the mail; a nick no one has finds no one, a found friend is written to. Issue 53: the mail opens
+	// on its mail tab, its rows with no empty-list text beside them; the gifts all taken, the gift tab shows its empty label.
 	[Fact]
 	public void MailFromTheTopBarIsWrittenToAFoundPlayer()
 	{
+		// The empty labels' texts are table codes, read once the tables are loaded.
+		kGameManager.LDRepository.isLoadDone = true;
 		kUI.ShowPanel(UI_PANEL.ASSET_PANEL);
 		Assert.True(UICamera.Click(kUI.GetPanel(UI_PANEL.ASSET_PANEL).transform.Find("Anchor_TopRight/MailButton").gameObject));
 		MailPanel kMail = kUI.GetPanel(UI_PANEL.MAIL_PANEL).GetComponent<MailPanel>();
-		Assert.True(UICamera.Click(kMail.MailTap.gameObject));
-		World.Pump(() => kMail.WriteButton.activeSelf);
+		World.Pump(() => kMail.WriteButton.activeSelf && Array.Exists(kMail.GetComponentsInChildren<UILabel>(), k => k.text == "From: Friend2005"));
+		Assert.DoesNotContain("No messages.", Array.ConvertAll(kMail.GetComponentsInChildren<UILabel>(), k => k.text));
 		Assert.True(UICamera.Click(kMail.WriteButton));
 		FindUserPanel kFind = kUI.GetPanel(UI_PANEL.FIND_USER_PANEL).GetComponent<FindUserPanel>();
 		GameObject kWriteButton = kFind.transform.Find("ETCFindGroup/WriteButton").gameObject;
@@ -162,6 +165,12 @@ public class SocialJobsTests : JobTests
 		Assert.True(UICamera.Click(kWrite.transform.Find("SendButton").gameObject));
 		World.Pump(() => kUI.GetPanel(UI_PANEL.MAIL_WRITE_PANEL) == null && kUI.GetPanel(UI_PANEL.POPUP_PANEL) != null);
 		Assert.Equal("The message was sent.", Message());
+		kUI.HidePanel(UI_PANEL.POPUP_PANEL);
+		Assert.True(UICamera.Click(kMail.GiftTap.gameObject));
+		World.Pump(() => kMail.AllReceiveButton.activeSelf);
+		Assert.True(UICamera.Click(kMail.AllReceiveButton));
+		World.Pump(() => kMail.giftEmptyLabel.activeSelf);
+		Assert.Equal("No gifts.", kMail.giftEmptyLabel.GetComponent<UILabel>().text);
 		// The mail page leaves the game's event list as it found it (the next test's gifts refresh no old page).
 		kUI.HidePanel(UI_PANEL.MAIL_PANEL);
 	}
