@@ -78,6 +78,8 @@ public class DailyJobsTests : JobTests
 		kPanel = kUI.ShowPanel(UI_PANEL.EVENT_MAIN_PAENL).GetComponent<EventMainPanel>();
 		World.Pump(() => kPanel.selectEventItem != null);
 		Assert.False(UICamera.Click(kPanel.eventRewardGroup.rewardButton.gameObject));
+		// Issue 53: nor the fun event's buttons, which stand in its group.
+		Assert.False(kPanel.funRewardButton.gameObject.activeInHierarchy || kPanel.funExitButton.gameObject.activeInHierarchy);
 		Assert.True(UICamera.Click(kPanel.transform.Find("CouponButton").gameObject));
 		Assert.NotNull(kUI.GetPanel(UI_PANEL.COUPON_PANEL));
 	}
@@ -158,7 +160,8 @@ public class DailyJobsTests : JobTests
 	}
 
 	// Issue 26: the ranking opens on the PVP ranking: the server's accounts by points, this account third. A row's view
-	// shows that player's PVP team (issue 52: Friend2002's two heroes).
+	// shows that player's PVP team (issue 52: Friend2002's two heroes). Issue 53: its multi-PVP tab lists them by their
+	// multi-PVP points, its temple tab the temple's ranking (no run kept: none listed, this account's row at floor 0).
 	[Fact]
 	public void RankingListsTheAccountsInOrder()
 	{
@@ -171,6 +174,14 @@ public class DailyJobsTests : JobTests
 		World.Pump(() => kUI.GetPanel(UI_PANEL.PVP_VIEW_PANEL) != null);
 		UIGrid kTeam = kUI.GetPanel(UI_PANEL.PVP_VIEW_PANEL).GetComponent<PVPViewPanel>().viewOtherGroup.grid;
 		World.Pump(() => kTeam.GetComponentsInChildren<Common_Character>().Length == 2);
+		kUI.HidePanel(UI_PANEL.PVP_VIEW_PANEL);
+		Assert.True(UICamera.Click(kPanel.transform.Find("Buttons/16,0").gameObject));
+		World.Pump(() => kPanel.rankWrapContent.GetComponentsInChildren<PVPUserListItem>().Length == 5);
+		Assert.Equal(new[] { "Honor : 1080", "Honor : 1040", "Honor : 1000", "Honor : 980", "Honor : 960" }, Array.ConvertAll(kPanel.rankWrapContent.GetComponentsInChildren<PVPUserListItem>(), k => k.botLabel.text));
+		Assert.True(UICamera.Click(kPanel.transform.Find("Buttons/1,0").gameObject));
+		World.Pump(() => kPanel.myRankRoot.GetComponentInChildren<PVPUserListItem>() != null);
+		Assert.Equal("Floor 0[FFFFFF] / 00:00:00[-]", kPanel.myRankRoot.GetComponentInChildren<PVPUserListItem>().botLabel.text);
+		Assert.Empty(kPanel.rankWrapContent.GetComponentsInChildren<PVPUserListItem>());
 	}
 
 	// Issue 26: the collection lists the heroes; a hero's detail shows its skills and a skill its tooltip.
