@@ -58,7 +58,7 @@ public class GrowthJobsTests : JobTests
 		World.Pump(() => kNetData.GetCharacter(104).grade == 1);
 		TrainingListItem kSlot = JoinTraining("0", "104");
 		World.Pump(() => kSlot.trainingButton.activeSelf);
-		// With no tickets the press asks to buy them, once (issue 48): the tap's click is spent on it.
+		// With no tickets the press asks to buy them, once: the release lands on the question, so no click asks again.
 		Assert.False(UICamera.Click(kSlot.trainingButton));
 		Assert.False(kUI.IsReservedPopup(UI_PANEL.POPUP_PANEL));
 		Assert.True(UICamera.Click(Player.Display.Find("commonCurrencyButtonPrf")));

@@ -515,10 +515,9 @@ public class TrainingListItem : BaseUIObject
 		if(state == true)
 		{
 			// With no tickets left, a press only offers a ticket purchase and does not start hold
-			// training; the tap's click is spent on it, so OnClickTraining does not offer it again.
+			// training. OnClickTraining shows the same offer on release.
 			if(Singleton<GameManager>.instance.NetdataManager.GetTrainingTicket() == 0)
 			{
-				UICamera.currentTouch.clickNotification = UICamera.ClickNotification.None;
 				int		buyCount			= Singleton<GameManager>.instance.NetdataManager.GetVipInfoValue((int)GOODS_CATEGORY.TRAINING_TICKET);
 				// The ticket price rises with the number of tickets already bought. The rate table
 				// is in 1/10000 units. Example: a base of 50 with a rate of 2000 gives 50 +

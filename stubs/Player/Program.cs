@@ -155,7 +155,12 @@ namespace Player
 		{
 			GameObject go = Display.Find(strTarget);
 			if (go == null && !GUI.Press(strTarget)) Print("! nothing to click: " + strTarget);
-			else if (go != null) Report(UICamera.Click(go), strTarget);
+			else if (go != null)
+			{
+				// A tap: the press taken, the release where the touch is then (a question opened by the press takes it).
+				Report(UICamera.Press(go, true), strTarget);
+				if (UICamera.IsPressed(go)) UICamera.Press(go, false);
+			}
 		}
 
 		static void RunFrames(int n)
