@@ -68,9 +68,22 @@ public class BattleModeJobsTests : JobTests
 		return kUI.GetPanel(UI_PANEL.RESULT_PANEL).GetComponent<ResultPanel>();
 	}
 
+	// The result's Exit: the lobby opens on its main panel under the quest guide (closed, as EnterLobby closes it); then
+	// the ruins, once their list is in.
+	FriendBossMainPanel RuinsAfterExit(ResultPanel kResult)
+	{
+		Assert.True(UICamera.Click(kResult.ExitButton));
+		World.Pump(() => kUI.GetPanel(UI_PANEL.QUEST_PANEL) != null);
+		kUI.HidePanel(UI_PANEL.QUEST_PANEL);
+		FriendBossMainPanel kMain = kUI.ShowPanel(UI_PANEL.FRIENDBOSS_MAIN_PANEL).GetComponent<FriendBossMainPanel>();
+		World.WaitIdle();
+		return kMain;
+	}
+
 	// The ruins' first fight from the lobby (its heroes make the team) ends; its result's Retry (issue 47) shows the
 	// energy on its button and the FRIEND_BOSS_REJOIN goods' PVP coins in its question; confirmed, the fight starts again
-	// for exactly those, and one more rejoin, short of PVP coins, is refused. The result's Exit goes back to the ruins,
+	// for exactly those. Another friend's ruins picked in the list, its first fight's Retry, those PVP coins spent, shows
+	// the game's shortage message at once (no start is sent). The result's Exit goes back to the ruins,
 	// whose team panel's Retry (issue 42) shows the two FRIEND_BOSS_ENTER goods' prices on its two-currency enter;
 	// confirmed, the fight starts for them. Retried until the energy is short, the start is refused with the game's
 	// message and spends nothing.
@@ -96,15 +109,20 @@ public class BattleModeJobsTests : JobTests
 		Assert.Equal(iGems, kNetData.GetCurrency(CURRENCY_TYPE.DIA));
 		LD.EFFriendBossStart.Req kRetry = new LD.EFFriendBossStart.Req { uid = kBoss.owner.uid, stageIdx = kBoss.idx, retry = 1 };
 		kResult = RuinsResult(kGame, out kGame);
-		Assert.Equal(TableManager.GetMessageByCode("Not_Enough_Capital").Message, Refused(kRetry));
-		Assert.True(UICamera.Click(kUI.GetPanel(UI_PANEL.POPUP_PANEL).GetComponent<PopupPanel2>().buttonRoot.GetComponentInChildren<Common_LabelButton>().gameObject));
 
-		// Exit: the lobby opens on its main panel under the quest guide (closed, as EnterLobby closes it), then the ruins.
-		Assert.True(UICamera.Click(kResult.ExitButton));
-		World.Pump(() => kUI.GetPanel(UI_PANEL.QUEST_PANEL) != null);
-		kUI.HidePanel(UI_PANEL.QUEST_PANEL);
-		FriendBossMainPanel kMain = kUI.ShowPanel(UI_PANEL.FRIENDBOSS_MAIN_PANEL).GetComponent<FriendBossMainPanel>();
-		World.WaitIdle();
+		// The other friend's ruins: the first fight free, its rejoin short of the PVP coins spent above.
+		FriendBossMainPanel kMain = RuinsAfterExit(kResult);
+		Assert.True(UICamera.Click(Array.Find(kMain.GetDungeonListItemsToArray(), kItem => kItem.GetSectionData().owner.uid != kBoss.owner.uid).gameObject));
+		Assert.True(UICamera.Click(kMain.kBottomReadyToStartButton.gameObject));
+		Assert.True(UICamera.Click(kUI.GetPanel(UI_PANEL.STAGE_ENTER_TEAM_SET_PANEL).GetComponent<EnterTeamPanel>().enterButton));
+		kResult = RuinsResult(kGame, out kGame);
+		Assert.True(UICamera.Click(kResult.RetryButton));
+		Assert.True(UICamera.Click(kUI.GetPanel(UI_PANEL.POPUP_PANEL).GetComponent<PopupPanel2>().buttonRoot.GetComponentInChildren<Common_LabelButton>().gameObject));
+		kConfirm = kUI.GetPanel(UI_PANEL.POPUP_PANEL).GetComponent<PopupPanel2>();
+		Assert.Equal(TableManager.GetMessageByCode("Not_Enough_Capital").Message, kConfirm.messageLabel.text);
+		Assert.True(UICamera.Click(kConfirm.buttonRoot.GetComponentInChildren<Common_LabelButton>().gameObject));
+
+		kMain = RuinsAfterExit(kResult);
 		RowDataContainer.Goods.DataSegment[] aPrice = TableManager.GetGoodsByCategory(GOODS_CATEGORY.FRIEND_BOSS_ENTER);
 		iEnergy = kNetData.GetCurrency(aPrice[0].Currency);
 		Assert.True(UICamera.Click(kMain.kBottomReadyToStartButton.gameObject));
@@ -272,10 +290,11 @@ public class BattleModeJobsTests : JobTests
 		Assert.Equal(TableManager.GetStageItemByStageID(110101).Gold, kEnd.rewards.assets[0].count);
 		LD.EFTopRankerList.Ack kRanking = World.Send<LD.EFTopRankerList.Ack>(new LD.EFTopRankerList.Req { rankType = 1, subKey = kStarted.attribute });
 		Assert.Equal(2, ((LD.EFTopRankerList.ImmortalRank)kRanking.list[0]).maxLvl);
-		// Issue 48: the rank rewards' request gives the account's best place, first of one in all temples (idx 0).
-		LD.EFImmortalRank.Ack kRank = World.Send<LD.EFImmortalRank.Ack>(new LD.EFImmortalRank.Req());
-		Assert.Equal(new[] { 0, 1, 1 }, new[] { kRank.count.idx, kRank.count.ranking, kRank.count.total });
 		Assert.Equal(TableManager.GetMessageByCode("Not_Available_Anymore").Message, Refused(kStart));
+		// Issue 48: the temple map's reward button shows the account's best place: first, in all temples.
+		Assert.True(UICamera.Click(kUI.ShowPanel(UI_PANEL.IMMORTAL_TEMPLE_MAP_PANEL).transform.Find("RewardButton").gameObject));
+		World.Pump(() => kUI.GetPanel(UI_PANEL.IMMORTAL_REWARD_PANEL) != null && kUI.GetPanel(UI_PANEL.IMMORTAL_REWARD_PANEL).GetComponentInChildren<Common_RankDescTooltip>() != null);
+		Assert.Equal("1place\nAll", kUI.GetPanel(UI_PANEL.IMMORTAL_REWARD_PANEL).GetComponentInChildren<Common_RankDescTooltip>().descLabel.text);
 	}
 
 	// A temple run started as the team panel's enter starts it (the knight alone): its floors' request.

@@ -10,12 +10,6 @@ public class LaunchJobsTests : JobTests
 	{
 	}
 
-	public override void Dispose()
-	{
-		DradevoUser.Instance.LocalUser = null;
-		base.Dispose();
-	}
-
 	[Fact]
 	public void WelmezaLaunchAsksThisMachineForItsZoneAndSignsInAsALocalGuestBeforeLoading()
 	{

@@ -154,13 +154,14 @@ public class LobbyJobsTests : JobTests
 		Assert.Equal(1, Singleton<GameManager>.instance.NetdataManager.GetGuide());
 	}
 
-	// Issue 47: on the WELMEZA platform the lobby asks the platform's notice service (this server, as the launch's zone
-	// lookup names it) for its image notices: the first shows, its picture served; its next button shows the second.
+	// Issue 47: launched on the WELMEZA platform, the lobby asks the platform's notice service (this server, as the
+	// launch's zone lookup names it) for its image notices: the first shows, its picture served; its next button shows
+	// the second.
 	[Fact]
 	public void WelmezaLobbyShowsItsNoticesOneByOne()
 	{
-		kGameManager.CurPlatformType = SDK_PLATFORM_TYPE.WELMEZA;
-		NetworkMessenger.WelmezaSys = "http://127.0.0.1:" + kServer.Port;
+		World.Launch("CurPlatformType=WELMEZA");
+		World.Pump(() => kUI.GetPanel(UI_PANEL.LOGIN_PANEL) != null);
 		World.EnterLobby();
 		World.Pump(() => kUI.GetPanel(UI_PANEL.NOTICE_POPUP_PANEL) != null);
 		NoticePopupPanel kNotice = kUI.GetPanel(UI_PANEL.NOTICE_POPUP_PANEL).GetComponent<NoticePopupPanel>();

@@ -30,6 +30,9 @@ public static class World
 		// A new start of the program: no handler of an earlier test's panels stays registered (their Destroy skips the
 		// removal once the game manager is gone).
 		((System.Collections.IDictionary)typeof(EventListener).GetField("dicEvents", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).GetValue(null)).Clear();
+		// Nor the platform's addresses or signed-in user of an earlier launch on WELMEZA.
+		NetworkMessenger.WelmezaSys = string.Empty;
+		DradevoUser.Instance.LocalUser = null;
 		Resources.Folder = RepoPath("001_LD/src/Resources");
 		Player.Prefabs.ReadResourceMap(File.ReadAllLines(RepoPath("001_LD/data/resource_map.txt")));
 		Player.Program.dicSettings.Clear();
