@@ -160,8 +160,9 @@ public class DailyJobsTests : JobTests
 	}
 
 	// Issue 26: the ranking opens on the PVP ranking: the server's accounts by points, this account third. A row's view
-	// shows that player's PVP team (issue 52: Friend2002's two heroes). Issue 53: its multi-PVP tab lists them by their
-	// multi-PVP points, its temple tab the temple's ranking (no run kept: none listed, this account's row at floor 0).
+	// shows that player's PVP team (issue 52: Friend2002's two heroes), once the PVP tab is back after issue 53's tabs:
+	// the multi-PVP tab lists them by their multi-PVP points, the temple tab the temple's ranking (no run kept: none
+	// listed, this account's row at floor 0).
 	[Fact]
 	public void RankingListsTheAccountsInOrder()
 	{
@@ -170,11 +171,6 @@ public class DailyJobsTests : JobTests
 		string[] arrNicks = Array.ConvertAll(kPanel.rankWrapContent.GetComponentsInChildren<PVPUserListItem>(), k => k.topLabel.text);
 		Assert.Equal(new[] { "Friend2005", "Friend2002", "Guest1001", "Guest2004", "Guest2003" }, arrNicks);
 		Assert.Equal("Guest1001", kPanel.myRankRoot.GetComponentInChildren<PVPUserListItem>().topLabel.text);
-		Assert.True(UICamera.Click(kPanel.rankWrapContent.GetComponentsInChildren<PVPUserListItem>()[1].transform.Find("button").gameObject));
-		World.Pump(() => kUI.GetPanel(UI_PANEL.PVP_VIEW_PANEL) != null);
-		UIGrid kTeam = kUI.GetPanel(UI_PANEL.PVP_VIEW_PANEL).GetComponent<PVPViewPanel>().viewOtherGroup.grid;
-		World.Pump(() => kTeam.GetComponentsInChildren<Common_Character>().Length == 2);
-		kUI.HidePanel(UI_PANEL.PVP_VIEW_PANEL);
 		Assert.True(UICamera.Click(kPanel.transform.Find("Buttons/16,0").gameObject));
 		World.Pump(() => kPanel.rankWrapContent.GetComponentsInChildren<PVPUserListItem>().Length == 5);
 		Assert.Equal(new[] { "Honor : 1080", "Honor : 1040", "Honor : 1000", "Honor : 980", "Honor : 960" }, Array.ConvertAll(kPanel.rankWrapContent.GetComponentsInChildren<PVPUserListItem>(), k => k.botLabel.text));
@@ -182,6 +178,12 @@ public class DailyJobsTests : JobTests
 		World.Pump(() => kPanel.myRankRoot.GetComponentInChildren<PVPUserListItem>() != null);
 		Assert.Equal("Floor 0[FFFFFF] / 00:00:00[-]", kPanel.myRankRoot.GetComponentInChildren<PVPUserListItem>().botLabel.text);
 		Assert.Empty(kPanel.rankWrapContent.GetComponentsInChildren<PVPUserListItem>());
+		Assert.True(UICamera.Click(kPanel.transform.Find("Buttons/6,0").gameObject));
+		World.Pump(() => kPanel.rankWrapContent.GetComponentsInChildren<PVPUserListItem>().Length == 5);
+		Assert.True(UICamera.Click(kPanel.rankWrapContent.GetComponentsInChildren<PVPUserListItem>()[1].transform.Find("button").gameObject));
+		World.Pump(() => kUI.GetPanel(UI_PANEL.PVP_VIEW_PANEL) != null);
+		UIGrid kTeam = kUI.GetPanel(UI_PANEL.PVP_VIEW_PANEL).GetComponent<PVPViewPanel>().viewOtherGroup.grid;
+		World.Pump(() => kTeam.GetComponentsInChildren<Common_Character>().Length == 2);
 	}
 
 	// Issue 26: the collection lists the heroes; a hero's detail shows its skills and a skill its tooltip.
