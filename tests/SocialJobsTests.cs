@@ -6,8 +6,9 @@ using Xunit;
 // one friend request received, one other user, two unread mails and three gifts (100 and 50 gold, two items).
 public class SocialJobsTests : JobTests
 {
-	// The friend screen opens on the friend list; a heart sent closes that friend's send button, the request
-	// accepted from the approve tab makes a second friend, and a recommended user asked becomes a request sent.
+	// The friend screen opens on the friend list, counting down to the day's reset (issue 52); a heart sent closes that
+	// friend's send button, the request accepted from the approve tab makes a second friend, and a recommended user
+	// asked becomes a request sent.
 	[Fact]
 	public void FriendPanelSendsHeartsAndAcceptsRequests()
 	{
@@ -15,6 +16,7 @@ public class SocialJobsTests : JobTests
 		World.Pump(() => kUI.GetPanel(UI_PANEL.FRIEND_MAIN_PANEL) != null);
 		FriendMainPanel kPanel = kUI.GetPanel(UI_PANEL.FRIEND_MAIN_PANEL).GetComponent<FriendMainPanel>();
 		Assert.Equal("2/30", kPanel.friendCountLabel.text);
+		Assert.Matches(@"^Resets in \d+:\d+:\d+$", kPanel.friendTimeLabel.text);
 		FriendListItem kRow = kPanel.friendGrid.GetComponentInChildren<FriendListItem>();
 		Assert.Equal("Friend2002", kRow.nameLabel.text);
 		Assert.True(kRow.sendButton.isEnabled);

@@ -23,6 +23,9 @@ public partial class NetDataManager
 	public void SetAccount(Account kAccount)
 	{
 		kNetData.Account = kAccount;
+		SetResetDate(kAccount.resetDate);
+		SetWeekID(kAccount.weekIdx);
+		SetTodayTower(kAccount.towers);
 
 		dicDungeon.Clear();
 		foreach (Dungeon kDungeon in kAccount.dungeons.Values)

@@ -23,7 +23,7 @@ public partial class NetDataManager
 	const int PUSH_TRAINING = 4;
 	const int PUSH_JEWEL_TREE = 6;
 
-	// Normal stages by dungeon, built from Account.dungeons; towers as EFTowerInfo brings them.
+	// Normal stages by dungeon, built from Account.dungeons; towers as the account and EFTowerInfo bring them.
 	Dictionary<long, Dungeon> dicDungeon = new Dictionary<long, Dungeon>();
 	Dictionary<long, Tower> dicTower = new Dictionary<long, Tower>();
 

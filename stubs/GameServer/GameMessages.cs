@@ -190,8 +190,14 @@ namespace GameServer
 			kData.withdrawStatus = (int)LD.UserWithdrawStatus.NONE;
 		}
 
+		// The account with its day as EFTowerInfo and EFSTDungeonInfo give it (the heroes battle's entries of the day too).
 		public void EFAccountData(LD.EFAccountData.Req req, LD.EFAccountData.Ack ack)
 		{
+			LD.EFSTDungeonInfo.Ack kDay = new LD.EFSTDungeonInfo.Ack();
+			EFSTDungeonInfo(null, kDay);
+			Account.resetDate = kDay.resetDate;
+			Account.weekIdx = kDay.weekIdx;
+			Account.towers = dicTowers;
 			ack.account = Account;
 		}
 

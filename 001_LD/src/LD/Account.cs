@@ -25,6 +25,9 @@ namespace LD
 		public JoinClan joinClan = new JoinClan();
 		public SanctumTicket sanctumTicket = new SanctumTicket();
 		public STDungeon stDungeons = new STDungeon();
+		public DateTime resetDate;		// the day's reset, weekday and towers, as EFTowerInfo gives them
+		public int weekIdx;
+		public Dictionary<long, Tower> towers = new Dictionary<long, Tower>();
 		public PvP pvp = new PvP();
 		public PvP multiPvP = new PvP();
 		public int guide;
