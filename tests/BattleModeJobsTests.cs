@@ -230,24 +230,49 @@ public class BattleModeJobsTests : JobTests
 		Assert.Equal(1, kSkip.info.bWin);
 	}
 
-	// The heroes battle gives the day's entries (its stages' Allcount); a won fight pays the stage's gold, keeps the
-	// stars and counts the entry; past the entries the start is refused with the game's message.
+	// The heroes battle's screen (the battle map's button opens it) counting the entries left and down to the day's
+	// reset; its first stage's team panel, which counts the same entries.
+	EnterTeamPanel HeroesBattleTeam(int iEntries)
+	{
+		HeroesBattleMainPanel kMap = kUI.ShowPanel(UI_PANEL.HEROES_BATTLE_MAIN_PANEL).GetComponent<HeroesBattleMainPanel>();
+		Assert.Equal("Entries left: " + iEntries, kMap.countLabel.text);
+		Assert.Matches(@"^Resets in \d+:\d+:\d+$", kMap.resetTimeLabel.text);
+		Assert.True(UICamera.Click(kMap.heroesBattleList[0].gameObject));
+		Assert.True(UICamera.Click(kUI.GetPanel(UI_PANEL.STAGE_MAP_ENTER_PAENL).GetComponent<StageMapEnterPanel>().enterButton));
+		EnterTeamPanel kTeam = kUI.GetPanel(UI_PANEL.STAGE_ENTER_TEAM_SET_PANEL).GetComponent<EnterTeamPanel>();
+		Assert.Equal("Entries left: " + iEntries + " (+0)", kTeam.towerEnterCountLabel.text);
+		return kTeam;
+	}
+
+	// The game started after kOld, won: its result once its buttons show.
+	ResultPanel WonAfter(NormalGame kOld)
+	{
+		World.Pump(() => { NormalGame kGame = UnityEngine.Object.FindObjectOfType<NormalGame>(); return kGame != null && kGame != kOld && kGame.teamController.PlayerList.Count > 0; });
+		kGameManager.NetworkManager.GameEndReq(1);
+		ResultPanel kResult = null;
+		World.Pump(() => kUI.GetPanel(UI_PANEL.RESULT_PANEL) != null && (kResult = kUI.GetPanel(UI_PANEL.RESULT_PANEL).GetComponent<ResultPanel>()).ButtonGrid.gameObject.activeSelf);
+		return kResult;
+	}
+
+	// The heroes battle gives the day's entries (its stages' Allcount) with the account at login (issue 52). Entered from
+	// its screen and team panel, a won fight pays the stage's gold (and its first clear's reward row 1: 100 gold) and
+	// keeps the stars, and both count the entry; each retry counts one more, and past the entries the retry is refused
+	// with the game's message.
 	[Fact]
 	public void HeroesBattleCountsTheDaysEntriesAndRefusesPastThem()
 	{
+		World.EnterLobby();
 		RowDataContainer.StageInfo.DataSegment kStage = TableManager.GetStageInfoByStageID(311101);
-		Assert.Equal(kStage.Allcount, World.Send<LD.EFSTDungeonInfo.Ack>(new LD.EFSTDungeonInfo.Req()).stDungeons.count);
-		LD.EFSTDungeonGameStart.Req kStart = new LD.EFSTDungeonGameStart.Req { stageIdx = kStage.StageID };
-		World.Send<LD.EFSTDungeonGameStart.Ack>(kStart);
-		LD.EFSTDungeonGameEnd.Req kEndReq = new LD.EFSTDungeonGameEnd.Req();
-		kEndReq.slots.Add(Alive());
-		LD.EFSTDungeonGameEnd.Ack kEnd = World.Send<LD.EFSTDungeonGameEnd.Ack>(kEndReq);
-		Assert.Equal(kStage.Allcount - 1, kEnd.count);
-		Assert.Equal(3, kEnd.stars);
-		Assert.Equal(TableManager.GetStageItemByStageID(kStage.StageID).Gold, kEnd.rewards.assets[0].count);
+		int iGold = kNetData.GetCurrency(CURRENCY_TYPE.GOLD);
+		Assert.True(UICamera.Click(HeroesBattleTeam(kStage.Allcount).enterButton));
+		WonAfter(null).ExitButtonClick(null);
+		World.Pump(() => kUI.GetPanel(UI_PANEL.MAIN_PANEL) != null);
+		Assert.Equal(iGold + TableManager.GetStageItemByStageID(kStage.StageID).Gold + 100, kNetData.GetCurrency(CURRENCY_TYPE.GOLD));
+		Assert.Equal(3, kNetData.GetAccount().stDungeons.stages[kStage.StageID.ToString()].stars);
+		Assert.True(UICamera.Click(HeroesBattleTeam(kStage.Allcount - 1).enterButton));
 		for (int i = 1; i < kStage.Allcount; ++i)
-			World.Send<LD.EFSTDungeonGameStart.Ack>(kStart);
-		Assert.Equal(TableManager.GetMessageByCode("Hero_Sparring_Dungeon_Retry").Message, Refused(kStart));
+			Assert.True(UICamera.Click(WonAfter(UnityEngine.Object.FindObjectOfType<NormalGame>()).RetryButton));
+		Assert.Equal(TableManager.GetMessageByCode("Hero_Sparring_Dungeon_Retry").Message, kUI.GetPanel(UI_PANEL.POPUP_PANEL).GetComponent<PopupPanel2>().messageLabel.text);
 	}
 
 	// A temple run hands out its floors (the attribute's ImmotalTempleMob rows by grade) until the last; its end pays

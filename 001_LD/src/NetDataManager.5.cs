@@ -237,9 +237,19 @@ public partial class NetDataManager
 		return kWeekly;
 	}
 
+	/// <summary> The heroes battle, which the team panel asks about as a weekly dungeon, keeps its entries as the day's count (stDungeons). </summary>
+	bool IsSTDungeon(long lDungeonID)
+	{
+		RowDataContainer.DungeonInfo.DataSegment kDungeon = TableManager.GetDungeonInfoByDungeonID(lDungeonID);
+		return kDungeon != null && kDungeon.Type == GAME_MODE.ST_DUNGEON;
+	}
+
 	/// <summary> Entries left this week: the dungeon's count and those bought, less those used. </summary>
 	public int GetWeeklyTotalEnterLeftCount(long lDungeonID)
 	{
+		if (IsSTDungeon(lDungeonID))
+			return GetSTDungeonCount();
+
 		Account.WeeklyDungeon kWeekly = GetWeeklyDungeon(lDungeonID);
 		RowDataContainer.StageInfo.DataSegment[] arrStage = TableManager.GetStageInfoByDungeonID(lDungeonID);
 		int iAllCount = arrStage == null || arrStage.Length == 0 ? 0 : arrStage[0].Allcount;
@@ -252,10 +262,10 @@ public partial class NetDataManager
 		return GetMyVipData().Ancient_ReEnter;
 	}
 
-	/// <summary> Entries the account may still buy this week. </summary>
+	/// <summary> Entries the account may still buy this week (none of the heroes battle: its VIP rows give none). </summary>
 	public int GetWeeklyRejoinAbleCount(long lDungeonID)
 	{
-		return GetWeeklyReEnterBuyAbleCount(lDungeonID) - GetWeeklyDungeon(lDungeonID).addCount;
+		return IsSTDungeon(lDungeonID) ? 0 : GetWeeklyReEnterBuyAbleCount(lDungeonID) - GetWeeklyDungeon(lDungeonID).addCount;
 	}
 
 	public int GetWeeklyDungeonAddCount(long lDungeonID)
