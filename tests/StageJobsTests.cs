@@ -368,10 +368,12 @@ public class StageJobsTests : JobTests
 
 	// Issue 34: a weekly stage's result with the week's entries used offers one more for the WEEKLY_REJOIN goods' price;
 	// bought, the gems are paid and the stage starts again. Issue 41: with that rejoin (VIP 0's one) used too, Retry
-	// says no entry is left and starts nothing.
+	// says no entry is left and starts nothing. Issue 52: left by Exit, the weekly map shows today's dungeon, no entry
+	// left and none to buy, and so it does with the account as the next login brings it.
 	[Fact]
 	public void WeeklyRetryPastTheEntriesBuysOneAndStartsAgain()
 	{
+		TellQuestStep();
 		RowDataContainer.StageInfo.DataSegment kWeekly = TableManager.GetStageInfoByStageID(301101);
 		for (int i = 1; i < kWeekly.Allcount; ++i)
 			World.Send<LD.EFAncientGameStart.Ack>(new LD.EFAncientGameStart.Req { stageIdx = kWeekly.StageID });
@@ -384,8 +386,18 @@ public class StageJobsTests : JobTests
 		Assert.True(UICamera.Click(Array.Find(kPopup.buttonRoot.GetComponentsInChildren<Transform>(), t => t.name.StartsWith("commonCurrencyButtonPrf")).gameObject));
 		NormalGame kBought = NewGame(kFirst);
 		Assert.Equal(iGems - TableManager.GetGoodsByCategory(GOODS_CATEGORY.WEEKLY_REJOIN)[0].Price_Max, kGameManager.NetdataManager.GetCurrency(CURRENCY_TYPE.DIA));
-		Assert.True(UICamera.Click(WonResult().RetryButton));
+		kResult = WonResult();
+		Assert.True(UICamera.Click(kResult.RetryButton));
 		Assert.Equal(TableManager.GetMessageByCode("__game_enter_lack").Message, kGameManager.UIManager.GetPanel(UI_PANEL.POPUP_PANEL).GetComponent<PopupPanel2>().messageLabel.text);
 		Assert.Same(kBought, UnityEngine.Object.FindObjectOfType<NormalGame>());
+		kResult.ExitButtonClick(null);
+		World.Pump(() => kGameManager.UIManager.GetPanel(UI_PANEL.WEEKLY_DUNGEON_MAP_PANEL) != null);
+		WeeklyDungeonMapPanel kMap = kGameManager.UIManager.GetPanel(UI_PANEL.WEEKLY_DUNGEON_MAP_PANEL).GetComponent<WeeklyDungeonMapPanel>();
+		Assert.Equal(TableManager.ParseUICode("DAY_OF_WEEK_" + (int)DateTime.Today.DayOfWeek), kMap.dayInfoTitleLabel.text);
+		Assert.Equal("Entries left: 0 (+0)", kMap.leftInfoLabel.text);
+		World.Account();
+		kGameManager.UIManager.HidePanel(UI_PANEL.WEEKLY_DUNGEON_MAP_PANEL);
+		kMap = kGameManager.UIManager.ShowPanel(UI_PANEL.WEEKLY_DUNGEON_MAP_PANEL).GetComponent<WeeklyDungeonMapPanel>();
+		Assert.Equal("Entries left: 0 (+0)", kMap.leftInfoLabel.text);
 	}
 }

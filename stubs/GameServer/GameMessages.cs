@@ -2610,12 +2610,12 @@ namespace GameServer
 		#endregion
 
 		#region issue 34: the weekly dungeon's bought entry; a temple run resumed or taken straight
-		// The weekly dungeon as the account keeps it.
+		// The weekly dungeon as the account keeps it, until the week's end (the next Sunday), when the game starts its counts over.
 		LD.Account.WeeklyDungeon Weekly(string strDungeon)
 		{
 			LD.Account.WeeklyDungeon kWeekly;
 			if (!Account.weeklyDungeons.TryGetValue(strDungeon, out kWeekly))
-				Account.weeklyDungeons[strDungeon] = kWeekly = new LD.Account.WeeklyDungeon { dgIdx = long.Parse(strDungeon), resetDate = DateTime.Today };
+				Account.weeklyDungeons[strDungeon] = kWeekly = new LD.Account.WeeklyDungeon { dgIdx = long.Parse(strDungeon), resetDate = DateTime.Today.AddDays(7 - (int)DateTime.Today.DayOfWeek) };
 			return kWeekly;
 		}
 
