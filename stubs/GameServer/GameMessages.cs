@@ -190,8 +190,14 @@ namespace GameServer
 			kData.withdrawStatus = (int)LD.UserWithdrawStatus.NONE;
 		}
 
+		// The account with its day as EFTowerInfo and EFSTDungeonInfo give it (the heroes battle's entries of the day too).
 		public void EFAccountData(LD.EFAccountData.Req req, LD.EFAccountData.Ack ack)
 		{
+			LD.EFSTDungeonInfo.Ack kDay = new LD.EFSTDungeonInfo.Ack();
+			EFSTDungeonInfo(null, kDay);
+			Account.resetDate = kDay.resetDate;
+			Account.weekIdx = kDay.weekIdx;
+			Account.towers = dicTowers;
 			ack.account = Account;
 		}
 
@@ -2630,12 +2636,12 @@ namespace GameServer
 		#endregion
 
 		#region issue 34: the weekly dungeon's bought entry; a temple run resumed or taken straight
-		// The weekly dungeon as the account keeps it.
+		// The weekly dungeon as the account keeps it, until the week's end (the next Sunday), when the game starts its counts over.
 		LD.Account.WeeklyDungeon Weekly(string strDungeon)
 		{
 			LD.Account.WeeklyDungeon kWeekly;
 			if (!Account.weeklyDungeons.TryGetValue(strDungeon, out kWeekly))
-				Account.weeklyDungeons[strDungeon] = kWeekly = new LD.Account.WeeklyDungeon { dgIdx = long.Parse(strDungeon), resetDate = DateTime.Today };
+				Account.weeklyDungeons[strDungeon] = kWeekly = new LD.Account.WeeklyDungeon { dgIdx = long.Parse(strDungeon), resetDate = DateTime.Today.AddDays(7 - (int)DateTime.Today.DayOfWeek) };
 			return kWeekly;
 		}
 
