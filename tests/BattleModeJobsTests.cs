@@ -83,7 +83,7 @@ public class BattleModeJobsTests : JobTests
 	// The ruins' first fight from the lobby (its heroes make the team) ends; its result's Retry (issue 47) shows the
 	// energy on its button and the FRIEND_BOSS_REJOIN goods' PVP coins in its question; confirmed, the fight starts again
 	// for exactly those. Another friend's ruins picked in the list, its first fight's Retry, those PVP coins spent, shows
-	// the game's shortage message at once (no start is sent). The result's Exit goes back to the ruins,
+	// the game's shortage message at once (no start is sent). The result's Exit leads to the lobby, from it the ruins,
 	// whose team panel's Retry (issue 42) shows the two FRIEND_BOSS_ENTER goods' prices on its two-currency enter;
 	// confirmed, the fight starts for them. Retried until the energy is short, the start is refused with the game's
 	// message and spends nothing.
