@@ -57,8 +57,8 @@ public class BattleModeJobsTests : JobTests
 		Assert.Equal(iGold + iRelics * 100, kGameManager.NetdataManager.GetCurrency(CURRENCY_TYPE.GOLD));
 	}
 
-	// The ruins fight ended won (a new one loaded after kOld, its team in place): its result, once its buttons show.
-	ResultPanel RuinsResult(NormalGame kOld, out NormalGame kGame)
+	// The fight (ruins, heroes battle) ended won (a new one loaded after kOld, its team in place): its result, once its buttons show.
+	ResultPanel WonResult(NormalGame kOld, out NormalGame kGame)
 	{
 		NormalGame kLoaded = null;
 		World.Pump(() => (kLoaded = UnityEngine.Object.FindObjectOfType<NormalGame>()) != null && kLoaded != kOld && kLoaded.teamController.PlayerList.Count > 0);
@@ -97,7 +97,7 @@ public class BattleModeJobsTests : JobTests
 		Assert.True(UICamera.Click(kUI.GetPanel(UI_PANEL.FRIENDBOSS_MAIN_PANEL).GetComponent<FriendBossMainPanel>().kBottomReadyToStartButton.gameObject));
 		Assert.True(UICamera.Click(kUI.GetPanel(UI_PANEL.STAGE_ENTER_TEAM_SET_PANEL).GetComponent<EnterTeamPanel>().enterButton));
 		NormalGame kGame;
-		ResultPanel kResult = RuinsResult(null, out kGame);
+		ResultPanel kResult = WonResult(null, out kGame);
 		int iCoins = kNetData.GetCurrency(CURRENCY_TYPE.PVP_COIN), iEnergy = kNetData.GetCurrency(CURRENCY_TYPE.ENERGY), iGems = kNetData.GetCurrency(CURRENCY_TYPE.DIA);
 		Assert.True(UICamera.Click(kResult.RetryButton));
 		PopupPanel2 kConfirm = kUI.GetPanel(UI_PANEL.POPUP_PANEL).GetComponent<PopupPanel2>();
@@ -108,14 +108,14 @@ public class BattleModeJobsTests : JobTests
 		Assert.Equal(iEnergy - int.Parse(kResult.RetryCurrencyLabel.text), kNetData.GetCurrency(CURRENCY_TYPE.ENERGY));
 		Assert.Equal(iGems, kNetData.GetCurrency(CURRENCY_TYPE.DIA));
 		LD.EFFriendBossStart.Req kRetry = new LD.EFFriendBossStart.Req { uid = kBoss.owner.uid, stageIdx = kBoss.idx, retry = 1 };
-		kResult = RuinsResult(kGame, out kGame);
+		kResult = WonResult(kGame, out kGame);
 
 		// The other friend's ruins: the first fight free, its rejoin short of the PVP coins spent above.
 		FriendBossMainPanel kMain = RuinsAfterExit(kResult);
 		Assert.True(UICamera.Click(Array.Find(kMain.GetDungeonListItemsToArray(), kItem => kItem.GetSectionData().owner.uid != kBoss.owner.uid).gameObject));
 		Assert.True(UICamera.Click(kMain.kBottomReadyToStartButton.gameObject));
 		Assert.True(UICamera.Click(kUI.GetPanel(UI_PANEL.STAGE_ENTER_TEAM_SET_PANEL).GetComponent<EnterTeamPanel>().enterButton));
-		kResult = RuinsResult(kGame, out kGame);
+		kResult = WonResult(kGame, out kGame);
 		Assert.True(UICamera.Click(kResult.RetryButton));
 		Assert.True(UICamera.Click(kUI.GetPanel(UI_PANEL.POPUP_PANEL).GetComponent<PopupPanel2>().buttonRoot.GetComponentInChildren<Common_LabelButton>().gameObject));
 		kConfirm = kUI.GetPanel(UI_PANEL.POPUP_PANEL).GetComponent<PopupPanel2>();
@@ -286,16 +286,6 @@ public class BattleModeJobsTests : JobTests
 		return kTeam;
 	}
 
-	// The game started after kOld, won: its result once its buttons show.
-	ResultPanel WonAfter(NormalGame kOld)
-	{
-		World.Pump(() => { NormalGame kGame = UnityEngine.Object.FindObjectOfType<NormalGame>(); return kGame != null && kGame != kOld && kGame.teamController.PlayerList.Count > 0; });
-		kGameManager.NetworkManager.GameEndReq(1);
-		ResultPanel kResult = null;
-		World.Pump(() => kUI.GetPanel(UI_PANEL.RESULT_PANEL) != null && (kResult = kUI.GetPanel(UI_PANEL.RESULT_PANEL).GetComponent<ResultPanel>()).ButtonGrid.gameObject.activeSelf);
-		return kResult;
-	}
-
 	// The heroes battle gives the day's entries (its stages' Allcount) with the account at login (issue 52). Entered from
 	// its screen and team panel, a won fight pays the stage's gold (and its first clear's reward row 1: 100 gold) and
 	// keeps the stars, and both count the entry; each retry counts one more, and past the entries the retry is refused
@@ -307,13 +297,14 @@ public class BattleModeJobsTests : JobTests
 		RowDataContainer.StageInfo.DataSegment kStage = TableManager.GetStageInfoByStageID(311101);
 		int iGold = kNetData.GetCurrency(CURRENCY_TYPE.GOLD);
 		Assert.True(UICamera.Click(HeroesBattleTeam(kStage.Allcount).enterButton));
-		WonAfter(null).ExitButtonClick(null);
+		NormalGame kGame;
+		WonResult(null, out kGame).ExitButtonClick(null);
 		World.Pump(() => kUI.GetPanel(UI_PANEL.MAIN_PANEL) != null);
 		Assert.Equal(iGold + TableManager.GetStageItemByStageID(kStage.StageID).Gold + 100, kNetData.GetCurrency(CURRENCY_TYPE.GOLD));
 		Assert.Equal(3, kNetData.GetAccount().stDungeons.stages[kStage.StageID.ToString()].stars);
 		Assert.True(UICamera.Click(HeroesBattleTeam(kStage.Allcount - 1).enterButton));
 		for (int i = 1; i < kStage.Allcount; ++i)
-			Assert.True(UICamera.Click(WonAfter(UnityEngine.Object.FindObjectOfType<NormalGame>()).RetryButton));
+			Assert.True(UICamera.Click(WonResult(kGame, out kGame).RetryButton));
 		Assert.Equal(TableManager.GetMessageByCode("Hero_Sparring_Dungeon_Retry").Message, kUI.GetPanel(UI_PANEL.POPUP_PANEL).GetComponent<PopupPanel2>().messageLabel.text);
 	}
 
