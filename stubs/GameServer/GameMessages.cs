@@ -152,6 +152,9 @@ namespace GameServer
 				kData.account.uid = 1001 + dicAccounts.Count;
 				kData.account.level = 1;
 				kData.account.createDate = DateTime.Now;
+				// The seasons are the server's, the same for every account: the seed's (issue 56).
+				kData.account.pvp.endDate = dicAccounts["guest01"].account.pvp.endDate;
+				kData.account.multiPvP.endDate = dicAccounts["guest01"].account.multiPvP.endDate;
 				dicAccounts[strID] = kData;
 			}
 			ack.count = 1;
@@ -198,6 +201,10 @@ namespace GameServer
 			Account.resetDate = kDay.resetDate;
 			Account.weekIdx = kDay.weekIdx;
 			Account.towers = dicTowers;
+			// The lucky boxes' free opens come back with the day's reset, as the daily counters count to it (issue 56).
+			foreach (int iBox in new[] { GOODS_CATEGORY.LUCKY_GOLD, GOODS_CATEGORY.LUCKY_DIA })
+				if (Account.vip.items.ContainsKey(iBox.ToString()))
+					Account.vip.items[iBox.ToString()].date = kDay.resetDate.AddDays(1);
 			ack.account = Account;
 		}
 
