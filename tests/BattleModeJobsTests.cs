@@ -337,14 +337,6 @@ public class BattleModeJobsTests : JobTests
 		Assert.Equal("1place\nAll", kUI.GetPanel(UI_PANEL.IMMORTAL_REWARD_PANEL).GetComponentInChildren<Common_RankDescTooltip>().descLabel.text);
 	}
 
-	// A temple run started as the team panel's enter starts it (the knight alone): its floors' request.
-	LD.EFImmortalLinkStart.Req TempleRunStarted(long lStage)
-	{
-		LD.EFImmortalGameStart.Req kStart = new LD.EFImmortalGameStart.Req { stageIdx = lStage };
-		kStart.team.slots.Add(new LD.GameStart.Req.Team.Character { charIdx = 10101 });
-		return new LD.EFImmortalLinkStart.Req { attribute = World.Send<LD.EFImmortalGameStart.Ack>(kStart).attribute };
-	}
-
 	// Issue 34, from the temple map as its fights leave the runs (the Aqua temple's won to its end, the Earth temple's
 	// left on its second floor): the Aqua tab's retry bought opens the team panel, whose straight button spends the
 	// stage's energy and pays the stage as a won run; the Earth tab asks to resume on the floor left, and the resumed

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -161,11 +162,16 @@ public class DailyJobsTests : JobTests
 
 	// Issue 26: the ranking opens on the PVP ranking: the server's accounts by points, this account third. A row's view
 	// shows that player's PVP team (issue 52: Friend2002's two heroes), once the PVP tab is back after issue 53's tabs:
-	// the multi-PVP tab lists them by their multi-PVP points, the temple tab the temple's ranking (no run kept: none
-	// listed, this account's row at floor 0).
+	// the multi-PVP tab lists them by their multi-PVP points, the temple tab the temples' ranking (issue 56: after an Earth
+	// run to its first floor, the total tab lists this account alone, its own row with the same floors; the Aqua tab,
+	// a temple not run, nobody).
 	[Fact]
 	public void RankingListsTheAccountsInOrder()
 	{
+		LD.EFImmortalLinkStart.Req kEarth = TempleRunStarted(110101);
+		World.Send<LD.EFImmortalLinkStart.Ack>(kEarth);
+		World.Send<LD.EFImmortalLinkStart.Ack>(kEarth);
+		kGameManager.NetworkManager.SetImmortalGameEndInfo(World.Send<LD.EFImmortalGameEnd.Ack>(new LD.EFImmortalGameEnd.Req { attribute = kEarth.attribute }));
 		RankingPanel kPanel = kUI.ShowPanel(UI_PANEL.RANKING_PANEL).GetComponent<RankingPanel>();
 		World.Pump(() => kPanel.rankWrapContent.GetComponentsInChildren<PVPUserListItem>().Length == 5);
 		string[] arrNicks = Array.ConvertAll(kPanel.rankWrapContent.GetComponentsInChildren<PVPUserListItem>(), k => k.topLabel.text);
@@ -175,8 +181,13 @@ public class DailyJobsTests : JobTests
 		World.Pump(() => kPanel.rankWrapContent.GetComponentsInChildren<PVPUserListItem>().Length == 5);
 		Assert.Equal(new[] { "Honor : 1080", "Honor : 1040", "Honor : 1000", "Honor : 980", "Honor : 960" }, Array.ConvertAll(kPanel.rankWrapContent.GetComponentsInChildren<PVPUserListItem>(), k => k.botLabel.text));
 		Assert.True(UICamera.Click(kPanel.transform.Find("Buttons/1,0").gameObject));
-		World.Pump(() => kPanel.myRankRoot.GetComponentInChildren<PVPUserListItem>() != null);
-		Assert.Equal("Floor 0[FFFFFF] / 00:00:00[-]", kPanel.myRankRoot.GetComponentInChildren<PVPUserListItem>().botLabel.text);
+		World.WaitIdle();
+		PVPUserListItem kRow = kPanel.rankWrapContent.GetComponentsInChildren<PVPUserListItem>().Single();
+		Assert.Equal("Guest1001", kRow.topLabel.text);
+		Assert.StartsWith("Floor 1[FFFFFF] / ", kRow.botLabel.text);
+		Assert.Equal(kRow.botLabel.text, kPanel.myRankRoot.GetComponentInChildren<PVPUserListItem>().botLabel.text);
+		Assert.True(UICamera.Click(kPanel.transform.Find("Buttons/1,2").gameObject));
+		World.WaitIdle();
 		Assert.Empty(kPanel.rankWrapContent.GetComponentsInChildren<PVPUserListItem>());
 		Assert.True(UICamera.Click(kPanel.transform.Find("Buttons/6,0").gameObject));
 		World.Pump(() => kPanel.rankWrapContent.GetComponentsInChildren<PVPUserListItem>().Length == 5);

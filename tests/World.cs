@@ -161,6 +161,14 @@ public abstract class JobTests : IDisposable
 			kAccount = World.LogIn();
 	}
 
+	// A temple run started as the team panel's enter starts it (the knight alone): its floors' request.
+	protected static LD.EFImmortalLinkStart.Req TempleRunStarted(long lStage)
+	{
+		LD.EFImmortalGameStart.Req kStart = new LD.EFImmortalGameStart.Req { stageIdx = lStage };
+		kStart.team.slots.Add(new LD.GameStart.Req.Team.Character { charIdx = 10101 });
+		return new LD.EFImmortalLinkStart.Req { attribute = World.Send<LD.EFImmortalGameStart.Ack>(kStart).attribute };
+	}
+
 	public virtual void Dispose()
 	{
 		kUI.HideAllPanel(true);

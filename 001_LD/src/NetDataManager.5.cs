@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 
 using LD;
@@ -447,14 +448,19 @@ public partial class NetDataManager
 		return IsImmortalEndToday(iStageOrder) && GetImmortalInfo(iStageOrder).retry == 0 && GetImmortalReEnterLeftValue(iStageOrder) > 0;
 	}
 
+	/// <summary> The temple stage's best floor (and below, its time); order 0 (the ranking's total tab): all temples' added up, as the server ranks them. </summary>
 	public int GetImmortalMaxLevel(int iStageOrder)
 	{
+		if (iStageOrder == 0)
+			return kNetData.Account.immortals.Values.Sum(k => k.maxLvl);
 		Account.Immortal kImmortal = GetImmortalInfo(iStageOrder);
 		return kImmortal == null ? 0 : kImmortal.maxLvl;
 	}
 
 	public int GetImmortalLapTime(int iStageOrder)
 	{
+		if (iStageOrder == 0)
+			return kNetData.Account.immortals.Values.Sum(k => k.lapTime);
 		Account.Immortal kImmortal = GetImmortalInfo(iStageOrder);
 		return kImmortal == null ? 0 : kImmortal.lapTime;
 	}

@@ -2613,7 +2613,7 @@ namespace GameServer
 		// clan name,clan gid,emblem".
 		void ImmortalRanking(int iOrder, List<string> ltRows)
 		{
-			List<AccountData> ltRanked = dicAccounts.Values.Distinct().Where(k => k.account.immortals.Count > 0).ToList();
+			List<AccountData> ltRanked = dicAccounts.Values.Distinct().Where(k => k.account.immortals.Values.Any(i => iOrder == 0 || i.attribute == iOrder)).ToList();
 			Func<AccountData, int> Floor = k => k.account.immortals.Values.Where(i => iOrder == 0 || i.attribute == iOrder).Sum(i => i.maxLvl);
 			Func<AccountData, int> Time = k => k.account.immortals.Values.Where(i => iOrder == 0 || i.attribute == iOrder).Sum(i => i.lapTime);
 			ltRanked.Sort((a, b) => Floor(a) != Floor(b) ? Floor(b).CompareTo(Floor(a)) : Time(a).CompareTo(Time(b)));
