@@ -298,7 +298,7 @@ public class BattleModeJobsTests : JobTests
 		int iGold = kNetData.GetCurrency(CURRENCY_TYPE.GOLD);
 		Assert.True(UICamera.Click(HeroesBattleTeam(kStage.Allcount).enterButton));
 		NormalGame kGame;
-		WonResult(null, out kGame).ExitButtonClick(null);
+		Assert.True(UICamera.Click(WonResult(null, out kGame).ExitButton));
 		World.Pump(() => kUI.GetPanel(UI_PANEL.MAIN_PANEL) != null);
 		Assert.Equal(iGold + TableManager.GetStageItemByStageID(kStage.StageID).Gold + 100, kNetData.GetCurrency(CURRENCY_TYPE.GOLD));
 		Assert.Equal(3, kNetData.GetAccount().stDungeons.stages[kStage.StageID.ToString()].stars);

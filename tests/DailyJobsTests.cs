@@ -78,8 +78,8 @@ public class DailyJobsTests : JobTests
 		kPanel = kUI.ShowPanel(UI_PANEL.EVENT_MAIN_PAENL).GetComponent<EventMainPanel>();
 		World.Pump(() => kPanel.selectEventItem != null);
 		Assert.False(UICamera.Click(kPanel.eventRewardGroup.rewardButton.gameObject));
-		// Issue 53: nor the fun event's buttons, which stand in its group.
-		Assert.False(kPanel.funRewardButton.gameObject.activeInHierarchy || kPanel.funExitButton.gameObject.activeInHierarchy);
+		// Issue 53: nor the fun event's buttons, which stand in its group; issue 56: nor its time ("The event is over.").
+		Assert.False(kPanel.funRewardButton.gameObject.activeInHierarchy || kPanel.funExitButton.gameObject.activeInHierarchy || kPanel.timeLabel.gameObject.activeInHierarchy);
 		Assert.True(UICamera.Click(kPanel.transform.Find("CouponButton").gameObject));
 		Assert.NotNull(kUI.GetPanel(UI_PANEL.COUPON_PANEL));
 	}

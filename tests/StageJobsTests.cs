@@ -394,9 +394,11 @@ public class StageJobsTests : JobTests
 		Assert.Equal(iGems - TableManager.GetGoodsByCategory(GOODS_CATEGORY.WEEKLY_REJOIN)[0].Price_Max, kGameManager.NetdataManager.GetCurrency(CURRENCY_TYPE.DIA));
 		kResult = WonResult();
 		Assert.True(UICamera.Click(kResult.RetryButton));
-		Assert.Equal(TableManager.GetMessageByCode("__game_enter_lack").Message, kGameManager.UIManager.GetPanel(UI_PANEL.POPUP_PANEL).GetComponent<PopupPanel2>().messageLabel.text);
+		kPopup = kGameManager.UIManager.GetPanel(UI_PANEL.POPUP_PANEL).GetComponent<PopupPanel2>();
+		Assert.Equal(TableManager.GetMessageByCode("__game_enter_lack").Message, kPopup.messageLabel.text);
 		Assert.Same(kBought, UnityEngine.Object.FindObjectOfType<NormalGame>());
-		kResult.ExitButtonClick(null);
+		Assert.True(UICamera.Click(kPopup.ButtonList[0]));
+		Assert.True(UICamera.Click(kResult.ExitButton));
 		World.Pump(() => kGameManager.UIManager.GetPanel(UI_PANEL.WEEKLY_DUNGEON_MAP_PANEL) != null);
 		WeeklyDungeonMapPanel kMap = kGameManager.UIManager.GetPanel(UI_PANEL.WEEKLY_DUNGEON_MAP_PANEL).GetComponent<WeeklyDungeonMapPanel>();
 		Assert.Equal(TableManager.ParseUICode("DAY_OF_WEEK_" + (int)DateTime.Today.DayOfWeek), kMap.dayInfoTitleLabel.text);
