@@ -222,6 +222,28 @@ public class BattleModeJobsTests : JobTests
 		Assert.NotNull(kUI.GetPanel(UI_PANEL.MULTI_PVP_PANEL));
 	}
 
+	// Multi-PVP's defence team (issue 56): team 1 set through its button, the hero list and OK is kept by the server with
+	// its power as the game reckons it (the knight's level-5 stats and his skill over the battle-power reference: 553). A
+	// new login gives the three teams back with their power, so the screen sends none again (whose power came back 0).
+	[Fact]
+	public void MultiPvPDefenceTeamsOutlastALoginWithTheirPower()
+	{
+		World.EnterLobby();
+		GameObject kMulti = kUI.ShowPanel(UI_PANEL.MULTI_PVP_PANEL);
+		World.WaitIdle();
+		Assert.True(UICamera.Click(kMulti.transform.Find("Team/0").gameObject));
+		Assert.True(UICamera.Click(Array.Find(kUI.GetPanel(UI_PANEL.STAGE_ENTER_TEAM_SET_PANEL).GetComponentsInChildren<Common_Character>(), c => c.GetComponent<ExtraObjectScript>().data == null).gameObject));
+		World.Pump(() => kUI.GetPanel(UI_PANEL.ENTER_TEAM_SELECT_PANEL) != null);
+		Assert.True(UICamera.Click(kUI.GetPanel(UI_PANEL.ENTER_TEAM_SELECT_PANEL).GetComponent<EnterTeamSelectPanel>().OkButton));
+		World.Pump(() => kUI.GetPanel(UI_PANEL.ENTER_TEAM_SELECT_PANEL) == null);
+		kUI.HideAllPanel(true);
+
+		World.LogIn();
+		World.EnterLobby();
+		Assert.Equal(new[] { 101 }, kNetData.GetMultiPVPTeamInfo()["1"].slots.ConvertAll(kSlot => kSlot.charGrp).ToArray());
+		Assert.Equal(new long[] { 553, 553, 553 }, new System.Collections.Generic.List<LD.Account.Team>(kNetData.GetMultiPVPTeamInfo().Values).ConvertAll(kTeam => kTeam.teamBP).ToArray());
+	}
+
 	// The opponent's teams come one by one; two turns won of three win the match, one won loses it and leaves the points.
 	// The record row's statistics button (issue 42) shows each turn's team stats as the turn's end sent them: the first
 	// turn's hero with his damage bar, the second turn (the arrow) none.

@@ -65,6 +65,7 @@ namespace GameServer
 		readonly Dictionary<string, AccountData> dicAccounts = new Dictionary<string, AccountData>();	// by the ID typed at login
 		readonly int iVersion;
 		readonly JsonData kEvents;			// the CDN's event.json: each event's rewards by tag
+		readonly LD.BpRef kBpRef;			// the CDN's bpRef.json: the battle-power reference (issue 56: a multi-PVP team's power)
 		readonly JsonData kGameData;		// every sheet of data/tables/Table_*.json by its name, e.g. StageInfo, Goods, Reward
 		string strSessionKey = string.Empty;
 		string strGuestBookKey = string.Empty;
@@ -80,6 +81,7 @@ namespace GameServer
 			kData = NJson.Decode<AccountData>(File.ReadAllText(Path.Combine(strDataDir, "server/account.json")));
 			dicAccounts["guest01"] = kData;
 			kEvents = JsonMapper.ToObject(File.ReadAllText(Path.Combine(strDataDir, "tables/event.json")));
+			kBpRef = NJson.Decode<LD.BpRef>(File.ReadAllText(Path.Combine(strDataDir, "tables/bpRef.json")));
 			ltClans = kData.clans;
 			kGameData = new JsonData();
 			foreach (string strFile in Directory.GetFiles(Path.Combine(strDataDir, "tables"), "Table_*.json"))
@@ -1910,12 +1912,19 @@ namespace GameServer
 		// class's Char_Evol_List row; it comes back as sent.
 		public void EFPvPDefendTeamSet(LD.EFPvPDefendTeamSet.Req req, LD.EFPvPDefendTeamSet.Ack ack)
 		{
-			Account.pvpTeam = new LD.Account.Team();
-			foreach (LD.GameStart.Req.Team.Character kSlot in req.team.slots)
-				foreach (JsonData kClass in Rows("Char_Evol_List", "ClassID", kSlot.charIdx))
-					Account.pvpTeam.slots.Add(new LD.Account.Team.Character { charGrp = Cell(kClass, "Char_Evol_List", "Evolution_Group_Index"), charIdx = (int)kSlot.charIdx, skills = kSlot.skills, stats = kSlot.stats });
+			Account.pvpTeam = KeptTeam(req.team);
 			ack.team = req.team;
 			ack.ticket = Account.pvp.ticket;
+		}
+
+		// A defence team as the account keeps it: each hero by its class's Char_Evol_List row.
+		LD.Account.Team KeptTeam(LD.GameStart.Req.Team kTeam)
+		{
+			LD.Account.Team kKept = new LD.Account.Team();
+			foreach (LD.GameStart.Req.Team.Character kSlot in kTeam.slots)
+				foreach (JsonData kClass in Rows("Char_Evol_List", "ClassID", kSlot.charIdx))
+					kKept.slots.Add(new LD.Account.Team.Character { charGrp = Cell(kClass, "Char_Evol_List", "Evolution_Group_Index"), charIdx = (int)kSlot.charIdx, skills = kSlot.skills, stats = kSlot.stats });
+			return kKept;
 		}
 
 		// The other players the server keeps (the list's four rows, its ready screen's arrows step round them), each with its
@@ -2030,11 +2039,18 @@ namespace GameServer
 		#endregion
 
 		#region 멀티 PVP (issue 21)
-		// A defence team (turn 1..3) comes back as sent.
+		// A defence team (turn 1..3) is kept as the account's multi-PVP team of that turn (the login's account data gives it
+		// back), as the PVP team is; it comes back as sent with its power as the game reckons it (Util.GetTeamStrength): each
+		// hero's LDBattlePoint over the battle-power reference (bpRef.json), counting the active skills sent for him.
 		public void EFMultiPvPDefendTeamSet(LD.EFMultiPvPDefendTeamSet.Req req, LD.EFMultiPvPDefendTeamSet.Ack ack)
 		{
+			LD.Account.Team kTeam = KeptTeam(req.team);
+			foreach (LD.Account.Team.Character kSlot in kTeam.slots)
+				kTeam.teamBP += LD.LDBattlePoint.CalculateBP(kData.characters[kSlot.charGrp.ToString()], kSlot.skills, kBpRef).totalBp;
+			Account.multiPvPTeam[req.turn.ToString()] = kTeam;
 			ack.turn = req.turn;
 			ack.team = req.team;
+			ack.teamBP = (int)kTeam.teamBP;
 		}
 
 		// The opponents, as the PVP list's, with their three teams. A paid refresh (type 3, before the free one is due) costs
