@@ -2636,9 +2636,10 @@ namespace GameServer
 		// clan name,clan gid,emblem".
 		void ImmortalRanking(int iOrder, List<string> ltRows)
 		{
-			List<AccountData> ltRanked = dicAccounts.Values.Distinct().Where(k => k.account.immortals.Values.Any(i => iOrder == 0 || i.attribute == iOrder)).ToList();
-			Func<AccountData, int> Floor = k => k.account.immortals.Values.Where(i => iOrder == 0 || i.attribute == iOrder).Sum(i => i.maxLvl);
-			Func<AccountData, int> Time = k => k.account.immortals.Values.Where(i => iOrder == 0 || i.attribute == iOrder).Sum(i => i.lapTime);
+			Func<LD.Account.Immortal, bool> OfOrder = i => iOrder == 0 || i.attribute == iOrder;
+			List<AccountData> ltRanked = dicAccounts.Values.Distinct().Where(k => k.account.immortals.Values.Any(OfOrder)).ToList();
+			Func<AccountData, int> Floor = k => k.account.immortals.Values.Where(OfOrder).Sum(i => i.maxLvl);
+			Func<AccountData, int> Time = k => k.account.immortals.Values.Where(OfOrder).Sum(i => i.lapTime);
 			ltRanked.Sort((a, b) => Floor(a) != Floor(b) ? Floor(b).CompareTo(Floor(a)) : Time(a).CompareTo(Time(b)));
 			for (int i = 0; i < ltRanked.Count; ++i)
 			{
