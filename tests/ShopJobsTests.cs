@@ -162,6 +162,9 @@ public class ShopJobsTests : JobTests
 	[Fact]
 	public void LuckyBoxTurnedByADragOpensForTheRowPriceAndShowsTheItem()
 	{
+		// The seed's two free gold opens (issue 59) taken first: the gold box is then the paid one.
+		for (int i = 0; i < 2; i++)
+			World.Send<LD.EFShopBuyGoods.Ack>(new LD.EFShopBuyGoods.Req { category = GOODS_CATEGORY.LUCKY_GOLD, idx = 6001 });
 		LD.Account kAccount = World.EnterLobby();
 		long lGold = kAccount.assets[CURRENCY_TYPE.GOLD.ToString()], lPotion = kAccount.items["4001"].count;
 		LuckyBoxPanel kLucky = OpenLuckyShop();
@@ -184,6 +187,33 @@ public class ShopJobsTests : JobTests
 		Assert.Equal("Potion", kCard.ResultItemRoot.GetComponentInChildren<Common_Item>().itemNameLabel.text);
 	}
 
+	// Issue 59: the seed's two free gold opens (VIP counter 60) taken through the gold box's Free button: its Goods row of
+	// price 0 pays a Potion each and no gold or gems, "Free opens left" counts down, and with none left the box is the
+	// paid one.
+	[Fact]
+	public void FreeGoldOpensCostNothingCountDownAndLeaveThePaidBox()
+	{
+		LD.Account kAccount = World.EnterLobby();
+		long lGold = kAccount.assets[CURRENCY_TYPE.GOLD.ToString()], lDia = kAccount.assets[CURRENCY_TYPE.DIA.ToString()], lPotion = kAccount.items["4001"].count;
+		LuckyBoxPanel kLucky = OpenLuckyShop();
+		Assert.True(UICamera.Press(kLucky.MidBackObject, true) && UICamera.Drag(kLucky.MidBackObject, new Vector2(1f, 0f)));
+		UICamera.Press(kLucky.MidBackObject, false);
+		for (int iLeft = 2; iLeft > 0; iLeft--)
+		{
+			Assert.Equal("Gold Box, Free opens left " + iLeft, kLucky.TitleLabel.text + ", " + kLucky.TimeTitleLabel.text + " " + kLucky.TimeLabel.text);
+			Assert.True(UICamera.Click(kLucky.FreeButton));
+			World.Pump(() => kUI.GetPanel(UI_PANEL.LUCKY_BOX_RESULT_PANEL) != null && kUI.GetPanel(UI_PANEL.INPUT_BLOCK_PANEL) == null);
+			Assert.True(UICamera.Click(kUI.GetPanel(UI_PANEL.LUCKY_BOX_RESULT_PANEL).GetComponentInChildren<LuckyBoxResultItem>().HideObj));
+			World.Pump(() => kUI.GetPanel(UI_PANEL.INPUT_BLOCK_PANEL) == null);
+			Assert.True(UICamera.Click(Player.Display.Find("TouchNext")));
+		}
+		Assert.True(kLucky.BuyButton.activeSelf && !kLucky.FreeButton.activeSelf);
+		LD.Account kAfter = World.Account();
+		Assert.Equal(lGold, kAfter.assets[CURRENCY_TYPE.GOLD.ToString()]);
+		Assert.Equal(lDia, kAfter.assets[CURRENCY_TYPE.DIA.ToString()]);
+		Assert.Equal(lPotion + 2, kAfter.items["4001"].count);
+	}
+
 	// Issue 43: once stage 2 (the UNLOCK_SUMMON_STONE stage) is won, the ring also holds the four special boxes, one of
 	// which (affordable) it turns to; a pull of it pays its Goods row's 30 gems for one soul stone of the row's hero.
 	[Fact]
@@ -194,6 +224,9 @@ public class ShopJobsTests : JobTests
 		LD.EFDungeonGameEnd.Req kEnd = new LD.EFDungeonGameEnd.Req();
 		kEnd.slots.Add(new LD.GameEnd.Req.Character { hp = 10 });
 		World.Send<LD.EFDungeonGameEnd.Ack>(kEnd);
+		// The seed's free opens (issue 59), which the ring turns to first, taken.
+		foreach (int iGoods in new[] { 6001, 6001, 6201, 6201 })
+			World.Send<LD.EFShopBuyGoods.Ack>(new LD.EFShopBuyGoods.Req { category = TableManager.GetGoodsByIndex(iGoods).Category, idx = iGoods });
 		World.Account();
 		LuckyBoxPanel kLucky = OpenLuckyShop();
 		Assert.Equal(6, kLucky.JewelRoot.transform.childCount);
