@@ -64,6 +64,16 @@ public class ShopJobsTests : JobTests
 		Assert.Equal(iDia - 60, kNetData.GetCurrency(CURRENCY_TYPE.DIA));
 	}
 
+	// Issue 59: a new ID's account holds its VIP grade's day counters as the seed holds them: its gold shop shows the day's
+	// 3 buys (with no gems yet, a buy asks for the gem shop before it reaches the server).
+	[Fact]
+	public void NewAccountsGoldShopShowsTheDaysBuys()
+	{
+		World.LogIn("shop-newcomer");
+		GoldShopPanel kGoldShop = kGameManager.UIManager.ShowPanel(UI_PANEL.GOLD_SHOP_PANEL).GetComponent<GoldShopPanel>();
+		Assert.Equal("3 left", kGoldShop.leftCountLabel.text);
+	}
+
 	// Energy run short by playing (twelve starts of the first stage, 5 each of the seed's 60): the team panel's enter
 	// shows the energy prompt, whose "go to shop" opens the energy top-up; a buy pays the row's 10 gems for its 50
 	// energy, and the enter then starts the stage (its 5 spent).

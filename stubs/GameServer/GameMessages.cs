@@ -64,6 +64,7 @@ namespace GameServer
 		AccountData kData;				// the account of the last EFUserLogin (the seed account until then)
 		readonly Dictionary<string, AccountData> dicAccounts = new Dictionary<string, AccountData>();	// by the ID typed at login
 		readonly int iVersion;
+		readonly string strSeed;			// the seed file as it ships (issue 59: a new account's day counters)
 		readonly JsonData kEvents;			// the CDN's event.json: each event's rewards by tag
 		readonly LD.BpRef kBpRef;			// the CDN's bpRef.json: the battle-power reference (issue 56: a multi-PVP team's power)
 		readonly JsonData kGameData;		// every sheet of data/tables/Table_*.json by its name, e.g. StageInfo, Goods, Reward
@@ -78,7 +79,7 @@ namespace GameServer
 		public GameMessages(string strDataDir, int iVersion)
 		{
 			this.iVersion = iVersion;
-			kData = NJson.Decode<AccountData>(File.ReadAllText(Path.Combine(strDataDir, "server/account.json")));
+			kData = NJson.Decode<AccountData>(strSeed = File.ReadAllText(Path.Combine(strDataDir, "server/account.json")));
 			dicAccounts["guest01"] = kData;
 			kEvents = JsonMapper.ToObject(File.ReadAllText(Path.Combine(strDataDir, "tables/event.json")));
 			kBpRef = NJson.Decode<LD.BpRef>(File.ReadAllText(Path.Combine(strDataDir, "tables/bpRef.json")));
@@ -157,6 +158,8 @@ namespace GameServer
 				// The seasons are the server's, the same for every account: the seed's (issue 56).
 				kData.account.pvp.endDate = dicAccounts["guest01"].account.pvp.endDate;
 				kData.account.multiPvP.endDate = dicAccounts["guest01"].account.multiPvP.endDate;
+				// The day counters are the VIP grade's, the same for every grade 0 account: its own full copy of the seed file's (issue 59).
+				kData.account.vip.items = NJson.Decode<AccountData>(strSeed).account.vip.items;
 				dicAccounts[strID] = kData;
 			}
 			ack.count = 1;
