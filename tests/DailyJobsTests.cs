@@ -63,26 +63,57 @@ public class DailyJobsTests : JobTests
 		LoadEvents();
 		EventMainPanel kPanel = kUI.ShowPanel(UI_PANEL.EVENT_MAIN_PAENL).GetComponent<EventMainPanel>();
 		World.Pump(() => kPanel.selectEventItem != null);
+		// Issue 59: the fun event is listed first; this event's row is the next.
+		Assert.True(UICamera.Click(kPanel.grid.GetChild(1).gameObject));
 		Assert.True(kPanel.eventRewardGroup.rewardButton.isEnabled);
 		kPanel.eventRewardGroup.SelectReward();
 		kPanel.eventRewardGroup.SelectReward();
 		World.Pump(() => !kPanel.eventRewardGroup.rewardButton.isEnabled && kUI.GetPanel(UI_PANEL.POPUP_PANEL) != null);
 		Assert.Equal("Not available any more.", kUI.GetPanel(UI_PANEL.POPUP_PANEL).GetComponent<PopupPanel2>().messageLabel.text);
 		Assert.Equal(iGold + 100, Singleton<GameManager>.instance.NetdataManager.GetCurrency(CURRENCY_TYPE.GOLD));
-		// The attendance stays listed, now shown.
-		World.Pump(() => kPanel.grid.transform.childCount == 1);
-		Assert.Equal(2, kPanel.selectEventItem.idx);
+		// The attendance stays listed, after the fun event.
+		World.Pump(() => kPanel.grid.transform.childCount == 2);
+		Assert.Equal(2, kPanel.grid.GetChild(1).GetComponent<EventMainListItem>().eventItem.idx);
 		kUI.HidePanel(UI_PANEL.POPUP_PANEL);
-		// Issue 48: opened again, the list shows only the attendance, whose layout offers no reward button, and the
-		// panel's buttons answer (the coupon).
+		// Issue 48: opened again, the list shows the attendance (issue 59: after the fun event), whose layout, chosen,
+		// offers no reward button, and the panel's buttons answer (the coupon).
 		kUI.HidePanel(UI_PANEL.EVENT_MAIN_PAENL);
 		kPanel = kUI.ShowPanel(UI_PANEL.EVENT_MAIN_PAENL).GetComponent<EventMainPanel>();
 		World.Pump(() => kPanel.selectEventItem != null);
+		Assert.True(UICamera.Click(kPanel.grid.GetChild(1).gameObject));
 		Assert.False(UICamera.Click(kPanel.eventRewardGroup.rewardButton.gameObject));
 		// Issue 53: nor the fun event's buttons, which stand in its group; issue 56: nor its time ("The event is over.").
 		Assert.False(kPanel.funRewardButton.gameObject.activeInHierarchy || kPanel.funExitButton.gameObject.activeInHierarchy || kPanel.timeLabel.gameObject.activeInHierarchy);
 		Assert.True(UICamera.Click(kPanel.transform.Find("CouponButton").gameObject));
 		Assert.NotNull(kUI.GetPanel(UI_PANEL.COUPON_PANEL));
+	}
+
+	// Issue 59: the fun event (category 91), done in the seed, shows its picture; its survey goes through its four
+	// confirmations to the survey's link; its reward (500 gold) is taken after it, and the event leaves the list.
+	[Fact]
+	public void FunEventsSurveyAndRewardAreTakenFromItsTab()
+	{
+		int iGold = kNetData.GetCurrency(CURRENCY_TYPE.GOLD);
+		LoadEvents();
+		EventMainPanel kPanel = kUI.ShowPanel(UI_PANEL.EVENT_MAIN_PAENL).GetComponent<EventMainPanel>();
+		World.Pump(() => kPanel.selectEventItem != null && kPanel.funUrlTexture.GetComponent<UITexture>().mainTexture != null);
+		Assert.Equal(3, kPanel.selectEventItem.idx);
+		TextWriter kOut = Console.Out, kLog = new StringWriter();
+		Console.SetOut(kLog);
+		Assert.True(UICamera.Click(kPanel.funExitButton.gameObject));
+		for (int i = 1; i <= 4; ++i)
+		{
+			PopupPanel2 kPopup = kUI.GetPanel(UI_PANEL.POPUP_PANEL).GetComponent<PopupPanel2>();
+			Assert.Equal(TableManager.GetMessageByCode("FunEvent_No_Message_0" + i).Message, kPopup.messageLabel.text);
+			Assert.True(UICamera.Click(kPopup.ButtonList[0]));
+		}
+		World.Pump(() => !kPanel.funExitButton.isEnabled);
+		Console.SetOut(kOut);
+		Assert.Contains("Application.OpenURL: " + TableManager.ParseUICode("FunEvent_UI_05", true), kLog.ToString());
+		Assert.True(UICamera.Click(kPanel.funRewardButton.gameObject));
+		Assert.True(UICamera.Click(kUI.GetPanel(UI_PANEL.POPUP_PANEL).GetComponent<PopupPanel2>().ButtonList[0]));
+		World.Pump(() => kNetData.GetCurrency(CURRENCY_TYPE.GOLD) == iGold + 500 && kPanel.grid.transform.childCount == 2);
+		Assert.Equal(1, kPanel.selectEventItem.idx);
 	}
 
 	// Issue 26: the login's attendance calendar shows today marked (a third day, as the seed attended two) once, however

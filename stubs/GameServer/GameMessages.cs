@@ -1052,10 +1052,13 @@ namespace GameServer
 		// The event's reward is taken (state 2): the items of its rewards under the tags asked (the CDN's event.json); the
 		// one-time claim of the event list (EventRewardGroup) names no tags (0) and takes every reward the group shows.
 		// Only an event done and not yet taken (state 1) pays; another (taken, or not done) is refused as no longer available.
+		// Issue 59: the fun event (category 91) is done in state 2: its survey (tags 2) is taken then (state 4), its reward
+		// (tags 1) then or after the survey, and ends it (state 3).
 		public void EFEventReward(LD.EFEventReward.Req req, LD.EFEventReward.Ack ack)
 		{
 			LD.EFEventList.Item kEvent = kData.events.Find(kItem => kItem.idx == req.idx);
-			if (kEvent == null || kEvent.state != 1)
+			bool bFun = kEvent != null && (int)kEvents["data"][req.idx.ToString()]["category"] == 91;
+			if (kEvent == null || (bFun ? kEvent.state != 2 && (kEvent.state != 4 || req.tags != 1) : kEvent.state != 1))
 				throw new Refused("Not_Available_Anymore");
 			JsonData kEventData = kEvents["data"][req.idx.ToString()]["rewards"];
 			foreach (string strTags in ((IDictionary)kEventData).Keys)
@@ -1065,7 +1068,7 @@ namespace GameServer
 				foreach (JsonData kItem in kEventData[strTags]["iList"])
 					GainReward((int)kItem["type"], (int)kItem["count"], (int)kItem["value"], ack.rewards);
 			}
-			kEvent.state = 2;
+			kEvent.state = !bFun ? 2 : req.tags == 1 ? 3 : 4;
 			ack.item = kEvent;
 		}
 

@@ -4,6 +4,7 @@
 // addresses, .../urgent-notice/info and .../image-notice/list with the notices of data/server/notices.json, and a
 // WebSocket upgrade goes to the chat.
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using System.Net;
@@ -39,6 +40,7 @@ namespace GameServer
 			kServer.kListener.Start();
 			kServer.ReadNotices(Path.Combine(strDataDir, "server/notices.json"));
 			kServer.ReadSalePictures(Path.Combine(strDataDir, "tables/Table_Shop.json"));
+			kServer.ReadEventPictures(Path.Combine(strDataDir, "tables/event.json"));
 			new Thread(kServer.Accept) { IsBackground = true }.Start();
 			return kServer;
 		}
@@ -72,6 +74,23 @@ namespace GameServer
 				{
 					if ((string)kSheet["columns"][c] == "Image_URL")
 						WriteBlankPicture((string)kSheet["rows"][i][c]);
+				}
+			}
+		}
+
+		// The events' pictures (issue 59): the file names event.json's urls give each event's ImageIdx are written into the
+		// CDN folder as blank images, as the notices' are.
+		void ReadEventPictures(string strFile)
+		{
+			JsonData kEvents = JsonMapper.ToObject(File.ReadAllText(strFile));
+			foreach (JsonData kEvent in ((IDictionary)kEvents["data"]).Values)
+			{
+				if (!((IDictionary)kEvents["urls"]).Contains((string)kEvent["desc"]["ImageIdx"]))
+					continue;
+				foreach (JsonData kMarkets in ((IDictionary)kEvents["urls"][(string)kEvent["desc"]["ImageIdx"]]).Values)
+				{
+					foreach (JsonData kName in ((IDictionary)kMarkets).Values)
+						WriteBlankPicture((string)kName);
 				}
 			}
 		}
