@@ -223,13 +223,22 @@ public class BattleModeJobsTests : JobTests
 	}
 
 	// Multi-PVP's defence team (issue 56): team 1 set through its button, the hero list and OK is kept by the server with
-	// its power as the game reckons it (the knight's level-5 stats and his skill over the battle-power reference: 553). A
+	// its power as the game reckons it (the knight's level-5 stats and his skill over the battle-power reference). A
 	// new login gives the three teams back with their power, so the screen sends none again (whose power came back 0).
+	// The knight's skill is raised on his hero screen (issue 59) after the screen sent its default teams (553 each) and
+	// before team 1's OK, so that team alone comes back higher (573).
 	[Fact]
 	public void MultiPvPDefenceTeamsOutlastALoginWithTheirPower()
 	{
 		World.EnterLobby();
 		GameObject kMulti = kUI.ShowPanel(UI_PANEL.MULTI_PVP_PANEL);
+		World.WaitIdle();
+		CharacterDetailPanel kDetail = kUI.ShowPanel(UI_PANEL.CHARACTER_DETAIL_PANEL, kNetData.GetCharacter(101), CharacterDetailPanel.CharacterDetailPanelType.LevelInfo).GetComponent<CharacterDetailPanel>();
+		Assert.True(UICamera.Click(kDetail.Basic.ChangeInfoButton));
+		Assert.True(UICamera.Click(kDetail.SkillInfo.skillReforgeButton));
+		World.Pump(() => kNetData.GetMyCharacterSkillLevel(101, 101002) == 2);
+		kDetail.BackClick();
+		kMulti = kUI.GetPanel(UI_PANEL.MULTI_PVP_PANEL);
 		World.WaitIdle();
 		Assert.True(UICamera.Click(kMulti.transform.Find("Team/0").gameObject));
 		Assert.True(UICamera.Click(Array.Find(kUI.GetPanel(UI_PANEL.STAGE_ENTER_TEAM_SET_PANEL).GetComponentsInChildren<Common_Character>(), c => c.GetComponent<ExtraObjectScript>().data == null).gameObject));
@@ -241,7 +250,7 @@ public class BattleModeJobsTests : JobTests
 		World.LogIn();
 		World.EnterLobby();
 		Assert.Equal(new[] { 101 }, kNetData.GetMultiPVPTeamInfo()["1"].slots.ConvertAll(kSlot => kSlot.charGrp).ToArray());
-		Assert.Equal(new long[] { 553, 553, 553 }, new System.Collections.Generic.List<LD.Account.Team>(kNetData.GetMultiPVPTeamInfo().Values).ConvertAll(kTeam => kTeam.teamBP).ToArray());
+		Assert.Equal(new long[] { 573, 553, 553 }, new System.Collections.Generic.List<LD.Account.Team>(kNetData.GetMultiPVPTeamInfo().Values).ConvertAll(kTeam => kTeam.teamBP).ToArray());
 	}
 
 	// The opponent's teams come one by one; two turns won of three win the match, one won loses it and leaves the points.
