@@ -78,16 +78,13 @@ namespace GameServer
 			}
 		}
 
-		// The events' pictures (issue 59): the file names event.json's urls give each event's ImageIdx are written into the
-		// CDN folder as blank images, as the notices' are.
+		// The events' pictures (issue 59): each file name event.json's urls give (by picture, language and market) is
+		// written into the CDN folder as a blank image, as the notices' are.
 		void ReadEventPictures(string strFile)
 		{
-			JsonData kEvents = JsonMapper.ToObject(File.ReadAllText(strFile));
-			foreach (JsonData kEvent in ((IDictionary)kEvents["data"]).Values)
+			foreach (JsonData kLanguages in ((IDictionary)JsonMapper.ToObject(File.ReadAllText(strFile))["urls"]).Values)
 			{
-				if (!((IDictionary)kEvents["urls"]).Contains((string)kEvent["desc"]["ImageIdx"]))
-					continue;
-				foreach (JsonData kMarkets in ((IDictionary)kEvents["urls"][(string)kEvent["desc"]["ImageIdx"]]).Values)
+				foreach (JsonData kMarkets in ((IDictionary)kLanguages).Values)
 				{
 					foreach (JsonData kName in ((IDictionary)kMarkets).Values)
 						WriteBlankPicture((string)kName);
