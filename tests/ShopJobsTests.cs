@@ -159,6 +159,14 @@ public class ShopJobsTests : JobTests
 		Assert.Equal("Not enough Gems. Go to the Gems shop?", kGameManager.UIManager.GetPanel(UI_PANEL.POPUP_PANEL).GetComponent<PopupPanel2>().messageLabel.text);
 	}
 
+	// The seed's free opens of the lucky boxes (issue 59) taken by their goods rows, as the Free button sends them, so that
+	// the ring stands on the paid boxes.
+	static void FreeOpensTaken(params int[] arrGoods)
+	{
+		foreach (int iGoods in arrGoods)
+			World.Send<LD.EFShopBuyGoods.Ack>(new LD.EFShopBuyGoods.Req { category = TableManager.GetGoodsByIndex(iGoods).Category, idx = iGoods });
+	}
+
 	// The lucky shop from the lobby's button, with the boxes' lookup table as the game's loading reads it from the CDN.
 	LuckyBoxPanel OpenLuckyShop()
 	{
@@ -173,8 +181,7 @@ public class ShopJobsTests : JobTests
 	public void LuckyBoxTurnedByADragOpensForTheRowPriceAndShowsTheItem()
 	{
 		// The seed's two free gold opens (issue 59) taken first: the gold box is then the paid one.
-		for (int i = 0; i < 2; i++)
-			World.Send<LD.EFShopBuyGoods.Ack>(new LD.EFShopBuyGoods.Req { category = GOODS_CATEGORY.LUCKY_GOLD, idx = 6001 });
+		FreeOpensTaken(6001, 6001);
 		LD.Account kAccount = World.EnterLobby();
 		long lGold = kAccount.assets[CURRENCY_TYPE.GOLD.ToString()], lPotion = kAccount.items["4001"].count;
 		LuckyBoxPanel kLucky = OpenLuckyShop();
@@ -235,8 +242,7 @@ public class ShopJobsTests : JobTests
 		kEnd.slots.Add(new LD.GameEnd.Req.Character { hp = 10 });
 		World.Send<LD.EFDungeonGameEnd.Ack>(kEnd);
 		// The seed's free opens (issue 59), which the ring turns to first, taken.
-		foreach (int iGoods in new[] { 6001, 6001, 6201, 6201 })
-			World.Send<LD.EFShopBuyGoods.Ack>(new LD.EFShopBuyGoods.Req { category = TableManager.GetGoodsByIndex(iGoods).Category, idx = iGoods });
+		FreeOpensTaken(6001, 6001, 6201, 6201);
 		World.Account();
 		LuckyBoxPanel kLucky = OpenLuckyShop();
 		Assert.Equal(6, kLucky.JewelRoot.transform.childCount);
