@@ -81,7 +81,7 @@ public class StageJobsTests : JobTests
 	{
 		int iGold = kGameManager.NetdataManager.GetCurrency(CURRENCY_TYPE.GOLD);
 		StartStage();
-		Assert.Null(kGameManager.NetdataManager.GetStageByDungeonID(1001, 2));
+		Assert.Null(kGameManager.NetdataManager.GetStageByDungeonID(1, 2));
 		// The battle won, the game sends its end (GameBase.DelayClearGame) with the team alive.
 		kGameManager.NetworkManager.GameEndReq(1);
 		World.Pump(() => kGameManager.UIManager.GetPanel(UI_PANEL.RESULT_PANEL) != null);
@@ -93,7 +93,7 @@ public class StageJobsTests : JobTests
 		Assert.Equal(iGold + 200 + 100, kGameManager.NetdataManager.GetCurrency(CURRENCY_TYPE.GOLD));
 		Assert.Equal(5, kGameManager.NetdataManager.GetAccLevel());
 		kResult.ExitButtonClick(null);
-		Assert.Equal(3, kGameManager.NetdataManager.GetStageByDungeonID(1001, 2).stars);
+		Assert.Equal(3, kGameManager.NetdataManager.GetStageByDungeonID(1, 2).stars);
 		World.Pump(() => kGameManager.UIManager.GetPanel(UI_PANEL.ACCOUNT_LEVELUP_PANEL) != null);
 		AccountLevelUpPanel kLevelUp = kGameManager.UIManager.GetPanel(UI_PANEL.ACCOUNT_LEVELUP_PANEL).GetComponent<AccountLevelUpPanel>();
 		Assert.Equal("Lv.6", kLevelUp.levelLabel.text);
@@ -148,7 +148,7 @@ public class StageJobsTests : JobTests
 		World.Pump(() => kGameManager.UIManager.GetPanel(UI_PANEL.STAGE_FAIL_PANEL) != null);
 		Assert.True(kGame.teamController.PlayerList.TrueForAll(kHero => kHero.GetLDPawnStat().HP <= 0f));
 		Assert.Equal(iGold, kGameManager.NetdataManager.GetCurrency(CURRENCY_TYPE.GOLD));
-		Assert.Null(kGameManager.NetdataManager.GetStageByDungeonID(1001, 4));
+		Assert.Null(kGameManager.NetdataManager.GetStageByDungeonID(1, 4));
 	}
 
 	// Issue 43: the Squire summoned from its detail page and put in the team's empty card from the hero list starts the
@@ -222,7 +222,7 @@ public class StageJobsTests : JobTests
 	[Fact]
 	public void AutoOnAStageUnderThreeStarsShowsWhyAndStaysOff()
 	{
-		kGameManager.NetdataManager.GetStageByDungeonID(1001, 1).stars = 1;
+		kGameManager.NetdataManager.GetStageByDungeonID(1, 1).stars = 1;
 		StartStage(kStage.StageID);
 		BaseGamePanel kPanel = kGameManager.UIManager.GetPanel(UI_PANEL.BASE_GAME_PANEL).GetComponent<BaseGamePanel>();
 		Assert.True(UICamera.Click(kPanel.autoButton));
@@ -249,7 +249,7 @@ public class StageJobsTests : JobTests
 		// last.
 		kGameManager.UIManager.HidePanel(UI_PANEL.STAGE_MAP_ENTER_PAENL);
 		Assert.True(UICamera.Click(kMap.transform.Find("DiffGroup/2").gameObject));
-		Assert.Equal(1002, kGameManager.GamedataManager.GetSelectDungeonData(1).DungeonID);
+		Assert.Equal(2, kGameManager.GamedataManager.GetSelectDungeonData(1).DungeonID);
 		Assert.True(UICamera.Click(Array.Find(kMap.GetComponentsInChildren<ExtraObjectScript>(),
 			k => (k.data as RowDataContainer.StageInfo.DataSegment)?.StageID == 100201).gameObject));
 		Assert.Equal("Clear Ogre Lair first.", kGameManager.UIManager.GetPanel(UI_PANEL.POPUP_PANEL).GetComponent<PopupPanel2>().messageLabel.text);
@@ -257,7 +257,7 @@ public class StageJobsTests : JobTests
 		// each (the window's slots past the table's dungeons show no map, issue 52).
 		kGameManager.UIManager.HidePanel(UI_PANEL.POPUP_PANEL);
 		Assert.True(UICamera.Click(kMap.GetComponent<StagePanel>().preButton));
-		World.Pump(() => kGameManager.GamedataManager.GetSelectDungeonData(1).DungeonID == 1001);
+		World.Pump(() => kGameManager.GamedataManager.GetSelectDungeonData(1).DungeonID == 1);
 		Assert.Equal("1 2 3 4 1 2", string.Join(" ", Array.ConvertAll(Array.FindAll(kMap.GetComponentsInChildren<Transform>(), t => t.parent != null && t.parent.name == "stageButtonRoot"), t => t.name)));
 	}
 
