@@ -2,11 +2,11 @@ using System;
 using UnityEngine;
 using Xunit;
 
-// The battle map's other modes (issue 21) against the game server stand-in, as their panels send them through the
+// The battle map's other modes against the game server stand-in, as their panels send them through the
 // game's NetworkManager: the friend boss (its list, a fight's end paying relics, a relic opened only when held), PVP
 // (a fight against another player moves the points and goes into the record), multi-PVP (three turns decide the
-// match), the spirit sanctum (a fight spends its ticket, the skip its skip tickets), the heroes battle (issue 20: the
-// day's entries) and the immortal temple (issue 20: its floors and ranking).
+// match), the spirit sanctum (a fight spends its ticket, the skip its skip tickets), the heroes battle (the
+// day's entries) and the immortal temple (its floors and ranking).
 public class BattleModeJobsTests : JobTests
 {
 	// A request the server refuses: the game shows the refusal's message (the table's text for its code).
@@ -38,7 +38,7 @@ public class BattleModeJobsTests : JobTests
 		Assert.Equal(TableManager.GetMessageByCode("Not_Enough_Capital").Message, Refused(new LD.EFRelicOpen.Req { currency = 25, count = (int)lRelics + 3 }));
 	}
 
-	// "Open all" in the depot with a blessed relic and normal ones held (issue 34): one request opens them all, the
+	// "Open all" in the depot with a blessed relic and normal ones held: one request opens them all, the
 	// blessed one spent from its own currency (26) and the others from theirs (25), each paying the reward row's gold.
 	[Fact]
 	public void DepotOpensAllBlessedAndNormalRelicsEachFromItsOwnCurrency()
@@ -80,11 +80,11 @@ public class BattleModeJobsTests : JobTests
 		return kMain;
 	}
 
-	// The ruins' first fight from the lobby (its heroes make the team) ends; its result's Retry (issue 47) shows the
+	// The ruins' first fight from the lobby (its heroes make the team) ends; its result's Retry shows the
 	// energy on its button and the FRIEND_BOSS_REJOIN goods' PVP coins in its question; confirmed, the fight starts again
 	// for exactly those. Another friend's ruins picked in the list, its first fight's Retry, those PVP coins spent, shows
 	// the game's shortage message at once (no start is sent). The result's Exit leads to the lobby, from it the ruins,
-	// whose team panel's Retry (issue 42) shows the two FRIEND_BOSS_ENTER goods' prices on its two-currency enter;
+	// whose team panel's Retry shows the two FRIEND_BOSS_ENTER goods' prices on its two-currency enter;
 	// confirmed, the fight starts for them. Retried until the energy is short, the start is refused with the game's
 	// message and spends nothing.
 	[Fact]
@@ -142,7 +142,7 @@ public class BattleModeJobsTests : JobTests
 	}
 
 	// A won fight against a listed player spends a ticket, raises the points by the gain the list showed and is
-	// listed in the record, whose row's statistics button (issue 42) opens the fight's statistics.
+	// listed in the record, whose row's statistics button opens the fight's statistics.
 	[Fact]
 	public void PvPFightMovesThePointsAndIsRecorded()
 	{
@@ -165,7 +165,7 @@ public class BattleModeJobsTests : JobTests
 		World.Pump(() => kUI.GetPanel(UI_PANEL.BATTLE_STATS_PANEL) != null);
 	}
 
-	// The PVP list shows the four players the server keeps, each once (issue 52); its team button edits the defence team:
+	// The PVP list shows the four players the server keeps, each once; its team button edits the defence team:
 	// the knight taken out in the hero list, OK sends the team. A new login gives that team back: the list shows it.
 	[Fact]
 	public void PvPListShowsFourPlayersAndItsDefenceTeamOutlastsALogin()
@@ -190,7 +190,7 @@ public class BattleModeJobsTests : JobTests
 		Assert.Equal(new[] { 102, 103 }, Array.ConvertAll(kList.myTeam.grid.GetComponentsInChildren<Common_Character>(), c => c.characterInfo.charGrp));
 	}
 
-	// Multi-PVP's rank-reward button (issue 42) opens the rank rewards over its screen; the weekly tab lists the
+	// Multi-PVP's rank-reward button opens the rank rewards over its screen; the weekly tab lists the
 	// multi-PVP weekly reward tiers of the table (class 17), and the close button goes back to the screen.
 	[Fact]
 	public void RankRewardsOpenOverTheListSwitchTabsAndClose()
@@ -209,7 +209,7 @@ public class BattleModeJobsTests : JobTests
 	}
 
 	// Multi-PVP's fight button opens the opponents' list over the multi-PVP screen; closed (its back key), the list goes
-	// back to that screen (issue 42).
+	// back to that screen.
 	[Fact]
 	public void MultiPvPOpponentsListClosesBackToItsScreen()
 	{
@@ -222,10 +222,10 @@ public class BattleModeJobsTests : JobTests
 		Assert.NotNull(kUI.GetPanel(UI_PANEL.MULTI_PVP_PANEL));
 	}
 
-	// Multi-PVP's defence team (issue 56): team 1 set through its button, the hero list and OK is kept by the server with
+	// Multi-PVP's defence team: team 1 set through its button, the hero list and OK is kept by the server with
 	// its power as the game reckons it (the knight's level-5 stats and his skill over the battle-power reference). A
 	// new login gives the three teams back with their power, so the screen sends none again (whose power came back 0).
-	// The knight's skill is raised on his hero screen (issue 59) after the screen sent its default teams (553 each) and
+	// The knight's skill is raised on his hero screen after the screen sent its default teams (553 each) and
 	// before team 1's OK, so that team alone comes back higher (573).
 	[Fact]
 	public void MultiPvPDefenceTeamsOutlastALoginWithTheirPower()
@@ -254,7 +254,7 @@ public class BattleModeJobsTests : JobTests
 	}
 
 	// The opponent's teams come one by one; two turns won of three win the match, one won loses it and leaves the points.
-	// The record row's statistics button (issue 42) shows each turn's team stats as the turn's end sent them: the first
+	// The record row's statistics button shows each turn's team stats as the turn's end sent them: the first
 	// turn's hero with his damage bar, the second turn (the arrow) none.
 	[Fact]
 	public void MultiPvPMatchIsDecidedByTheTurnsWon()
@@ -317,7 +317,7 @@ public class BattleModeJobsTests : JobTests
 		return kTeam;
 	}
 
-	// The heroes battle gives the day's entries (its stages' Allcount) with the account at login (issue 52). Entered from
+	// The heroes battle gives the day's entries (its stages' Allcount) with the account at login. Entered from
 	// its screen and team panel, a won fight pays the stage's gold (and its first clear's reward row 1: 100 gold) and
 	// keeps the stars, and both count the entry; each retry counts one more, and past the entries the retry is refused
 	// with the game's message.
@@ -362,13 +362,13 @@ public class BattleModeJobsTests : JobTests
 		LD.EFTopRankerList.Ack kRanking = World.Send<LD.EFTopRankerList.Ack>(new LD.EFTopRankerList.Req { rankType = 1, subKey = kStarted.attribute });
 		Assert.Equal(2, ((LD.EFTopRankerList.ImmortalRank)kRanking.list[0]).maxLvl);
 		Assert.Equal(TableManager.GetMessageByCode("Not_Available_Anymore").Message, Refused(kStart));
-		// Issue 48: the temple map's reward button shows the account's best place: first, in all temples.
+		// The temple map's reward button shows the account's best place: first, in all temples.
 		Assert.True(UICamera.Click(kUI.ShowPanel(UI_PANEL.IMMORTAL_TEMPLE_MAP_PANEL).transform.Find("RewardButton").gameObject));
 		World.Pump(() => kUI.GetPanel(UI_PANEL.IMMORTAL_REWARD_PANEL) != null && kUI.GetPanel(UI_PANEL.IMMORTAL_REWARD_PANEL).GetComponentInChildren<Common_RankDescTooltip>() != null);
 		Assert.Equal("1place\nAll", kUI.GetPanel(UI_PANEL.IMMORTAL_REWARD_PANEL).GetComponentInChildren<Common_RankDescTooltip>().descLabel.text);
 	}
 
-	// Issue 34, from the temple map as its fights leave the runs (the Aqua temple's won to its end, the Earth temple's
+	// From the temple map as its fights leave the runs (the Aqua temple's won to its end, the Earth temple's
 	// left on its second floor): the Aqua tab's retry bought opens the team panel, whose straight button spends the
 	// stage's energy and pays the stage as a won run; the Earth tab asks to resume on the floor left, and the resumed
 	// start spends nothing and brings the hero back at the health that floor found.

@@ -30,7 +30,7 @@ public class ChatJobsTests : JobTests
 		Assert.EndsWith(Singleton<GameManager>.instance.NetdataManager.GetAccount().nick + " : ", kRow.NickLabel.text);
 	}
 
-	// Issue 35: the login's last step (the heroes' details, then the lobby) joins the general channel; a line sent from the
+	// The login's last step (the heroes' details, then the lobby) joins the general channel; a line sent from the
 	// chat's general tab, opened over the lobby, comes back, and the chat closes back to the lobby.
 	[Fact]
 	public void LoginJoinsTheChatWhichClosesBackToTheLobby()

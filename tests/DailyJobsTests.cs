@@ -33,7 +33,7 @@ public class DailyJobsTests : JobTests
 		Assert.Equal(iGold + 100, kNetData.GetCurrency(CURRENCY_TYPE.GOLD));
 	}
 
-	// The list opens on its dungeon tab (issue 35), showing the achievements reached, marked new; the first row's reward
+	// The list opens on its dungeon tab, showing the achievements reached, marked new; the first row's reward
 	// button takes its reward (100 gold), the claim-all button (idx 0) the other (10 gems), and the tab is no longer
 	// marked new.
 	[Fact]
@@ -54,8 +54,8 @@ public class DailyJobsTests : JobTests
 		World.Pump(() => kPanel.DugeonTab.transform.FindChild("NewObject") == null);
 	}
 
-	// The CDN's event, done and not yet rewarded, is listed and shown; its reward is taken once (its reward: 100 gold,
-	// issue 35): a double tap's second claim is refused with the game's message (issue 43), and it leaves the list.
+	// The CDN's event, done and not yet rewarded, is listed and shown; its reward is taken once (its reward: 100 gold):
+	// a double tap's second claim is refused with the game's message, and it leaves the list.
 	[Fact]
 	public void EventRewardIsTakenOnceFromTheEventList()
 	{
@@ -63,7 +63,7 @@ public class DailyJobsTests : JobTests
 		LoadEvents();
 		EventMainPanel kPanel = kUI.ShowPanel(UI_PANEL.EVENT_MAIN_PAENL).GetComponent<EventMainPanel>();
 		World.Pump(() => kPanel.selectEventItem != null);
-		// Issue 59: the fun event is listed first; this event's row is the next.
+		// The fun event is listed first; this event's row is the next.
 		Assert.True(UICamera.Click(kPanel.grid.GetChild(1).gameObject));
 		Assert.True(kPanel.eventRewardGroup.rewardButton.isEnabled);
 		kPanel.eventRewardGroup.SelectReward();
@@ -75,20 +75,20 @@ public class DailyJobsTests : JobTests
 		World.Pump(() => kPanel.grid.transform.childCount == 2);
 		Assert.Equal(2, kPanel.grid.GetChild(1).GetComponent<EventMainListItem>().eventItem.idx);
 		kUI.HidePanel(UI_PANEL.POPUP_PANEL);
-		// Issue 48: opened again, the list shows the attendance (issue 59: after the fun event), whose layout, chosen,
+		// Opened again, the list shows the attendance (after the fun event), whose layout, chosen,
 		// offers no reward button, and the panel's buttons answer (the coupon).
 		kUI.HidePanel(UI_PANEL.EVENT_MAIN_PAENL);
 		kPanel = kUI.ShowPanel(UI_PANEL.EVENT_MAIN_PAENL).GetComponent<EventMainPanel>();
 		World.Pump(() => kPanel.selectEventItem != null);
 		Assert.True(UICamera.Click(kPanel.grid.GetChild(1).gameObject));
 		Assert.False(UICamera.Click(kPanel.eventRewardGroup.rewardButton.gameObject));
-		// Issue 53: nor the fun event's buttons, which stand in its group; issue 56: nor its time ("The event is over.").
+		// Nor the fun event's buttons, which stand in its group; nor its time ("The event is over.").
 		Assert.False(kPanel.funRewardButton.gameObject.activeInHierarchy || kPanel.funExitButton.gameObject.activeInHierarchy || kPanel.timeLabel.gameObject.activeInHierarchy);
 		Assert.True(UICamera.Click(kPanel.transform.Find("CouponButton").gameObject));
 		Assert.NotNull(kUI.GetPanel(UI_PANEL.COUPON_PANEL));
 	}
 
-	// Issue 59: the fun event (category 91), done in the seed, shows its picture; its survey goes through its four
+	// The fun event (category 91), done in the seed, shows its picture; its survey goes through its four
 	// confirmations to the survey's link; its reward (500 gold) is taken after it, and the event leaves the list.
 	[Fact]
 	public void FunEventsSurveyAndRewardAreTakenFromItsTab()
@@ -116,7 +116,7 @@ public class DailyJobsTests : JobTests
 		Assert.Equal(1, kPanel.selectEventItem.idx);
 	}
 
-	// Issue 26: the login's attendance calendar shows today marked (a third day, as the seed attended two) once, however
+	// The login's attendance calendar shows today marked (a third day, as the seed attended two) once, however
 	// often the list is asked; today's reward (300 gold) waits in the gift box.
 	[Fact]
 	public void AttendanceMarksTodayOnce()
@@ -132,7 +132,7 @@ public class DailyJobsTests : JobTests
 		Assert.Equal(300, kGift.items[0].count);
 	}
 
-	// Issue 26: a bingo run spends its energy and marks a cell (its 50 gold) that completes two lines (5 gems each).
+	// A bingo run spends its energy and marks a cell (its 50 gold) that completes two lines (5 gems each).
 	[Fact]
 	public void BingoRunPaysTheCellAndItsLines()
 	{
@@ -144,7 +144,7 @@ public class DailyJobsTests : JobTests
 		World.Pump(() => kPanel.runButtonLabel.text == "Run (1)");
 		World.Pump(() => kNetData.GetCurrency(CURRENCY_TYPE.GOLD) == iGold + 50);
 		Assert.Equal(iDia + 10, kNetData.GetCurrency(CURRENCY_TYPE.DIA));
-		// Issue 48: the other run and a special run mark the last cells: the clear result opens over the board with the
+		// The other run and a special run mark the last cells: the clear result opens over the board with the
 		// clear prize (100 gems) among its rewards, and its close goes back to the board.
 		World.Pump(() => kUI.GetPanel(UI_PANEL.COMMON_REWARD_PANEL) != null);
 		kUI.HidePanel(UI_PANEL.COMMON_REWARD_PANEL);
@@ -170,7 +170,7 @@ public class DailyJobsTests : JobTests
 		World.Pump(() => kGame.EventManager.eventData.data.Count > 0);
 	}
 
-	// Issue 26: the event screen's coupon takes a good code once (its reward row's gold arrives) and shows UNKNOWN_COUPON
+	// The event screen's coupon takes a good code once (its reward row's gold arrives) and shows UNKNOWN_COUPON
 	// for one the server does not know.
 	[Fact]
 	public void CouponFromTheEventScreenPaysItsReward()
@@ -191,9 +191,9 @@ public class DailyJobsTests : JobTests
 		World.Pump(() => kNetData.GetCurrency(CURRENCY_TYPE.GOLD) == iGold + 100 && kUI.GetPanel(UI_PANEL.COUPON_PANEL) == null);
 	}
 
-	// Issue 26: the ranking opens on the PVP ranking: the server's accounts by points, this account third. A row's view
-	// shows that player's PVP team (issue 52: Friend2002's two heroes), once the PVP tab is back after issue 53's tabs:
-	// the multi-PVP tab lists them by their multi-PVP points, the temple tab the temples' ranking (issue 56: after an Earth
+	// The ranking opens on the PVP ranking: the server's accounts by points, this account third. A row's view
+	// shows that player's PVP team (Friend2002's two heroes), once the PVP tab is back after the other tabs:
+	// the multi-PVP tab lists them by their multi-PVP points, the temple tab the temples' ranking (after an Earth
 	// run to its first floor, the total tab lists this account alone, its own row with the same floors; the Aqua tab,
 	// a temple not run, nobody).
 	[Fact]
@@ -228,7 +228,7 @@ public class DailyJobsTests : JobTests
 		World.Pump(() => kTeam.GetComponentsInChildren<Common_Character>().Length == 2);
 	}
 
-	// Issue 26: the collection lists the heroes; a hero's detail shows its skills and a skill its tooltip.
+	// The collection lists the heroes; a hero's detail shows its skills and a skill its tooltip.
 	[Fact]
 	public void CollectionShowsAHerosSkillTooltip()
 	{

@@ -5,10 +5,10 @@ using Xunit;
 
 // The developer test panel (TEST_PANEL) opened as a developer opens it, against the game server stand-in: a nick found
 // by EFFriendFind is fought through EFPvPTest with the team the server keeps for that player. The asset bundle launch
-// (bBundleLoad) against the CDN stand-in's bundle collection (issue 29).
+// (bBundleLoad) against the CDN stand-in's bundle collection.
 public class DeveloperJobsTests : JobTests
 {
-	// Straight after the login (issue 52: no PVP list opened first), a found player is fought: its first team is the
+	// Straight after the login (no PVP list opened first), a found player is fought: its first team is the
 	// versus data, and the fight stands with the account's PVP team.
 	[Fact]
 	public void TestPanelFightsTheFoundPlayersTeamStraightAfterLogin()

@@ -125,7 +125,7 @@ public class GrowthJobsTests : JobTests
 		Assert.Equal(2, kNetData.GetAccSpiritList().Count);
 	}
 
-	// Issue 43: the hero's spirit swapped for a price: another spirit picked, the cost button, the question's OK: the
+	// The hero's spirit swapped for a price: another spirit picked, the cost button, the question's OK: the
 	// SpiritExchangePrice row of the worn spirit's grade and level (20 gems) is paid and the worn one is back in the
 	// inventory; with fewer gems than that, the same swap shows the game's shortage prompt.
 	[Fact]
@@ -163,7 +163,7 @@ public class GrowthJobsTests : JobTests
 		Assert.Equal("Not enough Gems. Go to the Gems shop?", kUI.GetPanel(UI_PANEL.POPUP_PANEL).GetComponent<PopupPanel2>().messageLabel.text);
 	}
 
-	// Issue 43: a part's jewel swapped for a price: Change, another jewel picked, the cost button, the question's OK: the
+	// A part's jewel swapped for a price: Change, another jewel picked, the cost button, the question's OK: the
 	// EnchantExchangePrice row of the set jewel's grade and Shine (20 gems) is paid and the set one is back in the
 	// inventory; with fewer gems than that, the same swap shows the game's shortage prompt.
 	[Fact]
@@ -213,7 +213,7 @@ public class GrowthJobsTests : JobTests
 		Assert.Equal(iGold - 100, kNetData.GetCurrency(CURRENCY_TYPE.GOLD));
 	}
 
-	// Issue 42: the seed's jewel with added stats (6005: ATK, DEF) socketed into the priest's weapon; back in the hero
+	// The seed's jewel with added stats (6005: ATK, DEF) socketed into the priest's weapon; back in the hero
 	// list and the priest's weapon opened again, its info view shows them, an icon each.
 	[Fact]
 	public void PartHoldingAJewelWithAddedStatsOpens()
@@ -256,7 +256,7 @@ public class GrowthJobsTests : JobTests
 
 	// The jewel screen's carve button, the first stat kept, the carve: the other stat (the seed's 4, which its group no
 	// longer draws: StatusRate 0) is drawn again from the jewel's EnchantAbility group by StatusRate, for the carve goods
-	// row of one stat kept (2,000 gold); closed, the carve goes back to the jewel screen (issue 42).
+	// row of one stat kept (2,000 gold); closed, the carve goes back to the jewel screen.
 	[Fact]
 	public void JewelCarveDrawsTheStatsNotKeptForItsRow()
 	{
@@ -276,7 +276,7 @@ public class GrowthJobsTests : JobTests
 
 	// A jewel at its top grade: the jewel screen's transcend button, the warning's OK, a shining jewel ticked, the
 	// button: the jewel rises a super grade for its EnchantStatusSuper row's one shining jewel, which is used up;
-	// closed, the screen goes back to the jewel screen (issue 42).
+	// closed, the screen goes back to the jewel screen.
 	[Fact]
 	public void JewelTranscendsWithTheShiningJewelsOfItsRow()
 	{
@@ -290,7 +290,7 @@ public class GrowthJobsTests : JobTests
 		Assert.True(UICamera.Click(kUI.GetPanel(UI_PANEL.JEWEL_DIRECTION_PANEL).GetComponent<JewelDirectionPanel>().BgCollider));
 		Assert.Equal(1, kNetData.GetAccJewel(6005).superGrade);
 		Assert.Null(kNetData.GetAccJewel(6006));
-		// The screen sets its sort again, which refills its list (issue 52): the used-up jewel is no longer offered.
+		// The screen sets its sort again, which refills its list: the used-up jewel is no longer offered.
 		Assert.Empty(kPanel.JewelryWarpcotent.GetComponentsInChildren<Common_JewelSimple>());
 		kPanel.OnEscape();
 		Assert.NotNull(kUI.GetPanel(UI_PANEL.JEWEL_ADMIN_PANEL));

@@ -98,8 +98,8 @@ public class GuildJobsTests : JobTests
 	}
 
 	// A member opens a raid stage for its guild points, the boss loses what a try dealt, and the rank panel lists the
-	// member's best damage. The enter panel shows the boss's health as a share of its MonsterParameter row's HP (5000,
-	// issue 43), and the reward popup names each place's reward (the box its Reward row names: gems, gold).
+	// member's best damage. The enter panel shows the boss's health as a share of its MonsterParameter row's HP (5000),
+	// and the reward popup names each place's reward (the box its Reward row names: gems, gold).
 	[Fact]
 	public void RaidStageIsOpenedTriedAndRanked()
 	{
@@ -164,7 +164,7 @@ public class GuildJobsTests : JobTests
 		World.Pump(() => Array.Exists(kPanel.chatListRoot.GetComponentsInChildren<Common_ChatLabel>(), c => c.ChatLabel.text.StartsWith("Raid at nine")));
 	}
 
-	// Issue 35: a member logging in again (the guild joined before) joins the guild channel once the login reaches the
+	// A member logging in again (the guild joined before) joins the guild channel once the login reaches the
 	// lobby; a guild line comes back.
 	[Fact]
 	public void ReturningMemberJoinsTheGuildChatAtLogin()
@@ -179,7 +179,7 @@ public class GuildJobsTests : JobTests
 		World.Pump(() => kChat.messageClanList.Exists(o => o is LD.EFChannelMsgRecv));
 	}
 
-	// Issue 35: the raid's rank and reward popups close back to the raid; the reward lists the stage's rank rows.
+	// The raid's rank and reward popups close back to the raid; the reward lists the stage's rank rows.
 	[Fact]
 	public void RaidRankAndRewardCloseBackToTheRaid()
 	{

@@ -72,7 +72,7 @@ public class HeroJobsTests : JobTests
 		Assert.Equal(7, kNetData.GetCharacter(104).soulStone);
 	}
 
-	// Issue 43: the Squire summoned from its detail page (its SoulStone row's 10 stones) shows the stats and battle power
+	// The Squire summoned from its detail page (its SoulStone row's 10 stones) shows the stats and battle power
 	// of its battle-point row at level 1, and its exp from 0% (Char_EXP's level 1 starts at AccEXP 0, as the seed's hero
 	// not summoned and the game's own default hero do).
 	[Fact]

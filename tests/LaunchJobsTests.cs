@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 
 // The launch on the WELMEZA platform and the exit popup through the game's own code against the game server stand-in
-// (issue 28; the account's level-up: StageJobsTests' won battle).
+// (the account's level-up: StageJobsTests' won battle).
 public class LaunchJobsTests : JobTests
 {
 	public LaunchJobsTests() : base(false)
@@ -33,10 +33,10 @@ public class LaunchJobsTests : JobTests
 		Assert.Null(kGameManager.UIManager.GetPanel(UI_PANEL.ENDING_POPUP_PANEL));
 	}
 
-	// A new account's prologue (issue 34), started as the login starts it: a new ID typed into the login panel, the
+	// A new account's prologue, started as the login starts it: a new ID typed into the login panel, the
 	// server picked, its nickname checked and taken; its heroes fight its links' monsters down (none held at a health),
 	// the last link cleared plays the closing movie and opens the end panel, which shows its centre text.
-	// Its logout button (issue 41) stops the fight to ask; the question's cancel closes it and the fight goes on.
+	// Its logout button stops the fight to ask; the question's cancel closes it and the fight goes on.
 	[Fact]
 	public void NewAccountsPrologueIsFoughtToItsEndPanel()
 	{
@@ -66,7 +66,7 @@ public class LaunchJobsTests : JobTests
 		for (int iFrame = 0; iFrame < 6000 && kUI.GetPanel(UI_PANEL.INTRO_END_PANEL) == null; ++iFrame)
 			Engine.RunFrame(1.0f / 60.0f);
 		Assert.NotNull(kUI.GetPanel(UI_PANEL.INTRO_END_PANEL));
-		// Its centre text is the prologue's first row, line by line (issue 41).
+		// Its centre text is the prologue's first row, line by line.
 		IntroEndPanel kEnd = kUI.GetPanel(UI_PANEL.INTRO_END_PANEL).GetComponent<IntroEndPanel>();
 		World.Pump(() => kEnd.CenterTextGrid.transform.childCount > 0);
 		Assert.Equal(TableManager.GetIntroByIndex(1).Story, kEnd.CenterTextGrid.transform.GetChild(0).GetComponent<UILabel>().text);

@@ -23,7 +23,7 @@ public class LobbyJobsTests : JobTests
 	}
 
 	// The seed's quest step told in the lobby (quest 2, step 1) moves on to the step that sends the player to the Boar
-	// Den (issue 34): the lobby no longer tells it, the stage's last link cleared (GameBase.LinkClear) does, and its
+	// Den: the lobby no longer tells it, the stage's last link cleared (GameBase.LinkClear) does, and its
 	// end rewards the quest.
 	[Fact]
 	public void MainQuestStepIsToldAndRewarded()
@@ -60,7 +60,7 @@ public class LobbyJobsTests : JobTests
 		return kPanel;
 	}
 
-	// Issue 26: a new account's lobby opens the first guide's told steps; the last one done moves the guide value on.
+	// A new account's lobby opens the first guide's told steps; the last one done moves the guide value on.
 	[Fact]
 	public void NewAccountsLobbyShowsTheFirstGuideStep()
 	{
@@ -110,7 +110,7 @@ public class LobbyJobsTests : JobTests
 		}
 	}
 
-	// Issue 35: a nickname another ID holds (the seed account's) is found taken by a second ID's check: the panel says so
+	// A nickname another ID holds (the seed account's) is found taken by a second ID's check: the panel says so
 	// with the game's message.
 	[Fact]
 	public void NicknameAnotherIdHoldsIsRefused()
@@ -125,7 +125,7 @@ public class LobbyJobsTests : JobTests
 		Assert.Equal("This nickname cannot be used.", kPanel.nickDescriptionLabel.text);
 	}
 
-	// Issue 35: the quest reward is paid for the quest the account is on, once: the seed's quest paid from another
+	// The quest reward is paid for the quest the account is on, once: the seed's quest paid from another
 	// device (the account now on the next quest there), this one's guide still tells its last step at the Boar Den;
 	// its skip asks the reward again, which is refused with the game's message, and the gold stays.
 	[Fact]
@@ -145,7 +145,7 @@ public class LobbyJobsTests : JobTests
 		Assert.Equal(iGold, kNetData.GetCurrency(CURRENCY_TYPE.GOLD));
 	}
 
-	// Issue 35: the guide's skip saves the step and closes the dialogue.
+	// The guide's skip saves the step and closes the dialogue.
 	[Fact]
 	public void GuideSkipSavesTheStepAndClosesTheDialogue()
 	{
@@ -154,7 +154,7 @@ public class LobbyJobsTests : JobTests
 		Assert.Equal(1, Singleton<GameManager>.instance.NetdataManager.GetGuide());
 	}
 
-	// Issue 47: launched on the WELMEZA platform, the lobby asks the platform's notice service (this server, as the
+	// Launched on the WELMEZA platform, the lobby asks the platform's notice service (this server, as the
 	// launch's zone lookup names it) for its image notices: the first shows, its picture served; its next button shows
 	// the second.
 	[Fact]

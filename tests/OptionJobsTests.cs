@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 
 // The option screen, opened from the top bar, against the game server stand-in: the logout back to the start, the
-// sound and push toggles kept, the withdrawal, the language change (issue 28).
+// sound and push toggles kept, the withdrawal, the language change.
 public class OptionJobsTests : JobTests
 {
 	// The option tab opened from the top bar's setting button.
@@ -74,7 +74,7 @@ public class OptionJobsTests : JobTests
 		Assert.Equal(LANGUAGE_TYPE.JPN, kGameManager.CurLanguageType);
 	}
 
-	// Issue 43: a new ID's account starts at level 1 with none of the exp its next level needs (Account_Level's level 1
+	// A new ID's account starts at level 1 with none of the exp its next level needs (Account_Level's level 1
 	// starts at AccEXP 0, as the server makes it).
 	[Fact]
 	public void NewAccountsTabShowsItsExpFromZero()
@@ -87,7 +87,7 @@ public class OptionJobsTests : JobTests
 		Assert.Equal("0/300", kAccount.accountExpLabel.text);
 	}
 
-	// Issue 35: the account tab shows the account (nickname, level, no guild) and its rename's price; the login tab lists
+	// The account tab shows the account (nickname, level, no guild) and its rename's price; the login tab lists
 	// the server groups of the CDN's server list (as the server pick read it) and the server the account is on.
 	[Fact]
 	public void AccountAndLoginTabsShowTheAccountAndTheServers()

@@ -4,9 +4,9 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// The shop screens through the game's own panels against the game server stand-in (issue 27): the tabs and goods
+// The shop screens through the game's own panels against the game server stand-in: the tabs and goods
 // from the table, a buy paid by the row's price, the shortage prompt on to the gold top-up, the weekly box's pull,
-// a lucky box opened, the sale shop's offers, the bless and fund offers (issue 37: closed back to the lobby).
+// a lucky box opened, the sale shop's offers, the bless and fund offers (closed back to the lobby).
 public class ShopJobsTests : JobTests
 {
 	// The shop on a tab of server goods (as the tab click sets it), its n-th goods clicked.
@@ -46,7 +46,7 @@ public class ShopJobsTests : JobTests
 		Assert.Equal("Not enough Gold. Go to the Gold shop?", kPrompt.messageLabel.text);
 		Assert.True(UICamera.Click(kPrompt.ButtonList[0]));
 		Assert.Null(kGameManager.UIManager.GetPanel(UI_PANEL.SHOP_POPUP_PANEL));
-		// Issue 52: the gold shop counts its buys of the day down (the VIP row's 3) at 20 gems each, each buy paying 10%
+		// The gold shop counts its buys of the day down (the VIP row's 3) at 20 gems each, each buy paying 10%
 		// more gold than the one before; past the last one the server's refusal shows the game's message.
 		GoldShopPanel kGoldShop = kGameManager.UIManager.GetPanel(UI_PANEL.GOLD_SHOP_PANEL).GetComponent<GoldShopPanel>();
 		int iGold = kNetData.GetCurrency(CURRENCY_TYPE.GOLD), iDia = kNetData.GetCurrency(CURRENCY_TYPE.DIA);
@@ -64,7 +64,7 @@ public class ShopJobsTests : JobTests
 		Assert.Equal(iDia - 60, kNetData.GetCurrency(CURRENCY_TYPE.DIA));
 	}
 
-	// Issue 59: a new ID's account holds its VIP grade's day counters as the seed holds them: its gold shop shows the day's
+	// A new ID's account holds its VIP grade's day counters as the seed holds them: its gold shop shows the day's
 	// 3 buys (with no gems yet, a buy asks for the gem shop before it reaches the server).
 	[Fact]
 	public void NewAccountsGoldShopShowsTheDaysBuys()
@@ -99,7 +99,7 @@ public class ShopJobsTests : JobTests
 		Assert.True(UICamera.Click(kEnergyShop.buyButton));
 		World.Pump(() => kNetData.GetEnergyCount() == 50);
 		Assert.Equal(iDia - 10, kNetData.GetCurrency(CURRENCY_TYPE.DIA));
-		// Issue 52: the buy counts down the shop's buys of the day on its label.
+		// The buy counts down the shop's buys of the day on its label.
 		Assert.Equal("4 left", kEnergyShop.leftCountLabel.text);
 		kGameManager.UIManager.HidePanel(UI_PANEL.ENERGY_SHOP_PANEL);
 		kTeam.SelectEnter();
@@ -108,7 +108,7 @@ public class ShopJobsTests : JobTests
 	}
 
 	// The lobby shows the weekly box's button once its goods come; the account's one free open (its VIP counter) pays
-	// nothing; once its reveal ends the panel shows the next open, the paid one (issue 47), which pays the open goods'
+	// nothing; once its reveal ends the panel shows the next open, the paid one, which pays the open goods'
 	// price (30 gems). Each open starts the reveal and wins one prize of the box.
 	[Fact]
 	public void WeeklyGachaFreePullOnlyOnceAndAPullPaysTheOpenPrice()
@@ -123,7 +123,7 @@ public class ShopJobsTests : JobTests
 		Assert.True(UICamera.Click(kGacha.VIPFreeOpenButton));
 		World.Pump(() => kNetData.GetWeeklyGachaBoxPickCount() == 1);
 		Assert.False(kGacha.VIPFreeOpenButton.activeSelf);
-		// Issue 52: the next free open comes within the week (its countdown in hours:minutes:seconds).
+		// The next free open comes within the week (its countdown in hours:minutes:seconds).
 		World.Pump(() => kGacha.DescSubLabel.text.Contains("Next free open in "));
 		Assert.InRange(int.Parse(System.Text.RegularExpressions.Regex.Match(kGacha.DescSubLabel.text, @"Next free open in (\d+):").Groups[1].Value), 1, 7 * 24);
 		Assert.Equal("1 / 10", kGacha.GaugeLabel.text);
@@ -136,7 +136,7 @@ public class ShopJobsTests : JobTests
 		Assert.Equal(lDia - 30 + lWon, World.Send<LD.EFAccountData.Ack>(new LD.EFAccountData.Req()).account.assets[CURRENCY_TYPE.DIA.ToString()]);
 	}
 
-	// Issue 43: the weekly box's reset, asked and confirmed, pays its goods row's 50 gems and brings a new box, none of
+	// The weekly box's reset, asked and confirmed, pays its goods row's 50 gems and brings a new box, none of
 	// its prizes won; with fewer gems than that, the reset button shows the game's shortage prompt.
 	[Fact]
 	public void WeeklyGachaResetPaysItsRowForANewBoxAndIsRefusedWhenShort()
@@ -159,7 +159,7 @@ public class ShopJobsTests : JobTests
 		Assert.Equal("Not enough Gems. Go to the Gems shop?", kGameManager.UIManager.GetPanel(UI_PANEL.POPUP_PANEL).GetComponent<PopupPanel2>().messageLabel.text);
 	}
 
-	// The seed's free opens of the lucky boxes (issue 59) taken by their goods rows, as the Free button sends them, so that
+	// The seed's free opens of the lucky boxes taken by their goods rows, as the Free button sends them, so that
 	// the ring stands on the paid boxes.
 	static void FreeOpensTaken(params int[] arrGoods)
 	{
@@ -175,12 +175,12 @@ public class ShopJobsTests : JobTests
 		return kGameManager.UIManager.GetPanel(UI_PANEL.LUCKY_BOX_PANEL).GetComponent<LuckyBoxPanel>();
 	}
 
-	// The lucky shop's ring turned by a drag on its middle from the gem box to the gold box (issue 37), which is opened:
+	// The lucky shop's ring turned by a drag on its middle from the gem box to the gold box, which is opened:
 	// its row price (1,000 gold) paid, its item (one Potion) arrives and shows on the result card.
 	[Fact]
 	public void LuckyBoxTurnedByADragOpensForTheRowPriceAndShowsTheItem()
 	{
-		// The seed's two free gold opens (issue 59) taken first: the gold box is then the paid one.
+		// The seed's two free gold opens taken first: the gold box is then the paid one.
 		FreeOpensTaken(6001, 6001);
 		LD.Account kAccount = World.EnterLobby();
 		long lGold = kAccount.assets[CURRENCY_TYPE.GOLD.ToString()], lPotion = kAccount.items["4001"].count;
@@ -197,14 +197,14 @@ public class ShopJobsTests : JobTests
 		LuckyBoxResultItem kCard = kGameManager.UIManager.GetPanel(UI_PANEL.LUCKY_BOX_RESULT_PANEL).GetComponentInChildren<LuckyBoxResultItem>();
 		// The card is touched once it stands ready (the game's input block off).
 		World.Pump(() => kGameManager.UIManager.GetPanel(UI_PANEL.INPUT_BLOCK_PANEL) == null);
-		// Issue 53: one card offers no open-all: its label stands in its hidden button.
+		// One card offers no open-all: its label stands in its hidden button.
 		Assert.False(kGameManager.UIManager.GetPanel(UI_PANEL.LUCKY_BOX_RESULT_PANEL).GetComponent<LuckyBoxResultPanel>().AllOpenLabel.gameObject.activeInHierarchy);
 		Assert.True(UICamera.Click(kCard.HideObj));
 		World.Pump(() => kCard.ResultItemRoot.activeSelf);
 		Assert.Equal("Potion", kCard.ResultItemRoot.GetComponentInChildren<Common_Item>().itemNameLabel.text);
 	}
 
-	// Issue 59: the seed's two free gold opens (VIP counter 60) taken through the gold box's Free button: its Goods row of
+	// The seed's two free gold opens (VIP counter 60) taken through the gold box's Free button: its Goods row of
 	// price 0 pays a Potion each and no gold or gems, "Free opens left" counts down, and with none left the box is the
 	// paid one.
 	[Fact]
@@ -231,7 +231,7 @@ public class ShopJobsTests : JobTests
 		Assert.Equal(lPotion + 2, kAfter.items["4001"].count);
 	}
 
-	// Issue 43: once stage 2 (the UNLOCK_SUMMON_STONE stage) is won, the ring also holds the four special boxes, one of
+	// Once stage 2 (the UNLOCK_SUMMON_STONE stage) is won, the ring also holds the four special boxes, one of
 	// which (affordable) it turns to; a pull of it pays its Goods row's 30 gems for one soul stone of the row's hero.
 	[Fact]
 	public void LuckyShopAfterStageTwoHoldsTheSpecialBoxesAndSellsTheirSoulStones()
@@ -241,7 +241,7 @@ public class ShopJobsTests : JobTests
 		LD.EFDungeonGameEnd.Req kEnd = new LD.EFDungeonGameEnd.Req();
 		kEnd.slots.Add(new LD.GameEnd.Req.Character { hp = 10 });
 		World.Send<LD.EFDungeonGameEnd.Ack>(kEnd);
-		// The seed's free opens (issue 59), which the ring turns to first, taken.
+		// The seed's free opens, which the ring turns to first, taken.
 		FreeOpensTaken(6001, 6001, 6201, 6201);
 		World.Account();
 		LuckyBoxPanel kLucky = OpenLuckyShop();
@@ -254,7 +254,7 @@ public class ShopJobsTests : JobTests
 		Assert.Equal(iStones + 1, kNetData.GetCharacter(kGoods.ID).soulStone);
 	}
 
-	// Bless and fund open from the lobby's buttons over it and close back to it (issue 37): bless by its close button,
+	// Bless and fund open from the lobby's buttons over it and close back to it: bless by its close button,
 	// the fund by the back key; the fund's buy on WELMEZA goes to the store, which cancels it.
 	[Fact]
 	public void SaleShopListsItsOffersAndBlessAndFundCloseBackToTheLobby()
@@ -262,7 +262,7 @@ public class ShopJobsTests : JobTests
 		// The offers run by date: the server's time, as the user login sets it (World.LogIn).
 		SaleShopPanel kSale = kGameManager.UIManager.ShowPanel(UI_PANEL.SALE_SHOP_PANEL).GetComponent<SaleShopPanel>();
 		Assert.Equal(2, kSale.Grid.transform.childCount);
-		// Issue 52: each offer's picture, named by its row, comes from the CDN.
+		// Each offer's picture, named by its row, comes from the CDN.
 		SaleShopItem[] arrOffers = kSale.Grid.GetComponentsInChildren<SaleShopItem>();
 		Assert.Equal(new[] { "Sale_Gold_Pouch.png", "Sale_Energy_Drink.png" }, Array.ConvertAll(arrOffers, kOffer => Path.GetFileName(kOffer.TextureImg.GetComponent<DownloadTexture>().url)));
 		World.Pump(() => Array.TrueForAll(arrOffers, kOffer => kOffer.TextureImg.mainTexture != null));

@@ -6,7 +6,7 @@ using Xunit;
 // one friend request received, one other user, two unread mails and three gifts (100 and 50 gold, two items).
 public class SocialJobsTests : JobTests
 {
-	// The friend screen opens on the friend list, counting down to the day's reset (issue 52); a heart sent closes that
+	// The friend screen opens on the friend list, counting down to the day's reset; a heart sent closes that
 	// friend's send button, the request accepted from the approve tab makes a second friend, and a recommended user
 	// asked becomes a request sent.
 	[Fact]
@@ -57,7 +57,7 @@ public class SocialJobsTests : JobTests
 		Assert.Empty(kMail.GiftList);
 	}
 
-	// Issue 25: the friend screen's search, hearts to all and delete, a friend's summary and visit down to his hero's
+	// The friend screen's search, hearts to all and delete, a friend's summary and visit down to his hero's
 	// support board, and mail written from the top bar, through the screens' wired buttons.
 	string Message()
 	{
@@ -98,7 +98,7 @@ public class SocialJobsTests : JobTests
 	}
 
 	// The summary opens from the friend's row and leads to his visit, his heroes, one hero and its support board,
-	// whose latest tab shows another player's entry before any post (issue 53), where an entry is written on the
+	// whose latest tab shows another player's entry before any post, where an entry is written on the
 	// guest-book address and another one recommended.
 	[Fact]
 	public void FriendsSummaryLeadsToHisHeroesSupportBoard()
@@ -138,7 +138,7 @@ public class SocialJobsTests : JobTests
 		World.Pump(() => kOther.recommandCountLabel.text == "3");
 	}
 
-	// The top bar opens the mail; a nick no one has finds no one, a found friend is written to. Issue 53: the mail opens
+	// The top bar opens the mail; a nick no one has finds no one, a found friend is written to. The mail opens
 	// on its mail tab, its rows with no empty-list text beside them; the gifts all taken, the gift tab shows its empty label.
 	[Fact]
 	public void MailFromTheTopBarIsWrittenToAFoundPlayer()

@@ -102,7 +102,7 @@ public class StageJobsTests : JobTests
 		Assert.Null(kGameManager.UIManager.GetPanel(UI_PANEL.ACCOUNT_LEVELUP_PANEL));
 	}
 
-	// The result's statistics (issue 34): a bar row for each hero of the team, over the result, and closed back to it.
+	// The result's statistics: a bar row for each hero of the team, over the result, and closed back to it.
 	[Fact]
 	public void ResultStatisticsShowTheTeamAndCloseBackToTheResult()
 	{
@@ -117,7 +117,7 @@ public class StageJobsTests : JobTests
 	}
 
 	// The second stage fought frame by frame (at most ten minutes of game time): the team beats the link's monsters and
-	// the game sends its end; the result panel shows the victory. The Archer carries the Wisp (issue 47): its aura
+	// the game sends its end; the result panel shows the victory. The Archer carries the Wisp: its aura
 	// (Skills_Aura 1) gives him its buff's attack +10 in the battle.
 	[Fact]
 	public void BattleIsFoughtToItsEndAndWon()
@@ -151,7 +151,7 @@ public class StageJobsTests : JobTests
 		Assert.Null(kGameManager.NetdataManager.GetStageByDungeonID(1, 4));
 	}
 
-	// Issue 43: the Squire summoned from its detail page and put in the team's empty card from the hero list starts the
+	// The Squire summoned from its detail page and put in the team's empty card from the hero list starts the
 	// stage with the others: the team panel gives him a normal attack (his Char_Skill row: 101001), and he stands in the
 	// game with it in his normal-attack slot.
 	[Fact]
@@ -175,7 +175,7 @@ public class StageJobsTests : JobTests
 		Assert.Equal(101001, ((LDUsableSlotAgent)kSquire.skillController.GetUsableAgent(kSquire.NormalAttackSlotIndex)).kLDProperty.SkillID);
 	}
 
-	// Issue 48: the Squire summoned from the team's hero list (his spawn card) shows there, to be picked, once the summon
+	// The Squire summoned from the team's hero list (his spawn card) shows there, to be picked, once the summon
 	// show closes: the show hides the list, which is rebuilt when it has closed.
 	[Fact]
 	public void HeroSummonedFromTheTeamListShowsThereOnceTheShowCloses()
@@ -217,7 +217,7 @@ public class StageJobsTests : JobTests
 		Assert.Equal(2, kGame.teamController.PlayerList.Count);
 	}
 
-	// Issue 42: on a stage cleared with fewer than 3 stars (and no VIP auto battle) the auto button's press shows its
+	// On a stage cleared with fewer than 3 stars (and no VIP auto battle) the auto button's press shows its
 	// tooltip, which says why, and its click leaves auto off.
 	[Fact]
 	public void AutoOnAStageUnderThreeStarsShowsWhyAndStaysOff()
@@ -254,7 +254,7 @@ public class StageJobsTests : JobTests
 			k => (k.data as RowDataContainer.StageInfo.DataSegment)?.StageID == 100201).gameObject));
 		Assert.Equal("Clear Ogre Lair first.", kGameManager.UIManager.GetPanel(UI_PANEL.POPUP_PANEL).GetComponent<PopupPanel2>().messageLabel.text);
 		// The previous-dungeon arrow slides back to the normal forest: its stages and the hard forest's beside it, once
-		// each (the window's slots past the table's dungeons show no map, issue 52).
+		// each (the window's slots past the table's dungeons show no map).
 		kGameManager.UIManager.HidePanel(UI_PANEL.POPUP_PANEL);
 		Assert.True(UICamera.Click(kMap.GetComponent<StagePanel>().preButton));
 		World.Pump(() => kGameManager.GamedataManager.GetSelectDungeonData(1).DungeonID == 1);
@@ -322,7 +322,7 @@ public class StageJobsTests : JobTests
 		Assert.Equal(kFloor.Count, World.Send<LD.EFTowerInfo.Ack>(new LD.EFTowerInfo.Req()).towers[kFloor.DungeonID].stages[kFloor.StageID].count);
 	}
 
-	// Issue 43: the other towers' floors have their StageItem rows as the Fire Tower's: the Aqua Tower's first floor
+	// The other towers' floors have their StageItem rows as the Fire Tower's: the Aqua Tower's first floor
 	// shows its first-clear reward on its entry panel.
 	[Fact]
 	public void OtherTowerFloorShowsItsReward()
@@ -341,7 +341,7 @@ public class StageJobsTests : JobTests
 		World.Pump(() => bTold);
 	}
 
-	// Issue 34: once the lobby has told its quest step, the quest waits in a stage (the Boar Den), so the first stage's
+	// Once the lobby has told its quest step, the quest waits in a stage (the Boar Den), so the first stage's
 	// result offers Retry, which starts that stage again for its energy.
 	[Fact]
 	public void RetryAfterAWonStageStartsItAgain()
@@ -356,7 +356,7 @@ public class StageJobsTests : JobTests
 		Assert.Equal(iEnergy - kStage.EnergySpend, kGameManager.NetdataManager.GetEnergyCount());
 	}
 
-	// Issue 42: a weekly stage's result left by Exit reopens the weekly map in the lobby; back from there leaves the
+	// A weekly stage's result left by Exit reopens the weekly map in the lobby; back from there leaves the
 	// map for the lobby (the loading and battle screens are not pages to go back to).
 	[Fact]
 	public void WeeklyResultExitThenBackReachesTheLobby()
@@ -372,9 +372,9 @@ public class StageJobsTests : JobTests
 		Assert.Equal(AppStateManager.APP_STATE.APP_STATE_LOBBY, kGameManager.AppStateManager.GetAppState());
 	}
 
-	// Issue 34: a weekly stage's result with the week's entries used offers one more for the WEEKLY_REJOIN goods' price;
-	// bought, the gems are paid and the stage starts again. Issue 41: with that rejoin (VIP 0's one) used too, Retry
-	// says no entry is left and starts nothing. Issue 52: left by Exit, the weekly map shows today's dungeon, no entry
+	// A weekly stage's result with the week's entries used offers one more for the WEEKLY_REJOIN goods' price;
+	// bought, the gems are paid and the stage starts again. With that rejoin (VIP 0's one) used too, Retry
+	// says no entry is left and starts nothing. Left by Exit, the weekly map shows today's dungeon, no entry
 	// left and none to buy, and so it does with the account as the next login brings it.
 	[Fact]
 	public void WeeklyRetryPastTheEntriesBuysOneAndStartsAgain()

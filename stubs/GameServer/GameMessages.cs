@@ -44,8 +44,8 @@ namespace GameServer
 			public int withdrawStatus;		// LD.UserWithdrawStatus, set by EFUserWithDraw
 			public DateTime withdrawDate;
 			public string channel = "1";		// the normal chat channel it joined last
-			public LD.EFBingoInfo.Ack bingo = new LD.EFBingoInfo.Ack();	// the bingo board, its lines and energy (issue 26)
-			// What the account's games going on name (issue 34): the stage of its last start, the friend boss, the PVP
+			public LD.EFBingoInfo.Ack bingo = new LD.EFBingoInfo.Ack();	// the bingo board, its lines and energy
+			// What the account's games going on name: the stage of its last start, the friend boss, the PVP
 			// opponent and its multi-PVP turns (1 won, 0 lost), and its heroes towers by dgIdx.
 			public long stageIdx;
 			public LD.EFFriendBossList.Boss boss;
@@ -64,9 +64,9 @@ namespace GameServer
 		AccountData kData;				// the account of the last EFUserLogin (the seed account until then)
 		readonly Dictionary<string, AccountData> dicAccounts = new Dictionary<string, AccountData>();	// by the ID typed at login
 		readonly int iVersion;
-		readonly string strSeed;			// the seed file as it ships (issue 59: a new account's day counters)
+		readonly string strSeed;			// the seed file as it ships (a new account's day counters)
 		readonly JsonData kEvents;			// the CDN's event.json: each event's rewards by tag
-		readonly LD.BpRef kBpRef;			// the CDN's bpRef.json: the battle-power reference (issue 56: a multi-PVP team's power)
+		readonly LD.BpRef kBpRef;			// the CDN's bpRef.json: the battle-power reference (a multi-PVP team's power)
 		readonly JsonData kGameData;		// every sheet of data/tables/Table_*.json by its name, e.g. StageInfo, Goods, Reward
 		string strSessionKey = string.Empty;
 		string strGuestBookKey = string.Empty;
@@ -155,10 +155,10 @@ namespace GameServer
 				kData.account.uid = 1001 + dicAccounts.Count;
 				kData.account.level = 1;
 				kData.account.createDate = DateTime.Now;
-				// The seasons are the server's, the same for every account: the seed's (issue 56).
+				// The seasons are the server's, the same for every account: the seed's.
 				kData.account.pvp.endDate = dicAccounts["guest01"].account.pvp.endDate;
 				kData.account.multiPvP.endDate = dicAccounts["guest01"].account.multiPvP.endDate;
-				// The day counters are the VIP grade's, the same for every grade 0 account: its own full copy of the seed file's (issue 59).
+				// The day counters are the VIP grade's, the same for every grade 0 account: its own full copy of the seed file's.
 				kData.account.vip.items = NJson.Decode<AccountData>(strSeed).account.vip.items;
 				dicAccounts[strID] = kData;
 			}
@@ -206,7 +206,7 @@ namespace GameServer
 			Account.resetDate = kDay.resetDate;
 			Account.weekIdx = kDay.weekIdx;
 			Account.towers = dicTowers;
-			// The lucky boxes' free opens come back with the day's reset, as the daily counters count to it (issue 56).
+			// The lucky boxes' free opens come back with the day's reset, as the daily counters count to it.
 			foreach (int iBox in new[] { GOODS_CATEGORY.LUCKY_GOLD, GOODS_CATEGORY.LUCKY_DIA })
 				if (Account.vip.items.ContainsKey(iBox.ToString()))
 					Account.vip.items[iBox.ToString()].date = kDay.resetDate.AddDays(1);
@@ -380,7 +380,7 @@ namespace GameServer
 		}
 
 		// The jewel moves from the account's jewels into the part; on a reroll the one it replaces goes back, for the
-		// EnchantExchangePrice row of its grade and Shine (issue 43); a change (INVEN_JEWEL) uses the old one up.
+		// EnchantExchangePrice row of its grade and Shine; a change (INVEN_JEWEL) uses the old one up.
 		public void EFJewelEquip(LD.EFJewelEquip.Req req, LD.EFJewelEquip.Ack ack)
 		{
 			LD.Character kCharacter;
@@ -418,7 +418,7 @@ namespace GameServer
 		}
 		#endregion
 
-		#region 영웅, 장비, 제작 (issue 23)
+		#region 영웅, 장비, 제작
 		// The account's slots of a kind grow by the first Goods row of its expansion category (spirits 55, jewels
 		// JEWEL_INVENTORY_ADD): its Price_Max of Currency is paid and Count_Max slots added.
 		public void EFInventoryAdd(LD.EFInventoryAdd.Req req, LD.EFInventoryAdd.Ack ack)
@@ -587,7 +587,7 @@ namespace GameServer
 		}
 		#endregion
 
-		#region 보석, 정령, 수련 슬롯 (issue 24)
+		#region 보석, 정령, 수련 슬롯
 		// A jewel in a hero's part takes the jewels named, as an inventory jewel does (EFJewelEnchantInInven).
 		public void EFJewelEnchant(LD.EFJewelEnchant.Req req, LD.EFJewelEnchant.Ack ack)
 		{
@@ -898,7 +898,7 @@ namespace GameServer
 			return kAsset;
 		}
 
-		// Carving (issue 36): the stats marked 1 are drawn again from the EnchantAbility rows of the jewel's EnchantStatus
+		// Carving: the stats marked 1 are drawn again from the EnchantAbility rows of the jewel's EnchantStatus
 		// group (by StatusRate), for the category 46 goods row whose place by ID is the count of stats kept.
 		public void EFJewelCarveInInven(LD.EFJewelCarveInInven.Req req, LD.EFJewelCarveInInven.Ack ack)
 		{
@@ -934,7 +934,7 @@ namespace GameServer
 			return ltRows.First(kRow => (iDraw -= Cell(kRow, strSheet, strRate)) < 0);
 		}
 
-		// Transcendence (issue 36): the jewel rises one super grade for the shining jewels named, which are used up (the
+		// Transcendence: the jewel rises one super grade for the shining jewels named, which are used up (the
 		// screen asks for the next grade's EnchantStatusSuper row: its NeedShine shining jewels, its NeedAccountLevel).
 		public void EFJewelTranscendenceInInven(LD.EFJewelTranscendenceInInven.Req req, LD.EFJewelTranscendenceInInven.Ack ack)
 		{
@@ -1026,7 +1026,7 @@ namespace GameServer
 			ack.vip.points = Account.vip.points;
 		}
 
-		// Issue 26: the day's first list marks today in each running login event of the CDN (category 1, type1 1: the
+		// The day's first list marks today in each running login event of the CDN (category 1, type1 1: the
 		// attendance): one more day attended, that day's rewards sent to the gift box.
 		public void EFEventList(LD.EFEventList.Req req, LD.EFEventList.Ack ack)
 		{
@@ -1055,7 +1055,7 @@ namespace GameServer
 		// The event's reward is taken (state 2): the items of its rewards under the tags asked (the CDN's event.json); the
 		// one-time claim of the event list (EventRewardGroup) names no tags (0) and takes every reward the group shows.
 		// Only an event done and not yet taken (state 1) pays; another (taken, or not done) is refused as no longer available.
-		// Issue 59: the fun event (category 91) is done in state 2: its survey (tags 2) is taken then (state 4), its reward
+		// The fun event (category 91) is done in state 2: its survey (tags 2) is taken then (state 4), its reward
 		// (tags 1) then or after the survey, and ends it (state 3).
 		public void EFEventReward(LD.EFEventReward.Req req, LD.EFEventReward.Ack ack)
 		{
@@ -1108,7 +1108,7 @@ namespace GameServer
 		// week from today.
 		public void EFShopGetSoulBoxGoods(LD.EFShopGetSoulBoxGoods.Req req, LD.EFShopGetSoulBoxGoods.Ack ack)
 		{
-			// Issue 43: a reset (refresh 1) pays the reset Goods row the panel shows (its ResetGoodsIdx in the resource
+			// A reset (refresh 1) pays the reset Goods row the panel shows (its ResetGoodsIdx in the resource
 			// map) and starts a new box, none of its prizes won.
 			if (req.refresh == 1)
 			{
@@ -1164,7 +1164,7 @@ namespace GameServer
 			ack.idx = req.idx;
 		}
 
-		// Issues 27, 52: a category with a VIP day counter (energy 6, gold 5: the shop's buys left) is refused past its buys of
+		// A category with a VIP day counter (energy 6, gold 5: the shop's buys left) is refused past its buys of
 		// the day; the handler counts the buys. Null when the account keeps no counter of the category.
 		LD.AckBase.VIP.Item VipBuys(int iCategory, int iCount)
 		{
@@ -1176,7 +1176,7 @@ namespace GameServer
 
 		// Gold bought count times with the goods of the table: Price_Max of Currency paid each time, and Count_Max of Kind
 		// at the account level's Gold_Shop_Rate (in 1/10000) gained, GOLD_PURCHASE_BONUS percent more for each buy done
-		// today, rounded down to hundreds (as GoldShopPanel shows it); counted by the category's VIP counter (issue 52).
+		// today, rounded down to hundreds (as GoldShopPanel shows it); counted by the category's VIP counter.
 		public void EFShopChargeGold(LD.EFShopChargeGold.Req req, LD.EFShopChargeGold.Ack ack)
 		{
 			foreach (JsonData kGoods in Rows("Goods", "Index", req.idx))
@@ -1220,7 +1220,7 @@ namespace GameServer
 		}
 		#endregion
 
-		#region 계정 레벨, 푸시 (issue 28)
+		#region 계정 레벨, 푸시
 		// The account goes up a level for each Account_Level row whose accumulated exp (AccEXP) it has reached, and is
 		// paid that level's RewardID; bFlag 1 when it rose.
 		public void EFAccountLvlCheck(LD.EFAccountLvlCheck.Req req, LD.EFAccountLvlCheck.Ack ack)
@@ -1251,13 +1251,13 @@ namespace GameServer
 		}
 		#endregion
 
-		#region 상점 목록, 뽑기, 기금 (issue 27)
+		#region 상점 목록, 뽑기, 기금
 		// The weekly box's paid open costs the Goods row the panel shows for it (its OpenGoodsIdx in the resource map; the
 		// request names no goods); a free open costs nothing while the account has one, as the panel shows its free button:
 		// the VIP counter 48 (spent by it) or the full gauge (WEEKLY_SOULBOX_POINT picks); past them it is refused. The
 		// prize is drawn by Rate among the WeeklyCharacter rows not yet won this week, and each open fills the gauge by one.
 		const int SOUL_BOX_OPEN_GOODS = 22, SOUL_BOX_FREE_VIP = 48;
-		const int SOUL_BOX_RESET_GOODS = 23;		// issue 43: the reset's Goods row (WeeklyGachaPanel's ResetGoodsIdx)
+		const int SOUL_BOX_RESET_GOODS = 23;		// the reset's Goods row (WeeklyGachaPanel's ResetGoodsIdx)
 		readonly Dictionary<AccountData, List<int>> dicSoulBoxWon = new Dictionary<AccountData, List<int>>();
 		readonly Random kRandom = new Random();
 
@@ -1273,7 +1273,7 @@ namespace GameServer
 			{
 				kVip.count++;
 				kVip.remain--;
-				kVip.date = DateTime.Today.AddDays(7);		// issue 52: the next free open comes with the next week's box
+				kVip.date = DateTime.Today.AddDays(7);		// the next free open comes with the next week's box
 				ack.vip = kVip;
 			}
 			else if (req.free != 0 && ltWon.Count < FixC("WEEKLY_SOULBOX_POINT"))
@@ -1426,7 +1426,7 @@ namespace GameServer
 		}
 		#endregion
 
-		#region 길드 (issue 22: guild management)
+		#region 길드 (guild management)
 		readonly List<LD.Clan> ltClans;		// every account's guilds: the seeded ones and those opened
 		long lClanGid = 1000;
 		// Guilds are kept in memory (the seeded ones and the one the account opens); the account belongs to the one its
@@ -1535,7 +1535,7 @@ namespace GameServer
 			ack.before = Account.uid;
 		}
 
-		#region 길드 던전 (issue 22: guild raid)
+		#region 길드 던전 (guild raid)
 		// Per guild, the raid stages it has opened (by stage) as EFClanDungeonList lists them, and the last cleared.
 		readonly Dictionary<long, LD.EFClanDungeonList.Ack> dicClanStages = new Dictionary<long, LD.EFClanDungeonList.Ack>();
 		readonly Dictionary<string, Dictionary<string, long>> dicClanScores = new Dictionary<string, Dictionary<string, long>>();	// by "gid/stage": best damage per uid
@@ -1738,8 +1738,8 @@ namespace GameServer
 		public void EFUserSummary(LD.EFUserSummary.Req req, LD.EFUserSummary.Ack ack)
 		{
 			ack.summary = kData.players[req.uid.ToString()];
-			// Issue 48: a player the server keeps for PVP shows the three teams it fights multi-PVP with (the view of a
-			// multi-PVP rank row); issue 52: the first of them, its PVP team, as team "2" (the view of a PVP rank row).
+			// A player the server keeps for PVP shows the three teams it fights multi-PVP with (the view of a
+			// multi-PVP rank row); the first of them, its PVP team, as team "2" (the view of a PVP rank row).
 			LD.EFMultiPvPBattleList.Ack.Member kOther = kData.others.Find(k => k.uid == req.uid);
 			if (kOther != null)
 			{
@@ -1806,7 +1806,7 @@ namespace GameServer
 		}
 		#endregion
 
-		#region 친구 보스, 유물 (issue 21)
+		#region 친구 보스, 유물
 		// The bosses friends found that have time left.
 		public void EFFriendBossList(LD.EFFriendBossList.Req req, LD.EFFriendBossList.Ack ack)
 		{
@@ -1920,7 +1920,7 @@ namespace GameServer
 		}
 		#endregion
 
-		#region PVP (issue 21)
+		#region PVP
 		// The defence team is kept as the account's PVP team (the login's account data gives it back), each hero by its
 		// class's Char_Evol_List row; it comes back as sent.
 		public void EFPvPDefendTeamSet(LD.EFPvPDefendTeamSet.Req req, LD.EFPvPDefendTeamSet.Ack ack)
@@ -1995,7 +1995,7 @@ namespace GameServer
 			ack.subKey = req.subKey;
 			if (req.rankType == (int)LD.EFTopRankerList.RankType.eIMMORTAL_ACCUM)
 			{
-				ImmortalRankData(req, ack);		// issue 20: the immortal temple's
+				ImmortalRankData(req, ack);		// the immortal temple's
 				return;
 			}
 			ack.total = kData.others.Count + 1;
@@ -2004,7 +2004,7 @@ namespace GameServer
 			ack.value = iPoints;
 		}
 
-		// The account's PVP or multi-PVP (issue 42: the multi-PVP rank rewards) by the rank type asked.
+		// The account's PVP or multi-PVP (the multi-PVP rank rewards) by the rank type asked.
 		LD.Account.PvP RankedMode(int iRankType)
 		{
 			return iRankType == (int)LD.EFTopRankerList.RankType.ePVP_MULTI_MODE ? Account.multiPvP : Account.pvp;
@@ -2039,7 +2039,7 @@ namespace GameServer
 		}
 		#endregion
 
-		#region 개발 테스트 (issue 29: the developer test panel)
+		#region 개발 테스트 (the developer test panel)
 		// A PVP fight against the player of that uid, as TestPanel asks after finding them by nick: their first team,
 		// refused when the server keeps no team of theirs.
 		public void EFPvPTest(LD.EFPvPTest.Req req, LD.EFPvPTest.Ack ack)
@@ -2051,7 +2051,7 @@ namespace GameServer
 		}
 		#endregion
 
-		#region 멀티 PVP (issue 21)
+		#region 멀티 PVP
 		// A defence team (turn 1..3) is kept as the account's multi-PVP team of that turn (the login's account data gives it
 		// back), as the PVP team is; it comes back as sent with its power as the game reckons it (Util.GetTeamStrength): each
 		// hero's LDBattlePoint over the battle-power reference (bpRef.json), counting the active skills sent for him.
@@ -2096,7 +2096,7 @@ namespace GameServer
 		{
 			lTurns.Add(req.endType == 0 && req.slots.Exists(kSlot => kSlot.hp > 0) ? 1 : 0);
 			ack.retList = lTurns;
-			// The turn's stats of both teams, kept under the history key the game will have (issue 42: a record row's statistics).
+			// The turn's stats of both teams, kept under the history key the game will have (a record row's statistics).
 			string strKey = "m" + (kData.multiPvPHistory.Count + 1);
 			if (lTurns.Count == 1 || !kData.multiPvPStats.ContainsKey(strKey))
 				kData.multiPvPStats[strKey] = new LD.EFMultiPvPHistoryStats.Ack();
@@ -2140,7 +2140,7 @@ namespace GameServer
 		List<int> lTurns { get { return kData.turns; } set { kData.turns = value; } }
 		#endregion
 
-		#region 정령 성소 (issue 21)
+		#region 정령 성소
 		// A sanctum stage (StageInfo of dungeon 4001, by its order) each, fought against the other players in turn;
 		// the list is at the first stage not won.
 		public void EFSanctumList(LD.EFSanctumList.Req req, LD.EFSanctumList.Ack ack)
@@ -2204,7 +2204,7 @@ namespace GameServer
 		}
 		#endregion
 
-		#region 영웅의 탑 (issue 20: the heroes tower)
+		#region 영웅의 탑 (the heroes tower)
 		Dictionary<long, LD.Tower> dicTowers { get { return kData.towers; } }
 
 		// Today's tower day (the weekday the DailyStage rows name) from midnight, and the account's towers as
@@ -2318,7 +2318,7 @@ namespace GameServer
 		}
 		#endregion
 
-		#region 쿠폰 (coupons, issue 26)
+		#region 쿠폰 (coupons)
 		// A coupon not used yet pays its reward row once; any other code is refused as unknown.
 		public void EFUseCoupon(LD.EFUseCoupon.Req req, LD.EFUseCoupon.Ack ack)
 		{
@@ -2330,7 +2330,7 @@ namespace GameServer
 		}
 		#endregion
 
-		#region 튜토리얼 (the guide, issue 26)
+		#region 튜토리얼 (the guide)
 		// The guide done: the account's guide value becomes the next guide's index.
 		public void EFGuideSetStep(LD.EFGuideSetStep.Req req, LD.EFGuideSetStep.Ack ack)
 		{
@@ -2339,7 +2339,7 @@ namespace GameServer
 		}
 		#endregion
 
-		#region 빙고 (bingo, issue 26)
+		#region 빙고 (bingo)
 		// The lines as BingoPanel draws them (cells as row * 10 + column): 0-3 the rows, 4 the anti-diagonal, 5-8 the
 		// columns, 9 the diagonal.
 		static readonly int[][] arrBingoLines =
@@ -2404,7 +2404,7 @@ namespace GameServer
 			ack.clearRewardCount = kBingo.clearRewardCount;
 		}
 
-		// Issue 48: new rewards for the board for the price of the first goods row of category 53: each line not taken yet
+		// New rewards for the board for the price of the first goods row of category 53: each line not taken yet
 		// and the clear prize drawn by Rate among the WeeklyCharacter rows of Event_Type 3 that the reward list shows
 		// (GroupID 1 the lines', 2 the clear prize's); the lines taken keep theirs.
 		public void EFBingoChangeReward(LD.EFBingoChangeReward.Req req, LD.EFBingoChangeReward.Ack ack)
@@ -2466,7 +2466,7 @@ namespace GameServer
 		}
 		#endregion
 
-		#region 랭킹 (rankings, issue 26)
+		#region 랭킹 (rankings)
 		// The PVP or multi-PVP ranking: this account and the players the server keeps, by points, as "uid,ranking,nick,level,
 		// icon,bg,points,clan name,clan gid,emblem" rows; the other rankings have no scores kept here and list no one.
 		public void EFTopRankerList(LD.EFTopRankerList.Req req, LD.EFTopRankerList.Ack ack)
@@ -2475,7 +2475,7 @@ namespace GameServer
 			ack.subKey = req.subKey;
 			ack._list = new List<string>();
 			if (req.rankType == (int)LD.EFTopRankerList.RankType.eIMMORTAL_ACCUM)
-				ImmortalRanking(req.subKey, ack._list);		// issue 20: the immortal temple's
+				ImmortalRanking(req.subKey, ack._list);		// the immortal temple's
 			if (req.rankType != (int)LD.EFTopRankerList.RankType.ePVP_SINGLE_MODE && req.rankType != (int)LD.EFTopRankerList.RankType.ePVP_MULTI_MODE)
 				return;
 			List<LD.EFMultiPvPBattleList.Ack.Member> lstRanked = new List<LD.EFMultiPvPBattleList.Ack.Member>(kData.others);
@@ -2489,7 +2489,7 @@ namespace GameServer
 		}
 		#endregion
 
-		#region 고대 던전 (issue 20: the weekly dungeon)
+		#region 고대 던전 (the weekly dungeon)
 		// A weekly dungeon entered: one of the Allcount entries of its stages (plus those bought), refused with the
 		// game's message when none is left.
 		LD.Account.WeeklyDungeon WeeklyEntry(long lStageIdx, int iRuns)
@@ -2525,7 +2525,7 @@ namespace GameServer
 		}
 		#endregion
 
-		#region 불멸의 신전 (issue 20: the immortal temple)
+		#region 불멸의 신전 (the immortal temple)
 		// The run going on by account: its floors handed out (EFImmortalLinkStart) and its start.
 		readonly Dictionary<LD.Account, int> dicImmortalLinks = new Dictionary<LD.Account, int>();
 		readonly Dictionary<LD.Account, DateTime> dicImmortalStarts = new Dictionary<LD.Account, DateTime>();
@@ -2548,7 +2548,7 @@ namespace GameServer
 		}
 
 		// A temple entered (ImmortalEntry); it starts as every game, with the team at full health. A run left going on
-		// is resumed instead (resume: 1, issue 34).
+		// is resumed instead (resume: 1).
 		public void EFImmortalGameStart(LD.EFImmortalGameStart.Req req, LD.EFImmortalGameStart.Ack ack)
 		{
 			int iOrder = StageOrder(req.stageIdx);
@@ -2665,7 +2665,7 @@ namespace GameServer
 		}
 		#endregion
 
-		#region issue 34: the weekly dungeon's bought entry; a temple run resumed or taken straight
+		#region The weekly dungeon's bought entry; a temple run resumed or taken straight
 		// The weekly dungeon as the account keeps it, until the week's end (the next Sunday), when the game starts its counts over.
 		LD.Account.WeeklyDungeon Weekly(string strDungeon)
 		{
@@ -2775,7 +2775,7 @@ namespace GameServer
 		}
 		#endregion
 
-		#region issue 48: the teams that cleared a stage; the temple's rank rewards
+		#region The teams that cleared a stage; the temple's rank rewards
 		// The accounts the server keeps whose dungeon holds the stage cleared, each with its stars and its last team as its
 		// heroes stand now (a hero's class is the Char_Evol_List row of its grade).
 		public void EFStageClearDeck(LD.EFStageClearDeck.Req req, LD.EFStageClearDeck.Ack ack)

@@ -30,7 +30,7 @@ namespace GameServer
 		public static Server Create(string strDataDir, string strCdnDir, int iPort)
 		{
 			int iVersion = Cdn.TableBuilder.Build(Path.Combine(strDataDir, "tables"), strCdnDir);
-			Cdn.BundleBuilder.Build(Path.Combine(strDataDir, "bundles.txt"), strCdnDir);	// the asset bundles (issue 29)
+			Cdn.BundleBuilder.Build(Path.Combine(strDataDir, "bundles.txt"), strCdnDir);	// the asset bundles
 
 			Server kServer = new Server();
 			kServer.strCdnDir = strCdnDir;
@@ -45,7 +45,7 @@ namespace GameServer
 			return kServer;
 		}
 
-		// The platform's notice service (issue 47): the replies of the notice file by their address; each image notice's
+		// The platform's notice service: the replies of the notice file by their address; each image notice's
 		// picture (a file name) is written into the CDN folder as a blank image, and its picture and link addresses are
 		// made this server's.
 		void ReadNotices(string strFile)
@@ -63,7 +63,7 @@ namespace GameServer
 				dicNotices[strAddress] = kNotices[strAddress].ToJson();
 		}
 
-		// The sale offers' pictures (issue 52): each InductionPayment_IMAGE_URL row's Image_URL (a file name) is written into
+		// The sale offers' pictures: each InductionPayment_IMAGE_URL row's Image_URL (a file name) is written into
 		// the CDN folder as a blank image, as the notices' are.
 		void ReadSalePictures(string strFile)
 		{
@@ -78,7 +78,7 @@ namespace GameServer
 			}
 		}
 
-		// The events' pictures (issue 59): each file name event.json's urls give (by picture, language and market) is
+		// The events' pictures: each file name event.json's urls give (by picture, language and market) is
 		// written into the CDN folder as a blank image, as the notices' are.
 		void ReadEventPictures(string strFile)
 		{
@@ -160,7 +160,7 @@ namespace GameServer
 						return;
 					}
 
-					// The platform's branch server (issue 28): the zone lookup names this server for every address.
+					// The platform's branch server: the zone lookup names this server for every address.
 					if (strPath.EndsWith("/branch/getzone"))
 					{
 						string strHere = "http://127.0.0.1:" + Port;

@@ -74,7 +74,7 @@ namespace Player
 			}
 			if (kGame is ImmortalTempleGame)
 			{
-				// The temple's scrolling walls (issue 20): their root, the list's root with three walls, one wall in the pool.
+				// The temple's scrolling walls: their root, the list's root with three walls, one wall in the pool.
 				ImmortalTempleGame kTemple = (ImmortalTempleGame)kGame;
 				kTemple.WallRoot = Child(go, "WallRoot");
 				kTemple.WallListRoot = Child(kTemple.WallRoot, "WallList");
