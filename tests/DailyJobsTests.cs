@@ -63,6 +63,8 @@ public class DailyJobsTests : JobTests
 		LoadEvents();
 		EventMainPanel kPanel = kUI.ShowPanel(UI_PANEL.EVENT_MAIN_PAENL).GetComponent<EventMainPanel>();
 		World.Pump(() => kPanel.selectEventItem != null);
+		// Each row shows its title's text (event.json's language).
+		Assert.Equal(new[] { "Fun event", "Attend 1 day", "Daily login" }, Enumerable.Range(0, 3).Select(i => kPanel.grid.GetChild(i).GetComponent<EventMainListItem>().titleLabel.text));
 		// Issue 59: the fun event is listed first; this event's row is the next.
 		Assert.True(UICamera.Click(kPanel.grid.GetChild(1).gameObject));
 		Assert.True(kPanel.eventRewardGroup.rewardButton.isEnabled);
@@ -84,6 +86,8 @@ public class DailyJobsTests : JobTests
 		Assert.False(UICamera.Click(kPanel.eventRewardGroup.rewardButton.gameObject));
 		// Issue 53: nor the fun event's buttons, which stand in its group; issue 56: nor its time ("The event is over.").
 		Assert.False(kPanel.funRewardButton.gameObject.activeInHierarchy || kPanel.funExitButton.gameObject.activeInHierarchy || kPanel.timeLabel.gameObject.activeInHierarchy);
+		// Nor the normal event's title.
+		Assert.False(kPanel.eventTitleLabel.gameObject.activeInHierarchy);
 		Assert.True(UICamera.Click(kPanel.transform.Find("CouponButton").gameObject));
 		Assert.NotNull(kUI.GetPanel(UI_PANEL.COUPON_PANEL));
 	}

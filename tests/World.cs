@@ -86,7 +86,7 @@ public static class World
 		kNetData.SetServerGroupVersion(kLogin.serverGroupVersion);
 		kNetData.SetEventVersion(kLogin.eventVersion);
 		kNetData.SetDataVersion(kLogin.dataVersion);
-		kNetData.SetServerTime(Send<LD.EFUserLogin.Ack>(new LD.EFUserLogin.Req { userKey = strUserKey }).serverTime);
+		kNetData.SetServerTime(Send<LD.EFUserLogin.Ack>(new LD.EFUserLogin.Req { userKey = strUserKey, language = Util.GetLanguageString() }).serverTime);
 		return Account();
 	}
 

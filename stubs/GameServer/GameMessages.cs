@@ -68,6 +68,7 @@ namespace GameServer
 		readonly JsonData kEvents;			// the CDN's event.json: each event's rewards by tag
 		readonly LD.BpRef kBpRef;			// the CDN's bpRef.json: the battle-power reference (issue 56: a multi-PVP team's power)
 		readonly JsonData kGameData;		// every sheet of data/tables/Table_*.json by its name, e.g. StageInfo, Goods, Reward
+		string strLanguage;				// the language the last EFUserLogin named: the event titles' texts in it
 		string strSessionKey = string.Empty;
 		string strGuestBookKey = string.Empty;
 		long lGameKey = 0;
@@ -162,6 +163,7 @@ namespace GameServer
 				kData.account.vip.items = NJson.Decode<AccountData>(strSeed).account.vip.items;
 				dicAccounts[strID] = kData;
 			}
+			strLanguage = req.language;
 			ack.count = 1;
 			ack.serverTime = DateTime.Now;
 		}
@@ -1027,7 +1029,8 @@ namespace GameServer
 		}
 
 		// Issue 26: the day's first list marks today in each running login event of the CDN (category 1, type1 1: the
-		// attendance): one more day attended, that day's rewards sent to the gift box.
+		// attendance): one more day attended, that day's rewards sent to the gift box, named by the event's title (its text
+		// in the login's language).
 		public void EFEventList(LD.EFEventList.Req req, LD.EFEventList.Ack ack)
 		{
 			foreach (string strIdx in ((IDictionary)kEvents["data"]).Keys)
@@ -1044,7 +1047,8 @@ namespace GameServer
 				kItem.value++;
 				if (!((IDictionary)kEvent["rewards"]).Contains(kItem.value.ToString()))
 					continue;
-				LD.EFMailBoxList.Ack.Inbox kGift = new LD.EFMailBoxList.Ack.Inbox { idx = kData.mails.Count == 0 ? 1 : kData.mails.Max(k => k.idx) + 1, category = 2, state = 1, nick = (string)kEvent["title"], context = (string)kEvent["title"], date = DateTime.Now, items = new List<LD.EFMailBoxList.Ack.Inbox.Item>() };
+				string strTitle = (string)kEvents["language"][strLanguage][(string)kEvent["title"]];
+				LD.EFMailBoxList.Ack.Inbox kGift = new LD.EFMailBoxList.Ack.Inbox { idx = kData.mails.Count == 0 ? 1 : kData.mails.Max(k => k.idx) + 1, category = 2, state = 1, nick = strTitle, context = strTitle, date = DateTime.Now, items = new List<LD.EFMailBoxList.Ack.Inbox.Item>() };
 				foreach (JsonData kReward in kEvent["rewards"][kItem.value.ToString()]["iList"])
 					kGift.items.Add(new LD.EFMailBoxList.Ack.Inbox.Item { type = (int)kReward["type"], value = (int)kReward["value"], count = (int)kReward["count"] });
 				kData.mails.Add(kGift);
