@@ -237,7 +237,7 @@ public class BattleModeJobsTests : JobTests
 		Assert.True(UICamera.Click(kDetail.Basic.ChangeInfoButton));
 		Assert.True(UICamera.Click(kDetail.SkillInfo.skillReforgeButton));
 		World.Pump(() => kNetData.GetMyCharacterSkillLevel(101, 101002) == 2);
-		kDetail.BackClick();
+		Assert.True(UICamera.Click(kUI.GetPanel(UI_PANEL.ASSET_PANEL).transform.Find("Anchor_TopLeft/BackButton").gameObject));
 		kMulti = kUI.GetPanel(UI_PANEL.MULTI_PVP_PANEL);
 		World.WaitIdle();
 		Assert.True(UICamera.Click(kMulti.transform.Find("Team/0").gameObject));

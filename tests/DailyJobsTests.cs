@@ -104,15 +104,21 @@ public class DailyJobsTests : JobTests
 		Assert.Equal(3, kPanel.selectEventItem.idx);
 		TextWriter kOut = Console.Out, kLog = new StringWriter();
 		Console.SetOut(kLog);
-		Assert.True(UICamera.Click(kPanel.funExitButton.gameObject));
-		for (int i = 1; i <= 4; ++i)
+		try
 		{
-			PopupPanel2 kPopup = kUI.GetPanel(UI_PANEL.POPUP_PANEL).GetComponent<PopupPanel2>();
-			Assert.Equal(TableManager.GetMessageByCode("FunEvent_No_Message_0" + i).Message, kPopup.messageLabel.text);
-			Assert.True(UICamera.Click(kPopup.ButtonList[0]));
+			Assert.True(UICamera.Click(kPanel.funExitButton.gameObject));
+			for (int i = 1; i <= 4; ++i)
+			{
+				PopupPanel2 kPopup = kUI.GetPanel(UI_PANEL.POPUP_PANEL).GetComponent<PopupPanel2>();
+				Assert.Equal(TableManager.GetMessageByCode("FunEvent_No_Message_0" + i).Message, kPopup.messageLabel.text);
+				Assert.True(UICamera.Click(kPopup.ButtonList[0]));
+			}
+			World.Pump(() => !kPanel.funExitButton.isEnabled);
 		}
-		World.Pump(() => !kPanel.funExitButton.isEnabled);
-		Console.SetOut(kOut);
+		finally
+		{
+			Console.SetOut(kOut);
+		}
 		Assert.Contains("Application.OpenURL: " + TableManager.ParseUICode("FunEvent_UI_05", true), kLog.ToString());
 		Assert.True(UICamera.Click(kPanel.funRewardButton.gameObject));
 		Assert.True(UICamera.Click(kUI.GetPanel(UI_PANEL.POPUP_PANEL).GetComponent<PopupPanel2>().ButtonList[0]));
