@@ -63,6 +63,8 @@ public class DailyJobsTests : JobTests
 		LoadEvents();
 		EventMainPanel kPanel = kUI.ShowPanel(UI_PANEL.EVENT_MAIN_PAENL).GetComponent<EventMainPanel>();
 		World.Pump(() => kPanel.selectEventItem != null);
+		// Each row shows its title's text (event.json's language).
+		Assert.Equal(new[] { "Fun event", "Attend 1 day", "Daily login" }, Enumerable.Range(0, 3).Select(i => kPanel.grid.GetChild(i).GetComponent<EventMainListItem>().titleLabel.text));
 		// The fun event is listed first; this event's row is the next.
 		Assert.True(UICamera.Click(kPanel.grid.GetChild(1).gameObject));
 		Assert.True(kPanel.eventRewardGroup.rewardButton.isEnabled);
@@ -84,6 +86,8 @@ public class DailyJobsTests : JobTests
 		Assert.False(UICamera.Click(kPanel.eventRewardGroup.rewardButton.gameObject));
 		// Nor the fun event's buttons, which stand in its group; nor its time ("The event is over.").
 		Assert.False(kPanel.funRewardButton.gameObject.activeInHierarchy || kPanel.funExitButton.gameObject.activeInHierarchy || kPanel.timeLabel.gameObject.activeInHierarchy);
+		// Nor the normal event's title.
+		Assert.False(kPanel.eventTitleLabel.gameObject.activeInHierarchy);
 		Assert.True(UICamera.Click(kPanel.transform.Find("CouponButton").gameObject));
 		Assert.NotNull(kUI.GetPanel(UI_PANEL.COUPON_PANEL));
 	}
@@ -100,15 +104,21 @@ public class DailyJobsTests : JobTests
 		Assert.Equal(3, kPanel.selectEventItem.idx);
 		TextWriter kOut = Console.Out, kLog = new StringWriter();
 		Console.SetOut(kLog);
-		Assert.True(UICamera.Click(kPanel.funExitButton.gameObject));
-		for (int i = 1; i <= 4; ++i)
+		try
 		{
-			PopupPanel2 kPopup = kUI.GetPanel(UI_PANEL.POPUP_PANEL).GetComponent<PopupPanel2>();
-			Assert.Equal(TableManager.GetMessageByCode("FunEvent_No_Message_0" + i).Message, kPopup.messageLabel.text);
-			Assert.True(UICamera.Click(kPopup.ButtonList[0]));
+			Assert.True(UICamera.Click(kPanel.funExitButton.gameObject));
+			for (int i = 1; i <= 4; ++i)
+			{
+				PopupPanel2 kPopup = kUI.GetPanel(UI_PANEL.POPUP_PANEL).GetComponent<PopupPanel2>();
+				Assert.Equal(TableManager.GetMessageByCode("FunEvent_No_Message_0" + i).Message, kPopup.messageLabel.text);
+				Assert.True(UICamera.Click(kPopup.ButtonList[0]));
+			}
+			World.Pump(() => !kPanel.funExitButton.isEnabled);
 		}
-		World.Pump(() => !kPanel.funExitButton.isEnabled);
-		Console.SetOut(kOut);
+		finally
+		{
+			Console.SetOut(kOut);
+		}
 		Assert.Contains("Application.OpenURL: " + TableManager.ParseUICode("FunEvent_UI_05", true), kLog.ToString());
 		Assert.True(UICamera.Click(kPanel.funRewardButton.gameObject));
 		Assert.True(UICamera.Click(kUI.GetPanel(UI_PANEL.POPUP_PANEL).GetComponent<PopupPanel2>().ButtonList[0]));
