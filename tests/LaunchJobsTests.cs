@@ -38,7 +38,7 @@ public class LaunchJobsTests : JobTests
 	// the last link cleared plays the closing movie and opens the end panel, which shows its centre text.
 	// Its logout button (issue 41) stops the fight to ask; the question's cancel closes it and the fight goes on.
 	[Fact]
-	public void NewAccountsPrologueIsFoughtToItsEndPanel()
+	public void NewAccountsPrologueIsFoughtToItsEndPanelAndItsTeamWinsTheFirstStage()
 	{
 		UIManager kUI = World.Launch().UIManager;
 		World.Pump(() => kUI.GetPanel(UI_PANEL.LOGIN_PANEL) != null);
@@ -70,5 +70,27 @@ public class LaunchJobsTests : JobTests
 		IntroEndPanel kEnd = kUI.GetPanel(UI_PANEL.INTRO_END_PANEL).GetComponent<IntroEndPanel>();
 		World.Pump(() => kEnd.CenterTextGrid.transform.childCount > 0);
 		Assert.Equal(TableManager.GetIntroByIndex(1).Story, kEnd.CenterTextGrid.transform.GetChild(0).GetComponent<UILabel>().text);
+		// Its skip goes on to the lobby. The prologue's heroes are the account's team: the map's first stage opens its
+		// entry, "Chapter 1" "-1", whose team panel holds them; its enter spends the stage's energy of the full bar, and
+		// the won game's end shows the result.
+		Assert.True(UICamera.Click(kEnd.SkipButton));
+		World.Pump(() => kUI.GetPanel(UI_PANEL.MAIN_PANEL) != null);
+		World.WaitIdle();
+		Assert.True(UICamera.Click(kUI.GetPanel(UI_PANEL.MAIN_PANEL).GetComponent<MainPanel>().BtnArr[MainPanel.BTN_TYPE.BATTLE]));
+		Assert.True(UICamera.Click(kUI.GetPanel(UI_PANEL.BATTLE_MAP_PANEL).GetComponent<BattleMapPanel>().ArrButton[0]));
+		Transform[] arrMap = kUI.GetPanel(UI_PANEL.STAGE_MAP_PANEL).GetComponentsInChildren<Transform>();
+		Assert.True(UICamera.Click(Array.Find(arrMap, t => t.name == "1" && t.parent.name == "stageButtonRoot" && t.gameObject.activeInHierarchy).gameObject));
+		StageMapEnterPanel kEntry = kUI.GetPanel(UI_PANEL.STAGE_MAP_ENTER_PAENL).GetComponent<StageMapEnterPanel>();
+		Assert.Equal("Chapter 1 -1", kEntry.chapterLabel.text + " " + kEntry.chapterBackLabel.text);
+		Assert.True(UICamera.Click(kEntry.enterButton));
+		EnterTeamPanel kTeam = kUI.GetPanel(UI_PANEL.STAGE_ENTER_TEAM_SET_PANEL).GetComponent<EnterTeamPanel>();
+		Assert.Equal(new[] { 101, 102 }, Array.ConvertAll(Array.FindAll(kTeam.GetComponentsInChildren<Common_Character>(), c => c.GetComponent<ExtraObjectScript>().data is LD.Character), c => ((LD.Character)c.GetComponent<ExtraObjectScript>().data).charGrp));
+		Assert.True(UICamera.Click(kTeam.enterButton));
+		NormalGame kGame = null;
+		World.Pump(() => (kGame = UnityEngine.Object.FindObjectOfType<NormalGame>()) != null && kGame.teamController.PlayerList.Count > 0);
+		RowDataContainer.StageInfo.DataSegment kStage = kGameManager.GamedataManager.GetSelectStage(GAME_MODE.NORMAL);
+		Assert.Equal((int)TableManager.GetFixCByParameter("ENERGY_MAX_COUNT").Value - kStage.EnergySpend, kNetData.GetEnergyCount());
+		kGameManager.NetworkManager.GameEndReq(1);
+		World.Pump(() => kUI.GetPanel(UI_PANEL.RESULT_PANEL) != null);
 	}
 }

@@ -48,12 +48,12 @@ public class LobbyJobsTests : JobTests
 		Assert.Null(kUIManager.GetPanel(UI_PANEL.QUEST_PANEL));
 	}
 
-	// A new account's lobby, up to the first guide's first told step.
+	// A new account's lobby as the prologue's end opens it (its heroes asked for first), up to the first guide's first told step.
 	TutorialPanel NewAccountsGuide()
 	{
 		World.LogIn("guide-newcomer");
 		UIManager kUIManager = Singleton<GameManager>.instance.UIManager;
-		Application.LoadLevel("Lobby_02");
+		Singleton<GameManager>.instance.NetworkManager.CharacterListReq();
 		World.Pump(() => kUIManager.GetPanel(UI_PANEL.TUTORIAL_PANEL) != null);
 		TutorialPanel kPanel = kUIManager.GetPanel(UI_PANEL.TUTORIAL_PANEL).GetComponent<TutorialPanel>();
 		World.Pump(() => kPanel.DescLabel.text == "Welcome to the lobby, commander.");
