@@ -70,9 +70,9 @@ public class LaunchJobsTests : JobTests
 		IntroEndPanel kEnd = kUI.GetPanel(UI_PANEL.INTRO_END_PANEL).GetComponent<IntroEndPanel>();
 		World.Pump(() => kEnd.CenterTextGrid.transform.childCount > 0);
 		Assert.Equal(TableManager.GetIntroByIndex(1).Story, kEnd.CenterTextGrid.transform.GetChild(0).GetComponent<UILabel>().text);
-		// Its skip goes on to the lobby. The prologue's heroes are the account's team: the map's first stage opens its
-		// entry, "Chapter 1" "-1", whose team panel holds them; its enter spends the stage's energy of the full bar, and
-		// the won game's end shows the result.
+		// Its skip goes on to the lobby. The prologue's heroes are the account's: the map's first stage opens its entry,
+		// "Chapter 1" "-1", whose team panel's empty card lists them to join the team; its enter spends the stage's energy
+		// of the full bar, and the won game's end shows the result.
 		Assert.True(UICamera.Click(kEnd.SkipButton));
 		World.Pump(() => kUI.GetPanel(UI_PANEL.MAIN_PANEL) != null);
 		World.WaitIdle();
@@ -83,6 +83,11 @@ public class LaunchJobsTests : JobTests
 		StageMapEnterPanel kEntry = kUI.GetPanel(UI_PANEL.STAGE_MAP_ENTER_PAENL).GetComponent<StageMapEnterPanel>();
 		Assert.Equal("Chapter 1 -1", kEntry.chapterLabel.text + " " + kEntry.chapterBackLabel.text);
 		Assert.True(UICamera.Click(kEntry.enterButton));
+		Assert.True(UICamera.Click(Array.Find(kUI.GetPanel(UI_PANEL.STAGE_ENTER_TEAM_SET_PANEL).GetComponentsInChildren<Common_Character>(), c => c.GetComponent<ExtraObjectScript>().data == null).gameObject));
+		Transform kList = kUI.GetPanel(UI_PANEL.ENTER_TEAM_SELECT_PANEL).transform.Find("characterScrollView/List");
+		World.Pump(() => kList.Find("102") != null);
+		Assert.True(UICamera.Click(kList.Find("101").gameObject) && UICamera.Click(kList.Find("102").gameObject));
+		Assert.True(UICamera.Click(kUI.GetPanel(UI_PANEL.ENTER_TEAM_SELECT_PANEL).GetComponent<EnterTeamSelectPanel>().OkButton));
 		EnterTeamPanel kTeam = kUI.GetPanel(UI_PANEL.STAGE_ENTER_TEAM_SET_PANEL).GetComponent<EnterTeamPanel>();
 		Assert.Equal(new[] { 101, 102 }, Array.ConvertAll(Array.FindAll(kTeam.GetComponentsInChildren<Common_Character>(), c => c.GetComponent<ExtraObjectScript>().data is LD.Character), c => ((LD.Character)c.GetComponent<ExtraObjectScript>().data).charGrp));
 		Assert.True(UICamera.Click(kTeam.enterButton));

@@ -161,7 +161,7 @@ namespace GameServer
 				kData.account.multiPvP.endDate = dicAccounts["guest01"].account.multiPvP.endDate;
 				// The day counters are the VIP grade's, the same for every grade 0 account: its own full copy of the seed file's.
 				kData.account.vip.items = NJson.Decode<AccountData>(strSeed).account.vip.items;
-				// The prologue's team (Tutorial_Intro_ChaData) are its heroes and its team, each of its class's Char_Evol_List
+				// The prologue's team (Tutorial_Intro_ChaData) are its heroes, each of its class's Char_Evol_List
 				// group and grade with the row's level and skill levels; its energy is the cap (FixC ENERGY_MAX_COUNT).
 				foreach (JsonData kRow in kGameData["Tutorial_Intro_ChaData"]["rows"].Cast<JsonData>())
 				{
@@ -177,7 +177,6 @@ namespace GameServer
 						Skills(kCharacter, LD.Protocol.Enum.CharSkillTypeInt.Aura)[strAura] = new LD.Character.Skill { level = (int)kRow[Column("Tutorial_Intro_ChaData", "Aura")][strAura] };
 					kData.characters[kCharacter.charGrp.ToString()] = kCharacter;
 					kData.account.charGrps.Add(kCharacter.charGrp);
-					kData.account.lastTeam.slots.Add(new LD.Account.Team.Character { charGrp = kCharacter.charGrp });
 				}
 				kData.account.energy.count = (int)FixC("ENERGY_MAX_COUNT");
 				dicAccounts[strID] = kData;
