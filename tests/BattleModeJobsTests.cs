@@ -175,12 +175,7 @@ public class BattleModeJobsTests : JobTests
 		World.Pump(() => Array.TrueForAll(kList.otherTeam, k => k.gameObject.activeSelf));
 		Assert.Equal(4, new System.Collections.Generic.HashSet<string>(Array.ConvertAll(kList.otherTeam, k => k.nameLabel.text)).Count);
 		Assert.True(UICamera.Click(kList.transform.Find("TeamButton").gameObject));
-		Assert.True(UICamera.Click(Array.Find(kUI.GetPanel(UI_PANEL.STAGE_ENTER_TEAM_SET_PANEL).GetComponentsInChildren<Common_Character>(), c => c.GetComponent<ExtraObjectScript>().data == null).gameObject));
-		Transform kHeroes = kUI.GetPanel(UI_PANEL.ENTER_TEAM_SELECT_PANEL).transform.Find("characterScrollView/List");
-		World.Pump(() => kHeroes.Find("101") != null);
-		Assert.True(UICamera.Click(kHeroes.Find("101").gameObject));
-		Assert.True(UICamera.Click(kUI.GetPanel(UI_PANEL.ENTER_TEAM_SELECT_PANEL).GetComponent<EnterTeamSelectPanel>().OkButton));
-		World.Pump(() => kUI.GetPanel(UI_PANEL.ENTER_TEAM_SELECT_PANEL) == null);
+		TeamJoined("101");
 		kUI.HideAllPanel(true);
 
 		World.LogIn();

@@ -83,11 +83,7 @@ public class LaunchJobsTests : JobTests
 		StageMapEnterPanel kEntry = kUI.GetPanel(UI_PANEL.STAGE_MAP_ENTER_PAENL).GetComponent<StageMapEnterPanel>();
 		Assert.Equal("Chapter 1 -1", kEntry.chapterLabel.text + " " + kEntry.chapterBackLabel.text);
 		Assert.True(UICamera.Click(kEntry.enterButton));
-		Assert.True(UICamera.Click(Array.Find(kUI.GetPanel(UI_PANEL.STAGE_ENTER_TEAM_SET_PANEL).GetComponentsInChildren<Common_Character>(), c => c.GetComponent<ExtraObjectScript>().data == null).gameObject));
-		Transform kList = kUI.GetPanel(UI_PANEL.ENTER_TEAM_SELECT_PANEL).transform.Find("characterScrollView/List");
-		World.Pump(() => kList.Find("102") != null);
-		Assert.True(UICamera.Click(kList.Find("101").gameObject) && UICamera.Click(kList.Find("102").gameObject));
-		Assert.True(UICamera.Click(kUI.GetPanel(UI_PANEL.ENTER_TEAM_SELECT_PANEL).GetComponent<EnterTeamSelectPanel>().OkButton));
+		TeamJoined("101", "102");
 		EnterTeamPanel kTeam = kUI.GetPanel(UI_PANEL.STAGE_ENTER_TEAM_SET_PANEL).GetComponent<EnterTeamPanel>();
 		Assert.Equal(new[] { 101, 102 }, Array.ConvertAll(Array.FindAll(kTeam.GetComponentsInChildren<Common_Character>(), c => c.GetComponent<ExtraObjectScript>().data is LD.Character), c => ((LD.Character)c.GetComponent<ExtraObjectScript>().data).charGrp));
 		Assert.True(UICamera.Click(kTeam.enterButton));

@@ -161,6 +161,18 @@ public abstract class JobTests : IDisposable
 			kAccount = World.LogIn();
 	}
 
+	// The team panel's empty card opens the hero list: the heroes named are clicked in it and its OK sends the team.
+	protected void TeamJoined(params string[] arrHeroes)
+	{
+		Assert.True(UICamera.Click(Array.Find(kUI.GetPanel(UI_PANEL.STAGE_ENTER_TEAM_SET_PANEL).GetComponentsInChildren<Common_Character>(), c => c.GetComponent<ExtraObjectScript>().data == null).gameObject));
+		Transform kHeroes = kUI.GetPanel(UI_PANEL.ENTER_TEAM_SELECT_PANEL).transform.Find("characterScrollView/List");
+		World.Pump(() => Array.TrueForAll(arrHeroes, strHero => kHeroes.Find(strHero) != null));
+		foreach (string strHero in arrHeroes)
+			Assert.True(UICamera.Click(kHeroes.Find(strHero).gameObject));
+		Assert.True(UICamera.Click(kUI.GetPanel(UI_PANEL.ENTER_TEAM_SELECT_PANEL).GetComponent<EnterTeamSelectPanel>().OkButton));
+		World.Pump(() => kUI.GetPanel(UI_PANEL.ENTER_TEAM_SELECT_PANEL) == null);
+	}
+
 	// A temple run started as the team panel's enter starts it (the knight alone): its floors' request.
 	protected static LD.EFImmortalLinkStart.Req TempleRunStarted(long lStage)
 	{

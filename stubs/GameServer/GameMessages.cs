@@ -166,8 +166,7 @@ namespace GameServer
 				foreach (JsonData kRow in kGameData["Tutorial_Intro_ChaData"]["rows"].Cast<JsonData>())
 				{
 					JsonData kClass = Single(Rows("Char_Evol_List", "ClassID", Cell(kRow, "Tutorial_Intro_ChaData", "classid")));
-					LD.Character kCharacter = new LD.Character();
-					kCharacter.charGrp = Cell(kClass, "Char_Evol_List", "Evolution_Group_Index");
+					LD.Character kCharacter = Gained(Cell(kClass, "Char_Evol_List", "Evolution_Group_Index"));
 					kCharacter.grade = Cell(kClass, "Char_Evol_List", "Evolution_Grade");
 					kCharacter.level = Cell(kRow, "Tutorial_Intro_ChaData", "level");
 					for (int i = 1; i <= 3; ++i)
@@ -175,8 +174,6 @@ namespace GameServer
 							Skills(kCharacter, LD.Protocol.Enum.CharSkillTypeInt.Skill)[Cell(kRow, "Tutorial_Intro_ChaData", "Skill" + i).ToString()] = new LD.Character.Skill { level = Cell(kRow, "Tutorial_Intro_ChaData", "SkillLevel" + i) };
 					foreach (string strAura in kRow[Column("Tutorial_Intro_ChaData", "Aura")].Keys)
 						Skills(kCharacter, LD.Protocol.Enum.CharSkillTypeInt.Aura)[strAura] = new LD.Character.Skill { level = (int)kRow[Column("Tutorial_Intro_ChaData", "Aura")][strAura] };
-					kData.characters[kCharacter.charGrp.ToString()] = kCharacter;
-					kData.account.charGrps.Add(kCharacter.charGrp);
 				}
 				kData.account.energy.count = (int)FixC("ENERGY_MAX_COUNT");
 				dicAccounts[strID] = kData;
@@ -371,15 +368,20 @@ namespace GameServer
 			Spend(CURRENCY_TYPE.SOUL_STONE, lStones, req.charGrp);
 			ack.asset = Spend(CURRENCY_TYPE.GOLD, lGold);
 			if (kCharacter == null)
-			{
-				kCharacter = new LD.Character();
-				kCharacter.charGrp = req.charGrp;
-				kCharacter.level = 1;
-				kData.characters[req.charGrp.ToString()] = kCharacter;
-				Account.charGrps.Add(req.charGrp);
-			}
+				kCharacter = Gained(req.charGrp);
 			kCharacter.grade++;
 			ack.character = kCharacter;
+		}
+
+		// A hero the account did not hold: level 1, added to its heroes.
+		LD.Character Gained(int iCharGrp)
+		{
+			LD.Character kCharacter = new LD.Character();
+			kCharacter.charGrp = iCharGrp;
+			kCharacter.level = 1;
+			kData.characters[iCharGrp.ToString()] = kCharacter;
+			Account.charGrps.Add(iCharGrp);
+			return kCharacter;
 		}
 
 		// Each part rises to the level asked for the GoldPrice of every Upgrade step it passes.
