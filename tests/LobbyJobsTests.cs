@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Threading;
 using UnityEngine;
 using Xunit;
@@ -58,6 +59,19 @@ public class LobbyJobsTests : JobTests
 		TutorialPanel kPanel = kUIManager.GetPanel(UI_PANEL.TUTORIAL_PANEL).GetComponent<TutorialPanel>();
 		World.Pump(() => kPanel.DescLabel.text == "Welcome to the lobby, commander.");
 		return kPanel;
+	}
+
+	// A new ID sees the server's other players, as the seed account does, and holds its own copy of the seed's bingo
+	// board with every cell unmarked: its sanctum names an opponent, its PVP list holds the seed's players.
+	[Fact]
+	public void NewAccountSeesTheOtherPlayersAndTheSeedsBingoBoardUnmarked()
+	{
+		long[] arrPlayers = World.Send<LD.EFPvPBattleList.Ack>(new LD.EFPvPBattleList.Req()).members.Select(k => k.uid).ToArray();
+		string[] arrCells = World.Send<LD.EFBingoInfo.Ack>(new LD.EFBingoInfo.Req()).boardList.SelectMany(k => k).Select(k => k.type + "," + k.value + "," + k.count + ",0").ToArray();
+		World.LogIn("players-newcomer");
+		Assert.NotNull(World.Send<LD.EFSanctumList.Ack>(new LD.EFSanctumList.Req()).opponent.nick);
+		Assert.Equal(arrPlayers, World.Send<LD.EFPvPBattleList.Ack>(new LD.EFPvPBattleList.Req()).members.Select(k => k.uid));
+		Assert.Equal(arrCells, World.Send<LD.EFBingoInfo.Ack>(new LD.EFBingoInfo.Req()).boardList.SelectMany(k => k).Select(k => k.type + "," + k.value + "," + k.count + "," + k.enable));
 	}
 
 	// A new account's lobby opens the first guide's told steps; the last one done moves the guide value on.

@@ -64,7 +64,7 @@ namespace GameServer
 		AccountData kData;				// the account of the last EFUserLogin (the seed account until then)
 		readonly Dictionary<string, AccountData> dicAccounts = new Dictionary<string, AccountData>();	// by the ID typed at login
 		readonly int iVersion;
-		readonly string strSeed;			// the seed file as it ships (a new account's day counters)
+		readonly string strSeed;			// the seed file as it ships (a new account's day counters, bingo board and coupons)
 		readonly JsonData kEvents;			// the CDN's event.json: each event's rewards by tag
 		readonly LD.BpRef kBpRef;			// the CDN's bpRef.json: the battle-power reference (a multi-PVP team's power)
 		readonly JsonData kGameData;		// every sheet of data/tables/Table_*.json by its name, e.g. StageInfo, Goods, Reward
@@ -159,8 +159,18 @@ namespace GameServer
 				// The seasons are the server's, the same for every account: the seed's.
 				kData.account.pvp.endDate = dicAccounts["guest01"].account.pvp.endDate;
 				kData.account.multiPvP.endDate = dicAccounts["guest01"].account.multiPvP.endDate;
-				// The day counters are the VIP grade's, the same for every grade 0 account: its own full copy of the seed file's.
-				kData.account.vip.items = NJson.Decode<AccountData>(strSeed).account.vip.items;
+				// The other players are the server's, the same for every account, as the guilds: the seed's.
+				kData.others = dicAccounts["guest01"].others;
+				kData.users = dicAccounts["guest01"].users;
+				kData.players = dicAccounts["guest01"].players;
+				kData.guestBooks = dicAccounts["guest01"].guestBooks;
+				// The day counters are the VIP grade's, the same for every grade 0 account, and the bingo board and the
+				// coupon codes not used yet: its own full copy of the seed file's, the board as EFBingoReset leaves it.
+				AccountData kSeed = NJson.Decode<AccountData>(strSeed);
+				kData.account.vip.items = kSeed.account.vip.items;
+				kData.bingo = kSeed.bingo;
+				kData.coupons = kSeed.coupons;
+				EFBingoReset(null, new LD.EFBingoReset.Ack());
 				// The prologue's team (Tutorial_Intro_ChaData) are its heroes, each of its class's Char_Evol_List
 				// group and grade with the row's level and skill levels; its energy is the cap (FixC ENERGY_MAX_COUNT).
 				foreach (JsonData kRow in kGameData["Tutorial_Intro_ChaData"]["rows"].Cast<JsonData>())
