@@ -62,15 +62,19 @@ public class LobbyJobsTests : JobTests
 	}
 
 	// A new ID sees the server's other players, as the seed account does, and holds its own copy of the seed's bingo
-	// board with every cell unmarked: its sanctum names an opponent, its PVP list holds the seed's players.
+	// board with every cell unmarked: its sanctum names an opponent, its PVP list holds the seed's players, and its full
+	// tickets start a fight with either.
 	[Fact]
 	public void NewAccountSeesTheOtherPlayersAndTheSeedsBingoBoardUnmarked()
 	{
 		long[] arrPlayers = World.Send<LD.EFPvPBattleList.Ack>(new LD.EFPvPBattleList.Req()).members.Select(k => k.uid).ToArray();
 		string[] arrCells = World.Send<LD.EFBingoInfo.Ack>(new LD.EFBingoInfo.Req()).boardList.SelectMany(k => k).Select(k => k.type + "," + k.value + "," + k.count + ",0").ToArray();
 		World.LogIn("players-newcomer");
-		Assert.NotNull(World.Send<LD.EFSanctumList.Ack>(new LD.EFSanctumList.Req()).opponent.nick);
+		LD.EFSanctumList.Ack kSanctum = World.Send<LD.EFSanctumList.Ack>(new LD.EFSanctumList.Req());
+		Assert.NotNull(kSanctum.opponent.nick);
+		Assert.Equal("success", World.Send<LD.EFSanctumStart.Ack>(new LD.EFSanctumStart.Req { stageIdx = 400101, opUid = kSanctum.opponent.uid }).result);
 		Assert.Equal(arrPlayers, World.Send<LD.EFPvPBattleList.Ack>(new LD.EFPvPBattleList.Req()).members.Select(k => k.uid));
+		Assert.Equal((int)TableManager.GetFixCByParameter("PVP_DAY_ENTER_COUNT").Value - 1, World.Send<LD.EFPvPGameStart.Ack>(new LD.EFPvPGameStart.Req { stageIdx = 170101, opponent = arrPlayers[1], currency = CURRENCY_TYPE.PVP_TICKET }).ticket);
 		Assert.Equal(arrCells, World.Send<LD.EFBingoInfo.Ack>(new LD.EFBingoInfo.Req()).boardList.SelectMany(k => k).Select(k => k.type + "," + k.value + "," + k.count + "," + k.enable));
 	}
 

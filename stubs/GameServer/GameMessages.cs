@@ -186,6 +186,9 @@ namespace GameServer
 						Skills(kCharacter, LD.Protocol.Enum.CharSkillTypeInt.Aura)[strAura] = new LD.Character.Skill { level = (int)kRow[Column("Tutorial_Intro_ChaData", "Aura")][strAura] };
 				}
 				kData.account.energy.count = (int)FixC("ENERGY_MAX_COUNT");
+				// Its tickets are full as its energy: the day's PVP and multi-PVP entries and the sanctum's charge cap.
+				kData.account.pvp.ticket = kData.account.multiPvP.ticket = (int)FixC("PVP_DAY_ENTER_COUNT");
+				kData.account.sanctumTicket.count = (int)FixC("SPIRIT_SANCTUM_MAX_COUNT");
 				dicAccounts[strID] = kData;
 			}
 			strLanguage = req.language;
