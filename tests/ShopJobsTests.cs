@@ -254,10 +254,32 @@ public class ShopJobsTests : JobTests
 		Assert.Equal(iStones + 1, kNetData.GetCharacter(kGoods.ID).soulStone);
 	}
 
+	// A buy button clicked on WELMEZA (billing set up): the buy goes to the store, which cancels it.
+	void StoreCancels(GameObject kBuyButton)
+	{
+		SDK_PLATFORM_TYPE enPlatform = kGameManager.CurPlatformType;
+		kGameManager.CurPlatformType = SDK_PLATFORM_TYPE.WELMEZA;
+		kGameManager.IsInAppInitSucceed = true;
+		try
+		{
+			World.WaitIdle();
+			Assert.True(UICamera.Click(kBuyButton));
+			World.Pump(() => kGameManager.UIManager.GetPanel(UI_PANEL.POPUP_PANEL) != null);
+			Assert.Equal("The purchase was cancelled.", kGameManager.UIManager.GetPanel(UI_PANEL.POPUP_PANEL).GetComponent<PopupPanel2>().messageLabel.text);
+		}
+		finally
+		{
+			kGameManager.CurPlatformType = enPlatform;
+			kGameManager.IsInAppInitSucceed = false;
+		}
+		kGameManager.UIManager.HidePanel(UI_PANEL.POPUP_PANEL);
+	}
+
 	// Bless and fund open from the lobby's buttons over it and close back to it: bless by its close button,
-	// the fund by the back key; the fund's buy on WELMEZA goes to the store, which cancels it.
+	// the fund by the back key; the fund's buy on WELMEZA goes to the store, which cancels it. The shop's offers pop up
+	// over it as it opens, the three-goods one first: its first Buy goes to the store too; nothing is paid.
 	[Fact]
-	public void SaleShopListsItsOffersAndBlessAndFundCloseBackToTheLobby()
+	public void SaleShopListsItsOffersAndBlessFundAndTheShopsOfferGoToTheStore()
 	{
 		// The offers run by date: the server's time, as the user login sets it (World.LogIn).
 		SaleShopPanel kSale = kGameManager.UIManager.ShowPanel(UI_PANEL.SALE_SHOP_PANEL).GetComponent<SaleShopPanel>();
@@ -279,22 +301,7 @@ public class ShopJobsTests : JobTests
 		Assert.True(UICamera.Click(kMain.BtnArr[MainPanel.BTN_TYPE.FUND]));
 		FundPanel kFund = kGameManager.UIManager.GetPanel(UI_PANEL.FUND_PANEL).GetComponent<FundPanel>();
 		Assert.True(kFund.stateGroup[0].activeSelf);
-		SDK_PLATFORM_TYPE enPlatform = kGameManager.CurPlatformType;
-		kGameManager.CurPlatformType = SDK_PLATFORM_TYPE.WELMEZA;
-		kGameManager.IsInAppInitSucceed = true;
-		try
-		{
-			World.WaitIdle();
-			Assert.True(UICamera.Click(kFund.stateGroup[0].transform.Find("BuyButton").gameObject));
-			World.Pump(() => kGameManager.UIManager.GetPanel(UI_PANEL.POPUP_PANEL) != null);
-			Assert.Equal("The purchase was cancelled.", kGameManager.UIManager.GetPanel(UI_PANEL.POPUP_PANEL).GetComponent<PopupPanel2>().messageLabel.text);
-		}
-		finally
-		{
-			kGameManager.CurPlatformType = enPlatform;
-			kGameManager.IsInAppInitSucceed = false;
-		}
-		kGameManager.UIManager.HidePanel(UI_PANEL.POPUP_PANEL);
+		StoreCancels(kFund.stateGroup[0].transform.Find("BuyButton").gameObject);
 		World.WaitIdle();
 		Input.SimulateKeyDown(KeyCode.Escape);
 		Engine.RunFrame(0.02f);
@@ -302,5 +309,16 @@ public class ShopJobsTests : JobTests
 		Engine.RunFrame(0.02f);
 		Assert.Null(kGameManager.UIManager.GetPanel(UI_PANEL.FUND_PANEL));
 		Assert.NotNull(kGameManager.UIManager.GetPanel(UI_PANEL.MAIN_PANEL));
+		long lDia = World.Send<LD.EFAccountData.Ack>(new LD.EFAccountData.Req()).account.assets[CURRENCY_TYPE.DIA.ToString()];
+		Assert.True(UICamera.Click(kMain.BtnArr[MainPanel.BTN_TYPE.SHOP]));
+		InductionPaymentPanel kOffer = kGameManager.UIManager.GetPanel(UI_PANEL.INDUCTION_PAYMENT_PANEL).GetComponent<InductionPaymentPanel>();
+		Assert.Equal("5", kOffer.type0Button0.name);
+		StoreCancels(kOffer.type0Button0.gameObject);
+		// The cancel checks the shop's offers again: the one-goods offer shows, its Buy goes the same way, and none is left.
+		kOffer = kGameManager.UIManager.GetPanel(UI_PANEL.INDUCTION_PAYMENT_PANEL).GetComponent<InductionPaymentPanel>();
+		Assert.True(kOffer.type1.activeSelf);
+		StoreCancels(kOffer.type1Button);
+		Assert.Null(kGameManager.UIManager.GetPanel(UI_PANEL.INDUCTION_PAYMENT_PANEL));
+		Assert.Equal(lDia, World.Send<LD.EFAccountData.Ack>(new LD.EFAccountData.Req()).account.assets[CURRENCY_TYPE.DIA.ToString()]);
 	}
 }

@@ -79,6 +79,16 @@ public class StageJobsTests : JobTests
 	[Fact]
 	public void WonBattleShowsTheResultAndClearsTheStage()
 	{
+		// Before, its entry lists the first-clear reward; the rewards switch changes the list to the clear rewards (the
+		// stage's gold and exp) and back.
+		StageMapEnterPanel kEnter = kGameManager.UIManager.ShowPanel(UI_PANEL.STAGE_MAP_ENTER_PAENL, TableManager.GetStageInfoByStageID(100102)).GetComponent<StageMapEnterPanel>();
+		Assert.Equal(1, kEnter.rewardListRoot.transform.childCount);
+		Assert.True(UICamera.Click(kEnter.RewardChangeButton));
+		Assert.Equal("Clear rewards", kEnter.rewardListTitleLabel.text);
+		Assert.Equal(2, kEnter.rewardListRoot.transform.childCount);
+		Assert.True(UICamera.Click(kEnter.RewardChangeButton));
+		Assert.Equal("First clear reward", kEnter.rewardListTitleLabel.text);
+		kGameManager.UIManager.HidePanel(UI_PANEL.STAGE_MAP_ENTER_PAENL);
 		int iGold = kGameManager.NetdataManager.GetCurrency(CURRENCY_TYPE.GOLD);
 		StartStage();
 		Assert.Null(kGameManager.NetdataManager.GetStageByDungeonID(1, 2));
