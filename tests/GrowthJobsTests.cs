@@ -78,11 +78,56 @@ public class GrowthJobsTests : JobTests
 		Assert.True(kSlot.commonCharacter.levelUpSprite.activeSelf);
 	}
 
-	// The guild slot without a guild is locked and shows no join.
+	// The guild slot without a guild is locked and shows no join. The strip's arrows: the right one springs it to where
+	// its end meets the view's right edge (its two slots fit the view), the left one to where its first slot meets the
+	// left edge, the last slot a cell right of it.
 	[Fact]
-	public void LockedGuildSlotShowsNoJoin()
+	public void LockedGuildSlotShowsNoJoinAndTheArrowsSpringTheStrip()
 	{
 		TrainingSlot("99", false);
+		TrainingPanel_N kPanel = kUI.GetPanel(UI_PANEL.TRAINING_PANEL).GetComponent<TrainingPanel_N>();
+		Transform kStrip = kPanel.trainingScrollView.transform;
+		float fHalfView = kPanel.trainingScrollView.panel.GetViewSize().x / 2f, fCell = kPanel.trainingGrid.cellWidth;
+		Assert.True(UICamera.Click(kPanel.midGroup.transform.Find("RightButton").gameObject));
+		World.Pump(() => !kStrip.GetComponent<SpringPanel>().enabled);
+		Assert.Equal(fHalfView + fCell / 2f - kPanel.trainingScrollView.bounds.size.x, kStrip.localPosition.x);
+		Assert.True(UICamera.Click(kPanel.midGroup.transform.Find("LeftButton").gameObject));
+		World.Pump(() => !kStrip.GetComponent<SpringPanel>().enabled);
+		Assert.Equal(fCell / 2f - fHalfView + fCell, kPanel.transform.InverseTransformPoint(kPanel.trainingGrid.transform.FindChild("0").position).x);
+	}
+
+	// A new ID's slot 0 is closed, priced at its goods row's 100 gold. With no gold its open button shows the game's
+	// shortage prompt; once a won stage pays gold, the buy prompt's OK opens it for the 100 and a hero joins it.
+	[Fact]
+	public void NewAccountsClosedSlotIsBoughtAndTakesAHero()
+	{
+		// The lobby as the prologue's end opens it (its heroes asked for first), the guide's first step skipped.
+		World.LogIn("training-newcomer");
+		kGameManager.NetworkManager.CharacterListReq();
+		World.Pump(() => kUI.GetPanel(UI_PANEL.TUTORIAL_PANEL) != null && kUI.GetPanel(UI_PANEL.TUTORIAL_PANEL).GetComponent<TutorialPanel>().SkipButton.activeInHierarchy);
+		Assert.True(UICamera.Click(kUI.GetPanel(UI_PANEL.TUTORIAL_PANEL).GetComponent<TutorialPanel>().SkipButton));
+		World.WaitIdle();
+		TrainingListItem kSlot = TrainingSlot("0", false);
+		Assert.True(kSlot.openCurrencyLabel.gameObject.activeInHierarchy);
+		Assert.Equal("100", kSlot.openCurrencyLabel.text);
+		Assert.True(UICamera.Click(kSlot.openButton));
+		PopupPanel2 kPrompt = kUI.GetPanel(UI_PANEL.POPUP_PANEL).GetComponent<PopupPanel2>();
+		Assert.Equal("Not enough Gold. Go to the Gold shop?", kPrompt.messageLabel.text);
+		Assert.True(UICamera.Click(kPrompt.ButtonList[1]));
+		World.Send<LD.EFDungeonGameStart.Ack>(new LD.EFDungeonGameStart.Req { stageIdx = 100101 });
+		LD.EFDungeonGameEnd.Req kEnd = new LD.EFDungeonGameEnd.Req();
+		kEnd.slots.Add(new LD.GameEnd.Req.Character { hp = 10 });
+		World.Send<LD.EFDungeonGameEnd.Ack>(kEnd);
+		World.Account();
+		int iGold = kNetData.GetCurrency(CURRENCY_TYPE.GOLD);
+		Assert.True(UICamera.Click(kSlot.openButton));
+		Assert.True(UICamera.Click(kUI.GetPanel(UI_PANEL.POPUP_PANEL).GetComponent<PopupPanel2>().ButtonList[0]));
+		World.Pump(() => kSlot.emptyGroup.activeInHierarchy);
+		Assert.Equal(iGold - 100, kNetData.GetCurrency(CURRENCY_TYPE.GOLD));
+		Assert.True(UICamera.Click(kSlot.emptyGroup));
+		Assert.True(UICamera.Click(kUI.GetPanel(UI_PANEL.TRAINING_PANEL).GetComponent<TrainingPanel_N>().characterGrid.transform.FindChild("101").gameObject));
+		World.Pump(() => kSlot.selectGroup.activeSelf);
+		Assert.Same(kNetData.GetCharacter(101), kSlot.character);
 	}
 
 	// The spirit tab's row, the level-up view, another spirit ticked, its button: the spirit rises a level, the ticked one
