@@ -15,6 +15,9 @@ public class ShopJobsTests : JobTests
 		// In the lobby scene, whose shop group holds the shop's NPC.
 		World.EnterLobby();
 		ShopPanel kShop = kGameManager.UIManager.ShowPanel(UI_PANEL.SHOP_PANEL, iCategoryGroup).GetComponent<ShopPanel>();
+		// The shop's offers pop up over it as it opens: closed by their close button, as a user does.
+		for (GameObject kOffer; (kOffer = kGameManager.UIManager.GetPanel(UI_PANEL.INDUCTION_PAYMENT_PANEL)) != null; )
+			Assert.True(UICamera.Click(kOffer.transform.Find("CloseButton").gameObject));
 		// The first tab's goods go to the big cards' grid.
 		Transform kGrid = iCategoryGroup == SHOP_CATEGORY_GROUP.DIA ? kShop.bigGrid.transform : kShop.grid.transform;
 		World.Pump(() => kGrid.childCount > iGoods);
