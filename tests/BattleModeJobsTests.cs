@@ -204,9 +204,11 @@ public class BattleModeJobsTests : JobTests
 	}
 
 	// Multi-PVP's fight button opens the opponents' list over the multi-PVP screen; closed (its back key), the list goes
-	// back to that screen.
+	// back to that screen. Opened again, an opponent opens the ready screen, whose team arrows show the next of the
+	// three teams and wrap round (before team 1, team 3); its ready opens the team panel on the team shown, whose arrow
+	// shows the next team and the opponent's team of that turn (after team 3, team 1).
 	[Fact]
-	public void MultiPvPOpponentsListClosesBackToItsScreen()
+	public void MultiPvPOpponentsListClosesBackAndItsReadyStepsThroughTheTeams()
 	{
 		GameObject kMulti = kUI.ShowPanel(UI_PANEL.MULTI_PVP_PANEL);
 		World.WaitIdle();
@@ -215,6 +217,25 @@ public class BattleModeJobsTests : JobTests
 		kUI.GetPanel(UI_PANEL.MULTI_PVP_BATTLE_LIST_PANEL).GetComponent<BasePanel>().OnEscape();
 		Assert.Null(kUI.GetPanel(UI_PANEL.MULTI_PVP_BATTLE_LIST_PANEL));
 		Assert.NotNull(kUI.GetPanel(UI_PANEL.MULTI_PVP_PANEL));
+
+		Assert.True(UICamera.Click(kMulti.transform.Find("FightButton").gameObject));
+		World.Pump(() => kUI.GetPanel(UI_PANEL.MULTI_PVP_BATTLE_LIST_PANEL) != null);
+		World.WaitIdle();
+		Assert.True(UICamera.Click(kUI.GetPanel(UI_PANEL.MULTI_PVP_BATTLE_LIST_PANEL).transform.Find("List/0").gameObject));
+		MultiPVPReadyPanel kReady = kUI.GetPanel(UI_PANEL.MULTI_PVP_READY_PANEL).GetComponent<MultiPVPReadyPanel>();
+		World.WaitIdle();
+		Assert.True(UICamera.Click(kReady.transform.Find("TeamRightButton").gameObject));
+		Assert.Equal(new[] { "Team 2", "Team 1", "Team 3" }, new[] { kReady.CurrentTeamTitleLabel.text, kReady.LeftTeamTitleLabel.text, kReady.RightTeamTitleLabel.text });
+		Assert.True(UICamera.Click(kReady.transform.Find("TeamLeftButton").gameObject));
+		Assert.True(UICamera.Click(kReady.transform.Find("TeamLeftButton").gameObject));
+		Assert.Equal("Team 3", kReady.CurrentTeamTitleLabel.text);
+		Assert.True(UICamera.Click(kReady.transform.Find("ReadyButton").gameObject));
+		EnterTeamPanel kTeam = kUI.GetPanel(UI_PANEL.STAGE_ENTER_TEAM_SET_PANEL).GetComponent<EnterTeamPanel>();
+		UILabel kOpponent = kTeam.attributeGroup.GetComponent<TeamSet_AttributeGroup>().monsterButtonLabel;
+		World.Pump(() => kOpponent.text == "3 Opponent");
+		Assert.Equal("Team 3", kTeam.CurrentTitleLabel.text);
+		Assert.True(UICamera.Click(kTeam.RightArrowGroup));
+		Assert.Equal(new[] { "Team 1", "1 Opponent" }, new[] { kTeam.CurrentTitleLabel.text, kOpponent.text });
 	}
 
 	// Multi-PVP's defence team: team 1 set through its button, the hero list and OK is kept by the server with
@@ -222,6 +243,9 @@ public class BattleModeJobsTests : JobTests
 	// new login gives the three teams back with their power, so the screen sends none again (whose power came back 0).
 	// The knight's skill is raised on his hero screen after the screen sent its default teams (553 each) and
 	// before team 1's OK, so that team alone comes back higher (573).
+	// The team panel's arrows show the next team (team 2, the archer) and the one before; the hero list's arrows
+	// send the team shown and show the one before (team 3, the priest; its attribute group set for that team) and the
+	// next, and refuse an empty team.
 	[Fact]
 	public void MultiPvPDefenceTeamsOutlastALoginWithTheirPower()
 	{
@@ -236,9 +260,30 @@ public class BattleModeJobsTests : JobTests
 		kMulti = kUI.GetPanel(UI_PANEL.MULTI_PVP_PANEL);
 		World.WaitIdle();
 		Assert.True(UICamera.Click(kMulti.transform.Find("Team/0").gameObject));
-		Assert.True(UICamera.Click(Array.Find(kUI.GetPanel(UI_PANEL.STAGE_ENTER_TEAM_SET_PANEL).GetComponentsInChildren<Common_Character>(), c => c.GetComponent<ExtraObjectScript>().data == null).gameObject));
+		EnterTeamPanel kTeam = kUI.GetPanel(UI_PANEL.STAGE_ENTER_TEAM_SET_PANEL).GetComponent<EnterTeamPanel>();
+		Func<Component, int[]> Shown = kPanel => Array.ConvertAll(Array.FindAll(kPanel.GetComponentsInChildren<Common_Character>(), c => c.GetComponent<ExtraObjectScript>().data is LD.Character), c => ((LD.Character)c.GetComponent<ExtraObjectScript>().data).charGrp);
+		Assert.True(UICamera.Click(kTeam.RightArrowGroup));
+		Assert.Equal("Team 2", kTeam.CurrentTitleLabel.text);
+		Assert.Equal(new[] { 102 }, Shown(kTeam));
+		Assert.True(UICamera.Click(kTeam.LeftArrowGroup));
+		Assert.Equal("Team 1", kTeam.CurrentTitleLabel.text);
+		Assert.True(UICamera.Click(Array.Find(kTeam.GetComponentsInChildren<Common_Character>(), c => c.GetComponent<ExtraObjectScript>().data == null).gameObject));
 		World.Pump(() => kUI.GetPanel(UI_PANEL.ENTER_TEAM_SELECT_PANEL) != null);
-		Assert.True(UICamera.Click(kUI.GetPanel(UI_PANEL.ENTER_TEAM_SELECT_PANEL).GetComponent<EnterTeamSelectPanel>().OkButton));
+		EnterTeamSelectPanel kSelect = kUI.GetPanel(UI_PANEL.ENTER_TEAM_SELECT_PANEL).GetComponent<EnterTeamSelectPanel>();
+		Assert.True(UICamera.Click(kSelect.LeftArrowGroup));
+		World.Pump(() => kSelect.CurrentTitleLabel.text == "Team 3");
+		Assert.Equal(new[] { 103 }, Shown(kSelect.characterListRoot.transform));
+		Assert.Equal("3 Opponent", kSelect.attributeGroup.GetComponent<TeamSet_AttributeGroup>().monsterButtonLabel.text);
+		Assert.True(UICamera.Click(kSelect.RightArrowGroup));
+		World.Pump(() => kSelect.CurrentTitleLabel.text == "Team 1");
+		Transform kHeroes = kSelect.transform.Find("characterScrollView/List");
+		Assert.True(UICamera.Click(kHeroes.Find("101").gameObject));
+		Assert.True(UICamera.Click(kSelect.RightArrowGroup));
+		Assert.Equal(TableManager.GetMessageByCode("Team_Not_Select").Message, kUI.GetPanel(UI_PANEL.POPUP_PANEL).GetComponent<PopupPanel2>().messageLabel.text);
+		Assert.Equal("Team 1", kSelect.CurrentTitleLabel.text);
+		kUI.HidePanel(UI_PANEL.POPUP_PANEL);
+		Assert.True(UICamera.Click(kHeroes.Find("101").gameObject));
+		Assert.True(UICamera.Click(kSelect.OkButton));
 		World.Pump(() => kUI.GetPanel(UI_PANEL.ENTER_TEAM_SELECT_PANEL) == null);
 		kUI.HideAllPanel(true);
 

@@ -179,11 +179,22 @@ public class HeroJobsTests : JobTests
 		Assert.Equal(iGold - 300, kNetData.GetCurrency(CURRENCY_TYPE.GOLD));
 	}
 
-	// The hero list's front, middle and back tabs each list the heroes whose position label reads so (Position 3, 2, 1).
+	// The hero list's attribute filters (on its first tab, all heroes) list only the heroes of the attributes on: fire
+	// (the knight, the squire), aqua (the archer) added, aqua alone, with dark; dark alone none (the empty label
+	// shows), and all off all four. Its front, middle and back tabs each list the heroes whose position label reads so
+	// (Position 3, 2, 1).
 	[Fact]
-	public void PositionTabsListTheHeroesTheirLabelsName()
+	public void PositionTabsAndAttributeFiltersListTheirHeroes()
 	{
 		CharacterListPanel kList = kUI.ShowPanel(UI_PANEL.CHARACTER_LIST_PANEL).GetComponent<CharacterListPanel>();
+		string[] aFilters = { "1", "2", "1", "6", "2", "6" };
+		int[][] aFiltered = { new[] { 101, 104 }, new[] { 101, 102, 104 }, new[] { 102 }, new[] { 102 }, new int[0], new[] { 101, 102, 103, 104 } };
+		for (int i = 0; i < aFilters.Length; ++i)
+		{
+			Assert.True(UICamera.Click(kList.transform.Find("AttributeSort/" + aFilters[i]).gameObject));
+			Assert.Equal(aFiltered[i], CharacterListPanel.CurrentCharacterInfoList.FindAll(kHero => kHero != null).ConvertAll(kHero => kHero.Evolution_Group_Index).OrderBy(iHero => iHero));
+			Assert.Equal(aFiltered[i].Length == 0, kList.EmptyLabel.activeSelf);
+		}
 		string[] aLabels = { "Front", "Middle", "Back" };
 		int[][] aHeroes = { new[] { 101, 104 }, new[] { 102 }, new[] { 103 } };
 		for (int i = 0; i < 3; ++i)
