@@ -122,6 +122,11 @@ public class SocialJobsTests : JobTests
 		VisitCharacterListPanel kHeroes = kUI.GetPanel(UI_PANEL.VISIT_CHARACTER_LIST_PANEL).GetComponent<VisitCharacterListPanel>();
 		Common_CharacterSimple kHero = kHeroes.CharacterListParent.GetComponentInChildren<Common_CharacterSimple>();
 		Assert.Equal(2, kHeroes.CharacterListParent.GetComponentsInChildren<Common_CharacterSimple>().Length);
+		// The fire filter lists the knight alone; off again, both heroes.
+		Assert.True(UICamera.Click(kHeroes.transform.Find("AttributeSort/1").gameObject));
+		Assert.Equal(new[] { 101 }, kHeroes.CurrentCharacterInfoList.FindAll(k => k != null).ConvertAll(k => k.Evolution_Group_Index));
+		Assert.True(UICamera.Click(kHeroes.transform.Find("AttributeSort/1").gameObject));
+		Assert.Equal(2, kHeroes.CurrentCharacterInfoList.FindAll(k => k != null).Count);
 		Assert.True(UICamera.Click(kHero.gameObject));
 		VisitCharacterDetailPanel kDetail = kUI.GetPanel(UI_PANEL.VISIT_CHARACTER_DETAIL_PANEL).GetComponent<VisitCharacterDetailPanel>();
 		Assert.True(UICamera.Click(kDetail.transform.Find("SupportBoardButton").gameObject));
