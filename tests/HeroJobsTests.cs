@@ -87,6 +87,12 @@ public class HeroJobsTests : JobTests
 		Assert.Contains("HP: [EAEAEA] 500", kDetail.LevelInfo.StatInfo.text);
 		Assert.Equal("Battle power: 295", kDetail.Basic.BattlePointLabel.text);
 		Assert.Equal("0%", kDetail.LevelInfo.Exp.text);
+		// The summon's notice (its SoulStone row broadcasts) is a chat row; a click on its text opens the Squire's tooltip.
+		ChatPanel kChat = kUI.ShowPanel(UI_PANEL.CHAT_PANEL).GetComponent<ChatPanel>();
+		Common_ChatLabel kRow = null;
+		World.Pump(() => (kRow = Array.Find(kChat.chatListRoot.GetComponentsInChildren<Common_ChatLabel>(), c => c.ChatLabel.text.EndsWith("(grade 1) was summoned!"))) != null);
+		Assert.True(UICamera.Click(kRow.ChatLabel.gameObject));
+		Assert.Equal("Squire Squire", kUI.GetPanel(UI_PANEL.CHARACTER_TOOLTIP_PANEL).GetComponent<CharacterTooltipPanel>().nameLabel.text);
 	}
 
 	// A hero whose table row allows no suction: the game's own message.

@@ -390,12 +390,12 @@ public partial class Util
 namespace LD
 {
 	/// <summary>
-	/// Asset kind of a heart-beat notice (EFHeartBeat.Notify.currency).
+	/// Asset kind of a heart-beat notice (EFHeartBeat.Notify.currency): 21 a hero (ChatManager's notices), 13 a spirit.
 	/// </summary>
 	public enum eNotifyCurrency
 	{
-		NTY_PLACE = 1,
-		NTY_TICKET = 2,
+		NTY_PLACE = 21,
+		NTY_TICKET = 13,
 	}
 
 	/// <summary>
