@@ -127,18 +127,32 @@ public class GuildJobsTests : JobTests
 		Assert.Equal(3800, kEnd.health);
 		Assert.Equal(1, kEnd.ranking);
 
+		// Another account of the server joins Dragons and deals 800 in a try of its own.
+		long lGid = kNetData.GetJoinClan().gid;
+		World.LogIn("raider");
+		World.Send<LD.EFNickUpdate.Ack>(new LD.EFNickUpdate.Req { nick = "Raider" });
+		World.Send<LD.EFClanJoin.Ack>(new LD.EFClanJoin.Req { clanGid = lGid });
+		kStart = World.Send<LD.EFClanDungeonStart.Ack>(new LD.EFClanDungeonStart.Req { clanGid = lGid, stageIdx = 200101 }, true);
+		World.Send<LD.EFClanDungeonEnd.Ack>(new LD.EFClanDungeonEnd.Req { clanGid = lGid, gameKey = kStart.gameKey, damage = 800 }, true);
+		World.LogIn();
+
 		Click(kEnter.transform.Find("RankButton").gameObject);
 		GuildDungeonRankPanel kRank = Panel<GuildDungeonRankPanel>(UI_PANEL.GUILD_DUNGEON_RANK_PANEL);
-		GuildDungeonRankListItem kRow = kRank.grid.GetComponentInChildren<GuildDungeonRankListItem>();
-		Assert.Equal(kNetData.GetAccount().nick, kRow.nickLabel.text);
-		Assert.Equal("1200", kRow.scoreLabel.text);
+		World.Pump(() => kRank.grid.GetComponentsInChildren<GuildDungeonRankListItem>().Length == 2);
+		GuildDungeonRankListItem[] arrRows = kRank.grid.GetComponentsInChildren<GuildDungeonRankListItem>();
+		Assert.Equal(new[] { kNetData.GetAccount().nick, "Raider" }, Array.ConvertAll(arrRows, k => k.nickLabel.text));
+		Assert.Equal("1200", arrRows[0].scoreLabel.text);
 		Assert.Equal("Friend2002", kRank.guildMasterName.text);
+		// The other member's Visit shows its summary.
+		Click(arrRows[1].visitButton.gameObject);
+		Assert.Equal("Raider", Panel<UserSummaryPopupPanel>(UI_PANEL.USER_SUMMARY_POPUP_PANEL).nameLabel.text);
+		kUI.HidePanel(UI_PANEL.USER_SUMMARY_POPUP_PANEL);
 		kUI.HidePanel(UI_PANEL.GUILD_DUNGEON_RANK_PANEL);
-		kEnter.BackClick();		// back to the raid map, and the stage again: the boss at 3800 of 5000
+		kEnter.BackClick();		// back to the raid map, and the stage again: the boss at 3000 of 5000
 		World.Pump(() => (kStage = Panel<GuildDungeonMapPanel>(UI_PANEL.GUILD_DUNGEON_MAP_PANEL).GetComponentInChildren<GuildStageButton>()) != null);
 		Click(kStage.gameObject);
 		UILabel kHealth = Panel<GuildDungeonEnterPanel>(UI_PANEL.GUILD_DUNGEON_ENTER_PANEL).bossInfoGroup.transform.Find("HPLabel").GetComponent<UILabel>();
-		World.Pump(() => kHealth.text == "76%");
+		World.Pump(() => kHealth.text == "60%");
 	}
 
 	// In the chat panel's guild tab two lines come back relayed on the guild channel; an empty line is not sent.

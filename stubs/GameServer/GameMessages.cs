@@ -1772,9 +1772,13 @@ namespace GameServer
 			ack.cpDayRecv = kData.friends.cpDayRecv;
 		}
 
+		// Another account of this server (a guild's member, a raid's ranker) answers as a seed player does: its nick,
+		// level, icon, last team and heroes.
 		public void EFUserSummary(LD.EFUserSummary.Req req, LD.EFUserSummary.Ack ack)
 		{
-			ack.summary = kData.players[req.uid.ToString()];
+			AccountData kServerAccount = kData.players.ContainsKey(req.uid.ToString()) ? null : dicAccounts.Values.FirstOrDefault(k => k.account.uid == req.uid);
+			ack.summary = kServerAccount == null ? kData.players[req.uid.ToString()] : new LD.UserSummary { uid = req.uid, nick = kServerAccount.account.nick, level = kServerAccount.account.level,
+				exp = kServerAccount.account.exp, delegatee = kServerAccount.account.delegatee, team = { { "1", kServerAccount.account.lastTeam } }, characters = kServerAccount.characters.Values.ToList() };
 			// A player the server keeps for PVP shows the three teams it fights multi-PVP with (the view of a
 			// multi-PVP rank row); the first of them, its PVP team, as team "2" (the view of a PVP rank row).
 			LD.EFMultiPvPBattleList.Ack.Member kOther = kData.others.Find(k => k.uid == req.uid);
