@@ -102,10 +102,7 @@ public class GrowthJobsTests : JobTests
 	public void NewAccountsClosedSlotIsBoughtAndTakesAHero()
 	{
 		// The lobby as the prologue's end opens it (its heroes asked for first), the guide's first step skipped.
-		World.LogIn("training-newcomer");
-		kGameManager.NetworkManager.CharacterListReq();
-		World.Pump(() => kUI.GetPanel(UI_PANEL.TUTORIAL_PANEL) != null && kUI.GetPanel(UI_PANEL.TUTORIAL_PANEL).GetComponent<TutorialPanel>().SkipButton.activeInHierarchy);
-		Assert.True(UICamera.Click(kUI.GetPanel(UI_PANEL.TUTORIAL_PANEL).GetComponent<TutorialPanel>().SkipButton));
+		Assert.True(UICamera.Click(NewAccountsGuide().SkipButton));
 		World.WaitIdle();
 		TrainingListItem kSlot = TrainingSlot("0", false);
 		Assert.True(kSlot.openCurrencyLabel.gameObject.activeInHierarchy);
@@ -114,10 +111,7 @@ public class GrowthJobsTests : JobTests
 		PopupPanel2 kPrompt = kUI.GetPanel(UI_PANEL.POPUP_PANEL).GetComponent<PopupPanel2>();
 		Assert.Equal("Not enough Gold. Go to the Gold shop?", kPrompt.messageLabel.text);
 		Assert.True(UICamera.Click(kPrompt.ButtonList[1]));
-		World.Send<LD.EFDungeonGameStart.Ack>(new LD.EFDungeonGameStart.Req { stageIdx = 100101 });
-		LD.EFDungeonGameEnd.Req kEnd = new LD.EFDungeonGameEnd.Req();
-		kEnd.slots.Add(new LD.GameEnd.Req.Character { hp = 10 });
-		World.Send<LD.EFDungeonGameEnd.Ack>(kEnd);
+		StageWon(100101);
 		World.Account();
 		int iGold = kNetData.GetCurrency(CURRENCY_TYPE.GOLD);
 		Assert.True(UICamera.Click(kSlot.openButton));

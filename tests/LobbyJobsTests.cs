@@ -49,18 +49,6 @@ public class LobbyJobsTests : JobTests
 		Assert.Null(kUIManager.GetPanel(UI_PANEL.QUEST_PANEL));
 	}
 
-	// A new account's lobby as the prologue's end opens it (its heroes asked for first), up to the first guide's first told step.
-	TutorialPanel NewAccountsGuide()
-	{
-		World.LogIn("guide-newcomer");
-		UIManager kUIManager = Singleton<GameManager>.instance.UIManager;
-		Singleton<GameManager>.instance.NetworkManager.CharacterListReq();
-		World.Pump(() => kUIManager.GetPanel(UI_PANEL.TUTORIAL_PANEL) != null);
-		TutorialPanel kPanel = kUIManager.GetPanel(UI_PANEL.TUTORIAL_PANEL).GetComponent<TutorialPanel>();
-		World.Pump(() => kPanel.DescLabel.text == "Welcome to the lobby, commander.");
-		return kPanel;
-	}
-
 	// A new ID sees the server's other players, as the seed account does, and holds its own copy of the seed's bingo
 	// board with every cell unmarked: its sanctum names an opponent, its PVP list holds the seed's players, and its full
 	// tickets start a fight with either.

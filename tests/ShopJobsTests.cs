@@ -240,10 +240,7 @@ public class ShopJobsTests : JobTests
 	public void LuckyShopAfterStageTwoHoldsTheSpecialBoxesAndSellsTheirSoulStones()
 	{
 		World.EnterLobby();
-		World.Send<LD.EFDungeonGameStart.Ack>(new LD.EFDungeonGameStart.Req { stageIdx = (long)TableManager.GetFixCByParameter("UNLOCK_SUMMON_STONE").Value });
-		LD.EFDungeonGameEnd.Req kEnd = new LD.EFDungeonGameEnd.Req();
-		kEnd.slots.Add(new LD.GameEnd.Req.Character { hp = 10 });
-		World.Send<LD.EFDungeonGameEnd.Ack>(kEnd);
+		StageWon((long)TableManager.GetFixCByParameter("UNLOCK_SUMMON_STONE").Value);
 		// The seed's free opens, which the ring turns to first, taken.
 		FreeOpensTaken(6001, 6001, 6201, 6201);
 		World.Account();

@@ -173,6 +173,27 @@ public abstract class JobTests : IDisposable
 		World.Pump(() => kUI.GetPanel(UI_PANEL.ENTER_TEAM_SELECT_PANEL) == null);
 	}
 
+	// A new account's lobby as the prologue's end opens it (its heroes asked for first), up to the first guide's first told step.
+	protected static TutorialPanel NewAccountsGuide()
+	{
+		World.LogIn("guide-newcomer");
+		UIManager kUIManager = Singleton<GameManager>.instance.UIManager;
+		Singleton<GameManager>.instance.NetworkManager.CharacterListReq();
+		World.Pump(() => kUIManager.GetPanel(UI_PANEL.TUTORIAL_PANEL) != null);
+		TutorialPanel kPanel = kUIManager.GetPanel(UI_PANEL.TUTORIAL_PANEL).GetComponent<TutorialPanel>();
+		World.Pump(() => kPanel.DescLabel.text == "Welcome to the lobby, commander.");
+		return kPanel;
+	}
+
+	// A stage won by its start and end requests, as the game sends them (the team alive at the end).
+	protected static void StageWon(long lStage)
+	{
+		World.Send<LD.EFDungeonGameStart.Ack>(new LD.EFDungeonGameStart.Req { stageIdx = lStage });
+		LD.EFDungeonGameEnd.Req kEnd = new LD.EFDungeonGameEnd.Req();
+		kEnd.slots.Add(new LD.GameEnd.Req.Character { hp = 10 });
+		World.Send<LD.EFDungeonGameEnd.Ack>(kEnd);
+	}
+
 	// A temple run started as the team panel's enter starts it (the knight alone): its floors' request.
 	protected static LD.EFImmortalLinkStart.Req TempleRunStarted(long lStage)
 	{

@@ -157,13 +157,14 @@ namespace GameServer
 				kData.account.level = 1;
 				kData.account.createDate = DateTime.Now;
 				// The seasons are the server's, the same for every account: the seed's.
-				kData.account.pvp.endDate = dicAccounts["guest01"].account.pvp.endDate;
-				kData.account.multiPvP.endDate = dicAccounts["guest01"].account.multiPvP.endDate;
+				AccountData kServer = dicAccounts["guest01"];
+				kData.account.pvp.endDate = kServer.account.pvp.endDate;
+				kData.account.multiPvP.endDate = kServer.account.multiPvP.endDate;
 				// The other players are the server's, the same for every account, as the guilds: the seed's.
-				kData.others = dicAccounts["guest01"].others;
-				kData.users = dicAccounts["guest01"].users;
-				kData.players = dicAccounts["guest01"].players;
-				kData.guestBooks = dicAccounts["guest01"].guestBooks;
+				kData.others = kServer.others;
+				kData.users = kServer.users;
+				kData.players = kServer.players;
+				kData.guestBooks = kServer.guestBooks;
 				// The day counters are the VIP grade's, the same for every grade 0 account, and the bingo board and the
 				// coupon codes not used yet: its own full copy of the seed file's, the board as EFBingoReset leaves it.
 				AccountData kSeed = NJson.Decode<AccountData>(strSeed);
@@ -1776,9 +1777,12 @@ namespace GameServer
 		// level, icon, last team and heroes.
 		public void EFUserSummary(LD.EFUserSummary.Req req, LD.EFUserSummary.Ack ack)
 		{
-			AccountData kServerAccount = kData.players.ContainsKey(req.uid.ToString()) ? null : dicAccounts.Values.FirstOrDefault(k => k.account.uid == req.uid);
-			ack.summary = kServerAccount == null ? kData.players[req.uid.ToString()] : new LD.UserSummary { uid = req.uid, nick = kServerAccount.account.nick, level = kServerAccount.account.level,
-				exp = kServerAccount.account.exp, delegatee = kServerAccount.account.delegatee, team = { { "1", kServerAccount.account.lastTeam } }, characters = kServerAccount.characters.Values.ToList() };
+			if (!kData.players.TryGetValue(req.uid.ToString(), out ack.summary))
+			{
+				AccountData kUser = dicAccounts.Values.First(k => k.account.uid == req.uid);
+				ack.summary = new LD.UserSummary { uid = req.uid, nick = kUser.account.nick, level = kUser.account.level, exp = kUser.account.exp,
+					delegatee = kUser.account.delegatee, team = { { "1", kUser.account.lastTeam } }, characters = kUser.characters.Values.ToList() };
+			}
 			// A player the server keeps for PVP shows the three teams it fights multi-PVP with (the view of a
 			// multi-PVP rank row); the first of them, its PVP team, as team "2" (the view of a PVP rank row).
 			LD.EFMultiPvPBattleList.Ack.Member kOther = kData.others.Find(k => k.uid == req.uid);
