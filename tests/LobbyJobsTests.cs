@@ -151,13 +151,19 @@ public class LobbyJobsTests : JobTests
 		Assert.Equal(iGold, kNetData.GetCurrency(CURRENCY_TYPE.GOLD));
 	}
 
-	// The guide's skip saves the step and closes the dialogue.
+	// The guide's skip saves the step and closes the dialogue. The new account's hero list then shows the Priest it
+	// lacks at its SoulStone row's 10 stones, and his summon takes no click.
 	[Fact]
 	public void GuideSkipSavesTheStepAndClosesTheDialogue()
 	{
 		Assert.True(UICamera.Click(NewAccountsGuide().SkipButton));
 		World.Pump(() => Singleton<GameManager>.instance.UIManager.GetPanel(UI_PANEL.TUTORIAL_PANEL) == null);
 		Assert.Equal(1, Singleton<GameManager>.instance.NetdataManager.GetGuide());
+		Assert.True(UICamera.Click(kUI.ShowPanel(UI_PANEL.CHARACTER_LIST_PANEL).GetComponent<CharacterListPanel>().TabButton[0]));
+		Assert.True(UICamera.Click(Player.Display.Find("103")));
+		CharacterDetailLevelInfo kPriest = kUI.GetPanel(UI_PANEL.CHARACTER_DETAIL_PANEL).GetComponent<CharacterDetailPanel>().LevelInfo;
+		Assert.Equal("0 / 10", kPriest.SoulStoneValue.text);
+		Assert.False(UICamera.Click(kPriest.EvolutionButton.gameObject));
 	}
 
 	// Launched on the WELMEZA platform, the lobby asks the platform's notice service (this server, as the
