@@ -31,14 +31,6 @@ public class GrowthJobsTests : JobTests
 		return kSlot;
 	}
 
-	// The hero list's all tab, a hero's row clicked: its detail page.
-	CharacterDetailPanel DetailFromList(string strHero)
-	{
-		Assert.True(UICamera.Click(kUI.ShowPanel(UI_PANEL.CHARACTER_LIST_PANEL).GetComponent<CharacterListPanel>().TabButton[0]));
-		Assert.True(UICamera.Click(Player.Display.Find(strHero)));
-		return kUI.GetPanel(UI_PANEL.CHARACTER_DETAIL_PANEL).GetComponent<CharacterDetailPanel>();
-	}
-
 	// The open slot's join button, then a hero from the list: the hero trains in the slot. The slot's upgrade button, the
 	// popup's: the slot rises to level 2 for its Training row's 3,000 gold, and with no row above it offers no upgrade.
 	[Fact]

@@ -159,9 +159,7 @@ public class LobbyJobsTests : JobTests
 		Assert.True(UICamera.Click(NewAccountsGuide().SkipButton));
 		World.Pump(() => Singleton<GameManager>.instance.UIManager.GetPanel(UI_PANEL.TUTORIAL_PANEL) == null);
 		Assert.Equal(1, Singleton<GameManager>.instance.NetdataManager.GetGuide());
-		Assert.True(UICamera.Click(kUI.ShowPanel(UI_PANEL.CHARACTER_LIST_PANEL).GetComponent<CharacterListPanel>().TabButton[0]));
-		Assert.True(UICamera.Click(Player.Display.Find("103")));
-		CharacterDetailLevelInfo kPriest = kUI.GetPanel(UI_PANEL.CHARACTER_DETAIL_PANEL).GetComponent<CharacterDetailPanel>().LevelInfo;
+		CharacterDetailLevelInfo kPriest = DetailFromList("103").LevelInfo;
 		Assert.Equal("0 / 10", kPriest.SoulStoneValue.text);
 		Assert.False(UICamera.Click(kPriest.EvolutionButton.gameObject));
 	}

@@ -173,6 +173,14 @@ public abstract class JobTests : IDisposable
 		World.Pump(() => kUI.GetPanel(UI_PANEL.ENTER_TEAM_SELECT_PANEL) == null);
 	}
 
+	// The hero list's all tab, a hero's row clicked: its detail page.
+	protected CharacterDetailPanel DetailFromList(string strHero)
+	{
+		Assert.True(UICamera.Click(kUI.ShowPanel(UI_PANEL.CHARACTER_LIST_PANEL).GetComponent<CharacterListPanel>().TabButton[0]));
+		Assert.True(UICamera.Click(Player.Display.Find(strHero)));
+		return kUI.GetPanel(UI_PANEL.CHARACTER_DETAIL_PANEL).GetComponent<CharacterDetailPanel>();
+	}
+
 	// A new account's lobby as the prologue's end opens it (its heroes asked for first), up to the first guide's first told step.
 	protected static TutorialPanel NewAccountsGuide()
 	{
