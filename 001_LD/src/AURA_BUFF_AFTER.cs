@@ -12,9 +12,10 @@ public class AURA_BUFF_AFTER : LDAffector_Aura {
     {
         base.OnPostInitialize();
         // Condition_Value[1] is a comma list of buff Parameter names. Split never returns an empty
-        // array, so an empty entry leaves one "" name in the list. Index 2 is also read later, so
+        // array, so an empty entry is skipped and leaves the list empty. Index 2 is also read later, so
         // Condition_Value needs at least three entries.
-        ConditionTypes.AddRange(AuraProperty.Condition_Value[1].Split(','));
+        if (!string.IsNullOrEmpty(AuraProperty.Condition_Value[1]))
+            ConditionTypes.AddRange(AuraProperty.Condition_Value[1].Split(','));
     }
 
     private bool CheckBuff(LDAffector_StatBuff statBuff)
