@@ -19,7 +19,7 @@ public class AURA_AVD : LDAffector_Aura
                 // Buffs go to the ApplyTargetAgent group, but the dodging player is passed as the
                 // buff source and supplies AttributeIndex, SPC and GOING_HEAL.
                 LDPlayerController[] targetPlayers = kPlayerController.FindTarget(ApplyTargetAgent);
-                for (int nTargetPlayers = 0; nTargetPlayers < targetPlayers.Length; ++nTargetPlayers)
+                for (int nTargetPlayers = 0; targetPlayers != null && nTargetPlayers < targetPlayers.Length; ++nTargetPlayers)
                 {
                     for (int nValueIndex = 0; nValueIndex < AuraProperty.Value.Count; ++nValueIndex)
                     {

@@ -75,7 +75,7 @@ public class AURA_BUFF_AFTER : LDAffector_Aura {
         else
         {
             LDPlayerController[] targetPlayers = kPlayerController.FindTarget(ApplyTargetAgent);
-            for (int nTargetPlayers = 0; nTargetPlayers < targetPlayers.Length; ++nTargetPlayers)
+            for (int nTargetPlayers = 0; targetPlayers != null && nTargetPlayers < targetPlayers.Length; ++nTargetPlayers)
             {
                 switch (AuraProperty.Type)
                 {

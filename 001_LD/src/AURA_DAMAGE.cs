@@ -44,7 +44,7 @@ public class AURA_DAMAGE : LDAffector_Aura
                 break;
             case "AURA_BUFF":
                 LDPlayerController[] targetPlayers = kPlayerController.FindTarget(ApplyTargetAgent);
-                for (int nTargetPlayers = 0; nTargetPlayers < targetPlayers.Length; ++nTargetPlayers)
+                for (int nTargetPlayers = 0; targetPlayers != null && nTargetPlayers < targetPlayers.Length; ++nTargetPlayers)
                 {
                     for (int nValueIndex = 0; nValueIndex < AuraProperty.Value.Count; ++nValueIndex)
                     {
@@ -79,7 +79,7 @@ public class AURA_DAMAGE : LDAffector_Aura
                 break;
             case "KEEP_DEBUFF":
                 LDPlayerController[] findTargets = kPlayerController.FindTarget(ApplyTargetAgent);
-                for (int nTargetPlayers = 0; nTargetPlayers < findTargets.Length; ++nTargetPlayers)
+                for (int nTargetPlayers = 0; findTargets != null && nTargetPlayers < findTargets.Length; ++nTargetPlayers)
                 {
                     if (AuraProperty.Value.Count > 0 && AuraProperty.Value[0] != "0" && !string.IsNullOrEmpty(AuraProperty.Value[0]))
                     {

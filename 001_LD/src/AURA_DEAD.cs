@@ -25,7 +25,7 @@ public class AURA_DEAD : LDAffector_Aura
         {
             case "AURA_BUFF":
                 LDPlayerController[] targetPlayers = kPlayerController.FindTarget(ApplyTargetAgent);
-                for (int nTargetPlayers = 0; nTargetPlayers < targetPlayers.Length; ++nTargetPlayers)
+                for (int nTargetPlayers = 0; targetPlayers != null && nTargetPlayers < targetPlayers.Length; ++nTargetPlayers)
                 {
                     for (int nValueIndex = 0; nValueIndex < AuraProperty.Value.Count; ++nValueIndex)
                     {
@@ -85,7 +85,7 @@ public class AURA_DEAD : LDAffector_Aura
         { 
                 case "AURA_BUFF" :
                 LDPlayerController[] targetPlayers = kPlayerController.FindTarget(ApplyTargetAgent);
-                for (int nTargetPlayers = 0; nTargetPlayers < targetPlayers.Length; ++nTargetPlayers)
+                for (int nTargetPlayers = 0; targetPlayers != null && nTargetPlayers < targetPlayers.Length; ++nTargetPlayers)
                 {
                     for (int nValueIndex = 0; nValueIndex < AuraProperty.Value.Count; ++nValueIndex)
                     {

@@ -18,7 +18,7 @@ public class AURA_KILL : LDAffector_Aura
             {
                 case "AURA_BUFF":
                     LDPlayerController[] tPlayerControllers = kPlayerController.FindTarget(ApplyTargetAgent);
-                    for (int i = 0; i< tPlayerControllers.Length;i++)
+                    for (int i = 0; tPlayerControllers != null && i< tPlayerControllers.Length;i++)
                     {
                         for (int j = 0; j < AuraProperty.Value.Count; j++)
                         {

@@ -21,7 +21,7 @@ public class AURA_SKILL_USE : LDAffector_Aura
 
 				LDPlayerController[] aTargets = kPlayerController.FindTarget(ApplyTargetAgent);
 
-				for (int i = 0; i < aTargets.Length; i++)
+				for (int i = 0; aTargets != null && i < aTargets.Length; i++)
 				{
 					for (int j = 0; j < AuraProperty.Value.Count; j++)
 					{

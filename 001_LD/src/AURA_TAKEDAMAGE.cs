@@ -40,7 +40,7 @@ public class AURA_TAKEDAMAGE : LDAffector_Aura
 			case "AURA_BUFF":
 
 				LDPlayerController[] aTargets = kPlayerController.FindTarget(ApplyTargetAgent);
-				for (int i = 0; i < aTargets.Length; i++)
+				for (int i = 0; aTargets != null && i < aTargets.Length; i++)
 				{
 					for (int j = 0; j < AuraProperty.Value.Count; j++)
 					{
