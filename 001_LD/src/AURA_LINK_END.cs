@@ -18,6 +18,8 @@ public class AURA_LINK_END : LDAffector_Aura
 			return;
 
 		LDPlayerController[] aTargets = kPlayerController.FindTarget(ApplyTargetAgent);
+		if (aTargets == null)
+			return;
 		for (int i = 0; i < aTargets.Length; i++)
 		{
 			switch (AuraProperty.Type)
@@ -113,7 +115,13 @@ public class AURA_LINK_END : LDAffector_Aura
 
 		if (tController != null)
 		{
+			foreach (LDPlayerController target in TargetList)
+			{
+				if (IsAttached() && target != removeTarget && target.TController == tController)
+					return;
+			}
 			tController.OnLinkClear -= OnLinkClear;
+			tController = null;
 		}
 	}
 }
