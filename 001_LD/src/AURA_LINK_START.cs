@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
+using System.Linq;
 
 
 /// <summary>
@@ -20,7 +21,7 @@ public class AURA_LINK_START : LDAffector_Aura
 			return;
 
 		LDPlayerController[] aTargets = kPlayerController.FindTarget(ApplyTargetAgent);
-		for (int i = 0; i < aTargets.Length; i++)
+		for (int i = 0; aTargets != null && i < aTargets.Length; i++)
 		{
 			switch (AuraProperty.Type)
 			{
@@ -145,9 +146,10 @@ public class AURA_LINK_START : LDAffector_Aura
 	{
 		base.RemoveTarget(removeTarget);
 
-		if (tController != null)
+		if (tController != null && !(IsAttached() && TargetList.Any(t => t != null && t != removeTarget && t.TController == tController)))
 		{
 			tController.OnLinkStart -= OnLinkStart;
+			tController = null;
 		}
 	}
 }
