@@ -64,6 +64,8 @@ public class AttendancePanel : BasePanel
 	public UILabel eventIngTimeLabel;
 	public UILabel descLabel;
 
+	private bool cellSizeScaled = false;
+
 	public override void Init (UI_PANEL panel, object data)
 	{
 		base.Init (panel, data);
@@ -91,16 +93,26 @@ public class AttendancePanel : BasePanel
 			itemObj.GetComponent <AttendanceListItem> ().Set (eventItem, i + 1);
 		}
 
-		// The cells were scaled by 1.1, so the spacing is scaled to match. This compounds each
-		// time ShowPanel runs.
-		grid.cellWidth *= 1.1f;
-		grid.cellHeight *= 1.1f;
+		// The cells were scaled by 1.1, so the spacing is scaled to match. This is applied only
+		// once per instance.
+		if (!cellSizeScaled)
+		{
+			grid.cellWidth *= 1.1f;
+			grid.cellHeight *= 1.1f;
+			cellSizeScaled = true;
+		}
 		scrollView.ResetPosition ();
 
 		grid.Reposition ();
 
-		// eventItem is used here without a null check, even though the list items allow a null
-		// event.
+		// The list items allow a null event; in that case the labels are cleared.
+		if (eventItem == null)
+		{
+			eventIngTimeLabel.text = string.Empty;
+			descLabel.text = string.Empty;
+			return;
+		}
+
 		eventIngTimeLabel.text = TableManager.ParseUICode ("Event_UI_03", true) +
 							 	 Util.ParseDateTimeYMDHM (eventItem.date.start.AddHours (GameManager.instance.NetdataManager.GetTimeOffset ())) + 
 								 " ~ " +
