@@ -18,7 +18,14 @@ public class BlurPanel : BasePanel
 	public override void Hide()
 	{
 		base.Hide();
+		RenderTexture capturedTexture = texture.mainTexture as RenderTexture;
 		// Clearing the target returns the UI camera to drawing on screen.
 		Singleton<GameManager>.instance.UIManager.uiCamera.camera.targetTexture = null;
+		if (capturedTexture != null)
+		{
+			texture.mainTexture = null;
+			capturedTexture.Release();
+			Destroy(capturedTexture);
+		}
 	}
 }

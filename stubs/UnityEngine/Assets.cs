@@ -40,6 +40,7 @@ namespace UnityEngine
 	{
 		public int depth, antiAliasing = 1;
 		public RenderTexture(int width, int height, int depth) { this.width = width; this.height = height; this.depth = depth; }
+		public void Release() { }
 	}
 	public class Shader : Object
 	{
