@@ -143,6 +143,15 @@ public class BundleContentLoader
                         kTrigger_LoadFinished(kBundleContent);
                     }
                 }
+                else
+                {
+                    Debug.LogWarning(kContentURL.ToString() + " error : " + www.error);
+
+                    if (kTrigger_LoadFinished != null)
+                    {
+                        kTrigger_LoadFinished(null);
+                    }
+                }
 
                 www.Dispose();
             }
