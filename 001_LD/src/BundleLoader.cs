@@ -257,9 +257,10 @@ public class BundleLoader : MonoBehaviour
 					if( www == null || ( www != null && www.error != null ) )
 					{
 						if( kGlobalEvent_ErrorNotification != null ) kGlobalEvent_ErrorNotification( "file:///" + strFilePath + " error : " + (( www != null ) ? www.error : "www is null" ) );
-						// A failed load stops the whole coroutine with the failing handle left at
-						// the head of the queue, and no finished callback fires for it.
-						break;
+						// A failed load drops the failing handle from the head of the queue and
+						// moves on to the next one; no finished callback fires for it.
+						if( ltLoadingBundles.Count > 0 ) ltLoadingBundles.RemoveAt( 0 );
+						continue;
 					}
 
 					// fine to load ?
@@ -298,7 +299,8 @@ public class BundleLoader : MonoBehaviour
 					if( www == null || ( www != null && www.error != null ) )
 					{
 						if( kGlobalEvent_ErrorNotification != null ) kGlobalEvent_ErrorNotification( kLoadingURL.ToString() + " error : " + (( www != null ) ? www.error : "www is null" ) );
-						break;
+						if( ltLoadingBundles.Count > 0 ) ltLoadingBundles.RemoveAt( 0 );
+						continue;
 					}
 
 					// fine to load ?
@@ -313,18 +315,23 @@ public class BundleLoader : MonoBehaviour
 						{
 							bool bResult = WriteBundleToFile( www.bytes, strFilePath );
 							// Any exception from the write is reported as a lack of space and
-							// stops the queue before the loaded callback runs.
+							// drops this handle before the loaded callback runs.
 							if( bResult == false )
 							{
 								if( kGlobalEvent_ErrorNotification != null )
 									kGlobalEvent_ErrorNotification( kLoadingURL.ToString() + " error: Not enough empty space.." );
-								break;
+								if( ltLoadingBundles.Count > 0 ) ltLoadingBundles.RemoveAt( 0 );
+								continue;
 							}
 						}
 						
 						// callback loaded event
 						OnEvent_BundleWasLoaded( kLoadingHandle );
 						kLoadingHandle.strError = null;
+					}
+					else
+					{
+						if( kGlobalEvent_ErrorNotification != null ) kGlobalEvent_ErrorNotification( kLoadingURL.ToString() + " error : " + kLoadingHandle.strError );
 					}
 
 					www.Dispose();
