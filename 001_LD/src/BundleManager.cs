@@ -144,10 +144,11 @@ public class BundleManager : Singleton<BundleManager>
 		if(kBundleLoadHandle != null && kBundleLoadHandle.kAssetBundle != null)
 		{
 			// Bundles are keyed by file name without extension, so a URI ending in
-			// ".../foo.unity3d" is stored as "foo". Only the first load of a name is recorded.
+			// ".../foo.unity3d" is stored as "foo". Only the first load of a name is recorded,
+			// unless the recorded bundle was unloaded.
 			string strLoadedLocalPath = Path.GetFileNameWithoutExtension(kBundleLoadHandle.kBundleURI.LocalPath);
-			if(!dicLoadedBundles.ContainsKey(strLoadedLocalPath))
-				dicLoadedBundles.Add(strLoadedLocalPath, new LoadedBundleInfo(strLoadedLocalPath, kBundleLoadHandle.kAssetBundle));
+			if(!dicLoadedBundles.ContainsKey(strLoadedLocalPath) || dicLoadedBundles[strLoadedLocalPath].bUnloaded)
+				dicLoadedBundles[strLoadedLocalPath] = new LoadedBundleInfo(strLoadedLocalPath, kBundleLoadHandle.kAssetBundle);
 
 			// This iterates over a snapshot because finished triggers are removed from the list
 			// inside the loop, and callbacks may add new ones.
@@ -323,7 +324,7 @@ public class BundleManager : Singleton<BundleManager>
 	public virtual LoadedBundleInfo GetLoadedBundleFromCache(string strBundleName)
 	{
 		LoadedBundleInfo kOutBundleInfo		= null;
-		if(!dicLoadedBundles.TryGetValue(strBundleName, out kOutBundleInfo))
+		if(!dicLoadedBundles.TryGetValue(strBundleName, out kOutBundleInfo) || kOutBundleInfo.bUnloaded)
 			return null;
 
 		return kOutBundleInfo;
@@ -802,7 +803,7 @@ public class BundleManager : Singleton<BundleManager>
 
 			if(
 				kBundleInfo.kAssetBundle == null
-				&& !kBundleInfo.bUnloaded
+				|| kBundleInfo.bUnloaded
 			)
 				continue;
 
@@ -1009,7 +1010,7 @@ public class BundleManager : Singleton<BundleManager>
 				continue;
 
 			LoadedBundleInfo kFindLoadedBundleInfo = null;
-			// With bUnloadAllLoadedObjects false, the entry stays, marked bUnloaded. It still
+			// With bUnloadAllLoadedObjects false, the entry stays, marked bUnloaded. It no longer
 			// counts as loaded for GetLoadedBundleFromCache and CheckBundleFromCache.
 			if(!dicLoadedBundles.TryGetValue(strBundleName, out kFindLoadedBundleInfo))
 				continue;
