@@ -184,9 +184,6 @@ namespace CALDATO {
 
                 old_noise_pos_y_value_[i] = cur_noise_pos_y_value_[i];
                 new_noise_pos_y_value_[i] = Random.Range(-noise_, noise_);
-
-                elem_pos_[i] += (temp_updir * new_noise_pos_value_[i]);
-                elem_pos_[i] += (temp_rightdir * new_noise_pos_y_value_[i]);
             }
         }
 
