@@ -185,6 +185,7 @@ public class CharacterDetailEquipmentEvolution : MonoBehaviour
 		int num = 0;
 		// Key 0 marks an empty recipe entry and is skipped; num counts only real materials, so a
 		// recipe can fill at most the three slots built above.
+		if (equipmentImprovement != null)
 		foreach (long key in equipmentImprovement.Material.Keys)
 		{
 			if (key != 0)
