@@ -162,7 +162,7 @@ public class CharacterDetailEquipmentMake : MonoBehaviour {
             Singleton<GameManager>.instance.UIManager.SetCurrencyCountLabel(MakeButtonCurrencyCountLabel, 1, matImprovement.Gold, 0);
 
         // When there is not enough gold, the price and currency are shown, and the purchase
-        // registration goes to SearchButton. The hold handler on MakeButton is also cleared.
+        // registration goes to MakeButton. The hold handler on MakeButton is also cleared.
         if (matImprovement != null && matImprovement.Gold > 0 && !Singleton<GameManager>.instance.NetdataManager.CheckCurrency(1, matImprovement.Gold, 0)) {
             MakeButtonLabel.gameObject.SetActive(false);
             MakeButtonCurrencyIcon.gameObject.SetActive(true);
@@ -170,7 +170,7 @@ public class CharacterDetailEquipmentMake : MonoBehaviour {
             MakeButtonCurrencyLabel.gameObject.SetActive(true);           
 
             int price = matImprovement.Gold;
-            Util.RegistCurrencyButton(1, price, 0, SearchButton.gameObject, EvolutionClick);
+            Util.RegistCurrencyButton(1, price, 0, MakeButton.gameObject, EvolutionClick);
             UIEventListener.Get(MakeButton.gameObject).onPress = null;
         }
         else if (matImprovement != null && matImprovement.Gold > 0) {
