@@ -267,12 +267,17 @@ public class CharacterDetailEquipmentSettingJewelry : MonoBehaviour
     /// </summary>
     void RemoveAccJewelList(object gidList)
     {
+        if (CurrentState == SettingJewelryState.TEMPSET && Singleton<GameManager>.instance.NetdataManager.GetAccJewel(SelectedItemGID) == null)
+        {
+            SelectedItemGID = 0;
+            CurrentState = TableManager.IsEmptyJewel(EquipJewelInfo) ? SettingJewelryState.EMPTY : SettingJewelryState.CHANGE;
+        }
         ChangeState(CurrentState);
     }
 
     /// <summary>
     /// Event handler for gem updates. While choosing a gem from the inventory it refreshes the
-    /// picked gem; otherwise it refreshes the equipped gem when the item ids match.
+    /// picked gem; otherwise it refreshes the equipped gem when the gids match.
     /// </summary>
     void UpdateAccJewel(object _newJewelInfo)
     {
@@ -290,9 +295,9 @@ public class CharacterDetailEquipmentSettingJewelry : MonoBehaviour
             }
             else
             {
-                // Matched by item id rather than gid, so an inventory gem update with the same idx
-                // also replaces the shown equipped gem.
-                if (EquipJewelInfo != null && newJewelInfo.idx == EquipJewelInfo.idx)
+                // Matched by gid, so only an update to the equipped gem itself replaces the shown
+                // equipped gem.
+                if (EquipJewelInfo != null && newJewelInfo.gid == EquipJewelInfo.gid)
                 {
                     EquipJewelInfo = newJewelInfo;
                     SetJewel(EquipJewelInfo, TableManager.GetItemListByItemID(EquipJewelInfo.idx));
