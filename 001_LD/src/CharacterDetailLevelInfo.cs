@@ -130,11 +130,15 @@ public class CharacterDetailLevelInfo : MonoBehaviour {
         // 진화 버튼
         if (!Singleton<GameManager>.instance.UIManager.GetPanel(UI_PANEL.CHARACTER_DETAIL_PANEL).GetComponent<CharacterDetailPanel>().IsSummon) {
             EvolutionButtonLabel.text = TableManager.ParseUICode("Hero_UI_67");
-            // Before the first summon the button is disabled only when stones fall short; it is
-            // never re-enabled here, so it stays off until the panel moves to the summoned branch.
+            // Before the first summon the button is disabled when stones fall short and enabled
+            // otherwise.
             if (CharInfo.soulStone < TableManager.GetSoulStoneCount(CharData.Evolution_Group_Index, nextGrade)) {
                 EvolutionButton.collider.enabled = false;
                 EvolutionButton.EnableColor(false);
+            }
+            else {
+                EvolutionButton.collider.enabled = true;
+                EvolutionButton.EnableColor(true);
             }
         }
         else {
