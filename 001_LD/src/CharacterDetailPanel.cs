@@ -147,11 +147,11 @@ public class CharacterDetailPanel : BasePanel
 	public void SetData(LDCharacterProperty charData, LD.Character charInfo, CharacterDetailPanelType type, object[] parameters = null)
 	{
 		ShowCharChangePanel(charData);
-		LastCharacterInfo = charInfo;
+		LastCharacterInfo = charInfo ?? Util.GetDefaultCharacterInfo(charData.Evolution_Group_Index, charInfo);
 		CurrentType = type;
 		CharData = charData;
 		// CharInfo may be null for an unowned hero, so a default record is filled in from the
-		// evolution group; LastCharacterInfo still keeps the raw value.
+		// evolution group; LastCharacterInfo keeps the raw value unless it is null.
 		CharInfo = Util.GetDefaultCharacterInfo(charData.Evolution_Group_Index, charInfo);
 		bool flag = false;
 		foreach (int charGrp in CharacterInfoList)
