@@ -104,7 +104,7 @@ public class BoxListPanel : BasePanel
 	public void OnInitializeItem(GameObject go, int wrapIndex, int realIndex)
 	{
 		// Cells past the end of the list are hidden.
-		if (boxList.Count > realIndex)
+		if (boxList.Count > Mathf.Abs(realIndex))
 		{
 			go.SetActive(true);
 			RowDataContainer.ShopBox.DataSegment dataSegment = boxList[Mathf.Abs(realIndex)];

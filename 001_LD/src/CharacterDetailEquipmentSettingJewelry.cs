@@ -216,7 +216,7 @@ public class CharacterDetailEquipmentSettingJewelry : MonoBehaviour
     /// </summary>
     public void OnInitializeItem(GameObject go, int wrapIndex, int realIndex)
     {
-        if (JewelInfoGIDList.Count > realIndex)
+        if (JewelInfoGIDList.Count > Mathf.Abs(realIndex))
         {
             go.SetActive(true);
 

@@ -178,7 +178,7 @@ public class CharacterDetailSettingSpirit : MonoBehaviour
 
     public void OnInitializeItem(GameObject go, int wrapIndex, int realIndex)
     {
-        if (SpiritInfoGIDList.Count > realIndex)
+        if (SpiritInfoGIDList.Count > Mathf.Abs(realIndex))
             {
             // Only slots whose index falls inside the sorted GID list are shown; surplus recycled
             // slots are hidden so an empty or short list leaves no stale entries.

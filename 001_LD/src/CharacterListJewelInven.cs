@@ -240,7 +240,7 @@ public class CharacterListJewelInven : MonoBehaviour
     public void OnInitializeItem(GameObject go, int wrapIndex, int realIndex)
     {
         // Rows beyond the end of the filtered list are hidden.
-        if (JewelInfoList.Count > realIndex)
+        if (JewelInfoList.Count > Mathf.Abs(realIndex))
         {
             go.SetActive(true);
 

@@ -448,7 +448,7 @@ public class CharacterListPanel : BasePanel
 		case CharacterListTabType.FORWARD:
 		case CharacterListTabType.MID:
 		case CharacterListTabType.BACK:
-			if (CurrentCharacterInfoList.Count > realIndex)
+			if (CurrentCharacterInfoList.Count > Mathf.Abs(realIndex))
 			{
 				go.SetActive(true);
 
@@ -468,7 +468,7 @@ public class CharacterListPanel : BasePanel
 			}
 			break;
 		case CharacterListTabType.INVEN:
-			if (ItemInfoList.Count > realIndex)
+			if (ItemInfoList.Count > Mathf.Abs(realIndex))
 			{
 				go.SetActive(true);
 

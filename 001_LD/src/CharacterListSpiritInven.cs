@@ -168,7 +168,7 @@ public class CharacterListSpiritInven : MonoBehaviour
 
 	public void OnInitializeItem(GameObject go, int wrapIndex, int realIndex)
 	{
-		if (spiritInfoList.Count > realIndex)
+		if (spiritInfoList.Count > Mathf.Abs(realIndex))
 		{
 			go.SetActive(true);
 			

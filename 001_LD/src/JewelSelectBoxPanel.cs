@@ -84,7 +84,7 @@ public class JewelSelectBoxPanel : BasePanel {
 
     public void OnInitializeItem(GameObject go, int wrapIndex, int realIndex)
     {
-        if (rewardJewelList.Count > realIndex)
+        if (rewardJewelList.Count > Mathf.Abs(realIndex))
         {
             go.SetActive(true);
             // The row's name holds its list index; the click handler parses it back and finds the

@@ -218,7 +218,7 @@ public class JewelSuperGradePanel : BasePanel
 	
 	public void OnInitializeItem( GameObject go , int wrapIndex, int realIndex )
 	{
-		if( JewelInfoGIDList.Count > realIndex )
+		if( JewelInfoGIDList.Count > Mathf.Abs(realIndex) )
 		{
 			go.SetActive(true);
 			Common_JewelSimple com = go.GetComponent<Common_JewelSimple>();

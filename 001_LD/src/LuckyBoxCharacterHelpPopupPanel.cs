@@ -61,7 +61,7 @@ public class LuckyBoxCharacterHelpPopupPanel : BasePanel
 	public void OnCharInitializeItem(GameObject go, int wrapIndex, int realIndex)
 	{
 		// Wrap indices past the list end hide the recycled item.
-		if(CharGrpList.Count > realIndex)
+		if(CharGrpList.Count > Mathf.Abs(realIndex))
 		{
 			go.SetActive(true);
 			

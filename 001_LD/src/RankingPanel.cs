@@ -51,7 +51,7 @@ public class RankingPanel : BasePanel
     {
         // Rows past the end of rankList are hidden; realIndex can be negative while scrolling, so
         // Mathf.Abs is used as the list index.
-        if (rankList.Count > realIndex)
+        if (rankList.Count > Mathf.Abs(realIndex))
         {
             go.SetActive(true);
 

@@ -211,7 +211,7 @@ public class SoulStoneSuctionPanel : BasePanel
 	
 	public void OnInitializeItem(GameObject go, int wrapIndex, int realIndex)
 	{
-		if (charInfoList.Count > realIndex) 
+		if (charInfoList.Count > Mathf.Abs(realIndex)) 
 		{
 			go.SetActive (true);
 			Common_Character com_Character = go.GetComponent<Common_Character>();
@@ -299,7 +299,7 @@ public class SoulStoneSuctionPanel : BasePanel
 	
 	public void UsedOnInitializeItem(GameObject go, int wrapIndex, int realIndex)
 	{
-		if (usedCharInfoList.Count > realIndex) 
+		if (usedCharInfoList.Count > Mathf.Abs(realIndex)) 
 		{
 			go.SetActive (true);
 			Common_UsedCharacter com_Character = go.GetComponent<Common_UsedCharacter>();

@@ -139,7 +139,7 @@ public class SpiritAdminPanel : BasePanel
 	public void OnInitializeItem(GameObject go, int wrapIndex, int realIndex)
 	{
 		// Cells past the end of the list are hidden, which also covers an empty collection.
-		if (this.SpiritInfoGIDList.Count > realIndex)
+		if (this.SpiritInfoGIDList.Count > Mathf.Abs(realIndex))
 		{
 			go.SetActive(true);
 			Common_SpiritSimple component = go.GetComponent<Common_SpiritSimple>();
