@@ -102,7 +102,7 @@ public class CharacterDetailSkillInfo : MonoBehaviour {
 			int evolutionCount = TableManager.GetCharSkillByGroupID_SkillID(charInfo.charGrp, skillID, (int)LD.Protocol.Enum.CharSkillTypeInt.Skill).Evolution_Grade;
 			nextSKillDescLabel.text = TextInterpretor.LDStringParser.Format(TableManager.ParseUICode ("Hero_UI_65", false), new object[] {evolutionCount.ToString ()});
 		}
-		else if (nextSkillLevel >= maxSkillLevel)
+		else if (nextSkillLevel > maxSkillLevel)
 		{
 			reforgeGroup.SetActive (false);
 			nextSkillGroup.SetActive (true);
@@ -240,7 +240,7 @@ public class CharacterDetailSkillInfo : MonoBehaviour {
 			int evolutionCount = TableManager.GetCharSkillByGroupID_SkillID(charInfo.charGrp, skillID, (int)LD.Protocol.Enum.CharSkillTypeInt.Aura).Evolution_Grade;
 			nextSKillDescLabel.text = TextInterpretor.LDStringParser.Format(TableManager.ParseUICode ("Hero_UI_65", false), new object[] {evolutionCount.ToString ()});
 		}
-		else if (nextSkillLevel >= maxSkillLevel)
+		else if (nextSkillLevel > maxSkillLevel)
 		{
 			nextSkillGroup.SetActive (true);
 			nextSkillLevelBgSprite.color = NextMaxLevelTileBgColor;
@@ -394,14 +394,8 @@ public class CharacterDetailSkillInfo : MonoBehaviour {
 		{
 			Singleton<GameManager>.instance.NetdataManager.SetSkillsLevel (charInfo.charGrp, d.idx, d.type, d.level);
 			// 스킬 상세 보여주는 곳이 selectskill
-			if (d.type == charSkillType && d.idx == selectCom.skillID)
+			if (d.type == charSkillType && selectCom != null && d.idx == selectCom.skillID)
 			{
-				// This check runs after selectCom has already been read in the condition above.
-				if (selectCom == null)
-				{
-					continue;
-				}
-
 				if (charSkillType == (int)LD.Protocol.Enum.CharSkillTypeInt.Skill)
 				{
 					selectCom.SetSkill(new LDSkillProperty(d.idx, d.level), d.level);
@@ -599,8 +593,8 @@ public class CharacterDetailSkillInfo : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// Totals the cost of raising every owned active and passive skill to the character level; the
-	/// button is disabled when nothing can be raised.
+	/// Totals the cost of raising every owned active and passive skill to the character level,
+	/// capped at its table maximum; the button is disabled when nothing can be raised.
 	/// </summary>
 	private void UpgradeAllReforgeButton()
 	{
@@ -632,9 +626,9 @@ public class CharacterDetailSkillInfo : MonoBehaviour {
 				continue;
 			}
 			
-			// Each skill is costed up to the character level, matching the level
-			// AllSkillReforgeClick requests.
-			int statUpgradeValueSum = TableManager.GetSkillsTotalUpgradePointBySkills(curSkillLevel + 1, charInfo.level);
+			// Each skill is costed up to the character level capped at its table maximum, matching
+			// the level AllSkillReforgeClick requests.
+			int statUpgradeValueSum = TableManager.GetSkillsTotalUpgradePointBySkills(curSkillLevel + 1, Mathf.Min(charInfo.level, maxSkillLevel));
 			
 			maxSkillLevelSum += statUpgradeValueSum;
 		}
@@ -654,7 +648,7 @@ public class CharacterDetailSkillInfo : MonoBehaviour {
 				continue;
 			}
 			
-			int statUpgradeValueSum = TableManager.GetSkillsTotalUpgradePointBySkills(curSkillLevel + 1, charInfo.level);
+			int statUpgradeValueSum = TableManager.GetSkillsTotalUpgradePointBySkills(curSkillLevel + 1, Mathf.Min(charInfo.level, maxSkillLevel));
 			
 			maxSkillLevelSum += statUpgradeValueSum;
 		}
@@ -685,8 +679,8 @@ public class CharacterDetailSkillInfo : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// Builds one request covering all the skills counted in UpgradeAllReforgeButton, each with the
-	/// character level as its target; the filters must stay the same as there so the request
+	/// Builds one request covering all the skills counted in UpgradeAllReforgeButton, each targeting
+	/// the character level capped at its table maximum; the filters must stay the same as there so the request
 	/// matches the cost shown.
 	/// </summary>
 	private void AllSkillReforgeClick(GameObject go)
@@ -721,9 +715,9 @@ public class CharacterDetailSkillInfo : MonoBehaviour {
 				EFCharacterSkillUp.skill newSkillData = new EFCharacterSkillUp.skill();
 				newSkillData.type = (int)LD.Protocol.Enum.CharSkillTypeInt.Skill;
 				newSkillData.idx = skillProp.SkillID;
-				// Targets the character level even when the table max is lower; the filter above
+				// Targets the character level, capped at the table max; the filter above
 				// only drops skills already at max.
-				newSkillData.level = charInfo.level;
+				newSkillData.level = Mathf.Min(charInfo.level, maxSkillLevel);
 				req.skills.Add(newSkillData);
 			}
 			
@@ -745,7 +739,7 @@ public class CharacterDetailSkillInfo : MonoBehaviour {
 				EFCharacterSkillUp.skill newSkillData = new EFCharacterSkillUp.skill();
 				newSkillData.type = (int)LD.Protocol.Enum.CharSkillTypeInt.Aura;
 				newSkillData.idx = auraSkillProp.ID;
-				newSkillData.level = charInfo.level;
+				newSkillData.level = Mathf.Min(charInfo.level, maxSkillLevel);
 				req.skills.Add(newSkillData);
 			}
 			
