@@ -168,9 +168,9 @@ public class CharacterGenerator
 
 
         // HP 회복
-        StatInfo.DeltaRegenHP = (StatInfo.GetMaxHP( ) * TableManager.GetFixCByParameter("HP_REGEN_C").Value);
-        // Unlike the other overloads, this regen is not divided by the tick constants.
-        StatInfo.DeltaRegenMP = (StatInfo.GetMaxMP( ) * TableManager.GetFixCByParameter("MP_REGEN_C").Value);
+        StatInfo.DeltaRegenHP = (StatInfo.GetMaxHP( ) * TableManager.GetFixCByParameter("HP_REGEN_C").Value) / TableManager.GetFixCByParameter("HP_REGEN_TICK").Value;
+        // Like the other overloads, this regen is divided by the tick constants.
+        StatInfo.DeltaRegenMP = (StatInfo.GetMaxMP( ) * TableManager.GetFixCByParameter("MP_REGEN_C").Value) / TableManager.GetFixCByParameter("MP_REGEN_TICK").Value;
        
         // 진급으로 인한 능력치
         RowDataContainer.Evolution_Grade_Bonus.DataSegment[] EvolutionGradeDatas = TableManager.GetEvolutionBonusDatas( CharacterData.Evolution_Stat_Bonus_Type , CharacterInfo.grade);
@@ -223,8 +223,7 @@ public class CharacterGenerator
 
 
     /// <summary>
-    /// Same pipeline for an opponent's character, except that promotion uses the class row's grade
-    /// and regen is divided by the tick constants.
+    /// Same pipeline for an opponent's character, except that promotion uses the class row's grade.
     /// </summary>
     public static LDPawnStatInfo GenerateStatInfo(LDCharacterProperty CharacterData, LD.Opponent.Character CharacterInfo)
     {
