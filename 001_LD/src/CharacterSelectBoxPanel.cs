@@ -108,7 +108,7 @@ public class CharacterSelectBoxPanel : BasePanel {
 	public void OnInitializeItem (GameObject go, int wrapIndex, int realIndex)
 	{
 		// Pooled rows past the end of the list are hidden rather than filled.
-		if(rewardCharList.Count > realIndex) {
+		if(rewardCharList.Count > Mathf.Abs(realIndex)) {
 			go.SetActive(true);
 			// The row name stores realIndex so the click handler and the selection lookup can find
 			// it.

@@ -102,7 +102,7 @@ public class ImmortalRankPanel : BasePanel {
 	// WPC 초기화 함수.
 	public void OnInitializeItem(GameObject go, int wrapIndex, int realIndex) {
 		// Indices past the list end hide the row, so short lists leave the pooled rows blank.
-		if(rankList.Count > realIndex) {
+		if(rankList.Count > Mathf.Abs(realIndex)) {
 			go.SetActive(true);
 			PVPUserListItem pui = go.GetComponent<PVPUserListItem>();
 			if(null != pui) {
