@@ -308,22 +308,22 @@ public class ChatManager
     public void SetMessageList(object ack)
     {
         // 리스트에 있는 정보가 max가 넘으면 이전 것을 삭제
-        if (messageAllList.Count == MAX_MSG_COUNT)
+        while (messageAllList.Count >= MAX_MSG_COUNT)
         {
             messageAllList.Remove(messageAllList[0]);
         }
 
-        if (messageNormalList.Count == MAX_MSG_COUNT)
+        while (messageNormalList.Count >= MAX_MSG_COUNT)
         {
             messageNormalList.Remove(messageNormalList[0]);
         }
 
-        if (messageClanList.Count == MAX_MSG_COUNT)
+        while (messageClanList.Count >= MAX_MSG_COUNT)
         {
             messageClanList.Remove(messageClanList[0]);
         }
 
-        if (messageSystemList.Count >= MAX_MSG_COUNT)
+        while (messageSystemList.Count >= MAX_MSG_COUNT)
         {
             messageSystemList.Remove(messageSystemList[0]);
         }
