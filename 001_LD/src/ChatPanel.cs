@@ -61,6 +61,7 @@ public class ChatPanel : BasePanel {
         // Adds a toggle tween per channel option so the chat type button slides the options out
         // from its own position.
         for (int i = 0; i < chatTypeGroup.Length; i++) {
+            if (chatTypeGroup[i].GetComponent<TweenPosition>() == null) {
             UIPlayTween optionUIPlayTween = chatTypeButton.AddComponent<UIPlayTween>();
             optionUIPlayTween.playDirection = AnimationOrTween.Direction.Toggle;
             optionUIPlayTween.tweenTarget = chatTypeGroup[i];
@@ -72,6 +73,7 @@ public class ChatPanel : BasePanel {
             optionTweenPosition.method = UITweener.Method.BounceOut;
             optionTweenPosition.duration = 0.4f;
             optionTweenPosition.enabled = false;
+            }
 
             // Options start collapsed at the chat type button's height.
             chatTypeGroup[i].transform.localPosition = Variable.GetVector3(chatTypeGroup[i].transform.localPosition.x,
