@@ -419,15 +419,28 @@ public abstract class CodeGenerateUnit
         kClassDeclaration.Members.Add(kMemberField);
     }
 
+    private static string GetSourceTypeName(Type kType)
+    {
+        if (kType.IsArray)
+            return GetSourceTypeName(kType.GetElementType()) + "[" + new string(',', kType.GetArrayRank() - 1) + "]";
+        if (!kType.IsGenericType)
+            return kType.ToString().Replace('+', '.');
+        string strTypeName = kType.GetGenericTypeDefinition().FullName.Replace('+', '.');
+        Type[] arrTypeArgs = kType.GetGenericArguments();
+        string[] arrArgNames = new string[arrTypeArgs.Length];
+        for (int iIndex = 0; iIndex < arrTypeArgs.Length; iIndex++)
+            arrArgNames[iIndex] = GetSourceTypeName(arrTypeArgs[iIndex]);
+        return strTypeName.Substring(0, strTypeName.IndexOf('`')) + "<" + string.Join(",", arrArgNames) + ">";
+    }
+
     public virtual void GenerateDictionaryField(CodeTypeDeclaration kClassDeclaration, string strFieldName, Type kTypeKey, Type kTypeValue,
         MemberAttributes enMemberAttribute = MemberAttributes.Public)
     {
         Type kDictionaryType = typeof(Dictionary<,>);
         CodeMemberField kMemberField = new CodeMemberField(kDictionaryType.MakeGenericType(kTypeKey, kTypeValue), strFieldName);
         kMemberField.Attributes = enMemberAttribute;
-        kMemberField.InitExpression = new CodeSnippetExpression("new System.Collections.Generic.Dictionary<" + (kTypeKey.ToString().Contains("+") ?
-            kTypeKey.ToString().Replace('+', '.') : kTypeKey.ToString()) + "," + (kTypeValue.ToString().Contains("+") ?
-            kTypeValue.ToString().Replace('+', '.') : kTypeValue.ToString()) + ">()");
+        kMemberField.InitExpression = new CodeSnippetExpression("new System.Collections.Generic.Dictionary<" + GetSourceTypeName(kTypeKey) + "," +
+            GetSourceTypeName(kTypeValue) + ">()");
 
         CodeTypeReference kTypeReference = new CodeTypeReference(kTypeValue);
         string strValueType = kTypeReference.BaseType.ToString();
@@ -449,11 +462,10 @@ public abstract class CodeGenerateUnit
             // For a List value type, the initializer is rebuilt from the first type argument's
             // name. For example, int keys with List<string> values give "new
             // System.Collections.Generic.Dictionary<System.Int32,System.Collections.Generic.List<System.String>>()".
-            if (!strValueType.Contains("Array") && strValueType.Contains("List"))
+            if (!strValueType.Contains("Array") && kTypeValue.IsGenericType && kTypeValue.GetGenericTypeDefinition() == typeof(List<>))
             {
-                // kTypeKey is inserted here without the '+' replacement used above, so a nested
-                // key type keeps the '+' in the output.
-                kMemberField.InitExpression = new CodeSnippetExpression("new System.Collections.Generic.Dictionary<" + kTypeKey + ",System.Collections.Generic.List<" +
+                // kTypeKey is written in source form here, the same way as above.
+                kMemberField.InitExpression = new CodeSnippetExpression("new System.Collections.Generic.Dictionary<" + GetSourceTypeName(kTypeKey) + ",System.Collections.Generic.List<" +
                     ltNestedTypes[0] + ">>()");
             }
         }
@@ -510,10 +522,10 @@ public abstract class CodeGenerateUnit
     {
         CodeMemberField kMemberField = new CodeMemberField(new CodeTypeReference(new CodeTypeReference(kTypeValue), iChipers), strFieldName);
         kMemberField.Attributes = enMemberAttribute;
-        // The initializer is always a zero-length single-dimension array, whatever iChipers is.
-        // With iChipers 2, the declared type is T[,] but the initializer is still "new T[0]".
+        // The initializer is a zero-length array with as many dimensions as iChipers.
+        // With iChipers 2, the declared type is T[,] and the initializer is "new T[0,0]".
         kMemberField.InitExpression = new CodeSnippetExpression("new " + (kTypeValue.ToString().Contains("+") ?
-            kTypeValue.ToString().Replace('+', '.') : kTypeValue.ToString()) + "[0]");
+            kTypeValue.ToString().Replace('+', '.') : kTypeValue.ToString()) + "[0" + new string(',', Math.Max(0, iChipers - 1)).Replace(",", ",0") + "]");
 
         if (RowConfiguration.enUseStreamType == RowStreamManager.StreamType.Type_RowStreamPB && CheckSerializeClasses(kClassDeclaration) &&
             (enMemberAttribute & MemberAttributes.Static) <= 0)
