@@ -362,6 +362,8 @@ public class CodeGenerateUnit_Repository : CodeGenerateUnit
         //CODEDOM Like-method Declaration
         MethodContentDeclaration kMethodContentDeclaration = new MethodContentDeclaration();
         kMethodContentDeclaration.AddContentLine("            string strTypeString = EnumUtility.GetEnumNameByType<TableType>(enTableType);");
+        kMethodContentDeclaration.AddContentLine("            if (!string.IsNullOrEmpty(CodeConfiguration.strRepository_TableEnumName_Prefix))");
+        kMethodContentDeclaration.AddContentLine("                strTypeString = strTypeString.Replace(CodeConfiguration.strRepository_TableEnumName_Prefix, " + '"' + '"' + ");");
         kMethodContentDeclaration.AddContentLine("            TableData kTableData = GetTableDataByType(enTableType);");
         kMethodContentDeclaration.AddContentLine("            if (kTableData == null || !dicTableHashRegistry.ContainsKey(strTypeString))");
         kMethodContentDeclaration.AddContentLine("                return false;");
@@ -490,7 +492,7 @@ public class CodeGenerateUnit_Repository : CodeGenerateUnit
         kMethodContentDeclaration.AddContentLine("            if (dicTableRegistry.ContainsKey(strTableName))");
         kMethodContentDeclaration.AddContentLine("                strTableName = strTableName.Replace(CodeConfiguration.strRepository_TableEnumName_Prefix," + '"' + '"' + ");");
         kMethodContentDeclaration.AddContentLine(string.Empty);
-        kMethodContentDeclaration.AddContentLine("            dicTableRegistry.Add(strTableName, kTableData);");
+        kMethodContentDeclaration.AddContentLine("            dicTableRegistry[strTableName] = kTableData;");
         kMethodContentDeclaration.AddContentLine(string.Empty);
         kMethodContentDeclaration.AddContentLine("            return true;");
 

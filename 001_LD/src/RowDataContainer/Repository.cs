@@ -211,12 +211,12 @@ namespace RowDataContainer
 		{
 			if (dicTableRegistry == null)
 				dicTableRegistry = new Dictionary<string, TableData>();
-			// If the name is already taken, the prefix is removed and the name is tried once more.
-			// Add still throws if that name is also present.
+			// If the name is already taken, the prefix is removed and the table is stored under that
+			// name, replacing one already stored there.
 			if (dicTableRegistry.ContainsKey(strTableName))
 				strTableName = strTableName.Replace(CodeConfiguration.strRepository_TableEnumName_Prefix, string.Empty);
 
-			dicTableRegistry.Add(strTableName, kTableData);
+			dicTableRegistry[strTableName] = kTableData;
 
 			return true;
 		}
