@@ -216,7 +216,7 @@ public class Common_3dCharacter : MonoBehaviour
                 Singleton<GameManager>.instance.UIManager.SetIcon(titleMainAttributeSprite, Util.GetAttributeIconName((ATTRIBUTE)charData.Attribute));
 
                 // set grade position
-                titleMainGrade.SetGrade(charGrade);
+                titleMainGrade.SetGrade(iTemGrade);
 
                 shadowSprite.gameObject.SetActive(false);
                 shadowSprite.transform.localPosition = Variable.GetVector3(shadowSprite.transform.localPosition.x, shadowSprite.transform.localPosition.y, -1f);
@@ -268,7 +268,7 @@ public class Common_3dCharacter : MonoBehaviour
 
                 titleEvolutionMaxLevelLabel.text = string.Empty;
 
-                titleEvolutionGrade.SetGrade(charGrade);
+                titleEvolutionGrade.SetGrade(iTemGrade);
                 attributeCircleSprite.gameObject.SetActive(true);
                 attributeCircleSprite.color = Util.GetAttriduteColor((ATTRIBUTE)charData.Attribute);
 
@@ -307,7 +307,7 @@ public class Common_3dCharacter : MonoBehaviour
                     titleEvolMaxLevelNextLabel.text = string.Empty;
                 }
 
-                titleEvolLevelGrade.SetAniGrade(charGrade);
+                titleEvolLevelGrade.SetAniGrade(iTemGrade);
                 attributeCircleSprite.gameObject.SetActive(true);
                 attributeCircleSprite.color = Util.GetAttriduteColor((ATTRIBUTE)charData.Attribute);
             }
