@@ -130,6 +130,7 @@ public class Common_Item : MonoBehaviour {
         storeCurrencyType = -1;
         storeCurrencyValue = -1;
         storeCurrencyCount = -1;
+        jewelInfo = null;
     }
 
     void OnDestroy()
@@ -511,9 +512,10 @@ public class Common_Item : MonoBehaviour {
     {
         Init();
 
-        // Init also runs inside SetItemData. A missing table row is passed on as null.
+        // Init also runs inside SetItemData. A missing table row leaves the cell cleared.
         RowDataContainer.ItemList.DataSegment ItemInfo = TableManager.GetItemListByItemID(itemInfo.idx);
-        SetItemData(ItemInfo, itemInfo.count);
+        if (ItemInfo != null)
+            SetItemData(ItemInfo, itemInfo.count);
     }
 
     /// <summary> 획득용 아이템을 설정한다.</summary>
@@ -522,19 +524,21 @@ public class Common_Item : MonoBehaviour {
         Init();
 
         RowDataContainer.ItemList.DataSegment ItemInfo = TableManager.GetItemListByItemID(itemInfo.idx);
-        SetItemData(ItemInfo, itemInfo.gain);
+        if (ItemInfo != null)
+            SetItemData(ItemInfo, itemInfo.gain);
     }
 
     public void SetJewelInfo(LD.Jewel _jewelInfo)
     {
         Init();
         
-        // jewelInfo is not cleared by Init, so it must be set before the layout. Once set, it
+        // jewelInfo is cleared by Init, so it must be set after the layout. Once set, it
         // sends this cell's long press to the jewel tooltip.
-        jewelInfo = _jewelInfo;
+        RowDataContainer.ItemList.DataSegment ItemInfo = TableManager.GetItemListByItemID(_jewelInfo.idx);
+        if (ItemInfo != null)
+            SetItemData(ItemInfo);
 
-        RowDataContainer.ItemList.DataSegment ItemInfo = TableManager.GetItemListByItemID(jewelInfo.idx);
-        SetItemData(ItemInfo);
+        jewelInfo = _jewelInfo;
 
         gradeGroup.gameObject.SetActive(true);
         gradeGroup.SetGradeStartDepth(jewelInfo.grade, 0.8f, 65);        
