@@ -49,6 +49,8 @@ public class Common_JewelCarveStat : MonoBehaviour
     public void SetStat(int jewelInfoStat, int jewelSuperGrade)
     {
         JewelInfoStat = jewelInfoStat;
+        StatGroup.SetActive(true);
+        EmptyGroup.SetActive(false);
         Util.SetEnchantAbilityIconSprite(JewelInfoStat, StatIcon.gameObject);
 
         RowDataContainer.EnchantAbility.DataSegment ablityData = TableManager.GetEnchantAbilityByIndex(jewelInfoStat);
