@@ -411,14 +411,18 @@ public class Common_JewelTreeItem : MonoBehaviour
 	}
 	
 	/// <summary>
-	/// Only the price timer is removed here; the countdown timer is keyed separately under
+	/// Removes the price timer and the countdown timer, which is keyed separately under
 	/// "JewelTreeItem" plus the index.
 	/// </summary>
 	void OnDestroy()
 	{
 		if(GameManager.instance != null && GameManager.instance.timeModulator != null)
+		{
 			GameManager.instance.timeModulator.RemoveModulateLayer(TimeModulator.LayerType.Layer_Timer, 
 				"SetFastGainCurrencyPrice" + JewelTreeData.Index.ToString());
+			GameManager.instance.timeModulator.RemoveModulateLayer(TimeModulator.LayerType.Layer_Timer, 
+				"JewelTreeItem" + JewelTreeData.Index.ToString());
+		}
 	}
 	
 	#region JewelForest Callback / Function
