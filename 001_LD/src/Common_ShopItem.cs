@@ -52,6 +52,7 @@ public class Common_ShopItem : MonoBehaviour {
         nameGradientLabel.gameObject.SetActive(false);
         itemIconBgSprite.gameObject.SetActive(false);
         itemIconBgSprite.color = Color.white;
+        itemIconSprite.color = Color.white;
         currencySaleGroup.SetActive(false);
         currencyCountLabel.gameObject.SetActive(true);
         attributeGroup.SetActive(false);
@@ -275,7 +276,7 @@ public class Common_ShopItem : MonoBehaviour {
             }
             else
             {
-                Debug.Log("SetCurrency : goodsData.Index - " + goodsData.Index + " = " + GameManager.instance.NetdataManager.GetInAppItemList().ContainsKey(goodsData.Index));
+                Debug.Log("SetCurrency : goodsData.Index - " + goodsData.Index + " = " + (GameManager.instance.NetdataManager.GetInAppItemList() != null && GameManager.instance.NetdataManager.GetInAppItemList().ContainsKey(goodsData.Index)));
                 if(GameManager.instance.NetdataManager.GetInAppItemList() != null && GameManager.instance.NetdataManager.GetInAppItemList().ContainsKey(goodsData.Index))
                 {
                     Debug.Log("currency_symbol - " + GameManager.instance.NetdataManager.GetInAppItemList()[goodsData.Index].currency_symbol 
