@@ -89,7 +89,8 @@ public class Common_SkillInGame : MonoBehaviour
 
     public void SetSkillEmpty()
     {
-        Init();
+        if (ldSlotAgent != null)
+            Init();
         ComboLineImage.SetActive(false);
 
         GameManager.instance.UIManager.SetIcon(iconSprite, "button_no_skill_square_box");
@@ -109,9 +110,8 @@ public class Common_SkillInGame : MonoBehaviour
     {
         CheckDelayPress();
 
-        // The refresh runs when a slot is bound and more than 0.01 s has passed, or when no slot
-        // is bound and the interval has not passed.
-        if ((skillSlot == -1) != (Time.time - LastUpdateTime > 0.01f))
+        // The refresh runs only when a slot is bound and more than 0.01 s has passed.
+        if (skillSlot != -1 && Time.time - LastUpdateTime > 0.01f)
         {
             LastUpdateTime = Time.time;
             // A death is latched, so the button stays in its dead state until SetSkillSlotAgent
@@ -178,7 +178,7 @@ public class Common_SkillInGame : MonoBehaviour
                 // image and no combo highlight is triggered.
                 if (bIComboImage != "0")
                 {
-                    instanceEffectBuffIcon.gameObject.SetActive(false);
+                    instanceEffectBuffIcon.gameObject.SetActive(true);
                     GameManager.instance.UIManager.SetIcon(instanceEffectBuffIcon, bIComboImage);
                     bComboEnable = true;
                 }
