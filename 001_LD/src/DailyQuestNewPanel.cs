@@ -34,7 +34,9 @@ public class DailyQuestNewPanel : BasePanel
 		
 		// Input stays blocked while the new items animate in; DailyQuestPanel hides this block
 		// when the last item finishes.
-		if(Singleton<GameManager>.instance.UIManager.GetPanel(UI_PANEL.INPUT_BLOCK_PANEL)==null)
+		if(Singleton<GameManager>.instance.UIManager.GetPanel(UI_PANEL.INPUT_BLOCK_PANEL)==null
+			&& Singleton<GameManager>.instance.UIManager.GetPanel(UI_PANEL.DAILY_QUEST_PANEL) != null
+			&& NewQuestList.Count > 0)
 		{
 			Singleton<GameManager>.instance.UIManager.ShowPanel(UI_PANEL.INPUT_BLOCK_PANEL);
 		}
