@@ -142,8 +142,10 @@ public class DailyQuestPanel : BasePanel
 		RemainTime = Singleton<GameManager>.instance.QuestManager.GetDailyQuestResetTime().AddDays(1)  - Singleton<GameManager>.instance.NetdataManager.GetServerTime();		
 		
 		int iSortCount = 0;
+		HashSet<int> listedIndex = new HashSet<int>();
 		foreach(RowDataContainer.DailyQuest.DataSegment data in Singleton<GameManager>.instance.QuestManager.GetDailyQuestList(false))
 		{
+			listedIndex.Add(data.Index);
 			// Quests still waiting to be animated in are skipped here; NewQuestAdd builds their
 			// rows.
 			if(NewQuestList != null && NewQuestList.Count>0)
@@ -213,6 +215,22 @@ public class DailyQuestPanel : BasePanel
 		
 		dailyQuestGrid.Reposition();
 		
+		List<int> removeIndex = new List<int>();
+		foreach(KeyValuePair<int,DailyQuestItem> pair in DailyObjDic)
+		{
+			if(!listedIndex.Contains(pair.Key))
+			{
+				removeIndex.Add(pair.Key);
+			}
+		}
+		foreach(int index in removeIndex)
+		{
+			NewQuestItemList.Remove(DailyObjDic[index]);
+			NGUITools.Destroy(DailyObjDic[index].gameObject);
+			DailyObjDic.Remove(index);
+		}
+		dailyQuestGrid.Reposition();
+		
 		iSortCount = 0;
 		foreach(RowDataContainer.DailyQuest.DataSegment data in Singleton<GameManager>.instance.QuestManager.GetDailyCompleteQuestList())
 		{
@@ -231,6 +249,7 @@ public class DailyQuestPanel : BasePanel
 			{
 				GameObject obj = NGUITools.AddChild(completeGrid.gameObject,completeItemPref);
 				item = obj.GetComponent<DailyCompleteItem>();
+				DailyCompleteList.Add(item);
 			}
 			
 			UIManager.SetPanelDepth(item.gameObject, GetComponent<UIPanel>().depth);
@@ -353,6 +372,7 @@ public class DailyQuestPanel : BasePanel
 			{
 				NewQuestItemList[i].StartDirection();
 			}
+			NewQuestItemList.Clear();
 			
 			if(Singleton<GameManager>.instance.UIManager.GetPanel(UI_PANEL.INPUT_BLOCK_PANEL)!=null)
 			{
