@@ -108,7 +108,7 @@ public class DeployObject : MonoBehaviour {
             case SortTarget.GROUP_SIZE_HELPER:
                 for(int i = 0; i < gameObject.transform.childCount; i++ ) {
                     if (gameObject.transform.GetChild(i).GetComponent<GroupSizeHelper>() != null && gameObject.transform.GetChild(i).gameObject.activeSelf) {
-                        objectList.Add(gameObject.transform.GetChild(i).FindChild(findSpritGameObjectName).gameObject);
+                        objectList.Add(gameObject.transform.GetChild(i).gameObject);
                     }
                 }
                 break;            
