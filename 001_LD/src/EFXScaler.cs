@@ -152,7 +152,8 @@ public class EFXScaler : MonoBehaviour
 			particle.startRotation = ((desc != null) ? ltScaleDescs[i].fStartRotation : particle.startRotation) * fApplyScale;
 			particle.gravityModifier = ((desc != null) ? ltScaleDescs[i].fGravityModifier : particle.gravityModifier) * fApplyScale;
 			// A particle with no captured baseline gets scale one instead of the factor.
-			particle.transform.localScale = (desc != null) ?ltScaleDescs[i].vLocalScale * fApplyScale : Vector3.one;
+			if (particle.transform != transform)
+				particle.transform.localScale = (desc != null) ?ltScaleDescs[i].vLocalScale * fApplyScale : Vector3.one;
 		}
 
 	}
