@@ -167,13 +167,13 @@ public class EnterTeamPanel : BasePanel
         if (data == null)
         {
             dungeonData = Singleton<GameManager>.instance.GamedataManager.GetLastSelectDungeonStageData().DungeonData;
+            // dungeonType follows the restored dungeon, so the switches below pick its branch.
+            dungeonType = dungeonData.Type;
             Singleton<GameManager>.instance.GamedataManager.SetSelectDungeonData(dungeonData);
             Singleton<GameManager>.instance.GamedataManager.SetSelectStageData(Singleton<GameManager>.instance.GamedataManager.GetSelectStage(dungeonData.Type));
         }
         else
         {
-            // dungeonType stays 0 when data is null. The switches below that test dungeonType then
-            // fall to their default branch even though dungeonData was restored.
             dungeonType = (int)data;
             dungeonData = Singleton<GameManager>.instance.GamedataManager.GetSelectDungeonData(dungeonType);
             Singleton<GameManager>.instance.GamedataManager.SetSelectDungeonData(dungeonData);
