@@ -118,9 +118,8 @@ public class EventMainPanel : BasePanel {
 		else if(startSelectEventItem != null && grid.transform.childCount > 0) {	//최초 이벤트일때
 			bool isSelect = false;
 			for(int i = 0;i < grid.transform.childCount; i++) {
-				// Matches by reference, so only the same Item instance from the new list counts as
-				// a match.
-				if(grid.GetChild(i).GetComponent<EventMainListItem>().eventItem == startSelectEventItem) {
+				// Matches by idx, so the same event from the new list counts as a match.
+				if(grid.GetChild(i).GetComponent<EventMainListItem>().eventItem.idx == startSelectEventItem.idx) {
 					SelectListItem(grid.transform.GetChild(i).gameObject);
 					isSelect = true;
 
@@ -314,9 +313,9 @@ public class EventMainPanel : BasePanel {
 					funExitButton.isEnabled = false;
 				}
 				else if(eventInfo.state == 2) {
-					// Counts from eight days after creation: more than 192 hours left means the
+					// Counts from eight days after creation: more than 168 hours left means the
 					// account is under a day old, so the exit stays disabled.
-					if((Singleton<GameManager>.instance.NetdataManager.GetAccount().createDate.AddDays(8) - Singleton<GameManager>.instance.NetdataManager.GetServerTime()).TotalHours > 192) {
+					if((Singleton<GameManager>.instance.NetdataManager.GetAccount().createDate.AddDays(8) - Singleton<GameManager>.instance.NetdataManager.GetServerTime()).TotalHours > 168) {
 						funExitButton.isEnabled = false;
 					}
 					else if(Singleton<GameManager>.instance.NetdataManager.GetAccount().level > 40) {
