@@ -13,6 +13,7 @@ public class EventManager
     public List<LD.Event.PopUp> showEventPopupList;
 
 	private Dictionary<LD.Event.Item, float> chatNotice = new Dictionary<LD.Event.Item, float>();
+	private long prevEventVersion;
 
 
 	public void SetEventVersion(long eventVersion)
@@ -21,6 +22,7 @@ public class EventManager
 		// never triggers a download.
 		if(Singleton<GameManager>.instance.EventManager.eventData.version != eventVersion)
 		{
+			Singleton<GameManager>.instance.EventManager.prevEventVersion = Singleton<GameManager>.instance.EventManager.eventData.version;
 			Singleton<GameManager>.instance.EventManager.eventData.version = eventVersion;
 			Singleton<GameManager>.instance.StartCoroutine(GetEventCor());
 		}
@@ -34,11 +36,18 @@ public class EventManager
 	private IEnumerator GetEventCor()
 	{
 		WWW www = new WWW(GetUrl());
-		// Yielding the WWW waits for the download; no error is checked, so a failed request hands
-		// empty or error text to the decoder.
+		// Yielding the WWW waits for the download; a failed request keeps the current catalogue
+		// and restores the previous version so the same version can be requested again.
 		while(!www.isDone){yield return www;}
 
-		eventData = NJson.Decode<Event>(www.text);
+		Event decoded = string.IsNullOrEmpty(www.error) ? NJson.Decode<Event>(www.text) : null;
+		if(decoded == null || decoded.data == null)
+		{
+			eventData.version = prevEventVersion;
+			www.Dispose();
+			yield break;
+		}
+		eventData = decoded;
 
 		Dictionary<string, Event.Item> list = new Dictionary<string, Event.Item>();
 		string domain = Singleton<GameManager>.instance.NetdataManager.GetServerGroupDomain(Singleton<GameManager>.instance.NetdataManager.GetServerGroupIndex());
