@@ -44,6 +44,7 @@ public class FindUserPanel : BasePanel
 		GuildToggle.onChange.Add (new EventDelegate(SetGuildList));
 		ETCToggle.onChange.Add (new EventDelegate(SetETCList));
 		ETCNickInput.onSubmit.Add (new EventDelegate(OnSubmit));
+		ETCNickInput.onChange.Add (new EventDelegate(OnNickChanged));
 	}
 		void SetFriendList()
 		{
@@ -152,6 +153,10 @@ public class FindUserPanel : BasePanel
 		void OnAction()
 		{
 
+		}
+		private void OnNickChanged()
+		{
+			FindedFriend = null;
 		}
 		void OnSubmit()
 		{
