@@ -124,7 +124,7 @@ public class FundPanel : BasePanel
     {
         buyButtonTopLabel.text = Variable.GetString(goods.PopUpName);
 
-        Debug.Log("SetCurrency : goodsData.Index - " + goods.Index + " = " + Singleton<GameManager>.instance.NetdataManager.GetInAppItemList().ContainsKey(goods.Index));
+        Debug.Log("SetCurrency : goodsData.Index - " + goods.Index + " = " + (Singleton<GameManager>.instance.NetdataManager.GetInAppItemList() != null && Singleton<GameManager>.instance.NetdataManager.GetInAppItemList().ContainsKey(goods.Index)));
         if (Singleton<GameManager>.instance.NetdataManager.GetInAppItemList() != null && Singleton<GameManager>.instance.NetdataManager.GetInAppItemList().ContainsKey(goods.Index) == true)
         {
             Debug.Log("currency_symbol - " + Singleton<GameManager>.instance.NetdataManager.GetInAppItemList()[goods.Index].currency_symbol + " , price - " + Singleton<GameManager>.instance.NetdataManager.GetInAppItemList()[goods.Index].price);

@@ -124,8 +124,7 @@ public class ShopPeriodPanel : BasePanel
 		}
 		else
 		{
-			// GetInAppItemList is dereferenced here before the null check on the next line.
-			Debug.Log("SetCurrency : goodsData.Index - " + goodsData.Index + " = " + Singleton<GameManager>.instance.NetdataManager.GetInAppItemList().ContainsKey(goodsData.Index));
+			Debug.Log("SetCurrency : goodsData.Index - " + goodsData.Index + " = " + (Singleton<GameManager>.instance.NetdataManager.GetInAppItemList() != null && Singleton<GameManager>.instance.NetdataManager.GetInAppItemList().ContainsKey(goodsData.Index)));
 			if (Singleton<GameManager>.instance.NetdataManager.GetInAppItemList() != null && Singleton<GameManager>.instance.NetdataManager.GetInAppItemList().ContainsKey(goodsData.Index))
 			{
 				Debug.Log("currency_symbol - " + Singleton<GameManager>.instance.NetdataManager.GetInAppItemList()[goodsData.Index].currency_symbol + " , price - " + Singleton<GameManager>.instance.NetdataManager.GetInAppItemList()[goodsData.Index].price);
