@@ -600,9 +600,8 @@ public class GameBase : MonoBehaviour
 
         isGameClear = false;
 
-        // Uses CurrentLink, not CurrentLink - 1, so it touches the entry after the link in
-        // progress and needs such an entry to exist.
-        UseLinkList[CurrentLink].RestorePlayerPosition();
+        // Uses CurrentLink - 1, the link in progress.
+        UseLinkList[CurrentLink - 1].RestorePlayerPosition();
     }
 
     public virtual void ClearGame()
