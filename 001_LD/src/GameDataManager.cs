@@ -1374,8 +1374,8 @@ public class GameDataManager
 			LDCharacterProperty charCP = new LDCharacterProperty(playercontroller.GetLDPawnStat().ClassID);
 			LD.Character tempData = Singleton<GameManager>.instance.NetdataManager.GetCharacter(playercontroller.GetLDPawnStat().GroupIdx);
 			
-			// This looks up the clan end info characters, not the friend boss ones.
-			foreach(LD.EFClanDungeonEnd.Req.Character temp in gameData.clanDungeonEndInfo.characters)
+			// This looks up the friend boss end info characters.
+			foreach(LD.EFFriendBossEnd.Req.Character temp in gameData.friendBossEndInfo.characters)
 			{
 				if(temp.charIdx == charId)
 				{
