@@ -250,16 +250,19 @@ public class GameLoadingPanel : BasePanel
             }
 
             TipLabel.text = string.Empty;
-            RowDataContainer.Tip.DataSegment target = rtips[UnityEngine.Random.Range(0, rtips.Count)];
-            SceneTipLabel.text = TextInterpretor.LDStringParser.Format(target.Tip);
-            if (target.BgImage != "0" && !string.IsNullOrEmpty(target.BgImage))
+            if (rtips.Count > 0)
             {
-                Singleton<GameManager>.instance.UIManager.SetIcon(SceneTipBack, target.BgImage);
-            }
-            else
-            {
-                if (SceneTipBack.atlas !=null)
-                    SceneTipBack.spriteName = SceneTipBack.atlas.spriteList[UnityEngine.Random.Range(0, SceneTipBack.atlas.spriteList.Count)].name;
+                RowDataContainer.Tip.DataSegment target = rtips[UnityEngine.Random.Range(0, rtips.Count)];
+                SceneTipLabel.text = TextInterpretor.LDStringParser.Format(target.Tip);
+                if (target.BgImage != "0" && !string.IsNullOrEmpty(target.BgImage))
+                {
+                    Singleton<GameManager>.instance.UIManager.SetIcon(SceneTipBack, target.BgImage);
+                }
+                else
+                {
+                    if (SceneTipBack.atlas !=null)
+                        SceneTipBack.spriteName = SceneTipBack.atlas.spriteList[UnityEngine.Random.Range(0, SceneTipBack.atlas.spriteList.Count)].name;
+                }
             }
         }
     }
