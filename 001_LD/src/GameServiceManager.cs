@@ -85,10 +85,11 @@ public class GameServiceManager
         bRequestService = false;
         if (ReserveList.Count > 0)
         {
-            // Runs the oldest queued call before removing it; the call sets the flag again, so the
+            // Removes the oldest queued call and then runs it; the call sets the flag again, so the
             // next one waits.
-            CallDradevoFunction((string)ReserveList[0][0], (object[])ReserveList[0][1]);
+            object[] reserved = ReserveList[0];
             ReserveList.RemoveAt(0);
+            CallDradevoFunction((string)reserved[0], (object[])reserved[1]);
         }
     }
 
