@@ -64,8 +64,8 @@ public class GiftItem : MonoBehaviour
             TitleLabel.text = mailinfo.context;
         }
 
-        // With no items the description and icon keep their previous values, which a recycled wrap
-        // row may still show from another gift.
+        // With no items the description and icon are cleared, so a recycled wrap row shows nothing
+        // from another gift.
         if (mailinfo.items.Count > 0)
         {
             if (mailinfo.items.Count <= 1)
@@ -81,6 +81,11 @@ public class GiftItem : MonoBehaviour
 
                 Singleton<GameManager>.instance.UIManager.SetIcon(RewardIcon, "icon_EVENT");
             }
+        }
+        else
+        {
+            DescLabel.text = string.Empty;
+            RewardIcon.spriteName = string.Empty;
         }
 
         // Time left is the expiry date minus server time, so a wrong device clock does not change
