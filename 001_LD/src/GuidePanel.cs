@@ -192,8 +192,8 @@ public class GuidePanel : BasePanel
 	{
 		NGUITools.RemoveAllChild(TargetRoot.gameObject);
 		
-		// Assumes at least one step is left; the clicked copy always stands for the last entry.
-		CurGuideSteps.RemoveAt(CurGuideSteps.Count - 1);
+		// Assumes at least one step is left; the clicked copy always stands for the first entry.
+		CurGuideSteps.RemoveAt(0);
 		if( CurGuideSteps.Count <= 0 )
 		{
 			if( EndAction != null )
