@@ -67,9 +67,8 @@ public class GuildDungeonMapPanel : BasePanel
 
         SelectDifficulty(diffidulty);
 
-        // One count per dungeon, filled in array order and matched to difficulty buttons by index,
-        // so the dungeon table order must follow the buttons.
-        List<int> list = new List<int>();
+        // One count per difficulty button, summed over the dungeons of that difficulty.
+        List<int> list = new List<int>(new int[difficultyButtonGroup.Length]);
         foreach (RowDataContainer.DungeonInfo.DataSegment seg in dungeonDataAarry)
         {
             RowDataContainer.StageInfo.DataSegment[] _StageData = TableManager.GetStageInfoByDungeonID(seg.DungeonID);
@@ -85,7 +84,9 @@ public class GuildDungeonMapPanel : BasePanel
                     }
                 }
             }
-            list.Add(stageCount);
+            int diffIndex = (int)seg.Difficulty - 1;
+            if (diffIndex >= 0 && diffIndex < list.Count)
+                list[diffIndex] += stageCount;
         }
 
         for (int i = 0; i < list.Count; i++)
@@ -103,7 +104,7 @@ public class GuildDungeonMapPanel : BasePanel
             }
         }
 
-        List<int> list2 = new List<int>();
+        List<int> list2 = new List<int>(new int[difficultyButtonGroup.Length]);
         foreach (RowDataContainer.DungeonInfo.DataSegment seg in dungeonDataAarry)
         {
             RowDataContainer.StageInfo.DataSegment[] _StageData = TableManager.GetStageInfoByDungeonID(seg.DungeonID);
@@ -115,7 +116,9 @@ public class GuildDungeonMapPanel : BasePanel
                     stageCount++;
                 }
             }
-            list2.Add(stageCount);
+            int diffIndex2 = (int)seg.Difficulty - 1;
+            if (diffIndex2 >= 0 && diffIndex2 < list2.Count)
+                list2[diffIndex2] += stageCount;
         }
         // A difficulty unlocked by the first pass stays unlocked here; this second pass only
         // clears more locks, for dungeons with enterable stages.
