@@ -272,7 +272,7 @@ public class GuildMainPanel : BasePanel
 			{
 				// An applicant viewing the guild they applied to gets a cancel label. Every other
 				// visitor who already has a guild gets a disabled join button.
-				if(Singleton<GameManager>.instance.NetdataManager.GetJoinClan().gid == clanSummary.gid && Singleton<GameManager>.instance.NetdataManager.GetJoinClan().grade == (int)LD.Clan.eMemGrade.eGRD_WAIT)
+				if(Singleton<GameManager>.instance.NetdataManager.GetJoinClan().gid == (clanSummary != null ? clanSummary.gid : clan.gid) && Singleton<GameManager>.instance.NetdataManager.GetJoinClan().grade == (int)LD.Clan.eMemGrade.eGRD_WAIT)
 				{
 					button02Label.text = TableManager.ParseUICode("Guild_UI_36", true);
 				}
@@ -353,8 +353,12 @@ public class GuildMainPanel : BasePanel
 				memberCountLabel.text = clan.members.Count.ToString() + "/" + ((int)TableManager.GetFixCByParameter("GUILD_MAX_MEMBER").Value).ToString() + TableManager.ParseUICode("Guild_UI_37", true);
 
 				//마이리스트는 무조건 최상단에 존재해야함.
-				GameObject myListItem = NGUITools.AddChild(grid.gameObject, memberListItemPref);
-				myListItem.GetComponent<GuildMemberListItem>().Set(Singleton<GameManager>.instance.NetdataManager.GetClanMember(Singleton<GameManager>.instance.NetdataManager.GetAccountUID()));
+				// An applicant is not a member yet, so it has no row of its own.
+				if(Singleton<GameManager>.instance.NetdataManager.GetClanMember(Singleton<GameManager>.instance.NetdataManager.GetAccountUID()) != null)
+				{
+					GameObject myListItem = NGUITools.AddChild(grid.gameObject, memberListItemPref);
+					myListItem.GetComponent<GuildMemberListItem>().Set(Singleton<GameManager>.instance.NetdataManager.GetClanMember(Singleton<GameManager>.instance.NetdataManager.GetAccountUID()));
+				}
 	
 				foreach(LD.ClanMember mem in clan.members.Values)
 				{
@@ -532,7 +536,7 @@ public class GuildMainPanel : BasePanel
 			}
 			else
 			{
-				if(Singleton<GameManager>.instance.NetdataManager.GetJoinClan().gid == clanSummary.gid && Singleton<GameManager>.instance.NetdataManager.GetJoinClan().grade == (int)LD.Clan.eMemGrade.eGRD_WAIT)
+				if(Singleton<GameManager>.instance.NetdataManager.GetJoinClan().gid == (clanSummary != null ? clanSummary.gid : clan.gid) && Singleton<GameManager>.instance.NetdataManager.GetJoinClan().grade == (int)LD.Clan.eMemGrade.eGRD_WAIT)
 				{
 					Kochava.FireEvent("GUILD_WITHDRAW", string.Empty);
 					LD.EFClanOut.Req req = new LD.EFClanOut.Req();
@@ -576,7 +580,7 @@ public class GuildMainPanel : BasePanel
 			Kochava.FireEvent("GUILD_WITHDRAW", string.Empty);
 			LD.EFClanOut.Req req2 = new LD.EFClanOut.Req();
 			// The WAIT case is reached only when a Clan was passed, so clanSummary is null here.
-			req2.clanGid = clanSummary.gid;
+			req2.clanGid = clan.gid;
 			req2.grade = Singleton<GameManager>.instance.NetdataManager.GetJoinClan().grade;
 			req2.SetCallBack(ClanOutAck);
 			Singleton<GameManager>.instance.NetworkManager.Send(NetworkManager.HTTPServerType.ServerType_Game, req2);
