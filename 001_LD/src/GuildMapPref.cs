@@ -26,14 +26,17 @@ public class GuildMapPref : MonoBehaviour
 				RowDataContainer.StageInfo.DataSegment[] stageDatas = TableManager.GetStageInfoByDungeonID(dungeonData.DungeonID);
 				for(int i=0; i<stageDatas.Length; ++i)
 				{
-					// Buttons are created only while the child count differs from the stage count.
-					// A reused prefab with enough children keeps its existing buttons and
-					// listeners.
-					if(stageButtonRoot.transform.childCount != stageDatas.Length)
+					// Buttons are added to the list only when the stage index has none yet.
+					// Existing children of the root are reused before new buttons are created.
+					if(i >= stageButtonList.Count)
 					{
-						stageButtonList.Add(NGUITools.AddChild(stageButtonRoot, stageButtonPref));
+						if(i < stageButtonRoot.transform.childCount)
+							stageButtonList.Add(stageButtonRoot.transform.GetChild(i).gameObject);
+						else
+							stageButtonList.Add(NGUITools.AddChild(stageButtonRoot, stageButtonPref));
 						UIEventListener.Get(stageButtonList[i]).onClick = SelectAdventure;
 					}
+					stageButtonList[i].SetActive(true);
 					stageButtonList[i].GetComponent<GuildStageButton>().SetStageButton(stageDatas[i]);
 					
 					// Icon_Position needs one "x,y" entry per stage, or the lookup goes out of
