@@ -155,13 +155,14 @@ public class HeroesTowerPanel : BasePanel
 		RowDataContainer.DailyStage.DataSegment selectSegment = null;
 
 		if(towerStageDic != null){
-			// Scanning downward and overwriting on each match leaves the lowest-index entry the
-			// player has a record for, not the highest.
+			// Scanning downward and stopping at the first match picks the highest-index entry the
+			// player has a record for.
 			for(int i=dayStageSegmetList.Count-1; i>=0; i--)
 			{
 				if(towerStageDic.ContainsKey(dayStageSegmetList[i].Value))
 				{
 					selectSegment = dayStageSegmetList[i];
+					break;
 				}
 			}
 		}
