@@ -131,13 +131,15 @@ public class ImmortalRankPanel : BasePanel {
 		myRankRoot.transform.GetChild(0).GetComponent<PVPUserListItem>().SetImmortalGameRankData(ack, null);
 	}
 	
+	private int topRankReqSeq;
 	// 랭커 목록 요청
 	private void UpdateTopRankData(int stageOrder) {
 		LD.EFTopRankerList.Req req = new LD.EFTopRankerList.Req();
 		
 		req.rankType = 1; // 1 == 불멸의 영웅
 		req.subKey	= stageOrder; // 0=종합 1=흙 2=물 3=불 4=바람
-		req.SetCallBack(TopRankerListAck);
+		int seq = ++topRankReqSeq;
+		req.SetCallBack(delegate(string data) { if(seq == topRankReqSeq) { TopRankerListAck(data); } });
 		Singleton<GameManager>.instance.NetworkManager.Send(NetworkManager.HTTPServerType.ServerType_Game, req, false);
 	}
 	// 랭커 목록 응답.
@@ -146,8 +148,8 @@ public class ImmortalRankPanel : BasePanel {
 		
 		if(null == rankList || null == rankWrapContent) { return; }
 		
-		// Appends to the list; it relies on ShowRankList having cleared it, so replies from fast
-		// tab switches can both be appended.
+		// Appends to the list; it relies on ShowRankList having cleared it. Only the latest
+		// request's reply reaches here.
 		rankList.AddRange(ack.list.ToArray());
 		
 		rankWrapContent.gameObject.SetActive(true);
