@@ -288,9 +288,8 @@ public class InductionPaymentManager
                     if (Singleton<GameManager>.instance.NetdataManager.GetAbleBuyGoodsCount(goods3) > 0)
                         return true;
                 }
-                // Reaching here means no set good was buyable, yet the method still returns true
-                // below.
-                break;
+                // Reaching here means no set good was buyable.
+                return false;
 
             case END_TYPE.COUNT:
                 RowDataContainer.Goods.DataSegment goods = TableManager.GetGoodsByIndex((int)inductionPayment.GoodsID1);
