@@ -363,9 +363,12 @@ public class IntroEndPanel : BasePanel
 
 	IEnumerator DelayNextStep(float fTime)
     {
+        int nStartIndex = CurrentIntroIndex;
+
         yield return new WaitForSeconds(fTime);
 
-        NextStep();
+        if (nStartIndex == CurrentIntroIndex)
+            NextStep();
     }
 
     /// <summary>
