@@ -185,7 +185,7 @@ public class JewelAdminPanel : BasePanel
 	{
 		// The wrap content reuses 8 pooled items. A slot past the end of the gid list is hidden,
 		// not filled.
-		if(JewelInfoGIDList.Count > realIndex) {
+		if(JewelInfoGIDList.Count > Mathf.Abs(realIndex)) {
 			go.SetActive(true);
 			Common_JewelSimple	cSimple = go.GetComponent<Common_JewelSimple>();
 			// Mathf.Abs folds the wrap content's index into a non-negative list index. The slot is
