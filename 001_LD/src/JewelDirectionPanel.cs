@@ -93,8 +93,8 @@ public class JewelDirectionPanel : BasePanel
 
         }
 
-        // Tapping the background skips the effect. The callback may run again here if a timer
-        // already ran it, except in super grade up, which clears it after the call.
+        // Tapping the background skips the effect. Timers that run the callback before the panel
+        // closes clear it after the call, so it does not run again here.
         UIEventListener.Get(BgCollider).onClick = delegate (GameObject go)
         {
             if (EndCallback != null)
@@ -279,6 +279,7 @@ public class JewelDirectionPanel : BasePanel
             // labels follow, and the panel closes 0.6 s later.
             if (endCallback != null)
                 endCallback();
+            EndCallback = null;
 
             StartCarveDirection2(accentLabelLocalPosArray);
 
@@ -325,6 +326,7 @@ public class JewelDirectionPanel : BasePanel
             // stage.
             if (endCallback != null)
                 endCallback();
+            EndCallback = null;
 
             StartEvolutionDirection_2(accentLabelLocalPosArray);
 
