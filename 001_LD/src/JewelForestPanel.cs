@@ -147,6 +147,7 @@ public class JewelForestPanel : BasePanel {
         // no tree.
         for (int i = 0; i < JewelTreeRootArray.Length && i < JewelTreeDataList.Length; i++)
         {
+            Util.RemoveAllChild(JewelTreeRootArray[i], false);
             Common_JewelTreeItem obj = NGUITools.AddChild(JewelTreeRootArray[i], CommonJewelTreeItem).GetComponent<Common_JewelTreeItem>();
             obj.SetJewelTreeItem((int)JewelTreeDataList[i].Index, this);
         }
