@@ -154,6 +154,8 @@ public class JewelItemRoot : MonoBehaviour
 	/// </summary>
 	public void Show()
 	{
+		bHideAnimation = false;
+
 		foreach (Renderer renderer in ItemObj.GetComponentsInChildren<Renderer>(true))
 		{
 			if (renderer.materials == null)
