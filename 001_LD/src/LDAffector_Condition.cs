@@ -6,6 +6,8 @@ public class LDAffector_Condition : LDAffector_StatBuff
 {
     public LDAffectorSet_Condition kConditionAffectorSet { get { return kAffectorSet as LDAffectorSet_Condition; } }
 
+    private Coroutine kDelayCoroutine;
+
     public override bool AllowOverlap()
     {
         return false;
@@ -53,7 +55,7 @@ public class LDAffector_Condition : LDAffector_StatBuff
     public override void OnEnterAffector()
     {
         // The work runs as a coroutine on GameManager, since this affector cannot run one itself.
-        Singleton<GameManager>.instance.StartCoroutine(WaitOneFrame());
+        kDelayCoroutine = Singleton<GameManager>.instance.StartCoroutine(WaitOneFrame());
     }
 
     IEnumerator WaitOneFrame()
@@ -102,6 +104,12 @@ public class LDAffector_Condition : LDAffector_StatBuff
 
     public override void OnFinishAffector()
     {
+        if (kDelayCoroutine != null)
+        {
+            Singleton<GameManager>.instance.StopCoroutine(kDelayCoroutine);
+            kDelayCoroutine = null;
+        }
+
         if (kEFXObject != null)
         {
             if (Singleton<GameManager>.instance.LDPoolManager.ReturnPoolObject(kEFXObject) == false)
