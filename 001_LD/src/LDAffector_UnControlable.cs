@@ -19,6 +19,7 @@ param[3]=속도어펙션타입 (0-넉백 1-넉다운 2-스턴)
 
 public class LDAffector_UnControlable : LDAffector_StatBuff
 {
+    private bool bFinished;
     public override void OnWasOverlaped(Affector kOverlapedAffector)
     {
         // Overlap is ignored; each knockback, knockdown or stun keeps its own instance.
@@ -32,6 +33,7 @@ public class LDAffector_UnControlable : LDAffector_StatBuff
 
     public override void OnEnterAffector()
     {
+        bFinished = false;
         Singleton<GameManager>.instance.StartCoroutine(WaitOneFrame());
     }
 
@@ -40,7 +42,7 @@ public class LDAffector_UnControlable : LDAffector_StatBuff
         // Waits 0.1 s before entering, not one frame; the pawn may have died meanwhile, hence the
         // HP check.
         yield return new WaitForSeconds(0.1f);
-        if (kPlayerController != null && kPlayerController.GetLDPawnStat().HP > 0)
+        if (!bFinished && kPlayerController != null && kPlayerController.GetLDPawnStat().HP > 0)
         {
             if (!string.IsNullOrEmpty(kProperty.BuffEffect) && kProperty.BuffEffect != "0")
             {
@@ -69,6 +71,7 @@ public class LDAffector_UnControlable : LDAffector_StatBuff
 
     public override void OnFinishAffector()
     {
+        bFinished = true;
         if (kEFXObject != null)
         {
             if( !Singleton<GameManager>.instance.LDPoolManager.ReturnPoolObject(kEFXObject))
