@@ -56,12 +56,12 @@ public class LDAuraSkillProperty
 		ApplyID = AuraData.ApplyID;
 
 		RowDataContainer.Skills_Aura_Apply.DataSegment[] AuraApplys = TableManager.FindAuraApplys(ApplyID, Level);
-		// A missing bracket row is only logged. The next line still dereferences both rows and
-		// throws.
+		// A missing bracket row is logged, and the apply fields keep their defaults.
 		if(AuraApplys[0] == null || AuraApplys[1] == null)
 		{
 			Util.AddCrashLog("FindAuraApplys ERROR -- AuraID: "+ID+"   Level: "+Level);
 			Debug.LogError("FindAuraApplys ERROR -- AuraID: "+ID+"   Level: "+Level);
+			return;
 		}
 
 		float VariableValue = 0;
