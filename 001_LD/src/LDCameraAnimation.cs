@@ -169,9 +169,9 @@ public class LDCameraAnimation : CameraBase
         }
         if (ViewTarget != null && kAnimationClips != null)
         {
-            // Uses kPawn, so a non-pawn target with an old ViewTarget would fail here.
-            kCameraTemplate.transform.position = kPawn.transform.position;
-            kCameraTemplate.transform.rotation = kPawn.transform.rotation;
+            // Places the template at the given target object's transform.
+            kCameraTemplate.transform.position = kViewTarget.transform.position;
+            kCameraTemplate.transform.rotation = kViewTarget.transform.rotation;
             if (kAnimator != null)
             {
                 ReplaceOverrideClip(strAnimationdefault, kAnimationClips);
