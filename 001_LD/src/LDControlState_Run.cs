@@ -35,8 +35,8 @@ public class LDControlState_Run : LDControlState
 		if (nmAgent != null)
 		{
 			nmAgent.CalculatePath(vDestination, kNavMeshPath);
-			// Assumes the path has at least one corner; an empty path throws here.
-			iPathIndex															= kNavMeshPath.corners[0] - kLDPlayerController.GetPawnPosition() != Vector3.zero ? 0 : 1;
+			// An empty path leaves the index past the end, so the update does not move the pawn.
+			iPathIndex															= kNavMeshPath.corners.Length > 0 && kNavMeshPath.corners[0] - kLDPlayerController.GetPawnPosition() != Vector3.zero ? 0 : 1;
 		}
 	}
 
@@ -91,7 +91,7 @@ public class LDControlState_Run : LDControlState
 					}
 					
 					NavMeshAgent nmAgent											= kLDPawn.GetNavMeshAgent();
-					if (nmAgent != null && kNavMeshPath != null)
+					if (nmAgent != null && kNavMeshPath != null && kNavMeshPath.corners.Length > iPathIndex)
 					{
 						kLDPawn.GetTransform().LookAt(kNavMeshPath.corners[iPathIndex]);
 						// Within 2.5 units of the last corner speed eases toward 20% of move
@@ -151,7 +151,7 @@ public class LDControlState_Run : LDControlState
 					}
 					
 					NavMeshAgent nmAgent											= kLDPawn.GetNavMeshAgent();
-					if (nmAgent != null && kNavMeshPath != null)
+					if (nmAgent != null && kNavMeshPath != null && kNavMeshPath.corners.Length > iPathIndex)
 					{
 						kLDPawn.GetTransform().LookAt(kNavMeshPath.corners[iPathIndex]);
 						this.fLerpSpeed											= (kNavMeshPath.corners.Length == iPathIndex + 1 && (vPawnPosition - kNavMeshPath.corners[iPathIndex]).magnitude < 2.5f) ? 
