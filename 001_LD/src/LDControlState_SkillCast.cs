@@ -30,7 +30,7 @@ public class LDControlState_SkillCast : LDControlState
 
 		// 스킬 사용시 룩엣
 		LDUsableSlotAgent kUsableSlotAgent										= kLDPlayerController.skillController.GetUsableAgent(kLDPlayerController.UseSkillSlotIndex) as LDUsableSlotAgent;
-		if (kUsableSlotAgent.GetEntrySkill(0) != null)
+		if (kUsableSlotAgent != null && kUsableSlotAgent.GetEntrySkill(0) != null)
 		{
 			LDSkillEntity kEntrySkill											= kUsableSlotAgent.GetEntrySkill(0) as LDSkillEntity;
 			// Dragon controllers and self-targeted skills keep their facing.
