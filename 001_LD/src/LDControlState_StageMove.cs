@@ -37,7 +37,7 @@ public class LDControlState_StageMove : LDControlState
 	{ 
 		base.OnLeaveState();
 		
-		if (kLDPawn.GetNavMeshAgent().enabled == true)
+		if (kLDPawn.GetNavMeshAgent() != null && kLDPawn.GetNavMeshAgent().enabled == true)
 		{
 			kLDPawn.GetNavMeshAgent().Stop();
 			kLDPawn.GetNavMeshAgent().velocity = Vector3.zero;
@@ -73,7 +73,9 @@ public class LDControlState_StageMove : LDControlState
 			// Path is recalculated every frame and the corner index reset, so the index advance
 			// below rarely persists.
 			nmAgent.CalculatePath(kLDPlayerController.GetDestination(), kNavMeshPath);
-			iPathIndex															= kNavMeshPath.corners[0] - kLDPlayerController.GetPawnPosition() != Vector3.zero ? 0 : 1;
+			if (kNavMeshPath.corners.Length == 0)
+				return;
+			iPathIndex															= (kNavMeshPath.corners.Length == 1 || kNavMeshPath.corners[0] - kLDPlayerController.GetPawnPosition() != Vector3.zero) ? 0 : 1;
 			
 			kLDPawn.GetTransform().LookAt(kNavMeshPath.corners[iPathIndex]);
 			this.fLerpSpeed														= (kNavMeshPath.corners.Length == iPathIndex + 1 && (vPawnPosition - kNavMeshPath.corners[iPathIndex]).magnitude < 2.5f) ? 
