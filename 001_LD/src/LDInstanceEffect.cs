@@ -367,8 +367,8 @@ public class LDInstanceEffect
         LDPlayerController[] TargetListArray = FindConditionTargets(kSkillTargetArray);
         string strPreAction = ApplyToAffectionPreAction(kInstEffectProperty.strAffectionType, TargetListArray);
 
-        // This throws when FindConditionTargets returned null.
-        if(TargetListArray.Length > 0 && strPreAction != string.Empty)
+        // A null result from FindConditionTargets counts as no targets.
+        if(TargetListArray != null && TargetListArray.Length > 0 && strPreAction != string.Empty)
         {
             for(int i = 0; i < kInstEffectProperty.arrAffectionValues.Length; ++i)
             {
