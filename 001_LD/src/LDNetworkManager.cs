@@ -2377,6 +2377,8 @@ public class LDNetworkManager : NetworkManager
 				else
 				{
 					Debug.Log("QueryInventory Failed!!");
+					RemoveIndicator();
+					Singleton<GameManager>.instance.PopupManager.ShowMessageByCode("Buy_Diamond_Cancel");
 				}
 			});
 	}
