@@ -823,6 +823,19 @@ public class LDPawn : Pawn, IInputObject
     {
         base.OnDisable();
 
+        // A pending damage flash's coroutine does not survive deactivation, so its saved
+        // brightness is put back here.
+        if (bMutexDamageEffect)
+        {
+            foreach (KeyValuePair<Material, float> kv in dicMatBrightness)
+            {
+                if (kv.Key != null)
+                    kv.Key.SetFloat("_Brightness", kv.Value);
+            }
+            dicMatBrightness.Clear();
+            bMutexDamageEffect = false;
+        }
+
         if (OnNotify_Disable != null)
         {
             OnNotify_Disable();
