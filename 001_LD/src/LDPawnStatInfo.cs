@@ -247,6 +247,7 @@ public class LDPawnStatInfo : PawnStatInfo
         HP = 0;
         MaxHP = 0;                     // 최대 체력
         AddMaxHP = 0;
+        MaxMP = 0;
         AddMaxMP = 0;
         Level = 1;
         BasicAttackDamage = 0;
@@ -254,7 +255,9 @@ public class LDPawnStatInfo : PawnStatInfo
         BasicDefence = 0;
         AddDefence = 0;
 
+        StatSPC = 0;
         AddStatSPC = 0;
+        StatSPR = 0;
         AddStatSPR = 0;
         // The default critical values are restored here as well as in the field initializers, so
         // they survive a reset even after being changed at runtime.
