@@ -109,9 +109,9 @@ public class LDProjectile_Extends : LDProjectile_Guidance
 		}
 		else if( bSingleAction && !bFireToGround )
 		{
-			// A non-ground single shot reports its targets while it is within 0.25 units of
+			// A non-ground single shot reports its targets once when it is within 0.25 units of
 			// vSingleShotDestination.
-			if( ( ( vSingleShotDestination - transform.position ).magnitude <= 0.25f ) )
+			if( !bApplyedAffecting && ( ( vSingleShotDestination - transform.position ).magnitude <= 0.25f ) )
 			{
 				OnHitTargets( GetTargetsToGameObject( ) );
 			}
