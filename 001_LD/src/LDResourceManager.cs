@@ -148,7 +148,15 @@ public class LDResourceManager : ResourceManager {
 				if (BundleManager.instance.CheckBundleFromCache (CharacterBundleName)) {
 					if (BundleManager.instance.CheckBundleFromCache (EffectBundleName)) {
 						if (LoadEnd != null) {
-							LoadEnd (GameObject.Instantiate ((BundleManager.instance.LoadAssetByPathWithType ("Resources/" + characterData.ClassResource, typeof(GameObject))) as GameObject) as GameObject, characterData.ClassResource);
+							GameObject CheckPrefab = (BundleManager.instance.LoadAssetByPathWithType ("Resources/" + characterData.ClassResource, typeof(GameObject))) as GameObject;
+							if(CheckPrefab)
+							{
+								LoadEnd (GameObject.Instantiate (CheckPrefab) as GameObject, characterData.ClassResource);
+							}
+							else
+							{
+								LoadEnd(null, characterData.ClassResource);
+							}
 						}
 					} 
 				//이펙트번들만 로딩안된경우
@@ -159,12 +167,28 @@ public class LDResourceManager : ResourceManager {
 						if (BundleManager.instance.LoadBundleByName (EffectBundleName, () =>
 							{
 								if (LoadEnd != null) {
-									LoadEnd (GameObject.Instantiate ((BundleManager.instance.LoadAssetByPathWithType ("Resources/" + characterData.ClassResource, typeof(GameObject))) as GameObject) as GameObject, characterData.ClassResource);
+									GameObject CheckPrefab = (BundleManager.instance.LoadAssetByPathWithType ("Resources/" + characterData.ClassResource, typeof(GameObject))) as GameObject;
+									if(CheckPrefab)
+									{
+										LoadEnd (GameObject.Instantiate (CheckPrefab) as GameObject, characterData.ClassResource);
+									}
+									else
+									{
+										LoadEnd(null, characterData.ClassResource);
+									}
 								}
 							}, null) == null)
 						{
 							if (LoadEnd != null) {
-								LoadEnd (GameObject.Instantiate ((BundleManager.instance.LoadAssetByPathWithType ("Resources/" + characterData.ClassResource, typeof(GameObject))) as GameObject) as GameObject, characterData.ClassResource);
+								GameObject CheckPrefab = (BundleManager.instance.LoadAssetByPathWithType ("Resources/" + characterData.ClassResource, typeof(GameObject))) as GameObject;
+								if(CheckPrefab)
+								{
+									LoadEnd (GameObject.Instantiate (CheckPrefab) as GameObject, characterData.ClassResource);
+								}
+								else
+								{
+									LoadEnd(null, characterData.ClassResource);
+								}
 							}
 						}
 					}
@@ -172,7 +196,7 @@ public class LDResourceManager : ResourceManager {
 				//캐릭번들이 로딩안된경우
 				else {
 					// Effects load only after the character bundle's callback fires, so the prefab
-					// is created only once both bundles are present. Unlike the cached branch, a
+					// is created only once both bundles are present. As in the cached branch, a
 					// missing prefab here passes null to LoadEnd.
 					BundleManager.instance.LoadBundleByName (CharacterBundleName, () => {
 						if (BundleManager.instance.CheckBundleFromCache (EffectBundleName)) {
