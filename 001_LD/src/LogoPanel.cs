@@ -113,6 +113,10 @@ public class LogoPanel : BasePanel
 				DradevoManager.GetGlobalServerInfo(GetBranchURL(Singleton<GameManager>.instance.CurServerType), delegate(bool t1, string t2)
 				{
 					OnEvent_AdjustConnectionInfo(t1, t2);
+					if (!t1)
+					{
+						return;
+					}
 					// For branch servers the redirection sheet loads asynchronously and
 					// bFinishedRedirection stays false here, so the notice check is left to
 					// OnEvent_ForwardSheetLoadFinished; other servers set the flag at once and the
@@ -194,6 +198,10 @@ public class LogoPanel : BasePanel
 			DradevoManager.GetGlobalServerInfo(GetBranchURL(targetServerType), delegate(bool bSuccess, string strValue)
 			{
 				OnEvent_AdjustConnectionInfo(bSuccess, strValue);
+				if (!bSuccess)
+				{
+					return;
+				}
 				StartCoroutine(UrgentNotice());
 			});
 		}
@@ -208,9 +216,13 @@ public class LogoPanel : BasePanel
 	{
 		Debug.Log("<== Request Global Server : success =" + bSuccess + ", stringValue =" + strValue);
 		Debug.Log("MCC =" + DradevoManager.GetMCC() + "Device Id = " + DradevoManager.GetDeviceId() + "Language = " + DradevoManager.GetCurrentLanguage());
-		JSONNode json = JSON.Parse(strValue);
 		try
 		{
+			if (!bSuccess)
+			{
+				throw new Exception("Global server lookup failed");
+			}
+			JSONNode json = JSON.Parse(strValue);
 			NetworkMessenger.WelmezaSys = json["sys"];
 			NetworkMessenger.WelmezaBill = json["bill"];
 			NetworkMessenger.WelmezaAccount = json["account"];
