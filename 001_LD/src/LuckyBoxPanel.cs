@@ -1265,11 +1265,10 @@ public class LuckyBoxPanel : BasePanel {
 
     void DragEnd(GameObject go)
     {
-        // LastDragPower is 0 after a fast drag or after no motion, and 0 takes the SelectLeft
-        // branch.
+        // LastDragPower is 0 after a fast drag or after no motion, and 0 steps nothing.
         if (LastDragPower < 0f)
             SelectRight();
-        else
+        else if (LastDragPower > 0f)
             SelectLeft();
 
         LastDragPower = 0f;
