@@ -50,10 +50,11 @@ public class LuckyBoxResultPanel : BasePanel {
 
 		BuyAck = data as LD.EFShopBuyGoods.Ack;
 
-		// Energy and sanctum tickets are added as cards in SetReuslt but are not included in this
-		// count. With one energy reward plus two items, the count is 2 while there are 3 cards.
+		// Energy and sanctum tickets with a nonzero count are added as cards in SetReuslt and are counted here too.
 		ReadyCount = OpenCount = (BuyAck.gains.assets.Count  + BuyAck.gains.items.Count +  BuyAck.gains.jewels.Count  + 
-		                          BuyAck.basic.assets.Count  + BuyAck.basic.items.Count +  BuyAck.basic.jewels.Count);
+		                          BuyAck.basic.assets.Count  + BuyAck.basic.items.Count +  BuyAck.basic.jewels.Count +
+		                          (BuyAck.basic.energy.count != 0 ? 1 : 0) + (BuyAck.basic.sanctumTicket.count != 0 ? 1 : 0) +
+		                          (BuyAck.gains.energy.count != 0 ? 1 : 0) + (BuyAck.gains.sanctumTicket.count != 0 ? 1 : 0));
 
 		// Input is blocked until every card has called ReadyAction.
 		Singleton<GameManager>.instance.UIManager.ShowPanel (UI_PANEL.INPUT_BLOCK_PANEL);
