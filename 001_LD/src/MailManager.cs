@@ -362,8 +362,8 @@ public class MailManager{
 		}
 		RewardGiftCallBack = null;
 
-		// The gift is looked up before it is removed, because this handler does not remove it from
-		// GiftList.
+		// The gift is looked up before it is removed from GiftList, because the reward info needs
+		// its items.
 		LD.EFMailBoxList.Ack.Inbox gift = GetMail(2, ack.idx);
 		if (gift != null && gift.items != null && gift.items.Count > 0 && Util.IsRandomSelectBox(gift.items[0].type))
 		{
@@ -372,6 +372,9 @@ public class MailManager{
 		else
 		{
 			GameManager.instance.NetdataManager.SetGameRewardInfo (ack.rewards, 3, 0, 0, 0);
+		}
+		if (gift != null) {
+			GiftList.Remove (gift);
 		}
 		EventListener.TriggerEvent ("RefreshMailList", true);
 	}
