@@ -1314,7 +1314,7 @@ public class MainPanel : BasePanel
 		} else {
 			int[] tmpCharGroupIndex = Singleton<GameManager>.instance.NetdataManager.GetCharacterGroupIndexList ();
 		
-			LoadCharacterCount = tmpCharGroupIndex.Length;
+			LoadCharacterCount = Mathf.Min (tmpCharGroupIndex.Length, 5);
 			for (int i = 0; i < 5; i++)
 			{
 				if (i >= tmpCharGroupIndex.Length)
