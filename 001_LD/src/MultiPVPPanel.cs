@@ -407,9 +407,9 @@ public class MultiPVPPanel : BasePanel
 
 		System.TimeSpan TimeToPVPEnd = Singleton<GameManager>.instance.NetdataManager.GetMultiPvP().endDate - Singleton<GameManager>.instance.NetdataManager.GetServerTime();
 
-		// With under a day left, Days is 0 and the day/hour/minute format is used; otherwise the
+		// With a day or more left, the day/hour/minute format is used; otherwise the
 		// hour/minute/second one.
-		if (TimeToPVPEnd.Days <= 0)
+		if (TimeToPVPEnd.Days > 0)
 		{
 			DescLabel.text = TextInterpretor.LDStringParser.Format(TableManager.ParseUICode(FORMAT_DAY_HOUR_MINUTE),
 				TimeToPVPEnd.Days.ToString(), TimeToPVPEnd.Hours.ToString(), TimeToPVPEnd.Minutes.ToString());
