@@ -252,7 +252,11 @@ public class NetworkMessenger
 
 				if (webRecvMessages.Count > 0)
 				{
-					NetworkWebRecvMessage message = webRecvMessages.Dequeue() as NetworkWebRecvMessage;
+					NetworkWebRecvMessage message;
+					lock (webRecvMessages)
+					{
+						message = webRecvMessages.Dequeue() as NetworkWebRecvMessage;
+					}
 
 					if (message != null)
 					{
@@ -485,7 +489,14 @@ public class NetworkMessenger
 				// next attempt resolves again.
 				if(kLatestHost == null)
 				{
-					kLatestHost = Dns.GetHostEntry(WebsocketAddress);
+					try
+					{
+						kLatestHost = Dns.GetHostEntry(WebsocketAddress);
+					}
+					catch (System.Exception)
+					{
+						kLatestHost = null;
+					}
 				}
 				
 
@@ -497,6 +508,14 @@ public class NetworkMessenger
 					return;
 				}
 
+				if (socket != null)
+				{
+					socket.Opened -= new EventHandler(websocket_Opened);
+					socket.MessageReceived -= new EventHandler<MessageReceivedEventArgs>(websocket_MessageReceived);
+					socket.Error -= new EventHandler<SuperSocket.ClientEngine.ErrorEventArgs>(websocket_Error);
+					socket.Closed -= new EventHandler(websocket_Closed);
+					SocketClear();
+				}
 				socket = null;
 				bSendLogin = false;
 				bRequestedAccept = true;
@@ -550,7 +569,10 @@ public class NetworkMessenger
 
 	protected void websocket_MessageReceived(object sender, MessageReceivedEventArgs e)
 	{
-		webRecvMessages.Enqueue(new NetworkWebRecvMessage(e.Message));
+		lock (webRecvMessages)
+		{
+			webRecvMessages.Enqueue(new NetworkWebRecvMessage(e.Message));
+		}
 	}
 
 	protected void websocket_Error(object sender, SuperSocket.ClientEngine.ErrorEventArgs e)
