@@ -29,7 +29,7 @@ public class NotificationPanel : BasePanel
 	{	TextCount++;
 		GameObject newObj = NGUITools.AddChild(RootGrid.gameObject, TextGroupObj);
 		newObj.GetComponent<NotificationTextGroup>().SetTextGroup(NewText, BackMoveTime, TextDirectionTime, ApearTime);
-        newObj.GetComponent<NotificationTextGroup>().EndDelegate = ApearEnd;
+        newObj.GetComponent<NotificationTextGroup>().EndDelegate = () => { NGUITools.Destroy(newObj); RootGrid.repositionNow = true; ApearEnd(); };
         RootGrid.repositionNow = true;
 	}
 
