@@ -142,9 +142,9 @@ public class PVPBattleListPanel : BasePanel {
 	private void UpdatePVPTime() {
 		// 시즌 체크
 		TimeSpan ts = Singleton<GameManager>.instance.NetdataManager.GetPvP().endDate - Singleton<GameManager>.instance.NetdataManager.GetServerTime();
-		// Under a day left uses the PVP_UI_4 format with days, hours and minutes. Otherwise
+		// A day or more left uses the PVP_UI_4 format with days, hours and minutes. Otherwise
 		// PVP_UI_5 gets hours, minutes and seconds, and whole days are not passed in.
-		if(ts.Days <= 0) {
+		if(ts.Days > 0) {
 			timeLabel.text = LDStringParser.Format(TableManager.ParseUICode("PVP_UI_4"), ts.Days.ToString(), ts.Hours.ToString(), ts.Minutes.ToString());
 		}
 		else {
