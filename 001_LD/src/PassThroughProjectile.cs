@@ -22,7 +22,9 @@ public class PassThroughProjectile : ProjectileBase {
 		base.SetProjectileInfo (NewCaster, NewTarget, Speed, FireFunction);
 		
 		bLive = true;
-		Direction = NewTarget.GetPawnPosition() - Caster.GetPawnPosition();
+		Direction = (NewTarget.GetPawnPosition() - Caster.GetPawnPosition()).normalized;
+		if(Direction == Vector3.zero)
+			Direction = transform.forward;
 		
 		StartTime = Time.time;
 		Distance = 0;
