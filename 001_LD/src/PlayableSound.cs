@@ -49,6 +49,10 @@ public class PlayableSound : MonoBehaviour
         int iSameIndex = ltSoundSources.FindIndex(x => x.strSoundKey == strSoundKey);
         if (iSameIndex >= 0)
         {
+            if (ltSoundSources[iSameIndex] != null && ltSoundSources[iSameIndex].kAudioSource3D != null)
+            {
+                Destroy(ltSoundSources[iSameIndex].kAudioSource3D.gameObject);
+            }
             ltSoundSources.RemoveAt(iSameIndex);
         }
 
@@ -68,6 +72,10 @@ public class PlayableSound : MonoBehaviour
         int iSameIndex = ltSoundSources.FindIndex(x => x.strSoundKey == strSoundKey);
         if (iSameIndex >= 0)
         {
+            if (ltSoundSources[iSameIndex] != null && ltSoundSources[iSameIndex].kAudioSource3D != null)
+            {
+                Destroy(ltSoundSources[iSameIndex].kAudioSource3D.gameObject);
+            }
             ltSoundSources.RemoveAt(iSameIndex);
         }
 
@@ -87,6 +95,10 @@ public class PlayableSound : MonoBehaviour
         int iSameIndex = ltSoundSources.FindIndex(x => x.strSoundKey == strSoundKey);
         if (iSameIndex >= 0)
         {
+            if (ltSoundSources[iSameIndex] != null && ltSoundSources[iSameIndex].kAudioSource3D != null)
+            {
+                Destroy(ltSoundSources[iSameIndex].kAudioSource3D.gameObject);
+            }
             ltSoundSources.RemoveAt(iSameIndex);
         }
 
@@ -124,8 +136,8 @@ public class PlayableSound : MonoBehaviour
         SoundSource kSoundSource = ltSoundSources.Find(x => x.strSoundKey == strSoundKey);
         if (kSoundSource == null) return false;
 
-        // Passes the stored fVolume unresolved, so the -1 default reaches the player as is.
-        return kSoundSource.PlaySound(bLoop, kSoundSource.fVolume);
+        // A negative stored fVolume resolves to the SoundManager's global volume.
+        return kSoundSource.PlaySound(bLoop, kSoundSource.fVolume < 0f ? Singleton<SoundManager>.instance.fVolume : kSoundSource.fVolume);
     }
 
     public virtual bool PlaySound(string strSoundKey, bool bLoop, float fVolume)
@@ -331,7 +343,7 @@ public class PlayableSound : MonoBehaviour
         {
             this.bBGM = _bBGM;
             this.bLoop = _bLoop;
-            // The -1 default is kept as is here; only the parameterless PlaySound resolves it, so
+            // The -1 default is kept as is here; only the PlaySound calls without a volume resolve it, so
             // InitAudioAttributes can write a negative volume into an AudioSource until a play
             // overrides it.
             this.fVolume = _fVolume;
@@ -353,10 +365,10 @@ public class PlayableSound : MonoBehaviour
 
             GameObject kGameObject = new GameObject("AudioAnchor");
             kGameObject.transform.parent = kTransform;
-            // The anchor is parented, yet the world position plus the rotated offset is written as
-            // localPosition; e.g. a parent at (10,0,0) with offset (0,1,0) and no rotation gives a
-            // local position of (10,1,0).
-            kGameObject.transform.localPosition = kTransform.position + kTransform.rotation * vOffset;
+            // The anchor is parented and placed in world space at the parent's position plus the
+            // rotated offset; e.g. a parent at (10,0,0) with offset (0,1,0) and no rotation gives a
+            // world position of (10,1,0).
+            kGameObject.transform.position = kTransform.position + kTransform.rotation * vOffset;
             kGameObject.transform.localRotation = Quaternion.identity;
             kAudioSource3D = kGameObject.AddComponent(typeof(AudioSource)) as AudioSource;
 
