@@ -28,8 +28,8 @@ public class BossInfoGroup : MonoBehaviour
     private float LastUpdateTime;
 
     /// <summary>
-    /// Call once per boss. It subscribes to the controller's affector events, so calling it again
-    /// on the same controller adds the handlers a second time.
+    /// Call once per boss. It subscribes to the controller's affector events and unsubscribes from
+    /// the previous boss's controller, so each event runs the handlers once.
     /// </summary>
     public void SetBossInfo(LDPlayerController _playerController)
     {
@@ -40,6 +40,11 @@ public class BossInfoGroup : MonoBehaviour
             buffIconMaxCount = (int)TableManager.GetFixCByParameter("ROW_MAX_BUFF_ICON_COUNT_BOSS").Value;
         }
         hpSlider.gameObject.SetActive(true);
+        if (playerController != null)
+        {
+            playerController.affectorController.OnAffectorAdd -= AddBuff;
+            playerController.affectorController.OnAffectorRemove -= RemoveBuff;
+        }
         playerController = _playerController;
         // Clears old icons before subscribing, so buffs from a previous boss cannot stay in the
         // dictionary or under BuffRoot.

@@ -134,6 +134,11 @@ public class PlayerInfoUI : MonoBehaviour
 	public void SetPlayer(GameObject GO)
 	{
 		HPSlider.gameObject.SetActive(true);
+		if (ldPlayerController != null)
+		{
+			ldPlayerController.affectorController.OnAffectorAdd -= AddBuff;
+			ldPlayerController.affectorController.OnAffectorRemove -= RemoveBuff;
+		}
         Player = GO;
         ldPlayerController = Player.GetComponent<LDPawn>().kLDPlayerController;
 		
@@ -142,8 +147,8 @@ public class PlayerInfoUI : MonoBehaviour
 		buffIconObjDic.Clear();
 		NGUITools.RemoveAllChild(BuffRoot);
 		
-		// These handlers are removed only in OnDestroy. Calling SetPlayer a second time adds them
-		// again, and AddBuff and RemoveBuff would then run once per subscription.
+		// These handlers are removed in OnDestroy, and from the previous controller when SetPlayer
+		// is called again, so AddBuff and RemoveBuff run once per event.
 		ldPlayerController.affectorController.OnAffectorAdd += AddBuff;
 		ldPlayerController.affectorController.OnAffectorRemove += RemoveBuff;
 		
