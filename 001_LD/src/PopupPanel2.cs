@@ -178,10 +178,12 @@ public class PopupPanel2 : BasePanel
 
     /// <summary>
     /// Escape clicks the last added button, so the last button in buttonDic acts as the back
-    /// action. An empty ButtonList makes this index out of range.
+    /// action. An empty ButtonList makes Escape do nothing.
     /// </summary>
     public override void OnEscape()
     {
+		if (ButtonList.Count == 0)
+			return;
 		ButtonList[ButtonList.Count - 1].SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
     }
 }
