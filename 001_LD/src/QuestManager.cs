@@ -774,7 +774,7 @@ public class QuestManager
                 }
                 else
                 {
-                    if (PlayerPrefs.GetInt(Singleton<GameManager>.instance.NetdataManager.GetAccountUID().ToString() + "DailyQuest" + TempList[index].Index.ToString(), 0) == 1)
+                    if (PlayerPrefs.GetInt(Singleton<GameManager>.instance.NetdataManager.GetAccountUID().ToString() + "DailyQuest" + TempList[index].Index.ToString(), 0) != 1)
                     {
                         newCount++;
                     }
@@ -789,7 +789,7 @@ public class QuestManager
                 }
                 else
                 {
-                    if (PlayerPrefs.GetInt(Singleton<GameManager>.instance.NetdataManager.GetAccountUID().ToString() + "DailyQuest" + TempList[index].Index.ToString(), 0) == 1)
+                    if (PlayerPrefs.GetInt(Singleton<GameManager>.instance.NetdataManager.GetAccountUID().ToString() + "DailyQuest" + TempList[index].Index.ToString(), 0) != 1)
                     {
                         newCount++;
                     }
