@@ -207,7 +207,7 @@ public class CharacterDetailEvolutionDirection : MonoBehaviour {
 
 				break;
 			case 2:		// 패시브 스킬일때
-				LDAuraSkillProperty auraSkillData = new LDAuraSkillProperty(skillID, Singleton<GameManager>.instance.NetdataManager.GetMyCharacterSkillLevel(charInfo.charGrp, skillID));
+				LDAuraSkillProperty auraSkillData = new LDAuraSkillProperty(skillID, Singleton<GameManager>.instance.NetdataManager.GetMyCharacterAuraLevel(charInfo.charGrp, skillID));
 				skillTitleNameLabel.text = auraSkillData.Name;
 				skillTypeLabel.text = TableManager.ParseUICode("Hero_UI_27", true);
 				// This text is replaced a few lines below by the parsed description that includes
@@ -217,7 +217,7 @@ public class CharacterDetailEvolutionDirection : MonoBehaviour {
 				LDPawnStatInfo auraCharPawnInfo = CharacterGenerator.GenerateStatInfo(charData, charInfo);
 				Util.AddStatInfoByPassive(auraCharPawnInfo, charInfo.passive, charData.Evolution_Group_Index, charInfo.grade, 1);
 
-				skillDescLabel.text = LDStringWrapper.ParseAuraDescription(auraSkillData, Singleton<GameManager>.instance.NetdataManager.GetMyCharacterSkillLevel(charInfo.charGrp, skillID), auraCharPawnInfo);
+				skillDescLabel.text = LDStringWrapper.ParseAuraDescription(auraSkillData, Singleton<GameManager>.instance.NetdataManager.GetMyCharacterAuraLevel(charInfo.charGrp, skillID), auraCharPawnInfo);
 
 				break;
 		}

@@ -161,7 +161,7 @@ public class RecommendComboPanel : BasePanel
         else if (iSkillType == 2)
         {
 
-            int curLevel = Singleton<GameManager>.instance.NetdataManager.GetMyCharacterSkillLevel(charInfo.charGrp , SkillID);
+            int curLevel = Singleton<GameManager>.instance.NetdataManager.GetMyCharacterAuraLevel(charInfo.charGrp , SkillID);
             if (curLevel == 0)
             {
                 curLevel = 1;
@@ -316,7 +316,7 @@ public class RecommendComboPanel : BasePanel
         else if (iSkillType == 2)
         {
             AuraDescGroup.SetActive(true);
-            int curLevel = Singleton<GameManager>.instance.NetdataManager.GetMyCharacterSkillLevel(charInfo.charGrp , SkillID);
+            int curLevel = Singleton<GameManager>.instance.NetdataManager.GetMyCharacterAuraLevel(charInfo.charGrp , SkillID);
             if (curLevel == 0)
             {
                 curLevel = 1;
