@@ -259,9 +259,11 @@ namespace RowDataContainer
 		// 해시스트링 검증
 		public virtual bool CheckValidateHash(TableType enTableType)
 		{
-			// Hashes are stored by file name with the prefix removed. This lookup uses the full
-			// enum name, so they only match when the prefix is empty.
+			// Hashes are stored by file name with the prefix removed, so this lookup removes the
+			// prefix from the enum name too.
 			var strTableTypeName = EnumUtility.GetEnumNameByType<TableType>(enTableType);
+			if (!string.IsNullOrEmpty(CodeConfiguration.strRepository_TableEnumName_Prefix))
+				strTableTypeName = strTableTypeName.Replace(CodeConfiguration.strRepository_TableEnumName_Prefix, string.Empty);
 			var kTableData = GetTableDataByType(enTableType);
 			if ((kTableData == null) || (!dicTableHashRegistry.ContainsKey(strTableTypeName)))
 					return false;
