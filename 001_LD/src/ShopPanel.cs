@@ -247,8 +247,9 @@ public class ShopPanel : BasePanel
 		
 		UpdateVipInfo();
 		// If curCategoryGroup is not in the list (for example a hidden or dark group that is no
-		// longer open), CategoryGroupToTabNum returns -1 and the index throws.
-		SelectShopCategoryGroup(tapGrid.GetChildList()[CategoryGroupToTabNum(curCategoryGroup)].gameObject);
+		// longer open), CategoryGroupToTabNum returns -1 and the first tab is selected instead.
+		int curTabNum = CategoryGroupToTabNum(curCategoryGroup);
+		SelectShopCategoryGroup(tapGrid.GetChildList()[curTabNum < 0 ? 0 : curTabNum].gameObject);
 	}
 	
 	/// <summary>
@@ -581,7 +582,7 @@ public class ShopPanel : BasePanel
 		foreach (var goodsData in shopDataList)
 		{
 			// Goods whose account limit is reached are filtered here, after sorting. They stay in
-			// shopDataList, so shopDataList[0] below may have no entry in ShopItemList.
+			// shopDataList, so the selection below takes the first goods that has an entry in ShopItemList.
 			if (Singleton<GameManager>.instance.NetdataManager.IsAbleBuyGoods(goodsData.Account_Limit) == false)
 			{
 				continue;
@@ -599,8 +600,11 @@ public class ShopPanel : BasePanel
 		{
 			// ShopItemList is keyed by Index, so two goods with the same Index in one list throw
 			// on Add above.
-			int goodsSetIndex = shopDataList[0].Index;
-			InitItemObj(ShopItemList[goodsSetIndex].gameObject);
+			Goods.DataSegment firstShownGoods = shopDataList.FirstOrDefault(x => ShopItemList.ContainsKey(x.Index));
+			if (firstShownGoods != null)
+			{
+				InitItemObj(ShopItemList[firstShownGoods.Index].gameObject);
+			}
 		}
 		
 		// 스크롤 보이기
