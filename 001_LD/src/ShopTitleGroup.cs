@@ -292,6 +292,7 @@ public class ShopTitleGroup : MonoBehaviour
 		}
 
 		float leftTime = Singleton<GameManager>.instance.NetdataManager.GetShopGetGoodsInfoLeftTime(currnetCategory);
+		Singleton<GameManager>.instance.timeModulator.RemoveModulateLayer(TimeModulator.LayerType.Layer_Timer, "SetShopLeftTime");
 
 		if (currnetCategory == (int)GOODS_CATEGORY.HIDDEN_SHOP)
 		{
