@@ -96,7 +96,7 @@ public class SkillGroupUI : MonoBehaviour
 			this.isPlayerDie = true;
 			this.PlayerDie();
 		}
-		if (this.isPlayerDie)
+		if (this.isPlayerDie || this.ldPlayerController == null)
 		{
 			return;
 		}
