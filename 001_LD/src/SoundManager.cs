@@ -251,7 +251,7 @@ public class SoundManager : Singleton<SoundManager>
         {
             // Restarting the same clip stops the current source first, so it is treated as a fresh
             // fade-in instead of a crossfade with itself.
-            if (kFadeInSource != null && kFadeSource != null && kFadeInSource.clip == kFadeSource.clip)
+            if (kFadeInSource != null && kFadeSource != null && kFadeInSource != kFadeSource && kFadeInSource.clip == kFadeSource.clip)
             {
                 kFadeInSource.Stop();
                 kFadeInSource = null;
@@ -268,13 +268,18 @@ public class SoundManager : Singleton<SoundManager>
             }
             else
             {
-                // The old BGM becomes the fade-out source; any earlier fade-out source is dropped
-                // without being stopped.
+                // The old BGM becomes the fade-out source; any earlier fade-out source is stopped
+                // and dropped.
+                if (kFadeOutSource != null)
+                    kFadeOutSource.Stop();
                 kFadeOutSource = kFadeInSource;
                 kFadeInSource = kFadeSource;
 
                 enFadeOption = FadeOption.FadeOpt_Crossfade;
             }
+
+            if (bMuteBGMSound && kFadeSource != null)
+                kFadeSource.volume = 0.0f;
 
             fFadeTime = _fFadeTime;
             fFadeAccumFactor = 0.0f;
