@@ -218,6 +218,8 @@ public class StageMapEnterPanel : BasePanel {
 	
 	void SetMonsterList()
 	{
+		NGUITools.RemoveAllChild(monsterListRoot.gameObject);
+		
 		RowDataContainer.LinkInfo.DataSegment[] 	source = TableManager.GetLikInfosByStageID_AppearInfo(SelectStage.StageID);
 		
 		for(int i = 0 ; i < source.Length ; i++)
@@ -296,9 +298,8 @@ public class StageMapEnterPanel : BasePanel {
 		NGUITools.RemoveAllChild(rewardListRoot.gameObject);
 		
 		RowDataContainer.StageItem.DataSegment stageItemData = TableManager.GetStageItemByStageID(SelectStage.StageID);
-		// This overload expects a stage item row; unlike the parameterless version, it does not
-		// check for null before reading fields.
-		RowDataContainer.Reward.DataSegment[] rewardData = TableManager.GetRewardByRewardIndex(stageItemData.FirstReward);
+		// A stage without a stage item row shows an empty list.
+		RowDataContainer.Reward.DataSegment[] rewardData = stageItemData != null ? TableManager.GetRewardByRewardIndex(stageItemData.FirstReward) : null;
 		
 		switch(rewardType)
 		{
@@ -320,6 +321,8 @@ public class StageMapEnterPanel : BasePanel {
 		case STAGE_REWARD_TYPE.COMMON_REWARD:
 			rewardListTitleLabel.text = TableManager.ParseUICode("N_D_UI_2", true);
 			RewardChangeLabel.text = TableManager.ParseUICode("First_Clear_UI_1", true);
+			if(stageItemData == null)
+				break;
 			// 대표 영웅
 			for(int i = 0 ; i < stageItemData.SoulStone.Length ; i++)
 			{
