@@ -222,6 +222,12 @@ public class SupportBoardPanel : BasePanel
 
 	public void DelecteBook(long seqNo)
 	{
+		if (curState == STATE.BEST)
+		{
+			SelectBestTap();
+			return;
+		}
+
 		// The loop returns right after Remove, so the enumerator never advances over the changed
 		// list.
 		foreach(LD.GuestBook temp in latelyList)
