@@ -84,9 +84,14 @@ public class TARGET_RANDOM_FOE : TargetBase
 		}
 		else
 		{
-			// Next(-1, 1) returns only -1 or 0, so this comparer is inconsistent and the shuffle
-			// is not uniform.
-			list.Sort((LDPlayerController a, LDPlayerController b) => TargetBase.rnd.Next(-1, 1));
+			// Shuffles the candidates into a uniform random order.
+			for (int num4 = list.Count - 1; num4 > 0; num4--)
+			{
+				int num5 = TargetBase.rnd.Next(num4 + 1);
+				LDPlayerController value = list[num4];
+				list[num4] = list[num5];
+				list[num5] = value;
+			}
 		}
 		if (list.Count > this.TargetCount)
 		{

@@ -45,8 +45,14 @@ public class TARGET_RANDOM_FRIEND : TargetBase
 				}
 			}
 		}
-		// The random comparer returns only -1 or 0, so the order is an approximate shuffle.
-		list.Sort((LDPlayerController a, LDPlayerController b) => TargetBase.rnd.Next(-1, 1));
+		// Shuffles the candidates into a uniform random order.
+		for (int num2 = list.Count - 1; num2 > 0; num2--)
+		{
+			int num3 = TargetBase.rnd.Next(num2 + 1);
+			LDPlayerController value = list[num2];
+			list[num2] = list[num3];
+			list[num3] = value;
+		}
 		if (list.Count > this.TargetCount)
 		{
 			list.RemoveRange(this.TargetCount, list.Count - this.TargetCount);
