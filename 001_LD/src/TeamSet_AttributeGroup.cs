@@ -104,7 +104,9 @@ public class TeamSet_AttributeGroup : MonoBehaviour
         PVPGroup.SetActive(false);
         immotalGroup.SetActive(false);
         guildDungeonGroup.SetActive(false);
+        heroesBattleGroup.SetActive(false);
 
+        monsterBackgroundSize = Variable.GetVector3(912, 206, 0);
         NGUITools.RemoveAllChild(monsterListRoot.gameObject);
 
         switch (dungeonData.Type)
@@ -127,9 +129,8 @@ public class TeamSet_AttributeGroup : MonoBehaviour
                 // The arrows are only needed when the list is wider than the five visible cells.
                 arrowGroup.SetActive(linkInfo.Length > maxMonsterListCount);
                 // Each missing cell takes one cellWidth off the panel. For example, with 3 enemies
-                // the width is 912 - 2 * cellWidth. monsterBackgroundSize is a field and is never
-                // reset, so every later Set subtracts again from the width it has already shrunk
-                // to.
+                // the width is 912 - 2 * cellWidth. monsterBackgroundSize is put back to the full
+                // width at the start of Set, so each call subtracts from the full width.
                 if (linkInfo.Length < maxMonsterListCount)
                 {
                     monsterBackgroundSize = Variable.GetVector3(monsterBackgroundSize.x - (maxMonsterListCount - linkInfo.Length) * monsterListRoot.cellWidth, monsterBackgroundSize.y, monsterBackgroundSize.z);
@@ -386,6 +387,7 @@ public class TeamSet_AttributeGroup : MonoBehaviour
 
         LDCharacterProperty monsterInfo = new LDCharacterProperty(linkInfo.MonsterID);
 
+        NGUITools.RemoveAllChild(bossCharInfoRoot);
         GameObject go = NGUITools.AddChild(bossCharInfoRoot, characterPref);
         go.GetComponent<Common_Character>().SetAppearInfo(linkInfo);
         go.transform.localScale *= 0.68f;
@@ -404,6 +406,7 @@ public class TeamSet_AttributeGroup : MonoBehaviour
 
         LDCharacterProperty monsterInfo = new LDCharacterProperty(linkInfo.MonsterID);
 
+        NGUITools.RemoveAllChild(heroesBattleCharInfoRoot);
         GameObject go = NGUITools.AddChild(heroesBattleCharInfoRoot, characterPref);
         go.GetComponent<Common_Character>().SetAppearInfo(linkInfo);
         go.transform.localScale *= 0.68f;
@@ -428,6 +431,7 @@ public class TeamSet_AttributeGroup : MonoBehaviour
 
 		LDCharacterProperty monsterInfo = new LDCharacterProperty(linkInfo.MonsterID);
 
+		NGUITools.RemoveAllChild(bossCharInfoRoot);
 		GameObject go = NGUITools.AddChild(bossCharInfoRoot, characterPref);
         go.GetComponent<Common_Character>().SetAppearInfo(linkInfo);
 		go.transform.localScale *= 0.68f;
