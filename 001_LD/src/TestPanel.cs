@@ -118,6 +118,9 @@ public class TestPanel : BasePanel
 		
 		
 		List<int> selectCharacterGroupIndexList = new List<int>();
+		SelectChatacterActiveSkillList.Clear();
+		SelectChatacterPassiveSkillList.Clear();
+		SelectChatacterNormalSkillList.Clear();
 
 
 		
@@ -157,13 +160,13 @@ public class TestPanel : BasePanel
 	
 	/// <summary>
 	/// Fills the three per-character skill maps. Dictionary.Add throws if the same charGrp arrives
-	/// twice, for example when the battle is started again on the same panel.
+	/// twice within one start; the maps are cleared at each start.
 	/// </summary>
 	private void SetClientSaveSkillData(LD.Character characterInfo, List<long> skillDL)
 	{
-		// The active list held for this character is the skillDL list object itself, so the skills
-		// added below also end up in skillDL.
-		SelectChatacterActiveSkillList.Add(characterInfo.charGrp, skillDL);
+		// The active list held for this character is a copy of skillDL, so the skills added below
+		// do not reach skillDL.
+		SelectChatacterActiveSkillList.Add(characterInfo.charGrp, new List<long>(skillDL));
 		
 		List<long> activeSkills = new List<long>();
 	
