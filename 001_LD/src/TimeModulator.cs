@@ -198,9 +198,10 @@ public class TimeModulator
                 if (null == kStrings || kStrings.Length <= 1)
                     continue;
 
-                // The text after the last underscore must parse as an integer, or Convert.ToInt32
-                // throws.
-                int iValue = Convert.ToInt32(kStrings[kStrings.Length - 1]);
+                // Keys whose text after the last underscore is not an integer are skipped.
+                int iValue;
+                if (!int.TryParse(kStrings[kStrings.Length - 1], out iValue))
+                    continue;
                 if (iCount < iValue)
                     iCount = iValue;
             }
