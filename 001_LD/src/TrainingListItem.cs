@@ -270,9 +270,9 @@ public class TrainingListItem : BaseUIObject
 						LDCharacterProperty				charProperty	= new LDCharacterProperty(character.charGrp, character.grade);
 						RowDataContainer.Char_EXP.DataSegment	next_exp		= TableManager.GetCharExpData(charProperty.EXPGroup, character.level + 1);
 						
-						// next_exp is used without a null check here, unlike Update, which allows
-						// a missing next-level row.
-						if(character.level == Singleton<GameManager>.instance.NetdataManager.GetAccLevel() && next_exp.AccEXP == character.exp)
+						// next_exp is null when the character is at the last level in the table,
+						// as Update also allows.
+						if(character.level == Singleton<GameManager>.instance.NetdataManager.GetAccLevel() && next_exp != null && next_exp.AccEXP == character.exp)
 						{
 							SetMaxLevelupAnimaion();
 						}
@@ -310,12 +310,12 @@ public class TrainingListItem : BaseUIObject
 		// Finds the level whose range holds the new total. If that level passes the account level,
 		// the character is clamped to the account level.
 		RowDataContainer.Char_EXP.DataSegment	exp_data		= TableManager.GetCharExpDataByInclusionExp(charProperty.EXPGroup, (int)character.exp + exp);
-		RowDataContainer.Char_EXP.DataSegment	next_exp_data	= TableManager.GetCharExpData(charProperty.EXPGroup, exp_data.Level + 1);
+		RowDataContainer.Char_EXP.DataSegment	next_exp_data	= TableManager.GetCharExpData(charProperty.EXPGroup, Singleton<GameManager>.instance.NetdataManager.GetAccLevel() + 1);
 		
 		if(exp_data.Level > Singleton<GameManager>.instance.NetdataManager.GetAccLevel())
 		{
-			// Clamping sets exp to the AccEXP of the row after the resulting level, or to that
-			// level's own row when no next row exists. Either way the character is held exactly at
+			// Clamping sets exp to the AccEXP of the row after the account level, or to the
+			// resulting level's own row when no next row exists. Either way the character is held exactly at
 			// the stop point that Update checks.
 			if(next_exp_data != null)
 			{
