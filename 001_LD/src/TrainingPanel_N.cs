@@ -501,7 +501,7 @@ public class TrainingPanel_N : BasePanel {
 
 		}
 
-		selectListItem.Set(ack.training.idx);
+		UpdateSlot(ack.training.idx);
 		CharacterSelectMode(selectListItem);
 		Singleton<GameManager>.instance.NetdataManager.SetLocalPushTraining();
 	}
