@@ -2948,7 +2948,7 @@ public class UIManager : MonoBehaviour
 			}
 			else if(GetPanel(UI_PANEL.SPIRIT_GET_DIRECTION_PANEL) == null && GetDirSpiritList.Count > 0)
 			{
-				ShowPanel(UI_PANEL.SPIRIT_GET_DIRECTION_PANEL, spiritInfo);
+				ShowPanel(UI_PANEL.SPIRIT_GET_DIRECTION_PANEL, GetDirSpiritList[0]);
 				GetDirSpiritList.RemoveAt(0);
 			}
 			return;
