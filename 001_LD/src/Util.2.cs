@@ -301,9 +301,9 @@ public partial class Util
 			//1つでも素材が足りなかったら強化不能
 			if(itemCount < needCount)
 			{
-				// When the direct children already cover one craft, the parent is listed with no
+				// When owned children already cover the whole shortage, the parent is listed with no
 				// child entries.
-				if(IsAbleMaterialEvolByOnce(key,needCount - itemCount))
+				if(IsAbleMaterialEvolByChilds(key,needCount - itemCount))
 				{
 					//必要数を登録 
 					MaterialNeedCount mat = new MaterialNeedCount();
@@ -350,7 +350,7 @@ public partial class Util
 			
 			if(itemCount < needChildCount * needCount)
 			{
-				if(IsAbleMaterialEvolByOnce(key,(needChildCount * needCount) - itemCount))
+				if(IsAbleMaterialEvolByChilds(key,(needChildCount * needCount) - itemCount))
 				{
 					//必要数を登録 
 					MaterialNeedCount mat = new MaterialNeedCount();
@@ -503,12 +503,17 @@ public partial class Util
 	
 	/// <summary>
 	/// Checks only that owned stock covers one craft's recipe; the needCount argument does not
-	/// change the result. There is no null check, so the item must have a recipe.
+	/// change the result. An item with no recipe gives false.
 	/// </summary>
 	public static bool IsAbleMaterialEvolByOnce(long itemListID, int needCount)
 	{
 		
 		RowDataContainer.Materials_Improvement.DataSegment MaterialImprovement = TableManager.GetMaterialsImprovementByParts(itemListID);
+
+		if(MaterialImprovement == null)
+		{
+			return false;
+		}
 
 		foreach(long key in MaterialImprovement.Material.Keys)
 		{
