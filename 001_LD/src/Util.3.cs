@@ -671,9 +671,12 @@ public partial class Util
         // 신 사원인 경우
         if (dungeonData.DungeonData.Type == 1101)
         {
-            // Unlike the branch below and GetAttributeRelationBit, this result is not checked for
+            // Like the branch below and GetAttributeRelationBit, this result is checked for
             // null before the loop.
             RowDataContainer.ImmotalTempleMob.DataSegment[] immotalTempleMobDatas = TableManager.GetImmotalTempleMobByAttribute(dungeonData.StageData.StageOrder);
+            if (immotalTempleMobDatas == null)
+                return false;
+
             foreach (RowDataContainer.ImmotalTempleMob.DataSegment immotalTempleMobData in immotalTempleMobDatas)
             {
                 LDCharacterProperty characterData = new LDCharacterProperty(immotalTempleMobData.MobID);
@@ -868,7 +871,7 @@ public partial class Util
                     // Get ItemListData
                     RowDataContainer.ItemList.DataSegment itemListData = TableManager.GetItemListByItemID(currencyValue);
                     // Get ColorSetData
-                    RowDataContainer.ItemColor.DataSegment colorData = TableManager.GetItemColorByID(itemListData.ItemSubType);
+                    RowDataContainer.ItemColor.DataSegment colorData = itemListData != null ? TableManager.GetItemColorByID(itemListData.ItemSubType) : null;
                     if (colorData != null)
                     {
                         itemBgSprite.color = GetItemColor(colorData);
