@@ -96,8 +96,9 @@ public partial class Util
             foreach (string charGrp in charList)
             {
                 // The saved entries are parsed as integers. A non-numeric entry throws, and an
-                // unknown character makes code null before its charGrp is read.
+                // unknown character is skipped.
                 Character code = GameManager.instance.NetdataManager.GetCharacter(int.Parse(charGrp));
+                if (code == null) continue;
                 string[] skillData = gManager.GetSaveSkillPlayerPrefData((int)code.charGrp, -1, -1);
 
                 // A single character without saved skills invalidates the whole saved team, and
