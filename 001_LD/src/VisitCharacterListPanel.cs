@@ -204,7 +204,7 @@ public class VisitCharacterListPanel : BasePanel
 		case CharacterListTabType.BACK:
 			// realIndex may be negative from the wrap content, so Mathf.Abs is used; a card with
 			// no matching character is hidden instead of shown with stale data.
-			if(CurrentCharacterInfoList.Count > realIndex)
+			if(CurrentCharacterInfoList.Count > Mathf.Abs(realIndex))
 			{	
 				go.SetActive(true);
 				Common_CharacterSimple charCard = go.GetComponent<Common_CharacterSimple>();
