@@ -36,10 +36,10 @@ public class VisitPanel : BasePanel
 
 		userSummary = (UserSummary)data;
 
-		SetCharaterList();
 		// The lobby state must switch to the main group before CharacterPosition slots are used in
 		// SetCharaterList.
 		Singleton<GameManager>.instance.AppStateManager.GetAppStateBase().Notify("SetMainGroup");
+		SetCharaterList();
 		(Singleton<GameManager>.instance.AppStateManager.GetAppStateBase()as APP_STATE_LOBBY).OnInitCharacterList = OnCharacterListInit;
 	}
 
@@ -66,8 +66,8 @@ public class VisitPanel : BasePanel
 		characterGroupFront.SetActive(true);
 		characterGroupBack.SetActive(true);
 
-		// Counts every slot, even ones skipped below with no owned character; then
-		// LoadDoneCharacter never drops to zero, so no info labels are made.
+		// Counts every slot; slots skipped below with no owned character are taken off again,
+		// so LoadDoneCharacter can drop to zero and make the info labels.
 		LoadCharacterCount = userSummary.team["1"].slots.Count;
 
 		int i=0;
@@ -75,7 +75,10 @@ public class VisitPanel : BasePanel
 		{
 			LD.Character character = GetCharacter(chr.charGrp);
 			if(character == null )
+			{
+				LoadCharacterCount--;
 				continue;
+			}
 			// Only loaded characters advance i, so models fill CharacterPosition slots without
 			// gaps.
 			GameObject levelUpTargetPosition = (Singleton<GameManager>.instance.AppStateManager.GetAppStateBase()as APP_STATE_LOBBY).CharacterPosition[i].gameObject;
