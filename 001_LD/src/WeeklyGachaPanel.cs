@@ -94,8 +94,12 @@ public class WeeklyGachaPanel : BasePanel
     this.GachaList.AddRange((IEnumerable<EFShopGetGoods.Ack.Goods>) Singleton<GameManager>.instance.NetdataManager.GetWeeklyGachaBoxList());
     this.SetCharacter();
     this.SetRewardInfos();
-    // A refresh mid-reveal stops the highlight from advancing.
-    this.bStartDirection = false;
+    // A refresh stops the highlight only when no won result is waiting to be revealed; a reveal
+    // already at its end step keeps its won slot marked received.
+    if (this.receiveData == null)
+      this.bStartDirection = false;
+    else if (this.bStartDirection && this.CurDirection == WeeklyGachaPanel.DirectionType.DIRECTION_END && !this.ReceiveIndexs.Contains(this.FocusIndex))
+      this.ReceiveIndexs.Add(this.FocusIndex);
     RowDataContainer.Goods.DataSegment goodsByIndex1 = TableManager.GetGoodsByIndex(this.ResetGoodsIdx);
     Util.RegistCurrencyButton(goodsByIndex1.Currency, Singleton<GameManager>.instance.NetdataManager.GetGoodsPrice(goodsByIndex1), goodsByIndex1.BuyID, this.ResetButton, new UIEventListener.VoidDelegate(this.SelectReset), null, 0, 0);
     Singleton<GameManager>.instance.UIManager.SetCurrencyCountLabel(this.ResetButtonLabel, goodsByIndex1.Currency, Singleton<GameManager>.instance.NetdataManager.GetGoodsPrice(goodsByIndex1), goodsByIndex1.BuyID);
