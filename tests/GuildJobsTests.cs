@@ -216,4 +216,24 @@ public class GuildJobsTests : JobTests
 		World.Pump(() => kUI.GetPanel(UI_PANEL.GUILD_DUNGEON_REWARD_PANEL) == null);
 		Assert.Same(kEnter.gameObject, kUI.GetPanel(UI_PANEL.GUILD_DUNGEON_ENTER_PANEL));
 	}
+
+	// An applicant to Wolves (by approval) opens the guild page again and withdraws the request there.
+	[Fact]
+	public void ApplicantWithdrawsTheRequestFromTheGuildPage()
+	{
+		kUI.ShowGuildPanel();
+		Click(Panel<GuildCreatePanel>(UI_PANEL.GUILD_CREATE_PANEL).transform.Find("FindButton").gameObject);
+		GuildFindPopupPanel kFind = Panel<GuildFindPopupPanel>(UI_PANEL.GUILD_FIND_POPUP_PANEL);
+		Assert.True(UICamera.Type(kFind.input.gameObject, "Wolves"));
+		Click(kFind.transform.Find("FindButton").gameObject);
+		World.Pump(() => kUI.GetPanel(UI_PANEL.GUILD_MAIN_PANEL) != null && kUI.GetPanel(UI_PANEL.GUILD_MAIN_PANEL).GetComponent<GuildMainPanel>().nameLabel.text == "Wolves");
+		Click(Panel<GuildMainPanel>(UI_PANEL.GUILD_MAIN_PANEL).button02.gameObject);
+		World.Pump(() => kNetData.GetJoinClan().grade == (int)LD.Clan.eMemGrade.eGRD_WAIT);
+		kUI.HidePanel(UI_PANEL.GUILD_MAIN_PANEL);
+
+		kUI.ShowGuildPanel();
+		World.Pump(() => kUI.GetPanel(UI_PANEL.GUILD_MAIN_PANEL) != null && kNetData.GetClan() != null && kNetData.GetClan().gid == kNetData.GetJoinClan().gid);
+		Click(Panel<GuildMainPanel>(UI_PANEL.GUILD_MAIN_PANEL).button02.gameObject);
+		World.Pump(() => kNetData.GetJoinClan().gid == 0);
+	}
 }
