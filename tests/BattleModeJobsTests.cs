@@ -165,6 +165,20 @@ public class BattleModeJobsTests : JobTests
 		World.Pump(() => kUI.GetPanel(UI_PANEL.BATTLE_STATS_PANEL) != null);
 	}
 
+	// With the seed's season end years away, the PVP list and the multi-PVP screen count it down in days, hours and
+	// minutes.
+	[Fact]
+	public void PvPScreensCountTheSeasonEndDownInDays()
+	{
+		World.EnterLobby();
+		PVPBattleListPanel kList = kUI.ShowPanel(UI_PANEL.PVP_BATTLE_LIST_PAENL).GetComponent<PVPBattleListPanel>();
+		World.Pump(() => kList.timeLabel.text != string.Empty);
+		Assert.Matches(@"^Season ends in \d+d \d+h \d+m$", kList.timeLabel.text);
+		MultiPVPPanel kMulti = kUI.ShowPanel(UI_PANEL.MULTI_PVP_PANEL).GetComponent<MultiPVPPanel>();
+		World.Pump(() => kMulti.DescLabel.text != string.Empty);
+		Assert.Matches(@"^Season ends in \d+d \d+h \d+m$", kMulti.DescLabel.text);
+	}
+
 	// The PVP list shows the four players the server keeps, each once; its team button edits the defence team:
 	// the knight taken out in the hero list, OK sends the team. A new login gives that team back: the list shows it.
 	[Fact]

@@ -207,6 +207,19 @@ public class ShopJobsTests : JobTests
 		Assert.Equal("Potion", kCard.ResultItemRoot.GetComponentInChildren<Common_Item>().itemNameLabel.text);
 	}
 
+	// A fast drag on the lucky shop's ring steps it at once, and its end steps it no further: from the gem box to the
+	// gold box.
+	[Fact]
+	public void LuckyBoxRingStepsOnceForAFastDrag()
+	{
+		World.EnterLobby();
+		LuckyBoxPanel kLucky = OpenLuckyShop();
+		Assert.Equal("Gem Box", kLucky.TitleLabel.text);
+		Assert.True(UICamera.Press(kLucky.MidBackObject, true) && UICamera.Drag(kLucky.MidBackObject, new Vector2(8f, 0f)));
+		UICamera.Press(kLucky.MidBackObject, false);
+		Assert.Equal("Gold Box", kLucky.TitleLabel.text);
+	}
+
 	// The seed's two free gold opens (VIP counter 60) taken through the gold box's Free button: its Goods row of
 	// price 0 pays a Potion each and no gold or gems, "Free opens left" counts down, and with none left the box is the
 	// paid one.
