@@ -23,16 +23,22 @@ public class GuildJobsTests : JobTests
 		return Panel<PopupPanel2>(UI_PANEL.POPUP_PANEL).messageLabel.text;
 	}
 
-	// Dragons found by name from the guild page and joined at once (it is open to all).
-	GuildMainPanel JoinDragons()
+	// A guild found by name from the guild page: its page.
+	GuildMainPanel FoundByName(string strName)
 	{
 		kUI.ShowGuildPanel();
 		Click(Panel<GuildCreatePanel>(UI_PANEL.GUILD_CREATE_PANEL).transform.Find("FindButton").gameObject);
 		GuildFindPopupPanel kFind = Panel<GuildFindPopupPanel>(UI_PANEL.GUILD_FIND_POPUP_PANEL);
-		Assert.True(UICamera.Type(kFind.input.gameObject, "Dragons"));
+		Assert.True(UICamera.Type(kFind.input.gameObject, strName));
 		Click(kFind.transform.Find("FindButton").gameObject);
-		World.Pump(() => kUI.GetPanel(UI_PANEL.GUILD_MAIN_PANEL) != null && kUI.GetPanel(UI_PANEL.GUILD_MAIN_PANEL).GetComponent<GuildMainPanel>().nameLabel.text == "Dragons");
-		Click(kUI.GetPanel(UI_PANEL.GUILD_MAIN_PANEL).GetComponent<GuildMainPanel>().button02.gameObject);
+		World.Pump(() => kUI.GetPanel(UI_PANEL.GUILD_MAIN_PANEL) != null && kUI.GetPanel(UI_PANEL.GUILD_MAIN_PANEL).GetComponent<GuildMainPanel>().nameLabel.text == strName);
+		return Panel<GuildMainPanel>(UI_PANEL.GUILD_MAIN_PANEL);
+	}
+
+	// Dragons found by name from the guild page and joined at once (it is open to all).
+	GuildMainPanel JoinDragons()
+	{
+		Click(FoundByName("Dragons").button02.gameObject);
 		// The page comes back as the member's own (its button leaves).
 		World.Pump(() => kUI.GetPanel(UI_PANEL.GUILD_MAIN_PANEL) != null && kUI.GetPanel(UI_PANEL.GUILD_MAIN_PANEL).GetComponent<GuildMainPanel>().button02Label.text == "Leave");
 		Assert.Equal((int)LD.Clan.eMemGrade.eGRD_NORMAL, kNetData.GetJoinClan().grade);
@@ -221,13 +227,7 @@ public class GuildJobsTests : JobTests
 	[Fact]
 	public void ApplicantWithdrawsTheRequestFromTheGuildPage()
 	{
-		kUI.ShowGuildPanel();
-		Click(Panel<GuildCreatePanel>(UI_PANEL.GUILD_CREATE_PANEL).transform.Find("FindButton").gameObject);
-		GuildFindPopupPanel kFind = Panel<GuildFindPopupPanel>(UI_PANEL.GUILD_FIND_POPUP_PANEL);
-		Assert.True(UICamera.Type(kFind.input.gameObject, "Wolves"));
-		Click(kFind.transform.Find("FindButton").gameObject);
-		World.Pump(() => kUI.GetPanel(UI_PANEL.GUILD_MAIN_PANEL) != null && kUI.GetPanel(UI_PANEL.GUILD_MAIN_PANEL).GetComponent<GuildMainPanel>().nameLabel.text == "Wolves");
-		Click(Panel<GuildMainPanel>(UI_PANEL.GUILD_MAIN_PANEL).button02.gameObject);
+		Click(FoundByName("Wolves").button02.gameObject);
 		World.Pump(() => kNetData.GetJoinClan().grade == (int)LD.Clan.eMemGrade.eGRD_WAIT);
 		kUI.HidePanel(UI_PANEL.GUILD_MAIN_PANEL);
 
