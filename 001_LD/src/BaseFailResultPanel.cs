@@ -87,7 +87,7 @@ public class BaseFailResultPanel : BasePanel
         else if (dungeonMode == 3001)
         {
             // 성공한 경우만 네트워크에 넘겨준다.
-            if ((endAck as EFAncientGameEnd.Ack).success != (int)WIN_OR_LOSE.LOSE)
+            if ((endAck as EFAncientGameEnd.Ack).success != WIN_OR_LOSE.LOSE)
             {
                 Singleton<GameManager>.instance.NetworkManager.SetWeeklyGameEndInfo(stageData.StageID, (endAck as EFAncientGameEnd.Ack));
             }
@@ -131,7 +131,7 @@ public class BaseFailResultPanel : BasePanel
         else if (dungeonMode == 3001)
         {
             // 성공한 경우만 네트워크에 넘겨준다.
-            if ((endAck as EFAncientGameEnd.Ack).success != (int)WIN_OR_LOSE.LOSE)
+            if ((endAck as EFAncientGameEnd.Ack).success != WIN_OR_LOSE.LOSE)
             {
                 Singleton<GameManager>.instance.NetworkManager.SetWeeklyGameEndInfo(stageData.StageID, (endAck as EFAncientGameEnd.Ack));
             }

@@ -132,43 +132,43 @@ public class BaseGamePanel : BasePanel
 		// Chooses the overlay for the dungeon mode; every PvP peak and tournament mode shares one
 		// overlay, and unknown modes fall back to the story overlay.
 		int dungeonMode = Singleton<GameManager>.instance.GamedataManager.GetDungeonMode();
-		if (dungeonMode == (int)GAME_MODE.NORMAL)
+		if (dungeonMode == GAME_MODE.NORMAL)
 		{
 			baseInGameUI = new NormalInGameUI();
 		}
-		else if (dungeonMode == (int)GAME_MODE.TOWER)           
+		else if (dungeonMode == GAME_MODE.TOWER)           
 		{
 			baseInGameUI = new HeroInGameUI();
 		}
-		else if (dungeonMode == (int)GAME_MODE.IMMORTAL)
+		else if (dungeonMode == GAME_MODE.IMMORTAL)
 		{
 			baseInGameUI = new ImmortalInGameUI();
 		}
-		else if (dungeonMode == (int)GAME_MODE.TUTORIAL)
+		else if (dungeonMode == GAME_MODE.TUTORIAL)
 		{
 			baseInGameUI = new IntroInGameUI();
 		}
-		else if (dungeonMode == (int)GAME_MODE.PVP)
+		else if (dungeonMode == GAME_MODE.PVP)
 		{
 			baseInGameUI = new PvPInGameUI();
 		}
-		else if (dungeonMode == (int)GAME_MODE.MULTI_PVP)
+		else if (dungeonMode == GAME_MODE.MULTI_PVP)
 		{
 			baseInGameUI = new PvPInGameUI();
 		}
-		else if (dungeonMode == (int)GAME_MODE.SPIRIT_SANCTUM)
+		else if (dungeonMode == GAME_MODE.SPIRIT_SANCTUM)
 		{
 			baseInGameUI = new PvPInGameUI();
 		}
-		else if (dungeonMode == (int)GAME_MODE.GUILD_DUNGEON)
+		else if (dungeonMode == GAME_MODE.GUILD_DUNGEON)
 		{
 			baseInGameUI = new GuildInGameUI();
 		}
-        else if (dungeonMode == (int)GAME_MODE.WEEKLY)
+        else if (dungeonMode == GAME_MODE.WEEKLY)
         {
             baseInGameUI = new WeeklyDungeonInGameUI();
         }
-		else if (dungeonMode == (int)GAME_MODE.FRIEND_BOSS)
+		else if (dungeonMode == GAME_MODE.FRIEND_BOSS)
 		{
 			baseInGameUI = new FriendBossInGameUI();
 		}

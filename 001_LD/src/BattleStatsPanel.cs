@@ -80,10 +80,10 @@ public class BattleStatsPanel : BasePanel {
 		{
 			// Only PvP and sanctum stages have an opponent to switch to. For every other dungeon
 			// type the team button is hidden.
-			if(Singleton<GameManager>.instance.GamedataManager.GetLastSelectDungeonStageData().DungeonData.Type == (int)GAME_MODE.PVP ||
-				Singleton<GameManager>.instance.GamedataManager.GetLastSelectDungeonStageData().DungeonData.Type == (int)GAME_MODE.SPIRIT_SANCTUM)
+			if(Singleton<GameManager>.instance.GamedataManager.GetLastSelectDungeonStageData().DungeonData.Type == GAME_MODE.PVP ||
+				Singleton<GameManager>.instance.GamedataManager.GetLastSelectDungeonStageData().DungeonData.Type == GAME_MODE.SPIRIT_SANCTUM)
 			{
-				if(Singleton<GameManager>.instance.GamedataManager.GetLastSelectDungeonStageData().DungeonData.Type == (int)GAME_MODE.SPIRIT_SANCTUM)
+				if(Singleton<GameManager>.instance.GamedataManager.GetLastSelectDungeonStageData().DungeonData.Type == GAME_MODE.SPIRIT_SANCTUM)
 				{
 					titleLabel.text = Variable.GetString(Singleton<GameManager>.instance.NetdataManager.GetNickName()," ",TableManager.ParseUICode("Battle_Stats_7"));
 					teamSelectButton.transform.FindChild("Label").GetComponent<UILabel>().text = Variable.GetString(Singleton<GameManager>.instance.GamedataManager.GetSpiritSanctumLickAck().opponent.nick," ",TableManager.ParseUICode("Battle_Stats_7"));
@@ -537,11 +537,11 @@ public class BattleStatsPanel : BasePanel {
 		}
 		else if(result == null && sanctumHistoryAck == null)
 		{
-			if(Singleton<GameManager>.instance.GamedataManager.GetLastSelectDungeonStageData().DungeonData.Type == (int)GAME_MODE.PVP)
+			if(Singleton<GameManager>.instance.GamedataManager.GetLastSelectDungeonStageData().DungeonData.Type == GAME_MODE.PVP)
 			{
                 ActionSelectButtonClickPVP(Singleton<GameManager>.instance.GamedataManager.GetPvpVersusData(), PVPReadyPanel.selectPVPMember.nick);
 			}
-			else if(Singleton<GameManager>.instance.GamedataManager.GetLastSelectDungeonStageData().DungeonData.Type == (int)GAME_MODE.SPIRIT_SANCTUM)
+			else if(Singleton<GameManager>.instance.GamedataManager.GetLastSelectDungeonStageData().DungeonData.Type == GAME_MODE.SPIRIT_SANCTUM)
 			{
 				string opNick = Singleton<GameManager>.instance.GamedataManager.GetSpiritSanctumLickAck().opponent.nick;
 				LD.Opponent opponentInfo = Singleton<GameManager>.instance.GamedataManager.GetSpiritSanctumLickAck().opponent.teams;

@@ -53,7 +53,7 @@ public class BingoClearResultPanel : BasePanel
 		{
 			// Drop bingo-coin entries with a count of zero; the index is stepped back after each
 			// removal so the next entry is not skipped.
-			if( cloneRewards.assets[i].currency == (int)CURRENCY_TYPE.BINGO_COIN && cloneRewards.assets[i].count == 0 )
+			if( cloneRewards.assets[i].currency == CURRENCY_TYPE.BINGO_COIN && cloneRewards.assets[i].count == 0 )
 			{
 				cloneRewards.assets.RemoveAt(i);
 				--i;

@@ -36,7 +36,7 @@ public class BingoItem : BaseUIObject
     	
     	// The group is shown only when enable is exactly 1.
     	bingoGroup.SetActive(item.enable == 1);
-    	if(item.type == (int)CURRENCY_TYPE.ITEM)
+    	if(item.type == CURRENCY_TYPE.ITEM)
     	{
     		background.gameObject.SetActive(true);
    			RowDataContainer.ItemList.DataSegment itemInfo = TableManager.GetItemListByItemID(item.value);
@@ -89,9 +89,9 @@ public class BingoItem : BaseUIObject
     public void SelectItem(GameObject go)
     {
     	// Only items and soul stones open a tooltip; other reward types ignore the tap.
-    	if(item.type == (int)CURRENCY_TYPE.ITEM)
+    	if(item.type == CURRENCY_TYPE.ITEM)
     		Singleton<GameManager>.instance.UIManager.ShowPanel(UI_PANEL.ITEM_TOOLTIP_PANEL, new object[]{ item.type, Singleton<GameManager>.instance.NetdataManager.GetAccItemCountByItemID(item.value), (int)item.value });
-    	else if(item.type == (int)CURRENCY_TYPE.SOUL_STONE)
+    	else if(item.type == CURRENCY_TYPE.SOUL_STONE)
     		Singleton<GameManager>.instance.UIManager.ShowPanel(UI_PANEL.SOULSTONE_TOOLTIP_PANEL, new object[]{ item.type, 1, (int)item.value });
     }
 }

@@ -138,8 +138,8 @@ public class BingoPanel : BasePanel
 	
 	void SetRight()
 	{
-		Singleton<GameManager>.instance.UIManager.SetIcon(rewardIcon, Util.GetCurrencyIconSpriteName((int)ack.clearRewardType, (int)ack.clearReward));
-		rewardlabel.text = TextInterpretor.LDStringParser.Format(TableManager.ParseUICode("Bingo_Event_UI_03"), Util.GetCurrencyName((int)ack.clearRewardType, (int)ack.clearReward));
+		Singleton<GameManager>.instance.UIManager.SetIcon(rewardIcon, Util.GetCurrencyIconSpriteName(ack.clearRewardType, (int)ack.clearReward));
+		rewardlabel.text = TextInterpretor.LDStringParser.Format(TableManager.ParseUICode("Bingo_Event_UI_03"), Util.GetCurrencyName(ack.clearRewardType, (int)ack.clearReward));
 		descLabel.text = TextInterpretor.LDStringParser.Format(TableManager.ParseUICode("Bingo_Event_UI_04"), (int)TableManager.GetFixCByParameter("EVENT_BINGO_NEED_ENERGY").Value);
 		// Event dates come from the bingo's fast-sale shop row, not from the bingo reply.
 		RowDataContainer.FastSaleShop.DataSegment fastSaleInfo = TableManager.GetFastSaleShopByCategory(FAST_SALESHOP.BINGO);
@@ -310,7 +310,7 @@ public class BingoPanel : BasePanel
 				Util.RemoveComponentsImmediate(item.mark.gameObject, typeof(TweenAlpha));
 				CheckRunBingo();
 			}));
-			NGUITools.PlaySound(Singleton<GameManager>.instance.UIManager.UISoundList[(int)UISound.Skip_Count]);
+			NGUITools.PlaySound(Singleton<GameManager>.instance.UIManager.UISoundList[UISound.Skip_Count]);
 		}
 		else
 		{
@@ -325,7 +325,7 @@ public class BingoPanel : BasePanel
 				Util.RemoveComponentsImmediate(item.mark.gameObject, typeof(TweenAlpha));
 				ShowRunDirectionList();
 			}));
-			NGUITools.PlaySound(Singleton<GameManager>.instance.UIManager.UISoundList[(int)UISound.Skip_Reward_Item]);
+			NGUITools.PlaySound(Singleton<GameManager>.instance.UIManager.UISoundList[UISound.Skip_Reward_Item]);
 		}
 	}
 
@@ -435,7 +435,7 @@ public class BingoPanel : BasePanel
 		
 		if(bingoList.Count > 0)
 		{
-			NGUITools.PlaySound(Singleton<GameManager>.instance.UIManager.UISoundList[(int)UISound.Stage_Succ]);
+			NGUITools.PlaySound(Singleton<GameManager>.instance.UIManager.UISoundList[UISound.Stage_Succ]);
 		}
 		
 		Singleton<GameManager>.instance.timeModulator.CreateTimerToGroup((obj) => {
@@ -618,7 +618,7 @@ public class BingoPanel : BasePanel
 			Util.AttatchChild(effect, rewardIcon.gameObject, Vector3.one);
 			effect.transform.localEulerAngles = Variable.GetVector3(0.0f, 180.0f, 0.0f);
 			effect.transform.localScale = Vector3.one * 100.0f;
-			NGUITools.PlaySound(Singleton<GameManager>.instance.UIManager.UISoundList[(int)UISound.End_Star]);
+			NGUITools.PlaySound(Singleton<GameManager>.instance.UIManager.UISoundList[UISound.End_Star]);
 		}
 		else
 		{
@@ -637,7 +637,7 @@ public class BingoPanel : BasePanel
 				Util.RemoveComponents(reward.gameObject, typeof(TweenRotation));
 				ShowChangeRewardDirection(index + 1);
 			}));
-			NGUITools.PlaySound(Singleton<GameManager>.instance.UIManager.UISoundList[(int)UISound.End_Get_Item]);
+			NGUITools.PlaySound(Singleton<GameManager>.instance.UIManager.UISoundList[UISound.End_Get_Item]);
 		}
 	}
 

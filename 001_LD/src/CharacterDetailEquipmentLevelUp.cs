@@ -170,8 +170,8 @@ public class CharacterDetailEquipmentLevelUp : MonoBehaviour {
 		}
 
 		// Registered again on each slider change so the button charges the cost currently shown.
-		Util.RegistCurrencyButton((int)CURRENCY_TYPE.GOLD, AfterGold - LastGold, 0, LevelUpButton.gameObject, LevelUpClick);
-		Singleton<GameManager>.instance.UIManager.SetCurrencyCountLabel(CostValue, (int)CURRENCY_TYPE.GOLD, AfterGold - LastGold, 0);
+		Util.RegistCurrencyButton(CURRENCY_TYPE.GOLD, AfterGold - LastGold, 0, LevelUpButton.gameObject, LevelUpClick);
+		Singleton<GameManager>.instance.UIManager.SetCurrencyCountLabel(CostValue, CURRENCY_TYPE.GOLD, AfterGold - LastGold, 0);
 	}
 
 	/// <summary>
@@ -188,7 +188,7 @@ public class CharacterDetailEquipmentLevelUp : MonoBehaviour {
 		{
 			int AfterGold = TableManager.GetUpgradeByUpgradeStep(a).Accum_GoldPrice;
 			
-			if(Singleton<GameManager>.instance.NetdataManager.CheckCurrency((int)CURRENCY_TYPE.GOLD, AfterGold - LastGold))
+			if(Singleton<GameManager>.instance.NetdataManager.CheckCurrency(CURRENCY_TYPE.GOLD, AfterGold - LastGold))
 				MaxLevelIndex = a - Level;
 			else
 				break;
@@ -301,8 +301,8 @@ public class CharacterDetailEquipmentLevelUp : MonoBehaviour {
 		{
 			AllLevelUpButton.collider.enabled = true;
 			AllLevelUpButton.GetComponent<UIButton>().EnableColor(true);
-			Util.RegistCurrencyButton((int)CURRENCY_TYPE.GOLD, LastGold, 0, AllLevelUpButton, AllLevelUpClick);
-			Singleton<GameManager>.instance.UIManager.SetCurrencyCountLabel(AllLevelupPriceLabel, (int)CURRENCY_TYPE.GOLD, LastGold, 0);
+			Util.RegistCurrencyButton(CURRENCY_TYPE.GOLD, LastGold, 0, AllLevelUpButton, AllLevelUpClick);
+			Singleton<GameManager>.instance.UIManager.SetCurrencyCountLabel(AllLevelupPriceLabel, CURRENCY_TYPE.GOLD, LastGold, 0);
 		}
 		else
 		{

@@ -125,14 +125,14 @@ public class CharacterDetailSkillList : MonoBehaviour
         //액티브, 패시브로 분류 구분하여 정보 받아오기
         foreach (var tmpData in hasCharSkillList)
         {
-            if (tmpData.SkillType == (int)LD.Protocol.Enum.CharSkillTypeInt.Skill)
+            if (tmpData.SkillType == LD.Protocol.Enum.CharSkillTypeInt.Skill)
             {
                 // A level of 0 from the server is shown as 1 so the property always has a valid
                 // level.
                 LDSkillProperty data = new LDSkillProperty(tmpData.skill_index, Singleton<GameManager>.instance.NetdataManager.GetMyCharacterSkillLevel(charInfo.charGrp, tmpData.skill_index) == 0 ? 1 : Singleton<GameManager>.instance.NetdataManager.GetMyCharacterSkillLevel(charInfo.charGrp, tmpData.skill_index));
                 hasActiveSkillList.Add(data.SkillID, data);
             }
-            else if (tmpData.SkillType == (int)LD.Protocol.Enum.CharSkillTypeInt.Aura)
+            else if (tmpData.SkillType == LD.Protocol.Enum.CharSkillTypeInt.Aura)
             {
                 LDAuraSkillProperty data = new LDAuraSkillProperty(tmpData.skill_index, Singleton<GameManager>.instance.NetdataManager.GetMyCharacterAuraLevel(charInfo.charGrp, tmpData.skill_index) == 0 ? 1 : Singleton<GameManager>.instance.NetdataManager.GetMyCharacterAuraLevel(charInfo.charGrp, tmpData.skill_index));
                 // Keys are skill IDs, so two table rows with the same skill would make Add throw.
@@ -142,13 +142,13 @@ public class CharacterDetailSkillList : MonoBehaviour
 
         foreach (var tmpData in allCharSkillList)
         {
-            if (tmpData.SkillType == (int)LD.Protocol.Enum.CharSkillTypeInt.Skill)
+            if (tmpData.SkillType == LD.Protocol.Enum.CharSkillTypeInt.Skill)
             {
                 // Unlearned skills are built at level 1 only to show their data.
                 LDSkillProperty data = new LDSkillProperty(tmpData.skill_index, 1);
                 allActiveSkillList.Add(data.SkillID, data);
             }
-            else if (tmpData.SkillType == (int)LD.Protocol.Enum.CharSkillTypeInt.Aura)
+            else if (tmpData.SkillType == LD.Protocol.Enum.CharSkillTypeInt.Aura)
             {
                 LDAuraSkillProperty data = new LDAuraSkillProperty(tmpData.skill_index, 1);
                 allPassiveSkillList.Add(data.ID, data);
@@ -200,7 +200,7 @@ public class CharacterDetailSkillList : MonoBehaviour
         //배운 스킬 먼저 더한다.
         foreach (var skillData in hasActiveSkillList.Values)
         {
-            if (skillData.SkillType == (int)LD.Protocol.Enum.CharSkillTypeInt.Aura)
+            if (skillData.SkillType == LD.Protocol.Enum.CharSkillTypeInt.Aura)
                 continue;
 
             GameObject SkillUI = NGUITools.AddChild(skillIconGrid.gameObject, common_SkillUIObj);
@@ -227,7 +227,7 @@ public class CharacterDetailSkillList : MonoBehaviour
         //allActiveSkillList 특성상 skillType설정이 되어있지 않지만 버그시 표시하기 위한 장치
         foreach (var skillData in allActiveSkillList.Values)
         {
-            if (skillData.SkillType == (int)LD.Protocol.Enum.CharSkillTypeInt.Aura)
+            if (skillData.SkillType == LD.Protocol.Enum.CharSkillTypeInt.Aura)
                 continue;
 
             //이미 배운스킬이면 다음으로 이동
@@ -257,7 +257,7 @@ public class CharacterDetailSkillList : MonoBehaviour
             Common_SkillUI SkillComUI = SkillUI.GetComponent<Common_SkillUI>();
 
             //이벤트가 일어나지 않도록 만든 더미Slot을 추가한다.
-            SkillComUI.SetEmptySkill((int)LD.Protocol.Enum.CharSkillTypeInt.Skill);
+            SkillComUI.SetEmptySkill(LD.Protocol.Enum.CharSkillTypeInt.Skill);
             // The loop index is used as the key; it cannot match a skill ID only while skill IDs
             // stay clear of 0 to 5, otherwise Add throws.
             skillUIObjList.Add(i, SkillComUI);
@@ -335,7 +335,7 @@ public class CharacterDetailSkillList : MonoBehaviour
             Common_SkillUI SkillComUI = SkillUI.GetComponent<Common_SkillUI>();
 
             //이벤트가 일어나지 않도록 만든 더미Slot을 추가한다.
-            SkillComUI.SetEmptySkill((int)LD.Protocol.Enum.CharSkillTypeInt.Aura);
+            SkillComUI.SetEmptySkill(LD.Protocol.Enum.CharSkillTypeInt.Aura);
             skillUIObjList.Add(i, SkillComUI);
         }
 

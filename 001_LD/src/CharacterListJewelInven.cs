@@ -100,7 +100,7 @@ public class CharacterListJewelInven : MonoBehaviour
 
         var popupConent2 = SortList2.GetComponentInChildren<UILabel>();
         if (null != popupConent2)
-            popupConent2.text = SortList2.items[(int)0];
+            popupConent2.text = SortList2.items[0];
 
         for (int i = 0; i < ColorSortList.Length; ++i)
         {
@@ -207,7 +207,7 @@ public class CharacterListJewelInven : MonoBehaviour
                         return xCode.CompareTo(yCode);
                     });
             }
-            else if ((int)CurrentSortOption1 == 0)
+            else if (CurrentSortOption1 == 0)
             {
                 JewelInfoList.Sort(delegate(LD.Jewel x, LD.Jewel y)
                     {
@@ -337,7 +337,7 @@ public class CharacterListJewelInven : MonoBehaviour
         // The asset update and the new storage size come from the server reply. The button is then
         // refreshed, and it may switch to MAX.
         Singleton<GameManager>.instance.NetdataManager.SetAssetInfo(retData.asset);
-        Singleton<GameManager>.instance.NetdataManager.SetAccLimitJewel((int)retData.size);
+        Singleton<GameManager>.instance.NetdataManager.SetAccLimitJewel(retData.size);
         ExtendButtonSet();
     }
 }

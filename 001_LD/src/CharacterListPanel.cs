@@ -581,7 +581,7 @@ public class CharacterListPanel : BasePanel
 	/// </summary>
 	public void CharacterClicked(Common_CharacterSimple com)
 	{
-		NGUITools.PlaySound(Singleton<GameManager>.instance.UIManager.UISoundList[(int)UISound.SmallButton]);
+		NGUITools.PlaySound(Singleton<GameManager>.instance.UIManager.UISoundList[UISound.SmallButton]);
 
 		GameObject go = Singleton<GameManager>.instance.UIManager.GetPanel(UI_PANEL.CHARACTER_LIST_PANEL);
 		if (null == go || go.GetComponent<BasePanel>().panelState != UI_PANEL_STATE.HIDE)

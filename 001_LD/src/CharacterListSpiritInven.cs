@@ -229,7 +229,7 @@ public class CharacterListSpiritInven : MonoBehaviour
 	
 	public void SpiriteClicked(Common_SpiritSimple com)
 	{
-		NGUITools.PlaySound(Singleton<GameManager>.instance.UIManager.UISoundList[(int)UISound.SmallButton]);
+		NGUITools.PlaySound(Singleton<GameManager>.instance.UIManager.UISoundList[UISound.SmallButton]);
 
 		Singleton<GameManager>.instance.UIManager.ShowPanel(UI_PANEL.SPIRIT_ADMIN_PANEL, com.spiritInfo);
 	}

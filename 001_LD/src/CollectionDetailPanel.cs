@@ -22,7 +22,7 @@ public class CollectionDetailPanel : BasePanel
 		NGUITools.RemoveAllChild(skillGrid.gameObject);
 		foreach (RowDataContainer.Char_Skill.DataSegment charSkill in TableManager.GetCharSkillsByBelowGrade(charData.Evolution_Group_Index, charData.Evolution_Grade))
 		{
-			if (charSkill.SkillType != (int)LD.Protocol.Enum.CharSkillTypeInt.Skill)
+			if (charSkill.SkillType != LD.Protocol.Enum.CharSkillTypeInt.Skill)
 				continue;
 			GameObject skillObj = NGUITools.AddChild(skillGrid.gameObject, skillPref);
 			skillObj.name = charSkill.skill_index.ToString();

@@ -415,7 +415,7 @@ public class Common_Character : MonoBehaviour {
 		RowDataContainer.Char_List.DataSegment CharTableData = TableManager.GetChar_ListByCharGroupIndex(characterInfo.charGrp);
 		// Grade 0 marks a character not owned yet. Its start grade from the table is used for
 		// icons and stars, e.g. grade 0 with start grade 3 shows 3 stars.
-		int charGrade = (characterInfo.grade == 0) ? (int)CharTableData.Start_Grade : characterInfo.grade;
+		int charGrade = (characterInfo.grade == 0) ? CharTableData.Start_Grade : characterInfo.grade;
 
 		characterData = new LDCharacterProperty(characterInfo.charGrp, charGrade);
 

@@ -166,7 +166,7 @@ public class Common_JewelInfo : MonoBehaviour
         int state = TableManager.GetJewelState(jewelInfo, UseJewelInfoGIDList);
         // At max level but below max grade, the evolution layout shows the sub stat at grade + 1
         // and its gain; every other case uses the default layout.
-        if ((state & (int)JEWEL_STATE.MAX_GRADE) == 0 && (state & (int)JEWEL_STATE.MAX_LEVEL) == (int)JEWEL_STATE.MAX_LEVEL)
+        if ((state & JEWEL_STATE.MAX_GRADE) == 0 && (state & JEWEL_STATE.MAX_LEVEL) == JEWEL_STATE.MAX_LEVEL)
         {
             float currentValue = Util.GetJewelDataSubResultValue(enchatStatus, jewelInfo.grade, jewelInfo.level, jewelInfo.superGrade);
             float nextValue = Util.GetJewelDataSubResultValue(enchatStatus, jewelInfo.grade + 1, jewelInfo.level, jewelInfo.superGrade);
@@ -217,7 +217,7 @@ public class Common_JewelInfo : MonoBehaviour
         int state = TableManager.GetJewelState(jewelInfo, UseJewelInfoGIDList);
         // Below max level: adds up the points of every material gem and works out how many levels
         // they would add.
-        if ((state & (int)JEWEL_STATE.MAX_LEVEL) == 0)
+        if ((state & JEWEL_STATE.MAX_LEVEL) == 0)
         {
             // 세션에 담긴 재료보석 포인트
             int accumulatedPoint = 0;
@@ -266,7 +266,7 @@ public class Common_JewelInfo : MonoBehaviour
             // Already at max level: the preview is level 5, and the MaxSessionPointExceeded flag
             // decides whether the max-level warnings are shown.
             addLevel = 5 - jewelInfo.level;
-            if ((state & (int)JEWEL_STATE.MAX_LEVEL) == (int)JEWEL_STATE.MAX_LEVEL)
+            if ((state & JEWEL_STATE.MAX_LEVEL) == JEWEL_STATE.MAX_LEVEL)
                 maxGrade = true;
             else
                 maxGrade = false;
@@ -304,7 +304,7 @@ public class Common_JewelInfo : MonoBehaviour
     {
         int state = TableManager.GetJewelState(jewelInfo, UseJewelInfoGIDList);
 
-        if ((state & (int)JEWEL_STATE.SAME_CUREXP_MAXEXP) == (int)JEWEL_STATE.SAME_CUREXP_MAXEXP)
+        if ((state & JEWEL_STATE.SAME_CUREXP_MAXEXP) == JEWEL_STATE.SAME_CUREXP_MAXEXP)
         {
             RowDataContainer.EnchantStatus.DataSegment enchatStatus = TableManager.GetEnchantStatusByID(itemJewelData.ID);
 
@@ -317,7 +317,7 @@ public class Common_JewelInfo : MonoBehaviour
         }
         else
         {
-            if ((state & (int)JEWEL_STATE.MAX_LEVEL) == (int)JEWEL_STATE.MAX_LEVEL)
+            if ((state & JEWEL_STATE.MAX_LEVEL) == JEWEL_STATE.MAX_LEVEL)
             {
                 RowDataContainer.EnchantStatus.DataSegment enchatStatus = TableManager.GetEnchantStatusByID(itemJewelData.ID);
 

@@ -17,7 +17,7 @@ public class EnergyTipPanel : BasePanel
     public GameObject BackCollider;
 
     float LastUpdateTime;
-    int type = (int)TYPE.ENERGY;
+    int type = TYPE.ENERGY;
 
     #region INIT
     public EnergyTipPanel()
@@ -70,7 +70,7 @@ public class EnergyTipPanel : BasePanel
     void SetDesc()
     {
         // Any type other than ENERGY or SPIRIT_SANCTUM_TICKET leaves descLabel unchanged.
-        if (type == (int)TYPE.ENERGY)
+        if (type == TYPE.ENERGY)
         {
             // 에너지 충전 시간
             int EngergyChargeTime = (int)TableManager.GetFixCByParameter("ENERGY_TIMECHARGE_TIME").Value;
@@ -100,7 +100,7 @@ public class EnergyTipPanel : BasePanel
             // 기타 에너지가 가득찰때까지의 설명
             descLabel.text = "\n" + LDStringParser.Format(TableManager.ParseUICode("Common_UI_11"), EngergyChargeTime.ToString(), ENERGY_MAX_COUNT.ToString(), ENERGY_MAX_COUNT2.ToString(), strNextTime, strMaxTime);
         }
-        else if (type == (int)TYPE.SPIRIT_SANCTUM_TICKET)
+        else if (type == TYPE.SPIRIT_SANCTUM_TICKET)
         {
             // 티켓 충전 시간
             int TicketChargeTime = (int)TableManager.GetFixCByParameter("SPIRIT_SANCTUM_TIMECHARGE_TIME").Value;

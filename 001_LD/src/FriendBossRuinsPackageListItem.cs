@@ -226,7 +226,7 @@ public class FriendBossRuinsPackageListItem : MonoBehaviour
 		// failed or empty reply leaves the box as it was.
 		if ((kRecvData != null) && (kRecvData.costs != null) && (kRecvData.relic.Count > 0))
 		{
-			NGUITools.PlaySound(Singleton<GameManager>.instance.UIManager.UISoundList[(int)UISound.Ring]);
+			NGUITools.PlaySound(Singleton<GameManager>.instance.UIManager.UISoundList[UISound.Ring]);
 			Singleton<GameManager>.instance.NetdataManager.SetAssetInfoList(kRecvData.costs);
 
 			foreach (LD.Asset kInfo in kRecvData.relic.ToArray())
@@ -251,7 +251,7 @@ public class FriendBossRuinsPackageListItem : MonoBehaviour
 		// Only the first relic and the first reward are used, which assumes one box per request.
 		if ((kRecvData != null) && (kRecvData.relic.Count > 0) && (kRecvData.rewards.Count > 0))
 		{
-			NGUITools.PlaySound(Singleton<GameManager>.instance.UIManager.UISoundList[(int)UISound.GetReward]);
+			NGUITools.PlaySound(Singleton<GameManager>.instance.UIManager.UISoundList[UISound.GetReward]);
 			Process_OpenRuinsBox(kRecvData.relic[0], kRecvData.rewards[0]);
 
 			// 갱신

@@ -107,7 +107,7 @@ public class FriendListItem : BaseUIObject
         friend.sendDate = ack.sendDate;
         Singleton<GameManager>.instance.NetdataManager.GetFriendsList().cpDaySend = ack.cpDaySend;
 
-        NGUITools.PlaySound(Singleton<GameManager>.instance.UIManager.UISoundList[(int)UISound.SmallButton]);
+        NGUITools.PlaySound(Singleton<GameManager>.instance.UIManager.UISoundList[UISound.SmallButton]);
 
         // Redraw this row first, then refresh the panel-wide heart button and tab badge, which
         // read the same friend data.
@@ -142,7 +142,7 @@ public class FriendListItem : BaseUIObject
         friend.recvDate = ack.recvDate;
         friend.recvCnt = 0;
 
-        NGUITools.PlaySound(Singleton<GameManager>.instance.UIManager.UISoundList[(int)UISound.SmallButton]);
+        NGUITools.PlaySound(Singleton<GameManager>.instance.UIManager.UISoundList[UISound.SmallButton]);
 
         Set(friend);
 

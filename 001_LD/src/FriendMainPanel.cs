@@ -371,7 +371,7 @@ public class FriendMainPanel : BasePanel
 			// Estimates the balance after collecting everything: current CP plus
 			// SEND_COMMUNITY_POINT_DEFAULT per receivable friend. E.g. 90 CP, 3 friends at 10 each
 			// gives 120, which is refused if MAX_ACCOUNT_CP is 100.
-			int max = Singleton<GameManager>.instance.NetdataManager.GetCurrency((int)CURRENCY_TYPE.CP);
+			int max = Singleton<GameManager>.instance.NetdataManager.GetCurrency(CURRENCY_TYPE.CP);
 			foreach (LD.Friend friend in Singleton<GameManager>.instance.NetdataManager.GetFriendsList().friends.Values)
 			{
 				FRIEND_CP_STATE stat = Util.GetFriendCPState(friend);
@@ -409,7 +409,7 @@ public class FriendMainPanel : BasePanel
             // here makes FindChild return null.
             FriendListItem item = friendGrid.transform.FindChild(friend.uid.ToString()).GetComponent<FriendListItem>();
             item.Set(friend);
-            NGUITools.PlaySound(Singleton<GameManager>.instance.UIManager.UISoundList[(int)UISound.SmallButton]);
+            NGUITools.PlaySound(Singleton<GameManager>.instance.UIManager.UISoundList[UISound.SmallButton]);
         }
 
         SetHeartButton();
@@ -435,7 +435,7 @@ public class FriendMainPanel : BasePanel
             }
         }
         // The sound plays once for the whole batch, unlike the single-friend acks.
-        NGUITools.PlaySound(Singleton<GameManager>.instance.UIManager.UISoundList[(int)UISound.SmallButton]);
+        NGUITools.PlaySound(Singleton<GameManager>.instance.UIManager.UISoundList[UISound.SmallButton]);
 
         SetHeartButton();
         UpdateTabNewLabel();
@@ -457,7 +457,7 @@ public class FriendMainPanel : BasePanel
             FriendListItem item = friendGrid.transform.FindChild(friend.uid.ToString()).GetComponent<FriendListItem>();
             item.Set(friend);
 
-            NGUITools.PlaySound(Singleton<GameManager>.instance.UIManager.UISoundList[(int)UISound.SmallButton]);
+            NGUITools.PlaySound(Singleton<GameManager>.instance.UIManager.UISoundList[UISound.SmallButton]);
         }
 
         SetHeartButton();
@@ -483,7 +483,7 @@ public class FriendMainPanel : BasePanel
                 item.Set(friend);
             }
         }
-        NGUITools.PlaySound(Singleton<GameManager>.instance.UIManager.UISoundList[(int)UISound.SmallButton]);
+        NGUITools.PlaySound(Singleton<GameManager>.instance.UIManager.UISoundList[UISound.SmallButton]);
 
         SetHeartButton();
         UpdateTabNewLabel();

@@ -95,7 +95,7 @@ public class GoldShopPanel : BasePanel
 
 			float rate = TableManager.GetAccountLevelByLevel(GameManager.instance.NetdataManager.GetAccLevel()).Gold_Shop_Rate / 10000f;
 			int value = Mathf.RoundToInt(GameManager.instance.NetdataManager.GetGoodsCount(goldGoodsData) * rate);
-			int challengeCount = GameManager.instance.NetdataManager.GetVipInfoValue((int)GOODS_CATEGORY.GOLD);
+			int challengeCount = GameManager.instance.NetdataManager.GetVipInfoValue(GOODS_CATEGORY.GOLD);
 			float percent = TableManager.GetFixCByParameter("GOLD_PURCHASE_BONUS").Value * 0.01f;
 			value += Mathf.RoundToInt(value * challengeCount * percent);
 			// This truncates toward a multiple of 100. For example, 11549 becomes 11500.
@@ -112,7 +112,7 @@ public class GoldShopPanel : BasePanel
 		{
 			float rate = TableManager.GetAccountLevelByLevel(GameManager.instance.NetdataManager.GetAccLevel()).Gold_Shop_Rate / 10000f;
 			int value = Mathf.RoundToInt(GameManager.instance.NetdataManager.GetGoodsCount(goldGoodsData) * rate);
-			int challengeCount = GameManager.instance.NetdataManager.GetVipInfoValue((int)GOODS_CATEGORY.GOLD);
+			int challengeCount = GameManager.instance.NetdataManager.GetVipInfoValue(GOODS_CATEGORY.GOLD);
 			float percent = TableManager.GetFixCByParameter("GOLD_PURCHASE_BONUS").Value * 0.01f;
 			value += Mathf.RoundToInt(value * challengeCount * percent);
 			value -= value % 100;
@@ -123,7 +123,7 @@ public class GoldShopPanel : BasePanel
 
 	void SetLeftLabel()
 	{
-		float leftTime = GameManager.instance.NetdataManager.GetVipInfoLeftTime((int)GOODS_CATEGORY.GOLD);
+		float leftTime = GameManager.instance.NetdataManager.GetVipInfoLeftTime(GOODS_CATEGORY.GOLD);
 
 		if (leftTime > 0)
 		{
@@ -134,7 +134,7 @@ public class GoldShopPanel : BasePanel
 			(layer as LDLabelTimeLayer).SetLDLabelTimeLayer(leftTimeLabel, TimerLayer.FormatType.Format_HourMinuteSec);
 		}
 
-		leftCountLabel.text = GameManager.instance.NetdataManager.GetVipInfoLeftValue((int)GOODS_CATEGORY.GOLD).ToString() + TableManager.ParseUICode("Common_UI_1", true);
+		leftCountLabel.text = GameManager.instance.NetdataManager.GetVipInfoLeftValue(GOODS_CATEGORY.GOLD).ToString() + TableManager.ParseUICode("Common_UI_1", true);
 	}
 
 	void SetBotButton()
@@ -254,7 +254,7 @@ public class GoldShopPanel : BasePanel
 	bool IsShowTenBuy()
 	{
 		// 남은 횟수가 없다면 10번 구매가 안됨
-		int leftVip = GameManager.instance.NetdataManager.GetVipInfoLeftValue((int)GOODS_CATEGORY.GOLD);
+		int leftVip = GameManager.instance.NetdataManager.GetVipInfoLeftValue(GOODS_CATEGORY.GOLD);
 		if (leftVip == 0)
 		{
 			return false;
@@ -270,7 +270,7 @@ public class GoldShopPanel : BasePanel
 
 	int GetLeftMultipleBuyCount()
 	{
-		int leftVip = GameManager.instance.NetdataManager.GetVipInfoLeftValue((int)GOODS_CATEGORY.GOLD);
+		int leftVip = GameManager.instance.NetdataManager.GetVipInfoLeftValue(GOODS_CATEGORY.GOLD);
 		
 		// Caps the batch at 10. For example, 14 left gives 10 and 3 left gives 3.
 		return leftVip > 10 ? 10 : leftVip;
@@ -287,7 +287,7 @@ public class GoldShopPanel : BasePanel
 		{
 			float rate = TableManager.GetAccountLevelByLevel(GameManager.instance.NetdataManager.GetAccLevel()).Gold_Shop_Rate / 10000f;
 			int value = Mathf.RoundToInt(GameManager.instance.NetdataManager.GetGoodsCount(goldGoodsData) * rate);
-			int challengeCount = GameManager.instance.NetdataManager.GetVipInfoValue((int)GOODS_CATEGORY.GOLD) + i;
+			int challengeCount = GameManager.instance.NetdataManager.GetVipInfoValue(GOODS_CATEGORY.GOLD) + i;
 			float percent = TableManager.GetFixCByParameter("GOLD_PURCHASE_BONUS").Value * 0.01f;
 			value += Mathf.RoundToInt(value * challengeCount * percent);
 			value -= value % 100;

@@ -25,7 +25,7 @@ public class GuildCreatePopupPanel : BasePanel
 	{
 		message.text = TextInterpretor.LDStringParser.Format(TableManager.ParseUICode("Guild_UI_12", false), TableManager.GetFixCByParameter("GUILD_OPEN_PRICE").Value.ToString("0"));
 		
-		Singleton<GameManager>.instance.UIManager.SetCurrencyCountLabel(price, (int)CURRENCY_TYPE.GOLD, (int)TableManager.GetFixCByParameter("GUILD_OPEN_PRICE").Value, 0);
+		Singleton<GameManager>.instance.UIManager.SetCurrencyCountLabel(price, CURRENCY_TYPE.GOLD, (int)TableManager.GetFixCByParameter("GUILD_OPEN_PRICE").Value, 0);
 	}
 	
 	public void SelectClose()
@@ -70,12 +70,12 @@ public class GuildCreatePopupPanel : BasePanel
 			}, "GuildCreateSelectCreate", 2f, false, false);
 		}
 		//! 이동 재화가 모자르면,
-		else if( Singleton<GameManager>.instance.NetdataManager.CheckCurrency((int)CURRENCY_TYPE.GOLD, (int)TableManager.GetFixCByParameter("GUILD_OPEN_PRICE").Value, 0) == false )
+		else if( Singleton<GameManager>.instance.NetdataManager.CheckCurrency(CURRENCY_TYPE.GOLD, (int)TableManager.GetFixCByParameter("GUILD_OPEN_PRICE").Value, 0) == false )
 		{
 			Singleton<GameManager>.instance.PopupManager.ShowMessageByCode("Not_Enough_Move_Shop", 
-				new object[] { Util.GetCurrencyName((int)CURRENCY_TYPE.GOLD), Util.GetCurrencyName((int)CURRENCY_TYPE.GOLD) }, () => 
+				new object[] { Util.GetCurrencyName(CURRENCY_TYPE.GOLD), Util.GetCurrencyName(CURRENCY_TYPE.GOLD) }, () => 
 			{
-				Util.ShowCurrencyShop((int)CURRENCY_TYPE.GOLD);
+				Util.ShowCurrencyShop(CURRENCY_TYPE.GOLD);
 			});
 		}
 		//! 글자의 길이가 문제면,
@@ -154,7 +154,7 @@ public class GuildCreatePopupPanel : BasePanel
 		Singleton<GameManager>.instance.NetdataManager.GetJoinClan().grade 		= (int)LD.Clan.eMemGrade.eGRD_MASTER;
 		
 		// The balance the server returns after the fee replaces the local MoveCoin amount.
-		Singleton<GameManager>.instance.NetdataManager.SetCurrency((int)CURRENCY_TYPE.GOLD, ack.remain);
+		Singleton<GameManager>.instance.NetdataManager.SetCurrency(CURRENCY_TYPE.GOLD, ack.remain);
 			
 		LD.EFClanInfoGet.Req   infoReq   = new LD.EFClanInfoGet.Req();			
 		infoReq.clanGid = ack.clanGid;

@@ -442,7 +442,7 @@ public class GuildDungeonEnterPanel : BasePanel
     public void SelectGuildShop()
     {
         //해금조건없음
-        Util.ShowShop_CategoryGroup((int)SHOP_CATEGORY_GROUP.CLAN);        
+        Util.ShowShop_CategoryGroup(SHOP_CATEGORY_GROUP.CLAN);        
     }
 
     private void SetBossBuff()

@@ -56,7 +56,7 @@ public class GuildMemberManagerListItem : MonoBehaviour
         Singleton<GameManager>.instance.UIManager.SetAccountIcon(accIconSprite, accColorBgSprite, member.delegatee);
         accLevelLabel.text = "Lv." + member.level.ToString();
         nameLabel.text = member.nick;
-        gradeLabel.text = Util.GetGuildGradeString((int)member.grade);
+        gradeLabel.text = Util.GetGuildGradeString(member.grade);
 
         // The viewer's own grade decides which actions are offered; a normal member viewer gets no
         // label changes at all.

@@ -237,11 +237,11 @@ public class GuildraidGame : GameBase
 
                 // The flag is true once CurrentLink has run past the links, which stops
                 // OnLinkClear.
-                teamController.LinkClear((UseLinkList.Count <= (int)CurrentLink));
+                teamController.LinkClear((UseLinkList.Count <= CurrentLink));
 
                 NextLink();
             },
-            Singleton<GameManager>.instance.GamedataManager.GetLastSelectDungeonStageData().StageData.StageID, (int)CurrentLink, 1);
+            Singleton<GameManager>.instance.GamedataManager.GetLastSelectDungeonStageData().StageData.StageID, CurrentLink, 1);
         }
         
     }

@@ -47,7 +47,7 @@ public class HeroesBattleMainPanel : BasePanel
     {
         RowDataContainer.DailyStage.DataSegment[] dailyStageDatas = TableManager.GetDailyStageByWeekAndType(
                                                                                 Singleton<GameManager>.instance.NetdataManager.GetWeekID(),
-                                                                                (int)GAME_MODE.ST_DUNGEON);
+                                                                                GAME_MODE.ST_DUNGEON);
 
         // 개방된 스테이지가 0일경우
         if (dailyStageDatas.Length == 0)

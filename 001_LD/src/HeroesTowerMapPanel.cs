@@ -70,7 +70,7 @@ public class HeroesTowerMapPanel : BasePanel
 		}
 
 		List<RowDataContainer.DungeonInfo.DataSegment> towerDungeonList = new List<RowDataContainer.DungeonInfo.DataSegment>();
-		towerDungeonList.AddRange(TableManager.GetDungeonInfoByType((int)GAME_MODE.TOWER));
+		towerDungeonList.AddRange(TableManager.GetDungeonInfoByType(GAME_MODE.TOWER));
 		towerDungeonList.Sort((x,y)=>x.DungeonID.CompareTo(y.DungeonID));
 		// Dungeons sorted by DungeonID map to buttons by position, except that the first and third
 		// are swapped (0 becomes 2, 2 becomes 0).

@@ -176,7 +176,7 @@ public class IntroGame : GameBase
 				kCharacterData.level = LocalTableData.level;
 
 				// Creates gear entries for parts PART_WEAPON to PART_MAX.
-				for (int EquipIndex = (int)PART_TYPE.PART_WEAPON; EquipIndex <= (int)PART_TYPE.PART_MAX; EquipIndex++)
+				for (int EquipIndex = PART_TYPE.PART_WEAPON; EquipIndex <= PART_TYPE.PART_MAX; EquipIndex++)
 				{
 					LD.Character.Equip kEquip = new LD.Character.Equip();
 					kEquip.grade = LocalTableData.PartsLevel;

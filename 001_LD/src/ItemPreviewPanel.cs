@@ -38,14 +38,14 @@ public class ItemPreviewPanel : BasePanel {
 
 		switch (Type)
 		{
-            case (int)CURRENCY_TYPE.GOLD:
+            case CURRENCY_TYPE.GOLD:
 				rewardObj.name = string.Format("{0:000}" , 1);break;
-            case (int)CURRENCY_TYPE.SOUL_STONE:
+            case CURRENCY_TYPE.SOUL_STONE:
 				rewardObj.name = string.Format("{0:000}" , 2);break;
-            case (int)CURRENCY_TYPE.CHARACTER:
+            case CURRENCY_TYPE.CHARACTER:
 				rewardObj.name = string.Format("{0:000}" , 3);break;
-			case (int)CURRENCY_TYPE.EXP:
-			case (int)CURRENCY_TYPE.JEWEL:
+			case CURRENCY_TYPE.EXP:
+			case CURRENCY_TYPE.JEWEL:
 				rewardObj.name = string.Format("{0:000}" , 2);break;
 		}
 
@@ -56,25 +56,25 @@ public class ItemPreviewPanel : BasePanel {
 	{
 		// Soul stone entries are added without a zero check, unlike spirit and item entries.
 		for(int i = 0; i < stageItemData.SoulStone.Length; i++)
-			SetItemInfo((int)CURRENCY_TYPE.SOUL_STONE, stageItemData.SoulStone[i], 0);		
+			SetItemInfo(CURRENCY_TYPE.SOUL_STONE, stageItemData.SoulStone[i], 0);		
 
 
 		if(stageItemData.Gold != 0)
-			SetItemInfo((int)CURRENCY_TYPE.GOLD, 0, (int)stageItemData.Gold);
+			SetItemInfo(CURRENCY_TYPE.GOLD, 0, (int)stageItemData.Gold);
 
 		if(stageItemData.Exp != 0)
-			SetItemInfo((int)CURRENCY_TYPE.EXP, 0, (int)stageItemData.Exp);
+			SetItemInfo(CURRENCY_TYPE.EXP, 0, (int)stageItemData.Exp);
         
         for(int i = 0; i < stageItemData.Spirit.Length; i++)
             if(stageItemData.Spirit[i] != 0)
-                SetItemInfo((int)CURRENCY_TYPE.SPIRIT, stageItemData.Spirit[i], 0);
+                SetItemInfo(CURRENCY_TYPE.SPIRIT, stageItemData.Spirit[i], 0);
 
         if (stageItemData.TrainingTicket != 0)
-            SetItemInfo((int)CURRENCY_TYPE.TRAINING_TICKET, 0, (int)stageItemData.TrainingTicket);
+            SetItemInfo(CURRENCY_TYPE.TRAINING_TICKET, 0, (int)stageItemData.TrainingTicket);
 
         for(int i = 0; i < stageItemData.Item.Length; i++)
 			if(stageItemData.Item[i] != 0)
-				SetItemInfo((int)CURRENCY_TYPE.ITEM, (int)stageItemData.Item[i], 0, i.ToString());
+				SetItemInfo(CURRENCY_TYPE.ITEM, (int)stageItemData.Item[i], 0, i.ToString());
 	}
 
 
@@ -104,7 +104,7 @@ public class ItemPreviewPanel : BasePanel {
         {
 			GameObject rewardObj = NGUITools.AddChild(rewardGrid.gameObject, rewardCommon_ItemObj);
 			rewardObj.transform.localScale = Vector3.one * 0.9f;
-			rewardObj.GetComponent<Common_Item>().SetCurrency((int)CURRENCY_TYPE.SOUL_STONE, 0, (int)RewardCharacterList[i].Value, false);
+			rewardObj.GetComponent<Common_Item>().SetCurrency(CURRENCY_TYPE.SOUL_STONE, 0, (int)RewardCharacterList[i].Value, false);
         }
     }
 
@@ -131,7 +131,7 @@ public class ItemPreviewPanel : BasePanel {
         {
 			GameObject rewardObj = NGUITools.AddChild(rewardGrid.gameObject, rewardCommon_ItemObj);
 			rewardObj.transform.localScale = Vector3.one * 0.9f;
-			rewardObj.GetComponent<Common_Item>().SetCurrency((int)CURRENCY_TYPE.ITEM, 0, (int)RewardJewelList[i].Value, false);
+			rewardObj.GetComponent<Common_Item>().SetCurrency(CURRENCY_TYPE.ITEM, 0, (int)RewardJewelList[i].Value, false);
 
 			RowDataContainer.EnchantStatus.DataSegment JewelData = TableManager.GetEnchantStatusByID(RewardJewelList[i].Value);
 			if (JewelData != null)
@@ -164,7 +164,7 @@ public class ItemPreviewPanel : BasePanel {
         {
 			GameObject rewardObj = NGUITools.AddChild(rewardGrid.gameObject, rewardCommon_ItemObj);
 			rewardObj.transform.localScale = Vector3.one * 0.9f;
-			rewardObj.GetComponent<Common_Item>().SetCurrency((int)CURRENCY_TYPE.SPIRIT, 0, (int)RewardSpiritList[i].Value, false);
+			rewardObj.GetComponent<Common_Item>().SetCurrency(CURRENCY_TYPE.SPIRIT, 0, (int)RewardSpiritList[i].Value, false);
         }
     }
 

@@ -129,9 +129,9 @@ public class ItemSellPanel : BasePanel
 			RowDataContainer.ItemList.DataSegment itemData = TableManager.GetItemListByItemID(itemInfo.idx);
 			// The price label is updated only for gold-priced items; for other currencies it keeps
 			// its earlier text.
-			if (itemData.SellType == (int)CURRENCY_TYPE.GOLD)
+			if (itemData.SellType == CURRENCY_TYPE.GOLD)
 			{
-				Singleton<GameManager>.instance.UIManager.SetIcon(sellIconSprite, Util.GetCurrencyIconSpriteName((int)CURRENCY_TYPE.GOLD, 0, false));
+				Singleton<GameManager>.instance.UIManager.SetIcon(sellIconSprite, Util.GetCurrencyIconSpriteName(CURRENCY_TYPE.GOLD, 0, false));
 				sellCountLabel.text = (SellValue * itemData.SellValue).ToString("###,##0");
 			}
 		}

@@ -30,15 +30,15 @@ public class ItemTooltipPanel : BasePanel {
 		hasCountLabel.text = Singleton<GameManager>.instance.NetdataManager.GetCurrency(currencyType, id).ToString() + TableManager.ParseUICode("Shop_UI_45", true) + " " + TableManager.ParseUICode("Shop_UI_48", true);
         Singleton<GameManager>.instance.UIManager.SetIcon(iconSprite, Util.GetCurrencyIconSpriteName(currencyType, id, false));
 		descTitleLabel.text = TableManager.ParseUICode("Shop_UI_47", true);
-		descLabel.text = LDStringWrapper.GoodsDescriptionParse((int)currencyType, price, id);
+		descLabel.text = LDStringWrapper.GoodsDescriptionParse(currencyType, price, id);
 		
-		if (currencyType == (int)CURRENCY_TYPE.ITEM)
+		if (currencyType == CURRENCY_TYPE.ITEM)
 		{
 			RowDataContainer.ItemList.DataSegment itemData = TableManager.GetItemListByItemID(id);
 			if (itemData != null)
 			{
 				// Training tickets leave the owned-count line blank.
-				if (itemData.ItemType == (int)ITEM_TYPE.TRAINING_TICKET)
+				if (itemData.ItemType == ITEM_TYPE.TRAINING_TICKET)
 				{
 					hasCountLabel.text = string.Empty;
 				}

@@ -104,7 +104,7 @@ public class JewelSelectBoxPanel : BasePanel {
 
     void JewelSimpleClicked(GameObject go)
     {
-        NGUITools.PlaySound(Singleton<GameManager>.instance.UIManager.UISoundList[(int)UISound.SmallButton]);
+        NGUITools.PlaySound(Singleton<GameManager>.instance.UIManager.UISoundList[UISound.SmallButton]);
         // OK stays hidden until the first pick.
         OkButton.SetActive(true);
         int curSelectIndex = int.Parse(go.name);

@@ -398,7 +398,7 @@ public class LinkGroup : MonoBehaviour {
 					if(belowEvolutionSkillsAry[n].SkillType == 1)
 					{
 						LDSkillProperty targetSkillProperty = new LDSkillProperty(belowEvolutionSkillsAry[n].skill_index, 1);
-	                    if(targetSkillProperty.SkillType == (int)SKILL_TYPE.SKILL_NORMALATTACK)
+	                    if(targetSkillProperty.SkillType == SKILL_TYPE.SKILL_NORMALATTACK)
 						{
 							skillProperty = targetSkillProperty;
 							break;
@@ -461,7 +461,7 @@ public class LinkGroup : MonoBehaviour {
                 newEnemy.bUseAutoSkill = true;
 				
 				// 팀 대전(배치, 방어력 공격력 연산, 체력 배율)
-				if (Singleton<GameManager>.instance.GamedataManager.GetDungeonMode() == (int)GAME_MODE.MULTI_PVP)
+				if (Singleton<GameManager>.instance.GamedataManager.GetDungeonMode() == GAME_MODE.MULTI_PVP)
 				{
 					newEnemy.GetLDPawnStat().ApplyData(TypeConverter.TYPE.HP, newEnemy.GetLDPawnStat().GetMaxHP() * TableManager.GetFixCByParameter("TEAMPVP_HP_CONSTANT").Value, false);
 					newEnemy.GetLDPawnStat().ApplyData(TypeConverter.TYPE.ATK, newEnemy.GetLDPawnStat().GetAttackDamage() * TableManager.GetFixCByParameter("TEAMPVP_ATK_CONSTANT").Value, false);
@@ -534,7 +534,7 @@ public class LinkGroup : MonoBehaviour {
 	{
 		// In the guided intro, every monster's HP is pinned to the friend-monster health every frame,
 		// so they cannot be worn down.
-		if(Singleton<GameManager>.instance.GamedataManager.GetDungeonMode() == (int)GAME_MODE.GUIDED_INTRO)
+		if(Singleton<GameManager>.instance.GamedataManager.GetDungeonMode() == GAME_MODE.GUIDED_INTRO)
 		{
 			// Iterates a copy because the list may change while this loop runs.
 			foreach(LDPlayerController p in LinkTeam.PlayerList.ToArray())

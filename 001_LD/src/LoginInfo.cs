@@ -33,7 +33,7 @@ public class LoginInfo : MonoBehaviour
         int lastServerGroup = Singleton<GameManager>.instance.NetdataManager.GetLastServerGroup();
         LD.ServerGroup.ServerList.Item item = Singleton<GameManager>.instance.NetdataManager.GetServerListItem(lastServerGroup);
         // The server list is looked up from the saved item's idx.
-        LD.ServerGroup.ServerList list = Singleton<GameManager>.instance.NetdataManager.GetServerList((int)item.idx);
+        LD.ServerGroup.ServerList list = Singleton<GameManager>.instance.NetdataManager.GetServerList(item.idx);
 
         serverGroupPopupList.value = Singleton<GameManager>.instance.NetdataManager.GetServerGroupString(list);
         serverItemPopupList.value = Singleton<GameManager>.instance.NetdataManager.GetServerGroupString(item.name);
@@ -65,7 +65,7 @@ public class LoginInfo : MonoBehaviour
         if (Singleton<GameManager>.instance.NetdataManager.GetServerListItem(serverGroupPopupList.value, serverItemPopupList.value) != Singleton<GameManager>.instance.NetdataManager.GetServerListItem(Singleton<GameManager>.instance.NetdataManager.GetLastServerGroup()))
         {
             // The new server is saved before the restart so the next login uses it.
-            PlayerPrefs.SetInt("LastServerGroup", (int)Singleton<GameManager>.instance.NetdataManager.GetServerListItem(serverGroupPopupList.value, serverItemPopupList.value).idx);
+            PlayerPrefs.SetInt("LastServerGroup", Singleton<GameManager>.instance.NetdataManager.GetServerListItem(serverGroupPopupList.value, serverItemPopupList.value).idx);
             ServerSelectPanel.serverChange = true;
             Singleton<GameManager>.instance.SceneManager.LoadLevel("ReStart");
         }

@@ -99,7 +99,7 @@ public class MultiPVPReadyPanel : BasePanel
 
 		Singleton<GameManager>.instance.GamedataManager.SetSelectMultiPVPTeamIndex(TeamNo);
 
-		string[] seletedcharIndices = Singleton<GameManager>.instance.GamedataManager.GetSaveCharacterListPlayerPrefData(Singleton<GameManager>.instance.GamedataManager.GetSelectDungeonData((int)GAME_MODE.MULTI_PVP).DungeonID.ToString() + TeamNo.ToString());
+		string[] seletedcharIndices = Singleton<GameManager>.instance.GamedataManager.GetSaveCharacterListPlayerPrefData(Singleton<GameManager>.instance.GamedataManager.GetSelectDungeonData(GAME_MODE.MULTI_PVP).DungeonID.ToString() + TeamNo.ToString());
 		foreach (string charIndex in seletedcharIndices)
 		{
 			LD.Character character = Singleton<GameManager>.instance.NetdataManager.GetCharacter(int.Parse(charIndex));
@@ -204,7 +204,7 @@ public class MultiPVPReadyPanel : BasePanel
 
 	public void SelectReady()
 	{
-		Singleton<GameManager>.instance.UIManager.ShowPanel(UI_PANEL.STAGE_ENTER_TEAM_SET_PANEL, (int)GAME_MODE.MULTI_PVP);
+		Singleton<GameManager>.instance.UIManager.ShowPanel(UI_PANEL.STAGE_ENTER_TEAM_SET_PANEL, GAME_MODE.MULTI_PVP);
 	}
 
 	public void SelectHelp()

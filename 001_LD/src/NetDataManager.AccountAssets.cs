@@ -402,7 +402,7 @@ public partial class NetDataManager
 		{
 			SetAssetInfo(kAsset);
 			if (kAsset.currency == CURRENCY_TYPE.CHARACTER)
-				listCharGrp.Add((int)kAsset.value);
+				listCharGrp.Add(kAsset.value);
 		}
 
 		if (listCharGrp.Count > 0)

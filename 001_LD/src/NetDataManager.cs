@@ -108,7 +108,7 @@ public partial class NetDataManager
 		{
 			if (kList.items.Count > 0)
 			{
-				iDefault = (int)kList.items[0].idx;
+				iDefault = kList.items[0].idx;
 				break;
 			}
 		}

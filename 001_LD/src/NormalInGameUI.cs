@@ -39,7 +39,7 @@ public class NormalInGameUI : BaseInGameUI
             if (DungeonStage == null || DungeonStage.stars < 1)
             {
                 //나선탑이 아닌경우
-                if (Singleton<GameManager>.instance.GamedataManager.GetGameData().dungeonMode != (int)GAME_MODE.TOWER)
+                if (Singleton<GameManager>.instance.GamedataManager.GetGameData().dungeonMode != GAME_MODE.TOWER)
                 {
                     Singleton<GameManager>.instance.GamedataManager.SetGameSpeed(0);
                     Time.timeScale = (Singleton<GameManager>.instance.GamedataManager.GetGameSpeed() == 0) ? TableManager.GetFixCByParameter("GAMEPLAY_SPEED_1").Value : TableManager.GetFixCByParameter("GAMEPLAY_SPEED_2").Value;

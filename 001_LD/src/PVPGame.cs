@@ -7,7 +7,7 @@ public class PVPGame : GameBase {
 
 	public override void GameStart()
 	{
-		if (Singleton<GameManager>.instance.GamedataManager.GetDungeonMode() == (int)GAME_MODE.MULTI_PVP) {
+		if (Singleton<GameManager>.instance.GamedataManager.GetDungeonMode() == GAME_MODE.MULTI_PVP) {
 			UITransitionor.ShowInGameMainMessage (BaseGamePanel.MESSAGE.BATTLE_TEAMSTART);
 		} else {
 			UITransitionor.ShowInGameMainMessage (BaseGamePanel.MESSAGE.BATTLE_START);
@@ -38,7 +38,7 @@ public class PVPGame : GameBase {
 
 		for(int i=0; i<teamController.PlayerList.Count; ++i)
 		{
-			if (Singleton<GameManager>.instance.GamedataManager.GetDungeonMode() == (int)GAME_MODE.MULTI_PVP)
+			if (Singleton<GameManager>.instance.GamedataManager.GetDungeonMode() == GAME_MODE.MULTI_PVP)
 			{
 				// The player's team gets the same mode multipliers as the rival's, so both sides
 				// are scaled alike.
@@ -73,12 +73,12 @@ public class PVPGame : GameBase {
 		UseLinkList.Add(LinkDic["Link1"]);
 		LinkDic["Link1"].CurrentGameLinkNo = 0;
 		// Any other dungeon mode leaves Link1 with no enemies.
-		if (Singleton<GameManager>.instance.GamedataManager.GetDungeonMode() == (int)GAME_MODE.PVP ||
-		    Singleton<GameManager>.instance.GamedataManager.GetDungeonMode() == (int)GAME_MODE.MULTI_PVP)
+		if (Singleton<GameManager>.instance.GamedataManager.GetDungeonMode() == GAME_MODE.PVP ||
+		    Singleton<GameManager>.instance.GamedataManager.GetDungeonMode() == GAME_MODE.MULTI_PVP)
 		{
 			LinkDic["Link1"].SetPlayerList(Singleton<GameManager>.instance.GamedataManager.GetPvpVersusData());
 		}
-		else if (Singleton<GameManager>.instance.GamedataManager.GetDungeonMode() == (int)GAME_MODE.SPIRIT_SANCTUM)
+		else if (Singleton<GameManager>.instance.GamedataManager.GetDungeonMode() == GAME_MODE.SPIRIT_SANCTUM)
 		{
 			LinkDic["Link1"].SetPlayerList(Singleton<GameManager>.instance.GamedataManager.GetSpiritSanctumLickAck().opponent.teams);
 		}

@@ -72,7 +72,7 @@ public class PVPRecordPanel : BasePanel
         if(multipvpHistory.gainTicket > 0)
         {
             LD.Asset asset = new LD.Asset();
-            asset.currency = (int)CURRENCY_TYPE.MULTI_PVP_COIN;
+            asset.currency = CURRENCY_TYPE.MULTI_PVP_COIN;
             asset.count = multipvpHistory.gainTicket;
             asset.remain = multipvpHistory.ticket;
             multipvpHistory.rewards.assets.Add(asset);
@@ -90,7 +90,7 @@ public class PVPRecordPanel : BasePanel
         if(pvpHistory.gainTicket > 0)
         {
             LD.Asset asset = new LD.Asset();
-            asset.currency = (int)CURRENCY_TYPE.PVP_COIN;
+            asset.currency = CURRENCY_TYPE.PVP_COIN;
             asset.count = pvpHistory.gainTicket;
             asset.remain = pvpHistory.ticket;
             pvpHistory.rewards.assets.Add(asset);

@@ -26,7 +26,7 @@ public class SanctumTicketShopPanel : BasePanel
 		base.Init(panel, data);
 
 		// Takes the first goods row of the sanctum ticket category. An empty table throws.
-		goodsData = TableManager.GetGoodsByCategory((int)GOODS_CATEGORY.SANCTUM_TICKET)[0];
+		goodsData = TableManager.GetGoodsByCategory(GOODS_CATEGORY.SANCTUM_TICKET)[0];
 
 		// The timer callback fires "UpdateVipInfo", so registering here refreshes the panel when
 		// the limit resets.
@@ -64,7 +64,7 @@ public class SanctumTicketShopPanel : BasePanel
 
 	void SetLeftLabel()
 	{
-		float leftTime = GameManager.instance.NetdataManager.GetVipInfoLeftTime((int)GOODS_CATEGORY.SANCTUM_TICKET);
+		float leftTime = GameManager.instance.NetdataManager.GetVipInfoLeftTime(GOODS_CATEGORY.SANCTUM_TICKET);
 
 		if (leftTime > 0)
 		{
@@ -74,7 +74,7 @@ public class SanctumTicketShopPanel : BasePanel
 			(layer as LDLabelTimeLayer).SetLDLabelTimeLayer(leftTimeLabel, TimerLayer.FormatType.Format_HourMinuteSec);
 		}
 
-		leftCountLabel.text = GameManager.instance.NetdataManager.GetVipInfoLeftValue((int)GOODS_CATEGORY.SANCTUM_TICKET).ToString() + TableManager.ParseUICode("Common_UI_1", true);
+		leftCountLabel.text = GameManager.instance.NetdataManager.GetVipInfoLeftValue(GOODS_CATEGORY.SANCTUM_TICKET).ToString() + TableManager.ParseUICode("Common_UI_1", true);
 	}
 
 	void SetBotButton()

@@ -150,7 +150,7 @@ public class ServerSelectPanel : BasePanel
     {
         int lastServerIndex = Singleton<GameManager>.instance.NetdataManager.GetLastServerGroup();
         selectItem = Singleton<GameManager>.instance.NetdataManager.GetServerListItem(lastServerIndex);
-        selectList = Singleton<GameManager>.instance.NetdataManager.GetServerList((int)selectItem.idx);
+        selectList = Singleton<GameManager>.instance.NetdataManager.GetServerList(selectItem.idx);
 
         var groupEnum = Singleton<GameManager>.instance.NetdataManager.GetServerGroup().group.GetEnumerator();
         for (int i = 0; i < Singleton<GameManager>.instance.NetdataManager.GetServerGroup().group.Count; i++)
@@ -218,9 +218,9 @@ public class ServerSelectPanel : BasePanel
         {
             return;
         }
-        PlayerPrefs.SetInt("LastServerGroup", (int)selectItem.idx);
-        EventListener.TriggerEvent("SelectServer", (int)selectItem.idx);
-        Singleton<GameManager>.instance.NetdataManager.SetServerGroupIndex((int)selectItem.idx);
+        PlayerPrefs.SetInt("LastServerGroup", selectItem.idx);
+        EventListener.TriggerEvent("SelectServer", selectItem.idx);
+        Singleton<GameManager>.instance.NetdataManager.SetServerGroupIndex(selectItem.idx);
         CloseClick();
     }
 

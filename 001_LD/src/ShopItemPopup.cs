@@ -24,7 +24,7 @@ public class ShopItemPopup : ShopBasePopup
 		hasCountLabel.text = GameManager.instance.NetdataManager.GetCurrency(goodsInfo.type, goodsInfo.value).ToString() + TableManager.ParseUICode("Shop_UI_45", true) + " " + TableManager.ParseUICode("Shop_UI_48", true);
 		
 		// Vitality gets a fixed lobby energy icon instead of the currency-derived sprite.
-		if (goodsInfo.type == (int)CURRENCY_TYPE.ENERGY)
+		if (goodsInfo.type == CURRENCY_TYPE.ENERGY)
 		{
 			GameManager.instance.UIManager.SetIcon(iconSprite, "icon_energy_lobby");
 		}
@@ -43,11 +43,11 @@ public class ShopItemPopup : ShopBasePopup
 
 		// Items of type Use_Only_Multiple_Gold show no owned count. A null item lookup keeps the
 		// count.
-		if (goodsInfo.type == (int)CURRENCY_TYPE.ITEM)
+		if (goodsInfo.type == CURRENCY_TYPE.ITEM)
 		{
 			RowDataContainer.ItemList.DataSegment itemInfo = TableManager.GetItemListByItemID(goodsInfo.value);
 
-			if(itemInfo != null && itemInfo.ItemType == (int)ITEM_TYPE.USE_ONLY_MULTIPLE_GOLD)
+			if(itemInfo != null && itemInfo.ItemType == ITEM_TYPE.USE_ONLY_MULTIPLE_GOLD)
 			{
 				hasCountLabel.text = string.Empty;
 			}

@@ -35,7 +35,7 @@ public class ShopPeriodPanel : BasePanel
 		base.Init(panel, data);
 
 		UIEventListener.Get(closeButton).onClick = (GameObject go) => { Singleton<GameManager>.instance.UIManager.HidePanel(UI_PANEL.SHOP_PERIOD_PANEL); };
-		UIEventListener.Get(outlineButton).onClick = (GameObject go) => { NGUITools.PlaySound(Singleton<GameManager>.instance.UIManager.UISoundList[(int)UISound.SmallButton]); Singleton<GameManager>.instance.UIManager.HidePanel(UI_PANEL.SHOP_PERIOD_PANEL); };
+		UIEventListener.Get(outlineButton).onClick = (GameObject go) => { NGUITools.PlaySound(Singleton<GameManager>.instance.UIManager.UISoundList[UISound.SmallButton]); Singleton<GameManager>.instance.UIManager.HidePanel(UI_PANEL.SHOP_PERIOD_PANEL); };
 
 		// Runs on every Init and again through the registered event, so the popup re-renders when
 		// VIP data changes.
@@ -58,7 +58,7 @@ public class ShopPeriodPanel : BasePanel
 
 	void UpdateVipInfo()
 	{
-		goodsData = TableManager.GetGoodsByCategory((int)GOODS_CATEGORY.PERIOD_DIA)[0];
+		goodsData = TableManager.GetGoodsByCategory(GOODS_CATEGORY.PERIOD_DIA)[0];
 		nameLabel.text = LDStringParser.Format(goodsData.PopUpName);
 
 		Singleton<GameManager>.instance.UIManager.SetIcon(iconSprite, goodsData.Icon);
@@ -84,7 +84,7 @@ public class ShopPeriodPanel : BasePanel
 
 	void SetBuy()
 	{
-		RowDataContainer.Goods.DataSegment data = TableManager.GetGoodsByCategory((int)GOODS_CATEGORY.PERIOD_DIA)[0];
+		RowDataContainer.Goods.DataSegment data = TableManager.GetGoodsByCategory(GOODS_CATEGORY.PERIOD_DIA)[0];
 
 		Singleton<GameManager>.instance.UIManager.SetIcon(currencyIconSprite, Util.GetCurrencyIconSpriteName(data.Currency));
 		int price = Singleton<GameManager>.instance.NetdataManager.GetGoodsPrice(data);
@@ -118,7 +118,7 @@ public class ShopPeriodPanel : BasePanel
 
 		// Non-store currencies show the table price. Store-billed goods show the localized
 		// currency and price only after that product appears in the in-app list.
-		if (goodsData.Currency != (int)CURRENCY_TYPE.REAL_CASH)
+		if (goodsData.Currency != CURRENCY_TYPE.REAL_CASH)
 		{
 			Singleton<GameManager>.instance.UIManager.SetCurrencyCountLabel(currencyCountLabel, goodsData.Currency, Singleton<GameManager>.instance.NetdataManager.GetGoodsPrice(goodsData));
 		}
@@ -177,9 +177,9 @@ public class ShopPeriodPanel : BasePanel
 
 	void BuyClick(GameObject go)
 	{
-		RowDataContainer.Goods.DataSegment data = TableManager.GetGoodsByCategory((int)GOODS_CATEGORY.PERIOD_DIA)[0];
+		RowDataContainer.Goods.DataSegment data = TableManager.GetGoodsByCategory(GOODS_CATEGORY.PERIOD_DIA)[0];
 
-		Singleton<GameManager>.instance.NetworkManager.ShopBuy((int)GOODS_CATEGORY.PERIOD_DIA, data.Index);
+		Singleton<GameManager>.instance.NetworkManager.ShopBuy(GOODS_CATEGORY.PERIOD_DIA, data.Index);
 	}
 
 	void ReceiveClick(GameObject go)
@@ -194,7 +194,7 @@ public class ShopPeriodPanel : BasePanel
 		EFVipPeriodReward.Ack recvData = NJson.Decode<EFVipPeriodReward.Ack>(data);
 		// Applies the returned rewards and the updated VIP item. The popup itself is not refreshed
 		// here.
-		Singleton<GameManager>.instance.NetdataManager.SetGameRewardInfo(recvData.rewards, (int)REWARD_SOURCE.VIP_PERIOD, 0, 0, 0);
+		Singleton<GameManager>.instance.NetdataManager.SetGameRewardInfo(recvData.rewards, REWARD_SOURCE.VIP_PERIOD, 0, 0, 0);
 		Singleton<GameManager>.instance.NetdataManager.SetVipItem(recvData.item);
 	}
 

@@ -156,7 +156,7 @@ public class ShopPopupPanel : BasePanel
 
 	void AddSlotClick (GameObject go)
 	{
-		NGUITools.PlaySound (Singleton<GameManager>.instance.UIManager.UISoundList [(int)UISound.SmallButton]);
+		NGUITools.PlaySound (Singleton<GameManager>.instance.UIManager.UISoundList [UISound.SmallButton]);
 
 		// Adding a slot uses its own request, not ShopBuy, and stays open until the reply arrives.
 		LD.EFShopAddSlot.Req req = new LD.EFShopAddSlot.Req ();

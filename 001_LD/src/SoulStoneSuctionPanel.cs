@@ -439,7 +439,7 @@ public class SoulStoneSuctionPanel : BasePanel
 			}
 			GameObject newEffFlash = NGUITools.AddChild (FlashEffRoot, FlashEffPref);
 			newEffFlash.GetComponent<EFXUIRenderQueue> ().SetUIRenderQueue (100);
-			NGUITools.PlaySound (Singleton<GameManager>.instance.UIManager.UISoundList [(int)UISound.Get_Character]);
+			NGUITools.PlaySound (Singleton<GameManager>.instance.UIManager.UISoundList [UISound.Get_Character]);
 		}, "ShowSuctionEff2", 0.4f);
 
 		SelectCharacterRoot.transform.GetChild (0).GetComponent<Common_Character> ().ShowSparkEff (0.4f, addedCount);

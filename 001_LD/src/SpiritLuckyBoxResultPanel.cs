@@ -62,8 +62,8 @@ public class SpiritLuckyBoxResultPanel : BasePanel
         shopBuyGoodsAck.gains.spirit.Clear();
 
         //정령 알림 세팅도 여기서
-        Singleton<GameManager>.instance.NetdataManager.SetGameRewardInfo(shopBuyGoodsAck.basic, 0, 0, (int)SHOWMODE.SHOWMODE_SHOP, shopBuyGoodsAck.idx);
-        Singleton<GameManager>.instance.NetdataManager.SetGameRewardInfo(shopBuyGoodsAck.gains, 0, 0, (int)SHOWMODE.SHOWMODE_SHOP, shopBuyGoodsAck.idx);
+        Singleton<GameManager>.instance.NetdataManager.SetGameRewardInfo(shopBuyGoodsAck.basic, 0, 0, SHOWMODE.SHOWMODE_SHOP, shopBuyGoodsAck.idx);
+        Singleton<GameManager>.instance.NetdataManager.SetGameRewardInfo(shopBuyGoodsAck.gains, 0, 0, SHOWMODE.SHOWMODE_SHOP, shopBuyGoodsAck.idx);
 
 
         // Each card's name is its index, and ShowFrontSpirit finds cards by grid child position,
@@ -176,7 +176,7 @@ public class SpiritLuckyBoxResultPanel : BasePanel
         }
         else
         {
-            NGUITools.PlaySound(Singleton<GameManager>.instance.UIManager.UISoundList[(int)UISound.Get_Spirit]);
+            NGUITools.PlaySound(Singleton<GameManager>.instance.UIManager.UISoundList[UISound.Get_Spirit]);
 
             Singleton<GameManager>.instance.timeModulator.CreateTimerToGroup((obj) =>
             {

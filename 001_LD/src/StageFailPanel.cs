@@ -49,7 +49,7 @@ public class StageFailPanel : BasePanel
 
         for (int i = 0; i < stageData.AdviceType.Length; i++)
         {
-            if (stageData.AdviceType[i] == (int)STAGE_ADVICE_TYPE.PACKAGE)
+            if (stageData.AdviceType[i] == STAGE_ADVICE_TYPE.PACKAGE)
             {
                 var list = Singleton<GameManager>.instance.inductionPaymentManager.GetInductionPaymentList(new InductionPaymentManager.START_TYPE[]
                 {
@@ -74,39 +74,39 @@ public class StageFailPanel : BasePanel
             StageFailItem item = null;
             switch (stageData.AdviceType[i])
             {
-                case (int)STAGE_ADVICE_TYPE.TRAINNING:
+                case STAGE_ADVICE_TYPE.TRAINNING:
                     item = NGUITools.AddChild(Grid.gameObject, StageFailTrainningPref).GetComponent<StageFailTrainningItem>();
                     break;
 
-                case (int)STAGE_ADVICE_TYPE.ITEM_UPGRADE:
+                case STAGE_ADVICE_TYPE.ITEM_UPGRADE:
                     item = NGUITools.AddChild(Grid.gameObject, StageFailReforgePref).GetComponent<StageFailReforgeItem>();
                     break;
 
-                case (int)STAGE_ADVICE_TYPE.ITEM_MAKE:
+                case STAGE_ADVICE_TYPE.ITEM_MAKE:
                     item = NGUITools.AddChild(Grid.gameObject, StageFailMakePref).GetComponent<StageFailMakeItem>();
                     break;
 
-                case (int)STAGE_ADVICE_TYPE.TEAM_ATTRIBUTE:
+                case STAGE_ADVICE_TYPE.TEAM_ATTRIBUTE:
                     item = NGUITools.AddChild(Grid.gameObject, StageFailAttributePref).GetComponent<StageFailAttributeItem>();
                     break;
 
-                case (int)STAGE_ADVICE_TYPE.DEALER_ADVICE_HEROES:
-                case (int)STAGE_ADVICE_TYPE.DEALER_ADVICE_LUCKYBOX:
-                case (int)STAGE_ADVICE_TYPE.TANKER_ADVICE_HEROES:
-                case (int)STAGE_ADVICE_TYPE.TANKER_ADVICE_LUCKYBOX:
-                case (int)STAGE_ADVICE_TYPE.DEALER_ADVICE_TEAMPANEL:
-                case (int)STAGE_ADVICE_TYPE.TANKER_ADVICE_TEAMPANEL:
+                case STAGE_ADVICE_TYPE.DEALER_ADVICE_HEROES:
+                case STAGE_ADVICE_TYPE.DEALER_ADVICE_LUCKYBOX:
+                case STAGE_ADVICE_TYPE.TANKER_ADVICE_HEROES:
+                case STAGE_ADVICE_TYPE.TANKER_ADVICE_LUCKYBOX:
+                case STAGE_ADVICE_TYPE.DEALER_ADVICE_TEAMPANEL:
+                case STAGE_ADVICE_TYPE.TANKER_ADVICE_TEAMPANEL:
                     item = NGUITools.AddChild(Grid.gameObject, StageFailCharacterPref).GetComponent<StageFailCharacterItem>();
                     break;
 
-                case (int)STAGE_ADVICE_TYPE.JEWEL:
+                case STAGE_ADVICE_TYPE.JEWEL:
                     item = NGUITools.AddChild(Grid.gameObject, StageFailJewelPref).GetComponent<StageFailJewelItem>();
                     break;
             }
 
             // Advice types with no case, including FAIL_PACKAGE, leave item null and are skipped.
             // AdviceValue1 and AdviceValue2 must be at least as long as AdviceType.
-            if (stageData.AdviceType[i] != (int)STAGE_ADVICE_TYPE.NONE && item != null)
+            if (stageData.AdviceType[i] != STAGE_ADVICE_TYPE.NONE && item != null)
                 item.Set(stageData.AdviceType[i], stageData.AdviceValue1[i], stageData.AdviceValue2[i], endAck, stageData);
         }
 

@@ -66,7 +66,7 @@ public class StagePanel : BasePanel {
 		// stage's dungeon and difficulty.
 		long lastEnterStageID = long.Parse(Singleton<GameManager>.instance.GamedataManager.GetLastEnterNormalStageID());
 		RowDataContainer.StageInfo.DataSegment	stageData = TableManager.GetStageInfoByStageID(lastEnterStageID);
-		dungeonDataAarry = TableManager.GetDungeonInfoByType((int)GAME_MODE.NORMAL);
+		dungeonDataAarry = TableManager.GetDungeonInfoByType(GAME_MODE.NORMAL);
 		
 		SetDungeon(stageData.DungeonID, stageData.StageDifficulty);
 		SetDungeonDirection(nextButton, preButton);

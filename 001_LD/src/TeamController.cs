@@ -235,7 +235,7 @@ public class TeamController : MonoBehaviour
             }
             else
             {
-                if( Singleton<GameManager>.instance.GamedataManager.GetDungeonMode() == (int)GAME_MODE.MULTI_PVP)
+                if( Singleton<GameManager>.instance.GamedataManager.GetDungeonMode() == GAME_MODE.MULTI_PVP)
                 {
                     StartCoroutine( DelayEnterLink(0.35f) );
                 }
@@ -275,7 +275,7 @@ public class TeamController : MonoBehaviour
 
 
             // The prologue's game (IntroGameNew) shows the dialogue of the link entered.
-            if (Singleton<GameManager>.instance.GamedataManager.GetDungeonMode() == (int)GAME_MODE.TUTORIAL)
+            if (Singleton<GameManager>.instance.GamedataManager.GetDungeonMode() == GAME_MODE.TUTORIAL)
             {
                 ((Singleton<GameManager>.instance.AppStateManager.GetAppStateBase() as APP_STATE_GAME).GB as IntroGameNew).CheckIntroDialogue(0);
             }

@@ -362,7 +362,7 @@ public partial class Util {
                     // summon level.
                     int skillLevel = 1;
 
-                    if (SkillsApplyData.Type != (int)SKILL_TYPE.SKILL_NORMALATTACK) {
+                    if (SkillsApplyData.Type != SKILL_TYPE.SKILL_NORMALATTACK) {
                         skillLevel = iLevel;
                     }
 
@@ -484,19 +484,19 @@ public partial class Util {
         RowDataContainer.Char_Skill.DataSegment[] charSkillsDataSegment = TableManager.GetCharSkillsByBelowGrade(character.charGrp, character.grade);
         foreach (RowDataContainer.Char_Skill.DataSegment charSkillDataSegment in charSkillsDataSegment) {
             int myCharSkillLv = 0;
-            if (charSkillDataSegment.SkillType == (int)LD.Protocol.Enum.CharSkillTypeInt.Skill) {
-                myCharSkillLv = Singleton<GameManager>.instance.NetdataManager.GetMyCharacterSkillLevel((int)character.charGrp, charSkillDataSegment.skill_index);
+            if (charSkillDataSegment.SkillType == LD.Protocol.Enum.CharSkillTypeInt.Skill) {
+                myCharSkillLv = Singleton<GameManager>.instance.NetdataManager.GetMyCharacterSkillLevel(character.charGrp, charSkillDataSegment.skill_index);
                 myCharSkillLv = myCharSkillLv == 0 ? 1 : myCharSkillLv;
                 if (myCharSkillLv >= TableManager.GetSkillMaxLevel(charSkillDataSegment.skill_index)) {
                     continue;
                 }
 
                 LDSkillProperty skillProperty = new LDSkillProperty(charSkillDataSegment.skill_index, myCharSkillLv);
-                if (skillProperty.SkillType == (int)SKILL_TYPE.SKILL_NORMALATTACK) {
+                if (skillProperty.SkillType == SKILL_TYPE.SKILL_NORMALATTACK) {
                     continue;
                 }
-            } else if (charSkillDataSegment.SkillType == (int)LD.Protocol.Enum.CharSkillTypeInt.Aura) {
-                myCharSkillLv = Singleton<GameManager>.instance.NetdataManager.GetMyCharacterAuraLevel((int)character.charGrp, charSkillDataSegment.skill_index);
+            } else if (charSkillDataSegment.SkillType == LD.Protocol.Enum.CharSkillTypeInt.Aura) {
+                myCharSkillLv = Singleton<GameManager>.instance.NetdataManager.GetMyCharacterAuraLevel(character.charGrp, charSkillDataSegment.skill_index);
                 myCharSkillLv = myCharSkillLv == 0 ? 1 : myCharSkillLv;
                 if (myCharSkillLv >= TableManager.GetAuraMaxLevel(charSkillDataSegment.skill_index)) {
                     continue;

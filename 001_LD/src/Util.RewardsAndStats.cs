@@ -99,7 +99,7 @@ public partial class Util
                 // unknown character is skipped.
                 Character code = GameManager.instance.NetdataManager.GetCharacter(int.Parse(charGrp));
                 if (code == null) continue;
-                string[] skillData = gManager.GetSaveSkillPlayerPrefData((int)code.charGrp, -1, -1);
+                string[] skillData = gManager.GetSaveSkillPlayerPrefData(code.charGrp, -1, -1);
 
                 // A single character without saved skills invalidates the whole saved team, and
                 // all of it is ignored.
@@ -148,7 +148,7 @@ public partial class Util
         {
             GameObject rewardSpiritObj = NGUITools.AddChild(addRoot, rewardCommon_ItemObj);
             rewardSpiritObj.transform.localScale = rewardSpiritObj.transform.localScale * itemObjScale;
-            rewardSpiritObj.GetComponent<Common_Item>().SetCurrency(13, 0, (int)spirit.idx, true);
+            rewardSpiritObj.GetComponent<Common_Item>().SetCurrency(13, 0, spirit.idx, true);
             rewardSpiritObj.GetComponent<ExtraObjectScript>().data = spirit;
             rewardSpiritObj.name = GetRewardPriorityString(spirit);
 
@@ -822,7 +822,7 @@ public partial class Util
 
                     if (retData.ContainsKey(code.charGrp))
                     {
-                        string[] lastActiveSkills = gManager.GetSaveSkillPlayerPrefData((int)code.charGrp, -1, -1);
+                        string[] lastActiveSkills = gManager.GetSaveSkillPlayerPrefData(code.charGrp, -1, -1);
 
                         foreach (string skillIndex in lastActiveSkills)
                         {

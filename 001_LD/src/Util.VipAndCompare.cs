@@ -30,7 +30,7 @@ public partial class Util
 						string currencyName = Util.GetCurrencyName(currencyTypes[a], 0);
 						if ( Util.IsCurrencyShop(currencyTypes[a]) )
 						{
-							if (currencyTypes[a] == (int)CURRENCY_TYPE.GOLD) //재화샵 갈수있는지 예외상황 체크 
+							if (currencyTypes[a] == CURRENCY_TYPE.GOLD) //재화샵 갈수있는지 예외상황 체크 
 							{
 								// A gold or diamond shortfall shows the shop prompt only when the
 								// induction-payment check for that currency returns false. When it
@@ -49,7 +49,7 @@ public partial class Util
 									} );
 								}
 							}
-							else if (currencyTypes[a] == (int)CURRENCY_TYPE.DIA) //재화샵 갈수있는지 예외상황 체크 
+							else if (currencyTypes[a] == CURRENCY_TYPE.DIA) //재화샵 갈수있는지 예외상황 체크 
 							{
 								if (Singleton<GameManager> .instance.inductionPaymentManager.CheckStart(InductionPaymentManager.START_TYPE.DATE_DIA) == false)
 								{
@@ -114,7 +114,7 @@ public partial class Util
 				{
 					// The "###,##0" format adds group separators with at least one digit, so 1500
 					// becomes "1,500" and 0 becomes "0".
-					Singleton<GameManager> .instance.PopupManager.ShowBuyMessageByCode("Alter_Purchase_Warning", (int)CURRENCY_TYPE.DIA, findDiaCount, new object[] {findDiaCount.ToString("###,##0")}, () => 
+					Singleton<GameManager> .instance.PopupManager.ShowBuyMessageByCode("Alter_Purchase_Warning", CURRENCY_TYPE.DIA, findDiaCount, new object[] {findDiaCount.ToString("###,##0")}, () => 
 					{
 						if ( buyAbleClick != null)
 							buyAbleClick(go);
@@ -122,7 +122,7 @@ public partial class Util
 				}
 				else if (findDiaCheck && (buyCheckPopupType == 2))
 				{
-					Singleton<GameManager> .instance.PopupManager.ShowBuyMessageByCode("Spirit_Purchase_Warning", (int)CURRENCY_TYPE.DIA, findDiaCount, new object[] {findDiaCount.ToString("###,##0")}, () => 
+					Singleton<GameManager> .instance.PopupManager.ShowBuyMessageByCode("Spirit_Purchase_Warning", CURRENCY_TYPE.DIA, findDiaCount, new object[] {findDiaCount.ToString("###,##0")}, () => 
 					{
 						if ( buyAbleClick != null)
 							buyAbleClick(go);
@@ -448,9 +448,9 @@ public partial class Util
 	public static UnityEngine.Color GetBgColorSkillType( int charSkillType)
 	{
 		switch (charSkillType) {
-		case (int)LD.Protocol.Enum.CharSkillTypeInt.Skill:
+		case LD.Protocol.Enum.CharSkillTypeInt.Skill:
 			return new UnityEngine.Color(0f, 0.46666667f, 0.5568628f);
-		case (int)LD.Protocol.Enum.CharSkillTypeInt.Aura:
+		case LD.Protocol.Enum.CharSkillTypeInt.Aura:
 			return new UnityEngine.Color(0.5137255f, 0.39607844f, 0.07058824f);
 		default:
 			return new UnityEngine.Color(0.07058824f, 0.07058824f, 0.07058824f);
@@ -460,9 +460,9 @@ public partial class Util
 	public static UnityEngine.Color GetTextColorSkillType( int charSkillType)
 	{
 		switch (charSkillType) {
-		case (int)LD.Protocol.Enum.CharSkillTypeInt.Skill:
+		case LD.Protocol.Enum.CharSkillTypeInt.Skill:
 			return new UnityEngine.Color(0.4392157f, 0.9490196f, 0.92941177f);
-		case (int)LD.Protocol.Enum.CharSkillTypeInt.Aura:
+		case LD.Protocol.Enum.CharSkillTypeInt.Aura:
 			return new UnityEngine.Color(0.9490196f, 0.8039216f, 0.43529412f);
 		default:
 			return new UnityEngine.Color(0.70980394f, 0.70980394f, 0.70980394f);
@@ -475,9 +475,9 @@ public partial class Util
 	public static string GetTextColorStringSkillType( int charSkillType)
 	{
 		switch (charSkillType) {
-		case (int)LD.Protocol.Enum.CharSkillTypeInt.Skill:
+		case LD.Protocol.Enum.CharSkillTypeInt.Skill:
 			return "[70F2ED]";
-		case (int)LD.Protocol.Enum.CharSkillTypeInt.Aura:
+		case LD.Protocol.Enum.CharSkillTypeInt.Aura:
 			return "[F2CD6F]";
 		default:
 			return "[FFFFFF]";

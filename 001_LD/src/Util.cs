@@ -388,7 +388,7 @@ public partial class Util {
             {
                 // Assumes at least one goods row in the JewelInventoryAdd category; the first row
                 // sets the currency and price of the expansion.
-                RowDataContainer.Goods.DataSegment dataSegment = TableManager.GetGoodsByCategory((int)GOODS_CATEGORY.JEWEL_INVENTORY_ADD)[0];
+                RowDataContainer.Goods.DataSegment dataSegment = TableManager.GetGoodsByCategory(GOODS_CATEGORY.JEWEL_INVENTORY_ADD)[0];
                 int Price = Singleton<GameManager>.instance.NetdataManager.GetGoodsPrice(dataSegment);
                 if (MaxStashSize <= LimitStashSize)
                 {
@@ -420,7 +420,7 @@ public partial class Util {
         // added and a limit of 22, the check fails.
         if (LimitStashSize < NowStashSize + AddToSize)
         {
-            RowDataContainer.Goods.DataSegment dataSegment = TableManager.GetGoodsByCategory((int)GOODS_CATEGORY.JEWEL_INVENTORY_ADD)[0];
+            RowDataContainer.Goods.DataSegment dataSegment = TableManager.GetGoodsByCategory(GOODS_CATEGORY.JEWEL_INVENTORY_ADD)[0];
             int Price = Singleton<GameManager>.instance.NetdataManager.GetGoodsPrice(dataSegment);
             if (MaxStashSize <= LimitStashSize)
             {
@@ -735,7 +735,7 @@ public partial class Util {
         foreach (LD.Dungeon data in Singleton<GameManager>.instance.NetdataManager.GetDungeon().Values)
         {
             RowDataContainer.DungeonInfo.DataSegment dungeonInfo = TableManager.GetDungeonInfoByDungeonID(data.dgIdx);
-            if (dungeonInfo != null && dungeonInfo.Type == (int)GAME_MODE.NORMAL)
+            if (dungeonInfo != null && dungeonInfo.Type == GAME_MODE.NORMAL)
             {
                 if (lastClearDungeon < dungeonInfo.DungeonID)
                 {
@@ -780,7 +780,7 @@ public partial class Util {
         foreach (LD.Dungeon data in Singleton<GameManager>.instance.NetdataManager.GetDungeon().Values)
         {
             RowDataContainer.DungeonInfo.DataSegment dungeonInfo = TableManager.GetDungeonInfoByDungeonID(data.dgIdx);
-            if (dungeonInfo != null && dungeonInfo.Type == (int)GAME_MODE.NORMAL)
+            if (dungeonInfo != null && dungeonInfo.Type == GAME_MODE.NORMAL)
             {
                 if (lastClearDungeon < dungeonInfo.DungeonID)
                 {
@@ -847,7 +847,7 @@ public partial class Util {
         foreach (LD.Dungeon data in Singleton<GameManager>.instance.NetdataManager.GetDungeon().Values)
         {
             RowDataContainer.DungeonInfo.DataSegment dungeonInfo = TableManager.GetDungeonInfoByDungeonID(data.dgIdx);
-            if (dungeonInfo != null && dungeonInfo.Type == (int)GAME_MODE.NORMAL)
+            if (dungeonInfo != null && dungeonInfo.Type == GAME_MODE.NORMAL)
             {
                 if (lastClearDungeon < dungeonInfo.DungeonID)
                 {
@@ -915,7 +915,7 @@ public partial class Util {
                 foreach (LD.Dungeon data2 in Singleton<GameManager>.instance.NetdataManager.GetDungeon().Values)
                 {
                     RowDataContainer.DungeonInfo.DataSegment dungeonInfo = TableManager.GetDungeonInfoByDungeonID(data2.dgIdx);
-                    if (dungeonInfo != null && dungeonInfo.Type == (int)GAME_MODE.NORMAL)
+                    if (dungeonInfo != null && dungeonInfo.Type == GAME_MODE.NORMAL)
                     {
                         if (lastClearDungeon < dungeonInfo.DungeonID)
                         {
@@ -924,7 +924,7 @@ public partial class Util {
 
                         //스킵을 위한 스테이지는 3스타 클리어기록이 필요하다
                         if (stageData.DungeonID == data2.dgIdx && stageData.StageOrder <= data2.stages.Count &&
-                            data2.stages[(int)stageData.StageOrder - 1].stars == 3)
+                            data2.stages[stageData.StageOrder - 1].stars == 3)
                         {
                             return true;
                         }
@@ -943,7 +943,7 @@ public partial class Util {
         // removed below.
         List<int> returnList = TableManager.GetDailyStageInAttributeByAvailable_Day((int)Singleton<GameManager>.instance.NetdataManager.GetServerTime().DayOfWeek);
         List<RowDataContainer.DungeonInfo.DataSegment> result = new List<RowDataContainer.DungeonInfo.DataSegment>();
-        result.AddRange(TableManager.GetDungeonInfoByType((int)GAME_MODE.TOWER));
+        result.AddRange(TableManager.GetDungeonInfoByType(GAME_MODE.TOWER));
 
         for (int i = 0; i < result.Count; i++)
         {

@@ -10,7 +10,7 @@ namespace LD
 				public enum EN_CLAN_GRADE
 				{
 					NONE = 0,
-					REQUEST = (int)Clan.eMemGrade.eGRD_WAIT,
+					REQUEST = Clan.eMemGrade.eGRD_WAIT,
 				}
 			}
 		}
