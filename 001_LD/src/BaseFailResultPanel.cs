@@ -76,15 +76,15 @@ public class BaseFailResultPanel : BasePanel
         // NetworkManager call each branch uses. Other modes send nothing and still load the lobby.
         int dungeonMode = Singleton<GameManager>.instance.GamedataManager.GetDungeonMode();
 
-        if (dungeonMode == 1)
+        if (dungeonMode == GAME_MODE.NORMAL)
         {
             Singleton<GameManager>.instance.NetworkManager.SetNormalGameEndInfo(stageData.StageID, endAck as EFDungeonGameEnd.Ack);
         }
-        else if (dungeonMode == 1001)
+        else if (dungeonMode == GAME_MODE.TOWER)
         {
             Singleton<GameManager>.instance.NetworkManager.SetTowerGameEndInfo(stageData.StageID, endAck as EFTowerGameEnd.Ack);
         }
-        else if (dungeonMode == 3001)
+        else if (dungeonMode == GAME_MODE.WEEKLY)
         {
             // 성공한 경우만 네트워크에 넘겨준다.
             if ((endAck as EFAncientGameEnd.Ack).success != WIN_OR_LOSE.LOSE)
@@ -92,7 +92,7 @@ public class BaseFailResultPanel : BasePanel
                 Singleton<GameManager>.instance.NetworkManager.SetWeeklyGameEndInfo(stageData.StageID, (endAck as EFAncientGameEnd.Ack));
             }
         }
-        else if (dungeonMode == 3101)
+        else if (dungeonMode == GAME_MODE.ST_DUNGEON)
         {
             Singleton<GameManager>.instance.NetworkManager.SetSTDungeonGameEndInfo(stageData.StageID, (endAck as EFSTDungeonGameEnd.Ack));
         }
@@ -111,14 +111,14 @@ public class BaseFailResultPanel : BasePanel
     {
         int dungeonMode = Singleton<GameManager>.instance.GamedataManager.GetDungeonMode();
 
-        if (dungeonMode == 1)
+        if (dungeonMode == GAME_MODE.NORMAL)
         {
             Singleton<GameManager>.instance.NetworkManager.SetNormalGameEndInfo(stageData.StageID, endAck as EFDungeonGameEnd.Ack);
 
             Singleton<GameManager>.instance.AppStateManager.SetReserve(AppStateManager.APP_STATE.APP_STATE_GAMELOADING, new System.Object[] { "Lobby", UI_PANEL.STAGE_MAP_PANEL, GameLoadingPanel.LoadType.TYPE_LOBBY });
             Singleton<GameManager>.instance.SceneManager.LoadLevel("GameLoading");
         }
-        else if (dungeonMode == 1001)
+        else if (dungeonMode == GAME_MODE.TOWER)
         {
             Singleton<GameManager>.instance.NetworkManager.SetTowerGameEndInfo(stageData.StageID, endAck as EFTowerGameEnd.Ack);
             // The tower floor is passed in the fifth slot, with null in the fourth, so the tower
@@ -128,7 +128,7 @@ public class BaseFailResultPanel : BasePanel
             Singleton<GameManager>.instance.AppStateManager.SetReserve(AppStateManager.APP_STATE.APP_STATE_GAMELOADING, new System.Object[] { "Lobby", UI_PANEL.HEROES_TOWER_PANEL, GameLoadingPanel.LoadType.TYPE_LOBBY, null, floor });
             Singleton<GameManager>.instance.SceneManager.LoadLevel("GameLoading");
         }
-        else if (dungeonMode == 3001)
+        else if (dungeonMode == GAME_MODE.WEEKLY)
         {
             // 성공한 경우만 네트워크에 넘겨준다.
             if ((endAck as EFAncientGameEnd.Ack).success != WIN_OR_LOSE.LOSE)
@@ -139,7 +139,7 @@ public class BaseFailResultPanel : BasePanel
             Singleton<GameManager>.instance.AppStateManager.SetReserve(AppStateManager.APP_STATE.APP_STATE_GAMELOADING, new System.Object[] { "Lobby", UI_PANEL.WEEKLY_DUNGEON_MAP_PANEL, GameLoadingPanel.LoadType.TYPE_LOBBY });
             Singleton<GameManager>.instance.SceneManager.LoadLevel("GameLoading");
         }
-        else if (dungeonMode == 3101)
+        else if (dungeonMode == GAME_MODE.ST_DUNGEON)
         {
             Singleton<GameManager>.instance.NetworkManager.SetSTDungeonGameEndInfo(stageData.StageID, (endAck as EFSTDungeonGameEnd.Ack));
 

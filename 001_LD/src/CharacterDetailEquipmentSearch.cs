@@ -139,7 +139,7 @@ public class CharacterDetailEquipmentSearch : MonoBehaviour
 	public void MapSimpleClicked(MapSimple com)
 	{
         // Clicks from any dungeon type other than 1, 1001 or 3001 do nothing.
-        if (com.DungeonInfoData.Type == 1) //通常ラン
+        if (com.DungeonInfoData.Type == GAME_MODE.NORMAL) //通常ラン
         {
             var make = new MakeDataClass();
             make.itemListData = TableManager.GetItemListByItemID(ItemListData.ID);
@@ -157,7 +157,7 @@ public class CharacterDetailEquipmentSearch : MonoBehaviour
             // the Type value checked above.
             Singleton<GameManager>.instance.UIManager.ShowPanel(UI_PANEL.STAGE_ENTER_TEAM_SET_PANEL, (object)1);
         }
-        else if (com.DungeonInfoData.Type == 1001) //封印の魔職
+        else if (com.DungeonInfoData.Type == GAME_MODE.TOWER) //封印の魔職
         {
             // ロックされていた場合、画面遷移しない
             if (!Singleton<GameManager>.instance.TutorialManager.IsUseableButton(TUTORIAL_CHECK_BUTTON.HEROTOWER_BUTTON, true)) return;
@@ -179,7 +179,7 @@ public class CharacterDetailEquipmentSearch : MonoBehaviour
 
             Singleton<GameManager>.instance.UIManager.ShowPanel(UI_PANEL.STAGE_ENTER_TEAM_SET_PANEL, (object)1001);
         }
-        else if (com.DungeonInfoData.Type == 3001) //LIMIT TOWER
+        else if (com.DungeonInfoData.Type == GAME_MODE.WEEKLY) //LIMIT TOWER
         {
             long towerID = com.DungeonInfoData.DungeonID;
             RowDataContainer.DailyStage.DataSegment dailyStageData = TableManager.GetDailyStageByValue(towerID);

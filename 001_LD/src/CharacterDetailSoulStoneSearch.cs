@@ -190,7 +190,7 @@ public class CharacterDetailSoulStoneSearch : MonoBehaviour
     {
         // Only dungeon type 1001 opens from here, and only if the tutorial allows the tower
         // button; other stages do nothing when clicked.
-        if (null != com.DungeonInfoData && com.DungeonInfoData.Type == 1001)
+        if (null != com.DungeonInfoData && com.DungeonInfoData.Type == GAME_MODE.TOWER)
         {
             if (!Singleton<GameManager>.instance.TutorialManager.IsUseableButton(TUTORIAL_CHECK_BUTTON.HEROTOWER_BUTTON, true))
             {

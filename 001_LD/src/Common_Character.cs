@@ -829,9 +829,9 @@ public class Common_Character : MonoBehaviour {
 
 		// The attribute arrow applies only to these dungeon types. Other types show no arrow
 		// unless a recommended skill matched.
-		if (dungeonData.DungeonData.Type == 1 || dungeonData.DungeonData.Type == 1001
-			|| dungeonData.DungeonData.Type == 1101 || dungeonData.DungeonData.Type == 2001
-			|| dungeonData.DungeonData.Type == 3101 || dungeonData.DungeonData.Type == 1401)
+		if (dungeonData.DungeonData.Type == GAME_MODE.NORMAL || dungeonData.DungeonData.Type == GAME_MODE.TOWER
+			|| dungeonData.DungeonData.Type == GAME_MODE.IMMORTAL || dungeonData.DungeonData.Type == GAME_MODE.GUILD_DUNGEON
+			|| dungeonData.DungeonData.Type == GAME_MODE.ST_DUNGEON || dungeonData.DungeonData.Type == GAME_MODE.FRIEND_BOSS)
 		{
 
 			// Relations other than UP and DOWN leave the arrow hidden, as Init set it.

@@ -36,7 +36,7 @@ public class MapSimple : MonoBehaviour
         Singleton<GameManager>.instance.UIManager.SetIcon(MapIcon, DungeonInfoData.Icon);
         MapIcon.MakePixelPerfect();
 
-        if(DungeonInfoData.Type == 1001)
+        if(DungeonInfoData.Type == GAME_MODE.TOWER)
         {
             System.Collections.Generic.Dictionary<long, LD.Tower> towerDic = Singleton<GameManager>.instance.NetdataManager.GetAccTowerDic();
 
@@ -83,7 +83,7 @@ public class MapSimple : MonoBehaviour
                 DropName.text = TableManager.ParseUICode("Search_UI_2");
             }
         }
-        else if (DungeonInfoData.Type == 3001)
+        else if (DungeonInfoData.Type == GAME_MODE.WEEKLY)
         {
             if (Singleton<GameManager>.instance.NetdataManager.IsClearStage(this.StageInfoData))
             {

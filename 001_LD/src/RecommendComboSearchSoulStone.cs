@@ -137,7 +137,7 @@ public class RecommendComboSearchSoulStone : MonoBehaviour
     {
         // Only dungeon type 1001 responds to a click, and only when the tutorial allows the hero
         // tower button.
-        if (com.DungeonInfoData.Type == 1001)
+        if (com.DungeonInfoData.Type == GAME_MODE.TOWER)
         {
             if (Singleton<GameManager>.instance.TutorialManager.IsUseableButton(TUTORIAL_CHECK_BUTTON.HEROTOWER_BUTTON, true) == false)
             {

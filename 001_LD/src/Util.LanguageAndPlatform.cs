@@ -462,9 +462,9 @@ public partial class Util {
         }
 
         switch (dungeonMode) {
-            case 1701:
-            case 1901:
-            case 4001:
+            case GAME_MODE.PVP:
+            case GAME_MODE.MULTI_PVP:
+            case GAME_MODE.SPIRIT_SANCTUM:
             return true;
             default:
             return false;

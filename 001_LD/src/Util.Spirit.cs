@@ -226,31 +226,31 @@ public partial class Util {
         string labelText = string.Empty;
 
         switch (type) {
-            case 1:
+            case GAME_MODE.NORMAL:
                 labelText = TableManager.ParseUICode("Dungeon_Type_0001");
                 break;
-            case 1001:
+            case GAME_MODE.TOWER:
                 labelText = TableManager.ParseUICode("Dungeon_Type_1001");
                 break;
-            case 1101:
+            case GAME_MODE.IMMORTAL:
                 labelText = TableManager.ParseUICode("Dungeon_Type_1101");
                 break;
-            case 3001:
+            case GAME_MODE.WEEKLY:
                 labelText = TableManager.ParseUICode("Dungeon_Type_3001");
                 break;
-            case 1701:
+            case GAME_MODE.PVP:
                 labelText = TableManager.ParseUICode("Dungeon_Type_1701");
                 break;
-            case 1901:
+            case GAME_MODE.MULTI_PVP:
                 labelText = TableManager.ParseUICode("Dungeon_Type_1901");
                 break;
-            case 1401:
+            case GAME_MODE.FRIEND_BOSS:
                 labelText = TableManager.ParseUICode("Dungeon_Type_1401");
                 break;
-            case 3101:
+            case GAME_MODE.ST_DUNGEON:
                 labelText = TableManager.ParseUICode("Dungeon_Type_3101");
                 break;
-            case 4001:
+            case GAME_MODE.SPIRIT_SANCTUM:
                 labelText = TableManager.ParseUICode("Dungeon_Type_4001");
                 break;
         }
