@@ -165,6 +165,13 @@ public class SocialJobsTests : JobTests
 		Assert.Null(kUI.GetPanel(UI_PANEL.MAIL_WRITE_PANEL));
 		kFind.ETCNickInput.value = "Friend2005";
 		EventDelegate.Execute(kFind.ETCNickInput.onSubmit);
+		World.WaitIdle();
+		// A nick typed over the one found is not written to before it is searched.
+		Assert.True(UICamera.Type(kFind.ETCNickInput.gameObject, "Friend2002"));
+		Assert.True(UICamera.Click(kWriteButton));
+		Assert.Null(kUI.GetPanel(UI_PANEL.MAIL_WRITE_PANEL));
+		kFind.ETCNickInput.value = "Friend2005";
+		EventDelegate.Execute(kFind.ETCNickInput.onSubmit);
 		World.Pump(() => UICamera.Click(kWriteButton) && kUI.GetPanel(UI_PANEL.MAIL_WRITE_PANEL) != null);
 		MailWritePanel kWrite = kUI.GetPanel(UI_PANEL.MAIL_WRITE_PANEL).GetComponent<MailWritePanel>();
 		Assert.Equal("To: Friend2005", kWrite.NameLabel.text);
