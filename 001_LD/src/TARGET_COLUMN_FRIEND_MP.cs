@@ -12,19 +12,19 @@ public class TARGET_COLUMN_FRIEND_MP : TargetBase
 			return null;
 		}
 		List<LDPlayerController> list = new List<LDPlayerController>();
-		int num = 0;
+		int rowBit = 0;
 		for (int i = 0; i < OurTeam.PlayerList.Count; i++)
 		{
 			if (OurTeam.PlayerList[i].GetLDPawnStat() != null && OurTeam.PlayerList[i].GetLDPawnStat().HP > 0f)
 			{
 				// PositionType n maps to bit n-1: position 1 gives 1, 2 gives 2, 3 gives 4, so
 				// TargetValue[0] is a bitmask of allowed rows.
-				num = 1;
+				rowBit = 1;
 				for (int j = 1; j < OurTeam.PlayerList[i].GetLDPawnStat().PositionType; j++)
 				{
-					num <<= 1;
+					rowBit <<= 1;
 				}
-				if ((num & int.Parse(this.TargetValue[0])) == num)
+				if ((rowBit & int.Parse(this.TargetValue[0])) == rowBit)
 				{
 					list.Add(OurTeam.PlayerList[i]);
 				}
@@ -34,12 +34,12 @@ public class TARGET_COLUMN_FRIEND_MP : TargetBase
 		{
 			if (OurTeam.SpawnedList[k].GetLDPawnStat() != null && OurTeam.SpawnedList[k].GetLDPawnStat().HP > 0f)
 			{
-				num = 1;
+				rowBit = 1;
 				for (int l = 1; l < OurTeam.SpawnedList[k].GetLDPawnStat().PositionType; l++)
 				{
-					num <<= 1;
+					rowBit <<= 1;
 				}
-				if ((num & int.Parse(this.TargetValue[0])) == num)
+				if ((rowBit & int.Parse(this.TargetValue[0])) == rowBit)
 				{
 					list.Add(OurTeam.SpawnedList[k]);
 				}

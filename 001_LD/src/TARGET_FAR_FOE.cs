@@ -14,19 +14,19 @@ public class TARGET_FAR_FOE : TargetBase
 		{
 			for (int i = 0; i < array.Length; i++)
 			{
-				bool flag = false;
+				bool inserted = false;
 				// Insertion keeps the list ordered farthest first: a candidate goes before the
 				// first entry that is nearer than it.
 				for (int j = 0; j < list.Count; j++)
 				{
 					if ((Seeker.GetPawnTransform().position - list[j].GetPawnTransform().position).magnitude < (Seeker.GetPawnTransform().position - array[i].GetPawnTransform().position).magnitude)
 					{
-						flag = true;
+						inserted = true;
 						list.Insert(j, array[i]);
 						break;
 					}
 				}
-				if (!flag)
+				if (!inserted)
 				{
 					list.Add(array[i]);
 				}

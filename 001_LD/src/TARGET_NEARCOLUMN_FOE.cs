@@ -25,44 +25,44 @@ public class TARGET_NEARCOLUMN_FOE : TargetBase
 		LDPlayerController[] array = base.FindTarget(Seeker, OurTeam, OtherTeam);
 		List<LDPlayerController> list = new List<LDPlayerController>();
 		// Same row bitmask as elsewhere: PositionType 3 gives 4.
-		int num = 0;
-		int num2 = int.Parse(this.TargetValue[0]);
-		List<int> list2 = new List<int>();
+		int rowBit = 0;
+		int firstDroppedRow = int.Parse(this.TargetValue[0]);
+		List<int> occupiedRows = new List<int>();
 		if (array != null)
 		{
 			for (int i = 0; i < array.Length; i++)
 			{
-				num = 1;
+				rowBit = 1;
 				for (int j = 1; j < array[i].GetLDPawnStat().PositionType; j++)
 				{
-					num <<= 1;
+					rowBit <<= 1;
 				}
-				if (!list2.Contains(num))
+				if (!occupiedRows.Contains(rowBit))
 				{
-					list2.Add(num);
+					occupiedRows.Add(rowBit);
 				}
 			}
 			// Sorts the distinct occupied row bits in descending order, so the highest bit comes
 			// first.
-			list2.Sort(new Comparison<int>(this.SortByNearPosition));
-			int num3 = int.Parse(this.TargetValue[1]);
+			occupiedRows.Sort(new Comparison<int>(this.SortByNearPosition));
+			int droppedRowCount = int.Parse(this.TargetValue[1]);
 			// Drops TargetValue[1] rows starting at index TargetValue[0]-1; with 1 and 1 the first
 			// row in the sorted order is removed. When too few rows are occupied, none are
 			// dropped.
-			if (list2.Count >= num2 - 1 + num3)
+			if (occupiedRows.Count >= firstDroppedRow - 1 + droppedRowCount)
 			{
-				list2.RemoveRange(num2 - 1, num3);
+				occupiedRows.RemoveRange(firstDroppedRow - 1, droppedRowCount);
 			}
 			for (int k = 0; k < array.Length; k++)
 			{
-				num = 1;
+				rowBit = 1;
 				for (int l = 1; l < array[k].GetLDPawnStat().PositionType; l++)
 				{
-					num <<= 1;
+					rowBit <<= 1;
 				}
-				for (int m = 0; m < list2.Count; m++)
+				for (int m = 0; m < occupiedRows.Count; m++)
 				{
-					if ((num & list2[m]) == num)
+					if ((rowBit & occupiedRows[m]) == rowBit)
 					{
 						list.Add(array[k]);
 					}

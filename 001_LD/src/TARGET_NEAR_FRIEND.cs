@@ -15,17 +15,17 @@ public class TARGET_NEAR_FRIEND : TargetBase
 			// itself.
 			if (this.TargetValue.Count <= 0 || !(this.TargetValue[0] == "1") || !object.ReferenceEquals(OurTeam.PlayerList[i], Seeker))
 			{
-				bool flag = false;
+				bool inserted = false;
 				for (int j = 0; j < list.Count; j++)
 				{
 					if ((Seeker.GetPawnTransform().position - list[j].GetPawnTransform().position).magnitude > (Seeker.GetPawnTransform().position - OurTeam.PlayerList[i].GetPawnTransform().position).magnitude)
 					{
-						flag = true;
+						inserted = true;
 						list.Insert(j, OurTeam.PlayerList[i]);
 						break;
 					}
 				}
-				if (!flag)
+				if (!inserted)
 				{
 					list.Add(OurTeam.PlayerList[i]);
 				}
@@ -36,17 +36,17 @@ public class TARGET_NEAR_FRIEND : TargetBase
 			// The same self-exclusion rule applies to spawned units.
 			if (this.TargetValue.Count <= 0 || !(this.TargetValue[0] == "1") || !object.ReferenceEquals(OurTeam.SpawnedList[k], Seeker))
 			{
-				bool flag2 = false;
+				bool inserted = false;
 				for (int l = 0; l < list.Count; l++)
 				{
 					if ((Seeker.GetPawnTransform().position - list[l].GetPawnTransform().position).magnitude > (Seeker.GetPawnTransform().position - OurTeam.SpawnedList[k].GetPawnTransform().position).magnitude)
 					{
-						flag2 = true;
+						inserted = true;
 						list.Insert(l, OurTeam.SpawnedList[k]);
 						break;
 					}
 				}
-				if (!flag2)
+				if (!inserted)
 				{
 					list.Add(OurTeam.SpawnedList[k]);
 				}

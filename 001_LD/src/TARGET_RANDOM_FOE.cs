@@ -10,18 +10,18 @@ public class TARGET_RANDOM_FOE : TargetBase
 		// Only living foes within recognition range are considered.
 		LDPlayerController[] array = base.FindTarget(Seeker, OurTeam, OtherTeam);
 		List<LDPlayerController> list = new List<LDPlayerController>();
-		int num = 0;
-		int num2 = int.Parse(this.TargetValue[0]);
+		int rowBit = 0;
+		int rowMask = int.Parse(this.TargetValue[0]);
 		if (array != null)
 		{
 			for (int i = 0; i < array.Length; i++)
 			{
-				num = 1;
+				rowBit = 1;
 				for (int j = 1; j < array[i].GetLDPawnStat().PositionType; j++)
 				{
-					num <<= 1;
+					rowBit <<= 1;
 				}
-				if ((num & num2) == num)
+				if ((rowBit & rowMask) == rowBit)
 				{
 					list.Add(array[i]);
 				}
@@ -31,46 +31,46 @@ public class TARGET_RANDOM_FOE : TargetBase
 		// (mask 7). A mask of 7 already covers every row, so it skips the fallback.
 		if (list.Count <= 0 && array != null && int.Parse(this.TargetValue[0]) != 7)
 		{
-			int num3 = num2;
+			int fallbackMask = rowMask;
 			// Fallback row masks: 1 goes to 2, 2 to 1, 4 to 2, and anything else to 7.
-			switch (num3)
+			switch (fallbackMask)
 			{
 			case 1:
-				num3 = 2;
+				fallbackMask = 2;
 				break;
 			case 2:
-				num3 = 1;
+				fallbackMask = 1;
 				break;
 			case 4:
-				num3 = 2;
+				fallbackMask = 2;
 				break;
 			default:
-				num3 = 7;
+				fallbackMask = 7;
 				break;
 			}
 			for (int k = 0; k < array.Length; k++)
 			{
-				num = 1;
+				rowBit = 1;
 				for (int l = 1; l < array[k].GetLDPawnStat().PositionType; l++)
 				{
-					num <<= 1;
+					rowBit <<= 1;
 				}
-				if ((num & num3) == num)
+				if ((rowBit & fallbackMask) == rowBit)
 				{
 					list.Add(array[k]);
 				}
 			}
-			if (list.Count <= 0 && num3 != 7)
+			if (list.Count <= 0 && fallbackMask != 7)
 			{
-				num3 = 7;
+				fallbackMask = 7;
 				for (int m = 0; m < array.Length; m++)
 				{
-					num = 1;
+					rowBit = 1;
 					for (int n = 1; n < array[m].GetLDPawnStat().PositionType; n++)
 					{
-						num <<= 1;
+						rowBit <<= 1;
 					}
-					if ((num & num3) == num)
+					if ((rowBit & fallbackMask) == rowBit)
 					{
 						list.Add(array[m]);
 					}
@@ -85,12 +85,12 @@ public class TARGET_RANDOM_FOE : TargetBase
 		else
 		{
 			// Shuffles the candidates into a uniform random order.
-			for (int num4 = list.Count - 1; num4 > 0; num4--)
+			for (int lastIndex = list.Count - 1; lastIndex > 0; lastIndex--)
 			{
-				int num5 = TargetBase.rnd.Next(num4 + 1);
-				LDPlayerController value = list[num4];
-				list[num4] = list[num5];
-				list[num5] = value;
+				int swapIndex = TargetBase.rnd.Next(lastIndex + 1);
+				LDPlayerController value = list[lastIndex];
+				list[lastIndex] = list[swapIndex];
+				list[swapIndex] = value;
 			}
 		}
 		if (list.Count > this.TargetCount)

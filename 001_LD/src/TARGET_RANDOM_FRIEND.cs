@@ -13,18 +13,18 @@ public class TARGET_RANDOM_FRIEND : TargetBase
 			return null;
 		}
 		List<LDPlayerController> list = new List<LDPlayerController>();
-		int num = 0;
+		int rowBit = 0;
 		for (int i = 0; i < OurTeam.PlayerList.Count; i++)
 		{
 			if (OurTeam.PlayerList[i].GetLDPawnStat() != null && OurTeam.PlayerList[i].GetLDPawnStat().HP > 0f)
 			{
-				num = 1;
+				rowBit = 1;
 				for (int j = 1; j < OurTeam.PlayerList[i].GetLDPawnStat().PositionType; j++)
 				{
-					num <<= 1;
+					rowBit <<= 1;
 				}
 				// TargetValue[0] is a row bitmask; each PositionType n is tested as bit n-1.
-				if ((num & int.Parse(this.TargetValue[0])) == num)
+				if ((rowBit & int.Parse(this.TargetValue[0])) == rowBit)
 				{
 					list.Add(OurTeam.PlayerList[i]);
 				}
@@ -34,24 +34,24 @@ public class TARGET_RANDOM_FRIEND : TargetBase
 		{
 			if (OurTeam.SpawnedList[k].GetLDPawnStat() != null && OurTeam.SpawnedList[k].GetLDPawnStat().HP > 0f)
 			{
-				num = 1;
+				rowBit = 1;
 				for (int l = 1; l < OurTeam.SpawnedList[k].GetLDPawnStat().PositionType; l++)
 				{
-					num <<= 1;
+					rowBit <<= 1;
 				}
-				if ((num & int.Parse(this.TargetValue[0])) == num)
+				if ((rowBit & int.Parse(this.TargetValue[0])) == rowBit)
 				{
 					list.Add(OurTeam.SpawnedList[k]);
 				}
 			}
 		}
 		// Shuffles the candidates into a uniform random order.
-		for (int num2 = list.Count - 1; num2 > 0; num2--)
+		for (int lastIndex = list.Count - 1; lastIndex > 0; lastIndex--)
 		{
-			int num3 = TargetBase.rnd.Next(num2 + 1);
-			LDPlayerController value = list[num2];
-			list[num2] = list[num3];
-			list[num3] = value;
+			int swapIndex = TargetBase.rnd.Next(lastIndex + 1);
+			LDPlayerController value = list[lastIndex];
+			list[lastIndex] = list[swapIndex];
+			list[swapIndex] = value;
 		}
 		if (list.Count > this.TargetCount)
 		{

@@ -120,45 +120,45 @@ public class TargetBase
 		}
 		// Each flag records whether that unit carries a stat buff whose Parameter equals
 		// CheckParameter.
-		bool flag = false;
-		bool flag2 = false;
-		AffectorSet[] affectorSetsToArray = a.affectorController.GetAffectorSetsToArray();
-		for (int i = 0; i < affectorSetsToArray.Length; i++)
+		bool aHasBuff = false;
+		bool bHasBuff = false;
+		AffectorSet[] aAffectorSets = a.affectorController.GetAffectorSetsToArray();
+		for (int i = 0; i < aAffectorSets.Length; i++)
 		{
-			foreach (Affector affector in affectorSetsToArray[i].GetAffectorsToArray())
+			foreach (Affector affector in aAffectorSets[i].GetAffectorsToArray())
 			{
-				LDAffector_StatBuff ldaffector_StatBuff = affector as LDAffector_StatBuff;
-				if (ldaffector_StatBuff != null)
+				LDAffector_StatBuff statBuff = affector as LDAffector_StatBuff;
+				if (statBuff != null)
 				{
-					if (ldaffector_StatBuff.kProperty.Parameter == this.CheckParameter)
+					if (statBuff.kProperty.Parameter == this.CheckParameter)
 					{
-						flag = true;
+						aHasBuff = true;
 					}
 				}
 			}
 		}
-		AffectorSet[] affectorSetsToArray2 = b.affectorController.GetAffectorSetsToArray();
-		for (int j = 0; j < affectorSetsToArray2.Length; j++)
+		AffectorSet[] bAffectorSets = b.affectorController.GetAffectorSetsToArray();
+		for (int j = 0; j < bAffectorSets.Length; j++)
 		{
-			foreach (Affector affector2 in affectorSetsToArray2[j].GetAffectorsToArray())
+			foreach (Affector affector in bAffectorSets[j].GetAffectorsToArray())
 			{
-				LDAffector_StatBuff ldaffector_StatBuff2 = affector2 as LDAffector_StatBuff;
-				if (ldaffector_StatBuff2 != null)
+				LDAffector_StatBuff statBuff = affector as LDAffector_StatBuff;
+				if (statBuff != null)
 				{
-					if (ldaffector_StatBuff2.kProperty.Parameter == this.CheckParameter)
+					if (statBuff.kProperty.Parameter == this.CheckParameter)
 					{
-						flag2 = true;
+						bHasBuff = true;
 					}
 				}
 			}
 		}
 		// Only a difference in buff presence decides the order; otherwise the default order
 		// applies.
-		if (flag && !flag2)
+		if (aHasBuff && !bHasBuff)
 		{
 			return -1;
 		}
-		if (!flag && flag2)
+		if (!aHasBuff && bHasBuff)
 		{
 			return 1;
 		}
@@ -184,30 +184,30 @@ public class TargetBase
 	public int SortByStateASRandom(LDPlayerController a, LDPlayerController b)
 	{
 		// A buffed a returns -1 even when b is also buffed, so this comparer is not symmetric.
-		AffectorSet[] affectorSetsToArray = a.affectorController.GetAffectorSetsToArray();
-		for (int i = 0; i < affectorSetsToArray.Length; i++)
+		AffectorSet[] aAffectorSets = a.affectorController.GetAffectorSetsToArray();
+		for (int i = 0; i < aAffectorSets.Length; i++)
 		{
-			foreach (Affector affector in affectorSetsToArray[i].GetAffectorsToArray())
+			foreach (Affector affector in aAffectorSets[i].GetAffectorsToArray())
 			{
-				LDAffector_StatBuff ldaffector_StatBuff = affector as LDAffector_StatBuff;
-				if (ldaffector_StatBuff != null)
+				LDAffector_StatBuff statBuff = affector as LDAffector_StatBuff;
+				if (statBuff != null)
 				{
-					if (ldaffector_StatBuff.kProperty.Parameter == this.TargetValue[1])
+					if (statBuff.kProperty.Parameter == this.TargetValue[1])
 					{
 						return -1;
 					}
 				}
 			}
 		}
-		AffectorSet[] affectorSetsToArray2 = b.affectorController.GetAffectorSetsToArray();
-		for (int j = 0; j < affectorSetsToArray2.Length; j++)
+		AffectorSet[] bAffectorSets = b.affectorController.GetAffectorSetsToArray();
+		for (int j = 0; j < bAffectorSets.Length; j++)
 		{
-			foreach (Affector affector2 in affectorSetsToArray2[j].GetAffectorsToArray())
+			foreach (Affector affector in bAffectorSets[j].GetAffectorsToArray())
 			{
-				LDAffector_StatBuff ldaffector_StatBuff2 = affector2 as LDAffector_StatBuff;
-				if (ldaffector_StatBuff2 != null)
+				LDAffector_StatBuff statBuff = affector as LDAffector_StatBuff;
+				if (statBuff != null)
 				{
-					if (ldaffector_StatBuff2.kProperty.Parameter == this.TargetValue[1])
+					if (statBuff.kProperty.Parameter == this.TargetValue[1])
 					{
 						return 1;
 					}
