@@ -119,29 +119,29 @@ public class PopupManager
 		}
 		if (messageByCode != null)
 		{
-			Action action2;
+			Action firstButtonAction;
 			// A caller-supplied action is wrapped so the popup hides before it runs. Without one,
 			// the table's button action value decides the behaviour.
 			if (action == null)
 			{
-				action2 = PopupManager.GetMessageAct(messageByCode.BT1_Act);
+				firstButtonAction = PopupManager.GetMessageAct(messageByCode.BT1_Act);
 			}
 			else
 			{
-				action2 = delegate()
+				firstButtonAction = delegate()
 				{
 					Singleton<GameManager>.instance.UIManager.HidePanel(UI_PANEL.POPUP_PANEL);
 					action();
 				};
 			}
-			Action value;
+			Action secondButtonAction;
 			if (action1 == null)
 			{
-				value = PopupManager.GetMessageAct(messageByCode.BT2_Act);
+				secondButtonAction = PopupManager.GetMessageAct(messageByCode.BT2_Act);
 			}
 			else
 			{
-				value = delegate()
+				secondButtonAction = delegate()
 				{
 					Singleton<GameManager>.instance.UIManager.HidePanel(UI_PANEL.POPUP_PANEL);
 					action1();
@@ -150,12 +150,12 @@ public class PopupManager
 			PopupData popupData = new PopupData();
 			popupData.title = TextInterpretor.LDStringParser.Format(messageByCode.Title, new object[0]);
 			popupData.message = TextInterpretor.LDStringParser.Format(messageByCode.Message, replaceDatas);
-			popupData.buttonDic.Add(TextInterpretor.LDStringParser.Format(messageByCode.BT1_Label, new object[0]), action2);
+			popupData.buttonDic.Add(TextInterpretor.LDStringParser.Format(messageByCode.BT1_Label, new object[0]), firstButtonAction);
 			// The second button is added only when its label is set and is not "0". Unlike the
 			// first label, it is not passed through the parser.
 			if (messageByCode.BT2_Label != "0" && !string.IsNullOrEmpty(messageByCode.BT2_Label))
 			{
-				popupData.buttonDic.Add(messageByCode.BT2_Label, value);
+				popupData.buttonDic.Add(messageByCode.BT2_Label, secondButtonAction);
 			}
 			this.OpenPopup(popupData, false, popup);
 			return true;
@@ -190,27 +190,27 @@ public class PopupManager
 		}
 		if (messageByCode != null)
 		{
-			Action action2;
+			Action firstButtonAction;
 			if (action == null)
 			{
-				action2 = PopupManager.GetMessageAct(messageByCode.BT1_Act);
+				firstButtonAction = PopupManager.GetMessageAct(messageByCode.BT1_Act);
 			}
 			else
 			{
-				action2 = delegate()
+				firstButtonAction = delegate()
 				{
 					Singleton<GameManager>.instance.UIManager.HidePanel(UI_PANEL.POPUP_PANEL);
 					action();
 				};
 			}
-			Action value;
+			Action secondButtonAction;
 			if (action1 == null)
 			{
-				value = PopupManager.GetMessageAct(messageByCode.BT2_Act);
+				secondButtonAction = PopupManager.GetMessageAct(messageByCode.BT2_Act);
 			}
 			else
 			{
-				value = delegate()
+				secondButtonAction = delegate()
 				{
 					Singleton<GameManager>.instance.UIManager.HidePanel(UI_PANEL.POPUP_PANEL);
 					action1();
@@ -219,19 +219,19 @@ public class PopupManager
 			PopupData popupData = new PopupData();
 			popupData.title = TextInterpretor.LDStringParser.Format(messageByCode.Title, new object[0]);
 			popupData.message = TextInterpretor.LDStringParser.Format(messageByCode.Message, replaceDatas);
-			popupData.buttonDic.Add(TextInterpretor.LDStringParser.Format(messageByCode.BT1_Label, new object[0]), action2);
+			popupData.buttonDic.Add(TextInterpretor.LDStringParser.Format(messageByCode.BT1_Label, new object[0]), firstButtonAction);
 			if (messageByCode.BT2_Label != "0" && !string.IsNullOrEmpty(messageByCode.BT2_Label))
 			{
-				popupData.buttonDic.Add(messageByCode.BT2_Label, value);
+				popupData.buttonDic.Add(messageByCode.BT2_Label, secondButtonAction);
 			}
-			popCurrencyData value2 = new popCurrencyData
+			popCurrencyData currencyData = new popCurrencyData
 			{
 				currencyTpye = currencyType,
 				price = price
 			};
 			// The currency entry is keyed by the same parsed label as the first button, which ties
 			// price display to that button.
-			popupData.currencyButtonDic.Add(TextInterpretor.LDStringParser.Format(messageByCode.BT1_Label, new object[0]), value2);
+			popupData.currencyButtonDic.Add(TextInterpretor.LDStringParser.Format(messageByCode.BT1_Label, new object[0]), currencyData);
 			this.OpenPopup(popupData, false, true);
 			return true;
 		}

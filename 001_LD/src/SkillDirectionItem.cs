@@ -46,12 +46,12 @@ public class SkillDirectionItem : MonoBehaviour
 		}
 		else if (Time.time - this.startTime < this.FadeInTime)
 		{
-			float num = (Time.time - this.startTime) / this.FadeInTime;
-			this.SkillNameLabel.alpha = num;
-			this.SkillPreNameLabel.alpha = num;
-			this.BackImage.alpha = num;
-			// At num 0.5 the banner is halfway in, at x = 200.
-			this.Root.localPosition = Variable.GetVector3(Mathf.Lerp(400f, 0f, num), 0f, 0f);
+			float fadeInShare = (Time.time - this.startTime) / this.FadeInTime;
+			this.SkillNameLabel.alpha = fadeInShare;
+			this.SkillPreNameLabel.alpha = fadeInShare;
+			this.BackImage.alpha = fadeInShare;
+			// At fadeInShare 0.5 the banner is halfway in, at x = 200.
+			this.Root.localPosition = Variable.GetVector3(Mathf.Lerp(400f, 0f, fadeInShare), 0f, 0f);
 		}
 		else
 		{
@@ -63,11 +63,11 @@ public class SkillDirectionItem : MonoBehaviour
 			{
 				// Runs from 1 down to 0 over the fade-out; e.g. at 1.75s of 2s it is 0.5, placing
 				// the root at x = -200.
-				float num2 = (this.FadeInTime + this.AppearTime + this.FadeOutTime - (Time.time - this.startTime)) / this.FadeOutTime;
-				this.SkillNameLabel.alpha = num2;
-				this.SkillPreNameLabel.alpha = num2;
-				this.BackImage.alpha = num2;
-				this.Root.localPosition = Variable.GetVector3(Mathf.Lerp(-400f, 0f, num2), 0f, 0f);
+				float fadeOutShare = (this.FadeInTime + this.AppearTime + this.FadeOutTime - (Time.time - this.startTime)) / this.FadeOutTime;
+				this.SkillNameLabel.alpha = fadeOutShare;
+				this.SkillPreNameLabel.alpha = fadeOutShare;
+				this.BackImage.alpha = fadeOutShare;
+				this.Root.localPosition = Variable.GetVector3(Mathf.Lerp(-400f, 0f, fadeOutShare), 0f, 0f);
 			}
 		}
 	}

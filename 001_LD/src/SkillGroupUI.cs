@@ -61,15 +61,15 @@ public class SkillGroupUI : MonoBehaviour
 		{
 			// The first found skill goes under skill2Root and the second under skill1Root; any
 			// beyond two are not shown.
-			Common_SkillInGame component = NGUITools.AddChild(this.skill2Root, this.commonSkillInGameObj).GetComponent<Common_SkillInGame>();
-			component.SetSkillSlotAgent(list[0], this.ldPlayerController);
-			UIEventListener.Get(component.gameObject).onPress = new UIEventListener.BoolDelegate(component.SkillOnPress);
+			Common_SkillInGame firstSkill = NGUITools.AddChild(this.skill2Root, this.commonSkillInGameObj).GetComponent<Common_SkillInGame>();
+			firstSkill.SetSkillSlotAgent(list[0], this.ldPlayerController);
+			UIEventListener.Get(firstSkill.gameObject).onPress = new UIEventListener.BoolDelegate(firstSkill.SkillOnPress);
 		}
 		if (list.Count > 1)
 		{
-			Common_SkillInGame component2 = NGUITools.AddChild(this.skill1Root, this.commonSkillInGameObj).GetComponent<Common_SkillInGame>();
-			component2.SetSkillSlotAgent(list[1], this.ldPlayerController);
-			UIEventListener.Get(component2.gameObject).onPress = new UIEventListener.BoolDelegate(component2.SkillOnPress);
+			Common_SkillInGame secondSkill = NGUITools.AddChild(this.skill1Root, this.commonSkillInGameObj).GetComponent<Common_SkillInGame>();
+			secondSkill.SetSkillSlotAgent(list[1], this.ldPlayerController);
+			UIEventListener.Get(secondSkill.gameObject).onPress = new UIEventListener.BoolDelegate(secondSkill.SkillOnPress);
 		}
 		// Clears the death state so a reused panel shows the living layout again.
 		this.charDieSprite.gameObject.SetActive(false);
@@ -82,10 +82,10 @@ public class SkillGroupUI : MonoBehaviour
 		// Placeholder layout with a fixed icon and two empty skill slots; no controller is set, so
 		// LateUpdate returns before touching MP.
 		Singleton<GameManager>.instance.UIManager.SetIcon(this.characterIconSprite, "cha_05");
-		Common_SkillInGame component = NGUITools.AddChild(this.skill2Root, this.commonSkillInGameObj).GetComponent<Common_SkillInGame>();
-		component.SetSkillEmpty();
-		Common_SkillInGame component2 = NGUITools.AddChild(this.skill1Root, this.commonSkillInGameObj).GetComponent<Common_SkillInGame>();
-		component2.SetSkillEmpty();
+		Common_SkillInGame firstSkill = NGUITools.AddChild(this.skill2Root, this.commonSkillInGameObj).GetComponent<Common_SkillInGame>();
+		firstSkill.SetSkillEmpty();
+		Common_SkillInGame secondSkill = NGUITools.AddChild(this.skill1Root, this.commonSkillInGameObj).GetComponent<Common_SkillInGame>();
+		secondSkill.SetSkillEmpty();
 	}
 
 	private void LateUpdate()

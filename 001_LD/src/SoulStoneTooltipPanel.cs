@@ -34,13 +34,13 @@ public class SoulStoneTooltipPanel : BasePanel
 		base.Init (panel, data);
  
 		object[] objData = data as object[];
-		int value1 = (int)objData[0];
-		int value2 = (int)objData[2];
+		int currencyType = (int)objData[0];
+		int charIndex = (int)objData[2];
 
-		nameLabel.text = Util.GetCurrencyName(value1, value2);
-		Singleton<GameManager>.instance.UIManager.SetIcon(iconSprite, Util.GetCurrencyIconSpriteName(value1, value2, false));
+		nameLabel.text = Util.GetCurrencyName(currencyType, charIndex);
+		Singleton<GameManager>.instance.UIManager.SetIcon(iconSprite, Util.GetCurrencyIconSpriteName(currencyType, charIndex, false));
 		
-		LDCharacterProperty charData = new LDCharacterProperty (value2);
+		LDCharacterProperty charData = new LDCharacterProperty (charIndex);
 		Singleton<GameManager>.instance.UIManager.SetIcon(attIconSprite, Util.GetAttributeIconName((ATTRIBUTE)charData.Attribute));
 		attLabel.text = Util.GetAttriduteString((ATTRIBUTE)charData.Attribute);
 		Singleton<GameManager>.instance.UIManager.SetIcon(heroTypeIconSprite, Util.GetCharacterTypeIconSpriteName((CHARACTER_TYPE)charData.Hero));

@@ -89,13 +89,13 @@ public class SupportBoardPanel : BasePanel
 		
 		if (netCharData == null || netCharData.grade == 0)
 		{
-			LD.Character data2 = new LD.Character();
-			data2.charGrp = charData.Evolution_Group_Index;
-			data2.grade = charData.Start_Grade;
-			data2.level = 1;
-			data2.itemAdvance = 1;
-			LDPawnStatInfo statInfo = CharacterGenerator.GenerateStatInfo(charData, data2);
-			BattlePointLabel.text = TableManager.ParseUICode("Battle_Point_2") + ": " + Util.GetCharacterStatStrength(data2, charData, statInfo, null).ToString();
+			LD.Character startCharacter = new LD.Character();
+			startCharacter.charGrp = charData.Evolution_Group_Index;
+			startCharacter.grade = charData.Start_Grade;
+			startCharacter.level = 1;
+			startCharacter.itemAdvance = 1;
+			LDPawnStatInfo statInfo = CharacterGenerator.GenerateStatInfo(charData, startCharacter);
+			BattlePointLabel.text = TableManager.ParseUICode("Battle_Point_2") + ": " + Util.GetCharacterStatStrength(startCharacter, charData, statInfo, null).ToString();
 		}
 		else
 		{
