@@ -57,9 +57,9 @@ namespace RowDataContainer {
                 MethodInfo method = base.GetType().GetMethod(strMethodName);
                 if (method != null)
                 {
-                    object obj2 = SheetData.ConvToSystemTypeObject(kTypeKey, strKey);
-                    object obj3 = SheetData.ConvToSystemTypeObject(kTypeValue, strValue);
-                    method.Invoke(this, new object[] { obj2, obj3 });
+                    object objKey = SheetData.ConvToSystemTypeObject(kTypeKey, strKey);
+                    object objValue = SheetData.ConvToSystemTypeObject(kTypeValue, strValue);
+                    method.Invoke(this, new object[] { objKey, objValue });
                 }
             }
             catch (Exception exception)

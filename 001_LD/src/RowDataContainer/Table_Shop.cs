@@ -67,11 +67,11 @@ namespace RowDataContainer {
                 // An unknown method name is ignored silently, with no log.
                 if (method != null)
                 {
-                    object obj2 = SheetData.ConvToSystemTypeObject(kTypeKey, strKey);
-                    object obj3 = SheetData.ConvToSystemTypeObject(kTypeValue, strValue);
+                    object objKey = SheetData.ConvToSystemTypeObject(kTypeKey, strKey);
+                    object objValue = SheetData.ConvToSystemTypeObject(kTypeValue, strValue);
                     // The argument order is key first, then data index, which matches the Set…By…
                     // methods below.
-                    method.Invoke(this, new object[] { obj2, obj3 });
+                    method.Invoke(this, new object[] { objKey, objValue });
                 }
             }
             catch (Exception exception)
@@ -338,9 +338,9 @@ namespace RowDataContainer {
                 MethodInfo method = base.GetType().GetMethod(strMethodName);
                 if (method != null)
                 {
-                    object obj2 = SheetData.ConvToSystemTypeObject(kTypeKey, strKey);
-                    object obj3 = SheetData.ConvToSystemTypeObject(kTypeValue, strValue);
-                    method.Invoke(this, new object[] { obj2, obj3 });
+                    object objKey = SheetData.ConvToSystemTypeObject(kTypeKey, strKey);
+                    object objValue = SheetData.ConvToSystemTypeObject(kTypeValue, strValue);
+                    method.Invoke(this, new object[] { objKey, objValue });
                 }
             }
             catch (Exception exception)
@@ -595,9 +595,9 @@ namespace RowDataContainer {
                 MethodInfo method = base.GetType().GetMethod(strMethodName);
                 if (method != null)
                 {
-                    object obj2 = SheetData.ConvToSystemTypeObject(kTypeKey, strKey);
-                    object obj3 = SheetData.ConvToSystemTypeObject(kTypeValue, strValue);
-                    method.Invoke(this, new object[] { obj2, obj3 });
+                    object objKey = SheetData.ConvToSystemTypeObject(kTypeKey, strKey);
+                    object objValue = SheetData.ConvToSystemTypeObject(kTypeValue, strValue);
+                    method.Invoke(this, new object[] { objKey, objValue });
                 }
             }
             catch (Exception exception)
@@ -741,9 +741,9 @@ namespace RowDataContainer {
                 MethodInfo method = base.GetType().GetMethod(strMethodName);
                 if (method != null)
                 {
-                    object obj2 = SheetData.ConvToSystemTypeObject(kTypeKey, strKey);
-                    object obj3 = SheetData.ConvToSystemTypeObject(kTypeValue, strValue);
-                    method.Invoke(this, new object[] { obj2, obj3 });
+                    object objKey = SheetData.ConvToSystemTypeObject(kTypeKey, strKey);
+                    object objValue = SheetData.ConvToSystemTypeObject(kTypeValue, strValue);
+                    method.Invoke(this, new object[] { objKey, objValue });
                 }
             }
             catch (Exception exception)
