@@ -5437,29 +5437,29 @@ public static RowDataContainer.Skills_Target.DataSegment GetSkillTargetByTargetI
         GZipInputStream gZipInputStream = new GZipInputStream(memoryStream);
         // The inflate buffer is sized at 100 times the compressed length. For example, a
         // 2,000-byte payload gets a 200,000-byte buffer. Output beyond that size is not read.
-        byte[] array2 = new byte[array.Length * 100];
-        int num = 0;
-        int num2 = array2.Length;
+        byte[] inflated = new byte[array.Length * 100];
+        int offset = 0;
+        int remaining = inflated.Length;
         while (true)
         {
             // Read may return fewer bytes than asked for, so the loop advances the write offset
-            // (num) and shrinks the remaining space (num2) until the stream ends or the buffer is
+            // (offset) and shrinks the remaining space (remaining) until the stream ends or the buffer is
             // full.
-            int num3 = gZipInputStream.Read(array2, num, num2);
-            if (num3 <= 0)
+            int bytesRead = gZipInputStream.Read(inflated, offset, remaining);
+            if (bytesRead <= 0)
             {
                 break;
             }
-            num += num3;
-            num2 -= num3;
-            if (num2 <= 0)
+            offset += bytesRead;
+            remaining -= bytesRead;
+            if (remaining <= 0)
             {
                 break;
             }
         }
 
         List<byte> list = new List<byte>();
-        list.AddRange(array2);
+        list.AddRange(inflated);
         // Every zero byte is dropped. This trims the unfilled tail of the oversized buffer before
         // it is turned into a string.
         list.RemoveAll((byte item) => item == 0);

@@ -664,19 +664,19 @@ public partial class Util {
 
         Dictionary<long, LD.Tower> towerDic = Singleton<GameManager>.instance.NetdataManager.GetAccTowerDic();
 
-        RowDataContainer.DailyStage.DataSegment[] result = TableManager.GetDailyStageByWeekAndDifficulty(
+        RowDataContainer.DailyStage.DataSegment[] dailyStages = TableManager.GetDailyStageByWeekAndDifficulty(
             Singleton<GameManager>.instance.NetdataManager.GetWeekID(), stageData.StageDifficulty);
 
-        for (int i = 0; i < result.Length; i++)
+        for (int i = 0; i < dailyStages.Length; i++)
         {
             // Only dungeons scheduled for the current week at this difficulty can be entered.
-            if (stageData.DungeonID == result[i].Value)
+            if (stageData.DungeonID == dailyStages[i].Value)
             {
-                RowDataContainer.StageInfo.DataSegment[] result2 = TableManager.GetStageInfoByDungeonID(stageData.DungeonID);
+                RowDataContainer.StageInfo.DataSegment[] dungeonStages = TableManager.GetStageInfoByDungeonID(stageData.DungeonID);
                 // Opens stages up to one past the tower's cleared index; with no record, only the
                 // first stage at difficulty 1 is open.
                 if ((towerDic.ContainsKey(stageData.DungeonID) && towerDic[stageData.DungeonID].clearIdx + 1 >= stageData.StageID) ||
-                    (!towerDic.ContainsKey(stageData.DungeonID) && stageData.StageDifficulty == 1 && result2[0].StageID == stageData.StageID))
+                    (!towerDic.ContainsKey(stageData.DungeonID) && stageData.StageDifficulty == 1 && dungeonStages[0].StageID == stageData.StageID))
                 {
                     return true;
                 }
@@ -686,11 +686,11 @@ public partial class Util {
                 if (stageData.StageDifficulty != 1)
                 {
                     RowDataContainer.DailyStage.DataSegment prevDailyStageData = TableManager.GetDailyStageByAttributeAndDifficulty(
-                            Singleton<GameManager>.instance.NetdataManager.GetWeekID(), result[i].Attribute, result[i].Difficulty - 1);
+                            Singleton<GameManager>.instance.NetdataManager.GetWeekID(), dailyStages[i].Attribute, dailyStages[i].Difficulty - 1);
 
                     RowDataContainer.StageInfo.DataSegment[] prevLastStage = TableManager.GetStageInfoByDungeonID(prevDailyStageData.Value);
                     if (towerDic.ContainsKey(prevDailyStageData.Value) && towerDic[prevDailyStageData.Value].clearIdx == prevLastStage[prevLastStage.Length - 1].StageID
-                        && result2[0].StageID == stageData.StageID)
+                        && dungeonStages[0].StageID == stageData.StageID)
                     {
                         return true;
                     }
@@ -902,19 +902,19 @@ public partial class Util {
                 return false;
             case GAME_MODE.GUILD_DUNGEON:
                 LD.EFClanDungeonDetail.Ack data = Singleton<GameManager>.instance.GamedataManager.GetClanDetailInfo();
-                Dictionary<string, long> array = data.scores;
+                Dictionary<string, long> scores = data.scores;
                 long uid = Singleton<GameManager>.instance.NetdataManager.GetAccountUID();
                 // Scores are keyed by the account UID as a string.
-                if (array.ContainsKey(uid.ToString()))
+                if (scores.ContainsKey(uid.ToString()))
                 {
                     return true;
                 }
                 return false;
             default:
                 long lastClearDungeon = -1;
-                foreach (LD.Dungeon data2 in Singleton<GameManager>.instance.NetdataManager.GetDungeon().Values)
+                foreach (LD.Dungeon dungeonRecord in Singleton<GameManager>.instance.NetdataManager.GetDungeon().Values)
                 {
-                    RowDataContainer.DungeonInfo.DataSegment dungeonInfo = TableManager.GetDungeonInfoByDungeonID(data2.dgIdx);
+                    RowDataContainer.DungeonInfo.DataSegment dungeonInfo = TableManager.GetDungeonInfoByDungeonID(dungeonRecord.dgIdx);
                     if (dungeonInfo != null && dungeonInfo.Type == GAME_MODE.NORMAL)
                     {
                         if (lastClearDungeon < dungeonInfo.DungeonID)
@@ -923,8 +923,8 @@ public partial class Util {
                         }
 
                         //스킵을 위한 스테이지는 3스타 클리어기록이 필요하다
-                        if (stageData.DungeonID == data2.dgIdx && stageData.StageOrder <= data2.stages.Count &&
-                            data2.stages[stageData.StageOrder - 1].stars == 3)
+                        if (stageData.DungeonID == dungeonRecord.dgIdx && stageData.StageOrder <= dungeonRecord.stages.Count &&
+                            dungeonRecord.stages[stageData.StageOrder - 1].stars == 3)
                         {
                             return true;
                         }
