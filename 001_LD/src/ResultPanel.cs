@@ -643,7 +643,7 @@ public class ResultPanel : BasePanel
             todayMax = friendBossEndAck.boss.joins[Singleton<GameManager>.instance.NetdataManager.GetAccountUID().ToString()].max;
 
         Util.RemoveAllChild(FB_NextRewardItemRoot);
-        RowDataContainer.RankReward.DataSegment nextData = TableManager.GetRankRewardByFriendBossNextReward((int)REWARD_CLASS.FRIEND_BOSS, (int)stageData.StageID, todayMax);
+        RowDataContainer.RankReward.DataSegment nextData = TableManager.GetRankRewardByFriendBossNextReward(REWARD_CLASS.FRIEND_BOSS, (int)stageData.StageID, todayMax);
         // A null next tier means the top reward is already reached. Otherwise the text shows that
         // tier's Min score threshold.
         FB_NextScoreLabel.text = nextData == null ? TableManager.ParseUICode("F_Dungeon_MaxReward_01") :
@@ -747,7 +747,7 @@ public class ResultPanel : BasePanel
                 // NextDungeonButtonClick makes the same check again.
                 RowDataContainer.StageInfo.DataSegment nextStageInfo = TableManager.GetNextStageInfoByDungeonIDStageOrder(nowStageInfo.DungeonID, nowStageInfo.StageOrder);
 
-                Singleton<GameManager>.instance.UIManager.SetCurrencyCountLabel(RetryCurrencyLabel, (int)CURRENCY_TYPE.ENERGY, nowStageInfo.EnergySpend);
+                Singleton<GameManager>.instance.UIManager.SetCurrencyCountLabel(RetryCurrencyLabel, CURRENCY_TYPE.ENERGY, nowStageInfo.EnergySpend);
               
                 if (nextStageInfo == null)
                 {
@@ -764,7 +764,7 @@ public class ResultPanel : BasePanel
 
                 RowDataContainer.StageInfo.DataSegment stData = Singleton<GameManager>.instance.GamedataManager.GetLastSelectDungeonStageData().StageData;
 
-                Singleton<GameManager>.instance.UIManager.SetCurrencyCountLabel(RetryCurrencyLabel, (int)CURRENCY_TYPE.ENERGY, stData.EnergySpend);
+                Singleton<GameManager>.instance.UIManager.SetCurrencyCountLabel(RetryCurrencyLabel, CURRENCY_TYPE.ENERGY, stData.EnergySpend);
 
                 break;
 
@@ -928,7 +928,7 @@ public class ResultPanel : BasePanel
             || dungeonMode == GAME_MODE.ST_DUNGEON)
         {
             if (!Singleton<GameManager>.instance.NetdataManager.CheckCurrency(
-                (int)CURRENCY_TYPE.ENERGY, Singleton<GameManager>.instance.GamedataManager.GetLastSelectDungeonStageData().StageData.EnergySpend))
+                CURRENCY_TYPE.ENERGY, Singleton<GameManager>.instance.GamedataManager.GetLastSelectDungeonStageData().StageData.EnergySpend))
             {
 				Singleton<GameManager>.instance.PopupManager.ShowMessageByCode("__energy_count", null, null, null);
 			    return;
@@ -983,7 +983,7 @@ public class ResultPanel : BasePanel
                         // division, so the surcharge only grows in whole multiples of Price_Min.
                         // For example, with Price_Min 50 and a rate of 25000, 25000 / 10000 = 2,
                         // so the price is 50 + 50 × 2 = 150; a rate of 9999 adds nothing.
-                        int retryCurrencyCount = TableManager.GetGoodsByCategory(GOODS_CATEGORY.TOWER_RETRY)[0].Price_Min + TableManager.GetGoodsByCategory(GOODS_CATEGORY.TOWER_RETRY)[0].Price_Min * (TableManager.GetPriceRate((int)PRICE_RATE_TYPE.TOWER_RE_ENTER, charge + 1) / 10000);
+                        int retryCurrencyCount = TableManager.GetGoodsByCategory(GOODS_CATEGORY.TOWER_RETRY)[0].Price_Min + TableManager.GetGoodsByCategory(GOODS_CATEGORY.TOWER_RETRY)[0].Price_Min * (TableManager.GetPriceRate(PRICE_RATE_TYPE.TOWER_RE_ENTER, charge + 1) / 10000);
                         
                         Singleton<GameManager>.instance.PopupManager.ShowBuyMessageByCode("Tower_Cannot_Enter", currencyType, retryCurrencyCount, null,
                             () =>
@@ -1046,7 +1046,7 @@ public class ResultPanel : BasePanel
                         // entry starts without a prompt.
                         if (isFullJoin)
                         {
-                            Singleton<GameManager>.instance.PopupManager.ShowMessageByCode("Friend_Dungeon_Retry", new object[] { Singleton<GameManager>.instance.NetdataManager.GetGoodsPrice(ltSpendCurrencys.Find(x => x.Currency == (int)CURRENCY_TYPE.PVP_COIN)).ToString() }, reqCallBack);
+                            Singleton<GameManager>.instance.PopupManager.ShowMessageByCode("Friend_Dungeon_Retry", new object[] { Singleton<GameManager>.instance.NetdataManager.GetGoodsPrice(ltSpendCurrencys.Find(x => x.Currency == CURRENCY_TYPE.PVP_COIN)).ToString() }, reqCallBack);
                         }
                         else
                         {

@@ -73,7 +73,7 @@ public class ShopDiaPopup : ShopBasePopup
 
 		// Only CURRENCY_TYPE.REAL_CASH uses the store list for its price. Every other currency uses the game
 		// price.
-		if (goodsData.Currency != (int)CURRENCY_TYPE.REAL_CASH)
+		if (goodsData.Currency != CURRENCY_TYPE.REAL_CASH)
 		{
 			GameManager.instance.UIManager.SetCurrencyCountLabel(currencyCountLabel, goodsData.Currency, GameManager.instance.NetdataManager.GetGoodsPrice(goodsData));
 		}

@@ -838,13 +838,13 @@ public class ShopPanel : BasePanel
 		{
 			var itemPopup = Singleton<GameManager>.instance.UIManager.ShowPanel(UI_PANEL.SHOP_POPUP_PANEL).GetComponent<ShopPopupPanel>();
 			itemPopup.SetGoodsInfo(goodsInfo, category);
-			NGUITools.PlaySound(Singleton<GameManager>.instance.UIManager.UISoundList[(int)UISound.NpcShop]);
+			NGUITools.PlaySound(Singleton<GameManager>.instance.UIManager.UISoundList[UISound.NpcShop]);
 		}
 		else if (goodsData != null)
 		{
 			var itemPopup = Singleton<GameManager>.instance.UIManager.ShowPanel(UI_PANEL.SHOP_POPUP_PANEL).GetComponent<ShopPopupPanel>();
 			itemPopup.SetGoodsData(goodsData, category);
-			NGUITools.PlaySound(Singleton<GameManager>.instance.UIManager.UISoundList[(int)UISound.NpcShop]);
+			NGUITools.PlaySound(Singleton<GameManager>.instance.UIManager.UISoundList[UISound.NpcShop]);
 		}
 	}
 
@@ -857,13 +857,13 @@ public class ShopPanel : BasePanel
 
 		var itemPopup = Singleton<GameManager>.instance.UIManager.ShowPanel(UI_PANEL.SHOP_POPUP_PANEL).GetComponent<ShopPopupPanel>();
 		itemPopup.SetAddSlot(go.GetComponent<Common_ShopItem>().goodsData, curCategoryGroup);
-		NGUITools.PlaySound(Singleton<GameManager>.instance.UIManager.UISoundList[(int)UISound.NpcShop]);
+		NGUITools.PlaySound(Singleton<GameManager>.instance.UIManager.UISoundList[UISound.NpcShop]);
 	}
 
 	// BuyClick  ===============================	
 	private void AddSlotBuyClick(GameObject go)
 	{
-		NGUITools.PlaySound(Singleton<GameManager>.instance.UIManager.UISoundList[(int)UISound.Buy_Reward]);
+		NGUITools.PlaySound(Singleton<GameManager>.instance.UIManager.UISoundList[UISound.Buy_Reward]);
 		
 		int categortType = TableManager.GetShopCategoryByCategoryGroup(curCategoryGroup)[0].Category_Type;
 		

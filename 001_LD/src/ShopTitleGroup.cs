@@ -49,31 +49,31 @@ public class ShopTitleGroup : MonoBehaviour
 		{
 			SetVipGroup();
 		}
-		else if (shopPanel.curCategoryGroup == (int)SHOP_CATEGORY_GROUP.NORMAL)
+		else if (shopPanel.curCategoryGroup == SHOP_CATEGORY_GROUP.NORMAL)
 		{
 			SetNormalShopLeftTime();
 		}
-		else if (shopPanel.curCategoryGroup == (int)SHOP_CATEGORY_GROUP.CLAN)
+		else if (shopPanel.curCategoryGroup == SHOP_CATEGORY_GROUP.CLAN)
 		{
 			SetClanShopLeftTime();
 		}
-		else if (shopPanel.curCategoryGroup == (int)SHOP_CATEGORY_GROUP.PVP)
+		else if (shopPanel.curCategoryGroup == SHOP_CATEGORY_GROUP.PVP)
 		{
 			SetPvPShopLeftTime();
 		}
-		else if (shopPanel.curCategoryGroup == (int)SHOP_CATEGORY_GROUP.HIDDEN)
+		else if (shopPanel.curCategoryGroup == SHOP_CATEGORY_GROUP.HIDDEN)
 		{
 			SetHiddenShopLeftTime();
 		}
-		else if (shopPanel.curCategoryGroup == (int)SHOP_CATEGORY_GROUP.DARK)
+		else if (shopPanel.curCategoryGroup == SHOP_CATEGORY_GROUP.DARK)
 		{
 			SetHiddenShopLeftTime();
 		}
-		else if (shopPanel.curCategoryGroup == (int)SHOP_CATEGORY_GROUP.HEART)
+		else if (shopPanel.curCategoryGroup == SHOP_CATEGORY_GROUP.HEART)
 		{
 			SetCPShopLeftTime();
 		}
-		else if (shopPanel.curCategoryGroup == (int)SHOP_CATEGORY_GROUP.MULTI_PVP)
+		else if (shopPanel.curCategoryGroup == SHOP_CATEGORY_GROUP.MULTI_PVP)
 		{
 			SetMultiPvPShopLeftTime();
 		}
@@ -127,14 +127,14 @@ public class ShopTitleGroup : MonoBehaviour
 	{
 		leftTimeGroup.SetActive(true);
 
-		float leftTime = Singleton<GameManager>.instance.NetdataManager.GetShopGetGoodsInfoLeftTime((int)GOODS_CATEGORY.NORMAL_SHOP);
+		float leftTime = Singleton<GameManager>.instance.NetdataManager.GetShopGetGoodsInfoLeftTime(GOODS_CATEGORY.NORMAL_SHOP);
 		// Every shop countdown uses the shared key "SetShopLeftTime". The old timer is removed
 		// first, so switching categories never leaves two timers firing refresh requests.
 		Singleton<GameManager>.instance.timeModulator.RemoveModulateLayer(TimeModulator.LayerType.Layer_Timer, "SetShopLeftTime");
 		// When the countdown expires, the timer callback re-requests this group's goods so the
 		// stock refreshes automatically.
 		TimerLayer layer = Singleton<GameManager>.instance.timeModulator.CreateTimer<LDLabelTimeLayer>(
-				obj => { Singleton<GameManager>.instance.NetworkManager.ShopGetGoodsReqByCategoryGroup((int)SHOP_CATEGORY_GROUP.NORMAL); },
+				obj => { Singleton<GameManager>.instance.NetworkManager.ShopGetGoodsReqByCategoryGroup(SHOP_CATEGORY_GROUP.NORMAL); },
 				"SetShopLeftTime", leftTime);
 		(layer as LDLabelTimeLayer).SetLDLabelTimeLayer(leftTimeLabel, TimerLayer.FormatType.Format_HourMinuteSec, TableManager.ParseUICode("Shop_UI_36") + " : ");
 
@@ -142,7 +142,7 @@ public class ShopTitleGroup : MonoBehaviour
 
 		// Takes the first category row for this renew type. An empty table result would throw
 		// here.
-		RowDataContainer.ShopCategory.DataSegment category = TableManager.GetShopCategoryByCategoryType((int)GOODS_CATEGORY.NORMAL_SHOP_RENEW)[0];
+		RowDataContainer.ShopCategory.DataSegment category = TableManager.GetShopCategoryByCategoryType(GOODS_CATEGORY.NORMAL_SHOP_RENEW)[0];
 		int renewalPrice = Singleton<GameManager>.instance.NetdataManager.GetShopRenewalPrice(category);
 		Util.RegistCurrencyButton(category.Renewal_Currency, renewalPrice, 0, leftTimeButton,
 			NormalShopRenewClick, null, 3);
@@ -152,12 +152,12 @@ public class ShopTitleGroup : MonoBehaviour
 		if (Singleton<GameManager>.instance.NetdataManager.GetMyVipData().Normal_Shop_Renew != 1)
 		{
 			leftTimeButtonLabel.text = TextInterpretor.LDStringParser.Format(TableManager.ParseUICode("Shop_UI_37", false),
-				TableManager.GetMinAbleVipData((int)VIP_ABLE.NORMAL_SHOP_RENEW).VIP_Grade_Name);
+				TableManager.GetMinAbleVipData(VIP_ABLE.NORMAL_SHOP_RENEW).VIP_Grade_Name);
 		}
 
 		// Repeats the category lookup so the separate currency icon and label next to the button
 		// match the registered price.
-		SetRenewButton((int)GOODS_CATEGORY.NORMAL_SHOP_RENEW);
+		SetRenewButton(GOODS_CATEGORY.NORMAL_SHOP_RENEW);
 	}
 	#endregion
 
@@ -166,16 +166,16 @@ public class ShopTitleGroup : MonoBehaviour
 	{
 		leftTimeGroup.SetActive(true);
 
-		float leftTime = Singleton<GameManager>.instance.NetdataManager.GetShopGetGoodsInfoLeftTime((int)GOODS_CATEGORY.CLAN_SHOP);
+		float leftTime = Singleton<GameManager>.instance.NetdataManager.GetShopGetGoodsInfoLeftTime(GOODS_CATEGORY.CLAN_SHOP);
 		Singleton<GameManager>.instance.timeModulator.RemoveModulateLayer(TimeModulator.LayerType.Layer_Timer, "SetShopLeftTime");
 		TimerLayer layer = Singleton<GameManager>.instance.timeModulator.CreateTimer<LDLabelTimeLayer>(
-				obj => { Singleton<GameManager>.instance.NetworkManager.ShopGetGoodsReqByCategoryGroup((int)SHOP_CATEGORY_GROUP.CLAN); },
+				obj => { Singleton<GameManager>.instance.NetworkManager.ShopGetGoodsReqByCategoryGroup(SHOP_CATEGORY_GROUP.CLAN); },
 				"SetShopLeftTime", leftTime);
 		(layer as LDLabelTimeLayer).SetLDLabelTimeLayer(leftTimeLabel, TimerLayer.FormatType.Format_HourMinuteSec, TableManager.ParseUICode("Shop_UI_36") + " : ");
 
 		leftTimeButtonLabel.text = TableManager.ParseUICode("Shop_UI_40");
 
-		RowDataContainer.ShopCategory.DataSegment category = TableManager.GetShopCategoryByCategoryType((int)GOODS_CATEGORY.CLAN_SHOP_RENEW)[0];
+		RowDataContainer.ShopCategory.DataSegment category = TableManager.GetShopCategoryByCategoryType(GOODS_CATEGORY.CLAN_SHOP_RENEW)[0];
 		int renewalPrice = Singleton<GameManager>.instance.NetdataManager.GetShopRenewalPrice(category);
 		Util.RegistCurrencyButton(category.Renewal_Currency, renewalPrice, 0, leftTimeButton,
 			ClanShopRenewClick, null, 5);
@@ -183,10 +183,10 @@ public class ShopTitleGroup : MonoBehaviour
 		if (Singleton<GameManager>.instance.NetdataManager.GetMyVipData().Guild_Shop_Renew != 1)
 		{
 			leftTimeButtonLabel.text = TextInterpretor.LDStringParser.Format(TableManager.ParseUICode("Shop_UI_37", false),
-				TableManager.GetMinAbleVipData((int)VIP_ABLE.CLAN_SHOP_RENEW).VIP_Grade_Name);
+				TableManager.GetMinAbleVipData(VIP_ABLE.CLAN_SHOP_RENEW).VIP_Grade_Name);
 		}
 
-		SetRenewButton((int)GOODS_CATEGORY.CLAN_SHOP_RENEW);
+		SetRenewButton(GOODS_CATEGORY.CLAN_SHOP_RENEW);
 	}
 	#endregion
 
@@ -195,16 +195,16 @@ public class ShopTitleGroup : MonoBehaviour
 	{
 		leftTimeGroup.SetActive(true);
 
-		float leftTime = Singleton<GameManager>.instance.NetdataManager.GetShopGetGoodsInfoLeftTime((int)GOODS_CATEGORY.PVP_SHOP);
+		float leftTime = Singleton<GameManager>.instance.NetdataManager.GetShopGetGoodsInfoLeftTime(GOODS_CATEGORY.PVP_SHOP);
 		Singleton<GameManager>.instance.timeModulator.RemoveModulateLayer(TimeModulator.LayerType.Layer_Timer, "SetShopLeftTime");
 		TimerLayer layer = Singleton<GameManager>.instance.timeModulator.CreateTimer<LDLabelTimeLayer>(
-				obj => { Singleton<GameManager>.instance.NetworkManager.ShopGetGoodsReqByCategoryGroup((int)SHOP_CATEGORY_GROUP.PVP); },
+				obj => { Singleton<GameManager>.instance.NetworkManager.ShopGetGoodsReqByCategoryGroup(SHOP_CATEGORY_GROUP.PVP); },
 				"SetShopLeftTime", leftTime);
 		(layer as LDLabelTimeLayer).SetLDLabelTimeLayer(leftTimeLabel, TimerLayer.FormatType.Format_HourMinuteSec, TableManager.ParseUICode("Shop_UI_36") + " : ");
 
 		leftTimeButtonLabel.text = TableManager.ParseUICode("Shop_UI_40");
 
-		RowDataContainer.ShopCategory.DataSegment category = TableManager.GetShopCategoryByCategoryType((int)GOODS_CATEGORY.PVP_SHOP_RENEW)[0];
+		RowDataContainer.ShopCategory.DataSegment category = TableManager.GetShopCategoryByCategoryType(GOODS_CATEGORY.PVP_SHOP_RENEW)[0];
 		int renewalPrice = Singleton<GameManager>.instance.NetdataManager.GetShopRenewalPrice(category);
 		Util.RegistCurrencyButton(category.Renewal_Currency, renewalPrice, 0, leftTimeButton,
 			PVPShopRenewClick, null, 6);
@@ -212,10 +212,10 @@ public class ShopTitleGroup : MonoBehaviour
 		if (Singleton<GameManager>.instance.NetdataManager.GetMyVipData().PvP_Shop_Renew != 1)
 		{
 			leftTimeButtonLabel.text = TextInterpretor.LDStringParser.Format(TableManager.ParseUICode("Shop_UI_37", false),
-				TableManager.GetMinAbleVipData((int)VIP_ABLE.PVP_SHOP_RENEW).VIP_Grade_Name);
+				TableManager.GetMinAbleVipData(VIP_ABLE.PVP_SHOP_RENEW).VIP_Grade_Name);
 		}
 
-		SetRenewButton((int)GOODS_CATEGORY.PVP_SHOP_RENEW);
+		SetRenewButton(GOODS_CATEGORY.PVP_SHOP_RENEW);
 	}
 	#endregion
 
@@ -224,16 +224,16 @@ public class ShopTitleGroup : MonoBehaviour
 	{
 		leftTimeGroup.SetActive(true);
 
-		float leftTime = Singleton<GameManager>.instance.NetdataManager.GetShopGetGoodsInfoLeftTime((int)GOODS_CATEGORY.MULTI_PVP_SHOP);
+		float leftTime = Singleton<GameManager>.instance.NetdataManager.GetShopGetGoodsInfoLeftTime(GOODS_CATEGORY.MULTI_PVP_SHOP);
 		Singleton<GameManager>.instance.timeModulator.RemoveModulateLayer(TimeModulator.LayerType.Layer_Timer, "SetShopLeftTime");
 		TimerLayer layer = Singleton<GameManager>.instance.timeModulator.CreateTimer<LDLabelTimeLayer>(
-				obj => { Singleton<GameManager>.instance.NetworkManager.ShopGetGoodsReqByCategoryGroup((int)SHOP_CATEGORY_GROUP.MULTI_PVP); },
+				obj => { Singleton<GameManager>.instance.NetworkManager.ShopGetGoodsReqByCategoryGroup(SHOP_CATEGORY_GROUP.MULTI_PVP); },
 				"SetShopLeftTime", leftTime);
 		(layer as LDLabelTimeLayer).SetLDLabelTimeLayer(leftTimeLabel, TimerLayer.FormatType.Format_HourMinuteSec, TableManager.ParseUICode("Shop_UI_36") + " : ");
 
 		leftTimeButtonLabel.text = TableManager.ParseUICode("Shop_UI_40");
 
-		RowDataContainer.ShopCategory.DataSegment category = TableManager.GetShopCategoryByCategoryType((int)GOODS_CATEGORY.MULTI_PVP_SHOP_RENEW)[0];
+		RowDataContainer.ShopCategory.DataSegment category = TableManager.GetShopCategoryByCategoryType(GOODS_CATEGORY.MULTI_PVP_SHOP_RENEW)[0];
 		int renewalPrice = Singleton<GameManager>.instance.NetdataManager.GetShopRenewalPrice(category);
 		Util.RegistCurrencyButton(category.Renewal_Currency, renewalPrice, 0, leftTimeButton,
 			MultiPVPShopRenewClick, null, 20);
@@ -241,10 +241,10 @@ public class ShopTitleGroup : MonoBehaviour
 		if (Singleton<GameManager>.instance.NetdataManager.GetMyVipData().PvP_Shop_Renew != 1)
 		{
 			leftTimeButtonLabel.text = TextInterpretor.LDStringParser.Format(TableManager.ParseUICode("Shop_UI_37", false),
-				TableManager.GetMinAbleVipData((int)VIP_ABLE.MULTI_PVP_SHOP_RENEW).VIP_Grade_Name);
+				TableManager.GetMinAbleVipData(VIP_ABLE.MULTI_PVP_SHOP_RENEW).VIP_Grade_Name);
 		}
 
-		SetRenewButton((int)GOODS_CATEGORY.MULTI_PVP_SHOP_RENEW);
+		SetRenewButton(GOODS_CATEGORY.MULTI_PVP_SHOP_RENEW);
 	}
 	#endregion
 
@@ -257,7 +257,7 @@ public class ShopTitleGroup : MonoBehaviour
 	{
 		if (Singleton<GameManager>.instance.NetdataManager.IsAbleHiddenShop())
 		{
-			Singleton<GameManager>.instance.NetworkManager.ShopGetGoodsReqByCategoryGroup((int)SHOP_CATEGORY_GROUP.HIDDEN);
+			Singleton<GameManager>.instance.NetworkManager.ShopGetGoodsReqByCategoryGroup(SHOP_CATEGORY_GROUP.HIDDEN);
 		}
 		else
 		{
@@ -268,7 +268,7 @@ public class ShopTitleGroup : MonoBehaviour
 	{
 		if (Singleton<GameManager>.instance.NetdataManager.IsAbleDarkShop())
 		{
-			Singleton<GameManager>.instance.NetworkManager.ShopGetGoodsReqByCategoryGroup((int)SHOP_CATEGORY_GROUP.DARK);
+			Singleton<GameManager>.instance.NetworkManager.ShopGetGoodsReqByCategoryGroup(SHOP_CATEGORY_GROUP.DARK);
 		}
 		else
 		{
@@ -284,17 +284,17 @@ public class ShopTitleGroup : MonoBehaviour
 		leftTimeGroup.SetActive(true);
 
 
-		int currnetCategory = (int)GOODS_CATEGORY.HIDDEN_SHOP;
+		int currnetCategory = GOODS_CATEGORY.HIDDEN_SHOP;
 
-		if (shopPanel.curCategoryGroup == (int)SHOP_CATEGORY_GROUP.DARK)
+		if (shopPanel.curCategoryGroup == SHOP_CATEGORY_GROUP.DARK)
 		{
-			currnetCategory = (int)GOODS_CATEGORY.DARK_SHOP;
+			currnetCategory = GOODS_CATEGORY.DARK_SHOP;
 		}
 
 		float leftTime = Singleton<GameManager>.instance.NetdataManager.GetShopGetGoodsInfoLeftTime(currnetCategory);
 		Singleton<GameManager>.instance.timeModulator.RemoveModulateLayer(TimeModulator.LayerType.Layer_Timer, "SetShopLeftTime");
 
-		if (currnetCategory == (int)GOODS_CATEGORY.HIDDEN_SHOP)
+		if (currnetCategory == GOODS_CATEGORY.HIDDEN_SHOP)
 		{
 			Singleton<GameManager>.instance.timeModulator.RemoveModulateLayer(TimeModulator.LayerType.Layer_Timer, "SetShopLeftTime");
 			TimerLayer layer = Singleton<GameManager>.instance.timeModulator.CreateTimer<LDLabelTimeLayer>(
@@ -302,7 +302,7 @@ public class ShopTitleGroup : MonoBehaviour
 					"SetShopLeftTime", leftTime);
 			(layer as LDLabelTimeLayer).SetLDLabelTimeLayer(leftTimeLabel, TimerLayer.FormatType.Format_HourMinuteSec, TableManager.ParseUICode("Shop_UI_41") + " : ");
 		}
-		else if (currnetCategory == (int)GOODS_CATEGORY.DARK_SHOP && leftTime > 0f)
+		else if (currnetCategory == GOODS_CATEGORY.DARK_SHOP && leftTime > 0f)
 		{
 			Singleton<GameManager>.instance.timeModulator.RemoveModulateLayer(TimeModulator.LayerType.Layer_Timer, "SetShopLeftTime");
 			TimerLayer layer = Singleton<GameManager>.instance.timeModulator.CreateTimer<LDLabelTimeLayer>(
@@ -318,30 +318,30 @@ public class ShopTitleGroup : MonoBehaviour
 		RowDataContainer.ShopCategory.DataSegment category = TableManager.GetShopCategoryByCategoryType(currnetCategory)[0];
 		int renewalPrice = Singleton<GameManager>.instance.NetdataManager.GetShopRenewalPrice(category);
 
-		if (currnetCategory == (int)GOODS_CATEGORY.HIDDEN_SHOP)
+		if (currnetCategory == GOODS_CATEGORY.HIDDEN_SHOP)
 		{
 			Util.RegistCurrencyButton(category.Renewal_Currency, renewalPrice, 0, leftTimeButton,
 				HiddenShopRenewClick, null, 4);
 		}
-		else if (currnetCategory == (int)GOODS_CATEGORY.DARK_SHOP)
+		else if (currnetCategory == GOODS_CATEGORY.DARK_SHOP)
 		{
 			Util.RegistCurrencyButton(category.Renewal_Currency, renewalPrice, 0, leftTimeButton,
 				HiddenShopRenewClick, null, 17);
 		}
-		if (currnetCategory == (int)GOODS_CATEGORY.HIDDEN_SHOP)
+		if (currnetCategory == GOODS_CATEGORY.HIDDEN_SHOP)
 		{
 			if (Singleton<GameManager>.instance.NetdataManager.GetMyVipData().Secret_Shop_Renew != 1)
 			{
 				leftTimeButtonLabel.text = TextInterpretor.LDStringParser.Format(TableManager.ParseUICode("Shop_UI_37", false),
-					TableManager.GetMinAbleVipData((int)VIP_ABLE.HIDDEN_SHOP_RENEW).VIP_Grade_Name);
+					TableManager.GetMinAbleVipData(VIP_ABLE.HIDDEN_SHOP_RENEW).VIP_Grade_Name);
 			}
 		}
-		else if (currnetCategory == (int)GOODS_CATEGORY.DARK_SHOP)
+		else if (currnetCategory == GOODS_CATEGORY.DARK_SHOP)
 		{
 			if (Singleton<GameManager>.instance.NetdataManager.GetMyVipData().Dark_Shop_Renew != 1)
 			{
 				leftTimeButtonLabel.text = TextInterpretor.LDStringParser.Format(TableManager.ParseUICode("Shop_UI_37", false),
-					TableManager.GetMinAbleVipData((int)VIP_ABLE.DARK_SHOP_RENEW).VIP_Grade_Name);
+					TableManager.GetMinAbleVipData(VIP_ABLE.DARK_SHOP_RENEW).VIP_Grade_Name);
 			}
 		}
 
@@ -355,16 +355,16 @@ public class ShopTitleGroup : MonoBehaviour
 		leftTimeGroup.SetActive(true);
 
 		// The Heart group reads its countdown from GOODS_CATEGORY.HEART_SHOP.
-		float leftTime = Singleton<GameManager>.instance.NetdataManager.GetShopGetGoodsInfoLeftTime((int)GOODS_CATEGORY.HEART_SHOP);
+		float leftTime = Singleton<GameManager>.instance.NetdataManager.GetShopGetGoodsInfoLeftTime(GOODS_CATEGORY.HEART_SHOP);
 		Singleton<GameManager>.instance.timeModulator.RemoveModulateLayer(TimeModulator.LayerType.Layer_Timer, "SetShopLeftTime");
 		TimerLayer layer = Singleton<GameManager>.instance.timeModulator.CreateTimer<LDLabelTimeLayer>(
-				obj => { Singleton<GameManager>.instance.NetworkManager.ShopGetGoodsReqByCategoryGroup((int)SHOP_CATEGORY_GROUP.HEART); },
+				obj => { Singleton<GameManager>.instance.NetworkManager.ShopGetGoodsReqByCategoryGroup(SHOP_CATEGORY_GROUP.HEART); },
 				"SetShopLeftTime", leftTime);
 		(layer as LDLabelTimeLayer).SetLDLabelTimeLayer(leftTimeLabel, TimerLayer.FormatType.Format_HourMinuteSec, TableManager.ParseUICode("Shop_UI_41") + " : ");
 
 		leftTimeButtonLabel.text = TableManager.ParseUICode("Shop_UI_40");
 
-		RowDataContainer.ShopCategory.DataSegment category = TableManager.GetShopCategoryByCategoryType((int)GOODS_CATEGORY.HEART_SHOP_RENEW)[0];
+		RowDataContainer.ShopCategory.DataSegment category = TableManager.GetShopCategoryByCategoryType(GOODS_CATEGORY.HEART_SHOP_RENEW)[0];
 		int renewalPrice = Singleton<GameManager>.instance.NetdataManager.GetShopRenewalPrice(category);
 		Util.RegistCurrencyButton(category.Renewal_Currency, renewalPrice, 0, leftTimeButton,
 			CPShopRenewClick, null, 7);
@@ -372,10 +372,10 @@ public class ShopTitleGroup : MonoBehaviour
 		if (Singleton<GameManager>.instance.NetdataManager.GetMyVipData().Heart_Shop_Renew != 1)
 		{
 			leftTimeButtonLabel.text = TextInterpretor.LDStringParser.Format(TableManager.ParseUICode("Shop_UI_37", false),
-				TableManager.GetMinAbleVipData((int)VIP_ABLE.HEART_SHOP_RENEW).VIP_Grade_Name);
+				TableManager.GetMinAbleVipData(VIP_ABLE.HEART_SHOP_RENEW).VIP_Grade_Name);
 		}
 
-		SetRenewButton((int)GOODS_CATEGORY.HEART_SHOP_RENEW);
+		SetRenewButton(GOODS_CATEGORY.HEART_SHOP_RENEW);
 	}
 	#endregion
 
@@ -396,7 +396,7 @@ public class ShopTitleGroup : MonoBehaviour
 
 	private void CPShopRenewClick(GameObject go)
 	{
-		RenewReq((int)SHOP_CATEGORY_GROUP.HEART);
+		RenewReq(SHOP_CATEGORY_GROUP.HEART);
 	}
 
 	private void HiddenShopRenewClick(GameObject go)
@@ -407,20 +407,20 @@ public class ShopTitleGroup : MonoBehaviour
 
 	private void NormalShopRenewClick(GameObject go)
 	{
-		RenewReq((int)SHOP_CATEGORY_GROUP.NORMAL);
+		RenewReq(SHOP_CATEGORY_GROUP.NORMAL);
 	}
 
 	private void PVPShopRenewClick(GameObject go)
 	{
-		RenewReq((int)SHOP_CATEGORY_GROUP.PVP);
+		RenewReq(SHOP_CATEGORY_GROUP.PVP);
 	}
 	private void MultiPVPShopRenewClick(GameObject go)
 	{
-		RenewReq((int)SHOP_CATEGORY_GROUP.MULTI_PVP);
+		RenewReq(SHOP_CATEGORY_GROUP.MULTI_PVP);
 	}
 	private void ClanShopRenewClick(GameObject go)
 	{
-		RenewReq((int)SHOP_CATEGORY_GROUP.CLAN);
+		RenewReq(SHOP_CATEGORY_GROUP.CLAN);
 	}
 
 	/// <summary>

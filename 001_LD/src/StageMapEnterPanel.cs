@@ -56,7 +56,7 @@ public class StageMapEnterPanel : BasePanel {
 		
 		// The branch order matters: any type that is not NORMAL, EVENT or SPARRING falls into the
 		// last branch, which reads tower ticket counts.
-		if(dungeonData.Type == (int)GAME_MODE.NORMAL)
+		if(dungeonData.Type == GAME_MODE.NORMAL)
 		{
 			chapterLabel.text = TableManager.ParseUICode("Main_UI_21", true) + SelectStage.DungeonID.ToString();
 			chapterBackLabel.text = "-"+SelectStage.StageOrder.ToString();
@@ -66,14 +66,14 @@ public class StageMapEnterPanel : BasePanel {
 			// never sets it.
 			towerEnterCountLabel.text = string.Empty;
 		}
-		else if(dungeonData.Type == (int)GAME_MODE.WEEKLY)
+		else if(dungeonData.Type == GAME_MODE.WEEKLY)
 		{
 			chapterLabel.text = TableManager.ParseUICode("Ancient_Dungeon_UI_1", true);
 			chapterBackLabel.text = string.Empty;
 			stageNameLabel.text = SelectStage.StageName;
 			towerEnterCountLabel.text = string.Empty;
 		}
-		else if(dungeonData.Type == (int)GAME_MODE.ST_DUNGEON)
+		else if(dungeonData.Type == GAME_MODE.ST_DUNGEON)
 		{
 			chapterLabel.text = TableManager.ParseUICode("Hero_Sparring_Dungeon_UI_1", true);
 			chapterBackLabel.text = string.Empty;
@@ -95,7 +95,7 @@ public class StageMapEnterPanel : BasePanel {
 			
 		// Tower stories are format strings that take the boss's class name and story. If no BOSS
 		// grade monster appears, the story label is left unchanged.
-		if(dungeonData.Type !=  (int)GAME_MODE.TOWER)		
+		if(dungeonData.Type !=  GAME_MODE.TOWER)		
 		{
 			stageStoryLabel.text = TextInterpretor.LDStringParser.Format(SelectStage.Explanation);
 		}
@@ -126,12 +126,12 @@ public class StageMapEnterPanel : BasePanel {
 		
 		// Event dungeons always use the third texture in the list, overriding any thumbnail match,
 		// so the list needs at least three entries.
-		if(dungeonData.Type == (int)GAME_MODE.WEEKLY)
+		if(dungeonData.Type == GAME_MODE.WEEKLY)
 		{
 			stageStoryImage.mainTexture = stageStoryImageList[2];
 		}
 		
-		if(dungeonData.Type == (int)GAME_MODE.TOWER)		
+		if(dungeonData.Type == GAME_MODE.TOWER)		
 		{
 			stageIcon.gameObject.SetActive(true);
 			
@@ -210,7 +210,7 @@ public class StageMapEnterPanel : BasePanel {
 		
 		// The color switch still applies to event dungeons; only the text changes to the
 		// recommended level.
-		if(dungeonData.Type == (int)GAME_MODE.WEEKLY)  // 이벤트 던전인 경우 
+		if(dungeonData.Type == GAME_MODE.WEEKLY)  // 이벤트 던전인 경우 
 		{
 			difficultyLabel.text = TableManager.ParseUICode("Ancient_Dungeon_UI_0", true) + " " + SelectStage.RecommLevel.ToString();
 		}
@@ -375,7 +375,7 @@ public class StageMapEnterPanel : BasePanel {
 			if(stageItemData.TrainingTicket != 0)
 			{
 				GameObject itemObject = NGUITools.AddChild(rewardListRoot.gameObject, itemPref) as GameObject;
-				itemObject.GetComponent<Common_Item>().SetCurrency((int)CURRENCY_TYPE.TRAINING_TICKET, (int)stageItemData.TrainingTicket, 0);
+				itemObject.GetComponent<Common_Item>().SetCurrency(CURRENCY_TYPE.TRAINING_TICKET, (int)stageItemData.TrainingTicket, 0);
 				itemObject.transform.localScale = itemObject.transform.localScale * 0.9f;
 			}
 			// 아이템

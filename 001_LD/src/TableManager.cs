@@ -110,7 +110,7 @@ public class TableManager
         RowDataContainer.DailyStage.DataSegment[] tableDungeonDatas = GetDailyStageByAvailable_Day(dayOfWeek);
         for (int i = 0; i < tableDungeonDatas.Length; i++)
         {
-            if (tableDungeonDatas[i].Type == (int)GAME_MODE.WEEKLY)    // Weekly Dungeon
+            if (tableDungeonDatas[i].Type == GAME_MODE.WEEKLY)    // Weekly Dungeon
             {
                 RowDataContainer.DungeonInfo.DataSegment weeklyDungeonData = GetDungeonInfoByDungeonID(tableDungeonDatas[i].Value);
                 if (weeklyDungeonData != null)
@@ -657,7 +657,7 @@ public class TableManager
     /// </summary>
     public static bool IsErrorLengthByApply(string strData, int apply)
     {
-        if (apply == (int)PROHIBIT.PROHIBIT_GUILD_NAME)
+        if (apply == PROHIBIT.PROHIBIT_GUILD_NAME)
         {
             //업무에 의해서 형식이 변경되었으므로 기존 하드코딩값을 시트에서 가져오는 형식으로 변경함.
             int minLength = (int)GetFixCByParameter("GUILD_MIN_NAME_LEN").Value;
@@ -669,7 +669,7 @@ public class TableManager
             }
         }
 
-        if (apply == (int)PROHIBIT.PROHIBIT_NICK_NAME)
+        if (apply == PROHIBIT.PROHIBIT_NICK_NAME)
         {
             //업무에 의해서 형식이 변경되었으므로 기존 하드코딩값을 시트에서 가져오는 형식으로 변경함.
             int minLength = (int)GetFixCByParameter("USER_MIN_NAME_LEN").Value;
@@ -696,7 +696,7 @@ public class TableManager
         // Guild and user names are also rejected for any character in DiableWord, for a space, and
         // for Hangul Jamo (U+1100–U+11FF) or Hangul Compatibility Jamo (U+3130–U+318F). Those
         // ranges catch partially composed Korean letters.
-        if (apply == (int)PROHIBIT.PROHIBIT_GUILD_NAME || apply == (int)PROHIBIT.PROHIBIT_NICK_NAME)
+        if (apply == PROHIBIT.PROHIBIT_GUILD_NAME || apply == PROHIBIT.PROHIBIT_NICK_NAME)
         {
             for (int i = 0; i < strData.Length; i++)
             {
@@ -770,7 +770,7 @@ public class TableManager
                         // NICK_NAME output stays plain asterisks. Other types wrap the mask in a
                         // colour tag ([FF0000] … [-]), so the text must go to a widget that reads
                         // those tags.
-                        if (apply != (int)PROHIBIT.PROHIBIT_NICK_NAME)
+                        if (apply != PROHIBIT.PROHIBIT_NICK_NAME)
                         {
                             newStr += "[FF0000]";
                         }
@@ -780,7 +780,7 @@ public class TableManager
                             newStr += "*";
                         }
 
-                        if (apply != (int)PROHIBIT.PROHIBIT_NICK_NAME)
+                        if (apply != PROHIBIT.PROHIBIT_NICK_NAME)
                         {
                             newStr += "[-]";
                         }
@@ -1551,7 +1551,7 @@ public class TableManager
             {
                 LDSkillProperty skill = new LDSkillProperty(skillIdxList [i], 1);
 
-                if (skill.SkillType == (int)SKILL_TYPE.SKILL_NORMALATTACK)
+                if (skill.SkillType == SKILL_TYPE.SKILL_NORMALATTACK)
                     continue;
 
                 result.Add (skill);
@@ -1580,7 +1580,7 @@ public class TableManager
             {
                 LDSkillProperty skill = new LDSkillProperty(addGradeSkillIdxList [i], 1);
 
-                if (skill.SkillType == (int)SKILL_TYPE.SKILL_NORMALATTACK)
+                if (skill.SkillType == SKILL_TYPE.SKILL_NORMALATTACK)
                     continue;
 
                 // 다르면 추가
@@ -4215,59 +4215,59 @@ public static RowDataContainer.Skills_Target.DataSegment GetSkillTargetByTargetI
 
             foreach (RowDataContainer.VIP.DataSegment item in vipDatas)
             {
-                if (vipAbleType == (int)VIP_ABLE.VIP_LUKCY_BUY && item.VIP_RandomBox_Buy == 0)
+                if (vipAbleType == VIP_ABLE.VIP_LUKCY_BUY && item.VIP_RandomBox_Buy == 0)
                 {
                     continue;
                 }
-                if (vipAbleType == (int)VIP_ABLE.NORMAL_SHOP_RENEW && item.Normal_Shop_Renew == 0)
+                if (vipAbleType == VIP_ABLE.NORMAL_SHOP_RENEW && item.Normal_Shop_Renew == 0)
                 {
                     continue;
                 }
-                if (vipAbleType == (int)VIP_ABLE.SKIP_TICKET_BUY && item.Skip_Ticket_Buy == 0)
+                if (vipAbleType == VIP_ABLE.SKIP_TICKET_BUY && item.Skip_Ticket_Buy == 0)
                 {
                     continue;
                 }
-                if (vipAbleType == (int)VIP_ABLE.SKIP_TICKET_USE && item.Skip_Ticket_Use == 0)
+                if (vipAbleType == VIP_ABLE.SKIP_TICKET_USE && item.Skip_Ticket_Use == 0)
                 {
                     continue;
                 }
-                if (vipAbleType == (int)VIP_ABLE.HIDDEN_SHOP_RENEW && item.Secret_Shop_Renew == 0)
+                if (vipAbleType == VIP_ABLE.HIDDEN_SHOP_RENEW && item.Secret_Shop_Renew == 0)
                 {
                     continue;
                 }
-                if(vipAbleType == (int)VIP_ABLE.DARK_SHOP_RENEW && item.Dark_Shop_Renew == 0)
+                if(vipAbleType == VIP_ABLE.DARK_SHOP_RENEW && item.Dark_Shop_Renew == 0)
                 {
                     continue;
                 }
-                if (vipAbleType == (int)VIP_ABLE.CLAN_SHOP_RENEW && item.Guild_Shop_Renew == 0)
+                if (vipAbleType == VIP_ABLE.CLAN_SHOP_RENEW && item.Guild_Shop_Renew == 0)
                 {
                     continue;
                 }
-                if (vipAbleType == (int)VIP_ABLE.PVP_SHOP_RENEW && item.PvP_Shop_Renew == 0)
+                if (vipAbleType == VIP_ABLE.PVP_SHOP_RENEW && item.PvP_Shop_Renew == 0)
                 {
                     continue;
                 }
-                if (vipAbleType == (int)VIP_ABLE.TOWER_RE_ENTER && item.TOH_Re_Enter == 0)
+                if (vipAbleType == VIP_ABLE.TOWER_RE_ENTER && item.TOH_Re_Enter == 0)
                 {
                     continue;
                 }
-                if (vipAbleType == (int)VIP_ABLE.HEART_SHOP_RENEW && item.Heart_Shop_Renew == 0)
+                if (vipAbleType == VIP_ABLE.HEART_SHOP_RENEW && item.Heart_Shop_Renew == 0)
                 {
                     continue;
                 }
-                if (vipAbleType == (int)VIP_ABLE.PVP_RE_ENTER && item.PvP_Re_Enter == 0)
+                if (vipAbleType == VIP_ABLE.PVP_RE_ENTER && item.PvP_Re_Enter == 0)
                 {
                     continue;
                 }
-                if (vipAbleType == (int)VIP_ABLE.IMMORTAL_RE_ENTER && item.Immortal_ReEnter == 0)
+                if (vipAbleType == VIP_ABLE.IMMORTAL_RE_ENTER && item.Immortal_ReEnter == 0)
                 {
                     continue;
                 }
-                if (vipAbleType == (int)VIP_ABLE.MULTI_PVP_SHOP_RENEW && item.TeamPvP_Shop_Renew == 0)
+                if (vipAbleType == VIP_ABLE.MULTI_PVP_SHOP_RENEW && item.TeamPvP_Shop_Renew == 0)
                 {
                     continue;
                 }
-                if (vipAbleType == (int)VIP_ABLE.MULTI_PVP_RE_ENTER&& item.TeamPvP_Re_Enter == 0)
+                if (vipAbleType == VIP_ABLE.MULTI_PVP_RE_ENTER&& item.TeamPvP_Re_Enter == 0)
                 {
                     continue;
                 }
@@ -4350,54 +4350,54 @@ public static RowDataContainer.Skills_Target.DataSegment GetSkillTargetByTargetI
 
             switch (priceRateType)
             {
-                case (int)PRICE_RATE_TYPE.GOLD:
+                case PRICE_RATE_TYPE.GOLD:
                     result = priceRateData.Gold_Add_Rate;
                     break;
-                case (int)PRICE_RATE_TYPE.ENERGY:
+                case PRICE_RATE_TYPE.ENERGY:
                     result = priceRateData.Energy_Add_Rate;
                     break;
-                case (int)PRICE_RATE_TYPE.NORMAL_SHOP:
+                case PRICE_RATE_TYPE.NORMAL_SHOP:
                     result = priceRateData.Normal_Shop_Rate;
                     break;
-                case (int)PRICE_RATE_TYPE.CLAN_SHOP:
+                case PRICE_RATE_TYPE.CLAN_SHOP:
                     result = priceRateData.Guild_Shop_Rate;
                     break;
-                case (int)PRICE_RATE_TYPE.PVP_SHOP:
+                case PRICE_RATE_TYPE.PVP_SHOP:
                     result = priceRateData.PvP_Shop_Rate;
                     break;
-                case (int)PRICE_RATE_TYPE.HIDDEN_SHOP:
+                case PRICE_RATE_TYPE.HIDDEN_SHOP:
                     result = priceRateData.Secret_Shop_Rate;
                     break;
-                case (int)PRICE_RATE_TYPE.DARK_SHOP:
+                case PRICE_RATE_TYPE.DARK_SHOP:
                     result = priceRateData.Dark_Shop_Rate;
                     break;
-                case (int)PRICE_RATE_TYPE.CP_SHOP:
+                case PRICE_RATE_TYPE.CP_SHOP:
                     result = priceRateData.Heart_Shop_Rate;
                     break;
-                case (int)PRICE_RATE_TYPE.PVP_RE_ENTER:
+                case PRICE_RATE_TYPE.PVP_RE_ENTER:
                     result = priceRateData.PvP_Re_Enter_Rate;
                     break;
-                case (int)PRICE_RATE_TYPE.TRAINING_TICKET:
+                case PRICE_RATE_TYPE.TRAINING_TICKET:
                     result = priceRateData.Training_Ticket_Rate;
                     break;
-                case (int)PRICE_RATE_TYPE.TOWER_RE_ENTER:
+                case PRICE_RATE_TYPE.TOWER_RE_ENTER:
                     result = priceRateData.TOH_Re_Enter_Rate;
 
                     break;
-                case (int)PRICE_RATE_TYPE.ADD_JEWEL_SLOT:
+                case PRICE_RATE_TYPE.ADD_JEWEL_SLOT:
                     result = priceRateData.Jewel_Inven_Expand_Rate;
                     break;
 
-                case (int)PRICE_RATE_TYPE.SANCTUM_TICKET:
+                case PRICE_RATE_TYPE.SANCTUM_TICKET:
                     result = priceRateData.Spirit_Sanctum_Expand_Rate;
                     break;
-                case (int)PRICE_RATE_TYPE.ADD_SPIRIT_STASH:
+                case PRICE_RATE_TYPE.ADD_SPIRIT_STASH:
                     result = priceRateData.Spirit_Inven_Expand_Rate;
                     break;
-                case (int)PRICE_RATE_TYPE.MULTI_PVP_RE_ENTER:
+                case PRICE_RATE_TYPE.MULTI_PVP_RE_ENTER:
                     result = priceRateData.TeamPvP_Re_Enter_Rate;
                     break;
-                case (int)PRICE_RATE_TYPE.MULTI_PVP_SHOP_RENEW:
+                case PRICE_RATE_TYPE.MULTI_PVP_SHOP_RENEW:
                     result = priceRateData.TeamPvP_Shop_Rate;
                     break;
 
@@ -4434,53 +4434,53 @@ public static RowDataContainer.Skills_Target.DataSegment GetSkillTargetByTargetI
                 bool isSelect = false;
                 switch (priceRateType)
                 {
-                    case (int)PRICE_RATE_TYPE.GOLD:
+                    case PRICE_RATE_TYPE.GOLD:
                         isSelect = priceRateData.Gold_Add_Rate < item.Gold_Add_Rate;
                         break;
-                    case (int)PRICE_RATE_TYPE.ENERGY:
+                    case PRICE_RATE_TYPE.ENERGY:
                         isSelect = priceRateData.Energy_Add_Rate < item.Energy_Add_Rate;
                         break;
-                    case (int)PRICE_RATE_TYPE.NORMAL_SHOP:
+                    case PRICE_RATE_TYPE.NORMAL_SHOP:
                         isSelect = priceRateData.Normal_Shop_Rate < item.Normal_Shop_Rate;
                         break;
-                    case (int)PRICE_RATE_TYPE.CLAN_SHOP:
+                    case PRICE_RATE_TYPE.CLAN_SHOP:
                         isSelect = priceRateData.Guild_Shop_Rate < item.Guild_Shop_Rate;
                         break;
-                    case (int)PRICE_RATE_TYPE.PVP_SHOP:
+                    case PRICE_RATE_TYPE.PVP_SHOP:
                         isSelect = priceRateData.PvP_Shop_Rate < item.PvP_Shop_Rate;
                         break;                    
-                    case (int)PRICE_RATE_TYPE.HIDDEN_SHOP:
+                    case PRICE_RATE_TYPE.HIDDEN_SHOP:
                         isSelect = priceRateData.Secret_Shop_Rate < item.Secret_Shop_Rate;
                         break;
-                    case (int)PRICE_RATE_TYPE.DARK_SHOP:
+                    case PRICE_RATE_TYPE.DARK_SHOP:
                         isSelect = priceRateData.Dark_Shop_Rate < item.Dark_Shop_Rate;
                         break;
-                    case (int)PRICE_RATE_TYPE.PVP_RE_ENTER:
+                    case PRICE_RATE_TYPE.PVP_RE_ENTER:
                         isSelect = priceRateData.PvP_Re_Enter_Rate < item.PvP_Re_Enter_Rate;
                         break;
-                    case (int)PRICE_RATE_TYPE.TRAINING_TICKET:
+                    case PRICE_RATE_TYPE.TRAINING_TICKET:
                         isSelect = priceRateData.Training_Ticket_Rate < item.Training_Ticket_Rate;
                         break;
-                    case (int)PRICE_RATE_TYPE.TOWER_RE_ENTER:
+                    case PRICE_RATE_TYPE.TOWER_RE_ENTER:
                         isSelect = priceRateData.TOH_Re_Enter_Rate < item.TOH_Re_Enter_Rate;
                         break;
-                    case (int)PRICE_RATE_TYPE.CP_SHOP:
+                    case PRICE_RATE_TYPE.CP_SHOP:
                         isSelect = priceRateData.Heart_Shop_Rate < item.Heart_Shop_Rate;
                         break;
-                    case (int)PRICE_RATE_TYPE.ADD_JEWEL_SLOT:
+                    case PRICE_RATE_TYPE.ADD_JEWEL_SLOT:
                         isSelect = priceRateData.Jewel_Inven_Expand_Rate < item.Jewel_Inven_Expand_Rate;
                         break;
 
-                    case (int)PRICE_RATE_TYPE.SANCTUM_TICKET:
+                    case PRICE_RATE_TYPE.SANCTUM_TICKET:
                         isSelect = priceRateData.Spirit_Sanctum_Expand_Rate < item.Spirit_Sanctum_Expand_Rate;
                         break;
-                    case (int)PRICE_RATE_TYPE.ADD_SPIRIT_STASH:
+                    case PRICE_RATE_TYPE.ADD_SPIRIT_STASH:
                         isSelect = priceRateData.Spirit_Inven_Expand_Rate < item.Spirit_Inven_Expand_Rate;
                         break;
-                    case (int)PRICE_RATE_TYPE.MULTI_PVP_RE_ENTER:
+                    case PRICE_RATE_TYPE.MULTI_PVP_RE_ENTER:
                         isSelect = priceRateData.TeamPvP_Re_Enter_Rate < item.TeamPvP_Re_Enter_Rate;
                         break;
-                    case (int)PRICE_RATE_TYPE.MULTI_PVP_SHOP_RENEW:
+                    case PRICE_RATE_TYPE.MULTI_PVP_SHOP_RENEW:
                         isSelect = priceRateData.TeamPvP_Shop_Rate < item.TeamPvP_Shop_Rate;
                         break;
                 }
@@ -4496,53 +4496,53 @@ public static RowDataContainer.Skills_Target.DataSegment GetSkillTargetByTargetI
         {
             switch (priceRateType)
             {
-                case (int)PRICE_RATE_TYPE.GOLD:
+                case PRICE_RATE_TYPE.GOLD:
                     result = priceRateData.Gold_Add_Rate;
                     break;
-                case (int)PRICE_RATE_TYPE.ENERGY:
+                case PRICE_RATE_TYPE.ENERGY:
                     result = priceRateData.Energy_Add_Rate;
                     break;
-                case (int)PRICE_RATE_TYPE.NORMAL_SHOP:
+                case PRICE_RATE_TYPE.NORMAL_SHOP:
                     result = priceRateData.Normal_Shop_Rate;
                     break;
-                case (int)PRICE_RATE_TYPE.CLAN_SHOP:
+                case PRICE_RATE_TYPE.CLAN_SHOP:
                     result = priceRateData.Guild_Shop_Rate;
                     break;
-                case (int)PRICE_RATE_TYPE.PVP_SHOP:
+                case PRICE_RATE_TYPE.PVP_SHOP:
                     result = priceRateData.PvP_Shop_Rate;
                     break;
-                case (int)PRICE_RATE_TYPE.HIDDEN_SHOP:
+                case PRICE_RATE_TYPE.HIDDEN_SHOP:
                     result = priceRateData.Secret_Shop_Rate;
                     break;
-                case (int)PRICE_RATE_TYPE.DARK_SHOP:
+                case PRICE_RATE_TYPE.DARK_SHOP:
                     result = priceRateData.Dark_Shop_Rate;
                     break;
-                case (int)PRICE_RATE_TYPE.PVP_RE_ENTER:
+                case PRICE_RATE_TYPE.PVP_RE_ENTER:
                     result = priceRateData.PvP_Re_Enter_Rate;
                     break;
-                case (int)PRICE_RATE_TYPE.TRAINING_TICKET:
+                case PRICE_RATE_TYPE.TRAINING_TICKET:
                     result = priceRateData.Training_Ticket_Rate;
                     break;
-                case (int)PRICE_RATE_TYPE.TOWER_RE_ENTER:
+                case PRICE_RATE_TYPE.TOWER_RE_ENTER:
                     result = priceRateData.TOH_Re_Enter_Rate;
                     break;
-                case (int)PRICE_RATE_TYPE.CP_SHOP:
+                case PRICE_RATE_TYPE.CP_SHOP:
                     result = priceRateData.Heart_Shop_Rate;
                     break;
-                case (int)PRICE_RATE_TYPE.ADD_JEWEL_SLOT:
+                case PRICE_RATE_TYPE.ADD_JEWEL_SLOT:
                     result = priceRateData.Jewel_Inven_Expand_Rate;
                     break;
 
-                case (int)PRICE_RATE_TYPE.SANCTUM_TICKET:
+                case PRICE_RATE_TYPE.SANCTUM_TICKET:
                     result = priceRateData.Spirit_Sanctum_Expand_Rate;
                     break;
-                case (int)PRICE_RATE_TYPE.ADD_SPIRIT_STASH:
+                case PRICE_RATE_TYPE.ADD_SPIRIT_STASH:
                     result = priceRateData.Spirit_Inven_Expand_Rate;
                     break;
-                case (int)PRICE_RATE_TYPE.MULTI_PVP_RE_ENTER:
+                case PRICE_RATE_TYPE.MULTI_PVP_RE_ENTER:
                     result = priceRateData.TeamPvP_Re_Enter_Rate;
                     break;
-                case (int)PRICE_RATE_TYPE.MULTI_PVP_SHOP_RENEW:
+                case PRICE_RATE_TYPE.MULTI_PVP_SHOP_RENEW:
                     result = priceRateData.TeamPvP_Shop_Rate;
                     break;
             }
@@ -4571,53 +4571,53 @@ public static RowDataContainer.Skills_Target.DataSegment GetSkillTargetByTargetI
                 bool isSelect = false;
                 switch (priceRateType)
                 {
-                    case (int)PRICE_RATE_TYPE.GOLD:
+                    case PRICE_RATE_TYPE.GOLD:
                         isSelect = priceRateData.Gold_Add_Rate < item.Gold_Add_Rate;
                         break;
-                    case (int)PRICE_RATE_TYPE.ENERGY:
+                    case PRICE_RATE_TYPE.ENERGY:
                         isSelect = priceRateData.Energy_Add_Rate < item.Energy_Add_Rate;
                         break;
-                    case (int)PRICE_RATE_TYPE.NORMAL_SHOP:
+                    case PRICE_RATE_TYPE.NORMAL_SHOP:
                         isSelect = priceRateData.Normal_Shop_Rate < item.Normal_Shop_Rate;
                         break;
-                    case (int)PRICE_RATE_TYPE.CLAN_SHOP:
+                    case PRICE_RATE_TYPE.CLAN_SHOP:
                         isSelect = priceRateData.Guild_Shop_Rate < item.Guild_Shop_Rate;
                         break;
-                    case (int)PRICE_RATE_TYPE.PVP_SHOP:
+                    case PRICE_RATE_TYPE.PVP_SHOP:
                         isSelect = priceRateData.PvP_Shop_Rate < item.PvP_Shop_Rate;
                         break;
-                    case (int)PRICE_RATE_TYPE.HIDDEN_SHOP:
+                    case PRICE_RATE_TYPE.HIDDEN_SHOP:
                         isSelect = priceRateData.Secret_Shop_Rate < item.Secret_Shop_Rate;
                         break;
-                    case (int)PRICE_RATE_TYPE.DARK_SHOP:
+                    case PRICE_RATE_TYPE.DARK_SHOP:
                         isSelect = priceRateData.Dark_Shop_Rate < item.Dark_Shop_Rate;
                         break;
-                    case (int)PRICE_RATE_TYPE.PVP_RE_ENTER:
+                    case PRICE_RATE_TYPE.PVP_RE_ENTER:
                         isSelect = priceRateData.PvP_Re_Enter_Rate < item.PvP_Re_Enter_Rate;
                         break;
-                    case (int)PRICE_RATE_TYPE.TRAINING_TICKET:
+                    case PRICE_RATE_TYPE.TRAINING_TICKET:
                         isSelect = priceRateData.Training_Ticket_Rate < item.Training_Ticket_Rate;
                         break;
-                    case (int)PRICE_RATE_TYPE.TOWER_RE_ENTER:
+                    case PRICE_RATE_TYPE.TOWER_RE_ENTER:
                         isSelect = priceRateData.TOH_Re_Enter_Rate < item.TOH_Re_Enter_Rate;
                         break;
-                    case (int)PRICE_RATE_TYPE.CP_SHOP:
+                    case PRICE_RATE_TYPE.CP_SHOP:
                         isSelect = priceRateData.Heart_Shop_Rate < item.Heart_Shop_Rate;
                         break;
-                    case (int)PRICE_RATE_TYPE.ADD_JEWEL_SLOT:
+                    case PRICE_RATE_TYPE.ADD_JEWEL_SLOT:
                         isSelect = priceRateData.Jewel_Inven_Expand_Rate < item.Jewel_Inven_Expand_Rate;
                         break;
 
-                    case (int)PRICE_RATE_TYPE.SANCTUM_TICKET:
+                    case PRICE_RATE_TYPE.SANCTUM_TICKET:
                         isSelect = priceRateData.Spirit_Sanctum_Expand_Rate < item.Spirit_Sanctum_Expand_Rate;
                         break;
-                    case (int)PRICE_RATE_TYPE.ADD_SPIRIT_STASH:
+                    case PRICE_RATE_TYPE.ADD_SPIRIT_STASH:
                         isSelect = priceRateData.Spirit_Inven_Expand_Rate < item.Spirit_Inven_Expand_Rate;
                         break;
-                    case (int)PRICE_RATE_TYPE.MULTI_PVP_RE_ENTER:
+                    case PRICE_RATE_TYPE.MULTI_PVP_RE_ENTER:
                         isSelect = priceRateData.TeamPvP_Re_Enter_Rate < item.TeamPvP_Re_Enter_Rate;
                         break;
-                    case (int)PRICE_RATE_TYPE.MULTI_PVP_SHOP_RENEW:
+                    case PRICE_RATE_TYPE.MULTI_PVP_SHOP_RENEW:
                         isSelect = priceRateData.TeamPvP_Shop_Rate < item.TeamPvP_Shop_Rate;
                         break;
                 }
@@ -5238,7 +5238,7 @@ public static RowDataContainer.Skills_Target.DataSegment GetSkillTargetByTargetI
         {
             if (store.Condition == condition)
             {
-                if (store.StoreType != (int)StoreServiceShowType.Release)
+                if (store.StoreType != StoreServiceShowType.Release)
                 {
                     //unRelease
                     continue;

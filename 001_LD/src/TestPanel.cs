@@ -177,13 +177,13 @@ public class TestPanel : BasePanel
 			{
 				LDSkillProperty skillProperty = new LDSkillProperty(skillList[i].skill_index, characterInfo.active.ContainsKey(skillList[i].skill_index.ToString()) ? characterInfo.active[skillList[i].skill_index.ToString()].level : 1);
 				
-				if (skillProperty.SkillType == (int) SKILL_TYPE.SKILL_NORMALATTACK)
+				if (skillProperty.SkillType == SKILL_TYPE.SKILL_NORMALATTACK)
 				{
 					if (SelectChatacterNormalSkillList.ContainsKey(characterInfo.charGrp) == false)
 					{
 						SelectChatacterNormalSkillList.Add(characterInfo.charGrp, skillProperty.SkillID);
 					}
-					else if(SelectChatacterNormalSkillList.ContainsKey(characterInfo.charGrp) && (skillProperty.SkillType == (int) SKILL_TYPE.SKILL_NORMALATTACK) && SelectChatacterNormalSkillList[characterInfo.charGrp] != 0)
+					else if(SelectChatacterNormalSkillList.ContainsKey(characterInfo.charGrp) && (skillProperty.SkillType == SKILL_TYPE.SKILL_NORMALATTACK) && SelectChatacterNormalSkillList[characterInfo.charGrp] != 0)
 					{
 						SelectChatacterNormalSkillList[characterInfo.charGrp] = skillProperty.SkillID;
 					}
@@ -191,7 +191,7 @@ public class TestPanel : BasePanel
 				
 				// At most two distinct active skills are kept in the active list, counting the
 				// ones already in skillDL.
-				if (skillProperty.SkillType == (int) SKILL_TYPE.SKILL_ACTIVE && SelectChatacterActiveSkillList[characterInfo.charGrp].Count < 2 && SelectChatacterActiveSkillList[characterInfo.charGrp].Contains((long)skillProperty.SkillID) == false)
+				if (skillProperty.SkillType == SKILL_TYPE.SKILL_ACTIVE && SelectChatacterActiveSkillList[characterInfo.charGrp].Count < 2 && SelectChatacterActiveSkillList[characterInfo.charGrp].Contains((long)skillProperty.SkillID) == false)
 				{
 					SelectChatacterActiveSkillList[characterInfo.charGrp].Add(skillProperty.SkillID);
 				}

@@ -172,7 +172,7 @@ public class TrainingListItem : BaseUIObject
 					
 					// The open price is looked up by using the slot index as the goods ID. Set and
 					// SelectOpen both read this same row.
-					RowDataContainer.Goods.DataSegment	goods	= TableManager.GetGoodsByCategory_GoodsID((int)GOODS_CATEGORY.TRAINING_SLOT, index);
+					RowDataContainer.Goods.DataSegment	goods	= TableManager.GetGoodsByCategory_GoodsID(GOODS_CATEGORY.TRAINING_SLOT, index);
 					
 					Singleton<GameManager>.instance.UIManager.SetIcon(this.openCurrencyIcon, Util.GetCurrencyIconSpriteName(goods.Currency));
 					Singleton<GameManager>.instance.UIManager.SetCurrencyCountLabel(this.openCurrencyLabel, goods.Currency, goods.Price_Min, 0);
@@ -413,7 +413,7 @@ public class TrainingListItem : BaseUIObject
 			return;
 		
 		int		needVIPGrade	= OpenVIPGrade(index);
-		RowDataContainer.Goods.DataSegment	goods	= TableManager.GetGoodsByCategory_GoodsID((int)GOODS_CATEGORY.TRAINING_SLOT, index);
+		RowDataContainer.Goods.DataSegment	goods	= TableManager.GetGoodsByCategory_GoodsID(GOODS_CATEGORY.TRAINING_SLOT, index);
 		
 		// Checks in order: enough currency first, then the VIP grade, and only then the server
 		// request. The slot stays locked until SlotAddAck stores the reply and calls Set again.
@@ -438,7 +438,7 @@ public class TrainingListItem : BaseUIObject
 				Singleton<GameManager>.instance.PopupManager.ShowMessageByCode(
 					"Low_VIP_Action",
 					new object[]{
-						Util.GetVipAbleButtonActionString((int)VIP_ABLE_BUTTON.TRAINING_OPEN),
+						Util.GetVipAbleButtonActionString(VIP_ABLE_BUTTON.TRAINING_OPEN),
 						TableManager.GetVIPByGrade(needVIPGrade).VIP_Grade_Name,
 						TableManager.GetVIPByGrade(needVIPGrade).VIP_Grade_Name,
 						Singleton<GameManager>.instance.NetdataManager.GetVipNeedPoint(needVIPGrade).ToString()}
@@ -518,13 +518,13 @@ public class TrainingListItem : BaseUIObject
 			// training. OnClickTraining shows the same offer on release.
 			if(Singleton<GameManager>.instance.NetdataManager.GetTrainingTicket() == 0)
 			{
-				int		buyCount			= Singleton<GameManager>.instance.NetdataManager.GetVipInfoValue((int)GOODS_CATEGORY.TRAINING_TICKET);
+				int		buyCount			= Singleton<GameManager>.instance.NetdataManager.GetVipInfoValue(GOODS_CATEGORY.TRAINING_TICKET);
 				// The ticket price rises with the number of tickets already bought. The rate table
 				// is in 1/10000 units. Example: a base of 50 with a rate of 2000 gives 50 +
 				// (int)(50 * 0.2) = 60.
-				float	trainTicketRate		= (float)TableManager.GetGoodsByCategory((int)GOODS_CATEGORY.TRAINING_TICKET)[0].Price_Min * ((float)TableManager.GetPriceRate(11, buyCount + 1) / 10000.0f);
-				int		trainTicketPrice	= TableManager.GetGoodsByCategory((int)GOODS_CATEGORY.TRAINING_TICKET)[0].Price_Min + (int)trainTicketRate;
-				int		trainTicketCurrency	= TableManager.GetGoodsByCategory((int)GOODS_CATEGORY.TRAINING_TICKET)[0].Currency;
+				float	trainTicketRate		= (float)TableManager.GetGoodsByCategory(GOODS_CATEGORY.TRAINING_TICKET)[0].Price_Min * ((float)TableManager.GetPriceRate(11, buyCount + 1) / 10000.0f);
+				int		trainTicketPrice	= TableManager.GetGoodsByCategory(GOODS_CATEGORY.TRAINING_TICKET)[0].Price_Min + (int)trainTicketRate;
+				int		trainTicketCurrency	= TableManager.GetGoodsByCategory(GOODS_CATEGORY.TRAINING_TICKET)[0].Currency;
 				
 				Singleton<GameManager>.instance.PopupManager.ShowBuyMessageByCode(
 					"Training_Add_Buy",
@@ -532,7 +532,7 @@ public class TrainingListItem : BaseUIObject
 					trainTicketPrice,
 					new object[]{
 						Singleton<GameManager>.instance.NetdataManager.GetMyVipData().VIP_Grade_Name,
-						Singleton<GameManager>.instance.NetdataManager.GetVipInfoLeftValue((int)GOODS_CATEGORY.TRAINING_TICKET),
+						Singleton<GameManager>.instance.NetdataManager.GetVipInfoLeftValue(GOODS_CATEGORY.TRAINING_TICKET),
 						Singleton<GameManager>.instance.NetdataManager.GetMyVipData().Training_Ticket_Count},
 					delegate(){
 						TrainBuyTicket();
@@ -550,10 +550,10 @@ public class TrainingListItem : BaseUIObject
 	{
 		if(Singleton<GameManager>.instance.NetdataManager.GetTrainingTicket() == 0)
 		{
-			int		buyCount			= Singleton<GameManager>.instance.NetdataManager.GetVipInfoValue((int)GOODS_CATEGORY.TRAINING_TICKET);
-			float	trainTicketRate		= (float)TableManager.GetGoodsByCategory((int)GOODS_CATEGORY.TRAINING_TICKET)[0].Price_Min * ((float)TableManager.GetPriceRate(11, buyCount + 1) / 10000.0f);
-			int		trainTicketPrice	= TableManager.GetGoodsByCategory((int)GOODS_CATEGORY.TRAINING_TICKET)[0].Price_Min + (int)trainTicketRate;
-			int		trainTicketCurrency	= TableManager.GetGoodsByCategory((int)GOODS_CATEGORY.TRAINING_TICKET)[0].Currency;
+			int		buyCount			= Singleton<GameManager>.instance.NetdataManager.GetVipInfoValue(GOODS_CATEGORY.TRAINING_TICKET);
+			float	trainTicketRate		= (float)TableManager.GetGoodsByCategory(GOODS_CATEGORY.TRAINING_TICKET)[0].Price_Min * ((float)TableManager.GetPriceRate(11, buyCount + 1) / 10000.0f);
+			int		trainTicketPrice	= TableManager.GetGoodsByCategory(GOODS_CATEGORY.TRAINING_TICKET)[0].Price_Min + (int)trainTicketRate;
+			int		trainTicketCurrency	= TableManager.GetGoodsByCategory(GOODS_CATEGORY.TRAINING_TICKET)[0].Currency;
 			
 			Singleton<GameManager>.instance.PopupManager.ShowBuyMessageByCode(
 				"Training_Add_Buy",
@@ -561,7 +561,7 @@ public class TrainingListItem : BaseUIObject
 				trainTicketPrice,
 				new object[]{
 					Singleton<GameManager>.instance.NetdataManager.GetMyVipData().VIP_Grade_Name,
-					Singleton<GameManager>.instance.NetdataManager.GetVipInfoLeftValue((int)GOODS_CATEGORY.TRAINING_TICKET),
+					Singleton<GameManager>.instance.NetdataManager.GetVipInfoLeftValue(GOODS_CATEGORY.TRAINING_TICKET),
 					Singleton<GameManager>.instance.NetdataManager.GetMyVipData().Training_Ticket_Count},
 				delegate(){
 					TrainBuyTicket();
@@ -588,7 +588,7 @@ public class TrainingListItem : BaseUIObject
 	{
 		// A purchase is sent only while the VIP daily buy count has purchases left. The reply
 		// updates assets and VIP counters, and Set then redraws the slot.
-		if(Singleton<GameManager>.instance.NetdataManager.GetVipInfoLeftValue((int)GOODS_CATEGORY.TRAINING_TICKET) > 0)
+		if(Singleton<GameManager>.instance.NetdataManager.GetVipInfoLeftValue(GOODS_CATEGORY.TRAINING_TICKET) > 0)
 		{
 			LD.EFTrainBuyTicket.Req	trainBuyTicket		= new LD.EFTrainBuyTicket.Req();
 			

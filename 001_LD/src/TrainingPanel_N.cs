@@ -641,10 +641,10 @@ public class TrainingPanel_N : BasePanel {
 		if (UseTicketCount > 0) {
 			try {
 				if(Singleton<GameManager>.instance.CurPlatformType == SDK_PLATFORM_TYPE.WELMEZA && Welmeza.PlayGameService.DradevoPlayGameService.IsAuthenticated() == true) {
-					RowDataContainer.StoreService.DataSegment[] storeServiceDataSetParent = TableManager.GetStoreServiceByType((int)STORE_SERVICE_TYPE.ACHIEVEMENT);
+					RowDataContainer.StoreService.DataSegment[] storeServiceDataSetParent = TableManager.GetStoreServiceByType(STORE_SERVICE_TYPE.ACHIEVEMENT);
 					if(storeServiceDataSetParent != null) {
 						foreach (var ssDF in storeServiceDataSetParent) {
-							if(ssDF.StoreType != (int)StoreServiceShowType.Release) {
+							if(ssDF.StoreType != StoreServiceShowType.Release) {
 								continue;
 							}
 

@@ -2089,28 +2089,28 @@ public class UIManager : MonoBehaviour
 		bool[] overlapAllToolTip = CheckOverlapAllToolTip(new Rect[]{newToolTipTopRect, newToolTipRightRect, newToolTipBotRect, newToolTipLeftRect});
 
 		// 모든 방향이 ToolTip과 Overlap 될때//
-		if(overlapAllToolTip[(int)RectType.TopRECT] && overlapAllToolTip[(int)RectType.RightRECT] &&
-			overlapAllToolTip[(int)RectType.BotRECT] && overlapAllToolTip[(int)RectType.LeftRECT])
+		if(overlapAllToolTip[RectType.TopRECT] && overlapAllToolTip[RectType.RightRECT] &&
+			overlapAllToolTip[RectType.BotRECT] && overlapAllToolTip[RectType.LeftRECT])
 		{
-			if(isRectInScreen[(int)RectType.TopRECT])
+			if(isRectInScreen[RectType.TopRECT])
 			{
 				newToolTip.SetPosWpByTop(newPointTrs.position);
 				return;
 			}
 
-			if(isRectInScreen[(int)RectType.RightRECT])
+			if(isRectInScreen[RectType.RightRECT])
 			{
 				newToolTip.SetPosWpByRight(newPointTrs.position);
 				return;
 			}
 
-			if(isRectInScreen[(int)RectType.BotRECT])
+			if(isRectInScreen[RectType.BotRECT])
 			{
 				newToolTip.SetPosWpByBot(newPointTrs.position);
 				return;
 			}
 
-			if(isRectInScreen[(int)RectType.LeftRECT])
+			if(isRectInScreen[RectType.LeftRECT])
 			{
 				newToolTip.SetPosWpByLeft(newPointTrs.position);
 				return;
@@ -2118,23 +2118,23 @@ public class UIManager : MonoBehaviour
 		}
 
 		// 하나의 방향만 ToolTip Overlap될때//
-		if(isRectInScreen[(int)RectType.TopRECT] && !overlapAllToolTip[(int)RectType.TopRECT])
+		if(isRectInScreen[RectType.TopRECT] && !overlapAllToolTip[RectType.TopRECT])
 		{
 			newToolTip.SetPosWpByTop(newPointTrs.position);
 			return;
 
 		}
-		if(isRectInScreen[(int)RectType.RightRECT] && !overlapAllToolTip[(int)RectType.RightRECT])
+		if(isRectInScreen[RectType.RightRECT] && !overlapAllToolTip[RectType.RightRECT])
 		{
 			newToolTip.SetPosWpByRight(newPointTrs.position);
 			return;
 		}
-		if(isRectInScreen[(int)RectType.BotRECT] && !overlapAllToolTip[(int)RectType.BotRECT])
+		if(isRectInScreen[RectType.BotRECT] && !overlapAllToolTip[RectType.BotRECT])
 		{
 			newToolTip.SetPosWpByBot(newPointTrs.position);
 			return;
 		}
-		if(isRectInScreen[(int)RectType.LeftRECT] && !overlapAllToolTip[(int)RectType.LeftRECT])
+		if(isRectInScreen[RectType.LeftRECT] && !overlapAllToolTip[RectType.LeftRECT])
 		{
 			newToolTip.SetPosWpByLeft(newPointTrs.position);
 			return;

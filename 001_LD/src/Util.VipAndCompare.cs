@@ -100,7 +100,7 @@ public partial class Util
 				// the same purchase are not shown.
 				for (int a = 0; currencyTypes != null && a < currencyTypes.Length; a++) 
 				{
-					if (( currencyTypes[a] == (int)CURRENCY_TYPE.DIA ) )
+					if (( currencyTypes[a] == CURRENCY_TYPE.DIA ) )
 					{
 						findDiaCheck = true;
 						findDiaCount = currencyCounts[a];

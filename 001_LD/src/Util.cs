@@ -634,15 +634,15 @@ public partial class Util {
     {
         RowDataContainer.DungeonInfo.DataSegment dungeonData = TableManager.GetDungeonInfoByDungeonID(stageData.DungeonID);
         // Dungeon types other than Normal, Hero and Event are never enterable here.
-        if (dungeonData.Type == (int)(GAME_MODE.NORMAL))
+        if (dungeonData.Type == GAME_MODE.NORMAL)
         {
             return Util.EnterAbleNormalStageCheck(stageData);
         }
-        else if (dungeonData.Type == (int)(GAME_MODE.TOWER))
+        else if (dungeonData.Type == GAME_MODE.TOWER)
         {
             return Util.EnterAbleHeroStageCheck(stageData);
         }
-        else if (dungeonData.Type == (int)(GAME_MODE.WEEKLY))
+        else if (dungeonData.Type == GAME_MODE.WEEKLY)
         {
             return Util.EnterAbleWeeklyStageCheck(stageData);
         }
