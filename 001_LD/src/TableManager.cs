@@ -1436,7 +1436,7 @@ public class TableManager
         {
             for (int i = 0; i < data.Length; i++)
             {
-                if (Type == (int)LD.Protocol.Enum.CharSkillTypeInt.All || data[i].SkillType == Type)
+                if (Type == LD.Protocol.Enum.CharSkillTypeInt.All || data[i].SkillType == Type)
                 {
                     resultList.Add(data[i]);
                 }
@@ -1541,7 +1541,7 @@ public class TableManager
         {           
             // 해당 성급에서 스킬 리스트
             List<long> skillIdxList = new List<long>();
-            RowDataContainer.Char_Skill.DataSegment[] lessGradeSkillList = TableManager.GetCharSkillsByBelowGrade (charInfo.charGrp, charInfo.grade, (int)LD.Protocol.Enum.CharSkillTypeInt.Skill);
+            RowDataContainer.Char_Skill.DataSegment[] lessGradeSkillList = TableManager.GetCharSkillsByBelowGrade (charInfo.charGrp, charInfo.grade, LD.Protocol.Enum.CharSkillTypeInt.Skill);
             for (int i = 0; i < lessGradeSkillList.Length; i++)
             {
                 skillIdxList.Add (lessGradeSkillList [i].skill_index);
@@ -1561,7 +1561,7 @@ public class TableManager
         {           
             // 이전 성급의 스킬 목록
             List<long> prevGradeIdxList = new List<long>();
-            RowDataContainer.Char_Skill.DataSegment[] lessGradeSkillList = TableManager.GetCharSkillsByBelowGrade(charInfo.charGrp, charInfo.grade - 1, (int)LD.Protocol.Enum.CharSkillTypeInt.Skill);
+            RowDataContainer.Char_Skill.DataSegment[] lessGradeSkillList = TableManager.GetCharSkillsByBelowGrade(charInfo.charGrp, charInfo.grade - 1, LD.Protocol.Enum.CharSkillTypeInt.Skill);
             for (int i = 0; i < lessGradeSkillList.Length; i++)
             {
                 prevGradeIdxList.Add(lessGradeSkillList[i].skill_index);
@@ -1569,7 +1569,7 @@ public class TableManager
     
             // 해당 성급의 스킬 목록
             List<long> addGradeSkillIdxList = new List<long>();
-            RowDataContainer.Char_Skill.DataSegment[] curGradeSkillList = TableManager.GetCharSkills(charInfo.charGrp, charInfo.grade, (int)LD.Protocol.Enum.CharSkillTypeInt.Skill);
+            RowDataContainer.Char_Skill.DataSegment[] curGradeSkillList = TableManager.GetCharSkills(charInfo.charGrp, charInfo.grade, LD.Protocol.Enum.CharSkillTypeInt.Skill);
             for (int i = 0; i < curGradeSkillList.Length; i++)
             {
                 addGradeSkillIdxList.Add(curGradeSkillList[i].skill_index);
@@ -1610,7 +1610,7 @@ public class TableManager
             RowDataContainer.Char_Skill.DataSegment[] lessGradeSkillList = TableManager.GetCharSkillsByBelowGrade(charInfo.charGrp, charInfo.grade);
             for (int i = 0; i < lessGradeSkillList.Length; i++)
             {
-                if (lessGradeSkillList [i].SkillType == (int)LD.Protocol.Enum.CharSkillTypeInt.Aura)
+                if (lessGradeSkillList [i].SkillType == LD.Protocol.Enum.CharSkillTypeInt.Aura)
                     auraIdxList.Add(lessGradeSkillList[i].skill_index);
             }
 
@@ -1627,7 +1627,7 @@ public class TableManager
             RowDataContainer.Char_Skill.DataSegment[] lessGradeSkillList = TableManager.GetCharSkillsByBelowGrade (charInfo.charGrp, charInfo.grade - 1);
             for (int i = 0; i < lessGradeSkillList.Length; i++)
             {
-                if (lessGradeSkillList[i].SkillType == (int)LD.Protocol.Enum.CharSkillTypeInt.Aura)
+                if (lessGradeSkillList[i].SkillType == LD.Protocol.Enum.CharSkillTypeInt.Aura)
                     prevGradeIdxList.Add(lessGradeSkillList[i].skill_index);
             }
 
@@ -1636,7 +1636,7 @@ public class TableManager
             RowDataContainer.Char_Skill.DataSegment[] curGradeSkillList = TableManager.GetCharSkills(charInfo.charGrp, charInfo.grade);
             for (int i = 0; i < curGradeSkillList.Length; i++)
             {
-                if (curGradeSkillList[i].SkillType == (int)LD.Protocol.Enum.CharSkillTypeInt.Aura)
+                if (curGradeSkillList[i].SkillType == LD.Protocol.Enum.CharSkillTypeInt.Aura)
                     addAuraIdxList.Add (curGradeSkillList[i].skill_index);
             }
 
@@ -3451,7 +3451,7 @@ public static RowDataContainer.Skills_Target.DataSegment GetSkillTargetByTargetI
     /// </summary>
     public static int GetJewelState(Jewel JewelInfo, List<long> UseJewelInfoGIDList=null)
     {
-        int enState = (int)LD.Protocol.Enum.JewelState.NONE;
+        int enState = LD.Protocol.Enum.JewelState.NONE;
 
         if (IsEmptyJewel(JewelInfo))
         {
@@ -3463,13 +3463,13 @@ public static RowDataContainer.Skills_Target.DataSegment GetSkillTargetByTargetI
         {
             if (Status.Shine == 1)
             {
-                enState |= (int)LD.Protocol.Enum.JewelState.ENCHANT_ABLE;
+                enState |= LD.Protocol.Enum.JewelState.ENCHANT_ABLE;
             }
         }
 
         if (JewelInfo.grade >= 5)
         {
-            enState |= (int)LD.Protocol.Enum.JewelState.GRADE_MAX;
+            enState |= LD.Protocol.Enum.JewelState.GRADE_MAX;
         }
 
         int needExpSum = 0;
@@ -3493,11 +3493,11 @@ public static RowDataContainer.Skills_Target.DataSegment GetSkillTargetByTargetI
             // gets LEVEL_UP_ABLE and GRADE_MAX_BY_SELECT.
             if (JewelInfo.exp + needExpSum >= GetEnchantExp(JewelInfo.grade + 1, 0).Accum_Need_Exp)
             {
-                enState |= (int)LD.Protocol.Enum.JewelState.LEVEL_UP_ABLE;
+                enState |= LD.Protocol.Enum.JewelState.LEVEL_UP_ABLE;
                 
                 if (JewelInfo.exp + needExpSum == GetEnchantExp(JewelInfo.grade + 1, 0).Accum_Need_Exp)
                 {
-                    enState |= (int)LD.Protocol.Enum.JewelState.GRADE_MAX_BY_SELECT;
+                    enState |= LD.Protocol.Enum.JewelState.GRADE_MAX_BY_SELECT;
                 }
             }
         }
@@ -3506,18 +3506,18 @@ public static RowDataContainer.Skills_Target.DataSegment GetSkillTargetByTargetI
             // At grade 5 and above, the threshold is fixed at the (5, 5) row's accumulated need.
             if (JewelInfo.exp + needExpSum >= GetEnchantExp(5, 5).Accum_Need_Exp)
             {
-                enState |= (int)LD.Protocol.Enum.JewelState.LEVEL_UP_ABLE;
+                enState |= LD.Protocol.Enum.JewelState.LEVEL_UP_ABLE;
                 
                 if (JewelInfo.exp + needExpSum == GetEnchantExp(5, 5).Accum_Need_Exp)
                 {
-                    enState |= (int)LD.Protocol.Enum.JewelState.GRADE_MAX_BY_SELECT;
+                    enState |= LD.Protocol.Enum.JewelState.GRADE_MAX_BY_SELECT;
                 }
             }
         }
 
         if (JewelInfo.superGrade >= 5)
         {
-            enState |= (int)LD.Protocol.Enum.JewelState.SUPER_GRADE_MAX;
+            enState |= LD.Protocol.Enum.JewelState.SUPER_GRADE_MAX;
         }
 
         return enState;
@@ -3555,7 +3555,7 @@ public static RowDataContainer.Skills_Target.DataSegment GetSkillTargetByTargetI
     /// </summary>
     public static int GetSpiritState (Spirit spiritInfo, List<long> UseSpiritInfoGIDList = null)
     {
-        int enState = (int)LD.Protocol.Enum.SpiritState.NONE;
+        int enState = LD.Protocol.Enum.SpiritState.NONE;
         int needExpSum = 0;
         
         if (UseSpiritInfoGIDList != null)
@@ -3573,7 +3573,7 @@ public static RowDataContainer.Skills_Target.DataSegment GetSkillTargetByTargetI
         RowDataContainer.Spirit.DataSegment TableSpirit = GetSpiritByIndex(spiritInfo.idx);
         if (Singleton<GameManager>.instance.NetdataManager.GetSpiritMaxAccumExp(TableSpirit.ExpGroup) <= spiritInfo.exp + needExpSum)
         {
-            enState |= (int)LD.Protocol.Enum.SpiritState.LEVEL_UP_ABLE;
+            enState |= LD.Protocol.Enum.SpiritState.LEVEL_UP_ABLE;
         }
         return enState;
     }
@@ -3699,17 +3699,17 @@ public static RowDataContainer.Skills_Target.DataSegment GetSkillTargetByTargetI
     /// </summary>
     public static RowDataContainer.Goods.DataSegment GetJewelTreeFastGainGoodsData(int JewelTreeType)
     {
-        RowDataContainer.Goods.DataSegment[] ShopDatas = GetGoodsByCategory((int)LD.Protocol.Enum.ShopCategoryCommodities.JEWELTREE);
+        RowDataContainer.Goods.DataSegment[] ShopDatas = GetGoodsByCategory(LD.Protocol.Enum.ShopCategoryCommodities.JEWELTREE);
         foreach (RowDataContainer.Goods.DataSegment item in ShopDatas)
         {
-            if (JewelTreeType == (int)LD.Protocol.Enum.JewelTreeTypeEnum.Quick_Well)
+            if (JewelTreeType == LD.Protocol.Enum.JewelTreeTypeEnum.Quick_Well)
             {
                 if (item.ID == (int)RowDataContainer.Goods.GoodsID.JEWEL_TREE_SPEED_0)
                 {
                     return item;
                 }
             }
-            else if (JewelTreeType == (int)LD.Protocol.Enum.JewelTreeTypeEnum.Energy_Well)
+            else if (JewelTreeType == LD.Protocol.Enum.JewelTreeTypeEnum.Energy_Well)
             {
                 if (item.ID == (int)RowDataContainer.Goods.GoodsID.JEWEL_TREE_SPEED_1)
                 {

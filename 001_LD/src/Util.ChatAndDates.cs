@@ -231,11 +231,11 @@ public partial class Util
 			switch(a.iMsgType)
 			{
 			case 1:
-				if(a.channelType == (int) LD.EFChannelJoin.Req.CHANNELTYPE.NORMAL)
+				if(a.channelType == LD.EFChannelJoin.Req.CHANNELTYPE.NORMAL)
 				{
 					return Color.white;
 				}
-				else if(a.channelType == (int) LD.EFChannelJoin.Req.CHANNELTYPE.GUILD)
+				else if(a.channelType == LD.EFChannelJoin.Req.CHANNELTYPE.GUILD)
 				{
 					return Variable.GetColor(108/255.0f, 188/255.0f, 244/255.0f);
 				}
@@ -301,11 +301,11 @@ public partial class Util
 			switch(a.iMsgType)
 			{
 			case 1:
-				if(a.channelType == (int) LD.EFChannelJoin.Req.CHANNELTYPE.NORMAL)
+				if(a.channelType == LD.EFChannelJoin.Req.CHANNELTYPE.NORMAL)
 				{
 					return GetChatListNickChatTypeString(a.channelType) + a.nick + " : ";
 				}
-				else if(a.channelType == (int) LD.EFChannelJoin.Req.CHANNELTYPE.GUILD)
+				else if(a.channelType == LD.EFChannelJoin.Req.CHANNELTYPE.GUILD)
 				{
 					// The colour tag and the closing [-] wrap the nick prefix only, so clan nicks
 					// are drawn in this colour and the message text after them is not.
@@ -363,7 +363,7 @@ public partial class Util
 		{
 			LD.EFClanMsgList.Ack.Msg a = (LD.EFClanMsgList.Ack.Msg) Msg;
 			
-			return "[90BCF4]" + GetChatListNickChatTypeString((int) LD.EFChannelJoin.Req.CHANNELTYPE.GUILD) + a.nick + " : [-]";
+			return "[90BCF4]" + GetChatListNickChatTypeString(LD.EFChannelJoin.Req.CHANNELTYPE.GUILD) + a.nick + " : [-]";
 		}
 		
 		return string.Empty;
