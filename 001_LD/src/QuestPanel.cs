@@ -377,7 +377,7 @@ public class QuestPanel : BasePanel
 
 			// Time stops while the pause panel shows; the scale passed along is 1 for resuming.
 			Time.timeScale = 0;
-			Singleton<GameManager>.instance.UIManager.ShowPanel( UI_PANEL.PAUSE_PANEL, new object[2]{(float)GameTimeScale, this});
+			Singleton<GameManager>.instance.UIManager.ShowPanel( UI_PANEL.PAUSE_PANEL, new object[2]{GameTimeScale, this});
 		}
 		else
 		{

@@ -657,7 +657,7 @@ public class ResultPanel : BasePanel
 
             if (rewardData != null)
             {
-                GameObject item = NGUITools.AddChild(FB_NextRewardItemRoot, RewardCommon_ItemObj) as GameObject;
+                GameObject item = NGUITools.AddChild(FB_NextRewardItemRoot, RewardCommon_ItemObj);
                 item.GetComponent<Common_Item>().SetCurrency(rewardData.Type, (int)rewardData.Count, rewardData.Value, false);
             }
         }

@@ -166,7 +166,7 @@ public class ShopPanel : BasePanel
 		for (int i = 0; i < poupPanelList.Count; i++)
 		{
 			// Every popup panel is put 50 above this panel's depth so popups draw over the list.
-			poupPanelList[i].depth = (int)GetComponent<UIPanel>().depth + 50;
+			poupPanelList[i].depth = GetComponent<UIPanel>().depth + 50;
 		}
 	}
 	

@@ -137,7 +137,7 @@ public class StageMapEnterPanel : BasePanel {
 			
 			RowDataContainer.DailyStage.DataSegment	dailyStageData = TableManager.GetDailyStageByValue(dungeonData.DungeonID);
 			// The attribute is zero-padded to two digits, so attribute 3 gives "tower_enter_03".
-			int 	index = (int)dailyStageData.Attribute;
+			int 	index = dailyStageData.Attribute;
 			
 			stageIcon.spriteName = "tower_enter_" + index.ToString("00");
 		}
@@ -226,7 +226,7 @@ public class StageMapEnterPanel : BasePanel {
 		{
 			// One card per appear entry, including duplicates, shrunk to 70 percent to fit the
 			// row.
-			GameObject characterObject = NGUITools.AddChild(monsterListRoot.gameObject, characterPref) as GameObject;
+			GameObject characterObject = NGUITools.AddChild(monsterListRoot.gameObject, characterPref);
 			
 			characterObject.GetComponent<Common_Character>().SetAppearInfo(source[i]);
 			
@@ -311,8 +311,8 @@ public class StageMapEnterPanel : BasePanel {
 			
 			for(int i = 0 ; rewardData != null && i < rewardData.Length ; i++)
 			{
-				GameObject itemObject = NGUITools.AddChild(rewardListRoot.gameObject, itemPref) as GameObject;			
-				itemObject.GetComponent<Common_Item>().SetCurrency(rewardData[i].Type, (int)rewardData[i].Count, (int)rewardData[i].Value);
+				GameObject itemObject = NGUITools.AddChild(rewardListRoot.gameObject, itemPref);			
+				itemObject.GetComponent<Common_Item>().SetCurrency(rewardData[i].Type, (int)rewardData[i].Count, rewardData[i].Value);
 				UIEventListener.Get(itemObject).onClick = ComomnItemOnClick;
 				itemObject.transform.localScale = itemObject.transform.localScale * 0.9f;
 				
@@ -332,7 +332,7 @@ public class StageMapEnterPanel : BasePanel {
 					
 					if(monsterProperty != null)
 					{
-						GameObject itemObject =  NGUITools.AddChild(rewardListRoot.gameObject, itemPref) as GameObject;
+						GameObject itemObject =  NGUITools.AddChild(rewardListRoot.gameObject, itemPref);
 						
 						itemObject.GetComponent<Common_Item>().SetSoulStoneData(monsterProperty);
 						UIEventListener.Get(itemObject).onClick = ComomnItemOnClick;
@@ -344,14 +344,14 @@ public class StageMapEnterPanel : BasePanel {
 			// 골드
 			if(stageItemData.Gold != 0)
 			{
-				GameObject itemObject = NGUITools.AddChild(rewardListRoot.gameObject, itemPref) as GameObject;
+				GameObject itemObject = NGUITools.AddChild(rewardListRoot.gameObject, itemPref);
 				itemObject.GetComponent<Common_Item>().SetGold(stageItemData.Gold);
 				itemObject.transform.localScale = itemObject.transform.localScale * 0.9f;
 			}
 			// 경험치
 			if(stageItemData.Exp != 0)
 			{
-				GameObject itemObject = NGUITools.AddChild(rewardListRoot.gameObject, itemPref) as GameObject;
+				GameObject itemObject = NGUITools.AddChild(rewardListRoot.gameObject, itemPref);
 				itemObject.GetComponent<Common_Item>().SetExp(stageItemData.Exp);
 				itemObject.transform.localScale = itemObject.transform.localScale * 0.9f;
 			}
@@ -364,7 +364,7 @@ public class StageMapEnterPanel : BasePanel {
 					
 					if(spiritData != null)
 					{
-						GameObject itemObject = NGUITools.AddChild(rewardListRoot.gameObject, itemPref) as GameObject;
+						GameObject itemObject = NGUITools.AddChild(rewardListRoot.gameObject, itemPref);
 						itemObject.GetComponent<Common_Item>().SetItemData(spiritData);
 						itemObject.transform.localScale = itemObject.transform.localScale * 0.9f;
 					}
@@ -374,7 +374,7 @@ public class StageMapEnterPanel : BasePanel {
 			// 연습권
 			if(stageItemData.TrainingTicket != 0)
 			{
-				GameObject itemObject = NGUITools.AddChild(rewardListRoot.gameObject, itemPref) as GameObject;
+				GameObject itemObject = NGUITools.AddChild(rewardListRoot.gameObject, itemPref);
 				itemObject.GetComponent<Common_Item>().SetCurrency(CURRENCY_TYPE.TRAINING_TICKET, (int)stageItemData.TrainingTicket, 0);
 				itemObject.transform.localScale = itemObject.transform.localScale * 0.9f;
 			}
@@ -387,7 +387,7 @@ public class StageMapEnterPanel : BasePanel {
 					
 					if(itemData != null)
 					{
-						GameObject itemObject = NGUITools.AddChild(rewardListRoot.gameObject, itemPref) as GameObject;
+						GameObject itemObject = NGUITools.AddChild(rewardListRoot.gameObject, itemPref);
 						itemObject.GetComponent<Common_Item>().SetItemData(itemData);
 						itemObject.transform.localScale = itemObject.transform.localScale * 0.9f;
 					}

@@ -191,7 +191,7 @@ public class TestPanel : BasePanel
 				
 				// At most two distinct active skills are kept in the active list, counting the
 				// ones already in skillDL.
-				if (skillProperty.SkillType == SKILL_TYPE.SKILL_ACTIVE && SelectChatacterActiveSkillList[characterInfo.charGrp].Count < 2 && SelectChatacterActiveSkillList[characterInfo.charGrp].Contains((long)skillProperty.SkillID) == false)
+				if (skillProperty.SkillType == SKILL_TYPE.SKILL_ACTIVE && SelectChatacterActiveSkillList[characterInfo.charGrp].Count < 2 && SelectChatacterActiveSkillList[characterInfo.charGrp].Contains(skillProperty.SkillID) == false)
 				{
 					SelectChatacterActiveSkillList[characterInfo.charGrp].Add(skillProperty.SkillID);
 				}

@@ -621,7 +621,7 @@ public class TrainingListItem : BaseUIObject
 		// description fade, so it starts once.
 		for(int i = 0; i < upgradeToolTipGroup.transform.childCount; ++i)
 		{
-			TweenAlpha	ani		= TweenAlpha.Begin(upgradeToolTipGroup.transform.GetChild(i).gameObject, 0.5f, 0.0f) as TweenAlpha;
+			TweenAlpha	ani		= TweenAlpha.Begin(upgradeToolTipGroup.transform.GetChild(i).gameObject, 0.5f, 0.0f);
 			ani.delay			= 1.0f;
 			ani.from			= 1.0f;
 			
@@ -631,7 +631,7 @@ public class TrainingListItem : BaseUIObject
 					new EventDelegate(delegate() {
 						for(int j = 0; j < upgradeDescGroup.transform.childCount; ++j)
 						{
-							TweenAlpha	descAni		= TweenAlpha.Begin(upgradeDescGroup.transform.GetChild(j).gameObject, 1.0f, 0.0f) as TweenAlpha;
+							TweenAlpha	descAni		= TweenAlpha.Begin(upgradeDescGroup.transform.GetChild(j).gameObject, 1.0f, 0.0f);
 							descAni.delay			= 1.0f;
 							// This curve keeps alpha at 0 for the first half and ramps to 1 in the
 							// second half, and ping-pong repeats the cycle.

@@ -2212,13 +2212,13 @@ public class UIManager : MonoBehaviour
 			// 이미 New Object가 있으면 갯수만 갱신함.
 			if(iCount > 0)
 			{
-				((UILabel)((Transform)AddObj.transform.FindChild("NewObject").transform.Find("Label")).GetComponent<UILabel>()).text = iCount.ToString();
+				AddObj.transform.FindChild("NewObject").transform.Find("Label").GetComponent<UILabel>().text = iCount.ToString();
 			}
 			else
 			{
-				((UILabel)((Transform)AddObj.transform.FindChild("NewObject").transform.Find("Label")).GetComponent<UILabel>()).text = "!".ToString();
+				AddObj.transform.FindChild("NewObject").transform.Find("Label").GetComponent<UILabel>().text = "!".ToString();
 			}
-			return (GameObject)((Transform)AddObj.transform.FindChild("NewObject")).gameObject;
+			return AddObj.transform.FindChild("NewObject").gameObject;
 		}
 		
 		GameObject NewObjectObj = NGUITools.AddChild(AddObj, NewObj);
@@ -2234,14 +2234,14 @@ public class UIManager : MonoBehaviour
 		
 		if(iCount > 0)
 		{
-			((UILabel)((Transform)NewObjectObj.transform.Find("Label")).GetComponent<UILabel>()).text = iCount.ToString();
+			NewObjectObj.transform.Find("Label").GetComponent<UILabel>().text = iCount.ToString();
 		}
 		
 		if(blue)
 		{
 			// Swaps the badge background for the blue sprite. The blue background is only applied
 			// when the badge is created.
-			Singleton<GameManager>.instance.UIManager.SetIcon (((UISprite)NewObjectObj.transform.Find("BackGround").GetComponent<UISprite>()), "icon_b_badge");
+			Singleton<GameManager>.instance.UIManager.SetIcon (NewObjectObj.transform.Find("BackGround").GetComponent<UISprite>(), "icon_b_badge");
 		}
 		
 		return NewObjectObj;
@@ -2252,7 +2252,7 @@ public class UIManager : MonoBehaviour
 		if(AddObj.transform.FindChild("NewObject") == null)
 			return;
 		
-		DestroyImmediate((Object)((Transform)AddObj.transform.FindChild("NewObject")).gameObject);
+		DestroyImmediate((Object)AddObj.transform.FindChild("NewObject").gameObject);
 	}
 	
 	/// <summary>
@@ -2268,7 +2268,7 @@ public class UIManager : MonoBehaviour
 		
 		if(go.transform.FindChild("PointObject") != null)
 		{
-			return (GameObject)((Transform)go.transform.FindChild("PointObject")).gameObject;
+			return go.transform.FindChild("PointObject").gameObject;
 		}
 		
 		GameObject PointObjectObj = NGUITools.AddChild(go, PointObj);
@@ -2293,7 +2293,7 @@ public class UIManager : MonoBehaviour
 		if(go.transform.FindChild("PointObject") == null)
 			return;
 		
-		DestroyImmediate((Object)((Transform)go.transform.FindChild("PointObject")).gameObject);
+		DestroyImmediate((Object)go.transform.FindChild("PointObject").gameObject);
 	}
 
 	/// <summary>
@@ -2308,7 +2308,7 @@ public class UIManager : MonoBehaviour
 		
 		if(JewelIcon.transform.FindChild("JewelEffect") != null)
 		{
-			DestroyImmediate((Object)((Transform)JewelIcon.transform.FindChild("JewelEffect")).gameObject);
+			DestroyImmediate((Object)JewelIcon.transform.FindChild("JewelEffect").gameObject);
 		}
 
 		if(JewelIcon.GetComponent<TweenColor>() != null)
@@ -2357,7 +2357,7 @@ public class UIManager : MonoBehaviour
 		if(JewelIcon.transform.FindChild("JewelEffect") == null)
 			return;
 		
-		DestroyImmediate((Object)((Transform)JewelIcon.transform.FindChild("JewelEffect")).gameObject);
+		DestroyImmediate((Object)JewelIcon.transform.FindChild("JewelEffect").gameObject);
 	}
 
 	/// <summary>

@@ -112,7 +112,7 @@ public class CallbackCollection : MonoBehaviour {
 	public void Clear() {
 		foreach(KeyValuePair<string, LayerProperty> kEntry in dicLayerPropertys )
 		{
-			LayerProperty kProperty	= kEntry.Value as LayerProperty;
+			LayerProperty kProperty	= kEntry.Value;
 			if (kProperty == null)
 				continue;
 
