@@ -116,9 +116,9 @@ public class SpiritAdminPanel : BasePanel
 		this.ChangeState(this.CurrentState, true);
 		this.SpiritInfoGIDList.Clear();
 		this.UseSpiritInfoGIDList.Clear();
-		foreach (Spirit current in Singleton<GameManager>.instance.NetdataManager.GetAccSpiritList())
+		foreach (Spirit spirit in Singleton<GameManager>.instance.NetdataManager.GetAccSpiritList())
 		{
-			this.SpiritInfoGIDList.Add(current.gid);
+			this.SpiritInfoGIDList.Add(spirit.gid);
 		}
 		this.SpiritWarpcotent.SetMinMaxIndex(this.SpiritInfoGIDList.Count);
 		NGUITools.RemoveAllChild(this.SpiritWarpcotent.gameObject);
@@ -142,27 +142,27 @@ public class SpiritAdminPanel : BasePanel
 		if (this.SpiritInfoGIDList.Count > Mathf.Abs(realIndex))
 		{
 			go.SetActive(true);
-			Common_SpiritSimple component = go.GetComponent<Common_SpiritSimple>();
-			if (null != component)
+			Common_SpiritSimple spiritCell = go.GetComponent<Common_SpiritSimple>();
+			if (null != spiritCell)
 			{
 				// A GID can still be in the list after its spirit has left the account; such cells
 				// are left with the data they already had.
 				if (Singleton<GameManager>.instance.NetdataManager.GetAccSpirit(this.SpiritInfoGIDList[Mathf.Abs(realIndex)]) != null)
 				{
-					component.SetData(Singleton<GameManager>.instance.NetdataManager.GetAccSpirit(this.SpiritInfoGIDList[Mathf.Abs(realIndex)]));
+					spiritCell.SetData(Singleton<GameManager>.instance.NetdataManager.GetAccSpirit(this.SpiritInfoGIDList[Mathf.Abs(realIndex)]));
 					// Priority when a cell is rebound: ticked as material, then the selected
 					// spirit, then the mode's default state.
 					if (this.UseSpiritInfoGIDList.Contains(this.SpiritInfoGIDList[Mathf.Abs(realIndex)]))
 					{
-						component.SetData(Singleton<GameManager>.instance.NetdataManager.GetAccSpirit(this.SpiritInfoGIDList[Mathf.Abs(realIndex)]), Common_SpiritSimple.State.CHECK, false);
+						spiritCell.SetData(Singleton<GameManager>.instance.NetdataManager.GetAccSpirit(this.SpiritInfoGIDList[Mathf.Abs(realIndex)]), Common_SpiritSimple.State.CHECK, false);
 					}
-					else if (component.spiritInfo != null && this.SelectedItemGID == this.SpiritInfoGIDList[Mathf.Abs(realIndex)])
+					else if (spiritCell.spiritInfo != null && this.SelectedItemGID == this.SpiritInfoGIDList[Mathf.Abs(realIndex)])
 					{
-						component.SetData(Singleton<GameManager>.instance.NetdataManager.GetAccSpirit(this.SpiritInfoGIDList[Mathf.Abs(realIndex)]), Common_SpiritSimple.State.SELECTED, false);
+						spiritCell.SetData(Singleton<GameManager>.instance.NetdataManager.GetAccSpirit(this.SpiritInfoGIDList[Mathf.Abs(realIndex)]), Common_SpiritSimple.State.SELECTED, false);
 					}
 					else
 					{
-						component.SetData(Singleton<GameManager>.instance.NetdataManager.GetAccSpirit(this.SpiritInfoGIDList[Mathf.Abs(realIndex)]), this.defaultSpiritState, false);
+						spiritCell.SetData(Singleton<GameManager>.instance.NetdataManager.GetAccSpirit(this.SpiritInfoGIDList[Mathf.Abs(realIndex)]), this.defaultSpiritState, false);
 					}
 				}
 			}
@@ -272,9 +272,9 @@ public class SpiritAdminPanel : BasePanel
 			new Action(delegate
 			{
 				Singleton<GameManager>.instance.NetdataManager.SetSpiritInfo(ack.spirit, 0L, 0L, 0L);
-				foreach (long current in ack.burnSpirits)
+				foreach (long burnedGid in ack.burnSpirits)
 				{
-					Singleton<GameManager>.instance.NetdataManager.RemoveAccSpirit(current);
+					Singleton<GameManager>.instance.NetdataManager.RemoveAccSpirit(burnedGid);
 				}
 				this.UseSpiritInfoGIDList.Clear();
 				// SetData rebuilds the panel around the upgraded spirit and returns it to DEFAULT.
@@ -308,12 +308,12 @@ public class SpiritAdminPanel : BasePanel
 	private void SpiritClicked(GameObject go)
 	{
 		NGUITools.PlaySound(Singleton<GameManager>.instance.UIManager.UISoundList[0]);
-		Common_SpiritSimple component = go.GetComponent<Common_SpiritSimple>();
+		Common_SpiritSimple spiritCell = go.GetComponent<Common_SpiritSimple>();
 		switch (this.CurrentState)
 		{
 		case SpiritAdminPanel.SettingSpiritState.DEFAULT:
 			// A click on the already-selected spirit does nothing in DEFAULT.
-			if (this.SelectedItemGID != component.spiritInfo.gid)
+			if (this.SelectedItemGID != spiritCell.spiritInfo.gid)
 			{
 				for (int i = 0; i < this.SpiritWarpcotent.transform.childCount; i++)
 				{
@@ -327,18 +327,18 @@ public class SpiritAdminPanel : BasePanel
 						}
 					}
 				}
-				this.SelectedItemGID = component.spiritInfo.gid;
-				this.SpiritInfo = component.spiritInfo;
+				this.SelectedItemGID = spiritCell.spiritInfo.gid;
+				this.SpiritInfo = spiritCell.spiritInfo;
 				this.SpiritData = TableManager.GetSpiritByIndex(this.SpiritInfo.idx);
 				this.CommonSpiritInfo.SetData(this.SpiritInfo, new UIEventListener.VoidDelegate(this.AutoSelectClick));
-				component.ChangeState(Common_SpiritSimple.State.SELECTED);
+				spiritCell.ChangeState(Common_SpiritSimple.State.SELECTED);
 				this.ChangeState(SpiritAdminPanel.SettingSpiritState.DEFAULT, false);
 			}
 			break;
 		case SpiritAdminPanel.SettingSpiritState.LEVELUP:
 			// The target spirit cannot consume itself; clicking it only replays the accent tweens
 			// on the right button.
-			if (this.SelectedItemGID == component.spiritInfo.gid)
+			if (this.SelectedItemGID == spiritCell.spiritInfo.gid)
 			{
 				UITweener[] components = this.RightButtonAccentEffSpirte.GetComponents<UITweener>();
 				for (int j = 0; j < components.Length; j++)
@@ -350,10 +350,10 @@ public class SpiritAdminPanel : BasePanel
 			}
 			else
 			{
-				if (this.UseSpiritInfoGIDList.Contains(component.spiritInfo.gid))
+				if (this.UseSpiritInfoGIDList.Contains(spiritCell.spiritInfo.gid))
 				{
-					this.UseSpiritInfoGIDList.Remove(component.spiritInfo.gid);
-					component.ChangeState(Common_SpiritSimple.State.NONE);
+					this.UseSpiritInfoGIDList.Remove(spiritCell.spiritInfo.gid);
+					spiritCell.ChangeState(Common_SpiritSimple.State.NONE);
 				}
 				else
 				{
@@ -362,8 +362,8 @@ public class SpiritAdminPanel : BasePanel
 					int spiritState = TableManager.GetSpiritState(this.SpiritInfo, this.UseSpiritInfoGIDList);
 					if ((spiritState & 1) == 0)
 					{
-						this.UseSpiritInfoGIDList.Add(component.spiritInfo.gid);
-						component.ChangeState(Common_SpiritSimple.State.CHECK);
+						this.UseSpiritInfoGIDList.Add(spiritCell.spiritInfo.gid);
+						spiritCell.ChangeState(Common_SpiritSimple.State.CHECK);
 					}
 				}
 				this.CommonSpiritInfo.SetLevelUpSpirit(this.SpiritInfo, this.UseSpiritInfoGIDList);
@@ -374,32 +374,32 @@ public class SpiritAdminPanel : BasePanel
 
 	public void ChangeSortOption1(GameObject gob, string select)
 	{
-		UIPopupList component = gob.GetComponent<UIPopupList>();
-		if (null != component)
+		UIPopupList popupList = gob.GetComponent<UIPopupList>();
+		if (null != popupList)
 		{
-			this.CurrentSortOption1 = (SortOptionType1)component.items.IndexOf(select);
+			this.CurrentSortOption1 = (SortOptionType1)popupList.items.IndexOf(select);
 			this.SortList();
-			UILabel componentInChildren = component.GetComponentInChildren<UILabel>();
-			if (null != componentInChildren)
+			UILabel optionLabel = popupList.GetComponentInChildren<UILabel>();
+			if (null != optionLabel)
 			{
-				componentInChildren.text = select;
+				optionLabel.text = select;
 			}
 		}
 	}
 
 	public void ChangeSortOption2(GameObject gob, string select)
 	{
-		UIPopupList component = gob.GetComponent<UIPopupList>();
+		UIPopupList popupList = gob.GetComponent<UIPopupList>();
 		// Choosing the same option again is ignored, so the list is sorted again only when the key
 		// changes.
-		if (null != component && this.CurrentSortOption2 != (CharacterListSpiritInven.SpiritSort)component.items.IndexOf(select))
+		if (null != popupList && this.CurrentSortOption2 != (CharacterListSpiritInven.SpiritSort)popupList.items.IndexOf(select))
 		{
-			this.CurrentSortOption2 = (CharacterListSpiritInven.SpiritSort)component.items.IndexOf(select);
+			this.CurrentSortOption2 = (CharacterListSpiritInven.SpiritSort)popupList.items.IndexOf(select);
 			this.SortList();
-			UILabel componentInChildren = component.GetComponentInChildren<UILabel>();
-			if (null != componentInChildren)
+			UILabel optionLabel = popupList.GetComponentInChildren<UILabel>();
+			if (null != optionLabel)
 			{
-				componentInChildren.text = select;
+				optionLabel.text = select;
 			}
 		}
 	}

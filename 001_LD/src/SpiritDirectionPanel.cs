@@ -43,22 +43,22 @@ public class SpiritDirectionPanel : BasePanel
 	public override void Init(UI_PANEL panel, object data)
 	{
 		base.Init(panel, data);
-		object[] array = data as object[];
+		object[] args = data as object[];
 		this.UpgradeGroup.SetActive(false);
 		this.InvenUpgradeGroup.SetActive(false);
 		// data is expected as { int type, Action callback }; any type other than UPGRADE or
 		// INVEN_UPGRADE shows neither group.
-		int num = (int)array[0];
-		if (num != 1)
+		int directionType = (int)args[0];
+		if (directionType != 1)
 		{
-			if (num == 2)
+			if (directionType == 2)
 			{
-				this.StartInvenUpgradeDirection(array[1] as Action);
+				this.StartInvenUpgradeDirection(args[1] as Action);
 			}
 		}
 		else
 		{
-			this.StartUpgradeDirection(array[1] as Action);
+			this.StartUpgradeDirection(args[1] as Action);
 		}
 		// Tapping the background skips the sequence, but still runs the callback so the caller's
 		// data update happens.
