@@ -117,21 +117,21 @@ public class StageFailPanel : BasePanel
     public static void SetEndInfo( GameEnd.Ack _endAck, RowDataContainer.StageInfo.DataSegment _stageData )
     {
         int dungeon_mode = Singleton<GameManager>.instance.GamedataManager.GetDungeonMode();
-        if (dungeon_mode == 1)          // 일반
+        if (dungeon_mode == GAME_MODE.NORMAL)          // 일반
         {
             Singleton<GameManager>.instance.NetworkManager.SetNormalGameEndInfo( _stageData.StageID, _endAck as EFDungeonGameEnd.Ack );
         }
-        else if (dungeon_mode == 1001)  // 타워
+        else if (dungeon_mode == GAME_MODE.TOWER)  // 타워
         {
             Singleton<GameManager>.instance.NetworkManager.SetTowerGameEndInfo( _stageData.StageID, _endAck as EFTowerGameEnd.Ack );
         }
-        else if (dungeon_mode == 3001)  // 주간
+        else if (dungeon_mode == GAME_MODE.WEEKLY)  // 주간
         {
             // Weekly results are stored only when success is nonzero.
             if ((_endAck as EFAncientGameEnd.Ack).success != 0)
                 Singleton<GameManager>.instance.NetworkManager.SetWeeklyGameEndInfo( _stageData.StageID, _endAck as EFAncientGameEnd.Ack );
         }
-        else if (dungeon_mode == 3101)  // 영웅의 시험장
+        else if (dungeon_mode == GAME_MODE.ST_DUNGEON)  // 영웅의 시험장
         {
             Singleton<GameManager>.instance.NetworkManager.SetSTDungeonGameEndInfo( _stageData.StageID, _endAck as EFSTDungeonGameEnd.Ack );
         }
@@ -144,7 +144,7 @@ public class StageFailPanel : BasePanel
         SetEndInfo(endAck, stageData);
 
         int dungeon_mode = Singleton<GameManager>.instance.GamedataManager.GetDungeonMode();
-        if (dungeon_mode == 1) // 일반
+        if (dungeon_mode == GAME_MODE.NORMAL) // 일반
         {
             // The reserve array gives the scene name, the panel to reopen and the load type.
             // Loading then goes through the GameLoading scene.
@@ -155,7 +155,7 @@ public class StageFailPanel : BasePanel
                                                                                                                                       });
             Singleton<GameManager>.instance.SceneManager.LoadLevel("GameLoading");
         }
-        else if (dungeon_mode == 1001) // 타워
+        else if (dungeon_mode == GAME_MODE.TOWER) // 타워
         {
             // 던전 ID를 이용해 일일던전 속성 값을 구한다
             object dungeonAttribute = TableManager.GetDailyStageByValue(stageData.DungeonID).Attribute;
@@ -170,7 +170,7 @@ public class StageFailPanel : BasePanel
                                                                                                                                       });
             Singleton<GameManager>.instance.SceneManager.LoadLevel("GameLoading");
         }
-        else if (dungeon_mode == 3001) // 주간
+        else if (dungeon_mode == GAME_MODE.WEEKLY) // 주간
         {
             Singleton<GameManager>.instance.AppStateManager.SetReserve(AppStateManager.APP_STATE.APP_STATE_GAMELOADING, new object[] {
                                                                                                                 "Lobby",
@@ -179,7 +179,7 @@ public class StageFailPanel : BasePanel
                                                                                                                                       });
             Singleton<GameManager>.instance.SceneManager.LoadLevel("GameLoading");
         }
-        else if (dungeon_mode == 3101) // 영웅의 시험장
+        else if (dungeon_mode == GAME_MODE.ST_DUNGEON) // 영웅의 시험장
         {
             Singleton<GameManager>.instance.AppStateManager.SetReserve(AppStateManager.APP_STATE.APP_STATE_GAMELOADING, new object[] {
                                                                                                                 "Lobby",

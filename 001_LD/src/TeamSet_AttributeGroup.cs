@@ -112,7 +112,7 @@ public class TeamSet_AttributeGroup : MonoBehaviour
         switch (dungeonData.Type)
 		{
             // 일반 던전
-            case 1:
+            case GAME_MODE.NORMAL:
                 monsterGroup.SetActive(true);
                 normalDungeonGroup.SetActive(true);
 
@@ -147,8 +147,8 @@ public class TeamSet_AttributeGroup : MonoBehaviour
                 break;
                 
             // 험난한 던전
-            case 1001:
-            case 3001:
+            case GAME_MODE.TOWER:
+            case GAME_MODE.WEEKLY:
                 monsterGroup.SetActive(true);
                 normalDungeonGroup.SetActive(true);
 
@@ -176,7 +176,7 @@ public class TeamSet_AttributeGroup : MonoBehaviour
                 break;
 
             // PVP
-            case 1701:
+            case GAME_MODE.PVP:
                 monsterGroup.SetActive(true);
                 normalDungeonGroup.SetActive(true);
                 PVPGroup.SetActive(true);
@@ -199,7 +199,7 @@ public class TeamSet_AttributeGroup : MonoBehaviour
 
             // 멀티 PVP
             // 결투의 제물
-            case 1901:
+            case GAME_MODE.MULTI_PVP:
                 monsterGroup.SetActive(true);
                 normalDungeonGroup.SetActive(true);
                 PVPGroup.SetActive(true);
@@ -220,7 +220,7 @@ public class TeamSet_AttributeGroup : MonoBehaviour
                 break;
 
             // 정령의 성역
-            case 4001:
+            case GAME_MODE.SPIRIT_SANCTUM:
                 monsterGroup.SetActive(true);
                 normalDungeonGroup.SetActive(true);
                 PVPGroup.SetActive(true);
@@ -237,7 +237,7 @@ public class TeamSet_AttributeGroup : MonoBehaviour
                 break;
 
             // 불멸자의 위령제
-            case 1101:
+            case GAME_MODE.IMMORTAL:
                 monsterGroup.SetActive(true);
                 immotalGroup.SetActive(true);
 
@@ -248,7 +248,7 @@ public class TeamSet_AttributeGroup : MonoBehaviour
                 break;
 
             // 길드 던전
-            case 2001:
+            case GAME_MODE.GUILD_DUNGEON:
                 monsterGroup.SetActive(true);
                 guildDungeonGroup.SetActive(true);
 
@@ -263,7 +263,7 @@ public class TeamSet_AttributeGroup : MonoBehaviour
 
                 break;
             // 우정의 격전장
-            case 1401:
+            case GAME_MODE.FRIEND_BOSS:
                 monsterGroup.SetActive(true);
                 guildDungeonGroup.SetActive(true);
 
@@ -277,7 +277,7 @@ public class TeamSet_AttributeGroup : MonoBehaviour
                 break;
 
             // 영웅전
-            case 3101:
+            case GAME_MODE.ST_DUNGEON:
                 monsterGroup.SetActive(true);
                 heroesBattleGroup.SetActive(true);
 

@@ -107,7 +107,7 @@ public class TestPanel : BasePanel
 		
 		// Dungeon and stage IDs are fixed; the loaded stage supplies the scene resource and
 		// StageID used below.
-		Singleton<GameManager>.instance.GamedataManager.SetDungeonMode(1701);
+		Singleton<GameManager>.instance.GamedataManager.SetDungeonMode(GAME_MODE.PVP);
 		Singleton<GameManager>.instance.GamedataManager.SetSelectDungeonData(TableManager.GetDungeonInfoByDungeonID(1701));
 		Singleton<GameManager>.instance.GamedataManager.SetSelectStageData(TableManager.GetStageInfoByStageID(170101));
 		

@@ -1510,7 +1510,7 @@ public class UIManager : MonoBehaviour
 					case QUICK_DIRECTION_UI.UI_FRIEND_DUNGEON:
 					{
 						// Stops early if the gate fails, so the shared break is not reached.
-						if(!Singleton<GameManager>.instance.NetdataManager.IsUseableDungeonTypeByNeedStage(1401))
+						if(!Singleton<GameManager>.instance.NetdataManager.IsUseableDungeonTypeByNeedStage(GAME_MODE.FRIEND_BOSS))
 						{
 							return;
 						}

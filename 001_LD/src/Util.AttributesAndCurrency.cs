@@ -527,7 +527,7 @@ public partial class Util
         int bit = Util.ToAttributeBit(ATTRIBUTE.NONE);
 
         // 신 사원인 경우
-        if (dungeonData.DungeonData.Type == 1101)
+        if (dungeonData.DungeonData.Type == GAME_MODE.IMMORTAL)
         {
             RowDataContainer.ImmotalTempleMob.DataSegment[] immotalTempleMobDatas = TableManager.GetImmotalTempleMobByAttribute(dungeonData.StageData.StageOrder);
             if (immotalTempleMobDatas == null)
@@ -669,7 +669,7 @@ public partial class Util
         int dealerAttribute = int.MaxValue;
 
         // 신 사원인 경우
-        if (dungeonData.DungeonData.Type == 1101)
+        if (dungeonData.DungeonData.Type == GAME_MODE.IMMORTAL)
         {
             // Like the branch below and GetAttributeRelationBit, this result is checked for
             // null before the loop.

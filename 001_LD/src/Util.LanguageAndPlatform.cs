@@ -437,7 +437,7 @@ public partial class Util {
                 // already include gear. Mode 1901 reads the TEAMPVP_* constants and the other PvP
                 // modes read the PVP_* constants.
                 if (IsPVPGame()) {
-                    if (Singleton<GameManager>.instance.GamedataManager.GetDungeonMode() == 1901) {
+                    if (Singleton<GameManager>.instance.GamedataManager.GetDungeonMode() == GAME_MODE.MULTI_PVP) {
                         RetList[i].GetLDPawnStat().ApplyData(TypeConverter.TYPE.HP, RetList[i].GetLDPawnStat().GetMaxHP() * TableManager.GetFixCByParameter("TEAMPVP_HP_CONSTANT").Value, false);
                         RetList[i].GetLDPawnStat().ApplyData(TypeConverter.TYPE.ATK, RetList[i].GetLDPawnStat().GetAttackDamage() * TableManager.GetFixCByParameter("TEAMPVP_ATK_CONSTANT").Value, false);
                         RetList[i].GetLDPawnStat().ApplyData(TypeConverter.TYPE.DEF, RetList[i].GetLDPawnStat().GetDefence() * TableManager.GetFixCByParameter("TEAMPVP_DEF_CONSTANT").Value, false);

@@ -728,7 +728,7 @@ public partial class Util
         // Type 1701 with no member picked on the PVP ready panel uses the server PVP team.
         // Otherwise the saved local team is used, then the account's last team. Characters that
         // cannot be resolved are dropped.
-        if (dungeonData.Type == 1701 && PVPReadyPanel.selectPVPMember == null)
+        if (dungeonData.Type == GAME_MODE.PVP && PVPReadyPanel.selectPVPMember == null)
         {
             foreach (Account.Team.Character data in GameManager.instance.NetdataManager.GetPVPTeamInfo().slots)
             {
@@ -781,7 +781,7 @@ public partial class Util
             retData.Add(data.charGrp, new List<long>());
         }
 
-        if (dungeonData.Type == 1701 && PVPReadyPanel.selectPVPMember == null)
+        if (dungeonData.Type == GAME_MODE.PVP && PVPReadyPanel.selectPVPMember == null)
         {
             foreach (Account.Team.Character accTeamCharInfo in GameManager.instance.NetdataManager.GetPVPTeamInfo().slots)
             {
