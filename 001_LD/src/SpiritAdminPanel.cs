@@ -263,12 +263,12 @@ public class SpiritAdminPanel : BasePanel
 	private void SpiritLvlUpAck(string data)
 	{
 		EFSpiritLvlUp.Ack ack = NJson.Decode<EFSpiritLvlUp.Ack>(data);
-		// 2 is SpiritDirectionPanel.TYPE.INVEN_UPGRADE. Local data is updated only after the
+		// Local data is updated only after the
 		// animation ends or is skipped, so the list keeps its old contents while the effect is
 		// playing.
 		Singleton<GameManager>.instance.UIManager.ShowPanel(UI_PANEL.SPIRIT_DIRECTION_PANEL, new object[]
 		{
-			2,
+			SpiritDirectionPanel.TYPE.INVEN_UPGRADE,
 			new Action(delegate
 			{
 				Singleton<GameManager>.instance.NetdataManager.SetSpiritInfo(ack.spirit, 0L, 0L, 0L);

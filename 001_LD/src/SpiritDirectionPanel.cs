@@ -49,9 +49,9 @@ public class SpiritDirectionPanel : BasePanel
 		// data is expected as { int type, Action callback }; any type other than UPGRADE or
 		// INVEN_UPGRADE shows neither group.
 		int directionType = (int)args[0];
-		if (directionType != 1)
+		if (directionType != TYPE.UPGRADE)
 		{
-			if (directionType == 2)
+			if (directionType == TYPE.INVEN_UPGRADE)
 			{
 				this.StartInvenUpgradeDirection(args[1] as Action);
 			}
