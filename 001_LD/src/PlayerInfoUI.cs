@@ -530,7 +530,7 @@ public class PlayerInfoUI : MonoBehaviour
 		if( LevelUpSprite != null )
 		{
 			LevelUpSprite.gameObject.SetActive( true );
-			NGUITools.PlaySound( GameManager.instance.UIManager.UISoundList[10] );
+			NGUITools.PlaySound( GameManager.instance.UIManager.UISoundList[UISound.Character_LevelUp] );
 		}
 	}
 	

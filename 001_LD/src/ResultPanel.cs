@@ -1488,7 +1488,7 @@ public class ResultPanel : BasePanel
             FailTitleBgEffGroup.SetActive(true);
             StartTween(FailTitleBgEffGroup.transform.FindChild("smothCircle").gameObject);
 
-            NGUITools.PlaySound(Singleton<GameManager>.instance.UIManager.UISoundList[18]);
+            NGUITools.PlaySound(Singleton<GameManager>.instance.UIManager.UISoundList[UISound.Stage_Fail]);
 
             FailTitleLabel.alpha = 1;
 
@@ -1582,7 +1582,7 @@ public class ResultPanel : BasePanel
             {
                 if (bDestroy) return;
                 StartTween(TitleSparkSprite.gameObject);
-                NGUITools.PlaySound(Singleton<GameManager>.instance.UIManager.UISoundList[15]);
+                NGUITools.PlaySound(Singleton<GameManager>.instance.UIManager.UISoundList[UISound.End_Star]);
             }));
 
             TweenAlpha alphaAni1 = TweenAlpha.Begin(StarGrid.GetChildList()[0].gameObject, dropTime1, 1f);
@@ -1602,7 +1602,7 @@ public class ResultPanel : BasePanel
             {
                 if (bDestroy) return;
                 StartTween(TitleSparkSprite.gameObject);
-                NGUITools.PlaySound(Singleton<GameManager>.instance.UIManager.UISoundList[15]);
+                NGUITools.PlaySound(Singleton<GameManager>.instance.UIManager.UISoundList[UISound.End_Star]);
             }));
 
             TweenAlpha alphaAni2 = TweenAlpha.Begin(StarGrid.GetChildList()[1].gameObject, dropTime2, 1f);
@@ -1628,7 +1628,7 @@ public class ResultPanel : BasePanel
             {
                 if (bDestroy) return;
                 StartTween(TitleSparkSprite.gameObject);
-                NGUITools.PlaySound(Singleton<GameManager>.instance.UIManager.UISoundList[15]);
+                NGUITools.PlaySound(Singleton<GameManager>.instance.UIManager.UISoundList[UISound.End_Star]);
                 StarDropAniEnd();
             }));
 
@@ -1664,7 +1664,7 @@ public class ResultPanel : BasePanel
             {
                 if (bDestroy) return;
                 StartTween(TitleSparkSprite.gameObject);
-                NGUITools.PlaySound(Singleton<GameManager>.instance.UIManager.UISoundList[15]);
+                NGUITools.PlaySound(Singleton<GameManager>.instance.UIManager.UISoundList[UISound.End_Star]);
             }));
 
             TweenAlpha alphaAni1 = TweenAlpha.Begin(StarGrid.GetChildList()[0].gameObject, dropTime1, 1f);
@@ -1689,7 +1689,7 @@ public class ResultPanel : BasePanel
             {
                 if (bDestroy) return;
                 StartTween(TitleSparkSprite.gameObject);
-                NGUITools.PlaySound(Singleton<GameManager>.instance.UIManager.UISoundList[15]);
+                NGUITools.PlaySound(Singleton<GameManager>.instance.UIManager.UISoundList[UISound.End_Star]);
                 StarDropAniEnd();
             }));
 
@@ -1718,7 +1718,7 @@ public class ResultPanel : BasePanel
             {
                 if (bDestroy) return;
                 StartTween(TitleSparkSprite.gameObject);
-                NGUITools.PlaySound(Singleton<GameManager>.instance.UIManager.UISoundList[15]);
+                NGUITools.PlaySound(Singleton<GameManager>.instance.UIManager.UISoundList[UISound.End_Star]);
                 StarDropAniEnd();
             }));
 
@@ -1744,7 +1744,7 @@ public class ResultPanel : BasePanel
         TitleLabel.alpha = 1;
         TitleAniLabel.alpha = 1;
         StartTween(TitleAniLabel.gameObject);
-        NGUITools.PlaySound(Singleton<GameManager>.instance.UIManager.UISoundList[17]);
+        NGUITools.PlaySound(Singleton<GameManager>.instance.UIManager.UISoundList[UISound.Stage_Succ]);
         Singleton<GameManager>.instance.timeModulator.CreateTimer((obj) =>
         {
             if (bDestroy) return;
@@ -1819,7 +1819,7 @@ public class ResultPanel : BasePanel
                 Singleton<GameManager>.instance.timeModulator.CreateTimer((obj2) =>
                 {
                     if (bDestroy) return;
-                    NGUITools.PlaySound(Singleton<GameManager>.instance.UIManager.UISoundList[16]);
+                    NGUITools.PlaySound(Singleton<GameManager>.instance.UIManager.UISoundList[UISound.End_Get_Item]);
                 }, "RewardItemScaleEnd" + i, reward_item_scale.delay, false, false);
             }
         }, "SetRewardScrollItemPosAni", RewardGroup.GetComponent<TweenPosition>().duration, false, false);

@@ -18,7 +18,7 @@ public class ShopBasePopup : MonoBehaviour
 		UIEventListener.Get(closeButton).onClick = (GameObject go) => { GameManager.instance.UIManager.HidePanel(UI_PANEL.SHOP_POPUP_PANEL); };
 		// A click outside the popup plays the first UI sound before hiding. The close button hides
 		// without a sound.
-		UIEventListener.Get(outlineButton).onClick = (GameObject go) => { NGUITools.PlaySound(GameManager.instance.UIManager.UISoundList[0]); GameManager.instance.UIManager.HidePanel(UI_PANEL.SHOP_POPUP_PANEL); };
+		UIEventListener.Get(outlineButton).onClick = (GameObject go) => { NGUITools.PlaySound(GameManager.instance.UIManager.UISoundList[UISound.SmallButton]); GameManager.instance.UIManager.HidePanel(UI_PANEL.SHOP_POPUP_PANEL); };
 
 		// Server goods with a nonzero sold value get a disabled collider and dimmed colors, so
 		// they can't be bought again.
@@ -33,7 +33,7 @@ public class ShopBasePopup : MonoBehaviour
 	public virtual void SetShopItemPopup(RowDataContainer.Goods.DataSegment goodsData)
 	{
 		UIEventListener.Get(closeButton).onClick = (GameObject go) => { GameManager.instance.UIManager.HidePanel(UI_PANEL.SHOP_POPUP_PANEL); };
-		UIEventListener.Get(outlineButton).onClick = (GameObject go) => { NGUITools.PlaySound(GameManager.instance.UIManager.UISoundList[0]); GameManager.instance.UIManager.HidePanel(UI_PANEL.SHOP_POPUP_PANEL); };
+		UIEventListener.Get(outlineButton).onClick = (GameObject go) => { NGUITools.PlaySound(GameManager.instance.UIManager.UISoundList[UISound.SmallButton]); GameManager.instance.UIManager.HidePanel(UI_PANEL.SHOP_POPUP_PANEL); };
 
 		buyButtonLabel.text = TableManager.ParseUICode("Shop_UI_6", true);
 	}

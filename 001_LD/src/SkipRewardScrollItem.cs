@@ -20,7 +20,7 @@ public class SkipRewardScrollItem : MonoBehaviour
         titleGroup.gameObject.SetActive( false );
         backGround.gameObject.SetActive( false );
         rewardScrollView.GetComponent<UIPanel>().depth = panelDepth;
-        NGUITools.PlaySound(Singleton<GameManager>.instance.UIManager.UISoundList[12]);
+        NGUITools.PlaySound(Singleton<GameManager>.instance.UIManager.UISoundList[UISound.Skip_Count]);
         // The press, drag and scroll handlers forward input from each reward icon to this item, so
         // dragging an icon still scrolls the list.
         Util.AddChilGameReward( gameReward, rewardGrid.gameObject, commonItemObj, 0.85f, null, ObjPress, ObjDrag, ObjScroll, null, false );
@@ -37,7 +37,7 @@ public class SkipRewardScrollItem : MonoBehaviour
     public void SetReward( int Count, GameReward gameReward, int panelDepth )
     {
         rewardScrollView.GetComponent<UIPanel>().depth = panelDepth;
-        NGUITools.PlaySound(Singleton<GameManager>.instance.UIManager.UISoundList[12]);
+        NGUITools.PlaySound(Singleton<GameManager>.instance.UIManager.UISoundList[UISound.Skip_Count]);
 
         countLabel.text = Count.ToString() + TableManager.ParseUICode( "Common_UI_1" );
         Util.AddChilGameReward( gameReward, rewardGrid.gameObject, commonItemObj, 0.85f, null, ObjPress, ObjDrag, ObjScroll );
@@ -88,12 +88,12 @@ public class SkipRewardScrollItem : MonoBehaviour
                     GameObject skip_result_2 = Singleton<GameManager>.instance.UIManager.GetPanel(UI_PANEL.SKIP_RESULT_ONE_PANEL);
                     if( skip_result_2 != null )
                         skip_result_2.GetComponent<SkipResultOnePanel>().EndDirection(int.Parse(name) );
-                    NGUITools.PlaySound(Singleton<GameManager>.instance.UIManager.UISoundList[13]);
+                    NGUITools.PlaySound(Singleton<GameManager>.instance.UIManager.UISoundList[UISound.Skip_Reward_Item]);
                 }));
             }
             else
             {
-                tween_scale.onFinished.Add( new EventDelegate( () => { NGUITools.PlaySound(Singleton<GameManager>.instance.UIManager.UISoundList[13]); } ) );
+                tween_scale.onFinished.Add( new EventDelegate( () => { NGUITools.PlaySound(Singleton<GameManager>.instance.UIManager.UISoundList[UISound.Skip_Reward_Item]); } ) );
             }
         }
     }

@@ -307,7 +307,7 @@ public class SpiritAdminPanel : BasePanel
 
 	private void SpiritClicked(GameObject go)
 	{
-		NGUITools.PlaySound(Singleton<GameManager>.instance.UIManager.UISoundList[0]);
+		NGUITools.PlaySound(Singleton<GameManager>.instance.UIManager.UISoundList[UISound.SmallButton]);
 		Common_SpiritSimple spiritCell = go.GetComponent<Common_SpiritSimple>();
 		switch (this.CurrentState)
 		{

@@ -80,7 +80,7 @@ public class SpiritDirectionPanel : BasePanel
 		this.EndCallback = endCallback;
 		Util.RemoveAllChild(this.InvenUpgradeThrowEffRoot, false);
 		NGUITools.AddChild(this.InvenUpgradeThrowEffRoot, this.InvenUpgradeThrowEffPref);
-		NGUITools.PlaySound(Singleton<GameManager>.instance.UIManager.UISoundList[19]);
+		NGUITools.PlaySound(Singleton<GameManager>.instance.UIManager.UISoundList[UISound.EnchantSound]);
 		float dur = 0.5f;
 		// After 0.5 s the spark and arrow tweens start. Each timer checks bDestroy because the
 		// panel can be closed before the timer fires.
@@ -145,7 +145,7 @@ public class SpiritDirectionPanel : BasePanel
 		this.EndCallback = endCallback;
 		Util.RemoveAllChild(this.UpgradeThrowEffRoot, false);
 		NGUITools.AddChild(this.UpgradeThrowEffRoot, this.UpgradeThrowEffPref);
-		NGUITools.PlaySound(Singleton<GameManager>.instance.UIManager.UISoundList[19]);
+		NGUITools.PlaySound(Singleton<GameManager>.instance.UIManager.UISoundList[UISound.EnchantSound]);
 		float dur = 0.5f;
 		Singleton<GameManager>.instance.timeModulator.CreateTimerToGroup(delegate(string obj)
 		{

@@ -33,7 +33,7 @@ public class SpiritGetDirectionPanel : BasePanel
 		base.Init(panel, data);
 		UIEventListener.Get(this.closeButton).onClick = new UIEventListener.VoidDelegate(this.CloseClick);
 		this.StartSpiritGetDirection(data as Spirit);
-		NGUITools.PlaySound(Singleton<GameManager>.instance.UIManager.UISoundList[8]);
+		NGUITools.PlaySound(Singleton<GameManager>.instance.UIManager.UISoundList[UISound.Get_Spirit]);
 	}
 
 	private void InitDirection()

@@ -145,7 +145,7 @@ public class SpiritLuckyBoxPanel : BasePanel
         // Input stays blocked during the purchase effect, and the result panel opens 1.1 s before
         // the effect's lifetime ends.
         Singleton<GameManager>.instance.UIManager.ShowPanel(UI_PANEL.INPUT_BLOCK_PANEL);
-        NGUITools.PlaySound(Singleton<GameManager>.instance.UIManager.UISoundList[9]);
+        NGUITools.PlaySound(Singleton<GameManager>.instance.UIManager.UISoundList[UISound.Get_Character]);
         Singleton<GameManager>.instance.timeModulator.CreateTimerToGroup((obj) => 
         {
             // If the panel was destroyed while the timer was waiting, the callback returns without

@@ -356,7 +356,7 @@ public class TrainingListItem : BaseUIObject
 		if(trainingIcon.transform.childCount == 0 && specilTraining == true)
 		{
 			NGUITools.AddChild(trainingIcon.gameObject, trainingEffectPref);
-			NGUITools.PlaySound(Singleton<GameManager>.instance.UIManager.UISoundList[14]);
+			NGUITools.PlaySound(Singleton<GameManager>.instance.UIManager.UISoundList[UISound.Training_Hit]);
 		}
 		
 		// Each gain makes a floating "+N" label that moves up 70 units and destroys itself when
@@ -522,7 +522,7 @@ public class TrainingListItem : BaseUIObject
 				// The ticket price rises with the number of tickets already bought. The rate table
 				// is in 1/10000 units. Example: a base of 50 with a rate of 2000 gives 50 +
 				// (int)(50 * 0.2) = 60.
-				float	trainTicketRate		= (float)TableManager.GetGoodsByCategory(GOODS_CATEGORY.TRAINING_TICKET)[0].Price_Min * ((float)TableManager.GetPriceRate(11, buyCount + 1) / 10000.0f);
+				float	trainTicketRate		= (float)TableManager.GetGoodsByCategory(GOODS_CATEGORY.TRAINING_TICKET)[0].Price_Min * ((float)TableManager.GetPriceRate(PRICE_RATE_TYPE.TRAINING_TICKET, buyCount + 1) / 10000.0f);
 				int		trainTicketPrice	= TableManager.GetGoodsByCategory(GOODS_CATEGORY.TRAINING_TICKET)[0].Price_Min + (int)trainTicketRate;
 				int		trainTicketCurrency	= TableManager.GetGoodsByCategory(GOODS_CATEGORY.TRAINING_TICKET)[0].Currency;
 				
@@ -551,7 +551,7 @@ public class TrainingListItem : BaseUIObject
 		if(Singleton<GameManager>.instance.NetdataManager.GetTrainingTicket() == 0)
 		{
 			int		buyCount			= Singleton<GameManager>.instance.NetdataManager.GetVipInfoValue(GOODS_CATEGORY.TRAINING_TICKET);
-			float	trainTicketRate		= (float)TableManager.GetGoodsByCategory(GOODS_CATEGORY.TRAINING_TICKET)[0].Price_Min * ((float)TableManager.GetPriceRate(11, buyCount + 1) / 10000.0f);
+			float	trainTicketRate		= (float)TableManager.GetGoodsByCategory(GOODS_CATEGORY.TRAINING_TICKET)[0].Price_Min * ((float)TableManager.GetPriceRate(PRICE_RATE_TYPE.TRAINING_TICKET, buyCount + 1) / 10000.0f);
 			int		trainTicketPrice	= TableManager.GetGoodsByCategory(GOODS_CATEGORY.TRAINING_TICKET)[0].Price_Min + (int)trainTicketRate;
 			int		trainTicketCurrency	= TableManager.GetGoodsByCategory(GOODS_CATEGORY.TRAINING_TICKET)[0].Currency;
 			

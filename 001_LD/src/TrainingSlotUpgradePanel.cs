@@ -85,7 +85,7 @@ public class TrainingSlotUpgradePanel : BasePanel
     {
         LD.EFTrainingLvlUp.Ack ack = NJson.Decode<LD.EFTrainingLvlUp.Ack>(data);
         
-        NGUITools.PlaySound(GameManager.instance.UIManager.UISoundList[19]);
+        NGUITools.PlaySound(GameManager.instance.UIManager.UISoundList[UISound.EnchantSound]);
 
         // Local asset and slot level are overwritten with the server's values so the training
         // panel redraws from them.

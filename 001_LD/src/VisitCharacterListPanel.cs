@@ -317,7 +317,7 @@ public class VisitCharacterListPanel : BasePanel
 
 	public void CharacterClicked(Common_CharacterSimple com)
 	{		
-		NGUITools.PlaySound(Singleton<GameManager>.instance.UIManager.UISoundList[0]);
+		NGUITools.PlaySound(Singleton<GameManager>.instance.UIManager.UISoundList[UISound.SmallButton]);
 
 		Singleton<GameManager>.instance.UIManager.ShowPanel(UI_PANEL.VISIT_CHARACTER_DETAIL_PANEL, com.CharData);
 	}

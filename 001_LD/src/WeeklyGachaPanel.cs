@@ -210,7 +210,7 @@ public class WeeklyGachaPanel : BasePanel
     if ((UnityEngine.Object) go == (UnityEngine.Object) null || (UnityEngine.Object) go.GetComponent<Common_Item>() == (UnityEngine.Object) null)
       return;
     go.GetComponent<Common_Item>().ShowAssetInfoTooltip();
-    NGUITools.PlaySound(Singleton<GameManager>.instance.UIManager.UISoundList[0]);
+    NGUITools.PlaySound(Singleton<GameManager>.instance.UIManager.UISoundList[UISound.SmallButton]);
   }
 
   public void SelectItem(GameObject go)
@@ -357,7 +357,7 @@ public class WeeklyGachaPanel : BasePanel
       if (index == Index)
       {
         this.FocusEffImages[index].SetActive(true);
-        NGUITools.PlaySound(Singleton<GameManager>.instance.UIManager.UISoundList[21]);
+        NGUITools.PlaySound(Singleton<GameManager>.instance.UIManager.UISoundList[UISound.Ring]);
       }
       else
         this.FocusEffImages[index].SetActive(false);
