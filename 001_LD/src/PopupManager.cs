@@ -393,18 +393,18 @@ public class PopupManager
 				GameObject panel = Singleton<GameManager>.instance.UIManager.GetPanel(UI_PANEL.SHOP_PANEL);
 				if (panel != null)
 				{
-					ShopPanel component = panel.GetComponent<ShopPanel>();
-					if (component.curCategoryGroup == 10)
+					ShopPanel shopPanel = panel.GetComponent<ShopPanel>();
+					if (shopPanel.curCategoryGroup == 10)
 					{
 						Singleton<GameManager>.instance.GamedataManager.SetIsHiddenShopOpen(false);
 						Singleton<GameManager>.instance.GamedataManager.isAbleGetHiddenGoodsList = false;
 					}
-					else if (component.curCategoryGroup == 24)
+					else if (shopPanel.curCategoryGroup == 24)
 					{
 						Singleton<GameManager>.instance.GamedataManager.SetIsDakShopOpen(false);
 						Singleton<GameManager>.instance.GamedataManager.isAbleGetDarkGoodsList = false;
 					}
-					component.ShowShopPanel(1);
+					shopPanel.ShowShopPanel(1);
 					Singleton<GameManager>.instance.UIManager.HidePanel(UI_PANEL.POPUP_PANEL);
 				}
 			};

@@ -1492,7 +1492,7 @@ public class ResultPanel : BasePanel
 
             FailTitleLabel.alpha = 1;
 
-            Singleton<GameManager>.instance.timeModulator.CreateTimer((obj2) =>
+            Singleton<GameManager>.instance.timeModulator.CreateTimer((timerKey) =>
             {
                 if (bDestroy) return;
                 StartTween(FailTitleGroup);
@@ -1816,7 +1816,7 @@ public class ResultPanel : BasePanel
                 reward_item_scale.delay = 0.7f + (0.1f * i);
                 reward_item_scale.from = Vector3.one * 2f;
 
-                Singleton<GameManager>.instance.timeModulator.CreateTimer((obj2) =>
+                Singleton<GameManager>.instance.timeModulator.CreateTimer((timerKey) =>
                 {
                     if (bDestroy) return;
                     NGUITools.PlaySound(Singleton<GameManager>.instance.UIManager.UISoundList[UISound.End_Get_Item]);

@@ -43,32 +43,32 @@ public class SkillGroupUI : MonoBehaviour
 		LDCharacterProperty ldcharacterProperty = new LDCharacterProperty(ldPlayerController.GetLDPawnStat().ClassID);
 		Singleton<GameManager>.instance.UIManager.SetIcon(this.characterIconSprite, ldcharacterProperty.CharacterIcon_C);
 		Singleton<GameManager>.instance.UIManager.SetIconMakePixelPerfect(this.attributeIconSprite, Util.GetAttributeIconName((ATTRIBUTE)ldcharacterProperty.Attribute), 0.875f);
-		List<int> list = new List<int>();
+		List<int> skillSlotKeys = new List<int>();
 		// Collects slot keys whose agent has SkillType 1; each agent is assumed to be an
 		// LDUsableSlotAgent, or the cast yields null and the access throws.
 		using (Dictionary<int, UsableSlotAgent>.KeyCollection.Enumerator enumerator = this.ldPlayerController.skillController.dicSlotAgents.Keys.GetEnumerator())
 		{
 			while (enumerator.MoveNext())
 			{
-				int num = enumerator.Current;
-				if ((this.ldPlayerController.skillController.dicSlotAgents[num] as LDUsableSlotAgent).kLDProperty.SkillType == 1)
+				int slotKey = enumerator.Current;
+				if ((this.ldPlayerController.skillController.dicSlotAgents[slotKey] as LDUsableSlotAgent).kLDProperty.SkillType == 1)
 				{
-					list.Add(num);
+					skillSlotKeys.Add(slotKey);
 				}
 			}
 		}
-		if (list.Count > 0)
+		if (skillSlotKeys.Count > 0)
 		{
 			// The first found skill goes under skill2Root and the second under skill1Root; any
 			// beyond two are not shown.
 			Common_SkillInGame firstSkill = NGUITools.AddChild(this.skill2Root, this.commonSkillInGameObj).GetComponent<Common_SkillInGame>();
-			firstSkill.SetSkillSlotAgent(list[0], this.ldPlayerController);
+			firstSkill.SetSkillSlotAgent(skillSlotKeys[0], this.ldPlayerController);
 			UIEventListener.Get(firstSkill.gameObject).onPress = new UIEventListener.BoolDelegate(firstSkill.SkillOnPress);
 		}
-		if (list.Count > 1)
+		if (skillSlotKeys.Count > 1)
 		{
 			Common_SkillInGame secondSkill = NGUITools.AddChild(this.skill1Root, this.commonSkillInGameObj).GetComponent<Common_SkillInGame>();
-			secondSkill.SetSkillSlotAgent(list[1], this.ldPlayerController);
+			secondSkill.SetSkillSlotAgent(skillSlotKeys[1], this.ldPlayerController);
 			UIEventListener.Get(secondSkill.gameObject).onPress = new UIEventListener.BoolDelegate(secondSkill.SkillOnPress);
 		}
 		// Clears the death state so a reused panel shows the living layout again.

@@ -11,7 +11,7 @@ public class TARGET_COLUMN_FRIEND_MP : TargetBase
 		{
 			return null;
 		}
-		List<LDPlayerController> list = new List<LDPlayerController>();
+		List<LDPlayerController> targets = new List<LDPlayerController>();
 		int rowBit = 0;
 		for (int i = 0; i < OurTeam.PlayerList.Count; i++)
 		{
@@ -26,7 +26,7 @@ public class TARGET_COLUMN_FRIEND_MP : TargetBase
 				}
 				if ((rowBit & int.Parse(this.TargetValue[0])) == rowBit)
 				{
-					list.Add(OurTeam.PlayerList[i]);
+					targets.Add(OurTeam.PlayerList[i]);
 				}
 			}
 		}
@@ -41,29 +41,29 @@ public class TARGET_COLUMN_FRIEND_MP : TargetBase
 				}
 				if ((rowBit & int.Parse(this.TargetValue[0])) == rowBit)
 				{
-					list.Add(OurTeam.SpawnedList[k]);
+					targets.Add(OurTeam.SpawnedList[k]);
 				}
 			}
 		}
 		// Moves any later ally with a lower MP ratio in front of index m, so the lowest MP share
 		// comes first; a zero max MP yields NaN or infinity here.
-		for (int m = 0; m < list.Count; m++)
+		for (int m = 0; m < targets.Count; m++)
 		{
-			for (int n = m + 1; n < list.Count; n++)
+			for (int n = m + 1; n < targets.Count; n++)
 			{
-				if (list[m].GetLDPawnStat().MP / list[m].GetLDPawnStat().GetMaxMP() > list[n].GetLDPawnStat().MP / list[n].GetLDPawnStat().GetMaxMP())
+				if (targets[m].GetLDPawnStat().MP / targets[m].GetLDPawnStat().GetMaxMP() > targets[n].GetLDPawnStat().MP / targets[n].GetLDPawnStat().GetMaxMP())
 				{
-					LDPlayerController value = list[n];
-					list.RemoveAt(n);
-					list.Insert(m, value);
+					LDPlayerController value = targets[n];
+					targets.RemoveAt(n);
+					targets.Insert(m, value);
 				}
 			}
 		}
 		// TargetCount caps the result; extra entries are dropped from the end.
-		if (list.Count > this.TargetCount)
+		if (targets.Count > this.TargetCount)
 		{
-			list.RemoveRange(this.TargetCount, list.Count - this.TargetCount);
+			targets.RemoveRange(this.TargetCount, targets.Count - this.TargetCount);
 		}
-		return list.ToArray();
+		return targets.ToArray();
 	}
 }

@@ -8,34 +8,34 @@ public class TARGET_FAR_FOE : TargetBase
 	{
 		// Starts from the living foes within recognition range; null from the base means no
 		// opposing team.
-		LDPlayerController[] array = base.FindTarget(Seeker, OurTeam, OtherTeam);
-		List<LDPlayerController> list = new List<LDPlayerController>();
-		if (array != null)
+		LDPlayerController[] candidates = base.FindTarget(Seeker, OurTeam, OtherTeam);
+		List<LDPlayerController> targets = new List<LDPlayerController>();
+		if (candidates != null)
 		{
-			for (int i = 0; i < array.Length; i++)
+			for (int i = 0; i < candidates.Length; i++)
 			{
 				bool inserted = false;
 				// Insertion keeps the list ordered farthest first: a candidate goes before the
 				// first entry that is nearer than it.
-				for (int j = 0; j < list.Count; j++)
+				for (int j = 0; j < targets.Count; j++)
 				{
-					if ((Seeker.GetPawnTransform().position - list[j].GetPawnTransform().position).magnitude < (Seeker.GetPawnTransform().position - array[i].GetPawnTransform().position).magnitude)
+					if ((Seeker.GetPawnTransform().position - targets[j].GetPawnTransform().position).magnitude < (Seeker.GetPawnTransform().position - candidates[i].GetPawnTransform().position).magnitude)
 					{
 						inserted = true;
-						list.Insert(j, array[i]);
+						targets.Insert(j, candidates[i]);
 						break;
 					}
 				}
 				if (!inserted)
 				{
-					list.Add(array[i]);
+					targets.Add(candidates[i]);
 				}
 			}
 		}
-		if (list.Count > this.TargetCount)
+		if (targets.Count > this.TargetCount)
 		{
-			list.RemoveRange(this.TargetCount, list.Count - this.TargetCount);
+			targets.RemoveRange(this.TargetCount, targets.Count - this.TargetCount);
 		}
-		return list.ToArray();
+		return targets.ToArray();
 	}
 }

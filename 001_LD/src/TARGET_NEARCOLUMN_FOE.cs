@@ -22,18 +22,18 @@ public class TARGET_NEARCOLUMN_FOE : TargetBase
 	public override LDPlayerController[] FindTarget(LDPlayerController Seeker, TeamController OurTeam, TeamController OtherTeam)
 	{
 		// Only living foes within recognition range are considered.
-		LDPlayerController[] array = base.FindTarget(Seeker, OurTeam, OtherTeam);
-		List<LDPlayerController> list = new List<LDPlayerController>();
+		LDPlayerController[] candidates = base.FindTarget(Seeker, OurTeam, OtherTeam);
+		List<LDPlayerController> targets = new List<LDPlayerController>();
 		// Same row bitmask as elsewhere: PositionType 3 gives 4.
 		int rowBit = 0;
 		int firstDroppedRow = int.Parse(this.TargetValue[0]);
 		List<int> occupiedRows = new List<int>();
-		if (array != null)
+		if (candidates != null)
 		{
-			for (int i = 0; i < array.Length; i++)
+			for (int i = 0; i < candidates.Length; i++)
 			{
 				rowBit = 1;
-				for (int j = 1; j < array[i].GetLDPawnStat().PositionType; j++)
+				for (int j = 1; j < candidates[i].GetLDPawnStat().PositionType; j++)
 				{
 					rowBit <<= 1;
 				}
@@ -53,10 +53,10 @@ public class TARGET_NEARCOLUMN_FOE : TargetBase
 			{
 				occupiedRows.RemoveRange(firstDroppedRow - 1, droppedRowCount);
 			}
-			for (int k = 0; k < array.Length; k++)
+			for (int k = 0; k < candidates.Length; k++)
 			{
 				rowBit = 1;
-				for (int l = 1; l < array[k].GetLDPawnStat().PositionType; l++)
+				for (int l = 1; l < candidates[k].GetLDPawnStat().PositionType; l++)
 				{
 					rowBit <<= 1;
 				}
@@ -64,7 +64,7 @@ public class TARGET_NEARCOLUMN_FOE : TargetBase
 				{
 					if ((rowBit & occupiedRows[m]) == rowBit)
 					{
-						list.Add(array[k]);
+						targets.Add(candidates[k]);
 					}
 				}
 			}
@@ -78,16 +78,16 @@ public class TARGET_NEARCOLUMN_FOE : TargetBase
 		}
 		if (this.CheckParameter != string.Empty)
 		{
-			list.Sort(new Comparison<LDPlayerController>(this.SortByState));
+			targets.Sort(new Comparison<LDPlayerController>(this.SortByState));
 		}
 		else
 		{
-			list.Sort(new Comparison<LDPlayerController>(this.SortByDefault));
+			targets.Sort(new Comparison<LDPlayerController>(this.SortByDefault));
 		}
-		if (list.Count > this.TargetCount)
+		if (targets.Count > this.TargetCount)
 		{
-			list.RemoveRange(this.TargetCount, list.Count - this.TargetCount);
+			targets.RemoveRange(this.TargetCount, targets.Count - this.TargetCount);
 		}
-		return list.ToArray();
+		return targets.ToArray();
 	}
 }

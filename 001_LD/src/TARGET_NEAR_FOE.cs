@@ -7,34 +7,34 @@ public class TARGET_NEAR_FOE : TargetBase
 	public override LDPlayerController[] FindTarget(LDPlayerController Seeker, TeamController OurTeam, TeamController OtherTeam)
 	{
 		// Only living foes within recognition range are considered.
-		LDPlayerController[] array = base.FindTarget(Seeker, OurTeam, OtherTeam);
-		List<LDPlayerController> list = new List<LDPlayerController>();
-		if (array != null)
+		LDPlayerController[] candidates = base.FindTarget(Seeker, OurTeam, OtherTeam);
+		List<LDPlayerController> targets = new List<LDPlayerController>();
+		if (candidates != null)
 		{
-			for (int i = 0; i < array.Length; i++)
+			for (int i = 0; i < candidates.Length; i++)
 			{
 				bool inserted = false;
 				// Insertion keeps the list ordered nearest first: a candidate goes before the
 				// first entry that is farther than it.
-				for (int j = 0; j < list.Count; j++)
+				for (int j = 0; j < targets.Count; j++)
 				{
-					if ((Seeker.GetPawnTransform().position - list[j].GetPawnTransform().position).magnitude > (Seeker.GetPawnTransform().position - array[i].GetPawnTransform().position).magnitude)
+					if ((Seeker.GetPawnTransform().position - targets[j].GetPawnTransform().position).magnitude > (Seeker.GetPawnTransform().position - candidates[i].GetPawnTransform().position).magnitude)
 					{
 						inserted = true;
-						list.Insert(j, array[i]);
+						targets.Insert(j, candidates[i]);
 						break;
 					}
 				}
 				if (!inserted)
 				{
-					list.Add(array[i]);
+					targets.Add(candidates[i]);
 				}
 			}
 		}
-		if (list.Count > this.TargetCount)
+		if (targets.Count > this.TargetCount)
 		{
-			list.RemoveRange(this.TargetCount, list.Count - this.TargetCount);
+			targets.RemoveRange(this.TargetCount, targets.Count - this.TargetCount);
 		}
-		return list.ToArray();
+		return targets.ToArray();
 	}
 }

@@ -8,7 +8,7 @@ public class TARGET_NEAR_FRIEND : TargetBase
 	public override LDPlayerController[] FindTarget(LDPlayerController Seeker, TeamController OurTeam, TeamController OtherTeam)
 	{
 		// Dead and stat-less allies are not filtered here, unlike the other friend selectors.
-		List<LDPlayerController> list = new List<LDPlayerController>();
+		List<LDPlayerController> targets = new List<LDPlayerController>();
 		for (int i = 0; i < OurTeam.PlayerList.Count; i++)
 		{
 			// With TargetValue[0] equal to "1" the seeker excludes itself; otherwise it may pick
@@ -16,18 +16,18 @@ public class TARGET_NEAR_FRIEND : TargetBase
 			if (this.TargetValue.Count <= 0 || !(this.TargetValue[0] == "1") || !object.ReferenceEquals(OurTeam.PlayerList[i], Seeker))
 			{
 				bool inserted = false;
-				for (int j = 0; j < list.Count; j++)
+				for (int j = 0; j < targets.Count; j++)
 				{
-					if ((Seeker.GetPawnTransform().position - list[j].GetPawnTransform().position).magnitude > (Seeker.GetPawnTransform().position - OurTeam.PlayerList[i].GetPawnTransform().position).magnitude)
+					if ((Seeker.GetPawnTransform().position - targets[j].GetPawnTransform().position).magnitude > (Seeker.GetPawnTransform().position - OurTeam.PlayerList[i].GetPawnTransform().position).magnitude)
 					{
 						inserted = true;
-						list.Insert(j, OurTeam.PlayerList[i]);
+						targets.Insert(j, OurTeam.PlayerList[i]);
 						break;
 					}
 				}
 				if (!inserted)
 				{
-					list.Add(OurTeam.PlayerList[i]);
+					targets.Add(OurTeam.PlayerList[i]);
 				}
 			}
 		}
@@ -37,25 +37,25 @@ public class TARGET_NEAR_FRIEND : TargetBase
 			if (this.TargetValue.Count <= 0 || !(this.TargetValue[0] == "1") || !object.ReferenceEquals(OurTeam.SpawnedList[k], Seeker))
 			{
 				bool inserted = false;
-				for (int l = 0; l < list.Count; l++)
+				for (int l = 0; l < targets.Count; l++)
 				{
-					if ((Seeker.GetPawnTransform().position - list[l].GetPawnTransform().position).magnitude > (Seeker.GetPawnTransform().position - OurTeam.SpawnedList[k].GetPawnTransform().position).magnitude)
+					if ((Seeker.GetPawnTransform().position - targets[l].GetPawnTransform().position).magnitude > (Seeker.GetPawnTransform().position - OurTeam.SpawnedList[k].GetPawnTransform().position).magnitude)
 					{
 						inserted = true;
-						list.Insert(l, OurTeam.SpawnedList[k]);
+						targets.Insert(l, OurTeam.SpawnedList[k]);
 						break;
 					}
 				}
 				if (!inserted)
 				{
-					list.Add(OurTeam.SpawnedList[k]);
+					targets.Add(OurTeam.SpawnedList[k]);
 				}
 			}
 		}
-		if (list.Count > this.TargetCount)
+		if (targets.Count > this.TargetCount)
 		{
-			list.RemoveRange(this.TargetCount, list.Count - this.TargetCount);
+			targets.RemoveRange(this.TargetCount, targets.Count - this.TargetCount);
 		}
-		return list.ToArray();
+		return targets.ToArray();
 	}
 }

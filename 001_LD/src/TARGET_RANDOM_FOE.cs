@@ -8,28 +8,28 @@ public class TARGET_RANDOM_FOE : TargetBase
 	public override LDPlayerController[] FindTarget(LDPlayerController Seeker, TeamController OurTeam, TeamController OtherTeam)
 	{
 		// Only living foes within recognition range are considered.
-		LDPlayerController[] array = base.FindTarget(Seeker, OurTeam, OtherTeam);
-		List<LDPlayerController> list = new List<LDPlayerController>();
+		LDPlayerController[] candidates = base.FindTarget(Seeker, OurTeam, OtherTeam);
+		List<LDPlayerController> targets = new List<LDPlayerController>();
 		int rowBit = 0;
 		int rowMask = int.Parse(this.TargetValue[0]);
-		if (array != null)
+		if (candidates != null)
 		{
-			for (int i = 0; i < array.Length; i++)
+			for (int i = 0; i < candidates.Length; i++)
 			{
 				rowBit = 1;
-				for (int j = 1; j < array[i].GetLDPawnStat().PositionType; j++)
+				for (int j = 1; j < candidates[i].GetLDPawnStat().PositionType; j++)
 				{
 					rowBit <<= 1;
 				}
 				if ((rowBit & rowMask) == rowBit)
 				{
-					list.Add(array[i]);
+					targets.Add(candidates[i]);
 				}
 			}
 		}
 		// With no foe in the requested rows, falls back to a neighbouring row, then to all rows
 		// (mask 7). A mask of 7 already covers every row, so it skips the fallback.
-		if (list.Count <= 0 && array != null && int.Parse(this.TargetValue[0]) != 7)
+		if (targets.Count <= 0 && candidates != null && int.Parse(this.TargetValue[0]) != 7)
 		{
 			int fallbackMask = rowMask;
 			// Fallback row masks: 1 goes to 2, 2 to 1, 4 to 2, and anything else to 7.
@@ -48,31 +48,31 @@ public class TARGET_RANDOM_FOE : TargetBase
 				fallbackMask = 7;
 				break;
 			}
-			for (int k = 0; k < array.Length; k++)
+			for (int k = 0; k < candidates.Length; k++)
 			{
 				rowBit = 1;
-				for (int l = 1; l < array[k].GetLDPawnStat().PositionType; l++)
+				for (int l = 1; l < candidates[k].GetLDPawnStat().PositionType; l++)
 				{
 					rowBit <<= 1;
 				}
 				if ((rowBit & fallbackMask) == rowBit)
 				{
-					list.Add(array[k]);
+					targets.Add(candidates[k]);
 				}
 			}
-			if (list.Count <= 0 && fallbackMask != 7)
+			if (targets.Count <= 0 && fallbackMask != 7)
 			{
 				fallbackMask = 7;
-				for (int m = 0; m < array.Length; m++)
+				for (int m = 0; m < candidates.Length; m++)
 				{
 					rowBit = 1;
-					for (int n = 1; n < array[m].GetLDPawnStat().PositionType; n++)
+					for (int n = 1; n < candidates[m].GetLDPawnStat().PositionType; n++)
 					{
 						rowBit <<= 1;
 					}
 					if ((rowBit & fallbackMask) == rowBit)
 					{
-						list.Add(array[m]);
+						targets.Add(candidates[m]);
 					}
 				}
 			}
@@ -80,23 +80,23 @@ public class TARGET_RANDOM_FOE : TargetBase
 		// A second value names a buff; foes carrying it go first and the rest stay random.
 		if (this.TargetValue.Count > 1)
 		{
-			list.Sort(new Comparison<LDPlayerController>(this.SortByStateASRandom));
+			targets.Sort(new Comparison<LDPlayerController>(this.SortByStateASRandom));
 		}
 		else
 		{
 			// Shuffles the candidates into a uniform random order.
-			for (int lastIndex = list.Count - 1; lastIndex > 0; lastIndex--)
+			for (int lastIndex = targets.Count - 1; lastIndex > 0; lastIndex--)
 			{
 				int swapIndex = TargetBase.rnd.Next(lastIndex + 1);
-				LDPlayerController value = list[lastIndex];
-				list[lastIndex] = list[swapIndex];
-				list[swapIndex] = value;
+				LDPlayerController value = targets[lastIndex];
+				targets[lastIndex] = targets[swapIndex];
+				targets[swapIndex] = value;
 			}
 		}
-		if (list.Count > this.TargetCount)
+		if (targets.Count > this.TargetCount)
 		{
-			list.RemoveRange(this.TargetCount, list.Count - this.TargetCount);
+			targets.RemoveRange(this.TargetCount, targets.Count - this.TargetCount);
 		}
-		return list.ToArray();
+		return targets.ToArray();
 	}
 }

@@ -12,7 +12,7 @@ public class TARGET_RANDOM_FRIEND : TargetBase
 		{
 			return null;
 		}
-		List<LDPlayerController> list = new List<LDPlayerController>();
+		List<LDPlayerController> targets = new List<LDPlayerController>();
 		int rowBit = 0;
 		for (int i = 0; i < OurTeam.PlayerList.Count; i++)
 		{
@@ -26,7 +26,7 @@ public class TARGET_RANDOM_FRIEND : TargetBase
 				// TargetValue[0] is a row bitmask; each PositionType n is tested as bit n-1.
 				if ((rowBit & int.Parse(this.TargetValue[0])) == rowBit)
 				{
-					list.Add(OurTeam.PlayerList[i]);
+					targets.Add(OurTeam.PlayerList[i]);
 				}
 			}
 		}
@@ -41,22 +41,22 @@ public class TARGET_RANDOM_FRIEND : TargetBase
 				}
 				if ((rowBit & int.Parse(this.TargetValue[0])) == rowBit)
 				{
-					list.Add(OurTeam.SpawnedList[k]);
+					targets.Add(OurTeam.SpawnedList[k]);
 				}
 			}
 		}
 		// Shuffles the candidates into a uniform random order.
-		for (int lastIndex = list.Count - 1; lastIndex > 0; lastIndex--)
+		for (int lastIndex = targets.Count - 1; lastIndex > 0; lastIndex--)
 		{
 			int swapIndex = TargetBase.rnd.Next(lastIndex + 1);
-			LDPlayerController value = list[lastIndex];
-			list[lastIndex] = list[swapIndex];
-			list[swapIndex] = value;
+			LDPlayerController value = targets[lastIndex];
+			targets[lastIndex] = targets[swapIndex];
+			targets[swapIndex] = value;
 		}
-		if (list.Count > this.TargetCount)
+		if (targets.Count > this.TargetCount)
 		{
-			list.RemoveRange(this.TargetCount, list.Count - this.TargetCount);
+			targets.RemoveRange(this.TargetCount, targets.Count - this.TargetCount);
 		}
-		return list.ToArray();
+		return targets.ToArray();
 	}
 }

@@ -5427,17 +5427,17 @@ public static RowDataContainer.Skills_Target.DataSegment GetSkillTargetByTargetI
     /// </summary>
     public static void LoadBpTable(string NewBpData)
     {
-        string newBpData2 = Singleton<GameManager>.instance.NetworkManager.DecryptAES(NewBpData, "BP_DATA_AES_KEY_PLACEHOLDER");
-        byte[] array = new byte[newBpData2.Length];
-        array = Convert.FromBase64String(newBpData2);
+        string bpText = Singleton<GameManager>.instance.NetworkManager.DecryptAES(NewBpData, "BP_DATA_AES_KEY_PLACEHOLDER");
+        byte[] gzipBytes = new byte[bpText.Length];
+        gzipBytes = Convert.FromBase64String(bpText);
 
         MemoryStream memoryStream = new MemoryStream();
-        memoryStream = new MemoryStream(array);
+        memoryStream = new MemoryStream(gzipBytes);
 
         GZipInputStream gZipInputStream = new GZipInputStream(memoryStream);
         // The inflate buffer is sized at 100 times the compressed length. For example, a
         // 2,000-byte payload gets a 200,000-byte buffer. Output beyond that size is not read.
-        byte[] inflated = new byte[array.Length * 100];
+        byte[] inflated = new byte[gzipBytes.Length * 100];
         int offset = 0;
         int remaining = inflated.Length;
         while (true)
@@ -5463,11 +5463,11 @@ public static RowDataContainer.Skills_Target.DataSegment GetSkillTargetByTargetI
         // Every zero byte is dropped. This trims the unfilled tail of the oversized buffer before
         // it is turned into a string.
         list.RemoveAll((byte item) => item == 0);
-        newBpData2 = Encoding.UTF8.GetString(list.ToArray());
+        bpText = Encoding.UTF8.GetString(list.ToArray());
 
         // BpTable is replaced as a whole. Readers see either the previous table or the fully
         // decoded new one, never a partial one.
-        BpTable = NJson.Decode<BpRef>(newBpData2);
+        BpTable = NJson.Decode<BpRef>(bpText);
     }
 
     // 정령 관련

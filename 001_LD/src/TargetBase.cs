@@ -34,7 +34,7 @@ public class TargetBase
 			return null;
 		}
 		this.kSeeker = Seeker;
-		List<LDPlayerController> list = new List<LDPlayerController>();
+		List<LDPlayerController> inRange = new List<LDPlayerController>();
 		for (int i = 0; i < OtherTeam.PlayerList.Count; i++)
 		{
 			if (OtherTeam.PlayerList[i].GetLDPawnStat() != null && OtherTeam.PlayerList[i].GetLDPawnStat().HP > 0f)
@@ -43,7 +43,7 @@ public class TargetBase
 				// the seeker's RecognitionRange.
 				if (Mathf.Abs(Seeker.GetPawnPosition().z - OtherTeam.PlayerList[i].GetPawnPosition().z) <= Seeker.GetLDPawnStat().RecognitionRange)
 				{
-					list.Add(OtherTeam.PlayerList[i]);
+					inRange.Add(OtherTeam.PlayerList[i]);
 				}
 			}
 		}
@@ -54,11 +54,11 @@ public class TargetBase
 			{
 				if (Mathf.Abs(Seeker.GetPawnPosition().z - OtherTeam.SpawnedList[j].GetPawnPosition().z) <= Seeker.GetLDPawnStat().RecognitionRange)
 				{
-					list.Add(OtherTeam.SpawnedList[j]);
+					inRange.Add(OtherTeam.SpawnedList[j]);
 				}
 			}
 		}
-		return list.ToArray();
+		return inRange.ToArray();
 	}
 
 	// Token: 0x0600191E RID: 6430
