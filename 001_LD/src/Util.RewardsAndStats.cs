@@ -148,7 +148,7 @@ public partial class Util
         {
             GameObject rewardSpiritObj = NGUITools.AddChild(addRoot, rewardCommon_ItemObj);
             rewardSpiritObj.transform.localScale = rewardSpiritObj.transform.localScale * itemObjScale;
-            rewardSpiritObj.GetComponent<Common_Item>().SetCurrency(13, 0, spirit.idx, true);
+            rewardSpiritObj.GetComponent<Common_Item>().SetCurrency(CURRENCY_TYPE.SPIRIT, 0, spirit.idx, true);
             rewardSpiritObj.GetComponent<ExtraObjectScript>().data = spirit;
             rewardSpiritObj.name = GetRewardPriorityString(spirit);
 
@@ -212,8 +212,8 @@ public partial class Util
         {
             GameObject rewardEnergyObj = NGUITools.AddChild(addRoot, rewardCommon_ItemObj);
             rewardEnergyObj.transform.localScale = rewardEnergyObj.transform.localScale * itemObjScale;
-            rewardEnergyObj.GetComponent<Common_Item>().SetCurrency(8, rewards.energy.gain, 0, true);
-            rewardEnergyObj.name = GetCurrencyName(8, 0);
+            rewardEnergyObj.GetComponent<Common_Item>().SetCurrency(CURRENCY_TYPE.ENERGY, rewards.energy.gain, 0, true);
+            rewardEnergyObj.name = GetCurrencyName(CURRENCY_TYPE.ENERGY, 0);
 
             if (bFirstReward == true)
             {

@@ -341,55 +341,55 @@ public partial class Util
 
 		if (vipAbleButtonType == 3)
 		{
-			myVipData = TableManager.GetMinAbleVipData(2);
+			myVipData = TableManager.GetMinAbleVipData(VIP_ABLE.NORMAL_SHOP_RENEW);
 		}
 		if (vipAbleButtonType == 4)
 		{
-			myVipData = TableManager.GetMinAbleVipData(5);
+			myVipData = TableManager.GetMinAbleVipData(VIP_ABLE.HIDDEN_SHOP_RENEW);
 		}
 		if (vipAbleButtonType == 17)
 		{
-			myVipData = TableManager.GetMinAbleVipData(12);
+			myVipData = TableManager.GetMinAbleVipData(VIP_ABLE.DARK_SHOP_RENEW);
 		}
 		if (vipAbleButtonType == 5)
 		{
-			myVipData = TableManager.GetMinAbleVipData(6);
+			myVipData = TableManager.GetMinAbleVipData(VIP_ABLE.CLAN_SHOP_RENEW);
 		}
 		if (vipAbleButtonType == 6)
 		{
-			myVipData = TableManager.GetMinAbleVipData(7);
+			myVipData = TableManager.GetMinAbleVipData(VIP_ABLE.PVP_SHOP_RENEW);
 		}
 		if (vipAbleButtonType == 7)
 		{
-			myVipData = TableManager.GetMinAbleVipData(9);
+			myVipData = TableManager.GetMinAbleVipData(VIP_ABLE.HEART_SHOP_RENEW);
 		}
 		if (vipAbleButtonType == 9)
 		{
-			myVipData = TableManager.GetMinAbleVipData(10);
+			myVipData = TableManager.GetMinAbleVipData(VIP_ABLE.PVP_RE_ENTER);
 		}
 		if (vipAbleButtonType == 21)
 		{
-			myVipData = TableManager.GetMinAbleVipData(14);
+			myVipData = TableManager.GetMinAbleVipData(VIP_ABLE.MULTI_PVP_RE_ENTER);
 		}
 		if (vipAbleButtonType == 16)
 		{
-			myVipData = TableManager.GetMinAbleVipData(11);
+			myVipData = TableManager.GetMinAbleVipData(VIP_ABLE.IMMORTAL_RE_ENTER);
 		}
 		if (vipAbleButtonType == 14)
 		{
-			myVipData = TableManager.GetMinAbleVipData(1);
+			myVipData = TableManager.GetMinAbleVipData(VIP_ABLE.VIP_LUKCY_BUY);
 		}
 		if (vipAbleButtonType == 11)
 		{
-			myVipData = TableManager.GetMinAbleVipData(4);
+			myVipData = TableManager.GetMinAbleVipData(VIP_ABLE.SKIP_TICKET_USE);
 		}
 		if (vipAbleButtonType == 12)
 		{
-			myVipData = TableManager.GetMinAbleVipData(3);
+			myVipData = TableManager.GetMinAbleVipData(VIP_ABLE.SKIP_TICKET_BUY);
 		}
 		if (vipAbleButtonType == 20)
 		{
-			myVipData = TableManager.GetMinAbleVipData(13);
+			myVipData = TableManager.GetMinAbleVipData(VIP_ABLE.MULTI_PVP_SHOP_RENEW);
 		}
 		return myVipData.Grade;
 	}
