@@ -244,7 +244,7 @@ public class RecommendComboItem : MonoBehaviour
 				LDSkillProperty SkillInfo = new LDSkillProperty(ComboSkillInfo, myskillLevel);
 
 				// Skill type 2 hides the icon, level, cooldown and mana so only the name shows.
-				if(SkillInfo.SkillType == 2)
+				if(SkillInfo.SkillType == SKILL_TYPE.SKILL_NORMALATTACK)
 				{
 					AuraComboLevelLabel.text = string.Empty;
 					AuraComboSkillIcon.gameObject.SetActive(false);

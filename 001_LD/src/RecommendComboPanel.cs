@@ -361,7 +361,7 @@ public class RecommendComboPanel : BasePanel
             LDSkillProperty tmpSkillInfo = new LDSkillProperty(tmpSkill,tmpSkillLevel);
             // If the linked skill is itself type 2, its icon, level, cooldown and mana are hidden
             // and only its name is shown.
-            if (tmpSkillInfo.SkillType == 2)
+            if (tmpSkillInfo.SkillType == SKILL_TYPE.SKILL_NORMALATTACK)
             {
                 AuraComboLevelLabel.text = string.Empty;
                 AuraComboSkillIcon.gameObject.SetActive(false);

@@ -33,8 +33,8 @@ public class SKILL_NORMALATTACK : LDSkillEntity
 		if(kLDPlayerController.GetLDPawnStat().HP <= 0 || 
 		    kLDPlayerController.GetLDPawnStat().CheckCondition(CONDITION_TYPE.CONDITION_BLIND) ||   
 			kLDPlayerController.IsAttackRange(TableManager.GetFixCByParameter("SKILL_USE_ADD_DISTANCE").Value) == false || 
-			(kProperty.CostType == 0 && kLDPlayerController.GetLDPawnStat().MP < kLDAgentOwner.fManaCost)||
-			(kProperty.CostType == 1 && kLDPlayerController.GetLDPawnStat().HP - kLDAgentOwner.fManaCost <=0)
+			(kProperty.CostType == SKILL_COST_TYPE.COST_MANA && kLDPlayerController.GetLDPawnStat().MP < kLDAgentOwner.fManaCost)||
+			(kProperty.CostType == SKILL_COST_TYPE.COST_HP && kLDPlayerController.GetLDPawnStat().HP - kLDAgentOwner.fManaCost <=0)
 		)
 			bIsEnable = false;
 		

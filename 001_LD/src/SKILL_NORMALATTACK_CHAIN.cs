@@ -24,8 +24,8 @@ public class SKILL_NORMALATTACK_CHAIN : LDSkillEntity
         if (kLDPlayerController.GetLDPawnStat().HP <= 0f ||
             kLDPlayerController.GetLDPawnStat().CheckCondition(CONDITION_TYPE.CONDITION_BLIND) ||
             kLDPlayerController.IsAttackRange(TableManager.GetFixCByParameter("SKILL_USE_ADD_DISTANCE").Value) == false ||
-            ((kProperty.CostType == 0 && kLDPlayerController.GetLDPawnStat().MP < kLDAgentOwner.fManaCost) ||
-            (kProperty.CostType == 1 && (kLDPlayerController.GetLDPawnStat().HP - kLDAgentOwner.fManaCost) <= 0f)))
+            ((kProperty.CostType == SKILL_COST_TYPE.COST_MANA && kLDPlayerController.GetLDPawnStat().MP < kLDAgentOwner.fManaCost) ||
+            (kProperty.CostType == SKILL_COST_TYPE.COST_HP && (kLDPlayerController.GetLDPawnStat().HP - kLDAgentOwner.fManaCost) <= 0f)))
         {
             retVal = false;
         }

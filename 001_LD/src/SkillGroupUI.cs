@@ -51,7 +51,7 @@ public class SkillGroupUI : MonoBehaviour
 			while (enumerator.MoveNext())
 			{
 				int slotKey = enumerator.Current;
-				if ((this.ldPlayerController.skillController.dicSlotAgents[slotKey] as LDUsableSlotAgent).kLDProperty.SkillType == 1)
+				if ((this.ldPlayerController.skillController.dicSlotAgents[slotKey] as LDUsableSlotAgent).kLDProperty.SkillType == SKILL_TYPE.SKILL_ACTIVE)
 				{
 					skillSlotKeys.Add(slotKey);
 				}

@@ -551,7 +551,7 @@ public partial class Util
             var characterSkillData = TableManager.GetCharSkills(character.charGrp, character.grade, -1);
             foreach (var skillData in characterSkillData)
             {
-                if (skillData.SkillType == 1) // Active
+                if (skillData.SkillType == LD.Protocol.Enum.CharSkillTypeInt.Skill) // Active
                 {
                     // Skills already owned keep their real level and are copied as they are.
                     if (character.active.ContainsKey(skillData.skill_index.ToString()))
@@ -575,7 +575,7 @@ public partial class Util
                         LDSkillProperty skillProperty = new LDSkillProperty(skillData.skill_index, lvl == 0 ? 1 : lvl);
 
                         // Do not add a basic attack
-                        if (skillProperty.SkillType == 2) continue;
+                        if (skillProperty.SkillType == SKILL_TYPE.SKILL_NORMALATTACK) continue;
 
 
                         Character.Skill data = new Character.Skill();
@@ -583,7 +583,7 @@ public partial class Util
                         clone.active.Add(skillData.skill_index.ToString(), data);
                     }
                 }
-                else if (skillData.SkillType == 2) // Passive
+                else if (skillData.SkillType == LD.Protocol.Enum.CharSkillTypeInt.Aura) // Passive
                 {
                     if (character.passive.ContainsKey(skillData.skill_index.ToString()))
                     {
@@ -796,13 +796,13 @@ public partial class Util
                     RowDataContainer.Char_Skill.DataSegment[] datas = TableManager.GetCharSkillsByBelowGrade(code.charGrp, code.grade);
                     for (int i = 0; i < datas.Length; i++)
                     {
-                        if (datas[i].SkillType == 1)
+                        if (datas[i].SkillType == LD.Protocol.Enum.CharSkillTypeInt.Skill)
                         {
                             LDSkillProperty sp = new LDSkillProperty(datas[i].skill_index, code.active.ContainsKey(datas[i].skill_index.ToString()) ? code.active[datas[i].skill_index.ToString()].level : 1);
                             // Saved skills are topped up with unlocked actives, in table order,
                             // until there are 2. Duplicates are skipped. Lists that already hold 2
                             // or more are not trimmed.
-                            if (sp.SkillType == 1 && retData[code.charGrp].Count < 2 && (!retData[code.charGrp].Contains(sp.SkillID)))
+                            if (sp.SkillType == SKILL_TYPE.SKILL_ACTIVE && retData[code.charGrp].Count < 2 && (!retData[code.charGrp].Contains(sp.SkillID)))
                             {
                                 retData[code.charGrp].Add(sp.SkillID);
                             }
@@ -836,10 +836,10 @@ public partial class Util
                         RowDataContainer.Char_Skill.DataSegment[] datas = TableManager.GetCharSkillsByBelowGrade(code.charGrp, code.grade);
                         for (int i = 0; i < datas.Length; i++)
                         {
-                            if (datas[i].SkillType == 1)
+                            if (datas[i].SkillType == LD.Protocol.Enum.CharSkillTypeInt.Skill)
                             {
                                 LDSkillProperty sp = new LDSkillProperty(datas[i].skill_index, code.active.ContainsKey(datas[i].skill_index.ToString()) ? code.active[datas[i].skill_index.ToString()].level : 1);
-                                if (sp.SkillType == 1 && retData[code.charGrp].Count < 2 && (!retData[code.charGrp].Contains(sp.SkillID)))
+                                if (sp.SkillType == SKILL_TYPE.SKILL_ACTIVE && retData[code.charGrp].Count < 2 && (!retData[code.charGrp].Contains(sp.SkillID)))
                                 {
                                     retData[code.charGrp].Add(sp.SkillID);
                                 }
@@ -861,10 +861,10 @@ public partial class Util
                         RowDataContainer.Char_Skill.DataSegment[] datas = TableManager.GetCharSkillsByBelowGrade(code.charGrp, code.grade);
                         for (int i = 0; i < datas.Length; i++)
                         {
-                            if (datas[i].SkillType == 1)
+                            if (datas[i].SkillType == LD.Protocol.Enum.CharSkillTypeInt.Skill)
                             {
                                 LDSkillProperty sp = new LDSkillProperty(datas[i].skill_index, code.active.ContainsKey(datas[i].skill_index.ToString()) ? code.active[datas[i].skill_index.ToString()].level : 1);
-                                if (sp.SkillType == 1 && retData[code.charGrp].Count < 2 && (!retData[code.charGrp].Contains(sp.SkillID)))
+                                if (sp.SkillType == SKILL_TYPE.SKILL_ACTIVE && retData[code.charGrp].Count < 2 && (!retData[code.charGrp].Contains(sp.SkillID)))
                                 {
                                     retData[code.charGrp].Add(sp.SkillID);
                                 }
