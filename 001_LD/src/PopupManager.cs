@@ -404,7 +404,7 @@ public class PopupManager
 						Singleton<GameManager>.instance.GamedataManager.SetIsDakShopOpen(false);
 						Singleton<GameManager>.instance.GamedataManager.isAbleGetDarkGoodsList = false;
 					}
-					shopPanel.ShowShopPanel(1);
+					shopPanel.ShowShopPanel(SHOP_CATEGORY_GROUP.DIA);
 					Singleton<GameManager>.instance.UIManager.HidePanel(UI_PANEL.POPUP_PANEL);
 				}
 			};

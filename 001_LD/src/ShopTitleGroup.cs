@@ -43,9 +43,9 @@ public class ShopTitleGroup : MonoBehaviour
 
 		Init();
 
-		// Group 1 is compared as a literal rather than through eShopGroupType. Any group value not
+		// Any group value not
 		// listed below leaves all three groups hidden.
-		if (shopPanel.curCategoryGroup == 1)
+		if (shopPanel.curCategoryGroup == SHOP_CATEGORY_GROUP.DIA)
 		{
 			SetVipGroup();
 		}
@@ -261,7 +261,7 @@ public class ShopTitleGroup : MonoBehaviour
 		}
 		else
 		{
-			shopPanel.ShowShopPanel(1);
+			shopPanel.ShowShopPanel(SHOP_CATEGORY_GROUP.DIA);
 		}
 	}
 	private void SetDarkLeftTimeCallback()
@@ -272,7 +272,7 @@ public class ShopTitleGroup : MonoBehaviour
 		}
 		else
 		{
-			shopPanel.ShowShopPanel(1);
+			shopPanel.ShowShopPanel(SHOP_CATEGORY_GROUP.DIA);
 		}
 	}
 	/// <summary>
