@@ -146,7 +146,7 @@ public partial class Util
 	{
 		RowDataContainer.VIP.DataSegment myVipData = Singleton<GameManager>.instance.NetdataManager.GetMyVipData();
 
-		if (vipAbleButtonType == 1 && Singleton<GameManager>.instance.NetdataManager.GetVipInfoLeftValue(5) > 0)
+		if (vipAbleButtonType == 1 && Singleton<GameManager>.instance.NetdataManager.GetVipInfoLeftValue(GOODS_CATEGORY.GOLD) > 0)
 			return false;
 		if (vipAbleButtonType == 2 && Singleton<GameManager>.instance.NetdataManager.GetVipInfoLeftValue(6) > 0)
 			return false;
@@ -165,16 +165,16 @@ public partial class Util
 
 		if (vipAbleButtonType == 6 && Singleton<GameManager>.instance.NetdataManager.GetMyVipData().PvP_Shop_Renew == 1)
 			return false;
-		if (vipAbleButtonType == 8 && Singleton<GameManager>.instance.NetdataManager.GetVipInfoLeftValue(17) > 0)
+		if (vipAbleButtonType == 8 && Singleton<GameManager>.instance.NetdataManager.GetVipInfoLeftValue(GOODS_CATEGORY.TRAINING_TICKET) > 0)
 			return false;
 		if (vipAbleButtonType == 9 && Singleton<GameManager>.instance.NetdataManager.GetMyVipData().PvP_Re_Enter == 1)
 			return false;
 		// Types 9 and 21 pass if either the re-enter right is set or a remaining count is above 0.
-		if (vipAbleButtonType == 9 && Singleton<GameManager>.instance.NetdataManager.GetVipInfoLeftValue(24) > 0)
+		if (vipAbleButtonType == 9 && Singleton<GameManager>.instance.NetdataManager.GetVipInfoLeftValue(GOODS_CATEGORY.PVP_TICKET) > 0)
 			return false;
 		if (vipAbleButtonType == 21 && Singleton<GameManager>.instance.NetdataManager.GetMyVipData().TeamPvP_Re_Enter == 1)
 			return false;
-		if (vipAbleButtonType == 21 && Singleton<GameManager>.instance.NetdataManager.GetVipInfoLeftValue(59) > 0)
+		if (vipAbleButtonType == 21 && Singleton<GameManager>.instance.NetdataManager.GetVipInfoLeftValue(GOODS_CATEGORY.MULTI_PVP_TICKET) > 0)
 			return false;
 		if (vipAbleButtonType == 10 && (int)Params[0]>0)
 			return false;
