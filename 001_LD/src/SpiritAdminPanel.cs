@@ -87,15 +87,15 @@ public class SpiritAdminPanel : BasePanel
 		// AddItem calls run in has to match SortOptionType1 and SpiritSort.
 		this.CurrentSortOption1 = SortOptionType1.AscendingOrder;
 		this.CurrentSortOption2 = CharacterListSpiritInven.SpiritSort.LEVEL;
-		UILabel componentInChildren = this.SortList1.GetComponentInChildren<UILabel>();
-		if (null != componentInChildren)
+		UILabel orderLabel = this.SortList1.GetComponentInChildren<UILabel>();
+		if (null != orderLabel)
 		{
-			componentInChildren.text = this.SortList1.items[(int)this.CurrentSortOption1];
+			orderLabel.text = this.SortList1.items[(int)this.CurrentSortOption1];
 		}
-		UILabel componentInChildren2 = this.SortList2.GetComponentInChildren<UILabel>();
-		if (null != componentInChildren2)
+		UILabel sortKeyLabel = this.SortList2.GetComponentInChildren<UILabel>();
+		if (null != sortKeyLabel)
 		{
-			componentInChildren2.text = this.SortList2.items[0];
+			sortKeyLabel.text = this.SortList2.items[0];
 		}
 		this.SetData(data as Spirit);
 	}

@@ -98,19 +98,19 @@ public class SpiritDirectionPanel : BasePanel
 	{
 		this.InvenUpgradeJewelSpark.SetActive(true);
 		this.InvenUpgradeArrowSprite.SetActive(true);
-		UITweener[] components = this.InvenUpgradeJewelSpark.GetComponents<UITweener>();
-		for (int i = 0; i < components.Length; i++)
+		UITweener[] sparkTweens = this.InvenUpgradeJewelSpark.GetComponents<UITweener>();
+		for (int i = 0; i < sparkTweens.Length; i++)
 		{
-			UITweener uITweener = components[i];
-			uITweener.ResetToBeginning();
-			uITweener.PlayForward();
+			UITweener tween = sparkTweens[i];
+			tween.ResetToBeginning();
+			tween.PlayForward();
 		}
-		UITweener[] components2 = this.InvenUpgradeArrowSprite.GetComponents<UITweener>();
-		for (int j = 0; j < components2.Length; j++)
+		UITweener[] arrowTweens = this.InvenUpgradeArrowSprite.GetComponents<UITweener>();
+		for (int j = 0; j < arrowTweens.Length; j++)
 		{
-			UITweener uITweener2 = components2[j];
-			uITweener2.ResetToBeginning();
-			uITweener2.PlayForward();
+			UITweener tween = arrowTweens[j];
+			tween.ResetToBeginning();
+			tween.PlayForward();
 		}
 		// The arrow stays hidden until its TweenPosition delay has passed, then becomes visible.
 		this.InvenUpgradeArrowSprite.GetComponent<UISprite>().alpha = 0f;
@@ -161,19 +161,19 @@ public class SpiritDirectionPanel : BasePanel
 	{
 		this.UpgradeJewelSpark.SetActive(true);
 		this.UpgradeArrowSprite.SetActive(true);
-		UITweener[] components = this.UpgradeJewelSpark.GetComponents<UITweener>();
-		for (int i = 0; i < components.Length; i++)
+		UITweener[] sparkTweens = this.UpgradeJewelSpark.GetComponents<UITweener>();
+		for (int i = 0; i < sparkTweens.Length; i++)
 		{
-			UITweener uITweener = components[i];
-			uITweener.ResetToBeginning();
-			uITweener.PlayForward();
+			UITweener tween = sparkTweens[i];
+			tween.ResetToBeginning();
+			tween.PlayForward();
 		}
-		UITweener[] components2 = this.UpgradeArrowSprite.GetComponents<UITweener>();
-		for (int j = 0; j < components2.Length; j++)
+		UITweener[] arrowTweens = this.UpgradeArrowSprite.GetComponents<UITweener>();
+		for (int j = 0; j < arrowTweens.Length; j++)
 		{
-			UITweener uITweener2 = components2[j];
-			uITweener2.ResetToBeginning();
-			uITweener2.PlayForward();
+			UITweener tween = arrowTweens[j];
+			tween.ResetToBeginning();
+			tween.PlayForward();
 		}
 		// Hides the arrow until its position tween starts; same timing as the inventory variant.
 		this.UpgradeArrowSprite.GetComponent<UISprite>().alpha = 0f;

@@ -46,28 +46,28 @@ public class SpiritGetDirectionPanel : BasePanel
 		this.InitDirection();
 		this.updateTime = Time.realtimeSinceStartup;
 		this.SetSpirit(spiritInfo);
-		UITweener[] components = this.spiritCardRoot.GetComponents<UITweener>();
-		for (int i = 0; i < components.Length; i++)
+		UITweener[] cardTweens = this.spiritCardRoot.GetComponents<UITweener>();
+		for (int i = 0; i < cardTweens.Length; i++)
 		{
-			UITweener uITweener = components[i];
-			uITweener.ResetToBeginning();
-			uITweener.PlayForward();
+			UITweener tween = cardTweens[i];
+			tween.ResetToBeginning();
+			tween.PlayForward();
 		}
 		// The info panels are parked off screen with their tweens disabled until RootUpAniEnd
 		// plays them.
 		this.rightInfoRoot.transform.localPosition = Variable.GetVector3(2000f, 2000f, 0f);
-		UITweener[] components2 = this.rightInfoRoot.GetComponents<UITweener>();
-		for (int j = 0; j < components2.Length; j++)
+		UITweener[] rightInfoTweens = this.rightInfoRoot.GetComponents<UITweener>();
+		for (int j = 0; j < rightInfoTweens.Length; j++)
 		{
-			UITweener uITweener2 = components2[j];
-			uITweener2.enabled = false;
+			UITweener tween = rightInfoTweens[j];
+			tween.enabled = false;
 		}
 		this.botInfoRoot.transform.localPosition = Variable.GetVector3(2000f, 2000f, 0f);
-		UITweener[] components3 = this.botInfoRoot.GetComponents<UITweener>();
-		for (int k = 0; k < components3.Length; k++)
+		UITweener[] botInfoTweens = this.botInfoRoot.GetComponents<UITweener>();
+		for (int k = 0; k < botInfoTweens.Length; k++)
 		{
-			UITweener uITweener3 = components3[k];
-			uITweener3.enabled = false;
+			UITweener tween = botInfoTweens[k];
+			tween.enabled = false;
 		}
 	}
 
@@ -110,21 +110,21 @@ public class SpiritGetDirectionPanel : BasePanel
 		tweenPosition.delay = 0.3f;
 		tweenPosition.from = Variable.GetVector3(0f, 0f, 0f);
 		tweenPosition.to = Variable.GetVector3(-300f, 0f, 0f);
-		UITweener[] components = this.rightInfoRoot.GetComponents<UITweener>();
-		for (int i = 0; i < components.Length; i++)
+		UITweener[] rightInfoTweens = this.rightInfoRoot.GetComponents<UITweener>();
+		for (int i = 0; i < rightInfoTweens.Length; i++)
 		{
-			UITweener uITweener = components[i];
-			uITweener.delay = 0.3f;
-			uITweener.ResetToBeginning();
-			uITweener.PlayForward();
+			UITweener tween = rightInfoTweens[i];
+			tween.delay = 0.3f;
+			tween.ResetToBeginning();
+			tween.PlayForward();
 		}
-		UITweener[] components2 = this.botInfoRoot.GetComponents<UITweener>();
-		for (int j = 0; j < components2.Length; j++)
+		UITweener[] botInfoTweens = this.botInfoRoot.GetComponents<UITweener>();
+		for (int j = 0; j < botInfoTweens.Length; j++)
 		{
-			UITweener uITweener2 = components2[j];
-			uITweener2.delay = 1.8f;
-			uITweener2.ResetToBeginning();
-			uITweener2.PlayForward();
+			UITweener tween = botInfoTweens[j];
+			tween.delay = 1.8f;
+			tween.ResetToBeginning();
+			tween.PlayForward();
 		}
 		this.spiritCardRoot.transform.localScale = Vector3.one;
 		Singleton<GameManager>.instance.timeModulator.CreateTimerToGroup(delegate(string obj)

@@ -901,17 +901,17 @@ public class TutorialPanel : BasePanel
 								}
 							}
 							
-							APP_STATE_GAME app2 = Singleton<GameManager>.instance.AppStateManager.GetAppStateBase() as APP_STATE_GAME;
-							if(app2 != null)
+							APP_STATE_GAME gameState = Singleton<GameManager>.instance.AppStateManager.GetAppStateBase() as APP_STATE_GAME;
+							if(gameState != null)
 							{
-								for(int k=0; k<app2.GB.teamController.PlayerList.Count; k++)
-									app2.GB.teamController.PlayerList[k].Pause(true, false);
-								for(int k=0; k<app2.GB.teamController.SpawnedList.Count; k++)
-									app2.GB.teamController.SpawnedList[k].Pause(true, false);
-								for(int k=0; k<app2.GB.teamController.OtherTeam.PlayerList.Count; k++)
-									app2.GB.teamController.OtherTeam.PlayerList[k].Pause(true, false);
-								for(int k=0; k<app2.GB.teamController.OtherTeam.SpawnedList.Count; k++)
-									app2.GB.teamController.OtherTeam.SpawnedList[k].Pause(true, false);
+								for(int k=0; k<gameState.GB.teamController.PlayerList.Count; k++)
+									gameState.GB.teamController.PlayerList[k].Pause(true, false);
+								for(int k=0; k<gameState.GB.teamController.SpawnedList.Count; k++)
+									gameState.GB.teamController.SpawnedList[k].Pause(true, false);
+								for(int k=0; k<gameState.GB.teamController.OtherTeam.PlayerList.Count; k++)
+									gameState.GB.teamController.OtherTeam.PlayerList[k].Pause(true, false);
+								for(int k=0; k<gameState.GB.teamController.OtherTeam.SpawnedList.Count; k++)
+									gameState.GB.teamController.OtherTeam.SpawnedList[k].Pause(true, false);
 								
 								Singleton<GameManager>.instance.GamedataManager.SetPause(true);
 							}

@@ -366,10 +366,10 @@ public partial class Util {
                         skillLevel = iLevel;
                     }
 
-                    LDSkillProperty property2 = new LDSkillProperty(skillID, skillLevel);
+                    LDSkillProperty skillProperty = new LDSkillProperty(skillID, skillLevel);
 
-                    LDUsableSlotAgent Skill = pawnController.skillController.RegisterEntity(skillIndex, Type.GetType(property2.TypeClassName), typeof(LDUsableSlotAgent)) as LDUsableSlotAgent;
-                    Skill.SetProperty(property2);
+                    LDUsableSlotAgent Skill = pawnController.skillController.RegisterEntity(skillIndex, Type.GetType(skillProperty.TypeClassName), typeof(LDUsableSlotAgent)) as LDUsableSlotAgent;
+                    Skill.SetProperty(skillProperty);
 
                     skillIndex++;
                 }

@@ -100,9 +100,9 @@ public class WeeklyGachaPanel : BasePanel
       this.bStartDirection = false;
     else if (this.bStartDirection && this.CurDirection == WeeklyGachaPanel.DirectionType.DIRECTION_END && !this.ReceiveIndexs.Contains(this.FocusIndex))
       this.ReceiveIndexs.Add(this.FocusIndex);
-    RowDataContainer.Goods.DataSegment goodsByIndex1 = TableManager.GetGoodsByIndex(this.ResetGoodsIdx);
-    Util.RegistCurrencyButton(goodsByIndex1.Currency, Singleton<GameManager>.instance.NetdataManager.GetGoodsPrice(goodsByIndex1), goodsByIndex1.BuyID, this.ResetButton, new UIEventListener.VoidDelegate(this.SelectReset), null, 0, 0);
-    Singleton<GameManager>.instance.UIManager.SetCurrencyCountLabel(this.ResetButtonLabel, goodsByIndex1.Currency, Singleton<GameManager>.instance.NetdataManager.GetGoodsPrice(goodsByIndex1), goodsByIndex1.BuyID);
+    RowDataContainer.Goods.DataSegment resetGoods = TableManager.GetGoodsByIndex(this.ResetGoodsIdx);
+    Util.RegistCurrencyButton(resetGoods.Currency, Singleton<GameManager>.instance.NetdataManager.GetGoodsPrice(resetGoods), resetGoods.BuyID, this.ResetButton, new UIEventListener.VoidDelegate(this.SelectReset), null, 0, 0);
+    Singleton<GameManager>.instance.UIManager.SetCurrencyCountLabel(this.ResetButtonLabel, resetGoods.Currency, Singleton<GameManager>.instance.NetdataManager.GetGoodsPrice(resetGoods), resetGoods.BuyID);
     this.FreeOpenButton.SetActive(false);
     this.VIPFreeOpenButton.SetActive(false);
     this.OpenButton.SetActive(false);
@@ -119,9 +119,9 @@ public class WeeklyGachaPanel : BasePanel
     else
     {
       this.OpenButton.SetActive(true);
-      RowDataContainer.Goods.DataSegment goodsByIndex2 = TableManager.GetGoodsByIndex(this.OpenGoodsIdx);
-      Util.RegistCurrencyButton(goodsByIndex2.Currency, Singleton<GameManager>.instance.NetdataManager.GetGoodsPrice(goodsByIndex2), goodsByIndex2.BuyID, this.OpenButton, new UIEventListener.VoidDelegate(this.SelectOpen), null, 0, 0);
-      Singleton<GameManager>.instance.UIManager.SetCurrencyCountLabel(this.OpenButtonLabel, goodsByIndex2.Currency, Singleton<GameManager>.instance.NetdataManager.GetGoodsPrice(goodsByIndex2), goodsByIndex2.BuyID);
+      RowDataContainer.Goods.DataSegment openGoods = TableManager.GetGoodsByIndex(this.OpenGoodsIdx);
+      Util.RegistCurrencyButton(openGoods.Currency, Singleton<GameManager>.instance.NetdataManager.GetGoodsPrice(openGoods), openGoods.BuyID, this.OpenButton, new UIEventListener.VoidDelegate(this.SelectOpen), null, 0, 0);
+      Singleton<GameManager>.instance.UIManager.SetCurrencyCountLabel(this.OpenButtonLabel, openGoods.Currency, Singleton<GameManager>.instance.NetdataManager.GetGoodsPrice(openGoods), openGoods.BuyID);
     }
     this.DescSubLabel.text = TableManager.ParseUICode("Weekly_Soulbox_UI_3", true) + LDStringParser.Format(TableManager.ParseUICode("Weekly_Soulbox_UI_17", false), (object) Singleton<GameManager>.instance.NetdataManager.GetWeeklyGachaBoxStartDate().Year, (object) Singleton<GameManager>.instance.NetdataManager.GetWeeklyGachaBoxStartDate().Month, (object) Singleton<GameManager>.instance.NetdataManager.GetWeeklyGachaBoxStartDate().Day, (object) Singleton<GameManager>.instance.NetdataManager.GetWeeklyGachaBoxEndDate().Year, (object) Singleton<GameManager>.instance.NetdataManager.GetWeeklyGachaBoxEndDate().Month, (object) Singleton<GameManager>.instance.NetdataManager.GetWeeklyGachaBoxEndDate().Day);
     if (this.GachaList != null && this.GachaList.Count > 0)
