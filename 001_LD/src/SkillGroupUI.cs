@@ -40,9 +40,9 @@ public class SkillGroupUI : MonoBehaviour
 	public void SetSkillGroupUI(LDPlayerController ldPlayerController)
 	{
 		this.ldPlayerController = ldPlayerController;
-		LDCharacterProperty ldcharacterProperty = new LDCharacterProperty(ldPlayerController.GetLDPawnStat().ClassID);
-		Singleton<GameManager>.instance.UIManager.SetIcon(this.characterIconSprite, ldcharacterProperty.CharacterIcon_C);
-		Singleton<GameManager>.instance.UIManager.SetIconMakePixelPerfect(this.attributeIconSprite, Util.GetAttributeIconName((ATTRIBUTE)ldcharacterProperty.Attribute), 0.875f);
+		LDCharacterProperty characterProperty = new LDCharacterProperty(ldPlayerController.GetLDPawnStat().ClassID);
+		Singleton<GameManager>.instance.UIManager.SetIcon(this.characterIconSprite, characterProperty.CharacterIcon_C);
+		Singleton<GameManager>.instance.UIManager.SetIconMakePixelPerfect(this.attributeIconSprite, Util.GetAttributeIconName((ATTRIBUTE)characterProperty.Attribute), 0.875f);
 		List<int> skillSlotKeys = new List<int>();
 		// Collects slot keys whose agent has SkillType 1; each agent is assumed to be an
 		// LDUsableSlotAgent, or the cast yields null and the access throws.

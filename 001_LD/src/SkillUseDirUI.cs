@@ -28,8 +28,8 @@ public class SkillUseDirUI : MonoBehaviour
 	public void StartDirection(long classID, string skillName)
 	{
 		this.classID = classID;
-		LDCharacterProperty ldcharacterProperty = new LDCharacterProperty(classID);
-		Singleton<GameManager>.instance.UIManager.SetIcon(this.characterIconSprite, ldcharacterProperty.CharacterIcon_Sq);
+		LDCharacterProperty characterProperty = new LDCharacterProperty(classID);
+		Singleton<GameManager>.instance.UIManager.SetIcon(this.characterIconSprite, characterProperty.CharacterIcon_Sq);
 		this.skillNameLabel.text = skillName;
 		this.startTime = Time.time;
 		this.StartDirection1();

@@ -340,10 +340,10 @@ public class SpiritAdminPanel : BasePanel
 			// on the right button.
 			if (this.SelectedItemGID == spiritCell.spiritInfo.gid)
 			{
-				UITweener[] components = this.RightButtonAccentEffSpirte.GetComponents<UITweener>();
-				for (int j = 0; j < components.Length; j++)
+				UITweener[] accentTweens = this.RightButtonAccentEffSpirte.GetComponents<UITweener>();
+				for (int j = 0; j < accentTweens.Length; j++)
 				{
-					UITweener tweener = components[j];
+					UITweener tweener = accentTweens[j];
 					tweener.ResetToBeginning();
 					tweener.PlayForward();
 				}

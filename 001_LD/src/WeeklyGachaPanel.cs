@@ -414,8 +414,8 @@ public class WeeklyGachaPanel : BasePanel
           break;
         this.bStartDirection = false;
         UnityEngine.Object.Destroy((UnityEngine.Object) this.FocusEffImages[this.FocusIndex].GetComponent<TweenAlpha>());
-        foreach (UISprite componentsInChild in this.FocusEffImages[this.FocusIndex].GetComponentsInChildren<UISprite>())
-          componentsInChild.alpha = 0.0f;
+        foreach (UISprite focusSprite in this.FocusEffImages[this.FocusIndex].GetComponentsInChildren<UISprite>())
+          focusSprite.alpha = 0.0f;
         this.UpdateReceived();
         // Prize data is applied only after the reveal so counts and rewards do not update before
         // the highlight stops.
