@@ -2474,7 +2474,7 @@ public class UIManager : MonoBehaviour
 	{
 		foreach(LD.Asset assetInfo in totalAssetInfoList)
 		{
-			if(assetInfo.currency == 21)
+			if(assetInfo.currency == CURRENCY_TYPE.CHARACTER)
 				characterGetDirAssetList.Add(assetInfo);
 		}
 
@@ -2483,7 +2483,7 @@ public class UIManager : MonoBehaviour
 	
 	public void CheckShowGetDirection(LD.Asset assetInfo)
 	{
-		if( assetInfo.currency == 21)
+		if( assetInfo.currency == CURRENCY_TYPE.CHARACTER)
 		{
 			characterGetDirAssetList.Add(assetInfo);
 		}

@@ -167,7 +167,7 @@ public partial class Util
         {
             // Assets with currency 15 and 28 are never shown as reward icons.
             if (asset.currency == 15) continue;
-            if (asset.currency == 28) continue;
+            if (asset.currency == CURRENCY_TYPE.BINGO_COIN) continue;
 
             GameObject rewardAssetObj = NGUITools.AddChild(addRoot, rewardCommon_ItemObj);
             rewardAssetObj.transform.localScale = rewardAssetObj.transform.localScale * itemObjScale;
