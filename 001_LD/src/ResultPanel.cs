@@ -1057,7 +1057,7 @@ public class ResultPanel : BasePanel
                 break;
             case GAME_MODE.WEEKLY:
                 // End info is registered only for a successful run.
-                if ((GameEndAck as LD.EFAncientGameEnd.Ack).success != 0)
+                if ((GameEndAck as LD.EFAncientGameEnd.Ack).success != WIN_OR_LOSE.LOSE)
                     Singleton<GameManager>.instance.NetworkManager.SetWeeklyGameEndInfo(Singleton<GameManager>.instance.GamedataManager.GetSelectStage(GAME_MODE.WEEKLY).StageID, GameEndAck as LD.EFAncientGameEnd.Ack);
 
                 var weeklyRejoinCoinData = TableManager.GetGoodsByCategory(GOODS_CATEGORY.WEEKLY_REJOIN)[0];
@@ -1258,7 +1258,7 @@ public class ResultPanel : BasePanel
                 Singleton<GameManager>.instance.SceneManager.LoadLevel("GameLoading");
 			    break;
             case GAME_MODE.WEEKLY:
-                if ((GameEndAck as LD.EFAncientGameEnd.Ack).success != 0)
+                if ((GameEndAck as LD.EFAncientGameEnd.Ack).success != WIN_OR_LOSE.LOSE)
                     Singleton<GameManager>.instance.NetworkManager.SetWeeklyGameEndInfo(Singleton<GameManager>.instance.GamedataManager.GetSelectStage(GAME_MODE.WEEKLY).StageID, GameEndAck as LD.EFAncientGameEnd.Ack);
 
                 Singleton<GameManager>.instance.AppStateManager.SetReserve(AppStateManager.APP_STATE.APP_STATE_GAMELOADING,

@@ -56,7 +56,7 @@ public class ShopPopupPanel : BasePanel
 		{
 			// The table lookup can return null for an unknown item ID, so it is checked before
 			// ItemType is read.
-			if (goodsInfo.type == CURRENCY_TYPE.ITEM && TableManager.GetItemListByItemID(goodsInfo.value) != null && TableManager.GetItemListByItemID(goodsInfo.value).ItemType == 14)
+			if (goodsInfo.type == CURRENCY_TYPE.ITEM && TableManager.GetItemListByItemID(goodsInfo.value) != null && TableManager.GetItemListByItemID(goodsInfo.value).ItemType == ITEM_TYPE.JEWEL)
 			{
 				shopBasePopup = shopJewelPopupObj.GetComponent<ShopBasePopup>();
 			}

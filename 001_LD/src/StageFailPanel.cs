@@ -128,7 +128,7 @@ public class StageFailPanel : BasePanel
         else if (dungeon_mode == GAME_MODE.WEEKLY)  // 주간
         {
             // Weekly results are stored only when success is nonzero.
-            if ((_endAck as EFAncientGameEnd.Ack).success != 0)
+            if ((_endAck as EFAncientGameEnd.Ack).success != WIN_OR_LOSE.LOSE)
                 Singleton<GameManager>.instance.NetworkManager.SetWeeklyGameEndInfo( _stageData.StageID, _endAck as EFAncientGameEnd.Ack );
         }
         else if (dungeon_mode == GAME_MODE.ST_DUNGEON)  // 영웅의 시험장
