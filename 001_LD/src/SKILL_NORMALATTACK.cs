@@ -59,10 +59,10 @@ public class SKILL_NORMALATTACK : LDSkillEntity
 		{
 			switch(kProperty.CostType)
 			{
-				case 0:
+				case SKILL_COST_TYPE.COST_MANA:
 					kLDPlayerController.GetLDPawnStat().MP -= kLDAgentOwner.fManaCost;
 					break;
-				case 1:
+				case SKILL_COST_TYPE.COST_HP:
 					kLDPlayerController.GetLDPawnStat().HP -= kLDAgentOwner.fManaCost;
 					break;	
 			}
