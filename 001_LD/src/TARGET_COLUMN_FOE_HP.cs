@@ -28,21 +28,21 @@ public class TARGET_COLUMN_FOE_HP : TargetBase
 		
 		if (TargetList.Count <= 0 && Target != null && int.Parse(TargetValue[0]) != 7)
 		{
-			int num = iServePostionToBinary;
+			int fallbackMask = iServePostionToBinary;
 			
-			switch (num)
+			switch (fallbackMask)
 			{
 			case 1:
-				num = 2;
+				fallbackMask = 2;
 				break;
 			case 2:
-				num = 1;
+				fallbackMask = 1;
 				break;
 			case 4:
-				num = 2;
+				fallbackMask = 2;
 				break;
 			default:
-				num = 7;
+				fallbackMask = 7;
 				break;
 			}
 			
@@ -52,20 +52,20 @@ public class TARGET_COLUMN_FOE_HP : TargetBase
 				for (int j = 1; j < Target[i].GetLDPawnStat().PositionType; j++)
 					iServePosition = iServePosition << 1;
 				
-				if ((iServePosition & num) == iServePosition)
+				if ((iServePosition & fallbackMask) == iServePosition)
 					TargetList.Add(Target[i]);
 			}
 			
-			if (TargetList.Count <= 0 && num != 7)
+			if (TargetList.Count <= 0 && fallbackMask != 7)
 			{
-				num = 7;
+				fallbackMask = 7;
 				for (int i = 0; i < Target.Length; i++)
 				{
 					iServePosition = 1;
 					for (int j = 1; j < Target[i].GetLDPawnStat().PositionType; j++)
 						iServePosition = iServePosition << 1;
 					
-					if ((iServePosition & num) == iServePosition)
+					if ((iServePosition & fallbackMask) == iServePosition)
 						TargetList.Add(Target[i]);
 				}
 			}

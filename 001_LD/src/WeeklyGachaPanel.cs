@@ -187,16 +187,16 @@ public class WeeklyGachaPanel : BasePanel
     // 3, slot 8 shows entry 1.
     for (int index = 0; index < this.GachaList.Count; ++index)
     {
-      int num = index + Singleton<GameManager>.instance.NetdataManager.GetWeeklyGachaBoxShiftCount();
-      if (num >= this.GachaList.Count)
-        num -= this.GachaList.Count;
+      int entryIndex = index + Singleton<GameManager>.instance.NetdataManager.GetWeeklyGachaBoxShiftCount();
+      if (entryIndex >= this.GachaList.Count)
+        entryIndex -= this.GachaList.Count;
       NGUITools.RemoveAllChild(this.RewardInfoObjs[index]);
       this.RewardItemObjectDic.Add(this.RewardInfoObjs[index], index);
       GameObject child = NGUITools.AddChild(this.RewardInfoObjs[index], this.CommonItemObj);
-      child.GetComponent<Common_Item>().SetCurrency(this.GachaList[num].type, this.GachaList[num].count, this.GachaList[num].value, true);
+      child.GetComponent<Common_Item>().SetCurrency(this.GachaList[entryIndex].type, this.GachaList[entryIndex].count, this.GachaList[entryIndex].value, true);
       UIEventListener.Get(child).onClick = new UIEventListener.VoidDelegate(this.ComomnItemOnClick);
       this.FocusEffImages[index].SetActive(false);
-      if (this.GachaList[num].sold == 1 && !this.ReceiveIndexs.Contains(index))
+      if (this.GachaList[entryIndex].sold == 1 && !this.ReceiveIndexs.Contains(index))
         this.ReceiveIndexs.Add(index);
     }
     this.UpdateReceived();
