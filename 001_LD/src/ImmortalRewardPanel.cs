@@ -151,10 +151,10 @@ public class ImmortalRewardPanel : BasePanel {
 	
 	public void UpdateTargetRate(Vector3 position) {
 		
-		Vector3 position2 = rateRewardRoot.transform.localPosition - position;
-		position2 = rateRewardRoot.transform.parent.localPosition - position2;
+		Vector3 targetPosition = rateRewardRoot.transform.localPosition - position;
+		targetPosition = rateRewardRoot.transform.parent.localPosition - targetPosition;
 		
-		Debug.Log(position2);
+		Debug.Log(targetPosition);
 	}
 	// WPC 초기화 함수.
 	public void OnInitializeItemRate(GameObject go, int wrapIndex, int realIndex) {

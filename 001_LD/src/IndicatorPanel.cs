@@ -87,22 +87,22 @@ public class IndicatorPanel : BasePanel
 				// it with the image inverted; at 0.03 per tick over 0.01s ticks, a cycle takes
 				// about 0.67s.
 				this.sliderValue += 0.03f;
-				float num = this.sliderValue;
+				float fillValue = this.sliderValue;
 				if (this.sliderValue > 2f)
 				{
 					this.sliderValue = 0f;
-					num = this.sliderValue;
+					fillValue = this.sliderValue;
 				}
 				else if (this.sliderValue > 1f)
 				{
 					this.Image.invert = true;
-					num = 1f - (this.sliderValue - 1f);
+					fillValue = 1f - (this.sliderValue - 1f);
 				}
 				else
 				{
 					this.Image.invert = false;
 				}
-				this.slider.value = num;
+				this.slider.value = fillValue;
 			}
 		}
 	}

@@ -192,9 +192,9 @@ public class IntroInGameUI : BaseInGameUI
 		tweenAlpha.onFinished.Add(new EventDelegate(()=>{
 			// The finished tween is removed so the fade-out gets a fresh component. Reusing it
 			// would keep this callback and restart the fade.
-			TweenAlpha tweenAlpha2 = panel.IntroFadeInOutSprite.GetComponent<TweenAlpha>();
-			if (null != tweenAlpha2){
-				Object.DestroyImmediate(tweenAlpha2);
+			TweenAlpha finishedTween = panel.IntroFadeInOutSprite.GetComponent<TweenAlpha>();
+			if (null != finishedTween){
+				Object.DestroyImmediate(finishedTween);
 			}				
 			
 			TweenAlpha.Begin(panel.IntroFadeInOutSprite.gameObject, 0.5f, 0.01f);

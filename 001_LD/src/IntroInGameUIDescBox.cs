@@ -72,9 +72,9 @@ public class IntroInGameUIDescBox : MonoBehaviour
 		tweenAlpha.delay = 0.5f;
 		DescBoxBG.alpha = 0f;
 
-		TweenAlpha tweenAlpha2 = TweenAlpha.Begin(DescLabel.gameObject, 0.5f, 1f);
-		tweenAlpha2.from = 0f;
-		tweenAlpha2.delay = 0.5f;
+		TweenAlpha twAlphaDescLabel = TweenAlpha.Begin(DescLabel.gameObject, 0.5f, 1f);
+		twAlphaDescLabel.from = 0f;
+		twAlphaDescLabel.delay = 0.5f;
 		DescLabel.alpha = 0f;
 	}
 }

@@ -934,7 +934,7 @@ public class LDPlayerController : LDController
 		if (affectorController.GetAffectorSet("LDAffector_Shield") != null)
 		{
 			LDAffectorSet_Shield lDAffectorSet_Shield = affectorController.GetAffectorSet("LDAffector_Shield") as LDAffectorSet_Shield;
-			List<Affector> list = new List<Affector>();
+			List<Affector> usedShields = new List<Affector>();
 			LDAffector_Shield[] affectorsToArray = lDAffectorSet_Shield.GetAffectorsToArray<LDAffector_Shield>();
 			if (affectorsToArray != null)
 			{
@@ -960,18 +960,18 @@ public class LDPlayerController : LDController
 						{
 							damage -= lDAffector_Shield.kProperty.Values[0];
 							absorbedDamage += lDAffector_Shield.kProperty.Values[0];
-							list.Add(lDAffector_Shield);
+							usedShields.Add(lDAffector_Shield);
 						}
 					}
 					else
 					{
-						list.Add(lDAffector_Shield);
+						usedShields.Add(lDAffector_Shield);
 					}
 				}
 			}
-			for (int j = 0; j < list.Count; j++)
+			for (int j = 0; j < usedShields.Count; j++)
 			{
-				affectorController.RemoveAffector(list[j]);
+				affectorController.RemoveAffector(usedShields[j]);
 			}
 		}
 		// Listeners may change or zero the damage after shields; the result decides the display
@@ -1081,7 +1081,7 @@ public class LDPlayerController : LDController
 		if (affectorController.GetAffectorSet("LDAffector_Shield") != null)
 		{
 			LDAffectorSet_Shield lDAffectorSet_Shield = affectorController.GetAffectorSet("LDAffector_Shield") as LDAffectorSet_Shield;
-			List<Affector> list = new List<Affector>();
+			List<Affector> usedShields = new List<Affector>();
 			LDAffector_Shield[] affectorsToArray = lDAffectorSet_Shield.GetAffectorsToArray<LDAffector_Shield>();
 			if (affectorsToArray != null)
 			{
@@ -1103,18 +1103,18 @@ public class LDPlayerController : LDController
 						{
 							damage -= lDAffector_Shield.kProperty.Values[0];
 							absorbedDamage += lDAffector_Shield.kProperty.Values[0];
-							list.Add(lDAffector_Shield);
+							usedShields.Add(lDAffector_Shield);
 						}
 					}
 					else
 					{
-						list.Add(lDAffector_Shield);
+						usedShields.Add(lDAffector_Shield);
 					}
 				}
 			}
-			for (int j = 0; j < list.Count; j++)
+			for (int j = 0; j < usedShields.Count; j++)
 			{
-				affectorController.RemoveAffector(list[j]);
+				affectorController.RemoveAffector(usedShields[j]);
 			}
 		}
 		damage = OnPostTakeDamage(TAKE_DAMAGE_TYPE.TAKE_DAMAGE_TYPE_SKILLATTACK, damage, attacker, DR.LinkParameter, DR.bReflect);
@@ -1211,7 +1211,7 @@ public class LDPlayerController : LDController
 		if (affectorController.GetAffectorSet("LDAffector_Shield") != null)
 		{
 			LDAffectorSet_Shield lDAffectorSet_Shield = affectorController.GetAffectorSet("LDAffector_Shield") as LDAffectorSet_Shield;
-			List<Affector> list = new List<Affector>();
+			List<Affector> usedShields = new List<Affector>();
 			LDAffector_Shield[] affectorsToArray = lDAffectorSet_Shield.GetAffectorsToArray<LDAffector_Shield>();
 			if (affectorsToArray != null)
 			{
@@ -1233,18 +1233,18 @@ public class LDPlayerController : LDController
 						{
 							damage -= lDAffector_Shield.kProperty.Values[0];
 							absorbedDamage += lDAffector_Shield.kProperty.Values[0];
-							list.Add(lDAffector_Shield);
+							usedShields.Add(lDAffector_Shield);
 						}
 					}
 					else
 					{
-						list.Add(lDAffector_Shield);
+						usedShields.Add(lDAffector_Shield);
 					}
 				}
 			}
-			for (int j = 0; j < list.Count; j++)
+			for (int j = 0; j < usedShields.Count; j++)
 			{
-				affectorController.RemoveAffector(list[j]);
+				affectorController.RemoveAffector(usedShields[j]);
 			}
 		}
 		// A DOT passes no attacker to the take-damage listeners.

@@ -232,28 +232,28 @@ public class LogoPanel : BasePanel
 			// server types keep whatever NetworkMessenger already holds.
 			if (Singleton<GameManager>.instance.CurServerType == SERVER_TYPE.WELMEZA_BRANCH_QA_SERVER || Singleton<GameManager>.instance.CurServerType == SERVER_TYPE.WELMEZA_BRANCH_REV_SERVER || Singleton<GameManager>.instance.CurServerType == SERVER_TYPE.WELMEZA_BRANCH_LIVE_KOREA_SERVER || Singleton<GameManager>.instance.CurServerType == SERVER_TYPE.WELMEZA_BRANCH_LIVE_GLOBAL_SERVER)
 			{
-				string text = json["game_server"];
-				Debug.Log("str1 = " + text);
-				text = text.Replace("http://", string.Empty);
-				string[] array = text.Split(':');
-				for (int i = 0; i < array.Length; i++)
+				string strServerAddress = json["game_server"];
+				Debug.Log("str1 = " + strServerAddress);
+				strServerAddress = strServerAddress.Replace("http://", string.Empty);
+				string[] gameServerParts = strServerAddress.Split(':');
+				for (int i = 0; i < gameServerParts.Length; i++)
 				{
-					Debug.Log("str1 list : " + i + " : " + array[i]);
+					Debug.Log("str1 list : " + i + " : " + gameServerParts[i]);
 				}
-				text = json["game_cdn"];
-				Debug.Log("str2 = " + text);
-				string[] array2 = text.Split(':');
-				for (int j = 0; j < array2.Length; j++)
+				strServerAddress = json["game_cdn"];
+				Debug.Log("str2 = " + strServerAddress);
+				string[] cdnParts = strServerAddress.Split(':');
+				for (int j = 0; j < cdnParts.Length; j++)
 				{
-					Debug.Log("str2 list : " + j + " : " + array2[j]);
+					Debug.Log("str2 list : " + j + " : " + cdnParts[j]);
 				}
-				NetworkMessenger.IPAddress = array[0];
-				NetworkMessenger.Port = array[1];
-				NetworkMessenger.WebsocketAddress = array[0];
-				NetworkMessenger.WebsocketPort = array[1];
-				NetworkMessenger.CDNAddress = array2[0];
-				NetworkMessenger.CDNPort = array2[1];
-				NetworkMessenger.GuestBookAddress = array[0];
+				NetworkMessenger.IPAddress = gameServerParts[0];
+				NetworkMessenger.Port = gameServerParts[1];
+				NetworkMessenger.WebsocketAddress = gameServerParts[0];
+				NetworkMessenger.WebsocketPort = gameServerParts[1];
+				NetworkMessenger.CDNAddress = cdnParts[0];
+				NetworkMessenger.CDNPort = cdnParts[1];
+				NetworkMessenger.GuestBookAddress = gameServerParts[0];
 				// The guest book uses the game server host with a fixed port rather than a port
 				// from the response.
 				NetworkMessenger.GuestBookPort = "8032";
@@ -360,14 +360,14 @@ public class LogoPanel : BasePanel
 						strContent = root["result"]["info"]["content"].Value;
 						strUrl = root["result"]["info"]["url"].Value;
 					}
-					catch (Exception ex2)
+					catch (Exception ex)
 					{
-						strContent += ex2.Message;
+						strContent += ex.Message;
 					}
-					PopupData popupdata2 = new PopupData();
-					popupdata2.title = strTitle;
-					popupdata2.message = strContent;
-					popupdata2.buttonDic.Add(strOK, delegate
+					PopupData popupdata = new PopupData();
+					popupdata.title = strTitle;
+					popupdata.message = strContent;
+					popupdata.buttonDic.Add(strOK, delegate
 					{
 						if (!string.IsNullOrEmpty(strUrl))
 						{
@@ -375,7 +375,7 @@ public class LogoPanel : BasePanel
 						}
 						Application.Quit();
 					});
-					Singleton<GameManager>.instance.PopupManager.OpenPopup(popupdata2, false, true);
+					Singleton<GameManager>.instance.PopupManager.OpenPopup(popupdata, false, true);
 				}
 				www.Dispose();
 			}
@@ -473,10 +473,10 @@ public class LogoPanel : BasePanel
 		bInputLogin = true;
 		// The label is only filled when the language index has a matching entry; otherwise it
 		// stays empty while tapping still retries login.
-		int num = (int)Util.GetLanguage();
-		if (num < strInputStrings.Length)
+		int languageIndex = (int)Util.GetLanguage();
+		if (languageIndex < strInputStrings.Length)
 		{
-			InputLabel.text = strInputStrings[num];
+			InputLabel.text = strInputStrings[languageIndex];
 		}
 	}
 
@@ -499,8 +499,8 @@ public class LogoPanel : BasePanel
 		{
 			if (Time.time - StartTime < LogoLoadTime + FadeOutTime && Singleton<GameManager>.instance.CurPlatformType == SDK_PLATFORM_TYPE.WELMEZA)
 			{
-				UITexture[] componentsInChildren = PriviTiaGroup.GetComponentsInChildren<UITexture>(true);
-				foreach (UITexture texture in componentsInChildren)
+				UITexture[] priviTiaTextures = PriviTiaGroup.GetComponentsInChildren<UITexture>(true);
+				foreach (UITexture texture in priviTiaTextures)
 				{
 					// Alpha falls linearly from 1 to 0 across the fade-out window; at 2.75 seconds
 					// with the default times it is 0.5.
@@ -517,8 +517,8 @@ public class LogoPanel : BasePanel
 				{
 					LastdragonGroup.SetActive(true);
 				}
-				UITexture[] componentsInChildren2 = LastdragonGroup.GetComponentsInChildren<UITexture>(true);
-				foreach (UITexture texture in componentsInChildren2)
+				UITexture[] lastdragonTextures = LastdragonGroup.GetComponentsInChildren<UITexture>(true);
+				foreach (UITexture texture in lastdragonTextures)
 				{
 					// Alpha rises from 0 to 1 across the fade-in window; the groups are swapped on
 					// the first frame of this window.
@@ -786,11 +786,11 @@ public class LogoPanel : BasePanel
 			Debug.LogError("DradevoUser.Instance.LocalUser is null!!");
 			return;
 		}
-		string text = localUser.userKey.ToString();
-		Debug.Log("user Key2 = " + text);
+		string strUserKey = localUser.userKey.ToString();
+		Debug.Log("user Key2 = " + strUserKey);
 		Debug.Log("==> InAppInit");
 		strLog += "==> InAppInit";
-		DradevoInAppManager.StartSetup(text, delegate(bool InAppSuccess, DradevoException InAppException)
+		DradevoInAppManager.StartSetup(strUserKey, delegate(bool InAppSuccess, DradevoException InAppException)
 		{
 			Debug.Log("<== InAppInit :: InAppSuccess =" + InAppSuccess + ", InAppException =" + InAppException);
 			strLog = strLog + "<== InAppInit :: InAppSuccess =" + InAppSuccess + ", InAppException =" + InAppException;
