@@ -107,10 +107,7 @@ public class InductionPaymentPanel : BasePanel
 			UILabel uiLabel = this.limitCountLabel;
 			string text = TableManager.ParseUICode("Induction_Payment_UI_2", false);
 			object[] array = new object[1];
-			object[] array2 = array;
-			int num = 0;
-			int num2 = Singleton<GameManager>.instance.NetdataManager.GetAbleBuyGoodsCount(TableManager.GetGoodsByIndex((int)inductionPayment.GoodsID1));
-			array2[num] = num2.ToString();
+			array[0] = Singleton<GameManager>.instance.NetdataManager.GetAbleBuyGoodsCount(TableManager.GetGoodsByIndex((int)inductionPayment.GoodsID1)).ToString();
 			uiLabel.text = TextInterpretor.LDStringParser.Format(text, array);
 		}
 		else

@@ -1360,8 +1360,7 @@ public class LDPlayerController : LDController
 				// Moves only along z, to the point where the z gap equals both radii plus
 				// AttackRange, which is the edge IsAttackRange accepts, so the next Idle sees the
 				// target in range.
-				Vector3 vector = Variable.GetVector3(GetPawnPosition().x, GetPawnPosition().y, GetTarget().GetPawnPosition().z - GetTarget().GetLDPawn().GetNavMeshAgent().radius - GetLDPawn().GetNavMeshAgent().radius - GetLDPawnStat().AttackRange);
-				Move(vector);
+				Move(Variable.GetVector3(GetPawnPosition().x, GetPawnPosition().y, GetTarget().GetPawnPosition().z - GetTarget().GetLDPawn().GetNavMeshAgent().radius - GetLDPawn().GetNavMeshAgent().radius - GetLDPawnStat().AttackRange));
 				return;
 			}
 		}

@@ -134,8 +134,7 @@ public class LogoPanel : BasePanel
 			Debug.LogError("Logo Start Error = " + ex.Message);
 			// Any setup exception prefers the expired-session message; the generic network error
 			// appears only when that code yields no message.
-			bool flag = Singleton<GameManager>.instance.PopupManager.ShowMessageByCode("__expired_session", null, null, null, true);
-			if (!flag)
+			if (!Singleton<GameManager>.instance.PopupManager.ShowMessageByCode("__expired_session", null, null, null, true))
 			{
 				Singleton<GameManager>.instance.PopupManager.ShowMessageByBaseNetworkError("Unable to connect to servers.\nPlease check your network status\nand try again.", "Connection failure");
 			}
@@ -264,8 +263,7 @@ public class LogoPanel : BasePanel
 		{
 			Debug.LogWarning("GetGlobalServerInfo error : " + strValue);
 			Debug.LogError("Logo Start Error = " + ex.Message);
-			bool flag = Singleton<GameManager>.instance.PopupManager.ShowMessageByCode("__expired_session", null, null, null, true);
-			if (!flag)
+			if (!Singleton<GameManager>.instance.PopupManager.ShowMessageByCode("__expired_session", null, null, null, true))
 			{
 				Singleton<GameManager>.instance.PopupManager.ShowMessageByBaseNetworkError("Unable to connect to servers.\nPlease check your network status\nand try again.", "Connection failure");
 			}
@@ -627,8 +625,7 @@ public class LogoPanel : BasePanel
 				{
 					Debug.Log("Login Exception error :: code =" + exception.getErrorCode() + ", errorMessage =" + exception.getErrorMessage());
 					strLog = strLog + "Login Exception error :: code =" + exception.getErrorCode() + ", errorMessage =" + exception.getErrorMessage();
-					bool flag = Singleton<GameManager>.instance.PopupManager.ShowMessageByCode("__expired_session", null, null, null, true);
-					if (!flag)
+					if (!Singleton<GameManager>.instance.PopupManager.ShowMessageByCode("__expired_session", null, null, null, true))
 					{
 						// These codes show a network error and stop without a guest retry.
 						if (exception.getErrorCode() == 400 || exception.getErrorCode() == 401 || exception.getErrorCode() == 404 || (exception.getErrorCode() <= -1000 && exception.getErrorCode() >= -1020))
@@ -694,8 +691,7 @@ public class LogoPanel : BasePanel
 							{
 								Debug.Log("Login Exception error :: code =" + guestloginexception.getErrorCode() + ", errorMessage =" + guestloginexception.getErrorMessage());
 								strLog = strLog + "Login Exception error :: code =" + guestloginexception.getErrorCode() + ", errorMessage =" + guestloginexception.getErrorMessage();
-								bool flag2 = Singleton<GameManager>.instance.PopupManager.ShowMessageByCode("__expired_session", null, null, null, true);
-								if (!flag2)
+								if (!Singleton<GameManager>.instance.PopupManager.ShowMessageByCode("__expired_session", null, null, null, true))
 								{
 									if (guestloginexception.getErrorCode() == 400 || guestloginexception.getErrorCode() == 401 || guestloginexception.getErrorCode() == 404 || (guestloginexception.getErrorCode() <= -1000 && guestloginexception.getErrorCode() >= -1020))
 									{
