@@ -32,49 +32,49 @@ public class LDNetworkManager : NetworkManager
 
         switch (dungeonMode)
 		{
-			case (int)GAME_MODE.NORMAL: 
+			case GAME_MODE.NORMAL: 
 				req = new LD.EFDungeonGameStart.Req();
                 break;
-			case (int)GAME_MODE.TOWER: 
+			case GAME_MODE.TOWER: 
 				req = new LD.EFTowerGameStart.Req();
                 break;
-			case (int)GAME_MODE.NORMAL_SKIP:
+			case GAME_MODE.NORMAL_SKIP:
 				req = new LD.EFDungeonGameSkip.Req();
                 break;
-			case (int)GAME_MODE.TOWER_SKIP:
+			case GAME_MODE.TOWER_SKIP:
 				req = new LD.EFTowerGameSkip.Req();
 				break;
-            case (int)GAME_MODE.IMMORTAL:
+            case GAME_MODE.IMMORTAL:
 				req = new LD.EFImmortalGameStart.Req();
 				break;
-            case (int)GAME_MODE.GUILD_DUNGEON:
+            case GAME_MODE.GUILD_DUNGEON:
 				req = new LD.EFClanDungeonStart.Req();
 				break;
-            case (int)GAME_MODE.GUILD_DUNGEON_SKIP:
+            case GAME_MODE.GUILD_DUNGEON_SKIP:
 				req = new LD.EFClanDungeonSkip.Req();
 				break;
-            case (int)GAME_MODE.PVP:
+            case GAME_MODE.PVP:
 				req = new LD.EFPvPGameStart.Req();
 				break;
-			case (int)GAME_MODE.SPIRIT_SANCTUM:
+			case GAME_MODE.SPIRIT_SANCTUM:
 				req = new LD.EFSanctumStart.Req();
 				break;
-			case (int)GAME_MODE.WEEKLY:
+			case GAME_MODE.WEEKLY:
 				req = new LD.EFAncientGameStart.Req();
 				break;
-            case (int)GAME_MODE.WEEKLY_SKIP:
+            case GAME_MODE.WEEKLY_SKIP:
 				req = new LD.EFAncientGameSkip.Req();
 				break;
-            case (int)GAME_MODE.FRIEND_BOSS:
+            case GAME_MODE.FRIEND_BOSS:
                 req = new LD.EFFriendBossStart.Req();
                 break;
-            case (int)GAME_MODE.ST_DUNGEON:
+            case GAME_MODE.ST_DUNGEON:
 				req = new LD.EFSTDungeonGameStart.Req();
 				break;
-            case (int)GAME_MODE.ST_DUNGEON_SKIP:
+            case GAME_MODE.ST_DUNGEON_SKIP:
 				req = new LD.EFSTDungeonGameSkip.Req();
 				break;
-			case (int)GAME_MODE.MULTI_PVP:
+			case GAME_MODE.MULTI_PVP:
 				req = new LD.EFMultiPvPGameStart.Req();
 				break;
         }
@@ -85,25 +85,25 @@ public class LDNetworkManager : NetworkManager
 
 		// Each branch casts req to the type created for the same mode in the switch above, so the
 		// two lists of modes must stay matched or the cast yields null.
-		if ((dungeonMode == (int)GAME_MODE.NORMAL))
+		if ((dungeonMode == GAME_MODE.NORMAL))
 		{
 			Singleton<GameManager>.instance.GamedataManager.SetLastEnterNormalStageID(stageData.StageID.ToString());
 			(req as LD.EFDungeonGameStart.Req).playCount = Singleton<GameManager>.instance.GamedataManager.GetAutoPlayCount();
 		}
-		else if ((dungeonMode == (int)GAME_MODE.TOWER))
+		else if ((dungeonMode == GAME_MODE.TOWER))
 		{
 			Singleton<GameManager>.instance.GamedataManager.SetLastEnterTowerStageID(stageData.DungeonID.ToString(), stageData.StageID.ToString());
 		}
-		else if ((dungeonMode == (int)GAME_MODE.NORMAL_SKIP))
+		else if ((dungeonMode == GAME_MODE.NORMAL_SKIP))
 		{
 			Singleton<GameManager>.instance.GamedataManager.SetLastEnterNormalStageID(stageData.StageID.ToString());
 			(req as LD.EFDungeonGameSkip.Req).count = (int)ReqParams[0];
 		}
-		else if ((dungeonMode == (int)GAME_MODE.TOWER_SKIP))
+		else if ((dungeonMode == GAME_MODE.TOWER_SKIP))
 		{
 			(req as LD.EFTowerGameSkip.Req).count = (int)ReqParams[0];
 		}
-		else if ((dungeonMode == (int)GAME_MODE.IMMORTAL))
+		else if ((dungeonMode == GAME_MODE.IMMORTAL))
 		{
 			(req as LD.EFImmortalGameStart.Req).startIdx = (int)ReqParams[0];
 
@@ -119,38 +119,38 @@ public class LDNetworkManager : NetworkManager
 				(req as LD.EFImmortalGameStart.Req).retry = 1;
 			}
 		}
-		else if ((dungeonMode == (int)GAME_MODE.GUILD_DUNGEON))
+		else if ((dungeonMode == GAME_MODE.GUILD_DUNGEON))
 		{
 			(req as LD.EFClanDungeonStart.Req).clanGid = Singleton<GameManager>.instance.NetdataManager.GetJoinClan().gid;
 		}
-		else if ((dungeonMode == (int)GAME_MODE.GUILD_DUNGEON_SKIP))
+		else if ((dungeonMode == GAME_MODE.GUILD_DUNGEON_SKIP))
 		{
 			(req as LD.EFClanDungeonSkip.Req).clanGid = Singleton<GameManager>.instance.NetdataManager.GetJoinClan().gid;
 		}
-		else if ((dungeonMode == (int)GAME_MODE.PVP))
+		else if ((dungeonMode == GAME_MODE.PVP))
 		{
             // A PvP ticket is spent while any are left; at zero the server is asked to charge
             // energy instead.
             if(Singleton<GameManager>.instance.NetdataManager.GetPvP().ticket == 0)
             {
-                (req as LD.EFPvPGameStart.Req).currency = (int)CURRENCY_TYPE.ENERGY;
+                (req as LD.EFPvPGameStart.Req).currency = CURRENCY_TYPE.ENERGY;
             }
             else
             {
-                (req as LD.EFPvPGameStart.Req).currency = (int)CURRENCY_TYPE.PVP_TICKET;
+                (req as LD.EFPvPGameStart.Req).currency = CURRENCY_TYPE.PVP_TICKET;
             }
 
             (req as LD.EFPvPGameStart.Req).opponent = PVPReadyPanel.selectPVPMember.uid;
 		}
-        else if((dungeonMode == (int)GAME_MODE.MULTI_PVP))
+        else if((dungeonMode == GAME_MODE.MULTI_PVP))
         {
 			if (Singleton<GameManager>.instance.NetdataManager.GetMultiPvP().ticket == 0)
 			{
-				(req as LD.EFMultiPvPGameStart.Req).currency = (int)CURRENCY_TYPE.ENERGY;
+				(req as LD.EFMultiPvPGameStart.Req).currency = CURRENCY_TYPE.ENERGY;
 			}
 			else
 			{
-				(req as LD.EFMultiPvPGameStart.Req).currency = (int)CURRENCY_TYPE.MULTI_PVP_TICKET;
+				(req as LD.EFMultiPvPGameStart.Req).currency = CURRENCY_TYPE.MULTI_PVP_TICKET;
 			}
 
 			(req as LD.EFMultiPvPGameStart.Req).opponent = MultiPVPReadyPanel.selectPVPMember.uid;
@@ -200,11 +200,11 @@ public class LDNetworkManager : NetworkManager
 				(req as LD.EFMultiPvPGameStart.Req).teams.Add((idx + 1).ToString(), pvpTeam);
 			}
 		}
-        else if ((dungeonMode == (int)GAME_MODE.SPIRIT_SANCTUM))
+        else if ((dungeonMode == GAME_MODE.SPIRIT_SANCTUM))
 		{
             (req as LD.EFSanctumStart.Req).opUid = Singleton<GameManager>.instance.GamedataManager.GetSpiritSanctumLickAck().opponent.uid;
 		}
-        else if ((dungeonMode == (int)GAME_MODE.WEEKLY))
+        else if ((dungeonMode == GAME_MODE.WEEKLY))
 		{
             // When extra entries remain for the weekly dungeon, the request sets ticket to 1 so
             // the entry uses one of them.
@@ -213,14 +213,14 @@ public class LDNetworkManager : NetworkManager
 				(req as LD.EFAncientGameStart.Req).ticket = 1;
 			}
 		}
-        else if((dungeonMode == (int) GAME_MODE.WEEKLY_SKIP))
+        else if((dungeonMode == GAME_MODE.WEEKLY_SKIP))
 		{
             if (Singleton<GameManager>.instance.NetdataManager.GetWeeklyDungeonAddCount(Singleton<GameManager>.instance.GamedataManager.GetLastSelectDungeonStageData().DungeonData.DungeonID) > 0)
             {   // 추가
 				(req as LD.EFAncientGameSkip.Req).ticket = 1;
 			}
         }
-		else if (dungeonMode == (int)GAME_MODE.FRIEND_BOSS)
+		else if (dungeonMode == GAME_MODE.FRIEND_BOSS)
 		{
             var info = Singleton<GameManager>.instance.NetdataManager.GetSelectedFriendDungeonData();
 
@@ -292,9 +292,9 @@ public class LDNetworkManager : NetworkManager
 			// mode under the dungeon ID, matching how those modes read their teams back.
 			switch(selectDungeonData.Type)
 			{
-				case (int)GAME_MODE.IMMORTAL:
-                case (int)GAME_MODE.FRIEND_BOSS:
-                case (int)GAME_MODE.GUILD_DUNGEON:
+				case GAME_MODE.IMMORTAL:
+                case GAME_MODE.FRIEND_BOSS:
+                case GAME_MODE.GUILD_DUNGEON:
                     {
 						Singleton<GameManager>.instance.GamedataManager.SetSelectCharacterList(playerCharList.ToArray(), stageData.StageID.ToString());
 						break;
@@ -332,7 +332,7 @@ public class LDNetworkManager : NetworkManager
         {
 			switch (dungeonMode)
 			{
-				case (int)GAME_MODE.NORMAL_SKIP:
+				case GAME_MODE.NORMAL_SKIP:
                     {
                         // When a material item is being tracked after a normal skip, the stage map
                         // is removed from the stack.
@@ -342,14 +342,14 @@ public class LDNetworkManager : NetworkManager
                         }
                         break;
                     }
-                case (int)GAME_MODE.TOWER_SKIP:
-                case (int)GAME_MODE.WEEKLY_SKIP:
-                case (int)GAME_MODE.ST_DUNGEON_SKIP:
-                case (int)GAME_MODE.GUILD_DUNGEON_SKIP:
+                case GAME_MODE.TOWER_SKIP:
+                case GAME_MODE.WEEKLY_SKIP:
+                case GAME_MODE.ST_DUNGEON_SKIP:
+                case GAME_MODE.GUILD_DUNGEON_SKIP:
                     {
                         break;
                     }
-                case (int)GAME_MODE.PVP:
+                case GAME_MODE.PVP:
                     {
 						// With more than three pages, the three pages above the entry screen are
 						// popped; with three or fewer the stack is rebuilt with only the main
@@ -370,7 +370,7 @@ public class LDNetworkManager : NetworkManager
 						}
                         break;
                     }
-				case (int)GAME_MODE.MULTI_PVP:
+				case GAME_MODE.MULTI_PVP:
 					{
 						if (Singleton<GameManager>.instance.UIManager.pagePanelStack.Count > 3)
 						{
@@ -388,7 +388,7 @@ public class LDNetworkManager : NetworkManager
 						}
 						break;
 					}
-				case (int)GAME_MODE.IMMORTAL:
+				case GAME_MODE.IMMORTAL:
 					{
                         LD.Account.Immortal immortal = Singleton<GameManager>.instance.NetdataManager.GetImmortalInfo(stageData.StageOrder);
 
@@ -405,7 +405,7 @@ public class LDNetworkManager : NetworkManager
                         }
 						break;
 					}
-				case (int)GAME_MODE.SPIRIT_SANCTUM:
+				case GAME_MODE.SPIRIT_SANCTUM:
 					{
 						if (Singleton<GameManager>.instance.UIManager.pagePanelStack.Count > 3)
 						{
@@ -447,7 +447,7 @@ public class LDNetworkManager : NetworkManager
 
         LD.GameStart.Ack ack = null;
 
-        if (dungeonMode == (int)GAME_MODE.NORMAL)
+        if (dungeonMode == GAME_MODE.NORMAL)
 		{
             ack = NJson.Decode<LD.EFDungeonGameStart.Ack>(data);
 
@@ -463,7 +463,7 @@ public class LDNetworkManager : NetworkManager
                 Singleton<GameManager>.instance.GamedataManager.SetUseSkillAuto(false);
             }
         }
-        else if (dungeonMode == (int)GAME_MODE.TOWER)
+        else if (dungeonMode == GAME_MODE.TOWER)
 		{
             ack = NJson.Decode<LD.EFTowerGameStart.Ack>(data);
 
@@ -476,7 +476,7 @@ public class LDNetworkManager : NetworkManager
 				Singleton<GameManager>.instance.GamedataManager.SetUseSkillAuto(false);
 			}
 		}
-		else if (dungeonMode == (int) GAME_MODE.WEEKLY)
+		else if (dungeonMode == GAME_MODE.WEEKLY)
 		{
             ack = NJson.Decode<LD.EFAncientGameStart.Ack>(data);
 
@@ -487,27 +487,27 @@ public class LDNetworkManager : NetworkManager
 
 			Singleton<GameManager>.instance.NetdataManager.SetEnergy(ack.energy);
         }
-		else if (dungeonMode == (int)GAME_MODE.NORMAL_SKIP)
+		else if (dungeonMode == GAME_MODE.NORMAL_SKIP)
 		{
             ack = NJson.Decode<LD.EFDungeonGameSkip.Ack>(data);
 		}
-		else if (dungeonMode == (int)GAME_MODE.TOWER_SKIP)
+		else if (dungeonMode == GAME_MODE.TOWER_SKIP)
 		{
             ack = NJson.Decode<LD.EFTowerGameSkip.Ack>(data);
 		}
-		else if (dungeonMode == (int)GAME_MODE.WEEKLY_SKIP)
+		else if (dungeonMode == GAME_MODE.WEEKLY_SKIP)
 		{
             ack = NJson.Decode<LD.EFAncientGameSkip.Ack>(data);
 		}
-        else if (dungeonMode == (int)GAME_MODE.ST_DUNGEON_SKIP)
+        else if (dungeonMode == GAME_MODE.ST_DUNGEON_SKIP)
 		{
 			ack = NJson.Decode<LD.EFSTDungeonGameSkip.Ack>(data);
 		}
-		else if (dungeonMode == (int)GAME_MODE.GUILD_DUNGEON_SKIP)
+		else if (dungeonMode == GAME_MODE.GUILD_DUNGEON_SKIP)
 		{
 			ack = NJson.Decode<LD.EFClanDungeonSkip.Ack>(data);
 		}
-		else if (dungeonMode == (int)GAME_MODE.GUILD_DUNGEON)
+		else if (dungeonMode == GAME_MODE.GUILD_DUNGEON)
 		{
             var startAck = NJson.Decode<LD.EFClanDungeonStart.Ack>(data);
 
@@ -533,7 +533,7 @@ public class LDNetworkManager : NetworkManager
                 Singleton<GameManager>.instance.GamedataManager.GetClanEndInfo().characters.Add(info);
 			}
 		}
-        else if (dungeonMode == (int)GAME_MODE.IMMORTAL)
+        else if (dungeonMode == GAME_MODE.IMMORTAL)
 		{
             var startAck = NJson.Decode<LD.EFImmortalGameStart.Ack>(data);
 
@@ -542,7 +542,7 @@ public class LDNetworkManager : NetworkManager
                 return;
             }
         }
-		else if (dungeonMode == (int)GAME_MODE.PVP)
+		else if (dungeonMode == GAME_MODE.PVP)
 		{
             var startAck = NJson.Decode<LD.EFPvPGameStart.Ack>(data);
 
@@ -551,7 +551,7 @@ public class LDNetworkManager : NetworkManager
                 return;
             }
 		}
-        else if ((dungeonMode == (int)GAME_MODE.MULTI_PVP))
+        else if ((dungeonMode == GAME_MODE.MULTI_PVP))
 		{
             var startAck = NJson.Decode<LD.EFMultiPvPGameStart.Ack>(data);
 
@@ -560,7 +560,7 @@ public class LDNetworkManager : NetworkManager
                 return;
             }
 		}
-        else if ((dungeonMode == (int)GAME_MODE.SPIRIT_SANCTUM))
+        else if ((dungeonMode == GAME_MODE.SPIRIT_SANCTUM))
         {
             var startAck = NJson.Decode<LD.EFSanctumStart.Ack>(data);
 
@@ -569,7 +569,7 @@ public class LDNetworkManager : NetworkManager
                 return;
             }
 		}
-        else if(dungeonMode == (int)GAME_MODE.FRIEND_BOSS)
+        else if(dungeonMode == GAME_MODE.FRIEND_BOSS)
         {
             var startAck = NJson.Decode<LD.EFFriendBossStart.Ack>(data);
 
@@ -578,7 +578,7 @@ public class LDNetworkManager : NetworkManager
                 return;
             }
         }
-        else if(dungeonMode == (int)GAME_MODE.ST_DUNGEON)
+        else if(dungeonMode == GAME_MODE.ST_DUNGEON)
         {
             var startAck = NJson.Decode<LD.EFSTDungeonGameStart.Ack>(data);
 
@@ -594,7 +594,7 @@ public class LDNetworkManager : NetworkManager
 		{
 			ProcessBaseGameStartAck(ack);
 
-			if(dungeonMode == (int)GAME_MODE.NORMAL_SKIP)
+			if(dungeonMode == GAME_MODE.NORMAL_SKIP)
 			{
                 LD.EFDungeonGameSkip.Ack normalAck = (ack as LD.EFDungeonGameSkip.Ack);
 
@@ -621,7 +621,7 @@ public class LDNetworkManager : NetworkManager
 				}
 				return;
 			}
-			else if(dungeonMode == (int)GAME_MODE.TOWER_SKIP)
+			else if(dungeonMode == GAME_MODE.TOWER_SKIP)
 			{
                 LD.EFTowerGameSkip.Ack towerAck = (ack as LD.EFTowerGameSkip.Ack);
 
@@ -651,7 +651,7 @@ public class LDNetworkManager : NetworkManager
 				EventListener.TriggerEvent("SetEnterLabel");
 				return;
 			}
-			else if(dungeonMode == (int)GAME_MODE.WEEKLY_SKIP)
+			else if(dungeonMode == GAME_MODE.WEEKLY_SKIP)
 			{
                 LD.EFAncientGameSkip.Ack ancientAck = (ack as LD.EFAncientGameSkip.Ack);
 
@@ -677,7 +677,7 @@ public class LDNetworkManager : NetworkManager
 				EventListener.TriggerEvent("SetEnterLabel");
 				return;
 			}
-            else if(dungeonMode == (int)GAME_MODE.ST_DUNGEON_SKIP)
+            else if(dungeonMode == GAME_MODE.ST_DUNGEON_SKIP)
             {
 				LD.EFSTDungeonGameSkip.Ack stAck = (ack as LD.EFSTDungeonGameSkip.Ack);
 
@@ -697,7 +697,7 @@ public class LDNetworkManager : NetworkManager
 				Singleton<GameManager>.instance.NetdataManager.GetAccount().stDungeons.count = stAck.count;
 				return;
 			}
-			else if(dungeonMode == (int)GAME_MODE.GUILD_DUNGEON_SKIP)
+			else if(dungeonMode == GAME_MODE.GUILD_DUNGEON_SKIP)
 			{
                 LD.EFClanDungeonSkip.Ack skipAck = (ack as LD.EFClanDungeonSkip.Ack);
 
@@ -814,12 +814,12 @@ public class LDNetworkManager : NetworkManager
 
 			for (int j = 0; j < allSkilData.Length; ++j)
 			{
-				if (allSkilData[j].SkillType == (int)LD.Protocol.Enum.CharSkillTypeInt.Skill)
+				if (allSkilData[j].SkillType == LD.Protocol.Enum.CharSkillTypeInt.Skill)
 				{
 					// Active skills the character has not learned are treated as level 1.
 					LDSkillProperty property = new LDSkillProperty(allSkilData[j].skill_index, target.active.ContainsKey(allSkilData[j].skill_index.ToString()) ? target.active[allSkilData[j].skill_index.ToString()].level : 1);
 
-					if (property.SkillType == (int)SKILL_TYPE.SKILL_NORMALATTACK)
+					if (property.SkillType == SKILL_TYPE.SKILL_NORMALATTACK)
 					{
 						// The first base attack found is kept; a later one replaces it only while
 						// the stored ID is non-zero.
@@ -827,13 +827,13 @@ public class LDNetworkManager : NetworkManager
 						{
 							_normalSkillDic.Add(target.charGrp, property.SkillID);
 						}
-						else if(_normalSkillDic.ContainsKey(target.charGrp) && property.SkillType == (int)SKILL_TYPE.SKILL_NORMALATTACK && _normalSkillDic[target.charGrp] != 0)
+						else if(_normalSkillDic.ContainsKey(target.charGrp) && property.SkillType == SKILL_TYPE.SKILL_NORMALATTACK && _normalSkillDic[target.charGrp] != 0)
 						{
 							_normalSkillDic[target.charGrp] = property.SkillID;
 						}
 					}
 				}
-				else if (allSkilData[j].SkillType == (int)LD.Protocol.Enum.CharSkillTypeInt.Aura)
+				else if (allSkilData[j].SkillType == LD.Protocol.Enum.CharSkillTypeInt.Aura)
 				{
 					_passiveSkillDic[ack.slots[i].charGrp].Add(allSkilData[j].skill_index);
 				}
@@ -1093,19 +1093,19 @@ public class LDNetworkManager : NetworkManager
 		int dungeonMode = Singleton<GameManager>.instance.GamedataManager.GetDungeonMode();
 		LD.GameEnd.Req req = null;
 
-		if (dungeonMode == (int)GAME_MODE.NORMAL)
+		if (dungeonMode == GAME_MODE.NORMAL)
 		{
             req = new LD.EFDungeonGameEnd.Req();
 		}
-		else if (dungeonMode == (int)GAME_MODE.TOWER)
+		else if (dungeonMode == GAME_MODE.TOWER)
 		{
             req = new LD.EFTowerGameEnd.Req();
 		}
-		else if (dungeonMode == (int)GAME_MODE.WEEKLY)
+		else if (dungeonMode == GAME_MODE.WEEKLY)
 		{
             req = new LD.EFAncientGameEnd.Req();
 		}
-        else if (dungeonMode == (int)GAME_MODE.ST_DUNGEON)
+        else if (dungeonMode == GAME_MODE.ST_DUNGEON)
         {
             req = new LD.EFSTDungeonGameEnd.Req();
         }
@@ -1116,7 +1116,7 @@ public class LDNetworkManager : NetworkManager
 
 			Send(HTTPServerType.ServerType_Game, req, true);
 		}
-		else if (dungeonMode == (int) GAME_MODE.GUILD_DUNGEON)
+		else if (dungeonMode == GAME_MODE.GUILD_DUNGEON)
 		{
 			var gameEnd = new LD.EFClanDungeonEnd.Req();
 
@@ -1138,7 +1138,7 @@ public class LDNetworkManager : NetworkManager
 
 			Send(HTTPServerType.ServerType_Game, gameEnd, true);
 		}
-		else if (dungeonMode == (int)GAME_MODE.IMMORTAL)
+		else if (dungeonMode == GAME_MODE.IMMORTAL)
 		{
 			LD.EFImmortalGameEnd.Req immortalGameEndReq = new LD.EFImmortalGameEnd.Req();
 
@@ -1156,7 +1156,7 @@ public class LDNetworkManager : NetworkManager
 
 			Send(HTTPServerType.ServerType_Game, immortalGameEndReq, true);
 		}
-		else if (dungeonMode == (int)GAME_MODE.PVP)
+		else if (dungeonMode == GAME_MODE.PVP)
 		{
 			// A game key of -1 means no server game was started, so the end is built and shown
 			// locally with an empty ack and no request is sent.
@@ -1183,7 +1183,7 @@ public class LDNetworkManager : NetworkManager
 				Send(HTTPServerType.ServerType_Game, pvpGameEndReq, true);
 			}
 		}
-        else if (dungeonMode == (int)GAME_MODE.MULTI_PVP)
+        else if (dungeonMode == GAME_MODE.MULTI_PVP)
 		{
 			// After a cleared round the link-end request reports the round; otherwise the round is
 			// sent as a draw.
@@ -1212,7 +1212,7 @@ public class LDNetworkManager : NetworkManager
 				Send(HTTPServerType.ServerType_Game, drawReq, true);
 			}
 		}
-		else if (dungeonMode == (int)GAME_MODE.SPIRIT_SANCTUM)
+		else if (dungeonMode == GAME_MODE.SPIRIT_SANCTUM)
 		{
 			var sanctumEndReq = new LD.EFSanctumEnd.Req();
 			ProcessPvPGameEndReq(sanctumEndReq, sanctumEndReq.teamStats, sanctumEndReq.opponentStats, Singleton<GameManager>.instance.GamedataManager.GetSpiritSanctumLickAck().opponent.teams);
@@ -1221,7 +1221,7 @@ public class LDNetworkManager : NetworkManager
 			sanctumEndReq.SetLoading(4);
 			Send(HTTPServerType.ServerType_Game, sanctumEndReq, true);
 		}
-		else if (dungeonMode == (int)GAME_MODE.FRIEND_BOSS)
+		else if (dungeonMode == GAME_MODE.FRIEND_BOSS)
 		{
             LD.EFFriendBossEnd.Req bossEndReq = new LD.EFFriendBossEnd.Req();
 
@@ -1428,24 +1428,24 @@ public class LDNetworkManager : NetworkManager
 
 		LD.GameEnd.Ack ack = null;
 
-		if (dungeonMode == (int)GAME_MODE.NORMAL)
+		if (dungeonMode == GAME_MODE.NORMAL)
 		{
             ack = NJson.Decode<LD.EFDungeonGameEnd.Ack>(data);
 		}
-		else if (dungeonMode == (int)GAME_MODE.TOWER)
+		else if (dungeonMode == GAME_MODE.TOWER)
 		{
             ack = NJson.Decode<LD.EFTowerGameEnd.Ack>(data);
 		}
-        else if(dungeonMode == (int)GAME_MODE.WEEKLY)
+        else if(dungeonMode == GAME_MODE.WEEKLY)
         {
             ack = NJson.Decode<LD.EFAncientGameEnd.Ack>(data);
         }
-        else if(dungeonMode == (int)GAME_MODE.ST_DUNGEON)
+        else if(dungeonMode == GAME_MODE.ST_DUNGEON)
         {
 			ack = NJson.Decode<LD.EFSTDungeonGameEnd.Ack>(data);
 		}
 		// Not LD.GameEnd.Ack
-		else if (dungeonMode == (int)GAME_MODE.IMMORTAL)
+		else if (dungeonMode == GAME_MODE.IMMORTAL)
 		{
 			LD.EFImmortalGameEnd.Ack immortalEndAck = NJson.Decode<LD.EFImmortalGameEnd.Ack>(data);
 			
@@ -1468,13 +1468,13 @@ public class LDNetworkManager : NetworkManager
 
 			return ;
 		}
-		else if (dungeonMode == (int)GAME_MODE.PVP)
+		else if (dungeonMode == GAME_MODE.PVP)
 		{
 			LD.EFPvPGameEnd.Ack pvpEndAck = NJson.Decode<LD.EFPvPGameEnd.Ack>(data);
 			Singleton<GameManager>.instance.NetdataManager.GetPvP().points = pvpEndAck.points;
 			Singleton<GameManager>.instance.NetdataManager.SetGameRewardInfo(pvpEndAck.rewards, 0, 0, 0, 0);
 
-            if(Singleton<GameManager>.instance.NetdataManager.GetGameEndState() == (int)GameEndState.BEFORE_PURCHASE_PUSH)
+            if(Singleton<GameManager>.instance.NetdataManager.GetGameEndState() == GameEndState.BEFORE_PURCHASE_PUSH)
             {
 				Singleton<GameManager>.instance.AppStateManager.PopReserveParameters(AppStateManager.APP_STATE.APP_STATE_GAMELOADING);
 				Singleton<GameManager>.instance.AppStateManager.SetReserve(AppStateManager.APP_STATE.APP_STATE_GAMELOADING, "Lobby", UI_PANEL.MAIN_PANEL, GameLoadingPanel.LoadType.TYPE_LOBBY);
@@ -1488,7 +1488,7 @@ public class LDNetworkManager : NetworkManager
 			}
 			Singleton<GameManager>.instance.NetdataManager.SetMyPVPRanking(pvpEndAck.ranking);
         }
-        else if(dungeonMode == (int)GAME_MODE.MULTI_PVP)
+        else if(dungeonMode == GAME_MODE.MULTI_PVP)
         {
             LD.EFMultiPvPGameLinkEnd.Ack multiPvpEndAck = NJson.Decode<LD.EFMultiPvPGameLinkEnd.Ack>(data);
 
@@ -1499,7 +1499,7 @@ public class LDNetworkManager : NetworkManager
                 Singleton<GameManager>.instance.NetdataManager.GetMultiPvP().points = multiPvpEndAck.points;
 				Singleton<GameManager>.instance.NetdataManager.SetGameRewardInfo(multiPvpEndAck.rewards, 0, 0, 0, 0);
 
-				if (Singleton<GameManager>.instance.NetdataManager.GetGameEndState() == (int)GameEndState.BEFORE_PURCHASE_PUSH)
+				if (Singleton<GameManager>.instance.NetdataManager.GetGameEndState() == GameEndState.BEFORE_PURCHASE_PUSH)
 				{
 					Singleton<GameManager>.instance.AppStateManager.PopReserveParameters(AppStateManager.APP_STATE.APP_STATE_GAMELOADING);
 					Singleton<GameManager>.instance.AppStateManager.SetReserve(AppStateManager.APP_STATE.APP_STATE_GAMELOADING, "Lobby", UI_PANEL.MAIN_PANEL, GameLoadingPanel.LoadType.TYPE_LOBBY);
@@ -1548,11 +1548,11 @@ public class LDNetworkManager : NetworkManager
 
 					for (int j = 0; j < allSkilData.Length; ++j)
 					{
-						if (allSkilData[j].SkillType == (int)LD.Protocol.Enum.CharSkillTypeInt.Skill)
+						if (allSkilData[j].SkillType == LD.Protocol.Enum.CharSkillTypeInt.Skill)
 						{
 							LDSkillProperty property = new LDSkillProperty(allSkilData[j].skill_index, 1);
 
-							if(property.SkillType == (int)SKILL_TYPE.SKILL_NORMALATTACK)
+							if(property.SkillType == SKILL_TYPE.SKILL_NORMALATTACK)
 							{
 								normalSkillDic.Add(charGroupID, property.SkillID);
 							}
@@ -1581,13 +1581,13 @@ public class LDNetworkManager : NetworkManager
 				Singleton<GameManager>.instance.SceneManager.LoadLevel("GameLoading");
 			} 
         }
-		else if (dungeonMode == (int)GAME_MODE.SPIRIT_SANCTUM)
+		else if (dungeonMode == GAME_MODE.SPIRIT_SANCTUM)
 		{
 			var endAck = NJson.Decode<LD.EFSanctumEnd.Ack>(data);
 
 			Singleton<GameManager>.instance.NetdataManager.SetGameRewardInfo(endAck.rewards, 0, 0, 0, 0);
 
-			if (Singleton<GameManager>.instance.NetdataManager.GetGameEndState() == (int)GameEndState.BEFORE_PURCHASE_PUSH)
+			if (Singleton<GameManager>.instance.NetdataManager.GetGameEndState() == GameEndState.BEFORE_PURCHASE_PUSH)
 			{
 				Singleton<GameManager>.instance.AppStateManager.PopReserveParameters(AppStateManager.APP_STATE.APP_STATE_GAMELOADING);
 				Singleton<GameManager>.instance.AppStateManager.SetReserve(AppStateManager.APP_STATE.APP_STATE_GAMELOADING, "Lobby", UI_PANEL.MAIN_PANEL, GameLoadingPanel.LoadType.TYPE_LOBBY);
@@ -1600,7 +1600,7 @@ public class LDNetworkManager : NetworkManager
 				Singleton<GameManager>.instance.UIManager.ShowPanel(UI_PANEL.RESULT_PANEL, new object[] { dungeonMode, endAck });
 			}
 		}
-		else if (dungeonMode == (int)GAME_MODE.FRIEND_BOSS)
+		else if (dungeonMode == GAME_MODE.FRIEND_BOSS)
 		{
 			var boss_endack = NJson.Decode<LD.EFFriendBossEnd.Ack>(data);
 			Singleton<GameManager>.instance.NetdataManager.SetGameRewardInfo(boss_endack.rewards, 0, 0, 0, 0);
@@ -1614,7 +1614,7 @@ public class LDNetworkManager : NetworkManager
 
 			// On a win, characters whose level rose are collected to drive level-up effects; the
 			// stored level is compared before any later update.
-			if (ack.success == (int)WIN_OR_LOSE.WIN)
+			if (ack.success == WIN_OR_LOSE.WIN)
 			{
 				List<int> upCharGroup = new List<int>();
 				for(int i = 0; i < ack.characters.Count; ++i)
@@ -1655,19 +1655,19 @@ public class LDNetworkManager : NetworkManager
 				// loaded.
 				if ((Singleton<GameManager>.instance.AppStateManager.stateBase as APP_STATE_GAME).GB.IsGameClear())
 				{
-					if (dungeonMode == (int)GAME_MODE.NORMAL)
+					if (dungeonMode == GAME_MODE.NORMAL)
 					{
 						Singleton<GameManager>.instance.UIManager.ShowPanel(UI_PANEL.STAGE_FAIL_PANEL, new object[] { ack });
                     }
-					else if (dungeonMode == (int)GAME_MODE.TOWER)
+					else if (dungeonMode == GAME_MODE.TOWER)
 					{
 						Singleton<GameManager>.instance.UIManager.ShowPanel(UI_PANEL.STAGE_FAIL_PANEL, new object[] { ack });
 					}
-					else if (dungeonMode == (int)GAME_MODE.WEEKLY)
+					else if (dungeonMode == GAME_MODE.WEEKLY)
 					{
 						Singleton<GameManager>.instance.UIManager.ShowPanel(UI_PANEL.STAGE_FAIL_PANEL, new object[] { ack });
 					}
-                    else if (dungeonMode == (int)GAME_MODE.ST_DUNGEON)
+                    else if (dungeonMode == GAME_MODE.ST_DUNGEON)
                     {
 						Singleton<GameManager>.instance.UIManager.ShowPanel(UI_PANEL.STAGE_FAIL_PANEL, new object[] { ack });
 					}
@@ -1691,7 +1691,7 @@ public class LDNetworkManager : NetworkManager
 		Singleton<GameManager>.instance.NetdataManager.GetMultiPvP().points = multiPvpDrawAck.points;
 		Singleton<GameManager>.instance.NetdataManager.SetGameRewardInfo(multiPvpDrawAck.rewards, 0, 0, 0, 0);
 
-		if (Singleton<GameManager>.instance.NetdataManager.GetGameEndState() == (int)GameEndState.BEFORE_PURCHASE_PUSH)
+		if (Singleton<GameManager>.instance.NetdataManager.GetGameEndState() == GameEndState.BEFORE_PURCHASE_PUSH)
 		{
 			Singleton<GameManager>.instance.AppStateManager.PopReserveParameters(AppStateManager.APP_STATE.APP_STATE_GAMELOADING);
 			Singleton<GameManager>.instance.AppStateManager.SetReserve(AppStateManager.APP_STATE.APP_STATE_GAMELOADING, "Lobby", UI_PANEL.MAIN_PANEL, GameLoadingPanel.LoadType.TYPE_LOBBY);
@@ -1736,7 +1736,7 @@ public class LDNetworkManager : NetworkManager
 
 		if ((Singleton<GameManager>.instance.AppStateManager.stateBase as APP_STATE_GAME).GB.IsGameClear())
 		{
-			Singleton<GameManager>.instance.UIManager.ShowPanel(UI_PANEL.RESULT_PANEL, new object[] { (int)GAME_MODE.GUILD_DUNGEON, ack });
+			Singleton<GameManager>.instance.UIManager.ShowPanel(UI_PANEL.RESULT_PANEL, new object[] { GAME_MODE.GUILD_DUNGEON, ack });
 		}
 		else
 		{
@@ -1786,7 +1786,7 @@ public class LDNetworkManager : NetworkManager
 
 	void ValuePotionCehck()
     {
-		if (Singleton<GameManager>.instance.GamedataManager.GetDungeonMode() == (int)GAME_MODE.NORMAL)
+		if (Singleton<GameManager>.instance.GamedataManager.GetDungeonMode() == GAME_MODE.NORMAL)
 		{
 			var info = Singleton<GameManager>.instance.NetdataManager.GetStageByDungeonID(Singleton<GameManager>.instance.GamedataManager.GetLastSelectDungeonStageData().DungeonData.DungeonID);
 			// A first clear is reported when the stage order is beyond the stored stages count.
@@ -1796,7 +1796,7 @@ public class LDNetworkManager : NetworkManager
 				ValuePotionManager.TrackEvent("STAGE_FIRST_CLEAR", Singleton<GameManager>.instance.GamedataManager.GetLastSelectDungeonStageData().StageData.StageID);
 			}
 		}
-		else if (Singleton<GameManager>.instance.GamedataManager.GetDungeonMode() == (int)GAME_MODE.TOWER)
+		else if (Singleton<GameManager>.instance.GamedataManager.GetDungeonMode() == GAME_MODE.TOWER)
 		{
 			var info = Singleton<GameManager>.instance.NetdataManager.GetTowerByDungeonID(Singleton<GameManager>.instance.GamedataManager.GetLastSelectDungeonStageData().DungeonData.DungeonID);
 			if (info == null ||
@@ -1831,12 +1831,12 @@ public class LDNetworkManager : NetworkManager
 		{
 			// A new stage is added only when the selected stage is beyond the stored count; a
 			// replay keeps the higher star value.
-			var beforeData = Singleton<GameManager>.instance.NetdataManager.GetStageByDungeonID(Singleton<GameManager>.instance.GamedataManager.GetSelectDungeonData((int)GAME_MODE.NORMAL).DungeonID);
+			var beforeData = Singleton<GameManager>.instance.NetdataManager.GetStageByDungeonID(Singleton<GameManager>.instance.GamedataManager.GetSelectDungeonData(GAME_MODE.NORMAL).DungeonID);
 			
 			if (beforeData == null)
 			{
 				beforeData = new LD.Dungeon();
-				beforeData.dgIdx = (int)Singleton<GameManager>.instance.GamedataManager.GetSelectDungeonData((int)GAME_MODE.NORMAL).DungeonID;
+				beforeData.dgIdx = (int)Singleton<GameManager>.instance.GamedataManager.GetSelectDungeonData(GAME_MODE.NORMAL).DungeonID;
 
 				LD.Dungeon.Stage stage = new Dungeon.Stage();
 				stage.stars = endAck.stars;
@@ -1845,7 +1845,7 @@ public class LDNetworkManager : NetworkManager
 				StageInfo.DataSegment nextStageData = TableManager.GetStageInfoByDungeonIDStageOrder(beforeData.dgIdx, beforeData.stages.Count + 1);
 				Singleton<GameManager>.instance.GamedataManager.SetLastEnterNormalStageID(nextStageData.StageID.ToString());
 			}
-			else if (beforeData.stages.Count < Singleton<GameManager>.instance.GamedataManager.GetSelectStage((int)GAME_MODE.NORMAL).StageOrder)			
+			else if (beforeData.stages.Count < Singleton<GameManager>.instance.GamedataManager.GetSelectStage(GAME_MODE.NORMAL).StageOrder)			
 			{
 				LD.Dungeon.Stage stage = new LD.Dungeon.Stage();
 				stage.stars = endAck.stars;
@@ -1855,7 +1855,7 @@ public class LDNetworkManager : NetworkManager
 				// the next dungeon.
 				if (beforeData.stages.Count == Util.MaxStageCount(beforeData.dgIdx))
 				{
-                    long dungeonID = Util.GetNextDungeonID(beforeData.dgIdx, (int)GAME_MODE.NORMAL);
+                    long dungeonID = Util.GetNextDungeonID(beforeData.dgIdx, GAME_MODE.NORMAL);
 					StageInfo.DataSegment nextStageData = TableManager.GetStageInfoByDungeonIDStageOrder(dungeonID, 1);
 					Singleton<GameManager>.instance.GamedataManager.SetLastEnterNormalStageID(nextStageData.StageID.ToString());
 				}
@@ -1868,7 +1868,7 @@ public class LDNetworkManager : NetworkManager
 			else
 			{
 				// Stage order starts at 1, so order 3 is list index 2.
-				int stageIndex = Singleton<GameManager>.instance.GamedataManager.GetSelectStage((int)GAME_MODE.NORMAL).StageOrder - 1;
+				int stageIndex = Singleton<GameManager>.instance.GamedataManager.GetSelectStage(GAME_MODE.NORMAL).StageOrder - 1;
 				beforeData.stages[stageIndex].stars = beforeData.stages[stageIndex].stars < endAck.stars ? endAck.stars : beforeData.stages[stageIndex].stars;
 			}
 
@@ -1883,7 +1883,7 @@ public class LDNetworkManager : NetworkManager
 		// Sub Stage
 		if (endAck.success == 1)
 		{
-			Singleton<GameManager>.instance.NetdataManager.SetTowerByClearIdx_Count_Charge(Singleton<GameManager>.instance.GamedataManager.GetSelectDungeonData((int)GAME_MODE.TOWER).DungeonID, endAck.clearIdx, endAck.count, endAck.charge, endAck.stars);
+			Singleton<GameManager>.instance.NetdataManager.SetTowerByClearIdx_Count_Charge(Singleton<GameManager>.instance.GamedataManager.GetSelectDungeonData(GAME_MODE.TOWER).DungeonID, endAck.clearIdx, endAck.count, endAck.charge, endAck.stars);
 		}
 	}
 
@@ -1940,7 +1940,7 @@ public class LDNetworkManager : NetworkManager
 		ImmortalStageOrder = stageOrder;
 		RecieveRetryBuyEndCallback = recieveRetryBuyEndCallback;
 		// The first goods in the restart category sets the currency and price.
-		var goods = TableManager.GetGoodsByCategory((int)GOODS_CATEGORY.IMMORTAL_RESTART)[0];
+		var goods = TableManager.GetGoodsByCategory(GOODS_CATEGORY.IMMORTAL_RESTART)[0];
 		var currency = goods.Currency;
 		var price = Singleton<GameManager>.instance.NetdataManager.GetGoodsPrice(goods);
 
@@ -1982,7 +1982,7 @@ public class LDNetworkManager : NetworkManager
 		// The order stored in ImmortalRetryBuy tells which run the reply belongs to; a second call
 		// before the reply replaces it.
 		Singleton<GameManager>.instance.NetdataManager.GetImmortalInfo(ImmortalStageOrder).retry = ack.retry;
-		Singleton<GameManager>.instance.NetdataManager.GetImmortalInfo(ImmortalStageOrder).state = (int)IMMORTAL_STATE.END;
+		Singleton<GameManager>.instance.NetdataManager.GetImmortalInfo(ImmortalStageOrder).state = IMMORTAL_STATE.END;
 
         if (RecieveRetryBuyEndCallback != null)
         {
@@ -2167,12 +2167,12 @@ public class LDNetworkManager : NetworkManager
 
 		// Receiving a hidden category's goods clears its fetch flag so the list is not requested
 		// again.
-		if(ack.category == (int)GOODS_CATEGORY.HIDDEN_SHOP)
+		if(ack.category == GOODS_CATEGORY.HIDDEN_SHOP)
         {
 			Singleton<GameManager>.instance.GamedataManager.isAbleGetHiddenGoodsList = false;
         }
 
-		if (ack.category == (int)GOODS_CATEGORY.DARK_SHOP)
+		if (ack.category == GOODS_CATEGORY.DARK_SHOP)
 		{
 			Singleton<GameManager>.instance.GamedataManager.isAbleGetDarkGoodsList = false;
 		}
@@ -2206,7 +2206,7 @@ public class LDNetworkManager : NetworkManager
 
             // Real-money goods go through in-app purchase, and only on the WELMEZA platform; other
             // goods are bought with in-game currency.
-            if(data.Currency == (int)CURRENCY_TYPE.REAL_CASH)
+            if(data.Currency == CURRENCY_TYPE.REAL_CASH)
             {
            		if(Singleton<GameManager>.instance.CurPlatformType == SDK_PLATFORM_TYPE.WELMEZA)
 	            {
@@ -2226,7 +2226,7 @@ public class LDNetworkManager : NetworkManager
 		            }
                     
 					// Diamond gift goods open the present popup instead of buying directly.
-					if(data.Category == (int)GOODS_CATEGORY.GIFT)
+					if(data.Category == GOODS_CATEGORY.GIFT)
 					{
 						Singleton<GameManager>.instance.UIManager.ShowPanel(UI_PANEL.PRESENT_POPUP_PANEL, data);
 					}
@@ -2289,7 +2289,7 @@ public class LDNetworkManager : NetworkManager
 			// Sale shop purchases pass reward type 3 and the sale show mode so rewards appear as
 			// sale gains.
 			reward_type = 3;
-			Singleton<GameManager>.instance.NetdataManager.SetGameRewardInfo(ack.gains, reward_type, 0, (int)SHOWMODE.SHOWMODE_SALE, 0);
+			Singleton<GameManager>.instance.NetdataManager.SetGameRewardInfo(ack.gains, reward_type, 0, SHOWMODE.SHOWMODE_SALE, 0);
 		}
 		else
 		{

@@ -175,7 +175,7 @@ public class LuckyBoxPanel : BasePanel {
 
 			item.GetComponent<JewelItemRoot>().SetItem(fRadius, i, item.transform.localEulerAngles.y, BoxDataList[i]);
 			// The "new" label marks the free-open gold and dia boxes.
-			item.GetComponent<JewelItemRoot>().SetNewLabel(BoxDataList[i].Category_Type == (int)GOODS_CATEGORY.LUCKY_GOLD || GOODS_CATEGORY.LUCKY_DIA == BoxDataList[i].Category_Type);
+			item.GetComponent<JewelItemRoot>().SetNewLabel(BoxDataList[i].Category_Type == GOODS_CATEGORY.LUCKY_GOLD || GOODS_CATEGORY.LUCKY_DIA == BoxDataList[i].Category_Type);
 			item.GetComponent<JewelItemRoot>().OnClick = ItemOnClick;
 
 			GameObject jewelinfoitem = Instantiate(JewelInfoItemObj) as GameObject;
@@ -189,7 +189,7 @@ public class LuckyBoxPanel : BasePanel {
             RowDataContainer.Goods.DataSegment Buy10GoodsData = Singleton<GameManager>.instance.NetdataManager.GetGoodsByBuyAble_AccLimit(AccLimitGoodsData.Category, 10);
             // Falls back to the current goods index when no 10-pull goods is available.
             int TenIdx = Buy10GoodsData != null ? Buy10GoodsData.Index : AccLimitGoodsData.Index;
-            jewelinfoitem.GetComponent<JewelInfoItem>().SetPlayer(item.GetComponent<JewelItemRoot>().ItemObj, AccLimitGoodsData.Name, BoxDataList[i].Category_Type == (int)GOODS_CATEGORY.LUCKY_GOLD || GOODS_CATEGORY.LUCKY_DIA == BoxDataList[i].Category_Type, TableManager.IsPercentEventByLuckyBox(TenIdx));
+            jewelinfoitem.GetComponent<JewelInfoItem>().SetPlayer(item.GetComponent<JewelItemRoot>().ItemObj, AccLimitGoodsData.Name, BoxDataList[i].Category_Type == GOODS_CATEGORY.LUCKY_GOLD || GOODS_CATEGORY.LUCKY_DIA == BoxDataList[i].Category_Type, TableManager.IsPercentEventByLuckyBox(TenIdx));
 
             JewelInfoList.Add(jewelinfoitem);
             DirectionHideGroupList.Add(jewelinfoitem);
@@ -207,10 +207,10 @@ public class LuckyBoxPanel : BasePanel {
         // box.
         if (ReserveFocusIndex != -1)
             OrderList.Add(ReserveFocusIndex);
-        if (ReserveFocusIndex == (int)GOODS_CATEGORY.LUCKY_DIA_10)
-            OrderList.Add((int)GOODS_CATEGORY.LUCKY_DIA);
-        else if (ReserveFocusIndex == (int)GOODS_CATEGORY.LUCKY_GOLD_10)
-            OrderList.Add((int)GOODS_CATEGORY.LUCKY_GOLD);
+        if (ReserveFocusIndex == GOODS_CATEGORY.LUCKY_DIA_10)
+            OrderList.Add(GOODS_CATEGORY.LUCKY_DIA);
+        else if (ReserveFocusIndex == GOODS_CATEGORY.LUCKY_GOLD_10)
+            OrderList.Add(GOODS_CATEGORY.LUCKY_GOLD);
 
         for (int i = 0; i < BoxDataList.Count; i++)
         {
@@ -266,21 +266,21 @@ public class LuckyBoxPanel : BasePanel {
             return 0;
 
         //럭키 젬은 무조건 안전제일
-        if (A.Category_Type == (int)GOODS_CATEGORY.LUCKY_DIA)
+        if (A.Category_Type == GOODS_CATEGORY.LUCKY_DIA)
             return -1;
-        if (B.Category_Type == (int)GOODS_CATEGORY.LUCKY_DIA)
+        if (B.Category_Type == GOODS_CATEGORY.LUCKY_DIA)
             return 1;
 
         //럭키 골드
-        if (A.Category_Type == (int)GOODS_CATEGORY.LUCKY_GOLD)
+        if (A.Category_Type == GOODS_CATEGORY.LUCKY_GOLD)
             return -1;
-        if (B.Category_Type == (int)GOODS_CATEGORY.LUCKY_GOLD)
+        if (B.Category_Type == GOODS_CATEGORY.LUCKY_GOLD)
             return 1;
 
         // This first special-box pass only favours a box when the player can afford its 10-pull
         // goods. The later pass uses the single-pull goods.
-        if(A.Category_Type == (int)GOODS_CATEGORY.SPECIAL_004 || A.Category_Type == (int)GOODS_CATEGORY.SPECIAL_009 ||
-            A.Category_Type == (int)GOODS_CATEGORY.SPECIAL_015 || A.Category_Type == (int)GOODS_CATEGORY.SPECIAL_020)
+        if(A.Category_Type == GOODS_CATEGORY.SPECIAL_004 || A.Category_Type == GOODS_CATEGORY.SPECIAL_009 ||
+            A.Category_Type == GOODS_CATEGORY.SPECIAL_015 || A.Category_Type == GOODS_CATEGORY.SPECIAL_020)
         {
             RowDataContainer.Goods.DataSegment LimitGoodsData = TableManager.GetGoodsByCategory(A.Category_Type)[0];
             RowDataContainer.Goods.DataSegment BUyAbleGoodsData = Singleton<GameManager>.instance.NetdataManager.GetGoodsByBuyAble_AccLimit(LimitGoodsData.Category, 10);
@@ -294,27 +294,27 @@ public class LuckyBoxPanel : BasePanel {
                 switch(ClosedIdx)
                 {
                     case 0:
-                        if (A.Category_Type == (int)GOODS_CATEGORY.SPECIAL_004)
+                        if (A.Category_Type == GOODS_CATEGORY.SPECIAL_004)
                             return -1;
                         break;
                     case 1:
-                        if (A.Category_Type == (int)GOODS_CATEGORY.SPECIAL_009)
+                        if (A.Category_Type == GOODS_CATEGORY.SPECIAL_009)
                             return -1;
                         break;
                     case 2:
-                        if (A.Category_Type == (int)GOODS_CATEGORY.SPECIAL_015)
+                        if (A.Category_Type == GOODS_CATEGORY.SPECIAL_015)
                             return -1;
                         break;
                     case 3:
-                        if (A.Category_Type == (int)GOODS_CATEGORY.SPECIAL_020)
+                        if (A.Category_Type == GOODS_CATEGORY.SPECIAL_020)
                             return -1;
                         break;
                 }
             }
         }
 
-        if (B.Category_Type == (int)GOODS_CATEGORY.SPECIAL_004 || B.Category_Type == (int)GOODS_CATEGORY.SPECIAL_009 ||
-            B.Category_Type == (int)GOODS_CATEGORY.SPECIAL_015 || B.Category_Type == (int)GOODS_CATEGORY.SPECIAL_020)
+        if (B.Category_Type == GOODS_CATEGORY.SPECIAL_004 || B.Category_Type == GOODS_CATEGORY.SPECIAL_009 ||
+            B.Category_Type == GOODS_CATEGORY.SPECIAL_015 || B.Category_Type == GOODS_CATEGORY.SPECIAL_020)
         {
             RowDataContainer.Goods.DataSegment LimitGoodsData = TableManager.GetGoodsByCategory(B.Category_Type)[0];
             RowDataContainer.Goods.DataSegment BUyAbleGoodsData = Singleton<GameManager>.instance.NetdataManager.GetGoodsByBuyAble_AccLimit(LimitGoodsData.Category, 10);
@@ -324,19 +324,19 @@ public class LuckyBoxPanel : BasePanel {
                 switch (ClosedIdx)
                 {
                     case 0:
-                        if (B.Category_Type == (int)GOODS_CATEGORY.SPECIAL_004)
+                        if (B.Category_Type == GOODS_CATEGORY.SPECIAL_004)
                             return 1;
                         break;
                     case 1:
-                        if (B.Category_Type == (int)GOODS_CATEGORY.SPECIAL_009)
+                        if (B.Category_Type == GOODS_CATEGORY.SPECIAL_009)
                             return 1;
                         break;
                     case 2:
-                        if (B.Category_Type == (int)GOODS_CATEGORY.SPECIAL_015)
+                        if (B.Category_Type == GOODS_CATEGORY.SPECIAL_015)
                             return 1;
                         break;
                     case 3:
-                        if (B.Category_Type == (int)GOODS_CATEGORY.SPECIAL_020)
+                        if (B.Category_Type == GOODS_CATEGORY.SPECIAL_020)
                             return 1;
                         break;
                 }
@@ -345,7 +345,7 @@ public class LuckyBoxPanel : BasePanel {
 
         // DIA_10 ranks ahead of the special boxes and gold only when its 10-pull is affordable. If
         // it isn't, the check is repeated below against the single pull.
-        if (A.Category_Type == (int)GOODS_CATEGORY.LUCKY_DIA_10)
+        if (A.Category_Type == GOODS_CATEGORY.LUCKY_DIA_10)
         {
             RowDataContainer.Goods.DataSegment LimitGoodsData = TableManager.GetGoodsByCategory(A.Category_Type)[0];
             RowDataContainer.Goods.DataSegment BUyAbleGoodsData = Singleton<GameManager>.instance.NetdataManager.GetGoodsByBuyAble_AccLimit(LimitGoodsData.Category, 10);
@@ -355,7 +355,7 @@ public class LuckyBoxPanel : BasePanel {
             }
         }
 
-        if (B.Category_Type == (int)GOODS_CATEGORY.LUCKY_DIA_10)
+        if (B.Category_Type == GOODS_CATEGORY.LUCKY_DIA_10)
         {
             RowDataContainer.Goods.DataSegment LimitGoodsData = TableManager.GetGoodsByCategory(B.Category_Type)[0];
             RowDataContainer.Goods.DataSegment BUyAbleGoodsData = Singleton<GameManager>.instance.NetdataManager.GetGoodsByBuyAble_AccLimit(LimitGoodsData.Category, 10);
@@ -365,8 +365,8 @@ public class LuckyBoxPanel : BasePanel {
             }
         }
 
-        if (A.Category_Type == (int)GOODS_CATEGORY.SPECIAL_004 || A.Category_Type == (int)GOODS_CATEGORY.SPECIAL_009 ||
-            A.Category_Type == (int)GOODS_CATEGORY.SPECIAL_015 || A.Category_Type == (int)GOODS_CATEGORY.SPECIAL_020)
+        if (A.Category_Type == GOODS_CATEGORY.SPECIAL_004 || A.Category_Type == GOODS_CATEGORY.SPECIAL_009 ||
+            A.Category_Type == GOODS_CATEGORY.SPECIAL_015 || A.Category_Type == GOODS_CATEGORY.SPECIAL_020)
         {
             RowDataContainer.Goods.DataSegment FirstGoodsData = TableManager.GetGoodsByCategory(A.Category_Type)[0];
             RowDataContainer.Goods.DataSegment BUyAbleGoodsData = Singleton<GameManager>.instance.NetdataManager.GetGoodsByBuyAble_AccLimit(FirstGoodsData.Category, 1);
@@ -376,27 +376,27 @@ public class LuckyBoxPanel : BasePanel {
                 switch (ClosedIdx)
                 {
                     case 0:
-                        if (A.Category_Type == (int)GOODS_CATEGORY.SPECIAL_004)
+                        if (A.Category_Type == GOODS_CATEGORY.SPECIAL_004)
                             return -1;
                         break;
                     case 1:
-                        if (A.Category_Type == (int)GOODS_CATEGORY.SPECIAL_009)
+                        if (A.Category_Type == GOODS_CATEGORY.SPECIAL_009)
                             return -1;
                         break;
                     case 2:
-                        if (A.Category_Type == (int)GOODS_CATEGORY.SPECIAL_015)
+                        if (A.Category_Type == GOODS_CATEGORY.SPECIAL_015)
                             return -1;
                         break;
                     case 3:
-                        if (A.Category_Type == (int)GOODS_CATEGORY.SPECIAL_020)
+                        if (A.Category_Type == GOODS_CATEGORY.SPECIAL_020)
                             return -1;
                         break;
                 }
             }
         }
 
-        if (B.Category_Type == (int)GOODS_CATEGORY.SPECIAL_004 || B.Category_Type == (int)GOODS_CATEGORY.SPECIAL_009 ||
-            B.Category_Type == (int)GOODS_CATEGORY.SPECIAL_015 || B.Category_Type == (int)GOODS_CATEGORY.SPECIAL_020)
+        if (B.Category_Type == GOODS_CATEGORY.SPECIAL_004 || B.Category_Type == GOODS_CATEGORY.SPECIAL_009 ||
+            B.Category_Type == GOODS_CATEGORY.SPECIAL_015 || B.Category_Type == GOODS_CATEGORY.SPECIAL_020)
         {
             RowDataContainer.Goods.DataSegment FirstGoodsData = TableManager.GetGoodsByCategory(B.Category_Type)[0];
             RowDataContainer.Goods.DataSegment BUyAbleGoodsData = Singleton<GameManager>.instance.NetdataManager.GetGoodsByBuyAble_AccLimit(FirstGoodsData.Category, 1);
@@ -406,26 +406,26 @@ public class LuckyBoxPanel : BasePanel {
                 switch (ClosedIdx)
                 {
                     case 0:
-                        if (B.Category_Type == (int)GOODS_CATEGORY.SPECIAL_004)
+                        if (B.Category_Type == GOODS_CATEGORY.SPECIAL_004)
                             return 1;
                         break;
                     case 1:
-                        if (B.Category_Type == (int)GOODS_CATEGORY.SPECIAL_009)
+                        if (B.Category_Type == GOODS_CATEGORY.SPECIAL_009)
                             return 1;
                         break;
                     case 2:
-                        if (B.Category_Type == (int)GOODS_CATEGORY.SPECIAL_015)
+                        if (B.Category_Type == GOODS_CATEGORY.SPECIAL_015)
                             return 1;
                         break;
                     case 3:
-                        if (B.Category_Type == (int)GOODS_CATEGORY.SPECIAL_020)
+                        if (B.Category_Type == GOODS_CATEGORY.SPECIAL_020)
                             return 1;
                         break;
                 }
             }
         }
 
-        if (A.Category_Type == (int)GOODS_CATEGORY.LUCKY_DIA_10)
+        if (A.Category_Type == GOODS_CATEGORY.LUCKY_DIA_10)
         {
             RowDataContainer.Goods.DataSegment FirstGoodsData = TableManager.GetGoodsByCategory(A.Category_Type)[0];
             RowDataContainer.Goods.DataSegment BUyAbleGoodsData = Singleton<GameManager>.instance.NetdataManager.GetGoodsByBuyAble_AccLimit(FirstGoodsData.Category, 1);
@@ -435,7 +435,7 @@ public class LuckyBoxPanel : BasePanel {
             }
         }
 
-        if (B.Category_Type == (int)GOODS_CATEGORY.LUCKY_DIA_10)
+        if (B.Category_Type == GOODS_CATEGORY.LUCKY_DIA_10)
         {
             RowDataContainer.Goods.DataSegment FirstGoodsData = TableManager.GetGoodsByCategory(B.Category_Type)[0];
             RowDataContainer.Goods.DataSegment BUyAbleGoodsData = Singleton<GameManager>.instance.NetdataManager.GetGoodsByBuyAble_AccLimit(FirstGoodsData.Category, 1);
@@ -446,9 +446,9 @@ public class LuckyBoxPanel : BasePanel {
         }
 
         //다른거 goldbox
-        if (A.Category_Type == (int)GOODS_CATEGORY.LUCKY_GOLD_10)
+        if (A.Category_Type == GOODS_CATEGORY.LUCKY_GOLD_10)
             return -1;
-        if (B.Category_Type == (int)GOODS_CATEGORY.LUCKY_GOLD_10)
+        if (B.Category_Type == GOODS_CATEGORY.LUCKY_GOLD_10)
             return 1;
 
         if (A.Index < B.Index)
@@ -478,21 +478,21 @@ public class LuckyBoxPanel : BasePanel {
 
         // The free gold box replaces the gold 10-pull box only when free opens remain and the
         // free-open cooldown has run out. Otherwise the gold 10-pull box is shown.
-        if (Singleton<GameManager>.instance.NetdataManager.GetVipInfoLeftValue((int)GOODS_CATEGORY.LUCKY_GOLD) > 0 &&
+        if (Singleton<GameManager>.instance.NetdataManager.GetVipInfoLeftValue(GOODS_CATEGORY.LUCKY_GOLD) > 0 &&
             Singleton<GameManager>.instance.NetdataManager.GetFreeGoldOpenLeftTime() <= 0f)
         {
-            BoxDataList.Add(TableManager.GetShopCategoryByCategoryType((int)GOODS_CATEGORY.LUCKY_GOLD)[0]);
+            BoxDataList.Add(TableManager.GetShopCategoryByCategoryType(GOODS_CATEGORY.LUCKY_GOLD)[0]);
         }
         else
-            BoxDataList.Add(TableManager.GetShopCategoryByCategoryType((int)GOODS_CATEGORY.LUCKY_GOLD_10)[0]);
+            BoxDataList.Add(TableManager.GetShopCategoryByCategoryType(GOODS_CATEGORY.LUCKY_GOLD_10)[0]);
 
-        if (Singleton<GameManager>.instance.NetdataManager.GetVipInfoLeftValue((int)GOODS_CATEGORY.LUCKY_DIA) > 0)
-            BoxDataList.Add(TableManager.GetShopCategoryByCategoryType((int)GOODS_CATEGORY.LUCKY_DIA)[0]);
+        if (Singleton<GameManager>.instance.NetdataManager.GetVipInfoLeftValue(GOODS_CATEGORY.LUCKY_DIA) > 0)
+            BoxDataList.Add(TableManager.GetShopCategoryByCategoryType(GOODS_CATEGORY.LUCKY_DIA)[0]);
         else
-            BoxDataList.Add(TableManager.GetShopCategoryByCategoryType((int)GOODS_CATEGORY.LUCKY_DIA_10)[0]);
+            BoxDataList.Add(TableManager.GetShopCategoryByCategoryType(GOODS_CATEGORY.LUCKY_DIA_10)[0]);
 
         if (Singleton<GameManager>.instance.NetdataManager.GetMyVipData().VIP_RandomBox_View == 1)
-            BoxDataList.Add(TableManager.GetShopCategoryByCategoryType((int)GOODS_CATEGORY.VIP_SHIP)[0]);
+            BoxDataList.Add(TableManager.GetShopCategoryByCategoryType(GOODS_CATEGORY.VIP_SHIP)[0]);
 
         // StageOrder is 1-based. The Count check keeps stages[StageOrder - 1] in range, and the
         // special boxes appear only once that stage has at least one star.
@@ -501,10 +501,10 @@ public class LuckyBoxPanel : BasePanel {
             Singleton<GameManager>.instance.NetdataManager.GetDungeon()[UnlockStageData.DungeonID].stages.Count >= UnlockStageData.StageOrder &&
             Singleton<GameManager>.instance.NetdataManager.GetDungeon()[UnlockStageData.DungeonID].stages[UnlockStageData.StageOrder - 1].stars > 0)
         {
-            BoxDataList.Add(TableManager.GetShopCategoryByCategoryType((int)GOODS_CATEGORY.SPECIAL_004)[0]);
-            BoxDataList.Add(TableManager.GetShopCategoryByCategoryType((int)GOODS_CATEGORY.SPECIAL_009)[0]);
-            BoxDataList.Add(TableManager.GetShopCategoryByCategoryType((int)GOODS_CATEGORY.SPECIAL_015)[0]);
-            BoxDataList.Add(TableManager.GetShopCategoryByCategoryType((int)GOODS_CATEGORY.SPECIAL_020)[0]);
+            BoxDataList.Add(TableManager.GetShopCategoryByCategoryType(GOODS_CATEGORY.SPECIAL_004)[0]);
+            BoxDataList.Add(TableManager.GetShopCategoryByCategoryType(GOODS_CATEGORY.SPECIAL_009)[0]);
+            BoxDataList.Add(TableManager.GetShopCategoryByCategoryType(GOODS_CATEGORY.SPECIAL_015)[0]);
+            BoxDataList.Add(TableManager.GetShopCategoryByCategoryType(GOODS_CATEGORY.SPECIAL_020)[0]);
         }
     }
 
@@ -646,15 +646,15 @@ public class LuckyBoxPanel : BasePanel {
 
         SetMileageData(AccLimitGoodsData);
 
-		if (BoxDataList [FocusIndex].Category_Type == (int)GOODS_CATEGORY.LUCKY_GOLD ||
-			BoxDataList [FocusIndex].Category_Type == (int)GOODS_CATEGORY.LUCKY_GOLD_10)
+		if (BoxDataList [FocusIndex].Category_Type == GOODS_CATEGORY.LUCKY_GOLD ||
+			BoxDataList [FocusIndex].Category_Type == GOODS_CATEGORY.LUCKY_GOLD_10)
         {
             // Gold boxes: the free variant shows remaining free opens, and the 10-pull variant
             // shows a countdown and both buy buttons.
             Singleton<GameManager>.instance.UIManager.SetIcon(TitleBGImage, "amber_gram_label");
             SetShowCharacter(AccLimitGoodsData);
 
-            if (BoxDataList[FocusIndex].Category_Type == (int)GOODS_CATEGORY.LUCKY_GOLD)
+            if (BoxDataList[FocusIndex].Category_Type == GOODS_CATEGORY.LUCKY_GOLD)
             {
                 FreeButton.SetActive(true);
                 FreeButtonLabel.text = TableManager.ParseUICode("Free_Lucky_Summon");
@@ -667,10 +667,10 @@ public class LuckyBoxPanel : BasePanel {
             {
                 TimeGroup.SetActive(true);
                 TimeTitleLabel.text = TableManager.ParseUICode("Shop_UI_43");
-                float LeftTime = Singleton<GameManager>.instance.NetdataManager.GetVipInfoLeftTime((int)GOODS_CATEGORY.LUCKY_GOLD);
+                float LeftTime = Singleton<GameManager>.instance.NetdataManager.GetVipInfoLeftTime(GOODS_CATEGORY.LUCKY_GOLD);
                 // While free gold opens remain, the countdown shows the free-open cooldown rather
                 // than the VIP reset time.
-                if(Singleton<GameManager>.instance.NetdataManager.GetVipInfoLeftValue((int)GOODS_CATEGORY.LUCKY_GOLD) > 0)
+                if(Singleton<GameManager>.instance.NetdataManager.GetVipInfoLeftValue(GOODS_CATEGORY.LUCKY_GOLD) > 0)
                     LeftTime = Singleton<GameManager>.instance.NetdataManager.GetFreeGoldOpenLeftTime();
 
                 // The old timer under this name is removed before a new one is created, so
@@ -752,16 +752,16 @@ public class LuckyBoxPanel : BasePanel {
                 }
             }
 		}
-		else if (BoxDataList [FocusIndex].Category_Type == (int)GOODS_CATEGORY.LUCKY_DIA ||
-			BoxDataList [FocusIndex].Category_Type == (int)GOODS_CATEGORY.LUCKY_DIA_10 ||
-            BoxDataList[FocusIndex].Category_Type == (int)GOODS_CATEGORY.SPECIAL_004 || 
-            BoxDataList[FocusIndex].Category_Type == (int)GOODS_CATEGORY.SPECIAL_009 ||
-            BoxDataList[FocusIndex].Category_Type == (int)GOODS_CATEGORY.SPECIAL_015 ||
-            BoxDataList[FocusIndex].Category_Type == (int)GOODS_CATEGORY.SPECIAL_020
+		else if (BoxDataList [FocusIndex].Category_Type == GOODS_CATEGORY.LUCKY_DIA ||
+			BoxDataList [FocusIndex].Category_Type == GOODS_CATEGORY.LUCKY_DIA_10 ||
+            BoxDataList[FocusIndex].Category_Type == GOODS_CATEGORY.SPECIAL_004 || 
+            BoxDataList[FocusIndex].Category_Type == GOODS_CATEGORY.SPECIAL_009 ||
+            BoxDataList[FocusIndex].Category_Type == GOODS_CATEGORY.SPECIAL_015 ||
+            BoxDataList[FocusIndex].Category_Type == GOODS_CATEGORY.SPECIAL_020
             )
         {
-            if (BoxDataList[FocusIndex].Category_Type == (int)GOODS_CATEGORY.LUCKY_DIA ||
-                BoxDataList[FocusIndex].Category_Type == (int)GOODS_CATEGORY.LUCKY_DIA_10)
+            if (BoxDataList[FocusIndex].Category_Type == GOODS_CATEGORY.LUCKY_DIA ||
+                BoxDataList[FocusIndex].Category_Type == GOODS_CATEGORY.LUCKY_DIA_10)
             {
                 Singleton<GameManager>.instance.UIManager.SetIcon(TitleBGImage, "apple_gram_label");
             }
@@ -774,7 +774,7 @@ public class LuckyBoxPanel : BasePanel {
 
             // The free dia box shows remaining opens. The paid dia and special boxes show 1-pull
             // and 10-pull buttons, and only DIA_10 has a countdown.
-            if (BoxDataList[FocusIndex].Category_Type == (int)GOODS_CATEGORY.LUCKY_DIA)
+            if (BoxDataList[FocusIndex].Category_Type == GOODS_CATEGORY.LUCKY_DIA)
             {
                 FreeButton.SetActive(true);
                 FreeButtonLabel.text = TableManager.ParseUICode("Free_Lucky_Summon");
@@ -785,11 +785,11 @@ public class LuckyBoxPanel : BasePanel {
             }
             else
             {
-                if(BoxDataList[FocusIndex].Category_Type == (int)GOODS_CATEGORY.LUCKY_DIA_10)
+                if(BoxDataList[FocusIndex].Category_Type == GOODS_CATEGORY.LUCKY_DIA_10)
                 {
                     TimeGroup.SetActive(true);
                     TimeTitleLabel.text = TableManager.ParseUICode("Shop_UI_43");
-                    float LeftTime = Singleton<GameManager>.instance.NetdataManager.GetVipInfoLeftTime((int)GOODS_CATEGORY.LUCKY_DIA);
+                    float LeftTime = Singleton<GameManager>.instance.NetdataManager.GetVipInfoLeftTime(GOODS_CATEGORY.LUCKY_DIA);
 
 
                     Singleton<GameManager>.instance.timeModulator.RemoveModulateLayer(TimeModulator.LayerType.Layer_Timer, "LuckyDiaFreeLeftTime");
@@ -867,7 +867,7 @@ public class LuckyBoxPanel : BasePanel {
                 }
             }
         }
-		else if (BoxDataList [FocusIndex].Category_Type == (int)GOODS_CATEGORY.VIP_SHIP)
+		else if (BoxDataList [FocusIndex].Category_Type == GOODS_CATEGORY.VIP_SHIP)
         {
             Singleton<GameManager>.instance.UIManager.SetIcon(TitleBGImage, "magenta_gram_label");
 
@@ -940,7 +940,7 @@ public class LuckyBoxPanel : BasePanel {
             Util.RemoveAllChild(RewardItemRoot, false);
             GameObject gObj = NGUITools.AddChild(RewardItemRoot, CommonItemObj);
             Common_Item commonItem = gObj.GetComponent<Common_Item>();
-            commonItem.SetCurrency((int)CURRENCY_TYPE.CHARACTER, 0, GrpIdx, true);
+            commonItem.SetCurrency(CURRENCY_TYPE.CHARACTER, 0, GrpIdx, true);
             // The name and count are hidden so the slot shows only the reward icon. Tapping it
             // opens a tooltip.
             commonItem.GetComponent<Common_Item>().itemNameGroup.SetActive(false);
@@ -994,7 +994,7 @@ public class LuckyBoxPanel : BasePanel {
     void SetVipCharacter()
     {
         Util.RemoveAllChild(RewardItemRoot, false);
-        List<LD.EFShopGetGoods.Ack.Goods> RewardList = Singleton<GameManager>.instance.NetdataManager.GetShopGetGoodsInfoListByCategoryType((int)GOODS_CATEGORY.VIP_SHIP);
+        List<LD.EFShopGetGoods.Ack.Goods> RewardList = Singleton<GameManager>.instance.NetdataManager.GetShopGetGoodsInfoListByCategoryType(GOODS_CATEGORY.VIP_SHIP);
         if (RewardList == null || RewardList.Count == 0)
             return;
 
@@ -1002,7 +1002,7 @@ public class LuckyBoxPanel : BasePanel {
         // are skipped.
         for (int i = 0; i < RewardList.Count; i++)
         {
-            if (RewardList[i].type != (int)CURRENCY_TYPE.CHARACTER)
+            if (RewardList[i].type != CURRENCY_TYPE.CHARACTER)
                 continue;
 
             GameObject gObj = NGUITools.AddChild(RewardItemRoot, CommonItemObj);
@@ -1018,17 +1018,17 @@ public class LuckyBoxPanel : BasePanel {
 
 	public void SelectHelp()
 	{
-        if (BoxDataList[FocusIndex].Category_Type == (int)GOODS_CATEGORY.LUCKY_GOLD ||
-            BoxDataList[FocusIndex].Category_Type == (int)GOODS_CATEGORY.LUCKY_GOLD_10)
+        if (BoxDataList[FocusIndex].Category_Type == GOODS_CATEGORY.LUCKY_GOLD ||
+            BoxDataList[FocusIndex].Category_Type == GOODS_CATEGORY.LUCKY_GOLD_10)
         {
             Singleton<GameManager>.instance.UIManager.ShowHelpPopup(8);
         }
-        else if (BoxDataList[FocusIndex].Category_Type == (int)GOODS_CATEGORY.LUCKY_DIA ||
-            BoxDataList[FocusIndex].Category_Type == (int)GOODS_CATEGORY.LUCKY_DIA_10)
+        else if (BoxDataList[FocusIndex].Category_Type == GOODS_CATEGORY.LUCKY_DIA ||
+            BoxDataList[FocusIndex].Category_Type == GOODS_CATEGORY.LUCKY_DIA_10)
         {
             Singleton<GameManager>.instance.UIManager.ShowHelpPopup(9);
         }
-        else if (BoxDataList[FocusIndex].Category_Type == (int)GOODS_CATEGORY.VIP_SHIP)
+        else if (BoxDataList[FocusIndex].Category_Type == GOODS_CATEGORY.VIP_SHIP)
         {
             Singleton<GameManager>.instance.UIManager.ShowPanel(UI_PANEL.VIP_BOX_HELP_POPUP_PANEL, BoxDataList[FocusIndex].Category_Type);
         }
@@ -1040,7 +1040,7 @@ public class LuckyBoxPanel : BasePanel {
 
     public void SelectTimeLabel()
     {
-        if (BoxDataList[FocusIndex].Category_Type == (int)GOODS_CATEGORY.VIP_SHIP)
+        if (BoxDataList[FocusIndex].Category_Type == GOODS_CATEGORY.VIP_SHIP)
         {
             Singleton<GameManager>.instance.UIManager.ShowPanel(UI_PANEL.VIP_BOX_HELP_POPUP_PANEL, BoxDataList[FocusIndex].Category_Type);
         }
@@ -1080,10 +1080,10 @@ public class LuckyBoxPanel : BasePanel {
     /// </summary>
     public void FreeBuyClick()
     {
-        if (BoxDataList[FocusIndex].Category_Type == (int)GOODS_CATEGORY.LUCKY_GOLD
+        if (BoxDataList[FocusIndex].Category_Type == GOODS_CATEGORY.LUCKY_GOLD
             && !Singleton<GameManager>.instance.TutorialManager.IsUseableButton(TUTORIAL_CHECK_BUTTON.LUCKY_SHOP_GOLD_BUTTON))
             return;
-        if( BoxDataList[FocusIndex].Category_Type == (int)GOODS_CATEGORY.LUCKY_DIA
+        if( BoxDataList[FocusIndex].Category_Type == GOODS_CATEGORY.LUCKY_DIA
             && !Singleton<GameManager>.instance.TutorialManager.IsUseableButton(TUTORIAL_CHECK_BUTTON.LUCKY_SHOP_DIA_BUTTON))
             return;
 
@@ -1096,7 +1096,7 @@ public class LuckyBoxPanel : BasePanel {
     {
         // The VIP box can't be bought until the server has picked its goods. Here that pick is
         // requested and the player is told instead of sending a buy request.
-        if (goodsData.Category == (int)GOODS_CATEGORY.VIP_SHIP && Singleton<GameManager>.instance.NetdataManager.GetVipLuckyBoxGoodsIdx() == -1)
+        if (goodsData.Category == GOODS_CATEGORY.VIP_SHIP && Singleton<GameManager>.instance.NetdataManager.GetVipLuckyBoxGoodsIdx() == -1)
         {
             //이거면 뽑기 정하기
             Singleton<GameManager>.instance.NetworkManager.VipLuckyBoxGetGoodsReq();
@@ -1109,7 +1109,7 @@ public class LuckyBoxPanel : BasePanel {
         message.category = goodsData.Category;
         message.idx = goodsData.Index;
         // For the VIP box, the server-chosen goods index is sent in place of the table index.
-        if (goodsData.Category == (int)GOODS_CATEGORY.VIP_SHIP)
+        if (goodsData.Category == GOODS_CATEGORY.VIP_SHIP)
             message.idx = Singleton<GameManager>.instance.NetdataManager.GetVipLuckyBoxGoodsIdx();
 
         message.SetCallBack(ShopBuyCallback);
@@ -1139,13 +1139,13 @@ public class LuckyBoxPanel : BasePanel {
 
         // The free-open cooldown is recorded only for a free gold open made while free opens
         // remain.
-        if (ack.category == (int)GOODS_CATEGORY.LUCKY_GOLD && Singleton<GameManager>.instance.NetdataManager.GetVipInfoLeftValue(ack.category) > 0 )
+        if (ack.category == GOODS_CATEGORY.LUCKY_GOLD && Singleton<GameManager>.instance.NetdataManager.GetVipInfoLeftValue(ack.category) > 0 )
         {
             Singleton<GameManager>.instance.NetdataManager.SetAccLimitGoldBoxOpenTime(ack.boxOpen);
         }
 
         // After a dia purchase, a local notification is scheduled for when the dia timer ends.
-        if (ack.category == (int)GOODS_CATEGORY.LUCKY_DIA)
+        if (ack.category == GOODS_CATEGORY.LUCKY_DIA)
         {
             int LeftSec = (int)Singleton<GameManager>.instance.NetdataManager.GetVipInfoLeftTime(ack.category);
             Util.SetNoti(TableManager.ParseUICode("Local_Push_Title_4"), TableManager.ParseUICode("Local_Push_Desc_4"), LeftSec, 2);
@@ -1233,14 +1233,14 @@ public class LuckyBoxPanel : BasePanel {
         for (int i = 0; i < ItemList.Count; i++)
         {
             ItemList[i].GetComponent<JewelItemRoot>().Show();
-            ItemList[i].GetComponent<JewelItemRoot>().SetNewLabel(BoxDataList[i].Category_Type == (int)GOODS_CATEGORY.LUCKY_GOLD || GOODS_CATEGORY.LUCKY_DIA == BoxDataList[i].Category_Type);
+            ItemList[i].GetComponent<JewelItemRoot>().SetNewLabel(BoxDataList[i].Category_Type == GOODS_CATEGORY.LUCKY_GOLD || GOODS_CATEGORY.LUCKY_DIA == BoxDataList[i].Category_Type);
 
             RowDataContainer.Goods.DataSegment FirstGoodsData = TableManager.GetGoodsByCategory(BoxDataList[i].Category_Type)[0];
             RowDataContainer.Goods.DataSegment AccLimitGoodsData = Singleton<GameManager>.instance.NetdataManager.GetGoodsByBuyAble_AccLimit(FirstGoodsData.Category, Singleton<GameManager>.instance.NetdataManager.GetGoodsCount(FirstGoodsData));
             RowDataContainer.Goods.DataSegment Buy10GoodsData = Singleton<GameManager>.instance.NetdataManager.GetGoodsByBuyAble_AccLimit(AccLimitGoodsData.Category, 10);
             int TenIdx = Buy10GoodsData != null ? Buy10GoodsData.Index : AccLimitGoodsData.Index;
 
-            JewelInfoList[i].GetComponent<JewelInfoItem>().SetNewLabel(BoxDataList[i].Category_Type == (int)GOODS_CATEGORY.LUCKY_GOLD || GOODS_CATEGORY.LUCKY_DIA == BoxDataList[i].Category_Type, TableManager.IsPercentEventByLuckyBox(TenIdx));
+            JewelInfoList[i].GetComponent<JewelInfoItem>().SetNewLabel(BoxDataList[i].Category_Type == GOODS_CATEGORY.LUCKY_GOLD || GOODS_CATEGORY.LUCKY_DIA == BoxDataList[i].Category_Type, TableManager.IsPercentEventByLuckyBox(TenIdx));
         }
     }
 
