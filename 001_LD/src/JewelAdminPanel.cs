@@ -431,7 +431,7 @@ public class JewelAdminPanel : BasePanel
 
 	void JewelClicked(GameObject go)
 	{
-		NGUITools.PlaySound(GameManager.instance.UIManager.UISoundList[(int)UISound.SmallButton]);
+		NGUITools.PlaySound(GameManager.instance.UIManager.UISoundList[UISound.SmallButton]);
 		Common_JewelSimple clickedJewel = go.GetComponent<Common_JewelSimple>();
 
 		switch (CurrentState) {
@@ -647,7 +647,7 @@ public class JewelAdminPanel : BasePanel
 	{
 		EFInventoryAdd.Req		req = new EFInventoryAdd.Req();
 		
-		req.type = (int)INVEN_ADD_TYPE.JEWEL;
+		req.type = INVEN_ADD_TYPE.JEWEL;
 		
 		req.SetCallBack(InventoryAdd);
 		
@@ -715,7 +715,7 @@ public class JewelAdminPanel : BasePanel
 	void JewelPromotion(string data)
 	{
 		EFJewelPromotionInInven.Ack ack = NJson.Decode<EFJewelPromotionInInven.Ack>(data);
-		NGUITools.PlaySound(GameManager.instance.UIManager.UISoundList[(int)UISound.Upgrade01]);
+		NGUITools.PlaySound(GameManager.instance.UIManager.UISoundList[UISound.Upgrade01]);
 		GameManager.instance.NetdataManager.SetAccJewel(ack.jewel);
 		GameManager.instance.NetdataManager.SetAssetInfo(ack.asset);
 		SetData(ack.jewel);

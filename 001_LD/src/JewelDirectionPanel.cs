@@ -106,7 +106,7 @@ public class JewelDirectionPanel : BasePanel
 
     void StartSuperGradeUpDirection(System.Action endCallback)
     {
-        NGUITools.PlaySound(Singleton<GameManager>.instance.UIManager.UISoundList[(int)UISound.EnchantSound]);
+        NGUITools.PlaySound(Singleton<GameManager>.instance.UIManager.UISoundList[UISound.EnchantSound]);
 
         SuperGradeUpGroup.SetActive(true);
         SuperGradeUpBg.SetActive(false);
@@ -195,7 +195,7 @@ public class JewelDirectionPanel : BasePanel
         Util.RemoveAllChild(InvenUpgradeThrowEffRoot);
         NGUITools.AddChild(InvenUpgradeThrowEffRoot, InvenUpgradeThrowEffPref);
 
-        NGUITools.PlaySound(Singleton<GameManager>.instance.UIManager.UISoundList[(int)UISound.EnchantSound]);
+        NGUITools.PlaySound(Singleton<GameManager>.instance.UIManager.UISoundList[UISound.EnchantSound]);
 
         Singleton<GameManager>.instance.timeModulator.CreateTimerToGroup(delegate (string obj)
         {
@@ -253,7 +253,7 @@ public class JewelDirectionPanel : BasePanel
 
     void StartCarveDirection(Vector2[] carveEffLocalPos, int[] statArray, Vector2[] accentLabelLocalPosArray, System.Action endCallback)
     {
-        NGUITools.PlaySound(Singleton<GameManager>.instance.UIManager.UISoundList[(int)UISound.EnchantSound]);
+        NGUITools.PlaySound(Singleton<GameManager>.instance.UIManager.UISoundList[UISound.EnchantSound]);
 
         CarveGroup.SetActive(true);
         // This clears the effects left over from the previous re-roll in the same group.
@@ -311,7 +311,7 @@ public class JewelDirectionPanel : BasePanel
         EvolutionBg.SetActive(true);
         this.EndCallback = endCallback;
 
-        NGUITools.PlaySound(Singleton<GameManager>.instance.UIManager.UISoundList[(int)UISound.EnchantSound]);
+        NGUITools.PlaySound(Singleton<GameManager>.instance.UIManager.UISoundList[UISound.EnchantSound]);
 
         Util.RemoveAllChild(EvolutionEffRoot);
         GameObject go = NGUITools.AddChild(EvolutionEffRoot, EvolutionEffPref);
@@ -366,7 +366,7 @@ public class JewelDirectionPanel : BasePanel
         Util.RemoveAllChild(UpgradeThrowEffRoot);
         NGUITools.AddChild(UpgradeThrowEffRoot, UpgradeThrowEffPref);
 
-        NGUITools.PlaySound(Singleton<GameManager>.instance.UIManager.UISoundList[(int)UISound.EnchantSound]);
+        NGUITools.PlaySound(Singleton<GameManager>.instance.UIManager.UISoundList[UISound.EnchantSound]);
 
         Singleton<GameManager>.instance.timeModulator.CreateTimerToGroup(delegate (string obj)
         {

@@ -219,7 +219,7 @@ public class JewelForestPanel : BasePanel {
             tween.ResetToBeginning();
             tween.PlayForward();
 		}
-        NGUITools.PlaySound(Singleton<GameManager>.instance.UIManager.UISoundList[(int)UISound.GetReward]);
+        NGUITools.PlaySound(Singleton<GameManager>.instance.UIManager.UISoundList[UISound.GetReward]);
     }
 
     public void OnInitializeItem(GameObject go, int wrapIndex, int realIndex)

@@ -527,7 +527,7 @@ public class MainPanel : BasePanel
 			}
 			break;
 		case BTN_TYPE.WEEKLY_GACHA:
-			int left = Singleton<GameManager>.instance.NetdataManager.GetVipInfoLeftValue((int)GOODS_CATEGORY.BUY_LEVEL_5X);
+			int left = Singleton<GameManager>.instance.NetdataManager.GetVipInfoLeftValue(GOODS_CATEGORY.BUY_LEVEL_5X);
 			if (left > 0)
 				return true;
 			break;
@@ -536,13 +536,13 @@ public class MainPanel : BasePanel
 			bool tmpNewLabel = false;
 			// The free-gold badge needs both a remaining count and an expired cooldown. Timed
 			// diamonds alone also count, but only after the lucky-shop button is unlocked.
-			if(Singleton<GameManager>.instance.NetdataManager.GetVipInfoLeftValue ((int)GOODS_CATEGORY.GOLD) > 0 &&
+			if(Singleton<GameManager>.instance.NetdataManager.GetVipInfoLeftValue (GOODS_CATEGORY.GOLD) > 0 &&
 			Singleton<GameManager>.instance.NetdataManager.GetFreeGoldOpenLeftTime() <= 0)
 				tmpNewLabel = true;
 
 			if (Singleton<GameManager> .instance.TutorialManager. IsUseableButton(TUTORIAL_CHECK_BUTTON.LUCKY_SHOP_GOLD_BUTTON, false) )
 			{
-				if(tmpNewLabel || Singleton<GameManager>.instance.NetdataManager.GetVipInfoLeftValue ((int)GOODS_CATEGORY.TIME_DIA) > 0)
+				if(tmpNewLabel || Singleton<GameManager>.instance.NetdataManager.GetVipInfoLeftValue (GOODS_CATEGORY.TIME_DIA) > 0)
 					return true;
 			}
 			break;
@@ -552,10 +552,10 @@ public class MainPanel : BasePanel
 			// goods timer at 0 or any hidden or dark goods list being available turns it on.
 			if (Singleton<GameManager>.instance.NetdataManager.GetAccount().level < (int)TableManager.GetFixCByParameter("SHOP_LABEL_OPEN").Value)
 				return false;
-			if (Singleton<GameManager>.instance.NetdataManager.GetVipInfoLeftTime((int)GOODS_CATEGORY.BUY_LEVEL_10X) <= 0 ||
-				Singleton<GameManager>.instance.NetdataManager.GetVipInfoLeftTime((int)GOODS_CATEGORY.TIME_DIA) <= 0 ||
-				Singleton<GameManager>.instance.NetdataManager.GetVipInfoLeftTime((int)GOODS_CATEGORY.GOLD) <= 0 ||
-				Singleton<GameManager>.instance.NetdataManager.GetVipInfoLeftTime((int)GOODS_CATEGORY.FREE_DIA) <= 0 ||
+			if (Singleton<GameManager>.instance.NetdataManager.GetVipInfoLeftTime(GOODS_CATEGORY.BUY_LEVEL_10X) <= 0 ||
+				Singleton<GameManager>.instance.NetdataManager.GetVipInfoLeftTime(GOODS_CATEGORY.TIME_DIA) <= 0 ||
+				Singleton<GameManager>.instance.NetdataManager.GetVipInfoLeftTime(GOODS_CATEGORY.GOLD) <= 0 ||
+				Singleton<GameManager>.instance.NetdataManager.GetVipInfoLeftTime(GOODS_CATEGORY.FREE_DIA) <= 0 ||
 				Singleton<GameManager>.instance.GamedataManager.isAbleGetHiddenGoodsList == true|| Singleton<GameManager>.instance.GamedataManager.isAbleGetDarkGoodsList == true)
 				return true;
 			break;
@@ -813,7 +813,7 @@ public class MainPanel : BasePanel
 		// The fund button hides, and closes its panel, once the fund is complete, or when none is
 		// bought and the account is above IREL_FUND_LIMIT_LEVEL.
 		if (Singleton<GameManager>.instance.NetdataManager.GetFundState(Singleton<GameManager>.instance.NetdataManager.GetCurFundGoods()) == LD.EFFundInfo.STATE_COMPLETE ||
-			(Singleton<GameManager>.instance.NetdataManager.GetFundState(Singleton<GameManager>.instance.NetdataManager.GetCurFundGoods()) == (int)LD.EFFundInfo.STATE_NONE &&
+			(Singleton<GameManager>.instance.NetdataManager.GetFundState(Singleton<GameManager>.instance.NetdataManager.GetCurFundGoods()) == LD.EFFundInfo.STATE_NONE &&
 				Singleton<GameManager>.instance.NetdataManager.GetAccount().level > (int)TableManager.GetFixCByParameter ("IREL_FUND_LIMIT_LEVEL").Value)){
 			UpdateBtnActive(BTN_TYPE.FUND, false);
 			Singleton<GameManager>.instance.UIManager.HidePanel(UI_PANEL.FUND_PANEL);
@@ -827,7 +827,7 @@ public class MainPanel : BasePanel
 		 // The button is hidden first, so it stays hidden when there is no bingo row or the local
 		 // time is outside the open interval (begin, end). The ends are exclusive.
 		 UpdateBtnActive(BTN_TYPE.BINGO, false);
-		 RowDataContainer.FastSaleShop.DataSegment fastShop = TableManager.GetFastSaleShopByCategory((int)FAST_SALESHOP.BINGO);
+		 RowDataContainer.FastSaleShop.DataSegment fastShop = TableManager.GetFastSaleShopByCategory(FAST_SALESHOP.BINGO);
 		if (fastShop != null)
 		{
 			DateTime begin = DateTime.Parse(fastShop.BeginDate);		//시작일
@@ -870,7 +870,7 @@ public class MainPanel : BasePanel
 
 	private void CheckBingo()
 	{
-		RowDataContainer.FastSaleShop.DataSegment fastShop = TableManager.GetFastSaleShopByCategory((int)FAST_SALESHOP.BINGO);
+		RowDataContainer.FastSaleShop.DataSegment fastShop = TableManager.GetFastSaleShopByCategory(FAST_SALESHOP.BINGO);
 		if (fastShop != null)
 		{
 			DateTime begin = DateTime.Parse(fastShop.BeginDate);		//시작일

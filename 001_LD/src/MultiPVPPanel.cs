@@ -78,21 +78,21 @@ public class MultiPVPPanel : BasePanel
 
 		// The checks stop at the first missing key; any one empty saved team rebuilds all three
 		// locally.
-		string[] charIndices = Singleton<GameManager>.instance.GamedataManager.GetSaveCharacterListPlayerPrefData(Singleton<GameManager>.instance.GamedataManager.GetSelectDungeonData((int)GAME_MODE.MULTI_PVP).DungeonID.ToString()+"1");
+		string[] charIndices = Singleton<GameManager>.instance.GamedataManager.GetSaveCharacterListPlayerPrefData(Singleton<GameManager>.instance.GamedataManager.GetSelectDungeonData(GAME_MODE.MULTI_PVP).DungeonID.ToString()+"1");
 		if(charIndices == null || charIndices.Length<=0)
 		{
 			isSetSelectTeamData = true;
 		}
 		else
 		{
-			charIndices = Singleton<GameManager>.instance.GamedataManager.GetSaveCharacterListPlayerPrefData(Singleton<GameManager>.instance.GamedataManager.GetSelectDungeonData((int)GAME_MODE.MULTI_PVP).DungeonID.ToString()+"2");
+			charIndices = Singleton<GameManager>.instance.GamedataManager.GetSaveCharacterListPlayerPrefData(Singleton<GameManager>.instance.GamedataManager.GetSelectDungeonData(GAME_MODE.MULTI_PVP).DungeonID.ToString()+"2");
 			if(charIndices == null || charIndices.Length<=0)
 			{
 				isSetSelectTeamData = true;
 			}
 			else
 			{
-				charIndices = Singleton<GameManager>.instance.GamedataManager.GetSaveCharacterListPlayerPrefData(Singleton<GameManager>.instance.GamedataManager.GetSelectDungeonData((int)GAME_MODE.MULTI_PVP).DungeonID.ToString()+"3");
+				charIndices = Singleton<GameManager>.instance.GamedataManager.GetSaveCharacterListPlayerPrefData(Singleton<GameManager>.instance.GamedataManager.GetSelectDungeonData(GAME_MODE.MULTI_PVP).DungeonID.ToString()+"3");
 				if(charIndices == null || charIndices.Length<=0)
 				{
 					isSetSelectTeamData = true;
@@ -194,7 +194,7 @@ public class MultiPVPPanel : BasePanel
 							LDSkillProperty skillPropertyAct = new LDSkillProperty(charSkillRows[skillIndex].skill_index,
 								character.active.ContainsKey(charSkillRows[skillIndex].skill_index.ToString()) ? character.active[charSkillRows[skillIndex].skill_index.ToString()].level : 1);
 
-							if (skillPropertyAct.SkillType == (int)SKILL_TYPE.SKILL_ACTIVE && charActiveSkillDic[character.charGrp].Count < (int)PVPCommon.Values.ActiveSkillCount && 
+							if (skillPropertyAct.SkillType == SKILL_TYPE.SKILL_ACTIVE && charActiveSkillDic[character.charGrp].Count < (int)PVPCommon.Values.ActiveSkillCount && 
 								!charActiveSkillDic[character.charGrp].Contains(charSkillRows[skillIndex].skill_index))
 							{
 								charActiveSkillDic[character.charGrp].Add(charSkillRows[skillIndex].skill_index);
@@ -202,7 +202,7 @@ public class MultiPVPPanel : BasePanel
 
 							// Ultimates go to their own map; other active skills fill the request
 							// slot up to ActiveSkillCount.
-							if (skillPropertyAct.SkillType == (int)SKILL_TYPE.SKILL_NORMALATTACK)
+							if (skillPropertyAct.SkillType == SKILL_TYPE.SKILL_NORMALATTACK)
 							{
 								ultimateSkillIndexDic.Add(character.charGrp, charSkillRows[skillIndex].skill_index);
 							}
@@ -261,7 +261,7 @@ public class MultiPVPPanel : BasePanel
 				if(isSetSelectTeamData)
 				{
 					Singleton<GameManager>.instance.GamedataManager.SetSelectMultiPVPTeamIndex(teamIndex+1);
-					Singleton<GameManager>.instance.GamedataManager.SetSelectCharacterList(selectCharacterIndices.ToArray(),Singleton<GameManager>.instance.GamedataManager.GetSelectDungeonData((int)GAME_MODE.MULTI_PVP).DungeonID.ToString()+(teamIndex+1));
+					Singleton<GameManager>.instance.GamedataManager.SetSelectCharacterList(selectCharacterIndices.ToArray(),Singleton<GameManager>.instance.GamedataManager.GetSelectDungeonData(GAME_MODE.MULTI_PVP).DungeonID.ToString()+(teamIndex+1));
 					Singleton<GameManager>.instance.GamedataManager.SetSelectCharacterSkillList(selectCharacterIndices, charActiveSkillDic, charPassiveSkillDic, ultimateSkillIndexDic);
 				}
 
@@ -498,7 +498,7 @@ public class MultiPVPPanel : BasePanel
 
 	public void SelectShop()
 	{
-		Singleton<GameManager>.instance.UIManager.ShowPanel(UI_PANEL.SHOP_PANEL, (int)SHOP_CATEGORY_GROUP.MULTI_PVP);
+		Singleton<GameManager>.instance.UIManager.ShowPanel(UI_PANEL.SHOP_PANEL, SHOP_CATEGORY_GROUP.MULTI_PVP);
 	}
 
 	// 적을 선택해서 게임시작 하기
@@ -543,7 +543,7 @@ public class MultiPVPPanel : BasePanel
 	{
 		// Button object names are 0-based team numbers; the stored team index is 1-based.
 		Singleton<GameManager>.instance.GamedataManager.SetSelectMultiPVPTeamIndex(int.Parse(go.name)+1);
-		Singleton<GameManager>.instance.UIManager.ShowPanel(UI_PANEL.STAGE_ENTER_TEAM_SET_PANEL, (int)GAME_MODE.MULTI_PVP);
+		Singleton<GameManager>.instance.UIManager.ShowPanel(UI_PANEL.STAGE_ENTER_TEAM_SET_PANEL, GAME_MODE.MULTI_PVP);
 	}
 
 	public override void Hide()

@@ -117,7 +117,7 @@ public partial class NetDataManager
 		if (kCharacter == null)
 			return;
 
-		Dictionary<string, Character.Skill> dicSkill = iType == (int)LD.Protocol.Enum.CharSkillTypeInt.Aura ? kCharacter.passive : kCharacter.active;
+		Dictionary<string, Character.Skill> dicSkill = iType == LD.Protocol.Enum.CharSkillTypeInt.Aura ? kCharacter.passive : kCharacter.active;
 		Character.Skill kSkill;
 		if (!dicSkill.TryGetValue(lSkillIdx.ToString(), out kSkill))
 		{
