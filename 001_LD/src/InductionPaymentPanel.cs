@@ -114,7 +114,7 @@ public class InductionPaymentPanel : BasePanel
 		{
 			this.limitCountLabel.text = string.Empty;
 		}
-		POPUP_TYPE popup_TYPE = (POPUP_TYPE)((int)inductionPayment.Category);
+		POPUP_TYPE popup_TYPE = (POPUP_TYPE)inductionPayment.Category;
 		if (popup_TYPE != POPUP_TYPE.TYPE_0)
 		{
 			if (popup_TYPE != POPUP_TYPE.TYPE_1)

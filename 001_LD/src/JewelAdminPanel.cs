@@ -702,7 +702,7 @@ public class JewelAdminPanel : BasePanel
 		// = -122.
 		posList.Add(Variable.GetVector2(-276.0f, -59 + ack.jewel.stats.Count * -21));
 		
-		object[]	datas2 = new object[4]{ (int)(UIDirectionManager.Type.EVOL), (Vector2)directionPos, posList.ToArray(), (System.Action)(() =>
+		object[]	datas2 = new object[4]{ (int)(UIDirectionManager.Type.EVOL), directionPos, posList.ToArray(), (System.Action)(() =>
 			{
 				GameManager.instance.NetdataManager.SetAssetInfo(ack.asset);
 				GameManager.instance.NetdataManager.SetAccJewel(ack.jewel);

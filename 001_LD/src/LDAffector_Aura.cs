@@ -45,7 +45,7 @@ public class LDAffector_Aura : LDAffector
     public virtual bool CheckUse()
     {
         // A null result counts as no targets, so every current target is removed.
-        LDPlayerController[] FindTargets = (kPlayerController.FindTarget(ConditionTargetAgent) as LDPlayerController[]);
+        LDPlayerController[] FindTargets = kPlayerController.FindTarget(ConditionTargetAgent);
         NewFindTargetList.Clear();
         RemoveTargetList.Clear();
 

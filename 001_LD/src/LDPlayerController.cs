@@ -1561,7 +1561,7 @@ public class LDPlayerController : LDController
 					// at a rate of 0.3 gives 7 s unless the limit is higher. Mana cost is floored
 					// after the same kind of reduction.
 					lDUsableSlotAgent.fUsableCoolTime = Mathf.Max(lDUsableSlotAgent.kLDProperty.CoolTime * (1f - GetLDPawnStat().GetData(TypeConverter.TYPE.COOLTIME_RATE)), (float)lDUsableSlotAgent.kLDProperty.Cooltime_Limit);
-					lDUsableSlotAgent.fManaCost = Mathf.FloorToInt((float)lDUsableSlotAgent.kLDProperty.ManaCost * (1f - GetLDPawnStat().GetData(TypeConverter.TYPE.MANACOST_RATE)));
+					lDUsableSlotAgent.fManaCost = Mathf.FloorToInt(lDUsableSlotAgent.kLDProperty.ManaCost * (1f - GetLDPawnStat().GetData(TypeConverter.TYPE.MANACOST_RATE)));
 				}
 			}
 		}
