@@ -216,7 +216,7 @@ public class ImmortalTempleGame : GameBase
 					{
 						// Only skills with SkillType 1 report their remaining cooldown, truncated
 						// to whole seconds.
-						if (Iter is LDUsableSlotAgent && (Iter as LDUsableSlotAgent).kLDProperty.SkillType == 1)
+						if (Iter is LDUsableSlotAgent && (Iter as LDUsableSlotAgent).kLDProperty.SkillType == SKILL_TYPE.SKILL_ACTIVE)
 						{
 							var Slot = Iter as LDUsableSlotAgent;
 							afterChar.coolTime.Add(Slot.kLDProperty.SkillID.ToString(), (int)Slot.fRemainCoolTime);

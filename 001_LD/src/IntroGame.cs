@@ -223,7 +223,7 @@ public class IntroGame : GameBase
 				{
 					LDSkillProperty skillProperty = new LDSkillProperty(LocalTableData.Skill2, LocalTableData.SkillLevel2);
 					LDUsableSlotAgent kUsableSlot = kPlayerController.skillController.RegisterEntity(kSlotIndex, System.Type.GetType(Util.GetTypeName(skillProperty.TypeClassName)), typeof(LDUsableSlotAgent)) as LDUsableSlotAgent;
-					if( skillProperty.SkillType == 2 )
+					if( skillProperty.SkillType == SKILL_TYPE.SKILL_NORMALATTACK )
 					{
 						kPlayerController.NormalAttackSlotIndex = kSlotIndex;
 					}
@@ -234,7 +234,7 @@ public class IntroGame : GameBase
 				{
 					LDSkillProperty skillProperty = new LDSkillProperty(LocalTableData.Skill3, LocalTableData.SkillLevel3);
 					LDUsableSlotAgent kUsableSlot = kPlayerController.skillController.RegisterEntity(kSlotIndex, System.Type.GetType(Util.GetTypeName(skillProperty.TypeClassName)), typeof(LDUsableSlotAgent)) as LDUsableSlotAgent;
-					if( skillProperty.SkillType == 2 )
+					if( skillProperty.SkillType == SKILL_TYPE.SKILL_NORMALATTACK )
 					{
 						kPlayerController.NormalAttackSlotIndex = kSlotIndex;
 					}

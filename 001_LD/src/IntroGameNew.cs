@@ -211,7 +211,7 @@ public class IntroGameNew : GameBase
                         LDSkillProperty skillProperty = new LDSkillProperty(datum.Skill2, datum.SkillLevel2);
 
                         LDUsableSlotAgent usableSkillEntity = pc.skillController.RegisterEntity(SkillSlot, System.Type.GetType(Util.GetTypeName(skillProperty.TypeClassName)), typeof(LDUsableSlotAgent)) as LDUsableSlotAgent;
-                        if (skillProperty.SkillType == 2) pc.NormalAttackSlotIndex = SkillSlot;
+                        if (skillProperty.SkillType == SKILL_TYPE.SKILL_NORMALATTACK) pc.NormalAttackSlotIndex = SkillSlot;
                         usableSkillEntity.SetProperty(skillProperty);
                         SkillSlot++;
                     }
@@ -225,7 +225,7 @@ public class IntroGameNew : GameBase
                         LDSkillProperty skillProperty = new LDSkillProperty(datum.Skill3, datum.SkillLevel3);
 
                         LDUsableSlotAgent usableSkillEntity = pc.skillController.RegisterEntity(SkillSlot, System.Type.GetType(Util.GetTypeName(skillProperty.TypeClassName)), typeof(LDUsableSlotAgent)) as LDUsableSlotAgent;
-                        if (skillProperty.SkillType == 2) pc.NormalAttackSlotIndex = SkillSlot;
+                        if (skillProperty.SkillType == SKILL_TYPE.SKILL_NORMALATTACK) pc.NormalAttackSlotIndex = SkillSlot;
                         usableSkillEntity.SetProperty(skillProperty);
                         SkillSlot++;
                     }

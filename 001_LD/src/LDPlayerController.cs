@@ -1555,7 +1555,7 @@ public class LDPlayerController : LDController
 			{
 				LDUsableSlotAgent lDUsableSlotAgent = usableSlotAgent as LDUsableSlotAgent;
 				// Skill type 2 is excluded from the recalculation.
-				if (lDUsableSlotAgent.kLDProperty.SkillType != 2)
+				if (lDUsableSlotAgent.kLDProperty.SkillType != SKILL_TYPE.SKILL_NORMALATTACK)
 				{
 					// Cooldown is cut by COOLTIME_RATE but never below Cooltime_Limit; e.g. 10 s
 					// at a rate of 0.3 gives 7 s unless the limit is higher. Mana cost is floored

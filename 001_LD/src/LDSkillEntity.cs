@@ -351,8 +351,8 @@ public class LDSkillEntity : SkillEntity
             kLDPlayerController.GetLDPawnStat().CheckCondition(CONDITION_TYPE.CONDITION_CONFUSION) == true ||
             kLDPlayerController.IsAttackRange(TableManager.GetFixCByParameter("SKILL_USE_ADD_DISTANCE").Value) == false ||
             (
-                (kProperty.CostType == 0 && kLDPlayerController.GetLDPawnStat().MP < kLDAgentOwner.fManaCost) ||
-                (kProperty.CostType == 1 && kLDPlayerController.GetLDPawnStat().HP - kLDAgentOwner.fManaCost <= 0.0f)
+                (kProperty.CostType == SKILL_COST_TYPE.COST_MANA && kLDPlayerController.GetLDPawnStat().MP < kLDAgentOwner.fManaCost) ||
+                (kProperty.CostType == SKILL_COST_TYPE.COST_HP && kLDPlayerController.GetLDPawnStat().HP - kLDAgentOwner.fManaCost <= 0.0f)
             )
           )
         {

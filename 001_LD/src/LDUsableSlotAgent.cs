@@ -130,7 +130,7 @@ public class LDUsableSlotAgent : UsableSlotAgent
     {
         // Cost type 0 spends MP and needs at least the cost. Cost type 1 spends HP and must leave
         // more than 0 HP.
-        return (((kLDProperty.CostType == 0) && (kLDControlOwner.kLDController.GetLDPawnStat().MP >= fManaCost)) || ((kLDProperty.CostType == 1) && ((kLDControlOwner.kLDController.GetLDPawnStat().HP - fManaCost) > 0)));
+        return (((kLDProperty.CostType == SKILL_COST_TYPE.COST_MANA) && (kLDControlOwner.kLDController.GetLDPawnStat().MP >= fManaCost)) || ((kLDProperty.CostType == SKILL_COST_TYPE.COST_HP) && ((kLDControlOwner.kLDController.GetLDPawnStat().HP - fManaCost) > 0)));
     }
 
     public override bool ValidateCondition()

@@ -395,7 +395,7 @@ public class LinkGroup : MonoBehaviour {
 
 				for(int n=0; n<belowEvolutionSkillsAry.Length; ++n)
 				{
-					if(belowEvolutionSkillsAry[n].SkillType == 1)
+					if(belowEvolutionSkillsAry[n].SkillType == LD.Protocol.Enum.CharSkillTypeInt.Skill)
 					{
 						LDSkillProperty targetSkillProperty = new LDSkillProperty(belowEvolutionSkillsAry[n].skill_index, 1);
 	                    if(targetSkillProperty.SkillType == SKILL_TYPE.SKILL_NORMALATTACK)
