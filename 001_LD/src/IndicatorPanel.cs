@@ -58,11 +58,11 @@ public class IndicatorPanel : BasePanel
 		this.backGround.GetComponent<UISprite>().alpha = 0.7f;
 		this.aniGroup.SetActive(false);
 		this.IndicatorType = _IndicatorType;
-		if (this.IndicatorType == 0 || this.IndicatorType == 4)
+		if (this.IndicatorType == INDICATOR_TYPE.INPUT_ANI || this.IndicatorType == INDICATOR_TYPE.INPUT_ANI_FAST)
 		{
 			this.backGround.GetComponent<UISprite>().alpha = 0.01f;
 		}
-		else if (this.IndicatorType == 1)
+		else if (this.IndicatorType == INDICATOR_TYPE.INPUT)
 		{
 			this.backGround.GetComponent<UISprite>().alpha = 0.01f;
 		}
@@ -80,7 +80,7 @@ public class IndicatorPanel : BasePanel
 				Singleton<GameManager>.instance.UIManager.HidePanel(UI_PANEL.INDICATOR_PANEL);
 			}
 			// Type 1 never shows the animation; others show it after MinAniDelayTime.
-			if (this.IndicatorType != 1 && Time.realtimeSinceStartup - this.StartTime > this.MinAniDelayTime)
+			if (this.IndicatorType != INDICATOR_TYPE.INPUT && Time.realtimeSinceStartup - this.StartTime > this.MinAniDelayTime)
 			{
 				this.aniGroup.SetActive(true);
 				// Runs 0 to 2 and wraps: the first half fills the slider, the second half empties

@@ -157,7 +157,7 @@ public class ItemSellPanel : BasePanel
 	/// </summary>
 	void ItemSell(string data)
 	{
-		NGUITools.PlaySound(Singleton<GameManager>.instance.UIManager.UISoundList[5]);
+		NGUITools.PlaySound(Singleton<GameManager>.instance.UIManager.UISoundList[UISound.GetReward]);
 		
 		LD.EFItemSell.Ack kAck = NJson.Decode<LD.EFItemSell.Ack>(data);
 		Singleton<GameManager>.instance.NetdataManager.SetAccItem(kAck.idx, kAck.count);

@@ -155,7 +155,7 @@ public class JewelAdminPanel : BasePanel
 		JewelryWarpcotent.ResetClipping();
 
 		// The storage extension price comes from the first goods entry of category 27.
-		RowDataContainer.Goods.DataSegment salesGoodsData = TableManager.GetGoodsByCategory(27)[0];
+		RowDataContainer.Goods.DataSegment salesGoodsData = TableManager.GetGoodsByCategory(GOODS_CATEGORY.JEWEL_INVENTORY_ADD)[0];
 		int salesPrice = GameManager.instance.NetdataManager.GetGoodsPrice(salesGoodsData);
 		// When the limit has reached MAX_JEWEL_INVEN_SIZE, the extend button is disabled and the
 		// price label is unbound before "MAX" is shown.

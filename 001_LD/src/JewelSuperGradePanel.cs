@@ -183,7 +183,7 @@ public class JewelSuperGradePanel : BasePanel
 	private void JewelClicked( GameObject go )
 	{
 		Common_JewelSimple com = go.GetComponent<Common_JewelSimple>();
-		NGUITools.PlaySound(Singleton<GameManager>.instance.UIManager.UISoundList[0]);
+		NGUITools.PlaySound(Singleton<GameManager>.instance.UIManager.UISoundList[UISound.SmallButton]);
 		// Clicking a ticked gem always unticks it, even when the limit is reached.
 		if( UseJewelInfoGIDList.Contains(com.JewelInfo.gid) )
 		{

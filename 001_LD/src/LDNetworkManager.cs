@@ -110,7 +110,7 @@ public class LDNetworkManager : NetworkManager
             LD.Account.Immortal immortal = Singleton<GameManager>.instance.NetdataManager.GetImmortalInfo((int)ReqParams[0]);
 			// Continue an existing run only when it was joined on or after the last reset and its
 			// state is 1 or 2; a run from before the reset is not continued.
-			if (immortal != null && Singleton<GameManager>.instance.NetdataManager.GetResetDate() <= immortal.joinDate && (immortal.state == 1 || immortal.state == 2))
+			if (immortal != null && Singleton<GameManager>.instance.NetdataManager.GetResetDate() <= immortal.joinDate && (immortal.state == IMMORTAL_STATE.START || immortal.state == IMMORTAL_STATE.FIRST_LINK_CLEAR))
 			{   // 계속하기
 				(req as LD.EFImmortalGameStart.Req).resume = 1;
             }
@@ -394,7 +394,7 @@ public class LDNetworkManager : NetworkManager
 
                         // A new immortal run put two pages on the stack and a resumed one only
                         // one, so the test mirrors the resume rule in GameStartReq.
-                        if (immortal == null || Singleton<GameManager>.instance.NetdataManager.GetResetDate() > immortal.joinDate || (immortal.state != 1 && immortal.state != 2))
+                        if (immortal == null || Singleton<GameManager>.instance.NetdataManager.GetResetDate() > immortal.joinDate || (immortal.state != IMMORTAL_STATE.START && immortal.state != IMMORTAL_STATE.FIRST_LINK_CLEAR))
                         {
                             Singleton<GameManager>.instance.UIManager.pagePanelStack.Pop();
                             Singleton<GameManager>.instance.UIManager.pagePanelStack.Pop();
@@ -2247,7 +2247,7 @@ public class LDNetworkManager : NetworkManager
         }
 		else
 		{
-            NGUITools.PlaySound(Singleton<GameManager>.instance.UIManager.UISoundList[2]);
+            NGUITools.PlaySound(Singleton<GameManager>.instance.UIManager.UISoundList[UISound.Buy_Reward]);
 			LD.EFShopGetGoods.Ack.Goods goodsInfo = Singleton<GameManager>.instance.NetdataManager.GetGoodsInfo(categoryType, goodsInfoIndex);
 			ShopBuyReqByGoodsInfo(categoryType, goodsInfo);
 		}

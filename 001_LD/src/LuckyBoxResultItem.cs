@@ -65,7 +65,7 @@ public class LuckyBoxResultItem : MonoBehaviour {
 		{
 			// Energy and SanctumTicket have no table entry of their own, so they are drawn as
 			// currency icons with a fixed currency id.
-			ResultItemObj.GetComponent<Common_Item>().SetCurrency(8, (ResultData as LD.GameReward.Energy).count, 0, true);
+			ResultItemObj.GetComponent<Common_Item>().SetCurrency(CURRENCY_TYPE.ENERGY, (ResultData as LD.GameReward.Energy).count, 0, true);
 		}
 		else if (ResultData is LD.GameReward.SanctumTicket)
 		{

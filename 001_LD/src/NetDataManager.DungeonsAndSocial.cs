@@ -392,7 +392,7 @@ public partial class NetDataManager
 	public bool IsImmortalStateING(int iStageOrder)
 	{
 		Account.Immortal kImmortal = GetImmortalInfo(iStageOrder);
-		return IsImmortalJoinedToday(kImmortal) && (kImmortal.state == 1 || kImmortal.state == 2);
+		return IsImmortalJoinedToday(kImmortal) && (kImmortal.state == IMMORTAL_STATE.START || kImmortal.state == IMMORTAL_STATE.FIRST_LINK_CLEAR);
 	}
 
 	bool IsImmortalEndToday(int iStageOrder)

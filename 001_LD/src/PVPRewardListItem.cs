@@ -17,7 +17,7 @@ public class PVPRewardListItem : BaseUIObject
 	{
 		// RankType 1 shows absolute places; any other value is treated as a percentile band, so
 		// Min 1 and Max 10 reads "1%~" then "10%" on two lines.
-		if (rankReward[0].RankType == 1)
+		if (rankReward[0].RankType == RANK_TYPE.PVP_RANK)
 		{
 			this.rewardTypeLabel.text = TableManager.ParseUICode("PVP_UI_14", true);
 			this.background0.color = Variable.GetColor(0.11764706f, 0.78039217f, 1f);
