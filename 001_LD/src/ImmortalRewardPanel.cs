@@ -33,8 +33,8 @@ public class ImmortalRewardPanel : BasePanel {
 		
 		// Reward class 1; rank type 2 gives percentile tiers and rank type 1 gives absolute-rank
 		// tiers, matching rate and count in RankDataAck.
-		rateRewardList = TableManager.GetRankRewardByRewardClassNRankType(1, 2);
-		rankRewardList = TableManager.GetRankRewardByRewardClassNRankType(1, 1);
+		rateRewardList = TableManager.GetRankRewardByRewardClassNRankType(REWARD_CLASS.IMMORTAL, RANK_TYPE.PVP_RATE);
+		rankRewardList = TableManager.GetRankRewardByRewardClassNRankType(REWARD_CLASS.IMMORTAL, RANK_TYPE.PVP_RANK);
 		
 		RankDataReq();
 		

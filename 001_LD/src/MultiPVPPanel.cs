@@ -449,7 +449,7 @@ public class MultiPVPPanel : BasePanel
 
 				List<CurrencyGroup.CurrencySet> currencyList = new List<CurrencyGroup.CurrencySet>();
 				RowDataContainer.RankReward.DataSegment rewardSegment = TableManager.GetRankRewardByRankClassNTypeNMinMax(
-					17, 1, ack.ranking);
+					REWARD_CLASS.MULTI_PVP_WEEKLY, RANK_TYPE.PVP_RANK, ack.ranking);
 				if (rewardSegment != null)
 				{
 					RowDataContainer.Reward.DataSegment[] rows = TableManager.GetRewardByRewardIndex(rewardSegment.RewardID);
@@ -461,7 +461,7 @@ public class MultiPVPPanel : BasePanel
 				}
 
 				RowDataContainer.RankReward.DataSegment medalRewardSegment = TableManager.GetRankRewardByRankClassNTypeNMinMax(
-					91, 1, ack.ranking);
+					REWARD_CLASS.PVP_WEEKLY, RANK_TYPE.PVP_RANK, ack.ranking);
 				if (medalRewardSegment != null)
 				{
 					RowDataContainer.Reward.DataSegment[] rows = TableManager.GetRewardByRewardIndex(medalRewardSegment.RewardID);

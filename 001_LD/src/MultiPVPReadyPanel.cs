@@ -162,7 +162,7 @@ public class MultiPVPReadyPanel : BasePanel
 
 				List<CurrencyGroup.CurrencySet> currencyList = new List<CurrencyGroup.CurrencySet>();
 				RowDataContainer.RankReward.DataSegment rewardSegment = TableManager.GetRankRewardByRankClassNTypeNMinMax(
-					17, 1, ack.ranking);
+					REWARD_CLASS.MULTI_PVP_WEEKLY, RANK_TYPE.PVP_RANK, ack.ranking);
 				if (rewardSegment != null)
 				{
 					RowDataContainer.Reward.DataSegment[] rows = TableManager.GetRewardByRewardIndex(rewardSegment.RewardID);
@@ -174,7 +174,7 @@ public class MultiPVPReadyPanel : BasePanel
 				}
 
 				RowDataContainer.RankReward.DataSegment medalRewardSegment = TableManager.GetRankRewardByRankClassNTypeNMinMax(
-					91, 1, ack.ranking);
+					REWARD_CLASS.PVP_WEEKLY, RANK_TYPE.PVP_RANK, ack.ranking);
 				if (medalRewardSegment != null)
 				{
 					RowDataContainer.Reward.DataSegment[] rows = TableManager.GetRewardByRewardIndex(medalRewardSegment.RewardID);

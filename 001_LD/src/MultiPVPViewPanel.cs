@@ -168,7 +168,7 @@ public class MultiPVPViewPanel : BasePanel
 				// Only the first reward row of each of the two reward tables is shown, so the
 				// group holds at most two entries and may be empty if neither table covers the
 				// rank.
-				RowDataContainer.RankReward.DataSegment achievemenData =  TableManager.GetRankRewardByRankClassNTypeNMinMax(17, 1, result.ranking);
+				RowDataContainer.RankReward.DataSegment achievemenData =  TableManager.GetRankRewardByRankClassNTypeNMinMax(REWARD_CLASS.MULTI_PVP_WEEKLY, RANK_TYPE.PVP_RANK, result.ranking);
 				if(achievemenData != null)
 				{
 					RowDataContainer.Reward.DataSegment[] rewards = TableManager.GetRewardByRewardIndex(achievemenData.RewardID);
@@ -178,7 +178,7 @@ public class MultiPVPViewPanel : BasePanel
 					}
 				}
 				RowDataContainer.RankReward.DataSegment dungeonData;
-				dungeonData = TableManager.GetRankRewardByRankClassNTypeNMinMax(91, 1, result.ranking);
+				dungeonData = TableManager.GetRankRewardByRankClassNTypeNMinMax(REWARD_CLASS.PVP_WEEKLY, RANK_TYPE.PVP_RANK, result.ranking);
 				if(dungeonData != null)
 				{
 					RowDataContainer.Reward.DataSegment[] rewards = TableManager.GetRewardByRewardIndex(dungeonData.RewardID);

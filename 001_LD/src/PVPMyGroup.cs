@@ -106,11 +106,11 @@ public class PVPMyGroup : MonoBehaviour {
 
 		// Both reward tables (7 and 91) must have a row for this rank. If either is missing,
 		// neither reward is shown.
-		if(ack.ranking == 0 || TableManager.GetRankRewardByRankClassNTypeNMinMax(7, 1, ack.ranking) == null || TableManager.GetRankRewardByRankClassNTypeNMinMax(91, 1, ack.ranking) == null) {
+		if(ack.ranking == 0 || TableManager.GetRankRewardByRankClassNTypeNMinMax(REWARD_CLASS.SINGLE_PVP_WEEKLY, RANK_TYPE.PVP_RANK, ack.ranking) == null || TableManager.GetRankRewardByRankClassNTypeNMinMax(REWARD_CLASS.PVP_WEEKLY, RANK_TYPE.PVP_RANK, ack.ranking) == null) {
 			PVPRewardListItem.SetReward(0, rewardIcon0, rewardLabel0, rewardIcon1, rewardLabel1);
 		}
 		else {
-			PVPRewardListItem.SetReward(TableManager.GetRankRewardByRankClassNTypeNMinMax(7, 1, ack.ranking).RewardID, TableManager.GetRankRewardByRankClassNTypeNMinMax(91, 1, ack.ranking).RewardID, rewardIcon0, rewardLabel0, rewardIcon1, rewardLabel1);
+			PVPRewardListItem.SetReward(TableManager.GetRankRewardByRankClassNTypeNMinMax(REWARD_CLASS.SINGLE_PVP_WEEKLY, RANK_TYPE.PVP_RANK, ack.ranking).RewardID, TableManager.GetRankRewardByRankClassNTypeNMinMax(REWARD_CLASS.PVP_WEEKLY, RANK_TYPE.PVP_RANK, ack.ranking).RewardID, rewardIcon0, rewardLabel0, rewardIcon1, rewardLabel1);
 		}
 	}
 }

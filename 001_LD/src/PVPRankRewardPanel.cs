@@ -87,12 +87,12 @@ public class PVPRankRewardPanel : BasePanel
                 switch(viewRankType)
                 {
                     case EFTopRankerList.RankType.ePVP_SINGLE_MODE:
-                        rankRewardList = TableManager.GetRankRewardByRewardClassNRankType(7, 1);
-                        rankTotalRewardList = TableManager.GetRankRewardByRewardClassNRankType(91, 1);
+                        rankRewardList = TableManager.GetRankRewardByRewardClassNRankType(REWARD_CLASS.SINGLE_PVP_WEEKLY, RANK_TYPE.PVP_RANK);
+                        rankTotalRewardList = TableManager.GetRankRewardByRewardClassNRankType(REWARD_CLASS.PVP_WEEKLY, RANK_TYPE.PVP_RANK);
                         break;
                     case EFTopRankerList.RankType.ePVP_MULTI_MODE:
-                        rankRewardList = TableManager.GetRankRewardByRewardClassNRankType(17, 1);
-                        rankTotalRewardList = TableManager.GetRankRewardByRewardClassNRankType(91, 1);
+                        rankRewardList = TableManager.GetRankRewardByRewardClassNRankType(REWARD_CLASS.MULTI_PVP_WEEKLY, RANK_TYPE.PVP_RANK);
+                        rankTotalRewardList = TableManager.GetRankRewardByRewardClassNRankType(REWARD_CLASS.PVP_WEEKLY, RANK_TYPE.PVP_RANK);
                         break;
                 }
 
@@ -111,12 +111,12 @@ public class PVPRankRewardPanel : BasePanel
                 switch (viewRankType)
                 {
                     case EFTopRankerList.RankType.ePVP_SINGLE_MODE:
-                        rankRewardList = TableManager.GetRankRewardByRewardClassNRankType(6, 1);
-                        rankTotalRewardList = TableManager.GetRankRewardByRewardClassNRankType(90, 1);
+                        rankRewardList = TableManager.GetRankRewardByRewardClassNRankType(REWARD_CLASS.SINGLE_PVP_DAILY, RANK_TYPE.PVP_RANK);
+                        rankTotalRewardList = TableManager.GetRankRewardByRewardClassNRankType(REWARD_CLASS.PVP_DAILY, RANK_TYPE.PVP_RANK);
                         break;
                     case EFTopRankerList.RankType.ePVP_MULTI_MODE:
-                        rankRewardList = TableManager.GetRankRewardByRewardClassNRankType(16, 1);
-                        rankTotalRewardList = TableManager.GetRankRewardByRewardClassNRankType(90, 1);
+                        rankRewardList = TableManager.GetRankRewardByRewardClassNRankType(REWARD_CLASS.MULTI_PVP_DAILY, RANK_TYPE.PVP_RANK);
+                        rankTotalRewardList = TableManager.GetRankRewardByRewardClassNRankType(REWARD_CLASS.PVP_DAILY, RANK_TYPE.PVP_RANK);
                         break;
                 }
 
