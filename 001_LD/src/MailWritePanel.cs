@@ -83,7 +83,7 @@ public class MailWritePanel : BasePanel
 		req.nick = ReceiverName;
 		// The prohibited-word filter runs before encoding, so the server receives the filtered
 		// text as Base64 of its UTF-8 bytes.
-		req.context = TableManager.ParseProhibitByApply(ContextInput.value , 4);
+		req.context = TableManager.ParseProhibitByApply(ContextInput.value , PROHIBIT.PROHIBIT_CHAT);
 		byte[] bytes = System.Text.Encoding.UTF8.GetBytes(req.context.ToCharArray()); //string을 UTF8로 인코딩
 		req.context = System.Convert.ToBase64String(bytes);
 		

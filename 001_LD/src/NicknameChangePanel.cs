@@ -60,14 +60,14 @@ public class NicknameChangePanel : BasePanel
     {
         // Length and banned words are checked locally before any request; a failure clears the
         // input and shows the hint text.
-        if (TableManager.IsErrorLengthByApply(this.nickInput.value, 1))
+        if (TableManager.IsErrorLengthByApply(this.nickInput.value, PROHIBIT.PROHIBIT_NICK_NAME))
         {
 			Singleton<GameManager>.instance.PopupManager.ShowMessageByCode("User_Letter_Count", null, null, null, true);
 			UIInputInit(this.nickInput, TableManager.ParseUICode("AO_UI_40", true));
 			this.nickDescriptionLabel.text = TableManager.ParseUICode("AO_UI_6", true);
 			this.nickDescriptionLabel.color = Color.red;
         }
-        else if (TableManager.IsProhibitByApply(this.nickInput.value, 1))
+        else if (TableManager.IsProhibitByApply(this.nickInput.value, PROHIBIT.PROHIBIT_NICK_NAME))
         {
             UIInputInit(this.nickInput, TableManager.ParseUICode("AO_UI_40", true));
 			this.nickDescriptionLabel.text = TableManager.ParseUICode("AO_UI_6", true);
@@ -86,14 +86,14 @@ public class NicknameChangePanel : BasePanel
             this.nickDescriptionLabel.text = TableManager.ParseUICode("AO_UI_5", true);
             this.nickDescriptionLabel.color = Color.red;
         }
-        else if (TableManager.IsErrorLengthByApply(this.nickInput.value, 1))
+        else if (TableManager.IsErrorLengthByApply(this.nickInput.value, PROHIBIT.PROHIBIT_NICK_NAME))
         {
 			Singleton<GameManager>.instance.PopupManager.ShowMessageByCode("User_Letter_Count", null, null, null, true);
             UIInputInit(this.nickInput, TableManager.ParseUICode("AO_UI_40", true));
 			this.nickDescriptionLabel.text = TableManager.ParseUICode("AO_UI_6", true);
             this.nickDescriptionLabel.color = Color.red;
         }
-        else if (TableManager.IsProhibitByApply(this.nickInput.value, 1))
+        else if (TableManager.IsProhibitByApply(this.nickInput.value, PROHIBIT.PROHIBIT_NICK_NAME))
         {
             UIInputInit(this.nickInput, TableManager.ParseUICode("AO_UI_40", true));
             this.nickDescriptionLabel.text = TableManager.ParseUICode("AO_UI_6", true);
