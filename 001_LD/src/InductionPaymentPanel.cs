@@ -105,21 +105,21 @@ public class InductionPaymentPanel : BasePanel
 		if (inductionPayment.End_Type == 3 && Singleton<GameManager>.instance.NetdataManager.GetAbleBuyGoodsCount(TableManager.GetGoodsByIndex((int)inductionPayment.GoodsID1)) > 0)
 		{
 			UILabel uiLabel = this.limitCountLabel;
-			string text = TableManager.ParseUICode("Induction_Payment_UI_2", false);
-			object[] array = new object[1];
-			array[0] = Singleton<GameManager>.instance.NetdataManager.GetAbleBuyGoodsCount(TableManager.GetGoodsByIndex((int)inductionPayment.GoodsID1)).ToString();
-			uiLabel.text = TextInterpretor.LDStringParser.Format(text, array);
+			string limitFormat = TableManager.ParseUICode("Induction_Payment_UI_2", false);
+			object[] formatArgs = new object[1];
+			formatArgs[0] = Singleton<GameManager>.instance.NetdataManager.GetAbleBuyGoodsCount(TableManager.GetGoodsByIndex((int)inductionPayment.GoodsID1)).ToString();
+			uiLabel.text = TextInterpretor.LDStringParser.Format(limitFormat, formatArgs);
 		}
 		else
 		{
 			this.limitCountLabel.text = string.Empty;
 		}
-		POPUP_TYPE popup_TYPE = (POPUP_TYPE)inductionPayment.Category;
-		if (popup_TYPE != POPUP_TYPE.TYPE_0)
+		POPUP_TYPE popupType = (POPUP_TYPE)inductionPayment.Category;
+		if (popupType != POPUP_TYPE.TYPE_0)
 		{
-			if (popup_TYPE != POPUP_TYPE.TYPE_1)
+			if (popupType != POPUP_TYPE.TYPE_1)
 			{
-				if (popup_TYPE == POPUP_TYPE.TYPE_2)
+				if (popupType == POPUP_TYPE.TYPE_2)
 				{
 					this.type0.SetActive(false);
 					this.type1.SetActive(false);
