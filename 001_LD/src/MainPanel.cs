@@ -500,19 +500,19 @@ public class MainPanel : BasePanel
 			}
 			break;
 		case BTN_TYPE.GUILD:
-			if (Singleton<GameManager>.instance.UIManager.guildNewLabel == 1)
+			if (Singleton<GameManager>.instance.UIManager.guildNewLabel == NEW_LABEL_STATE.SHOW)
 				return true;
 			break;
 		case BTN_TYPE.FRIEND:
 
 			// friendNewLabel == 2 suppresses the friend badge. Finding requests or a friend in a
 			// non-NONE state sets it to 1.
-			if (Singleton<GameManager>.instance.UIManager.friendNewLabel == 2)
+			if (Singleton<GameManager>.instance.UIManager.friendNewLabel == NEW_LABEL_STATE.HIDE)
 				return false;
 
 			if (Singleton<GameManager>.instance.NetdataManager.GetFriendsList ().receive.Count > 0)
 			{
-				Singleton<GameManager>.instance.UIManager.friendNewLabel = 1;
+				Singleton<GameManager>.instance.UIManager.friendNewLabel = NEW_LABEL_STATE.SHOW;
 				return true;
 			}
 
@@ -521,7 +521,7 @@ public class MainPanel : BasePanel
 				FRIEND_CP_STATE state = Util.GetFriendCPState (item.Value);
 				if (state != FRIEND_CP_STATE.NONE)
 				{
-					Singleton<GameManager>.instance.UIManager.friendNewLabel = 1;
+					Singleton<GameManager>.instance.UIManager.friendNewLabel = NEW_LABEL_STATE.SHOW;
 					return true;
 				}
 			}
@@ -949,7 +949,7 @@ public class MainPanel : BasePanel
 	{
 		// guildNewLabel == 2 suppresses guild checks. Accounts with no clan (gid 0) or only a join
 		// request get no badge.
-		if (Singleton<GameManager>.instance.UIManager.guildNewLabel == 2)
+		if (Singleton<GameManager>.instance.UIManager.guildNewLabel == NEW_LABEL_STATE.HIDE)
 			return;
 
 		if(Singleton<GameManager>.instance.NetdataManager.GetJoinClan().gid == 0)
@@ -988,7 +988,7 @@ public class MainPanel : BasePanel
 			{
 				if (TableManager.GetFixCByParameter ("GUILD_DUNGEON_JOIN_COUNT").Value - stageInfo.Value.joinNum > 0)
 				{
-					Singleton<GameManager>.instance.UIManager.guildNewLabel = 1;
+					Singleton<GameManager>.instance.UIManager.guildNewLabel = NEW_LABEL_STATE.SHOW;
 					UpdateNewLabel (BTN_TYPE.GUILD);
 					return;
 				}
@@ -1011,7 +1011,7 @@ public class MainPanel : BasePanel
 		LD.EFClanInfoGet.Ack ack = NJson.Decode<LD.EFClanInfoGet.Ack> (data);
 		if (ack.clan.waitList.Count > 0)
 		{
-			Singleton<GameManager>.instance.UIManager.guildNewLabel = 1;
+			Singleton<GameManager>.instance.UIManager.guildNewLabel = NEW_LABEL_STATE.SHOW;
 			UpdateNewLabel (BTN_TYPE.GUILD);
 		}
 	}

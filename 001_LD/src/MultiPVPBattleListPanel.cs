@@ -161,7 +161,7 @@ public class MultiPVPBattleListPanel : BasePanel
 		// Refresh type 2 is used when the timer has run out, type 3 after the paid confirmation.
 		if(timeSpan.TotalSeconds < 0)
 		{
-			UpdateOtherTeam(2);
+			UpdateOtherTeam(PVP_BATTLE_LIST_TYPE.REFRESH);
 		}
 		else
 		{
@@ -183,7 +183,7 @@ public class MultiPVPBattleListPanel : BasePanel
 					}
 					else
 					{
-						UpdateOtherTeam(3);
+						UpdateOtherTeam(PVP_BATTLE_LIST_TYPE.DIA);
 					}
 				}));
 		}

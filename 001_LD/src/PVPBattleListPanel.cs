@@ -44,7 +44,7 @@ public class PVPBattleListPanel : BasePanel {
 		PVPReadyPanel.selectPVPMember = null;
 		// Type 1 draws from the cached list when there is one. Only the refresh paths (2 and 3)
 		// force a new request.
-		UpdateOtherTeam(1);
+		UpdateOtherTeam(PVP_BATTLE_LIST_TYPE.NORMAL);
 	}
 
 	/// <summary>
@@ -63,7 +63,7 @@ public class PVPBattleListPanel : BasePanel {
 			req.SetCallBack(EFPvPBattleListAck);
 			Singleton<GameManager>.instance.NetworkManager.Send(NetworkManager.HTTPServerType.ServerType_Game, req);
 		}
-		else if(type == 2 || type == 3) {
+		else if(type == PVP_BATTLE_LIST_TYPE.REFRESH || type == PVP_BATTLE_LIST_TYPE.DIA) {
 			EFPvPBattleList.Req req = new EFPvPBattleList.Req();
 			req.type = type;
 			req.SetCallBack(EFPvPBattleListAck);
@@ -277,7 +277,7 @@ public class PVPBattleListPanel : BasePanel {
 		// A free refresh is sent as type 2. Before the timer ends the purchase popup is shown, and
 		// a paid refresh (type 3) goes out only when enough gems are held.
 		if(ts.TotalSeconds < 0) {
-			UpdateOtherTeam(2);
+			UpdateOtherTeam(PVP_BATTLE_LIST_TYPE.REFRESH);
 		}
 		else {
 			Singleton<GameManager>.instance.PopupManager.ShowBuyMessageByCode("PVP_List_Refresh_Cash", 
@@ -293,7 +293,7 @@ public class PVPBattleListPanel : BasePanel {
 						Util.ShowCurrencyShop(CURRENCY_TYPE.DIA);
 					}, null,true);
 				} else {
-					UpdateOtherTeam(3);
+					UpdateOtherTeam(PVP_BATTLE_LIST_TYPE.DIA);
 				}
 			});
 		}
