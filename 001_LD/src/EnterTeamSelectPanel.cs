@@ -295,10 +295,10 @@ public class EnterTeamSelectPanel : BasePanel
     /// </summary>
     void UpdateMultiPVPTeamInfo()
     {
-        List<LD.Character> list = new List<LD.Character>();
-        Dictionary<int, List<long>> dictionary = new Dictionary<int, List<long>>();
-        Dictionary<int, List<long>> dictionary2 = new Dictionary<int, List<long>>();
-        Dictionary<int, long> dictionary3 = new Dictionary<int, long>();
+        List<LD.Character> characterDataList = new List<LD.Character>();
+        Dictionary<int, List<long>> activeSkillList = new Dictionary<int, List<long>>();
+        Dictionary<int, List<long>> passiveSkillList = new Dictionary<int, List<long>>();
+        Dictionary<int, long> normalSkillList = new Dictionary<int, long>();
         if (MultiPVPReadyPanel.selectPVPMember == null)
         {
             foreach (LD.Account.Team.Character slot in Singleton<GameManager>.instance.NetdataManager.GetMultiPVPTeamInfo()[Singleton<GameManager>.instance.GamedataManager.GetSelectMultiPVPTeamIndex().ToString()].slots)
@@ -306,20 +306,20 @@ public class EnterTeamSelectPanel : BasePanel
                 LD.Character character = Singleton<GameManager>.instance.NetdataManager.GetCharacter(slot.charGrp);
                 if (character != null)
                 {
-                    list.Add(character);
-                    dictionary.Add(character.charGrp, new List<long>());
-                    dictionary2.Add(character.charGrp, new List<long>());
+                    characterDataList.Add(character);
+                    activeSkillList.Add(character.charGrp, new List<long>());
+                    passiveSkillList.Add(character.charGrp, new List<long>());
                     // Only the first two saved skills are used. Zero entries and skills rejected
                     // by skillCheck are dropped.
                     for (int i = 0; i < slot.skills.Count && i < 2; i++)
                     {
                         if (slot.skills[i] != 0L && Singleton<GameManager>.instance.GamedataManager.skillCheck(character.charGrp, slot.skills[i], 1))
                         {
-                            dictionary[character.charGrp].Add(slot.skills[i]);
+                            activeSkillList[character.charGrp].Add(slot.skills[i]);
                         }
                     }
 
-                    // Type 1 rows that are not already chosen fill the active list up to two. Type
+                    // Type 1 rows that are not already chosen fill the active characterDataList up to two. Type
                     // 2 rows are all added as passives. An active row whose skill property reports
                     // type 2 becomes the normal skill.
                     RowDataContainer.Char_Skill.DataSegment[] charSkillsByBelowGrade = TableManager.GetCharSkillsByBelowGrade(character.charGrp, character.grade);
@@ -331,22 +331,22 @@ public class EnterTeamSelectPanel : BasePanel
                             LDSkillProperty lDSkillProperty = new LDSkillProperty(charSkillsByBelowGrade[i].skill_index, (!character.active.ContainsKey(charSkillsByBelowGrade[i].skill_index.ToString())) ? 1 : character.active[charSkillsByBelowGrade[i].skill_index.ToString()].level);
                             // The first normal skill found is stored. A later one replaces it only
                             // while the stored value is not zero.
-                            if (lDSkillProperty.SkillType == 2 && !dictionary3.ContainsKey(character.charGrp))
+                            if (lDSkillProperty.SkillType == 2 && !normalSkillList.ContainsKey(character.charGrp))
                             {
-                                dictionary3.Add(character.charGrp, lDSkillProperty.SkillID);
+                                normalSkillList.Add(character.charGrp, lDSkillProperty.SkillID);
                             }
-                            else if (dictionary3.ContainsKey(character.charGrp) && lDSkillProperty.SkillType == 2 && dictionary3[character.charGrp] != 0L)
+                            else if (normalSkillList.ContainsKey(character.charGrp) && lDSkillProperty.SkillType == 2 && normalSkillList[character.charGrp] != 0L)
                             {
-                                dictionary3[character.charGrp] = lDSkillProperty.SkillID;
+                                normalSkillList[character.charGrp] = lDSkillProperty.SkillID;
                             }
-                            if (lDSkillProperty.SkillType == 1 && dictionary[character.charGrp].Count < 2 && !dictionary[character.charGrp].Contains(lDSkillProperty.SkillID))
+                            if (lDSkillProperty.SkillType == 1 && activeSkillList[character.charGrp].Count < 2 && !activeSkillList[character.charGrp].Contains(lDSkillProperty.SkillID))
                             {
-                                dictionary[character.charGrp].Add(lDSkillProperty.SkillID);
+                                activeSkillList[character.charGrp].Add(lDSkillProperty.SkillID);
                             }
                         }
                         else if (charSkillsByBelowGrade[i].SkillType == 2)
                         {
-                            dictionary2[character.charGrp].Add(charSkillsByBelowGrade[i].skill_index);
+                            passiveSkillList[character.charGrp].Add(charSkillsByBelowGrade[i].skill_index);
                         }
                     }
                 }
@@ -354,46 +354,46 @@ public class EnterTeamSelectPanel : BasePanel
         }
         else
         {
-            foreach (string current3 in Singleton<GameManager>.instance.GamedataManager.GetSaveCharacterListPlayerPrefData(Singleton<GameManager>.instance.GamedataManager.GetSelectDungeonData(1901).DungeonID.ToString() + Singleton<GameManager>.instance.GamedataManager.GetSelectMultiPVPTeamIndex().ToString()))
+            foreach (string savedCharGrp in Singleton<GameManager>.instance.GamedataManager.GetSaveCharacterListPlayerPrefData(Singleton<GameManager>.instance.GamedataManager.GetSelectDungeonData(1901).DungeonID.ToString() + Singleton<GameManager>.instance.GamedataManager.GetSelectMultiPVPTeamIndex().ToString()))
             {
-                LD.Character character2 = Singleton<GameManager>.instance.NetdataManager.GetCharacter(int.Parse(current3));
-                if (character2 != null)
+                LD.Character character = Singleton<GameManager>.instance.NetdataManager.GetCharacter(int.Parse(savedCharGrp));
+                if (character != null)
                 {
-                    list.Add(character2);
-                    dictionary.Add(character2.charGrp, new List<long>());
-                    dictionary2.Add(character2.charGrp, new List<long>());
-                    string[] saveSkillPlayerPrefData = Singleton<GameManager>.instance.GamedataManager.GetSaveSkillPlayerPrefData(character2.charGrp, -1, -1L);
+                    characterDataList.Add(character);
+                    activeSkillList.Add(character.charGrp, new List<long>());
+                    passiveSkillList.Add(character.charGrp, new List<long>());
+                    string[] saveSkillPlayerPrefData = Singleton<GameManager>.instance.GamedataManager.GetSaveSkillPlayerPrefData(character.charGrp, -1, -1L);
                     // Saved skills are stored as strings. Empty entries are skipped, and entries
                     // that are not numeric would make long.Parse throw.
                     for (int j = 0; j < saveSkillPlayerPrefData.Length && j < 2; j++)
                     {
-                        if (!string.IsNullOrEmpty(saveSkillPlayerPrefData[j]) && Singleton<GameManager>.instance.GamedataManager.skillCheck(character2.charGrp, long.Parse(saveSkillPlayerPrefData[j]), 1))
+                        if (!string.IsNullOrEmpty(saveSkillPlayerPrefData[j]) && Singleton<GameManager>.instance.GamedataManager.skillCheck(character.charGrp, long.Parse(saveSkillPlayerPrefData[j]), 1))
                         {
-                            dictionary[character2.charGrp].Add(long.Parse(saveSkillPlayerPrefData[j]));
+                            activeSkillList[character.charGrp].Add(long.Parse(saveSkillPlayerPrefData[j]));
                         }
                     }
-                    RowDataContainer.Char_Skill.DataSegment[] charSkillsByBelowGrade2 = TableManager.GetCharSkillsByBelowGrade(character2.charGrp, character2.grade);
-                    for (int j = 0; j < charSkillsByBelowGrade2.Length; j++)
+                    RowDataContainer.Char_Skill.DataSegment[] charSkillsByBelowGrade = TableManager.GetCharSkillsByBelowGrade(character.charGrp, character.grade);
+                    for (int j = 0; j < charSkillsByBelowGrade.Length; j++)
                     {
-                        if (charSkillsByBelowGrade2[j].SkillType == 1)
+                        if (charSkillsByBelowGrade[j].SkillType == 1)
                         {
-                            LDSkillProperty lDSkillProperty2 = new LDSkillProperty(charSkillsByBelowGrade2[j].skill_index, (!character2.active.ContainsKey(charSkillsByBelowGrade2[j].skill_index.ToString())) ? 1 : character2.active[charSkillsByBelowGrade2[j].skill_index.ToString()].level);
-                            if (lDSkillProperty2.SkillType == 2 && !dictionary3.ContainsKey(character2.charGrp))
+                            LDSkillProperty lDSkillProperty = new LDSkillProperty(charSkillsByBelowGrade[j].skill_index, (!character.active.ContainsKey(charSkillsByBelowGrade[j].skill_index.ToString())) ? 1 : character.active[charSkillsByBelowGrade[j].skill_index.ToString()].level);
+                            if (lDSkillProperty.SkillType == 2 && !normalSkillList.ContainsKey(character.charGrp))
                             {
-                                dictionary3.Add(character2.charGrp, lDSkillProperty2.SkillID);
+                                normalSkillList.Add(character.charGrp, lDSkillProperty.SkillID);
                             }
-                            else if (dictionary3.ContainsKey(character2.charGrp) && lDSkillProperty2.SkillType == 2 && dictionary3[character2.charGrp] != 0L)
+                            else if (normalSkillList.ContainsKey(character.charGrp) && lDSkillProperty.SkillType == 2 && normalSkillList[character.charGrp] != 0L)
                             {
-                                dictionary3[character2.charGrp] = lDSkillProperty2.SkillID;
+                                normalSkillList[character.charGrp] = lDSkillProperty.SkillID;
                             }
-                            if (lDSkillProperty2.SkillType == 1 && dictionary[character2.charGrp].Count < 2 && !dictionary[character2.charGrp].Contains(lDSkillProperty2.SkillID))
+                            if (lDSkillProperty.SkillType == 1 && activeSkillList[character.charGrp].Count < 2 && !activeSkillList[character.charGrp].Contains(lDSkillProperty.SkillID))
                             {
-                                dictionary[character2.charGrp].Add(lDSkillProperty2.SkillID);
+                                activeSkillList[character.charGrp].Add(lDSkillProperty.SkillID);
                             }
                         }
-                        else if (charSkillsByBelowGrade2[j].SkillType == 2)
+                        else if (charSkillsByBelowGrade[j].SkillType == 2)
                         {
-                            dictionary2[character2.charGrp].Add(charSkillsByBelowGrade2[j].skill_index);
+                            passiveSkillList[character.charGrp].Add(charSkillsByBelowGrade[j].skill_index);
                         }
                     }
                 }
@@ -401,7 +401,7 @@ public class EnterTeamSelectPanel : BasePanel
         }
         // At this point the caller has zeroed the counters and cleared the lists, so
         // SetCharacterList rebuilds everything from scratch.
-        this.SetCharacterList(list, dictionary, dictionary2, dictionary3);
+        this.SetCharacterList(characterDataList, activeSkillList, passiveSkillList, normalSkillList);
     }
 
     /// <summary>
@@ -821,9 +821,9 @@ public class EnterTeamSelectPanel : BasePanel
 			}
 			else
 			{
-				GameObject gameObject2 = this.selectCharacterCardGOList[i];
-				gameObject2.GetComponent<Common_Character>().SetEmpty(i);
-				gameObject2.GetComponent<ExtraObjectScript>().data = null;
+				GameObject emptyCardObject = this.selectCharacterCardGOList[i];
+				emptyCardObject.GetComponent<Common_Character>().SetEmpty(i);
+				emptyCardObject.GetComponent<ExtraObjectScript>().data = null;
 			}
 		}
 		if (this.teamSetType != SELECT_TYPE.CHARACTER)
@@ -947,9 +947,9 @@ public class EnterTeamSelectPanel : BasePanel
             }
             this.SelectCharacterGO = go;
             RowDataContainer.Char_Skill.DataSegment[] charSkillsByBelowGrade = TableManager.GetCharSkillsByBelowGrade(character.charGrp, character.grade);
-            List<long> list = new List<long>();
-            List<long> list2 = new List<long>();
-            long num = 0L;
+            List<long> activeSkills = new List<long>();
+            List<long> passiveSkills = new List<long>();
+            long normalSkill = 0L;
             foreach (RowDataContainer.Char_Skill.DataSegment dataSegment in charSkillsByBelowGrade)
             {
                 if (dataSegment.SkillType == 1)
@@ -957,29 +957,29 @@ public class EnterTeamSelectPanel : BasePanel
                     LDSkillProperty lDSkillProperty = new LDSkillProperty(dataSegment.skill_index, (!character.active.ContainsKey(dataSegment.skill_index.ToString())) ? 1 : character.active[dataSegment.skill_index.ToString()].level);
                     if (lDSkillProperty.SkillType == 2)
                     {
-                        num = lDSkillProperty.SkillID;
+                        normalSkill = lDSkillProperty.SkillID;
                     }
                     else
                     {
-                        list.Add(lDSkillProperty.SkillID);
+                        activeSkills.Add(lDSkillProperty.SkillID);
                     }
                 }
                 else if (dataSegment.SkillType == 2)
                 {
-                    list2.Add(dataSegment.skill_index);
+                    passiveSkills.Add(dataSegment.skill_index);
                 }
             }
             // With more than two active skills the player must choose, so the skill panel opens
             // and adds the hero later through SetSelectSkill. With two or fewer, the hero is added
             // straight away with all of them.
-            if (list.Count > 2)
+            if (activeSkills.Count > 2)
             {
                 GameObject gameObject = GameManager.instance.UIManager.ShowPanel(UI_PANEL.ENTER_TEAM_SKILL_SET_PANEL, character);
                 gameObject.GetComponent<EnterTeamSkillSetPanel>().SetCancelLabel();
             }
             else
             {
-                SetSelectSkill(list, list2, num);
+                SetSelectSkill(activeSkills, passiveSkills, normalSkill);
             }
         }
     }
@@ -1068,8 +1068,8 @@ public class EnterTeamSelectPanel : BasePanel
                 if (bEnd)
                 {
                     PANEL_INFO pinfo = Singleton<GameManager>.instance.UIManager.pagePanelStack.Pop();
-                    GameObject gameObject2 = Singleton<GameManager>.instance.UIManager.ShowPanel(pinfo.panel, pinfo.data);
-                    gameObject2.GetComponent<EnterTeamPanel>().SetCharacterList(this.SelectCharacterDataList, this.SelectChatacterActiveSkillList, this.SelectChatacterPassiveSkillList, this.SelectChatacterNormalSkillList);
+                    GameObject panelObject = Singleton<GameManager>.instance.UIManager.ShowPanel(pinfo.panel, pinfo.data);
+                    panelObject.GetComponent<EnterTeamPanel>().SetCharacterList(this.SelectCharacterDataList, this.SelectChatacterActiveSkillList, this.SelectChatacterPassiveSkillList, this.SelectChatacterNormalSkillList);
                 }
                 else if (EndAction != null)
                 {
@@ -1077,14 +1077,14 @@ public class EnterTeamSelectPanel : BasePanel
                 }
             });
             req.stageIdx = Singleton<GameManager>.instance.GamedataManager.GetLastSelectDungeonStageData().StageData.StageID;
-            List<int> list = new List<int>();
+            List<int> charGrpList = new List<int>();
 
             foreach (LD.Character current in this.SelectCharacterDataList)
             {
                 LD.GameStart.Req.Team.Character character = new LD.GameStart.Req.Team.Character();
                 LDCharacterProperty lDCharacterProperty = new LDCharacterProperty(current.charGrp, current.grade);
                 character.charIdx = lDCharacterProperty.ClassID;
-                list.Add(current.charGrp);
+                charGrpList.Add(current.charGrp);
                 // A hero with no active-skill entry is sent as two zero skills.
                 if (SelectChatacterActiveSkillList.ContainsKey(current.charGrp))
                 {
@@ -1094,14 +1094,14 @@ public class EnterTeamSelectPanel : BasePanel
                 {
                     character.skills.AddRange(new long[2]);
                 }
-                List<long> list2 = new List<long>();
+                List<long> activeSkills = new List<long>();
                 if (this.SelectChatacterActiveSkillList.ContainsKey(current.charGrp))
                 {
-                    list2.AddRange(this.SelectChatacterActiveSkillList[current.charGrp]);
+                    activeSkills.AddRange(this.SelectChatacterActiveSkillList[current.charGrp]);
                 }
                 else
                 {
-                    list2.AddRange(new long[2]);
+                    activeSkills.AddRange(new long[2]);
                 }
                 // Stats are computed on the client and sent with each slot.
                 LDPawnStatInfo lDPawnStatInfo = CharacterGenerator.GenerateStatInfo(lDCharacterProperty, current);
@@ -1113,62 +1113,62 @@ public class EnterTeamSelectPanel : BasePanel
         }
         else if (Singleton<GameManager>.instance.GamedataManager.GetLastSelectDungeonStageData().DungeonData.Type == 1901 && MultiPVPReadyPanel.selectPVPMember == null)
         {
-            LD.EFMultiPvPDefendTeamSet.Req req2 = new LD.EFMultiPvPDefendTeamSet.Req();
+            LD.EFMultiPvPDefendTeamSet.Req req = new LD.EFMultiPvPDefendTeamSet.Req();
             // The server request carries the current team index, so it must be read before the
             // index changes. The switch happens only in EndAction.
-            req2.turn = GameManager.instance.GamedataManager.GetSelectMultiPVPTeamIndex();
-            req2.SetCallBack(delegate (string obj)
+            req.turn = GameManager.instance.GamedataManager.GetSelectMultiPVPTeamIndex();
+            req.SetCallBack(delegate (string obj)
             {
-                LD.EFMultiPvPDefendTeamSet.Ack ack2 = NJson.Decode<LD.EFMultiPvPDefendTeamSet.Ack>(obj);
-                Singleton<GameManager>.instance.NetdataManager.SetMultiPVPTeamInfo(ack2.turn, ack2.team, ack2.teamBP);
+                LD.EFMultiPvPDefendTeamSet.Ack ack = NJson.Decode<LD.EFMultiPvPDefendTeamSet.Ack>(obj);
+                Singleton<GameManager>.instance.NetdataManager.SetMultiPVPTeamInfo(ack.turn, ack.team, ack.teamBP);
                 if (bEnd)
                 {
-                    PANEL_INFO pinfo2 = Singleton<GameManager>.instance.UIManager.pagePanelStack.Pop();
-                    GameObject gameObject3 = Singleton<GameManager>.instance.UIManager.ShowPanel(pinfo2.panel, pinfo2.data);
-                    gameObject3.GetComponent<EnterTeamPanel>().SetCharacterList(this.SelectCharacterDataList, this.SelectChatacterActiveSkillList, this.SelectChatacterPassiveSkillList, this.SelectChatacterNormalSkillList);
+                    PANEL_INFO pinfo = Singleton<GameManager>.instance.UIManager.pagePanelStack.Pop();
+                    GameObject panelObject = Singleton<GameManager>.instance.UIManager.ShowPanel(pinfo.panel, pinfo.data);
+                    panelObject.GetComponent<EnterTeamPanel>().SetCharacterList(this.SelectCharacterDataList, this.SelectChatacterActiveSkillList, this.SelectChatacterPassiveSkillList, this.SelectChatacterNormalSkillList);
                 }
                 else if (EndAction != null)
                 {
                     EndAction();
                 }
             });
-            List<int> list3 = new List<int>();
-            foreach (LD.Character current2 in this.SelectCharacterDataList)
+            List<int> charGrpList = new List<int>();
+            foreach (LD.Character current in this.SelectCharacterDataList)
             {
-                LD.GameStart.Req.Team.Character character2 = new LD.GameStart.Req.Team.Character();
-                LDCharacterProperty lDCharacterProperty2 = new LDCharacterProperty(current2.charGrp, current2.grade);
-                character2.charIdx = lDCharacterProperty2.ClassID;
-                list3.Add(current2.charGrp);
-                if (SelectChatacterActiveSkillList.ContainsKey(current2.charGrp))
+                LD.GameStart.Req.Team.Character character = new LD.GameStart.Req.Team.Character();
+                LDCharacterProperty lDCharacterProperty = new LDCharacterProperty(current.charGrp, current.grade);
+                character.charIdx = lDCharacterProperty.ClassID;
+                charGrpList.Add(current.charGrp);
+                if (SelectChatacterActiveSkillList.ContainsKey(current.charGrp))
                 {
-                    character2.skills.AddRange(this.SelectChatacterActiveSkillList[current2.charGrp]);
+                    character.skills.AddRange(this.SelectChatacterActiveSkillList[current.charGrp]);
                 }
                 else
                 {
-                    character2.skills.AddRange(new long[2]);
+                    character.skills.AddRange(new long[2]);
                 }
-                List<long> list4 = new List<long>();
-                if (this.SelectChatacterActiveSkillList.ContainsKey(current2.charGrp))
+                List<long> activeSkills = new List<long>();
+                if (this.SelectChatacterActiveSkillList.ContainsKey(current.charGrp))
                 {
-                    list4.AddRange(this.SelectChatacterActiveSkillList[current2.charGrp]);
+                    activeSkills.AddRange(this.SelectChatacterActiveSkillList[current.charGrp]);
                 }
                 else
                 {
-                    list4.AddRange(new long[2]);
+                    activeSkills.AddRange(new long[2]);
                 }
-                LDPawnStatInfo lDPawnStatInfo2 = CharacterGenerator.GenerateStatInfo(lDCharacterProperty2, current2);
+                LDPawnStatInfo lDPawnStatInfo = CharacterGenerator.GenerateStatInfo(lDCharacterProperty, current);
 
-                character2.stats.AddRange(Util.GetCharacterVerifyStat(current2, lDCharacterProperty2, lDPawnStatInfo2));
-                req2.team.slots.Add(character2);
+                character.stats.AddRange(Util.GetCharacterVerifyStat(current, lDCharacterProperty, lDPawnStatInfo));
+                req.team.slots.Add(character);
             }
-            GameManager.instance.NetworkManager.Send(NetworkManager.HTTPServerType.ServerType_Game, req2, false);
+            GameManager.instance.NetworkManager.Send(NetworkManager.HTTPServerType.ServerType_Game, req, false);
         }
         else
         {
-            List<int> list5 = new List<int>();
-            foreach (LD.Character current3 in this.SelectCharacterDataList)
+            List<int> charGrpList = new List<int>();
+            foreach (LD.Character current in this.SelectCharacterDataList)
             {
-                list5.Add(current3.charGrp);
+                charGrpList.Add(current.charGrp);
             }
             // The local save key depends on type: stage ID for 1101, 1401 and 2001; dungeon ID
             // plus team index for 1901; dungeon ID for all others. UpdateMultiPVPTeamInfo reads
@@ -1180,26 +1180,26 @@ public class EnterTeamSelectPanel : BasePanel
                 case 2001:
                     {
                         RowDataContainer.StageInfo.DataSegment stageData = Singleton<GameManager>.instance.GamedataManager.GetLastSelectDungeonStageData().StageData;
-                        Singleton<GameManager>.instance.GamedataManager.SetSelectCharacterList(list5.ToArray(), stageData.StageID.ToString());
+                        Singleton<GameManager>.instance.GamedataManager.SetSelectCharacterList(charGrpList.ToArray(), stageData.StageID.ToString());
                         break;
                     }
 
                 case 1901:
-                    Singleton<GameManager>.instance.GamedataManager.SetSelectCharacterList(list5.ToArray(), dungeonData.DungeonID.ToString() + Singleton<GameManager>.instance.GamedataManager.GetSelectMultiPVPTeamIndex().ToString());
+                    Singleton<GameManager>.instance.GamedataManager.SetSelectCharacterList(charGrpList.ToArray(), dungeonData.DungeonID.ToString() + Singleton<GameManager>.instance.GamedataManager.GetSelectMultiPVPTeamIndex().ToString());
                     break;
 
                 default:
-                    Singleton<GameManager>.instance.GamedataManager.SetSelectCharacterList(list5.ToArray(), dungeonData.DungeonID.ToString());
+                    Singleton<GameManager>.instance.GamedataManager.SetSelectCharacterList(charGrpList.ToArray(), dungeonData.DungeonID.ToString());
                     break;
             }
 
 
-            Singleton<GameManager>.instance.GamedataManager.SetSelectCharacterSkillList(list5, this.SelectChatacterActiveSkillList, this.SelectChatacterPassiveSkillList, this.SelectChatacterNormalSkillList);
+            Singleton<GameManager>.instance.GamedataManager.SetSelectCharacterSkillList(charGrpList, this.SelectChatacterActiveSkillList, this.SelectChatacterPassiveSkillList, this.SelectChatacterNormalSkillList);
             if (bEnd)
             {
-                PANEL_INFO pinfo3 = Singleton<GameManager>.instance.UIManager.pagePanelStack.Pop();
-                GameObject gameObject4 = Singleton<GameManager>.instance.UIManager.ShowPanel(pinfo3.panel, pinfo3.data);
-                gameObject4.GetComponent<EnterTeamPanel>().SetCharacterList(this.SelectCharacterDataList, this.SelectChatacterActiveSkillList, this.SelectChatacterPassiveSkillList, this.SelectChatacterNormalSkillList);
+                PANEL_INFO pinfo = Singleton<GameManager>.instance.UIManager.pagePanelStack.Pop();
+                GameObject panelObject = Singleton<GameManager>.instance.UIManager.ShowPanel(pinfo.panel, pinfo.data);
+                panelObject.GetComponent<EnterTeamPanel>().SetCharacterList(this.SelectCharacterDataList, this.SelectChatacterActiveSkillList, this.SelectChatacterPassiveSkillList, this.SelectChatacterNormalSkillList);
             }
             else if (EndAction != null)
             {
