@@ -94,16 +94,16 @@ public class CharacterDetailEquipmentEvolution : MonoBehaviour
 		RowDataContainer.Equipment_Grade.DataSegment equipmentGradeByGrade = TableManager.GetEquipmentGradeByGrade(Grade);
 		// The next grade's row is read directly, so a part already at the highest grade relies on
 		// the table having a row for grade + 1.
-		RowDataContainer.Equipment_Grade.DataSegment equipmentGradeByGrade2 = TableManager.GetEquipmentGradeByGrade(Grade + 1);
+		RowDataContainer.Equipment_Grade.DataSegment nextEquipmentGrade = TableManager.GetEquipmentGradeByGrade(Grade + 1);
 		Color itemColor = Util.GetItemColor(TableManager.GetItemColorByID(equipmentGradeByGrade.BGColor));
-		Color itemColor2 = Util.GetItemColor(TableManager.GetItemColorByID(equipmentGradeByGrade2.BGColor));
+		Color nextItemColor = Util.GetItemColor(TableManager.GetItemColorByID(nextEquipmentGrade.BGColor));
 		int equipPartDataStatValue = Util.GetEquipPartDataStatValue(CharData, equipmentPartsByPartID.StatC);
 		SetCommon(TextInterpretor.LDStringParser.Format(TableManager.ParseUICode("Text_Paramater_Equipment", false), new object[2]
 		{
-			equipmentGradeByGrade2.GradeText,
+			nextEquipmentGrade.GradeText,
 			equipmentPartsByPartID.PartsText
-		}) + " " + TableManager.ParseUICode("Hero_UI_12"), itemColor2, TableManager.ParseUICode("Hero_UI_12"));
-		EquipmentBG.color = itemColor2;
+		}) + " " + TableManager.ParseUICode("Hero_UI_12"), nextItemColor, TableManager.ParseUICode("Hero_UI_12"));
+		EquipmentBG.color = nextItemColor;
 		Singleton<GameManager>.instance.UIManager.SetIcon(EquipmentIcon, itemListByItemID.Image);
 		float equipPartDataResultValue = Util.GetEquipPartDataResultValue(equipmentPartsByPartID.Parts, equipPartDataStatValue, equipmentPartsByPartID.UpgradeIndex, Grade, Level);
 		BeforeName.text = TextInterpretor.LDStringParser.Format(TableManager.ParseUICode("Text_Paramater_Equipment", false), new object[2]
@@ -113,17 +113,17 @@ public class CharacterDetailEquipmentEvolution : MonoBehaviour
 		});
 		BeforeName.color = itemColor;
 		BeforeStat.text = Util.GetStatValueString(equipmentPartsByPartID.StatC) + ": " + equipPartDataResultValue;
-		float equipPartDataResultValue2 = Util.GetEquipPartDataResultValue(equipmentPartsByPartID.Parts, equipPartDataStatValue, equipmentPartsByPartID.UpgradeIndex, Grade + 1, Level);
+		float nextEquipPartDataResultValue = Util.GetEquipPartDataResultValue(equipmentPartsByPartID.Parts, equipPartDataStatValue, equipmentPartsByPartID.UpgradeIndex, Grade + 1, Level);
 		AfterName.text = TextInterpretor.LDStringParser.Format(TableManager.ParseUICode("Text_Paramater_Equipment", false), new object[2]
 		{
-			equipmentGradeByGrade2.GradeText,
+			nextEquipmentGrade.GradeText,
 			equipmentPartsByPartID.PartsText
 		});
-		AfterName.color = itemColor2;
-		AfterStat.text = Util.GetStatValueString(equipmentPartsByPartID.StatC) + ": " + equipPartDataResultValue2;
+		AfterName.color = nextItemColor;
+		AfterStat.text = Util.GetStatValueString(equipmentPartsByPartID.StatC) + ": " + nextEquipPartDataResultValue;
 		// The gain shown is after minus before at the same level. For example 120 before and 150
 		// after shows "+30".
-		AfterPlusStat.text = "+" + (equipPartDataResultValue2 - equipPartDataResultValue);
+		AfterPlusStat.text = "+" + (nextEquipPartDataResultValue - equipPartDataResultValue);
 		SelectMaterialItem = null;
 		// The three material slots are built only once and reused on later calls; each click
 		// handler gets its own Common_Item as the parameter.
@@ -133,14 +133,14 @@ public class CharacterDetailEquipmentEvolution : MonoBehaviour
 			{
 				GameObject gameObject = NGUITools.AddChild(MaterialItemGrid.gameObject, MaterialItemPrefab);
 				Common_Item component = gameObject.GetComponent<Common_Item>();
-				UIEventTrigger component2 = gameObject.GetComponent<UIEventTrigger>();
-				if (null != component2 && null != component)
+				UIEventTrigger eventTrigger = gameObject.GetComponent<UIEventTrigger>();
+				if (null != eventTrigger && null != component)
 				{
 					EventDelegate eventDelegate = new EventDelegate();
 					eventDelegate.Set(base.gameObject.GetComponent<CharacterDetailEquipmentEvolution>(), "CommonItemClicked");
 					EventDelegate.Parameter parameter = new EventDelegate.Parameter(component, string.Empty);
 					eventDelegate.parameters[0] = parameter;
-					component2.onClick.Add(eventDelegate);
+					eventTrigger.onClick.Add(eventDelegate);
 				}
 				MaterialItemList.Add(component);
 			}
@@ -182,45 +182,45 @@ public class CharacterDetailEquipmentEvolution : MonoBehaviour
 			CurrentEvolutionState = EvolutionState.EvolUnAble;
 		}
 		SetActionButtonLabel();
-		int num = 0;
-		// Key 0 marks an empty recipe entry and is skipped; num counts only real materials, so a
+		int slotIndex = 0;
+		// Key 0 marks an empty recipe entry and is skipped; slotIndex counts only real materials, so a
 		// recipe can fill at most the three slots built above.
 		if (equipmentImprovement != null)
 		foreach (long key in equipmentImprovement.Material.Keys)
 		{
 			if (key != 0)
 			{
-				int num2 = equipmentImprovement.Material[key];
+				int needCount = equipmentImprovement.Material[key];
 				LD.Item accItemByItemID = Singleton<GameManager>.instance.NetdataManager.GetAccItemByItemID(key);
-				int num3 = ((accItemByItemID != null) ? accItemByItemID.count : 0);
+				int ownedCount = ((accItemByItemID != null) ? accItemByItemID.count : 0);
 				// A count below the requirement is tinted red. For example 2 owned of 5 needed
 				// shows "[FF2626]2 [FFFFFF]/ 5".
-				string text = (num3 >= num2) ? string.Empty : "[FF2626]";
-				MaterialItemList[num].transform.parent = MaterialItemGrid.transform;
-				MaterialItemList[num].gameObject.SetActive(true);
-				MaterialItemList[num].SetItemDataNameAndColorBG(TableManager.GetItemListByItemID(key), text + num3 + " [FFFFFF]/ " + num2);
+				string countColor = (ownedCount >= needCount) ? string.Empty : "[FF2626]";
+				MaterialItemList[slotIndex].transform.parent = MaterialItemGrid.transform;
+				MaterialItemList[slotIndex].gameObject.SetActive(true);
+				MaterialItemList[slotIndex].SetItemDataNameAndColorBG(TableManager.GetItemListByItemID(key), countColor + ownedCount + " [FFFFFF]/ " + needCount);
 				// The needed count is kept on the slot so a click can open search or crafting with
 				// that amount.
-				MaterialItemList[num].GetComponent<ExtraObjectScript>().data = num2;
+				MaterialItemList[slotIndex].GetComponent<ExtraObjectScript>().data = needCount;
 				// A "new" mark is put on a slot only when it is short, the shortfall cannot be
 				// made from child materials, the material can be searched for and the level check
 				// passes.
-				if (num3 < num2 && !Util.IsAbleMaterialEvolByChilds(key, num2 - num3) && Util.IsSearchAbleByChilds(key) && Util.CheckUpgradeNeedLevel(CharData.Evolution_Group_Index, partsData.PartsCategory, Grade, Level))
+				if (ownedCount < needCount && !Util.IsAbleMaterialEvolByChilds(key, needCount - ownedCount) && Util.IsSearchAbleByChilds(key) && Util.CheckUpgradeNeedLevel(CharData.Evolution_Group_Index, partsData.PartsCategory, Grade, Level))
 				{
-					GameObject gameObject2 = Singleton<GameManager>.instance.UIManager.AddNewObj(MaterialItemList[num].gameObject, 1f, -55f, 55f);
-					Singleton<GameManager>.instance.UIManager.RemovePointObj(gameObject2);
+					GameObject newMarkObject = Singleton<GameManager>.instance.UIManager.AddNewObj(MaterialItemList[slotIndex].gameObject, 1f, -55f, 55f);
+					Singleton<GameManager>.instance.UIManager.RemovePointObj(newMarkObject);
 					// Only the first such slot, and only for accounts below the flicker-level
 					// setting and when not advancing, is kept for the flashing hint.
 					if (CurrentEvolutionState != EvolutionState.Advance && arlamNewObject == null && Singleton<GameManager>.instance.NetdataManager.GetAccount().level < TableManager.GetFixCByParameter("ITEM_ALARM_FLICKERING_LEVEL").Value && Util.IsSearchAbleByChilds_P(key))
 					{
-						arlamNewObject = gameObject2;
+						arlamNewObject = newMarkObject;
 					}
 				}
 				else
 				{
-					Singleton<GameManager>.instance.UIManager.RemoveNewObj(MaterialItemList[num].gameObject);
+					Singleton<GameManager>.instance.UIManager.RemoveNewObj(MaterialItemList[slotIndex].gameObject);
 				}
-				num++;
+				slotIndex++;
 			}
 		}
 		MaterialItemGrid.Reposition();
@@ -456,20 +456,20 @@ public class CharacterDetailEquipmentEvolution : MonoBehaviour
 			RowDataContainer.ItemColor.DataSegment itemColorByID = TableManager.GetItemColorByID(equipmentGradeByGrade.BGColor);
 			if (itemColorByID != null)
 			{
-				string text = string.Empty;
+				string partNames = string.Empty;
 				List<int> partsListByUnAbleAdvance = Singleton<GameManager>.instance.NetdataManager.GetPartsListByUnAbleAdvance(CharData.Evolution_Group_Index);
 				for (int i = 0; i < partsListByUnAbleAdvance.Count; i++)
 				{
 					RowDataContainer.Equipment_Parts.DataSegment equipmentPartsByPartID = TableManager.GetEquipmentPartsByPartID(partsListByUnAbleAdvance[i]);
 					// The part names are joined with ", " between them and nothing after the last
 					// one.
-					text = ((i + 1 != partsListByUnAbleAdvance.Count) ? (text + Variable.GetString("[b]", Util.GetNGUILabelColorByItemColorData(itemColorByID), equipmentPartsByPartID.PartsText, "[-][/b], ")) : (text + Variable.GetString("[b]", Util.GetNGUILabelColorByItemColorData(itemColorByID), equipmentPartsByPartID.PartsText, "[-][/b]")));
+					partNames = ((i + 1 != partsListByUnAbleAdvance.Count) ? (partNames + Variable.GetString("[b]", Util.GetNGUILabelColorByItemColorData(itemColorByID), equipmentPartsByPartID.PartsText, "[-][/b], ")) : (partNames + Variable.GetString("[b]", Util.GetNGUILabelColorByItemColorData(itemColorByID), equipmentPartsByPartID.PartsText, "[-][/b]")));
 				}
 				Singleton<GameManager>.instance.PopupManager.ShowMessageByCode("Item_Need_Craft", new object[3]
 				{
 					Variable.GetString(Util.GetNGUILabelColorByItemColorData(itemColorByID), equipmentGradeByGrade.GradeText, "[-]"),
 					Variable.GetString(Util.GetNGUILabelColorByItemColorData(itemColorByID), equipmentGradeByGrade.GradeText, "[-]"),
-					text
+					partNames
 				});
 			}
 		}
@@ -490,8 +490,8 @@ public class CharacterDetailEquipmentEvolution : MonoBehaviour
 		component.EquipmentList.CharacterDetailEquipmentClicked(component.EquipmentList.EquipmentItemList[0]);
 		component.Equipment.ChangeState(CharacterDetailEquipment.EquipmentInfoState.Evolution);
 		component.ItemAdvanceUp();
-		LDPawnStatInfo st2 = CharacterGenerator.GenerateStatInfo(lDPawn, character);
-		int up = Util.GetCharacterStatStrength(character, lDPawn, st2) - characterStatStrength;
+		LDPawnStatInfo statAfter = CharacterGenerator.GenerateStatInfo(lDPawn, character);
+		int up = Util.GetCharacterStatStrength(character, lDPawn, statAfter) - characterStatStrength;
 		component.BattlePointUp(characterStatStrength, up);
 		NGUITools.PlaySound(Singleton<GameManager>.instance.UIManager.UISoundList[3]);
 	}
@@ -537,14 +537,14 @@ public class CharacterDetailEquipmentEvolution : MonoBehaviour
 				}
 				else if (Singleton<GameManager>.instance.TutorialManager.IsUseableButton(TUTORIAL_CHECK_BUTTON.EQUIP_UPGRADE_BUTTON))
 				{
-					LD.EFItemEnchant.Req req2 = new LD.EFItemEnchant.Req();
-					req2.charGrp = CharData.Evolution_Group_Index;
+					LD.EFItemEnchant.Req enchantReq = new LD.EFItemEnchant.Req();
+					enchantReq.charGrp = CharData.Evolution_Group_Index;
 					LD.EFItemEnchant.item item = new LD.EFItemEnchant.item();
 					item.parts = PartsData.PartsCategory;
 					item.level = equipmentImprovement.NeedUpgradeValue;
-					req2.items.Add(item);
-					req2.SetCallBack(ItemLevelUp);
-					Singleton<GameManager>.instance.NetworkManager.Send(NetworkManager.HTTPServerType.ServerType_Game, req2);
+					enchantReq.items.Add(item);
+					enchantReq.SetCallBack(ItemLevelUp);
+					Singleton<GameManager>.instance.NetworkManager.Send(NetworkManager.HTTPServerType.ServerType_Game, enchantReq);
 				}
 			});
 		}
@@ -595,14 +595,14 @@ public class CharacterDetailEquipmentEvolution : MonoBehaviour
 				}
 				else if (Singleton<GameManager>.instance.TutorialManager.IsUseableButton(TUTORIAL_CHECK_BUTTON.EQUIP_UPGRADE_BUTTON))
 				{
-					LD.EFItemEnchant.Req req2 = new LD.EFItemEnchant.Req();
-					req2.charGrp = CharData.Evolution_Group_Index;
+					LD.EFItemEnchant.Req enchantReq = new LD.EFItemEnchant.Req();
+					enchantReq.charGrp = CharData.Evolution_Group_Index;
 					LD.EFItemEnchant.item item = new LD.EFItemEnchant.item();
 					item.parts = PartsData.PartsCategory;
 					item.level = equipmentImprovement.NeedUpgradeValue;
-					req2.items.Add(item);
-					req2.SetCallBack(ItemLevelUp);
-					Singleton<GameManager>.instance.NetworkManager.Send(NetworkManager.HTTPServerType.ServerType_Game, req2);
+					enchantReq.items.Add(item);
+					enchantReq.SetCallBack(ItemLevelUp);
+					Singleton<GameManager>.instance.NetworkManager.Send(NetworkManager.HTTPServerType.ServerType_Game, enchantReq);
 				}
 			});
 		}
@@ -651,11 +651,11 @@ public class CharacterDetailEquipmentEvolution : MonoBehaviour
 			}
 			else
 			{
-				LD.EFItemAutoEvol.Req req2 = new LD.EFItemAutoEvol.Req();
-				req2.charGrp = CharData.Evolution_Group_Index;
-				req2.parts = equipmentAllEvolutionPartsList[0];
-				req2.SetCallBack(ItemAllFastEvolution);
-				Singleton<GameManager>.instance.NetworkManager.Send(NetworkManager.HTTPServerType.ServerType_Game, req2);
+				LD.EFItemAutoEvol.Req autoEvolReq = new LD.EFItemAutoEvol.Req();
+				autoEvolReq.charGrp = CharData.Evolution_Group_Index;
+				autoEvolReq.parts = equipmentAllEvolutionPartsList[0];
+				autoEvolReq.SetCallBack(ItemAllFastEvolution);
+				Singleton<GameManager>.instance.NetworkManager.Send(NetworkManager.HTTPServerType.ServerType_Game, autoEvolReq);
 			}
 		}
 		else
@@ -670,8 +670,8 @@ public class CharacterDetailEquipmentEvolution : MonoBehaviour
 			// count; if none is found, part 1 is selected.
 			for (int i = 1; i <= 6; i++)
 			{
-				LD.Character.Equip characterEquip2 = Singleton<GameManager>.instance.NetdataManager.GetCharacterEquip(CharData.Evolution_Group_Index, i);
-				if (Singleton<GameManager>.instance.NetdataManager.GetItemAdvanceCount(CharData.Evolution_Group_Index) >= characterEquip2.grade)
+				LD.Character.Equip characterEquip = Singleton<GameManager>.instance.NetdataManager.GetCharacterEquip(CharData.Evolution_Group_Index, i);
+				if (Singleton<GameManager>.instance.NetdataManager.GetItemAdvanceCount(CharData.Evolution_Group_Index) >= characterEquip.grade)
 				{
 					component.EquipmentList.CharacterDetailEquipmentClicked(component.EquipmentList.EquipmentItemList[i - 1]);
 					break;
@@ -721,8 +721,8 @@ public class CharacterDetailEquipmentEvolution : MonoBehaviour
 		{
 			component.EquipmentList.UpdateAllObject();
 		}
-		LDPawnStatInfo st2 = CharacterGenerator.GenerateStatInfo(lDPawn, character);
-		int up = Util.GetCharacterStatStrength(character, lDPawn, st2) - characterStatStrength;
+		LDPawnStatInfo statAfter = CharacterGenerator.GenerateStatInfo(lDPawn, character);
+		int up = Util.GetCharacterStatStrength(character, lDPawn, statAfter) - characterStatStrength;
 		component.BattlePointUp(characterStatStrength, up);
 		UIDirectionManager.ShowGetUpgradeEff(Singleton<GameManager>.instance.UIManager.UIRoot, 400f, 100f, base.transform.localPosition.z - 200f, TableManager.ParseUICode("Hero_UI_63"));
 		NGUITools.PlaySound(Singleton<GameManager>.instance.UIManager.UISoundList[3]);
@@ -759,21 +759,21 @@ public class CharacterDetailEquipmentEvolution : MonoBehaviour
 			ProcessFastEvolAck(itemEvolAck, AllEvol);
 			return;
 		}
-		int num = 0;
+		int slotIndex = 0;
 		RowDataContainer.Equipment_Improvement.DataSegment equipmentImprovement = TableManager.GetEquipmentImprovement(CharData.Evolution_Group_Index, PartsData.PartsCategory, Grade);
 		foreach (long key in equipmentImprovement.Material.Keys)
 		{
 			if (key != 0)
 			{
-				int num2 = equipmentImprovement.Material[key];
+				int needCount = equipmentImprovement.Material[key];
 				int accItemCountByItemID = Singleton<GameManager>.instance.NetdataManager.GetAccItemCountByItemID(key);
 				// Missing materials are shown as fully owned during the animation, since the paid
 				// evolve makes up the shortfall.
-				if (accItemCountByItemID < num2)
+				if (accItemCountByItemID < needCount)
 				{
-					MaterialItemList[num].MaterialCount.text = num2 + " / " + num2;
+					MaterialItemList[slotIndex].MaterialCount.text = needCount + " / " + needCount;
 				}
-				num++;
+				slotIndex++;
 			}
 		}
 		List<MaterialNeedCount> equipmentFastEvolMaterialList = Util.GetEquipmentFastEvolMaterialList(CharData.Evolution_Group_Index, PartsData.PartsCategory, EquipInfo.grade);
@@ -811,8 +811,8 @@ public class CharacterDetailEquipmentEvolution : MonoBehaviour
 		{
 			component.EquipmentList.UpdateAllObject();
 		}
-		LDPawnStatInfo st2 = CharacterGenerator.GenerateStatInfo(lDPawn, character);
-		int up = Util.GetCharacterStatStrength(character, lDPawn, st2) - characterStatStrength;
+		LDPawnStatInfo statAfter = CharacterGenerator.GenerateStatInfo(lDPawn, character);
+		int up = Util.GetCharacterStatStrength(character, lDPawn, statAfter) - characterStatStrength;
 		component.BattlePointUp(characterStatStrength, up);
 		UIDirectionManager.ShowGetUpgradeEff(Singleton<GameManager>.instance.UIManager.UIRoot, 400f, 100f, base.transform.localPosition.z - 200f, TableManager.ParseUICode("Hero_UI_63"));
 		NGUITools.PlaySound(Singleton<GameManager>.instance.UIManager.UISoundList[3]);
@@ -840,8 +840,8 @@ public class CharacterDetailEquipmentEvolution : MonoBehaviour
 		component.EquipmentList.UpdateSelectObject(PartsData, value);
 		component.Equipment.ChangeState(CharacterDetailEquipment.EquipmentInfoState.Evolution);
 		UIDirectionManager.ShowGetUpgradeEff(Singleton<GameManager>.instance.UIManager.UIRoot, 400f, 100f, base.transform.localPosition.z - 200f, TableManager.ParseUICode("Hero_UI_62"));
-		LDPawnStatInfo st2 = CharacterGenerator.GenerateStatInfo(lDPawn, character);
-		int up = Util.GetCharacterStatStrength(character, lDPawn, st2) - characterStatStrength;
+		LDPawnStatInfo statAfter = CharacterGenerator.GenerateStatInfo(lDPawn, character);
+		int up = Util.GetCharacterStatStrength(character, lDPawn, statAfter) - characterStatStrength;
 		component.BattlePointUp(characterStatStrength, up);
 		NGUITools.PlaySound(Singleton<GameManager>.instance.UIManager.UISoundList[7]);
 	}
@@ -861,12 +861,12 @@ public class CharacterDetailEquipmentEvolution : MonoBehaviour
 	/// </summary>
 	private int GetAllEvolPrice(List<int> partsTypeList)
 	{
-		int num = 0;
+		int totalPrice = 0;
 		for (int i = 0; i < partsTypeList.Count; i++)
 		{
 			LD.Character.Equip characterEquip = Singleton<GameManager>.instance.NetdataManager.GetCharacterEquip(CharData.Evolution_Group_Index, partsTypeList[i]);
-			num += Util.GetGoldEquipmentEvolutionByChilds(CharData.Evolution_Group_Index, partsTypeList[i], characterEquip.grade, characterEquip.level);
+			totalPrice += Util.GetGoldEquipmentEvolutionByChilds(CharData.Evolution_Group_Index, partsTypeList[i], characterEquip.grade, characterEquip.level);
 		}
-		return num;
+		return totalPrice;
 	}
 }
