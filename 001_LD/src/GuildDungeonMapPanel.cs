@@ -68,7 +68,7 @@ public class GuildDungeonMapPanel : BasePanel
         SelectDifficulty(diffidulty);
 
         // One count per difficulty button, summed over the dungeons of that difficulty.
-        List<int> list = new List<int>(new int[difficultyButtonGroup.Length]);
+        List<int> openStageCounts = new List<int>(new int[difficultyButtonGroup.Length]);
         foreach (RowDataContainer.DungeonInfo.DataSegment seg in dungeonDataAarry)
         {
             RowDataContainer.StageInfo.DataSegment[] _StageData = TableManager.GetStageInfoByDungeonID(seg.DungeonID);
@@ -85,16 +85,16 @@ public class GuildDungeonMapPanel : BasePanel
                 }
             }
             int diffIndex = (int)seg.Difficulty - 1;
-            if (diffIndex >= 0 && diffIndex < list.Count)
-                list[diffIndex] += stageCount;
+            if (diffIndex >= 0 && diffIndex < openStageCounts.Count)
+                openStageCounts[diffIndex] += stageCount;
         }
 
-        for (int i = 0; i < list.Count; i++)
+        for (int i = 0; i < openStageCounts.Count; i++)
         {
-            if (list[i] > 0)
+            if (openStageCounts[i] > 0)
             {
                 difficultyButtonGroup[i].transform.FindChild("LockIcon").gameObject.SetActive(false);
-                difficultyButtonGroup[i].transform.FindChild("OpenCountLabel").GetComponent<UILabel>().text = list[i].ToString();
+                difficultyButtonGroup[i].transform.FindChild("OpenCountLabel").GetComponent<UILabel>().text = openStageCounts[i].ToString();
                 difficultyButtonGroup[i].transform.FindChild("OpenCountLabel").GetComponent<UILabel>().text += TableManager.ParseUICode("Guild_Dungeon_UI_24", true);
                 
             }
@@ -104,7 +104,7 @@ public class GuildDungeonMapPanel : BasePanel
             }
         }
 
-        List<int> list2 = new List<int>(new int[difficultyButtonGroup.Length]);
+        List<int> enterableStageCounts = new List<int>(new int[difficultyButtonGroup.Length]);
         foreach (RowDataContainer.DungeonInfo.DataSegment seg in dungeonDataAarry)
         {
             RowDataContainer.StageInfo.DataSegment[] _StageData = TableManager.GetStageInfoByDungeonID(seg.DungeonID);
@@ -116,15 +116,15 @@ public class GuildDungeonMapPanel : BasePanel
                     stageCount++;
                 }
             }
-            int diffIndex2 = (int)seg.Difficulty - 1;
-            if (diffIndex2 >= 0 && diffIndex2 < list2.Count)
-                list2[diffIndex2] += stageCount;
+            int diffIndex = (int)seg.Difficulty - 1;
+            if (diffIndex >= 0 && diffIndex < enterableStageCounts.Count)
+                enterableStageCounts[diffIndex] += stageCount;
         }
         // A difficulty unlocked by the first pass stays unlocked here; this second pass only
         // clears more locks, for dungeons with enterable stages.
-        for (int i = 0; i < list2.Count; i++)
+        for (int i = 0; i < enterableStageCounts.Count; i++)
         {
-            if (list2[i] > 0)
+            if (enterableStageCounts[i] > 0)
             {
                 difficultyButtonGroup[i].transform.FindChild("LockIcon").gameObject.SetActive(false);
             }
