@@ -427,10 +427,10 @@ public class BaseGamePanel : BasePanel
 
 	IEnumerator  ShowCharacterAuraDirectionCor()
 	{		
-		float fStartTime1 = Time.realtimeSinceStartup;
+		float fStartTime = Time.realtimeSinceStartup;
 		// Waits on realtimeSinceStartup rather than scaled time, so the 0.8s delay still passes
 		// when time scale is changed or zero.
-		while (Time.realtimeSinceStartup - fStartTime1 < 0.8f)
+		while (Time.realtimeSinceStartup - fStartTime < 0.8f)
 		{
 			yield return null;
 		}

@@ -835,9 +835,9 @@ public class BaseInGameUI {
             case 1:
                 panel.normalSpeedGroup.SetActive(false);
                 panel.fastSpeedGroup.SetActive(true);
-                var tween2 = TweenRotation.Begin(panel.speedBackGroup, 1.5f, Quaternion.Euler(Variable.GetVector3(0, 0, -360)));
-                tween2.to = Variable.GetVector3(0, 0, tween2.from.z - 360);
-                tween2.style = UITweener.Style.Loop;
+                var fastTween = TweenRotation.Begin(panel.speedBackGroup, 1.5f, Quaternion.Euler(Variable.GetVector3(0, 0, -360)));
+                fastTween.to = Variable.GetVector3(0, 0, fastTween.from.z - 360);
+                fastTween.style = UITweener.Style.Loop;
                 break;
         }
     }

@@ -151,10 +151,10 @@ public class BingoPanel : BasePanel
 		progressLabel.text = (ack.energy.remain % (int)TableManager.GetFixCByParameter("EVENT_BINGO_NEED_ENERGY").Value).ToString() + "/" + (int)TableManager.GetFixCByParameter("EVENT_BINGO_NEED_ENERGY").Value;
 		progressBar.value = (float)(ack.energy.remain % (int)TableManager.GetFixCByParameter("EVENT_BINGO_NEED_ENERGY").Value) / (float)TableManager.GetFixCByParameter("EVENT_BINGO_NEED_ENERGY").Value;
 		RowDataContainer.Goods.DataSegment[] goods = TableManager.GetGoodsByCategory(53);
-		RowDataContainer.Goods.DataSegment[] goods1 = TableManager.GetGoodsByCategory(52);
+		RowDataContainer.Goods.DataSegment[] specialRunGoods = TableManager.GetGoodsByCategory(52);
 		// Only the first goods row of each category is used for prices.
 		Singleton<GameManager>.instance.UIManager.SetCurrencyCountLabel(changeRewardButtonLabel, 2, Singleton<GameManager>.instance.NetdataManager.GetGoodsPrice(goods[0]));
-		Singleton<GameManager>.instance.UIManager.SetCurrencyCountLabel(specialRunButtonLabel, 2, Singleton<GameManager>.instance.NetdataManager.GetGoodsPrice(goods1[0]));
+		Singleton<GameManager>.instance.UIManager.SetCurrencyCountLabel(specialRunButtonLabel, 2, Singleton<GameManager>.instance.NetdataManager.GetGoodsPrice(specialRunGoods[0]));
 		//Change Reward Button
 		if(IsAllClear())
 		{

@@ -56,8 +56,8 @@ public class CharacterDetailEquipmentSearch : MonoBehaviour
 		// stack duplicate icons.
 		if (null == MaterialItem)
 		{
-			var obj1 = NGUITools.AddChild(MaterialItemParent, MaterialItemPrefab);
-			MaterialItem = obj1.GetComponent<Common_Item>();
+			var materialItemObject = NGUITools.AddChild(MaterialItemParent, MaterialItemPrefab);
+			MaterialItem = materialItemObject.GetComponent<Common_Item>();
 		}
 		MaterialItem.SetItemDataNoNameAndColorBG(itemListData, string.Empty);
 		MaterialName.text = itemListData.Name;

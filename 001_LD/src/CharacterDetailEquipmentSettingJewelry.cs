@@ -373,16 +373,16 @@ public class CharacterDetailEquipmentSettingJewelry : MonoBehaviour
                     // Bit flags from the table: bit 1 alone means evolve; bits 1 and 2 together
                     // mean promote; bits 1, 2 and 4 together lead to the super grade path. Bit 8
                     // hides the level-up action, leaving only the change button.
-                    int state2 = TableManager.GetJewelState(EquipJewelInfo, UseJewelInfoGIDList);
+                    int jewelState = TableManager.GetJewelState(EquipJewelInfo, UseJewelInfoGIDList);
 
                     // Both low bits set. State 3 shows promotion with its cost, state 7 shows the
                     // super grade button, and state 15 shows change only.
-                    if((state2 & 3) == 3)
+                    if((jewelState & 3) == 3)
                     {
                         // 영웅 기여도 필요, 재화 필요
-                        if((state2 & 4) == 4)
+                        if((jewelState & 4) == 4)
                         {
-                            if((state2 & 8) == 8)
+                            if((jewelState & 8) == 8)
                             {
                                 // 계승 필요
                                 CenterButton.gameObject.SetActive(true);
@@ -414,7 +414,7 @@ public class CharacterDetailEquipmentSettingJewelry : MonoBehaviour
                     else
                     {
                         // 진화
-                        if((state2 & 1) == 1)
+                        if((jewelState & 1) == 1)
                         {
                             LeftCostButton.gameObject.SetActive(true);
                             LeftCostButton.transform.FindChild("CenterLabel").GetComponent<UILabel>().text = TableManager.ParseUICode("Enchant_UI_12");

@@ -450,8 +450,8 @@ public class CharacterDetailSkillInfo : MonoBehaviour {
 		LDPawnStatInfo newcharStatInfo = CharacterGenerator.GenerateStatInfo (newChar, charInfo);
 		int addpoint = Util.GetCharacterStatStrength(charInfo, newChar, newcharStatInfo) - beforePower;
 
-		CharacterDetailPanel charDetailPanel2 = Singleton<GameManager>.instance.UIManager.GetPanel(UI_PANEL.CHARACTER_DETAIL_PANEL).GetComponent<CharacterDetailPanel>();
-		charDetailPanel2.BattlePointUp(beforePower, addpoint);
+		CharacterDetailPanel detailPanel = Singleton<GameManager>.instance.UIManager.GetPanel(UI_PANEL.CHARACTER_DETAIL_PANEL).GetComponent<CharacterDetailPanel>();
+		detailPanel.BattlePointUp(beforePower, addpoint);
 
 		NGUITools.PlaySound (Singleton<GameManager>.instance.UIManager.UISoundList [(int)UISound.Skill_Upgrade]);
 		UIDirectionManager.ShowGetUpgradeEff(Singleton<GameManager>.instance.UIManager.UIRoot, 400, 100, transform.localPosition.z-200, TableManager.ParseUICode ("Hero_UI_62"), 1500);

@@ -249,12 +249,12 @@ public class ChatManager
                 {
                     newMessage = msg;
                 }
-                EFChannelMessage.Req newReq2 = new EFChannelMessage.Req();
-                newReq2.channelType = (int)LD.EFChannelMessage.Req.CHANNELTYPE.NORMAL;
+                EFChannelMessage.Req channelMsgReq = new EFChannelMessage.Req();
+                channelMsgReq.channelType = (int)LD.EFChannelMessage.Req.CHANNELTYPE.NORMAL;
                 // The text is sent as Base64 of its UTF-8 bytes. Receivers must decode both steps.
-                byte[] utf8Bytes2 = System.Text.UTF8Encoding.UTF8.GetBytes(newMessage.ToCharArray());
-                newReq2.msg = System.Convert.ToBase64String(utf8Bytes2);                
-                Singleton<GameManager>.instance.NetworkManager.SendWeb(newReq2);                
+                byte[] channelMsgBytes = System.Text.UTF8Encoding.UTF8.GetBytes(newMessage.ToCharArray());
+                channelMsgReq.msg = System.Convert.ToBase64String(channelMsgBytes);                
+                Singleton<GameManager>.instance.NetworkManager.SendWeb(channelMsgReq);                
                 break;
             case (int)LD.EFChannelMessage.Req.CHANNELTYPE.GUILD:
                 // The guild timestamp appended below, "(HH:MM)", is exactly 7 characters, so chunk
@@ -275,11 +275,11 @@ public class ChatManager
                 // chunk, including each split piece.
                 newMessage += String.Format("({0:00}:{1:00})", now.Hour, now.Minute);
                 
-                EFClanChannelMsg.Req newReq3 = new EFClanChannelMsg.Req();
-                newReq3.clanGid = Singleton<GameManager>.instance.NetdataManager.GetJoinClan().gid;
-                byte[] utf8Bytes3 = System.Text.UTF8Encoding.UTF8.GetBytes(newMessage.ToCharArray());
-                newReq3.msg = System.Convert.ToBase64String(utf8Bytes3);
-                Singleton<GameManager>.instance.NetworkManager.SendWeb(newReq3);                
+                EFClanChannelMsg.Req clanMsgReq = new EFClanChannelMsg.Req();
+                clanMsgReq.clanGid = Singleton<GameManager>.instance.NetdataManager.GetJoinClan().gid;
+                byte[] clanMsgBytes = System.Text.UTF8Encoding.UTF8.GetBytes(newMessage.ToCharArray());
+                clanMsgReq.msg = System.Convert.ToBase64String(clanMsgBytes);
+                Singleton<GameManager>.instance.NetworkManager.SendWeb(clanMsgReq);                
                 break;
         }
         // The remainder is empty when the message fitted, which ends the recursion. Because the

@@ -353,10 +353,10 @@ public class Common_Character : MonoBehaviour {
 
 		// The level-up marker appears only when at least one level is gained.
 		expLevelUpObj.SetActive(addLevel > 0);
-		LDCharacterProperty characterInfo2 = new LDCharacterProperty(characterInfo.charGrp, characterInfo.grade);
+		LDCharacterProperty charProperty = new LDCharacterProperty(characterInfo.charGrp, characterInfo.grade);
 		// Looks up the table row for the level after the post-gain level. Its AccEXP is the total
 		// experience needed to reach it.
-		RowDataContainer.Char_EXP.DataSegment tableLevelData = TableManager.GetCharExpData(characterInfo2.EXPGroup, characterInfo.level + addLevel + 1);
+		RowDataContainer.Char_EXP.DataSegment tableLevelData = TableManager.GetCharExpData(charProperty.EXPGroup, characterInfo.level + addLevel + 1);
 		// Capped case: the post-gain level has reached the account level and the post-gain
 		// experience exactly fills that level. The bar then ends full and the label reads 100%
 		// instead of the computed percent.

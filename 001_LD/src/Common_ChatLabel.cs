@@ -148,10 +148,10 @@ public class Common_ChatLabel : MonoBehaviour
                                     case 3:
                                     case 4:
                                     case 5:
-                                        Char_Evol_List.DataSegment characterEvolInfo1 = TableManager.GetChar_Evol_ListByClassID(hn.idx);
+                                        Char_Evol_List.DataSegment characterEvolInfo = TableManager.GetChar_Evol_ListByClassID(hn.idx);
                                         // Tooltip arguments are the evolution group, the grade and
                                         // the value 1.
-                                        GameManager.instance.UIManager.ShowPanel(UI_PANEL.CHARACTER_TOOLTIP_PANEL, new object[] { characterEvolInfo1.Evolution_Group_Index, characterEvolInfo1.Evolution_Grade, 1 });
+                                        GameManager.instance.UIManager.ShowPanel(UI_PANEL.CHARACTER_TOOLTIP_PANEL, new object[] { characterEvolInfo.Evolution_Group_Index, characterEvolInfo.Evolution_Grade, 1 });
                                         break;
                               
                                 }
@@ -160,8 +160,8 @@ public class Common_ChatLabel : MonoBehaviour
                                 switch (hn.placeType)
                                 {
                                     case 0:
-                                        Char_Evol_List.DataSegment characterEvolInfo2 = TableManager.GetChar_Evol_ListByClassID(hn.idx);
-                                        GameManager.instance.UIManager.ShowPanel(UI_PANEL.CHARACTER_TOOLTIP_PANEL, new object[] { characterEvolInfo2.Evolution_Group_Index, characterEvolInfo2.Evolution_Grade, 1 });
+                                        Char_Evol_List.DataSegment characterEvolInfo = TableManager.GetChar_Evol_ListByClassID(hn.idx);
+                                        GameManager.instance.UIManager.ShowPanel(UI_PANEL.CHARACTER_TOOLTIP_PANEL, new object[] { characterEvolInfo.Evolution_Group_Index, characterEvolInfo.Evolution_Grade, 1 });
                                         break;
                                 }
                                 break;
@@ -169,8 +169,8 @@ public class Common_ChatLabel : MonoBehaviour
                                 switch (hn.placeType)
                                 {
                                     case 0:
-                                        Char_Evol_List.DataSegment characterEvolInfo3 = TableManager.GetChar_Evol_ListByClassID(hn.idx);
-                                        GameManager.instance.UIManager.ShowPanel(UI_PANEL.CHARACTER_TOOLTIP_PANEL, new object[] { characterEvolInfo3.Evolution_Group_Index, characterEvolInfo3.Evolution_Grade, 1 });
+                                        Char_Evol_List.DataSegment characterEvolInfo = TableManager.GetChar_Evol_ListByClassID(hn.idx);
+                                        GameManager.instance.UIManager.ShowPanel(UI_PANEL.CHARACTER_TOOLTIP_PANEL, new object[] { characterEvolInfo.Evolution_Group_Index, characterEvolInfo.Evolution_Grade, 1 });
                                         break;
                                 }
                                 break;

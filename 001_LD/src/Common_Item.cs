@@ -594,9 +594,9 @@ public class Common_Item : MonoBehaviour {
         tweetRotation.from = Variable.GetVector3(0, 0, 0);
 
         itemRoot.transform.eulerAngles = Variable.GetVector3(0, 90, 0);
-        TweenRotation tweetRotation2 = TweenRotation.Begin(itemRoot, 0.75f, Quaternion.Euler(0, 0, 0));
-        tweetRotation2.delay = 1.75f;
-        tweetRotation2.from = Variable.GetVector3(0, 90, 0);
+        TweenRotation itemTween = TweenRotation.Begin(itemRoot, 0.75f, Quaternion.Euler(0, 0, 0));
+        itemTween.delay = 1.75f;
+        itemTween.from = Variable.GetVector3(0, 90, 0);
     }
 
     /// <summary> 보물상자에서 랜덤 오브젝트 보여줄 때만 사용하는 함수 </summary>

@@ -579,14 +579,14 @@ public class Common_JewelTreeItem : MonoBehaviour
 			int xShine = 0, xGrade = 0;
 			int	yShine = 0, yGrade  = 0;
 
-			RowDataContainer.EnchantStatus.DataSegment enchantStatus1 = TableManager.GetEnchantStatusByID(x.idx);
-			RowDataContainer.EnchantStatus.DataSegment enchantStatus2 = TableManager.GetEnchantStatusByID(y.idx);
+			RowDataContainer.EnchantStatus.DataSegment xEnchantStatus = TableManager.GetEnchantStatusByID(x.idx);
+			RowDataContainer.EnchantStatus.DataSegment yEnchantStatus = TableManager.GetEnchantStatusByID(y.idx);
 
-			if(enchantStatus1 != null)
-				xShine = enchantStatus1.Shine == 1? 1000 : 0;
+			if(xEnchantStatus != null)
+				xShine = xEnchantStatus.Shine == 1? 1000 : 0;
 			
-			if(enchantStatus2 != null)
-				yShine = enchantStatus2.Shine == 1? 1000 : 0;
+			if(yEnchantStatus != null)
+				yShine = yEnchantStatus.Shine == 1? 1000 : 0;
 
 			xGrade = x.grade * 100;
 			yGrade = y.grade * 100;

@@ -134,11 +134,11 @@ public class Common_SpiritInfo : BaseUIObject
                 level = prevData.Spirit_level;
                 break;
             }
-            var prevData2 = data[i];
+            var currentData = data[i];
             var nextData = data[i + 1];
-            if (prevData2.Accum_Need_Exp <= newExp && nextData.Accum_Need_Exp > newExp) 
+            if (currentData.Accum_Need_Exp <= newExp && nextData.Accum_Need_Exp > newExp) 
             {
-                level = prevData2.Spirit_level;
+                level = currentData.Spirit_level;
                 break;
             }
         }

@@ -449,8 +449,8 @@ public class DailyQuestPanel : BasePanel
 				{
 				case 1: 						// 달성
 				{
-					RowDataContainer.DailyQuestReward.DataSegment item2 = Singleton<GameManager>.instance.QuestManager.GetDailyQuestReward(item.dailyQuestItem.DailyReward);
-					var rewardCheckList = TableManager.GetRewardByRewardIndex(item2.RewardID);
+					RowDataContainer.DailyQuestReward.DataSegment questReward = Singleton<GameManager>.instance.QuestManager.GetDailyQuestReward(item.dailyQuestItem.DailyReward);
+					var rewardCheckList = TableManager.GetRewardByRewardIndex(questReward.RewardID);
 					foreach(var rewardItem in rewardCheckList)
 					{
 						// If any reward would go over a currency cap, a popup is shown and the

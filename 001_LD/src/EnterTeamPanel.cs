@@ -2778,16 +2778,16 @@ public class EnterTeamPanel : BasePanel
         // instead of the list.
         int attri = (int)TableManager.GetFixCByParameter("TEAMPVP_TEAM" + index.ToString() + "_ATTRIBUTE").Value;
         string attriSt = string.Empty;
-        string[] attriSt2 = Util.GetAttributeStrings(attri);
-        for (int i = 0; i < attriSt2.Length; ++i)
+        string[] attriNames = Util.GetAttributeStrings(attri);
+        for (int i = 0; i < attriNames.Length; ++i)
         {
-            if (i == attriSt2.Length - 1)
+            if (i == attriNames.Length - 1)
             {
-                attriSt += attriSt2[i];
+                attriSt += attriNames[i];
             }
             else
             {
-                attriSt += attriSt2[i] + "/";
+                attriSt += attriNames[i] + "/";
             }
         }
         CurrentAttributeLabel.text = attri == Util.GetAllAttributeBit() ? TableManager.ParseUICode("Hall_of_Victory_UI_14") : attriSt;
@@ -2801,22 +2801,22 @@ public class EnterTeamPanel : BasePanel
         LeftTitleLabel.text = TextInterpretor.LDStringParser.Format(TableManager.ParseUICode("Hall_of_Victory_UI_19", false), index.ToString());
         attri = (int)TableManager.GetFixCByParameter("TEAMPVP_TEAM" + index.ToString() + "_ATTRIBUTE").Value;
         attriSt = string.Empty;
-        attriSt2 = Util.GetAttributeStrings(attri);
-        for (int i = 0; i < attriSt2.Length; ++i)
+        attriNames = Util.GetAttributeStrings(attri);
+        for (int i = 0; i < attriNames.Length; ++i)
         {
             if (i == 0)
             {
                 // The side labels put a line break after the first attribute so the text fits. For
                 // example, three names become "A/" on one line and "B/C" on the next.
-                attriSt += attriSt2[i] + "/\n";
+                attriSt += attriNames[i] + "/\n";
             }
-            else if (i == attriSt2.Length - 1)
+            else if (i == attriNames.Length - 1)
             {
-                attriSt += attriSt2[i];
+                attriSt += attriNames[i];
             }
             else
             {
-                attriSt += attriSt2[i] + "/";
+                attriSt += attriNames[i] + "/";
             }
         }
         LeftAttributeLabel.text = attri == Util.GetAllAttributeBit() ? TableManager.ParseUICode("Hall_of_Victory_UI_14") : attriSt;
@@ -2829,20 +2829,20 @@ public class EnterTeamPanel : BasePanel
         RightTitleLabel.text = TextInterpretor.LDStringParser.Format(TableManager.ParseUICode("Hall_of_Victory_UI_19", false), index.ToString());
         attri = (int)TableManager.GetFixCByParameter("TEAMPVP_TEAM" + index.ToString() + "_ATTRIBUTE").Value;
         attriSt = string.Empty;
-        attriSt2 = Util.GetAttributeStrings(attri);
-        for (int i = 0; i < attriSt2.Length; ++i)
+        attriNames = Util.GetAttributeStrings(attri);
+        for (int i = 0; i < attriNames.Length; ++i)
         {
             if (i == 0)
             {
-                attriSt += attriSt2[i] + "/\n";
+                attriSt += attriNames[i] + "/\n";
             }
-            else if (i == attriSt2.Length - 1)
+            else if (i == attriNames.Length - 1)
             {
-                attriSt += attriSt2[i];
+                attriSt += attriNames[i];
             }
             else
             {
-                attriSt += attriSt2[i] + "/";
+                attriSt += attriNames[i] + "/";
             }
         }
         RightAttributeLabel.text = attri == Util.GetAllAttributeBit() ? TableManager.ParseUICode("Hall_of_Victory_UI_14") : attriSt;

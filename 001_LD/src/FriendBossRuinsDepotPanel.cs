@@ -517,11 +517,11 @@ public class FriendBossRuinsDepotPanel : BasePanel
 					// the reply handler runs twice.
 					Singleton<GameManager>.instance.NetworkManager.Send(NetworkManager.HTTPServerType.ServerType_Game, req);
 
-					EFRelicBless.Req req2 = new EFRelicBless.Req();
-					req2.count = iBlessWithGoldType;
-					req2.type = (int)FriendBossRuinsPackageListItem.BlessType.Type_Diamond;
-					req2.SetCallBack(this.Callback_RecvBlessMostRuins);
-					Singleton<GameManager>.instance.NetworkManager.Send(NetworkManager.HTTPServerType.ServerType_Game, req2);
+					EFRelicBless.Req diamondReq = new EFRelicBless.Req();
+					diamondReq.count = iBlessWithGoldType;
+					diamondReq.type = (int)FriendBossRuinsPackageListItem.BlessType.Type_Diamond;
+					diamondReq.SetCallBack(this.Callback_RecvBlessMostRuins);
+					Singleton<GameManager>.instance.NetworkManager.Send(NetworkManager.HTTPServerType.ServerType_Game, diamondReq);
 				}
 			}
 		}

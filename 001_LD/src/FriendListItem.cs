@@ -75,8 +75,8 @@ public class FriendListItem : BaseUIObject
             case FRIEND_CP_STATE.SEND:
                 receiveButton.isEnabled = false;
                 receiveIcon.spriteName = "icon_sandclock";
-                TimeSpan ts1 = Singleton<GameManager>.instance.NetdataManager.GetServerTime() - friend.recvDate;
-                if (ts1.TotalHours > (int)TableManager.GetFixCByParameter("HEART_BREAKER_TIME").Value)
+                TimeSpan timeSinceReceive = Singleton<GameManager>.instance.NetdataManager.GetServerTime() - friend.recvDate;
+                if (timeSinceReceive.TotalHours > (int)TableManager.GetFixCByParameter("HEART_BREAKER_TIME").Value)
                     receiveBack.spriteName = "button_yred";
                 receiveLabel.text = Util.ParseDateTimeLastAccess(friend.recvDate);
                 receiveSelect.SetActive(false);

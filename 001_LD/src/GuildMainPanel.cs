@@ -578,12 +578,12 @@ public class GuildMainPanel : BasePanel
 			break;
 		case TYPE.WAIT:
 			Kochava.FireEvent("GUILD_WITHDRAW", string.Empty);
-			LD.EFClanOut.Req req2 = new LD.EFClanOut.Req();
+			LD.EFClanOut.Req outReq = new LD.EFClanOut.Req();
 			// The WAIT case is reached only when a Clan was passed, so clanSummary is null here.
-			req2.clanGid = clan.gid;
-			req2.grade = Singleton<GameManager>.instance.NetdataManager.GetJoinClan().grade;
-			req2.SetCallBack(ClanOutAck);
-			Singleton<GameManager>.instance.NetworkManager.Send(NetworkManager.HTTPServerType.ServerType_Game, req2);
+			outReq.clanGid = clan.gid;
+			outReq.grade = Singleton<GameManager>.instance.NetdataManager.GetJoinClan().grade;
+			outReq.SetCallBack(ClanOutAck);
+			Singleton<GameManager>.instance.NetworkManager.Send(NetworkManager.HTTPServerType.ServerType_Game, outReq);
 			break;
 		}
 	}
