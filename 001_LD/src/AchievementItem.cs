@@ -55,22 +55,22 @@ public class AchievementItem : MonoBehaviour
 	{
 		this.achievementTypeData = NewAchievementTypeData;
 		// An achievement with no server record is treated as level 1.
-		int num = 1;
+		int achievementLevel = 1;
 		// The object name is a sort key prefixed by state: 10000 claimable, 20000 in progress,
 		// 90000 complete.
 		base.gameObject.name = string.Format("{0:20000}", this.achievementTypeData.ID);
 		LD.Achievement achievement = Singleton<GameManager>.instance.NetdataManager.GetAchievement(this.achievementTypeData.ID);
 		if (achievement != null)
 		{
-			num = achievement.level;
+			achievementLevel = achievement.level;
 		}
-		RowDataContainer.Achievement.DataSegment achievementByMstID = TableManager.GetAchievementByMstID(this.achievementTypeData.ID, num);
+		RowDataContainer.Achievement.DataSegment achievementByMstID = TableManager.GetAchievementByMstID(this.achievementTypeData.ID, achievementLevel);
 		this.RewardButton.SetActive(false);
 		this.RewardButtonOver.SetActive(false);
 		this.QuickButton.SetActive(false);
 		this.CompleteGroup.SetActive(false);
 		// A table row whose level is below the player's level marks the achievement as finished.
-		if (achievementByMstID != null && achievementByMstID.Level < num)
+		if (achievementByMstID != null && achievementByMstID.Level < achievementLevel)
 		{
 			this.CompleteGroup.SetActive(true);
 			base.gameObject.name = string.Format("{0:90000}", this.achievementTypeData.ID);

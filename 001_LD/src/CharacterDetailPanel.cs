@@ -153,19 +153,19 @@ public class CharacterDetailPanel : BasePanel
 		// CharInfo may be null for an unowned hero, so a default record is filled in from the
 		// evolution group; LastCharacterInfo keeps the raw value unless it is null.
 		CharInfo = Util.GetDefaultCharacterInfo(charData.Evolution_Group_Index, charInfo);
-		bool flag = false;
+		bool isInCycleList = false;
 		foreach (int charGrp in CharacterInfoList)
 		{
 			if (charData.Evolution_Group_Index == charGrp)
 			{
-				flag = true;
+				isInCycleList = true;
 				break;
 			}
 		}
 		// Arrows show only for heroes in the owned cycle list; the evolution tab hides them again
 		// below.
-		LeftArrow.SetActive(flag);
-		RightArrow.SetActive(flag);
+		LeftArrow.SetActive(isInCycleList);
+		RightArrow.SetActive(isInCycleList);
 		switch (CurrentType)
 		{
 		case CharacterDetailPanelType.LevelInfo:
@@ -231,24 +231,24 @@ public class CharacterDetailPanel : BasePanel
 		if (Basic.isLoadDone)
 		{
 			Singleton<GameManager>.instance.UIManager.RemoveAllCurrencyCountLabel();
-			int num = 0;
-			// The loop leaves num one past the current hero's index, or at Count when the current
+			int nextIndex = 0;
+			// The loop leaves nextIndex one past the current hero's index, or at Count when the current
 			// hero is not in the list; both cases then wrap to index 0.
-			for (num = 0; num < CharacterInfoList.Count; num++)
+			for (nextIndex = 0; nextIndex < CharacterInfoList.Count; nextIndex++)
 			{
-				if (CharacterInfoList[num] == CharInfo.charGrp)
+				if (CharacterInfoList[nextIndex] == CharInfo.charGrp)
 				{
-					num++;
+					nextIndex++;
 					break;
 				}
 			}
 			// Wrap from the last owned hero back to the first. With Count 3 and the current hero
-			// at index 2, num becomes 3 and is reset to 0.
-			if (CharacterInfoList.Count <= num)
+			// at index 2, nextIndex becomes 3 and is reset to 0.
+			if (CharacterInfoList.Count <= nextIndex)
 			{
-				num = 0;
+				nextIndex = 0;
 			}
-			CharInfo = Singleton<GameManager>.instance.NetdataManager.GetCharacter(CharacterInfoList[num]);
+			CharInfo = Singleton<GameManager>.instance.NetdataManager.GetCharacter(CharacterInfoList[nextIndex]);
 			CharData = new LDCharacterProperty(CharInfo.charGrp, CharInfo.grade);
 			// The remembered selected parts entry is cleared only while the level view is open, so
 			// the next hero's equipment list does not start on the previous hero's part.
@@ -268,24 +268,24 @@ public class CharacterDetailPanel : BasePanel
 		if (Basic.isLoadDone)
 		{
 			Singleton<GameManager>.instance.UIManager.RemoveAllCurrencyCountLabel();
-			int num = 0;
-			// The loop leaves num one before the current hero's index; -1 means the current hero
-			// was first, so it wraps to the last entry. If the hero is absent, num ends at Count
+			int prevIndex = 0;
+			// The loop leaves prevIndex one before the current hero's index; -1 means the current hero
+			// was first, so it wraps to the last entry. If the hero is absent, prevIndex ends at Count
 			// and the lookup below reads past the list.
-			for (num = 0; num < CharacterInfoList.Count; num++)
+			for (prevIndex = 0; prevIndex < CharacterInfoList.Count; prevIndex++)
 			{
-				if (CharacterInfoList[num] == CharInfo.charGrp)
+				if (CharacterInfoList[prevIndex] == CharInfo.charGrp)
 				{
-					num--;
+					prevIndex--;
 					break;
 				}
 			}
-			// With Count 3 and the current hero at index 0, num becomes -1 and is reset to 2.
-			if (num == -1)
+			// With Count 3 and the current hero at index 0, prevIndex becomes -1 and is reset to 2.
+			if (prevIndex == -1)
 			{
-				num = CharacterInfoList.Count - 1;
+				prevIndex = CharacterInfoList.Count - 1;
 			}
-			CharInfo = Singleton<GameManager>.instance.NetdataManager.GetCharacter(CharacterInfoList[num]);
+			CharInfo = Singleton<GameManager>.instance.NetdataManager.GetCharacter(CharacterInfoList[prevIndex]);
 			CharData = new LDCharacterProperty(CharInfo.charGrp, CharInfo.grade);
 			if (LevelInfo.gameObject.activeSelf)
 			{
