@@ -255,11 +255,11 @@ public class CharacterGetDirectionPanel : BasePanel
 
         // 진화 전
         character.grade--;
-        LDCharacterProperty property_2 = new LDCharacterProperty(character.charGrp, character.grade);
-        LDPawnStatInfo statInfo_F = CharacterGenerator.GenerateStatInfo(property_2, character);
+        LDCharacterProperty property_F = new LDCharacterProperty(character.charGrp, character.grade);
+        LDPawnStatInfo statInfo_F = CharacterGenerator.GenerateStatInfo(property_F, character);
         // Passing -1 here, where the after-evolution call passes character.level, is how these two
         // calls differ.
-        int batPoint_F = Util.GetCharacterStatStrength(character, property_2, statInfo_F, null, -1);
+        int batPoint_F = Util.GetCharacterStatStrength(character, property_F, statInfo_F, null, -1);
 
         character.grade = grade;
 

@@ -731,9 +731,9 @@ public class EnterTeamSelectPanel : BasePanel
                 }
                 else
                 {
-                    int otherTeamIndex2 = Singleton<GameManager>.instance.NetdataManager.GetMultiPVPAttackTeamIndex(WrapCharacterDataList[realIndex].charGrp);
+                    int otherTeamIndex = Singleton<GameManager>.instance.NetdataManager.GetMultiPVPAttackTeamIndex(WrapCharacterDataList[realIndex].charGrp);
                     item.OtherTeamGroup.SetActive(false);
-                    if (otherTeamIndex2 == -1 || otherTeamIndex2 == Singleton<GameManager>.instance.GamedataManager.GetSelectMultiPVPTeamIndex())
+                    if (otherTeamIndex == -1 || otherTeamIndex == Singleton<GameManager>.instance.GamedataManager.GetSelectMultiPVPTeamIndex())
                     {
                         UIEventListener.Get(item.gameObject).onClick = this.SelectCharacterTeam;
                     }
@@ -743,7 +743,7 @@ public class EnterTeamSelectPanel : BasePanel
                         item.OtherTeamGroup.SetActive(true);
                         item.OtherTeamLabel.text = TextInterpretor.LDStringParser.Format(TableManager.ParseUICode("Hall_of_Victory_UI_18", true), new object[]
                         {
-                            otherTeamIndex2.ToString()
+                            otherTeamIndex.ToString()
                         });
                     }
                 }
