@@ -61,11 +61,11 @@ public class CharacterDetailSkillInfo : MonoBehaviour {
 		this.skillID = skillID;
 		this.charSkillType = charSkillType;
 		this.selectCom = selectCom;
-		if (charSkillType == (int)LD.Protocol.Enum.CharSkillTypeInt.Skill)
+		if (charSkillType == LD.Protocol.Enum.CharSkillTypeInt.Skill)
 		{
 			UpdateSkillInfo ();
 		}
-		else if (charSkillType == (int)LD.Protocol.Enum.CharSkillTypeInt.Aura)
+		else if (charSkillType == LD.Protocol.Enum.CharSkillTypeInt.Aura)
 		{
 			UpdateAuraInfo ();
 		}
@@ -99,7 +99,7 @@ public class CharacterDetailSkillInfo : MonoBehaviour {
 			nextSkillLevelBgSprite.color = RequireTitleBgColor;
 			nextSkillLevelLabel.color = RequireTitleTextBgColor;
 			nextSkillLevelLabel.text = TableManager.ParseUICode ("Hero_UI_66");
-			int evolutionCount = TableManager.GetCharSkillByGroupID_SkillID(charInfo.charGrp, skillID, (int)LD.Protocol.Enum.CharSkillTypeInt.Skill).Evolution_Grade;
+			int evolutionCount = TableManager.GetCharSkillByGroupID_SkillID(charInfo.charGrp, skillID, LD.Protocol.Enum.CharSkillTypeInt.Skill).Evolution_Grade;
 			nextSKillDescLabel.text = TextInterpretor.LDStringParser.Format(TableManager.ParseUICode ("Hero_UI_65", false), new object[] {evolutionCount.ToString ()});
 		}
 		else if (nextSkillLevel > maxSkillLevel)
@@ -147,7 +147,7 @@ public class CharacterDetailSkillInfo : MonoBehaviour {
 		{
 			ComboGroup.SetActive (true);
 		}
-		RowDataContainer.Skill_Starter.DataSegment skillStarter = TableManager.GetSkillStarterBySkillID((int)LD.Protocol.Enum.CharSkillTypeInt.Skill, skillProp.SkillID);
+		RowDataContainer.Skill_Starter.DataSegment skillStarter = TableManager.GetSkillStarterBySkillID(LD.Protocol.Enum.CharSkillTypeInt.Skill, skillProp.SkillID);
 		if(skillStarter != null)
 		{
 			RecommendGroup.SetActive(true);
@@ -185,7 +185,7 @@ public class CharacterDetailSkillInfo : MonoBehaviour {
 		ComboGroup.SetActive(false);
 		RecommendGroup.SetActive(false);
 		
-		RowDataContainer.Skill_Starter.DataSegment skillStarter = TableManager.GetSkillStarterBySkillID((int)LD.Protocol.Enum.CharSkillTypeInt.Aura, skillID);
+		RowDataContainer.Skill_Starter.DataSegment skillStarter = TableManager.GetSkillStarterBySkillID(LD.Protocol.Enum.CharSkillTypeInt.Aura, skillID);
 		if(skillStarter != null)
 		{			
 			RecommendGroup.SetActive(true);					
@@ -237,7 +237,7 @@ public class CharacterDetailSkillInfo : MonoBehaviour {
 			nextSkillLevelBgSprite.color = RequireTitleBgColor;
 			nextSkillLevelLabel.color = RequireTitleTextBgColor;
 			nextSkillLevelLabel.text = TableManager.ParseUICode ("Hero_UI_66");
-			int evolutionCount = TableManager.GetCharSkillByGroupID_SkillID(charInfo.charGrp, skillID, (int)LD.Protocol.Enum.CharSkillTypeInt.Aura).Evolution_Grade;
+			int evolutionCount = TableManager.GetCharSkillByGroupID_SkillID(charInfo.charGrp, skillID, LD.Protocol.Enum.CharSkillTypeInt.Aura).Evolution_Grade;
 			nextSKillDescLabel.text = TextInterpretor.LDStringParser.Format(TableManager.ParseUICode ("Hero_UI_65", false), new object[] {evolutionCount.ToString ()});
 		}
 		else if (nextSkillLevel > maxSkillLevel)
@@ -274,11 +274,11 @@ public class CharacterDetailSkillInfo : MonoBehaviour {
 	void UpgradeReforgeButton(int NextSkillLevel)
 	{
 		int curSkillLevel = 0;
-		if (charSkillType == (int)LD.Protocol.Enum.CharSkillTypeInt.Skill)
+		if (charSkillType == LD.Protocol.Enum.CharSkillTypeInt.Skill)
 		{
 			curSkillLevel = Singleton<GameManager>.instance.NetdataManager.GetMyCharacterSkillLevel(charInfo.charGrp, skillID);
 		}
-		else if(charSkillType == (int)LD.Protocol.Enum.CharSkillTypeInt.Aura)
+		else if(charSkillType == LD.Protocol.Enum.CharSkillTypeInt.Aura)
 		{
 			curSkillLevel = Singleton<GameManager>.instance.NetdataManager.GetMyCharacterAuraLevel(charInfo.charGrp, skillID);
 		}
@@ -304,13 +304,13 @@ public class CharacterDetailSkillInfo : MonoBehaviour {
 		if (enable)
 		{
 			RowDataContainer.Char_Skill.DataSegment[] charSkillRow = null;
-			if (charSkillType == (int)LD.Protocol.Enum.CharSkillTypeInt.Skill)
+			if (charSkillType == LD.Protocol.Enum.CharSkillTypeInt.Skill)
 			{
-				charSkillRow = TableManager.GetCharSkillsByBelowGrade(charInfo.charGrp, charInfo.grade, (int)LD.Protocol.Enum.CharSkillTypeInt.Skill);
+				charSkillRow = TableManager.GetCharSkillsByBelowGrade(charInfo.charGrp, charInfo.grade, LD.Protocol.Enum.CharSkillTypeInt.Skill);
 			}
-			else if (charSkillType == (int)LD.Protocol.Enum.CharSkillTypeInt.Aura)
+			else if (charSkillType == LD.Protocol.Enum.CharSkillTypeInt.Aura)
 			{
-				charSkillRow = TableManager.GetCharSkillsByBelowGrade(charInfo.charGrp, charInfo.grade, (int)LD.Protocol.Enum.CharSkillTypeInt.Aura);
+				charSkillRow = TableManager.GetCharSkillsByBelowGrade(charInfo.charGrp, charInfo.grade, LD.Protocol.Enum.CharSkillTypeInt.Aura);
 			}
 			
 			enable = false;
@@ -396,13 +396,13 @@ public class CharacterDetailSkillInfo : MonoBehaviour {
 			// 스킬 상세 보여주는 곳이 selectskill
 			if (d.type == charSkillType && selectCom != null && d.idx == selectCom.skillID)
 			{
-				if (charSkillType == (int)LD.Protocol.Enum.CharSkillTypeInt.Skill)
+				if (charSkillType == LD.Protocol.Enum.CharSkillTypeInt.Skill)
 				{
 					selectCom.SetSkill(new LDSkillProperty(d.idx, d.level), d.level);
 					selectCom.UpdateNewLabel (d.type, d.idx, d.level, charInfo);
 					UpdateSkillInfo ();
 				}
-				else if (charSkillType == (int)LD.Protocol.Enum.CharSkillTypeInt.Aura)
+				else if (charSkillType == LD.Protocol.Enum.CharSkillTypeInt.Aura)
 				{
 					selectCom.SetAura(new LDAuraSkillProperty(d.idx, d.level), d.level);
 					selectCom.UpdateNewLabel (d.type, d.idx, d.level, charInfo);
@@ -453,7 +453,7 @@ public class CharacterDetailSkillInfo : MonoBehaviour {
 		CharacterDetailPanel detailPanel = Singleton<GameManager>.instance.UIManager.GetPanel(UI_PANEL.CHARACTER_DETAIL_PANEL).GetComponent<CharacterDetailPanel>();
 		detailPanel.BattlePointUp(beforePower, addpoint);
 
-		NGUITools.PlaySound (Singleton<GameManager>.instance.UIManager.UISoundList [(int)UISound.Skill_Upgrade]);
+		NGUITools.PlaySound (Singleton<GameManager>.instance.UIManager.UISoundList [UISound.Skill_Upgrade]);
 		UIDirectionManager.ShowGetUpgradeEff(Singleton<GameManager>.instance.UIManager.UIRoot, 400, 100, transform.localPosition.z-200, TableManager.ParseUICode ("Hero_UI_62"), 1500);
 		// Called after the per-skill refresh so the all-upgrade cost reflects the new levels.
 		UpgradeAllReforgeButton();
@@ -465,11 +465,11 @@ public class CharacterDetailSkillInfo : MonoBehaviour {
 		// maximum.
 		int newSkillLevel = Mathf.CeilToInt(reforgeSlider.value * (maxReforgeValue - minReforgeValue)) + minReforgeValue;
 		
-		if (charSkillType == (int)LD.Protocol.Enum.CharSkillTypeInt.Skill)
+		if (charSkillType == LD.Protocol.Enum.CharSkillTypeInt.Skill)
 		{
 			UpdateCurSkillGroup(newSkillLevel);
 		}
-		else if (charSkillType == (int)LD.Protocol.Enum.CharSkillTypeInt.Aura)
+		else if (charSkillType == LD.Protocol.Enum.CharSkillTypeInt.Aura)
 		{
 			UpdateCurAuraSkillGroup(newSkillLevel);
 		}
@@ -614,7 +614,7 @@ public class CharacterDetailSkillInfo : MonoBehaviour {
 			}
 			// Aura entries in the active list are skipped here; passives are counted only in the
 			// second loop.
-			if (skillProp.SkillType == (int)LD.Protocol.Enum.CharSkillTypeInt.Aura)
+			if (skillProp.SkillType == LD.Protocol.Enum.CharSkillTypeInt.Aura)
 			{
 				continue;
 			}
@@ -700,7 +700,7 @@ public class CharacterDetailSkillInfo : MonoBehaviour {
 				{
 					continue;
 				}
-				if(skillProp.SkillType == (int)LD.Protocol.Enum.CharSkillTypeInt.Aura)
+				if(skillProp.SkillType == LD.Protocol.Enum.CharSkillTypeInt.Aura)
 				{
 					continue;
 				}
@@ -713,7 +713,7 @@ public class CharacterDetailSkillInfo : MonoBehaviour {
 				}
 				
 				EFCharacterSkillUp.skill newSkillData = new EFCharacterSkillUp.skill();
-				newSkillData.type = (int)LD.Protocol.Enum.CharSkillTypeInt.Skill;
+				newSkillData.type = LD.Protocol.Enum.CharSkillTypeInt.Skill;
 				newSkillData.idx = skillProp.SkillID;
 				// Targets the character level, capped at the table max; the filter above
 				// only drops skills already at max.
@@ -737,7 +737,7 @@ public class CharacterDetailSkillInfo : MonoBehaviour {
 				}
 				
 				EFCharacterSkillUp.skill newSkillData = new EFCharacterSkillUp.skill();
-				newSkillData.type = (int)LD.Protocol.Enum.CharSkillTypeInt.Aura;
+				newSkillData.type = LD.Protocol.Enum.CharSkillTypeInt.Aura;
 				newSkillData.idx = auraSkillProp.ID;
 				newSkillData.level = Mathf.Min(charInfo.level, maxSkillLevel);
 				req.skills.Add(newSkillData);
@@ -757,7 +757,7 @@ public class CharacterDetailSkillInfo : MonoBehaviour {
 		{
 			if (pageData.panel == UI_PANEL.CHARACTER_DETAIL_PANEL)
 			{
-				pageData.data = new object[] { charData, CharacterDetailPanel.CharacterDetailPanelType.SkillInfo, charSkillType == (int)LD.Protocol.Enum.CharSkillTypeInt.Skill ? CharacterDetailSkillList.TabType.TYPE_ACTIVE : CharacterDetailSkillList.TabType.TYPE_PASSIVE, skillID};
+				pageData.data = new object[] { charData, CharacterDetailPanel.CharacterDetailPanelType.SkillInfo, charSkillType == LD.Protocol.Enum.CharSkillTypeInt.Skill ? CharacterDetailSkillList.TabType.TYPE_ACTIVE : CharacterDetailSkillList.TabType.TYPE_PASSIVE, skillID};
 				break;
 			}
 		}

@@ -303,7 +303,7 @@ public class ChatPanel : BasePanel {
                 ChatInput.value = ChatInput.value.Substring(0, (int)TableManager.GetFixCByParameter("CHAT_LENGTH_MAX").Value);
             }
 
-            Singleton<GameManager>.instance.ChatManager.SendEFChannelMessage(TableManager.ParseProhibitByApply(ChatInput.value, (int)PROHIBIT.PROHIBIT_CHAT));
+            Singleton<GameManager>.instance.ChatManager.SendEFChannelMessage(TableManager.ParseProhibitByApply(ChatInput.value, PROHIBIT.PROHIBIT_CHAT));
             ChatInput.value = string.Empty;
 		}
 	}

@@ -491,7 +491,7 @@ public class Common_JewelTreeItem : MonoBehaviour
 	{
 		LD.EFJewelTreeBuy.Ack ack = NJson.Decode<LD.EFJewelTreeBuy.Ack>(data);
 		
-		NGUITools.PlaySound(GameManager.instance.UIManager.UISoundList[(int)UISound.Buy_Reward]);
+		NGUITools.PlaySound(GameManager.instance.UIManager.UISoundList[UISound.Buy_Reward]);
 		
 		GameManager.instance.NetdataManager.SetAssetInfo(ack.asset);
 		JewelTreeInfo.idx = ack.idx;
@@ -514,7 +514,7 @@ public class Common_JewelTreeItem : MonoBehaviour
 	{
 		LD.EFJewelTreeHarvest.Ack ack = NJson.Decode<LD.EFJewelTreeHarvest.Ack>(data);
 		
-		NGUITools.PlaySound(GameManager.instance.UIManager.UISoundList[(int)UISound.GetReward]);
+		NGUITools.PlaySound(GameManager.instance.UIManager.UISoundList[UISound.GetReward]);
 
 		GameManager.instance.NetdataManager.SetGameRewardInfo(ack.rewards);
 
@@ -539,7 +539,7 @@ public class Common_JewelTreeItem : MonoBehaviour
 
 		LD.EFJewelTreeHarvestFast.Ack ack = NJson.Decode<LD.EFJewelTreeHarvestFast.Ack>(data);
 		
-		NGUITools.PlaySound(GameManager.instance.UIManager.UISoundList[(int)UISound.GetReward]);
+		NGUITools.PlaySound(GameManager.instance.UIManager.UISoundList[UISound.GetReward]);
 
 		GameManager.instance.NetdataManager.SetGameRewardInfo(ack.rewards);
 		GameManager.instance.NetdataManager.SetAssetInfo(ack.asset);

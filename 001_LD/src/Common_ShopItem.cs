@@ -218,7 +218,7 @@ public class Common_ShopItem : MonoBehaviour {
         else if(goodsInfo != null)
         {
             // Energy has a fixed lobby icon instead of the per-currency lookup.
-            if(goodsInfo.type == (int)CURRENCY_TYPE.ENERGY)
+            if(goodsInfo.type == CURRENCY_TYPE.ENERGY)
             {
                 SetIconFunc(goodsInfo.type, "icon_energy_lobby");
             }
@@ -235,7 +235,7 @@ public class Common_ShopItem : MonoBehaviour {
     /// </summary>
     void SetIconFunc(int currencyType, string IconName)
     {
-        if(currencyType == (int)CURRENCY_TYPE.EXP)
+        if(currencyType == CURRENCY_TYPE.EXP)
         {
             GameManager.instance.UIManager.SetIcon(outlineBgSprite, "gray_gradient_pannel");
             GameManager.instance.UIManager.SetIcon(itemIconSprite, IconName);
@@ -326,7 +326,7 @@ public class Common_ShopItem : MonoBehaviour {
         if(goodsInfo != null)
         {
             // Only the two token types carry a character attribute, decoded from goodsInfo.value.
-            if(goodsInfo.type == (int)CURRENCY_TYPE.SOUL_STONE || goodsInfo.type == (int)CURRENCY_TYPE.CHARACTER)
+            if(goodsInfo.type == CURRENCY_TYPE.SOUL_STONE || goodsInfo.type == CURRENCY_TYPE.CHARACTER)
             {
                 attributeGroup.SetActive(true);
                 LDCharacterProperty attribute = new LDCharacterProperty(goodsInfo.value);
@@ -392,7 +392,7 @@ public class Common_ShopItem : MonoBehaviour {
     public void SetAddSlot(int categoryType, int slotNum)
     {
         Init();
-        RowDataContainer.Goods.DataSegment[] slotGoods = TableManager.GetGoodsByCategory((int)GOODS_CATEGORY.SLOT);
+        RowDataContainer.Goods.DataSegment[] slotGoods = TableManager.GetGoodsByCategory(GOODS_CATEGORY.SLOT);
         for(int i=0; i < slotGoods.Length; i++)
         {
             if(slotGoods[i].Kind == categoryType && slotGoods[i].ID == slotNum)

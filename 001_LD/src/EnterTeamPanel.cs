@@ -113,7 +113,7 @@ public class EnterTeamPanel : BasePanel
         // The countdown below only runs for tower, special, ancient and immortal dungeons. PVP
         // uses UpdatePVPTime from the per-second coroutine instead.
         if (!bUpdate) return;
-        if (dungeonData.Type == (int)GAME_MODE.TOWER || dungeonData.Type == (int)GAME_MODE.ST_DUNGEON || dungeonData.Type == (int)GAME_MODE.WEEKLY || dungeonData.Type == (int)GAME_MODE.IMMORTAL)
+        if (dungeonData.Type == GAME_MODE.TOWER || dungeonData.Type == GAME_MODE.ST_DUNGEON || dungeonData.Type == GAME_MODE.WEEKLY || dungeonData.Type == GAME_MODE.IMMORTAL)
         {
             // Time left until the daily reset is one day after the last reset date, measured
             // against server time rather than the device clock.
@@ -182,11 +182,11 @@ public class EnterTeamPanel : BasePanel
 
         // The last entered stage is remembered per dungeon type, for normal stages and tower
         // floors only.
-        if (dungeonType == (int)GAME_MODE.NORMAL)
+        if (dungeonType == GAME_MODE.NORMAL)
         {
             Singleton<GameManager>.instance.GamedataManager.SetLastEnterNormalStageID(Singleton<GameManager>.instance.GamedataManager.GetSelectStage(dungeonData.Type).StageID.ToString());
         }
-        else if (dungeonType == (int)GAME_MODE.TOWER)
+        else if (dungeonType == GAME_MODE.TOWER)
         {
             Singleton<GameManager>.instance.GamedataManager.SetLastEnterTowerStageID(Singleton<GameManager>.instance.GamedataManager.GetSelectStage(dungeonData.Type).DungeonID.ToString(), Singleton<GameManager>.instance.GamedataManager.GetSelectStage(dungeonData.Type).StageID.ToString());
         }
@@ -200,13 +200,13 @@ public class EnterTeamPanel : BasePanel
         // and all others save per dungeon.
         switch (dungeonType)
         {
-            case (int)GAME_MODE.IMMORTAL:
-            case (int)GAME_MODE.FRIEND_BOSS:
-            case (int)GAME_MODE.GUILD_DUNGEON:
+            case GAME_MODE.IMMORTAL:
+            case GAME_MODE.FRIEND_BOSS:
+            case GAME_MODE.GUILD_DUNGEON:
                 stageData = Singleton<GameManager>.instance.GamedataManager.GetSelectStage(dungeonData.Type);
                 clientDataCheck = Util.teamClientDataVaildCheck(stageData.StageID.ToString());
                 break;
-            case (int)GAME_MODE.MULTI_PVP:
+            case GAME_MODE.MULTI_PVP:
                 // The team index is appended as text. For example, dungeon 7 with team 2 gives the
                 // key "72".
                 clientDataCheck = Util.teamClientDataVaildCheck(dungeonData.DungeonID.ToString() + Singleton<GameManager>.instance.GamedataManager.GetSelectMultiPVPTeamIndex().ToString());
@@ -226,7 +226,7 @@ public class EnterTeamPanel : BasePanel
         SetClientSaveSkillData(SelectCharacterDataList);
         SetSelectCharaterTeam(SelectCharacterDataList);
 
-        if (dungeonType == (int)GAME_MODE.MULTI_PVP)
+        if (dungeonType == GAME_MODE.MULTI_PVP)
         {
             UpdateMultiPVPLabel();
         }
@@ -311,7 +311,7 @@ public class EnterTeamPanel : BasePanel
     {
         switch (dungeonData.Type)
         {
-            case (int)GAME_MODE.PVP:
+            case GAME_MODE.PVP:
                 // With no opponent selected, the PVP screen edits the defence team, so skills come
                 // from the defence team stored on the server.
                 if (PVPReadyPanel.selectPVPMember == null)
@@ -331,7 +331,7 @@ public class EnterTeamPanel : BasePanel
                 }
                 break;
 
-            case (int)GAME_MODE.MULTI_PVP:
+            case GAME_MODE.MULTI_PVP:
                 if (MultiPVPReadyPanel.selectPVPMember == null)
                 {
                     // The server keeps one defence team per team index, keyed by the index as a
@@ -457,7 +457,7 @@ public class EnterTeamPanel : BasePanel
         // The switch reads the field dungeonData, not the parameter.
         switch (dungeonData.Type)
         {
-            case (int)GAME_MODE.PVP:
+            case GAME_MODE.PVP:
                 if (PVPReadyPanel.selectPVPMember == null)
                 {
                     foreach (LD.Account.Team.Character tmpTeam in Singleton<GameManager>.instance.NetdataManager.GetPVPTeamInfo().slots)
@@ -474,7 +474,7 @@ public class EnterTeamPanel : BasePanel
                     AddDefaultCharacterTeam(retList);
                 }
                 break;
-            case (int)GAME_MODE.MULTI_PVP:
+            case GAME_MODE.MULTI_PVP:
                 if (MultiPVPReadyPanel.selectPVPMember == null)
                 {
                     foreach (LD.Account.Team.Character tmpTeam in Singleton<GameManager>.instance.NetdataManager.GetMultiPVPTeamInfo()[Singleton<GameManager>.instance.GamedataManager.GetSelectMultiPVPTeamIndex().ToString()].slots)
@@ -511,9 +511,9 @@ public class EnterTeamPanel : BasePanel
                     }
                 }
                 break;
-            case (int)GAME_MODE.IMMORTAL:
-            case (int)GAME_MODE.FRIEND_BOSS:
-            case (int)GAME_MODE.GUILD_DUNGEON:
+            case GAME_MODE.IMMORTAL:
+            case GAME_MODE.FRIEND_BOSS:
+            case GAME_MODE.GUILD_DUNGEON:
                 if (clientDataCheck)
                 {
                     GameDataManager dataMgr = Singleton<GameManager>.instance.GamedataManager;
@@ -626,17 +626,17 @@ public class EnterTeamPanel : BasePanel
         switch (dungeonData.Type)
         {
             //자동플레이가 가능한 스테이지 
-            case -(int)GAME_MODE.NORMAL:
+            case -GAME_MODE.NORMAL:
             // Negative dungeon types are the skip variants of the same dungeon, as sent by the
             // skip requests below. They share the button layout of the positive type.
-            case (int)GAME_MODE.NORMAL:
+            case GAME_MODE.NORMAL:
                 AutoButton.SetActive(true);
 
                 List<CurrencyGroup.CurrencySet> dataList = new List<CurrencyGroup.CurrencySet>();
                 // Auto play shows two costs: the stage's energy per run and the gold spent to
                 // continue.
-                dataList.Add(new CurrencyGroup.CurrencySet((int)CURRENCY_TYPE.ENERGY, Singleton<GameManager>.instance.GamedataManager.GetLastSelectDungeonStageData().StageData.EnergySpend, 0));
-                dataList.Add(new CurrencyGroup.CurrencySet((int)CURRENCY_TYPE.GOLD, Singleton<GameManager>.instance.GamedataManager.GetLastSelectDungeonStageData().StageData.ContinueGoldSpend, 0));
+                dataList.Add(new CurrencyGroup.CurrencySet(CURRENCY_TYPE.ENERGY, Singleton<GameManager>.instance.GamedataManager.GetLastSelectDungeonStageData().StageData.EnergySpend, 0));
+                dataList.Add(new CurrencyGroup.CurrencySet(CURRENCY_TYPE.GOLD, Singleton<GameManager>.instance.GamedataManager.GetLastSelectDungeonStageData().StageData.ContinueGoldSpend, 0));
                 AutoButton.GetComponent<CurrencyGroup>().SetCurrency(dataList.ToArray());
                 clearTeamButton.SetActive(true);
                 // The recommended character button is shown only for stage difficulty 2 or 3.
@@ -653,8 +653,8 @@ public class EnterTeamPanel : BasePanel
                 break;
 
                 // 전용진형 가능한 스테이지 
-            case -(int)GAME_MODE.TOWER:
-            case (int)GAME_MODE.TOWER:
+            case -GAME_MODE.TOWER:
+            case GAME_MODE.TOWER:
                 clearTeamButton.SetActive(true);
                 if (!Util.AbleSkipStageCheck(Singleton<GameManager>.instance.GamedataManager.GetLastSelectDungeonStageData().StageData))
                 {
@@ -665,7 +665,7 @@ public class EnterTeamPanel : BasePanel
                 }
                 break;
 
-            case (int)GAME_MODE.IMMORTAL:
+            case GAME_MODE.IMMORTAL:
                 stepPopupButton.SetActive(true);
                 skipButton.SetActive(false);
                 multiSkipButton.SetActive(false);
@@ -710,7 +710,7 @@ public class EnterTeamPanel : BasePanel
 
                     List<RowDataContainer.Goods.DataSegment> lt = new List<RowDataContainer.Goods.DataSegment>();
 
-                    lt.AddRange(TableManager.GetGoodsByCategory((int)GOODS_CATEGORY.IMMORTAL_STEP));
+                    lt.AddRange(TableManager.GetGoodsByCategory(GOODS_CATEGORY.IMMORTAL_STEP));
 
                     // The list is sorted by id ascending, so the loop can stop at the first id
                     // above the best level.
@@ -737,7 +737,7 @@ public class EnterTeamPanel : BasePanel
                 break;
 
             // Special dungeons keep the single skip but never offer multi skip or auto play.
-            case (int)GAME_MODE.ST_DUNGEON:
+            case GAME_MODE.ST_DUNGEON:
                 multiSkipButton.SetActive(false);
                 AutoButton.SetActive(false);
                 if (!Util.AbleSkipStageCheck(Singleton<GameManager>.instance.GamedataManager.GetLastSelectDungeonStageData().StageData))
@@ -750,7 +750,7 @@ public class EnterTeamPanel : BasePanel
                 }
                 break;
 
-            case (int)GAME_MODE.WEEKLY:
+            case GAME_MODE.WEEKLY:
                 multiSkipButton.SetActive(false);
                 AutoButton.SetActive(false);
                 if (!Util.AbleSkipStageCheck(Singleton<GameManager>.instance.GamedataManager.GetLastSelectDungeonStageData().StageData))
@@ -763,7 +763,7 @@ public class EnterTeamPanel : BasePanel
                 }
                 break;
 
-            case (int)GAME_MODE.GUILD_DUNGEON:
+            case GAME_MODE.GUILD_DUNGEON:
                 descLabel.gameObject.SetActive(true);
                 multiSkipButton.SetActive(false);
                 AutoButton.SetActive(false);
@@ -779,7 +779,7 @@ public class EnterTeamPanel : BasePanel
                 break;
 
             // PVP는 스킵 불가능
-            case (int)GAME_MODE.PVP:
+            case GAME_MODE.PVP:
                 skipButton.SetActive(false);
                 multiSkipButton.SetActive(false);
                 UpdatePVPTime();
@@ -798,7 +798,7 @@ public class EnterTeamPanel : BasePanel
                 break;
 
             // Multi PVP는 스킵 불가능
-            case (int)GAME_MODE.MULTI_PVP:
+            case GAME_MODE.MULTI_PVP:
                 skipButton.SetActive(false);
                 multiSkipButton.SetActive(false);
                 // Multi PVP has three teams, switched with the left and right arrows.
@@ -819,7 +819,7 @@ public class EnterTeamPanel : BasePanel
                 break;
 
             // 성소 스페셜 던전은 스킵 불가능
-            case (int)GAME_MODE.SPIRIT_SANCTUM:
+            case GAME_MODE.SPIRIT_SANCTUM:
                 attributeGroup.SetActive(true);
                 skipButton.SetActive(false);
                 multiSkipButton.SetActive(false);
@@ -829,7 +829,7 @@ public class EnterTeamPanel : BasePanel
                 straightSanctumButton.SetActive(true);
                 straightSanctumButton.transform.localPosition = Variable.GetVector3(100.0f, 0, 0);
                 break;
-            case (int)GAME_MODE.FRIEND_BOSS:
+            case GAME_MODE.FRIEND_BOSS:
                 skipButton.SetActive(false);
                 multiSkipButton.SetActive(false);
                 break;
@@ -874,7 +874,7 @@ public class EnterTeamPanel : BasePanel
     /// </summary>
     private void UpdatePVPTime()
     {
-        if (dungeonData.Type != (int)GAME_MODE.PVP && dungeonData.Type != (int)GAME_MODE.MULTI_PVP)
+        if (dungeonData.Type != GAME_MODE.PVP && dungeonData.Type != GAME_MODE.MULTI_PVP)
             return;
 
         PVPTicketResetTimeGroup.gameObject.SetActive(true);
@@ -887,10 +887,10 @@ public class EnterTeamPanel : BasePanel
             PVPTicketResetTime.text = string.Empty;
         }
 
-        if (dungeonData.Type == (int)GAME_MODE.PVP && Singleton<GameManager>.instance.NetdataManager.GetPvP().ticket > 0)
+        if (dungeonData.Type == GAME_MODE.PVP && Singleton<GameManager>.instance.NetdataManager.GetPvP().ticket > 0)
             enterEnergyLabel.text = Singleton<GameManager>.instance.NetdataManager.GetPvP().ticket.ToString() + "/" + ((int)TableManager.GetFixCByParameter("PVP_DAY_ENTER_COUNT").Value).ToString();
 
-        if (dungeonData.Type == (int)GAME_MODE.MULTI_PVP && Singleton<GameManager>.instance.NetdataManager.GetMultiPvP().ticket > 0)
+        if (dungeonData.Type == GAME_MODE.MULTI_PVP && Singleton<GameManager>.instance.NetdataManager.GetMultiPvP().ticket > 0)
             enterEnergyLabel.text = Singleton<GameManager>.instance.NetdataManager.GetMultiPvP().ticket.ToString() + "/" + ((int)TableManager.GetFixCByParameter("PVP_DAY_ENTER_COUNT").Value).ToString();
     }
 
@@ -910,7 +910,7 @@ public class EnterTeamPanel : BasePanel
         for (int i = 0; i < charSkills.Length; i++)
         {
             // 액티브 스킬
-            if (charSkills[i].SkillType == (int)LD.Protocol.Enum.CharSkillTypeInt.Skill)
+            if (charSkills[i].SkillType == LD.Protocol.Enum.CharSkillTypeInt.Skill)
             {
                 // A skill's level comes from the character's learned active skills, keyed by skill
                 // index as a string. Skills that were never learned count as level 1.
@@ -918,9 +918,9 @@ public class EnterTeamPanel : BasePanel
 
                 // The first normal skill found is stored. A later normal skill replaces it only
                 // while the stored value is not 0.
-                if (skillProperty.SkillType == (int)SKILL_TYPE.SKILL_NORMALATTACK && SelectChatacterNormalSkillList.ContainsKey(characterInfo.charGrp) == false)
+                if (skillProperty.SkillType == SKILL_TYPE.SKILL_NORMALATTACK && SelectChatacterNormalSkillList.ContainsKey(characterInfo.charGrp) == false)
                     SelectChatacterNormalSkillList.Add(characterInfo.charGrp, skillProperty.SkillID);
-                else if (SelectChatacterNormalSkillList.ContainsKey(characterInfo.charGrp) && skillProperty.SkillType == (int)SKILL_TYPE.SKILL_NORMALATTACK && SelectChatacterNormalSkillList[characterInfo.charGrp] != 0)
+                else if (SelectChatacterNormalSkillList.ContainsKey(characterInfo.charGrp) && skillProperty.SkillType == SKILL_TYPE.SKILL_NORMALATTACK && SelectChatacterNormalSkillList[characterInfo.charGrp] != 0)
                     SelectChatacterNormalSkillList[characterInfo.charGrp] = skillProperty.SkillID;
 
 
@@ -928,7 +928,7 @@ public class EnterTeamPanel : BasePanel
                 // At most two combat skills are kept per character. Saved choices come first in
                 // the list, so table skills only fill empty places, and the same skill is never
                 // added twice.
-                if (skillProperty.SkillType == (int)SKILL_TYPE.SKILL_ACTIVE && SelectChatacterActiveSkillList[characterInfo.charGrp].Count < 2)
+                if (skillProperty.SkillType == SKILL_TYPE.SKILL_ACTIVE && SelectChatacterActiveSkillList[characterInfo.charGrp].Count < 2)
                 {
                     if (SelectChatacterActiveSkillList[characterInfo.charGrp].Contains(skillProperty.SkillID) == false)
                         SelectChatacterActiveSkillList[characterInfo.charGrp].Add(skillProperty.SkillID);
@@ -936,7 +936,7 @@ public class EnterTeamPanel : BasePanel
 
             }
             // 패시브 스킬
-            else if (charSkills[i].SkillType == (int)LD.Protocol.Enum.CharSkillTypeInt.Aura)
+            else if (charSkills[i].SkillType == LD.Protocol.Enum.CharSkillTypeInt.Aura)
                 passiveSkillList.Add(charSkills[i].skill_index);
         }
 
@@ -958,28 +958,28 @@ public class EnterTeamPanel : BasePanel
 
         switch (dungeonData.Type)
         {
-            case (int)GAME_MODE.NORMAL:
+            case GAME_MODE.NORMAL:
                 enterEnergyLabel.text = Singleton<GameManager>.instance.GamedataManager.GetLastSelectDungeonStageData().StageData.EnergySpend.ToString();
                 multiSkipLabel.text = TableManager.ParseUICode("Skip_UI_1", false).Format(TableManager.GetFixCByParameter("SKIP_TICKET_COUNT").Value.ToString("0"));
                 // The multi skip count is SKIP_TICKET_COUNT rounded to the nearest whole number.
                 multiSkipCurrencyLabel.text = Mathf.RoundToInt(TableManager.GetFixCByParameter("SKIP_TICKET_COUNT").Value).ToString();
 
-                Singleton<GameManager>.instance.UIManager.SetCurrencyCountLabel(enterEnergyLabel, (int)CURRENCY_TYPE.ENERGY, Singleton<GameManager>.instance.GamedataManager.GetLastSelectDungeonStageData().StageData.EnergySpend);
-                Singleton<GameManager>.instance.UIManager.SetCurrencyCountLabel(skipEnergyLabel, (int)CURRENCY_TYPE.ENERGY, Singleton<GameManager>.instance.GamedataManager.GetLastSelectDungeonStageData().StageData.EnergySpend);
+                Singleton<GameManager>.instance.UIManager.SetCurrencyCountLabel(enterEnergyLabel, CURRENCY_TYPE.ENERGY, Singleton<GameManager>.instance.GamedataManager.GetLastSelectDungeonStageData().StageData.EnergySpend);
+                Singleton<GameManager>.instance.UIManager.SetCurrencyCountLabel(skipEnergyLabel, CURRENCY_TYPE.ENERGY, Singleton<GameManager>.instance.GamedataManager.GetLastSelectDungeonStageData().StageData.EnergySpend);
                 // Multi skip energy is the energy per run times the number of runs. For example, 6
                 // energy and 10 tickets gives 60.
-                Singleton<GameManager>.instance.UIManager.SetCurrencyCountLabel(multiSkipEnergyLabel, (int)CURRENCY_TYPE.ENERGY, Singleton<GameManager>.instance.GamedataManager.GetLastSelectDungeonStageData().StageData.EnergySpend * (int)TableManager.GetFixCByParameter("SKIP_TICKET_COUNT").Value);
-                Singleton<GameManager>.instance.UIManager.SetCurrencyCountLabel(skipCurrencyLabel, (int)CURRENCY_TYPE.SKIP_TICKET, 1);
-                Singleton<GameManager>.instance.UIManager.SetCurrencyCountLabel(multiSkipCurrencyLabel, (int)CURRENCY_TYPE.SKIP_TICKET, (int)TableManager.GetFixCByParameter("SKIP_TICKET_COUNT").Value);
+                Singleton<GameManager>.instance.UIManager.SetCurrencyCountLabel(multiSkipEnergyLabel, CURRENCY_TYPE.ENERGY, Singleton<GameManager>.instance.GamedataManager.GetLastSelectDungeonStageData().StageData.EnergySpend * (int)TableManager.GetFixCByParameter("SKIP_TICKET_COUNT").Value);
+                Singleton<GameManager>.instance.UIManager.SetCurrencyCountLabel(skipCurrencyLabel, CURRENCY_TYPE.SKIP_TICKET, 1);
+                Singleton<GameManager>.instance.UIManager.SetCurrencyCountLabel(multiSkipCurrencyLabel, CURRENCY_TYPE.SKIP_TICKET, (int)TableManager.GetFixCByParameter("SKIP_TICKET_COUNT").Value);
                 break;
-            case (int)GAME_MODE.IMMORTAL:
+            case GAME_MODE.IMMORTAL:
                 enterLabel.text = TableManager.ParseUICode("N_D_UI_19");
                 enterEnergyLabel.text = Singleton<GameManager>.instance.GamedataManager.GetLastSelectDungeonStageData().StageData.EnergySpend.ToString();
-                Singleton<GameManager>.instance.UIManager.SetCurrencyCountLabel(enterEnergyLabel, (int)CURRENCY_TYPE.ENERGY, Singleton<GameManager>.instance.GamedataManager.GetLastSelectDungeonStageData().StageData.EnergySpend);
-                Singleton<GameManager>.instance.UIManager.SetCurrencyCountLabel(straightButton.transform.FindChild("CurrencyLabel").GetComponent<UILabel>(), (int)CURRENCY_TYPE.ENERGY, Singleton<GameManager>.instance.GamedataManager.GetLastSelectDungeonStageData().StageData.EnergySpend);
+                Singleton<GameManager>.instance.UIManager.SetCurrencyCountLabel(enterEnergyLabel, CURRENCY_TYPE.ENERGY, Singleton<GameManager>.instance.GamedataManager.GetLastSelectDungeonStageData().StageData.EnergySpend);
+                Singleton<GameManager>.instance.UIManager.SetCurrencyCountLabel(straightButton.transform.FindChild("CurrencyLabel").GetComponent<UILabel>(), CURRENCY_TYPE.ENERGY, Singleton<GameManager>.instance.GamedataManager.GetLastSelectDungeonStageData().StageData.EnergySpend);
                 break;
 
-            case (int)GAME_MODE.TOWER:
+            case GAME_MODE.TOWER:
                 RowDataContainer.StageInfo.DataSegment tohStage = Singleton<GameManager>.instance.GamedataManager.GetLastSelectDungeonStageData().StageData;
 
                 enterEnergyLabel.text = tohStage.EnergySpend.ToString();
@@ -992,24 +992,24 @@ public class EnterTeamPanel : BasePanel
                 multiSkipLabel.text = TableManager.ParseUICode("Skip_UI_1", false).Format(tohRemainCount.ToString());
                 multiSkipCurrencyLabel.text = tohRemainCount.ToString();
 
-                Singleton<GameManager>.instance.UIManager.SetCurrencyCountLabel(enterEnergyLabel, (int)CURRENCY_TYPE.ENERGY, tohStage.EnergySpend);
-                Singleton<GameManager>.instance.UIManager.SetCurrencyCountLabel(skipEnergyLabel, (int)CURRENCY_TYPE.ENERGY, tohStage.EnergySpend);
-                Singleton<GameManager>.instance.UIManager.SetCurrencyCountLabel(multiSkipEnergyLabel, (int)CURRENCY_TYPE.ENERGY, tohStage.EnergySpend * tohRemainCount);
-                Singleton<GameManager>.instance.UIManager.SetCurrencyCountLabel(skipCurrencyLabel, (int)CURRENCY_TYPE.SKIP_TICKET, 1);
-                Singleton<GameManager>.instance.UIManager.SetCurrencyCountLabel(multiSkipCurrencyLabel, (int)CURRENCY_TYPE.SKIP_TICKET, tohRemainCount);
+                Singleton<GameManager>.instance.UIManager.SetCurrencyCountLabel(enterEnergyLabel, CURRENCY_TYPE.ENERGY, tohStage.EnergySpend);
+                Singleton<GameManager>.instance.UIManager.SetCurrencyCountLabel(skipEnergyLabel, CURRENCY_TYPE.ENERGY, tohStage.EnergySpend);
+                Singleton<GameManager>.instance.UIManager.SetCurrencyCountLabel(multiSkipEnergyLabel, CURRENCY_TYPE.ENERGY, tohStage.EnergySpend * tohRemainCount);
+                Singleton<GameManager>.instance.UIManager.SetCurrencyCountLabel(skipCurrencyLabel, CURRENCY_TYPE.SKIP_TICKET, 1);
+                Singleton<GameManager>.instance.UIManager.SetCurrencyCountLabel(multiSkipCurrencyLabel, CURRENCY_TYPE.SKIP_TICKET, tohRemainCount);
 
                 break;
-            case (int)GAME_MODE.PVP:
+            case GAME_MODE.PVP:
                 // PVP cost has three states: free tickets left (show the count), no tickets and no
                 // VIP purchases left (disable the button), or no tickets but purchases left (show
                 // the price of one ticket).
                 if (Singleton<GameManager>.instance.NetdataManager.GetPvP().ticket > 0)
                 {
                     enterLabel.text = TableManager.ParseUICode("PVP_UI_44");
-                    Singleton<GameManager>.instance.UIManager.SetIcon(enterCurrencyIcon, Util.GetCurrencyIconSpriteName((int)CURRENCY_TYPE.PVP_TICKET));
+                    Singleton<GameManager>.instance.UIManager.SetIcon(enterCurrencyIcon, Util.GetCurrencyIconSpriteName(CURRENCY_TYPE.PVP_TICKET));
                     enterEnergyLabel.text = Singleton<GameManager>.instance.NetdataManager.GetPvP().ticket.ToString() + "/" + ((int)TableManager.GetFixCByParameter("PVP_DAY_ENTER_COUNT").Value).ToString();
                 }
-                else if (Singleton<GameManager>.instance.NetdataManager.GetVipInfoLeftValue((int)GOODS_CATEGORY.PVP_TICKET) == 0)
+                else if (Singleton<GameManager>.instance.NetdataManager.GetVipInfoLeftValue(GOODS_CATEGORY.PVP_TICKET) == 0)
                 {
                     enterCurrencyIcon.gameObject.SetActive(false);
                     enterEnergyLabel.gameObject.SetActive(false);
@@ -1020,21 +1020,21 @@ public class EnterTeamPanel : BasePanel
                 else
                 {
                     enterLabel.text = TableManager.ParseUICode("PVP_UI_44");
-                    RowDataContainer.Goods.DataSegment[] t = TableManager.GetGoodsByCategory((int)GOODS_CATEGORY.PVP_TICKET);
+                    RowDataContainer.Goods.DataSegment[] t = TableManager.GetGoodsByCategory(GOODS_CATEGORY.PVP_TICKET);
                     // Only the first PVP_TICKET goods entry sets the price shown, which must match
                     // the entry GameStart charges.
                     Singleton<GameManager>.instance.UIManager.SetIcon(enterCurrencyIcon, Util.GetCurrencyIconSpriteName(t[0].Currency));
                     Singleton<GameManager>.instance.UIManager.SetCurrencyCountLabel(enterEnergyLabel, t[0].Currency, Singleton<GameManager>.instance.NetdataManager.GetGoodsPrice(t[0]));
                 }
                 break;
-            case (int)GAME_MODE.MULTI_PVP:
+            case GAME_MODE.MULTI_PVP:
                 if (Singleton<GameManager>.instance.NetdataManager.GetMultiPvP().ticket > 0)
                 {
                     enterLabel.text = TableManager.ParseUICode("PVP_UI_44");
-                    Singleton<GameManager>.instance.UIManager.SetIcon(enterCurrencyIcon, Util.GetCurrencyIconSpriteName((int)CURRENCY_TYPE.MULTI_PVP_TICKET));
+                    Singleton<GameManager>.instance.UIManager.SetIcon(enterCurrencyIcon, Util.GetCurrencyIconSpriteName(CURRENCY_TYPE.MULTI_PVP_TICKET));
                     enterEnergyLabel.text = Singleton<GameManager>.instance.NetdataManager.GetMultiPvP().ticket.ToString() + "/" + ((int)TableManager.GetFixCByParameter("PVP_DAY_ENTER_COUNT").Value).ToString();
                 }
-                else if (Singleton<GameManager>.instance.NetdataManager.GetVipInfoLeftValue((int)GOODS_CATEGORY.MULTI_PVP_TICKET) == 0)
+                else if (Singleton<GameManager>.instance.NetdataManager.GetVipInfoLeftValue(GOODS_CATEGORY.MULTI_PVP_TICKET) == 0)
                 {
                     enterCurrencyIcon.gameObject.SetActive(false);
                     enterEnergyLabel.gameObject.SetActive(false);
@@ -1045,20 +1045,20 @@ public class EnterTeamPanel : BasePanel
                 else
                 {
                     enterLabel.text = TableManager.ParseUICode("PVP_UI_44");
-                    RowDataContainer.Goods.DataSegment[] t = TableManager.GetGoodsByCategory((int)GOODS_CATEGORY.MULTI_PVP_TICKET);
+                    RowDataContainer.Goods.DataSegment[] t = TableManager.GetGoodsByCategory(GOODS_CATEGORY.MULTI_PVP_TICKET);
                     Singleton<GameManager>.instance.UIManager.SetIcon(enterCurrencyIcon, Util.GetCurrencyIconSpriteName(t[0].Currency));
                     Singleton<GameManager>.instance.UIManager.SetCurrencyCountLabel(enterEnergyLabel, t[0].Currency, Singleton<GameManager>.instance.NetdataManager.GetGoodsPrice(t[0]));
                 }
                 break;
 
-            case (int)GAME_MODE.FRIEND_BOSS:
+            case GAME_MODE.FRIEND_BOSS:
                 // The generic enter button is hidden and only shown again for the free first
                 // entry. Retries use the two-currency button instead.
                 enterButton.SetActive(false);
 
                 // A join count of 0 or less means the next entry is the free one; after that,
                 // entries use the paid goods category.
-                RowDataContainer.Goods.DataSegment[] tmpGoodsFriendShip = TableManager.GetGoodsByCategory(Singleton<GameManager>.instance.NetdataManager.GetJoinCountFromSelectedFriendDungeonData() <= 0 ? (int)GOODS_CATEGORY.FRIEND_BOSS_ENTER_FREE : (int)GOODS_CATEGORY.FRIEND_BOSS_ENTER);
+                RowDataContainer.Goods.DataSegment[] tmpGoodsFriendShip = TableManager.GetGoodsByCategory(Singleton<GameManager>.instance.NetdataManager.GetJoinCountFromSelectedFriendDungeonData() <= 0 ? GOODS_CATEGORY.FRIEND_BOSS_ENTER_FREE : GOODS_CATEGORY.FRIEND_BOSS_ENTER);
 
                 if (Singleton<GameManager>.instance.NetdataManager.GetJoinCountFromSelectedFriendDungeonData() <= 0)
                 {
@@ -1082,24 +1082,24 @@ public class EnterTeamPanel : BasePanel
                 }
                 break;
 
-            case (int)GAME_MODE.ST_DUNGEON:
+            case GAME_MODE.ST_DUNGEON:
                 RowDataContainer.StageInfo.DataSegment spStage = Singleton<GameManager>.instance.GamedataManager.GetLastSelectDungeonStageData().StageData;
                 enterEnergyLabel.text = Singleton<GameManager>.instance.GamedataManager.GetLastSelectDungeonStageData().StageData.EnergySpend.ToString();
-                Singleton<GameManager>.instance.UIManager.SetCurrencyCountLabel(enterEnergyLabel, (int)CURRENCY_TYPE.ENERGY, spStage.EnergySpend);
-                Singleton<GameManager>.instance.UIManager.SetCurrencyCountLabel(skipEnergyLabel, (int)CURRENCY_TYPE.ENERGY, spStage.EnergySpend);
+                Singleton<GameManager>.instance.UIManager.SetCurrencyCountLabel(enterEnergyLabel, CURRENCY_TYPE.ENERGY, spStage.EnergySpend);
+                Singleton<GameManager>.instance.UIManager.SetCurrencyCountLabel(skipEnergyLabel, CURRENCY_TYPE.ENERGY, spStage.EnergySpend);
                 Singleton<GameManager>.instance.UIManager.SetIcon(skipCurrencyIcon, Util.GetCurrencyIconSpriteName(spStage.Skip_Price_Type));
                 Singleton<GameManager>.instance.UIManager.SetCurrencyCountLabel(skipCurrencyLabel, spStage.Skip_Price_Type, spStage.Skip_Price_Count);
                 break;
 
-            case (int)GAME_MODE.WEEKLY:
+            case GAME_MODE.WEEKLY:
                 RowDataContainer.StageInfo.DataSegment ancientStage = Singleton<GameManager>.instance.GamedataManager.GetLastSelectDungeonStageData().StageData;
                 enterEnergyLabel.text = Singleton<GameManager>.instance.GamedataManager.GetLastSelectDungeonStageData().StageData.EnergySpend.ToString();
-                Singleton<GameManager>.instance.UIManager.SetCurrencyCountLabel(enterEnergyLabel, (int)CURRENCY_TYPE.ENERGY, ancientStage.EnergySpend);
-                Singleton<GameManager>.instance.UIManager.SetCurrencyCountLabel(skipEnergyLabel, (int)CURRENCY_TYPE.ENERGY, ancientStage.EnergySpend);
+                Singleton<GameManager>.instance.UIManager.SetCurrencyCountLabel(enterEnergyLabel, CURRENCY_TYPE.ENERGY, ancientStage.EnergySpend);
+                Singleton<GameManager>.instance.UIManager.SetCurrencyCountLabel(skipEnergyLabel, CURRENCY_TYPE.ENERGY, ancientStage.EnergySpend);
                 Singleton<GameManager>.instance.UIManager.SetCurrencyCountLabel(skipCurrencyLabel, ancientStage.Skip_Price_Type, ancientStage.Skip_Price_Count);
                 break;
 
-            case (int)GAME_MODE.SPIRIT_SANCTUM:
+            case GAME_MODE.SPIRIT_SANCTUM:
                 enterCurrencyIcon.gameObject.SetActive(false);
                 enterEnergyLabel.gameObject.SetActive(false);
                 enterLabel.transform.localPosition = Vector3.zero;
@@ -1119,7 +1119,7 @@ public class EnterTeamPanel : BasePanel
 
                 break;
 
-            case (int)GAME_MODE.GUILD_DUNGEON:
+            case GAME_MODE.GUILD_DUNGEON:
                 RowDataContainer.StageInfo.DataSegment guildStage = Singleton<GameManager>.instance.GamedataManager.GetLastSelectDungeonStageData().StageData;
                 // Guild entry shows the clan's join count against the daily limit, "count/limit",
                 // on both the enter and the skip buttons.
@@ -1202,8 +1202,8 @@ public class EnterTeamPanel : BasePanel
         StageAttributeInfo attributeInfo = new StageAttributeInfo();
 
         attributeInfo.multiAttribute = Util.IsMultiAttributeTankerDealer(Singleton<GameManager>.instance.GamedataManager.GetLastSelectDungeonStageData());
-        attributeInfo.tankerAttribute = Util.GetAttributeRelationBit(Singleton<GameManager>.instance.GamedataManager.GetLastSelectDungeonStageData(), (int)CHARACTER_CATEGORY.TANKER);
-        attributeInfo.dealerAttribute = Util.GetAttributeRelationBit(Singleton<GameManager>.instance.GamedataManager.GetLastSelectDungeonStageData(), (int)CHARACTER_CATEGORY.DAMAGE);
+        attributeInfo.tankerAttribute = Util.GetAttributeRelationBit(Singleton<GameManager>.instance.GamedataManager.GetLastSelectDungeonStageData(), CHARACTER_CATEGORY.TANKER);
+        attributeInfo.dealerAttribute = Util.GetAttributeRelationBit(Singleton<GameManager>.instance.GamedataManager.GetLastSelectDungeonStageData(), CHARACTER_CATEGORY.DAMAGE);
         
         for (int i = 0; i < 5; ++i)
         {
@@ -1375,7 +1375,7 @@ public class EnterTeamPanel : BasePanel
     /// </summary>
     public void SelectStraight()
     {
-        if (dungeonData.Type == (int)GAME_MODE.SPIRIT_SANCTUM)
+        if (dungeonData.Type == GAME_MODE.SPIRIT_SANCTUM)
         {
             if(SelectCharacterDataList.Count == 0)
             {
@@ -1440,27 +1440,27 @@ public class EnterTeamPanel : BasePanel
     {
         switch (dungeonData.Type)
         {
-            case (int)GAME_MODE.NORMAL:
+            case GAME_MODE.NORMAL:
                 RowDataContainer.StageInfo.DataSegment SelectStage = Singleton<GameManager>.instance.GamedataManager.GetLastSelectDungeonStageData().StageData;
 
                 // Not enough energy first tries a payment offer and falls back to the shop prompt
                 // only if no offer was shown.
-                if (!Singleton<GameManager>.instance.NetdataManager.CheckCurrency((int)CURRENCY_TYPE.ENERGY, SelectStage.EnergySpend))
+                if (!Singleton<GameManager>.instance.NetdataManager.CheckCurrency(CURRENCY_TYPE.ENERGY, SelectStage.EnergySpend))
                 {
                     if (!Singleton<GameManager>.instance.inductionPaymentManager.CheckStart(InductionPaymentManager.START_TYPE.DATE_ENERGY))
-                        Singleton<GameManager>.instance.PopupManager.ShowMessageByCode("Not_Enough_Move_Shop", new object[] { Util.GetCurrencyName((int)CURRENCY_TYPE.ENERGY), Util.GetCurrencyName((int)CURRENCY_TYPE.ENERGY) }, delegate { Util.ShowCurrencyShop((int)CURRENCY_TYPE.ENERGY); }, null, true);
+                        Singleton<GameManager>.instance.PopupManager.ShowMessageByCode("Not_Enough_Move_Shop", new object[] { Util.GetCurrencyName(CURRENCY_TYPE.ENERGY), Util.GetCurrencyName(CURRENCY_TYPE.ENERGY) }, delegate { Util.ShowCurrencyShop(CURRENCY_TYPE.ENERGY); }, null, true);
                 }
-                else if(Singleton<GameManager>.instance.GamedataManager.GetAutoPlayCount() > 0 && !Singleton<GameManager>.instance.NetdataManager.CheckCurrency((int)CURRENCY_TYPE.GOLD, SelectStage.ContinueGoldSpend))
+                else if(Singleton<GameManager>.instance.GamedataManager.GetAutoPlayCount() > 0 && !Singleton<GameManager>.instance.NetdataManager.CheckCurrency(CURRENCY_TYPE.GOLD, SelectStage.ContinueGoldSpend))
                 {
                     if (!Singleton<GameManager>.instance.inductionPaymentManager.CheckStart(InductionPaymentManager.START_TYPE.DATE_GOLD))
-                        Singleton<GameManager>.instance.PopupManager.ShowMessageByCode("Not_Enough_Move_Shop", new object[] { Util.GetCurrencyName((int)CURRENCY_TYPE.GOLD), Util.GetCurrencyName((int)CURRENCY_TYPE.GOLD) }, delegate { Util.ShowCurrencyShop((int)CURRENCY_TYPE.GOLD); }, null, true);
+                        Singleton<GameManager>.instance.PopupManager.ShowMessageByCode("Not_Enough_Move_Shop", new object[] { Util.GetCurrencyName(CURRENCY_TYPE.GOLD), Util.GetCurrencyName(CURRENCY_TYPE.GOLD) }, delegate { Util.ShowCurrencyShop(CURRENCY_TYPE.GOLD); }, null, true);
                 }
                 else
                 {
-                    Singleton<GameManager>.instance.NetworkManager.GameStartReq((int)GAME_MODE.NORMAL, SelectCharacterDataList, SelectChatacterActiveSkillList, SelectChatacterPassiveSkillList, SelectChatacterNormalSkillList);
+                    Singleton<GameManager>.instance.NetworkManager.GameStartReq(GAME_MODE.NORMAL, SelectCharacterDataList, SelectChatacterActiveSkillList, SelectChatacterPassiveSkillList, SelectChatacterNormalSkillList);
                 }
                 break;
-            case (int)GAME_MODE.TOWER:
+            case GAME_MODE.TOWER:
                 Dictionary<long, LD.Tower> towerDic = Singleton<GameManager>.instance.NetdataManager.GetAccTowerDic();
 
                 RowDataContainer.StageInfo.DataSegment tohStage = Singleton<GameManager>.instance.GamedataManager.GetLastSelectDungeonStageData().StageData;
@@ -1470,14 +1470,14 @@ public class EnterTeamPanel : BasePanel
                 if (remainCount > 0)
                 {
 
-                    if (!Singleton<GameManager>.instance.NetdataManager.CheckCurrency((int)CURRENCY_TYPE.ENERGY, tohStage.EnergySpend))
+                    if (!Singleton<GameManager>.instance.NetdataManager.CheckCurrency(CURRENCY_TYPE.ENERGY, tohStage.EnergySpend))
                     {
                         if (!Singleton<GameManager>.instance.inductionPaymentManager.CheckStart(InductionPaymentManager.START_TYPE.DATE_ENERGY))
-                            Singleton<GameManager>.instance.PopupManager.ShowMessageByCode("Not_Enough_Move_Shop", new object[] { Util.GetCurrencyName((int)CURRENCY_TYPE.ENERGY), Util.GetCurrencyName((int)CURRENCY_TYPE.ENERGY) }, delegate { Util.ShowCurrencyShop((int)CURRENCY_TYPE.ENERGY); }, null, true);
+                            Singleton<GameManager>.instance.PopupManager.ShowMessageByCode("Not_Enough_Move_Shop", new object[] { Util.GetCurrencyName(CURRENCY_TYPE.ENERGY), Util.GetCurrencyName(CURRENCY_TYPE.ENERGY) }, delegate { Util.ShowCurrencyShop(CURRENCY_TYPE.ENERGY); }, null, true);
                     }
                     else
                     {
-                        Singleton<GameManager>.instance.NetworkManager.GameStartReq((int)GAME_MODE.TOWER, SelectCharacterDataList, SelectChatacterActiveSkillList, SelectChatacterPassiveSkillList, SelectChatacterNormalSkillList);
+                        Singleton<GameManager>.instance.NetworkManager.GameStartReq(GAME_MODE.TOWER, SelectCharacterDataList, SelectChatacterActiveSkillList, SelectChatacterPassiveSkillList, SelectChatacterNormalSkillList);
                     }
                 }
                 else
@@ -1488,7 +1488,7 @@ public class EnterTeamPanel : BasePanel
                     int remainRetryCount = towerDic.ContainsKey(dungeonData.DungeonID) && towerDic[dungeonData.DungeonID].stages.ContainsKey(tohStage.StageID) ? Singleton<GameManager>.instance.NetdataManager.GetMyVipData().TOH_Re_Enter - towerDic[dungeonData.DungeonID].stages[tohStage.StageID].charge : Singleton<GameManager>.instance.NetdataManager.GetMyVipData().TOH_Re_Enter;
                     if (remainRetryCount > 0)
                     {
-                        int currencyType = TableManager.GetGoodsByCategory((int)GOODS_CATEGORY.TOWER_RETRY)[0].Currency;
+                        int currencyType = TableManager.GetGoodsByCategory(GOODS_CATEGORY.TOWER_RETRY)[0].Currency;
                         int charge = 0;
                         if (towerDic.ContainsKey(dungeonData.DungeonID) && towerDic[dungeonData.DungeonID].stages.ContainsKey(tohStage.StageID))
                         {
@@ -1498,7 +1498,7 @@ public class EnterTeamPanel : BasePanel
                         // Price_Min times the price rate for the next charge, where the rate is
                         // scaled by 10000. For example, Price_Min 100 with a rate of 20000 gives
                         // 100 + 100 * 2 = 300.
-                        int price = TableManager.GetGoodsByCategory((int)GOODS_CATEGORY.TOWER_RETRY)[0].Price_Min + TableManager.GetGoodsByCategory((int)GOODS_CATEGORY.TOWER_RETRY)[0].Price_Min * (TableManager.GetPriceRate((int)CURRENCY_TYPE.ENERGY, (charge + 1)) / 10000);
+                        int price = TableManager.GetGoodsByCategory(GOODS_CATEGORY.TOWER_RETRY)[0].Price_Min + TableManager.GetGoodsByCategory(GOODS_CATEGORY.TOWER_RETRY)[0].Price_Min * (TableManager.GetPriceRate(CURRENCY_TYPE.ENERGY, (charge + 1)) / 10000);
 
                         Singleton<GameManager>.instance.PopupManager.ShowBuyMessageByCode("Tower_Cannot_Enter", currencyType, price, null, delegate
                         {
@@ -1520,12 +1520,12 @@ public class EnterTeamPanel : BasePanel
                     }
                     else
                     {
-                        Util.ShowCannotAbleVipButton((int)VIP_ABLE_BUTTON.TOH_RE_ENTER, new object[] { remainRetryCount });
+                        Util.ShowCannotAbleVipButton(VIP_ABLE_BUTTON.TOH_RE_ENTER, new object[] { remainRetryCount });
                     }
                 }
                 break;
 
-            case (int)GAME_MODE.IMMORTAL:
+            case GAME_MODE.IMMORTAL:
                 RowDataContainer.StageInfo.DataSegment var_the_immortal_SelectStage = Singleton<GameManager>.instance.GamedataManager.GetLastSelectDungeonStageData().StageData;
 
                 // The immortal start needs one of three states: a normal entry, a re-entry, or a
@@ -1544,19 +1544,19 @@ public class EnterTeamPanel : BasePanel
                 // The start is blocked unless the jewel stash check passes.
                 if (Util.CheckJewelEnoughStash(true))
                 {
-                    if (!Singleton<GameManager>.instance.NetdataManager.CheckCurrency((int)CURRENCY_TYPE.ENERGY, var_the_immortal_SelectStage.EnergySpend))
+                    if (!Singleton<GameManager>.instance.NetdataManager.CheckCurrency(CURRENCY_TYPE.ENERGY, var_the_immortal_SelectStage.EnergySpend))
                     {
                         if (!Singleton<GameManager>.instance.inductionPaymentManager.CheckStart(InductionPaymentManager.START_TYPE.DATE_ENERGY))
-                            Singleton<GameManager>.instance.PopupManager.ShowMessageByCode("Not_Enough_Move_Shop", new object[] { Util.GetCurrencyName((int)CURRENCY_TYPE.ENERGY), Util.GetCurrencyName((int)CURRENCY_TYPE.ENERGY) }, delegate { Util.ShowCurrencyShop((int)CURRENCY_TYPE.ENERGY); }, null, true);
+                            Singleton<GameManager>.instance.PopupManager.ShowMessageByCode("Not_Enough_Move_Shop", new object[] { Util.GetCurrencyName(CURRENCY_TYPE.ENERGY), Util.GetCurrencyName(CURRENCY_TYPE.ENERGY) }, delegate { Util.ShowCurrencyShop(CURRENCY_TYPE.ENERGY); }, null, true);
                     }
                     else
-                        Singleton<GameManager>.instance.NetworkManager.GameStartReq((int)GAME_MODE.IMMORTAL, SelectCharacterDataList, SelectChatacterActiveSkillList, SelectChatacterPassiveSkillList, SelectChatacterNormalSkillList, changeImmortalJumpStep);
+                        Singleton<GameManager>.instance.NetworkManager.GameStartReq(GAME_MODE.IMMORTAL, SelectCharacterDataList, SelectChatacterActiveSkillList, SelectChatacterPassiveSkillList, SelectChatacterNormalSkillList, changeImmortalJumpStep);
                 }
 
                 break;
 
-            case (int)GAME_MODE.ST_DUNGEON:
-                RowDataContainer.Goods.DataSegment tmpSpecialDungeonTicket = TableManager.GetGoodsByCategory((int)GOODS_CATEGORY.SPECIAL_ENTER)[0];
+            case GAME_MODE.ST_DUNGEON:
+                RowDataContainer.Goods.DataSegment tmpSpecialDungeonTicket = TableManager.GetGoodsByCategory(GOODS_CATEGORY.SPECIAL_ENTER)[0];
                 int specialCurrency = tmpSpecialDungeonTicket.Currency;
                 int specialPrice = Singleton<GameManager>.instance.NetdataManager.GetGoodsPrice(tmpSpecialDungeonTicket);
 
@@ -1581,24 +1581,24 @@ public class EnterTeamPanel : BasePanel
 
                     if (able <= 0)
                     {
-                        Util.ShowCannotAbleVipButton((int)VIP_ABLE_BUTTON.WEEKLY_RE_ENTER_COUNT, new object[] { able });
+                        Util.ShowCannotAbleVipButton(VIP_ABLE_BUTTON.WEEKLY_RE_ENTER_COUNT, new object[] { able });
                     }
                 }
                 else
                 {
                     RowDataContainer.StageInfo.DataSegment SpecialStage = Singleton<GameManager>.instance.GamedataManager.GetLastSelectDungeonStageData().StageData;
 
-                    if (!Singleton<GameManager>.instance.NetdataManager.CheckCurrency((int)CURRENCY_TYPE.ENERGY, SpecialStage.EnergySpend))
+                    if (!Singleton<GameManager>.instance.NetdataManager.CheckCurrency(CURRENCY_TYPE.ENERGY, SpecialStage.EnergySpend))
                     {
                         if (!Singleton<GameManager>.instance.inductionPaymentManager.CheckStart(InductionPaymentManager.START_TYPE.DATE_ENERGY))
-                            Singleton<GameManager>.instance.PopupManager.ShowMessageByCode("Not_Enough_Move_Shop", new object[] { Util.GetCurrencyName((int)CURRENCY_TYPE.ENERGY), Util.GetCurrencyName((int)CURRENCY_TYPE.ENERGY) }, delegate { Util.ShowCurrencyShop((int)CURRENCY_TYPE.ENERGY); }, null, true);
+                            Singleton<GameManager>.instance.PopupManager.ShowMessageByCode("Not_Enough_Move_Shop", new object[] { Util.GetCurrencyName(CURRENCY_TYPE.ENERGY), Util.GetCurrencyName(CURRENCY_TYPE.ENERGY) }, delegate { Util.ShowCurrencyShop(CURRENCY_TYPE.ENERGY); }, null, true);
                     }
                     else
-                        Singleton<GameManager>.instance.NetworkManager.GameStartReq((int)GAME_MODE.ST_DUNGEON, SelectCharacterDataList, SelectChatacterActiveSkillList, SelectChatacterPassiveSkillList, SelectChatacterNormalSkillList);
+                        Singleton<GameManager>.instance.NetworkManager.GameStartReq(GAME_MODE.ST_DUNGEON, SelectCharacterDataList, SelectChatacterActiveSkillList, SelectChatacterPassiveSkillList, SelectChatacterNormalSkillList);
                 }
                 break;
 
-            case (int)GAME_MODE.PVP:
+            case GAME_MODE.PVP:
 
                 if (PVPReadyPanel.selectPVPMember != null)
                 {
@@ -1607,7 +1607,7 @@ public class EnterTeamPanel : BasePanel
                     if (Singleton<GameManager>.instance.NetdataManager.GetLocalTime().DayOfWeek == System.DayOfWeek.Sunday
                         && Singleton<GameManager>.instance.NetdataManager.GetLocalTime().Hour > 21 || (Singleton<GameManager>.instance.NetdataManager.GetLocalTime().DayOfWeek == System.DayOfWeek.Monday && Singleton<GameManager>.instance.NetdataManager.GetLocalTime().Hour < 4))
                     {
-                        Singleton<GameManager>.instance.PopupManager.ShowMessageByCode("PvP_Wait_New", new object[] { Util.GetDungeonTypeString((int)GAME_MODE.PVP) });
+                        Singleton<GameManager>.instance.PopupManager.ShowMessageByCode("PvP_Wait_New", new object[] { Util.GetDungeonTypeString(GAME_MODE.PVP) });
                     }
                     else
                     {
@@ -1616,51 +1616,51 @@ public class EnterTeamPanel : BasePanel
                         // made by the same start request.
                         if (Singleton<GameManager>.instance.NetdataManager.GetPvP().ticket == 0)
                         {
-                            bool cancel = Util.ShowCannotAbleVipButton((int)VIP_ABLE_BUTTON.PVP_RE_ENTER);
+                            bool cancel = Util.ShowCannotAbleVipButton(VIP_ABLE_BUTTON.PVP_RE_ENTER);
                             if (!cancel)
                             {
-                                RowDataContainer.Goods.DataSegment[] tmpTicketData = TableManager.GetGoodsByCategory((int)GOODS_CATEGORY.PVP_TICKET);
+                                RowDataContainer.Goods.DataSegment[] tmpTicketData = TableManager.GetGoodsByCategory(GOODS_CATEGORY.PVP_TICKET);
                                 RowDataContainer.VIP.DataSegment myVipInfoData = Singleton<GameManager>.instance.NetdataManager.GetMyVipData();
-                                Singleton<GameManager>.instance.PopupManager.ShowMessageByCode("PvP_Add_Buy", new object[] { Singleton<GameManager>.instance.NetdataManager.GetGoodsPrice(tmpTicketData[0]).ToString(), Singleton<GameManager>.instance.NetdataManager.GetVipInfoLeftValue((int)GOODS_CATEGORY.PVP_TICKET).ToString(), myVipInfoData.PvP_Re_Enter.ToString() }, delegate
+                                Singleton<GameManager>.instance.PopupManager.ShowMessageByCode("PvP_Add_Buy", new object[] { Singleton<GameManager>.instance.NetdataManager.GetGoodsPrice(tmpTicketData[0]).ToString(), Singleton<GameManager>.instance.NetdataManager.GetVipInfoLeftValue(GOODS_CATEGORY.PVP_TICKET).ToString(), myVipInfoData.PvP_Re_Enter.ToString() }, delegate
                                 {
                                     if (!Singleton<GameManager>.instance.NetdataManager.CheckCurrency(tmpTicketData[0].Currency, Singleton<GameManager>.instance.NetdataManager.GetGoodsPrice(tmpTicketData[0])))
                                     {
                                         Singleton<GameManager>.instance.PopupManager.ShowMessageByCode("Not_Enough_Move_Shop", new object[] { Util.GetCurrencyName(tmpTicketData[0].Currency), Util.GetCurrencyName(tmpTicketData[0].Currency) }, delegate { Util.ShowCurrencyShop(tmpTicketData[0].Currency); }, null, true);
                                     }
                                     else
-                                        Singleton<GameManager>.instance.NetworkManager.GameStartReq((int)GAME_MODE.PVP, SelectCharacterDataList, SelectChatacterActiveSkillList, SelectChatacterPassiveSkillList, SelectChatacterNormalSkillList);
+                                        Singleton<GameManager>.instance.NetworkManager.GameStartReq(GAME_MODE.PVP, SelectCharacterDataList, SelectChatacterActiveSkillList, SelectChatacterPassiveSkillList, SelectChatacterNormalSkillList);
                                 }, null, true);
                             }
                         }
                         else
-                            Singleton<GameManager>.instance.NetworkManager.GameStartReq((int)GAME_MODE.PVP, SelectCharacterDataList, SelectChatacterActiveSkillList, SelectChatacterPassiveSkillList, SelectChatacterNormalSkillList);
+                            Singleton<GameManager>.instance.NetworkManager.GameStartReq(GAME_MODE.PVP, SelectCharacterDataList, SelectChatacterActiveSkillList, SelectChatacterPassiveSkillList, SelectChatacterNormalSkillList);
                     }
                 }
                 else
                 {
-                    Singleton<GameManager>.instance.NetworkManager.GameStartReq((int)GAME_MODE.GUILD_DUNGEON, SelectCharacterDataList, SelectChatacterActiveSkillList, SelectChatacterPassiveSkillList, SelectChatacterNormalSkillList);
+                    Singleton<GameManager>.instance.NetworkManager.GameStartReq(GAME_MODE.GUILD_DUNGEON, SelectCharacterDataList, SelectChatacterActiveSkillList, SelectChatacterPassiveSkillList, SelectChatacterNormalSkillList);
                 }
                 break;
 
-            case (int)GAME_MODE.MULTI_PVP:
+            case GAME_MODE.MULTI_PVP:
                 if (MultiPVPReadyPanel.selectPVPMember != null)
                 {
                     if (Singleton<GameManager>.instance.NetdataManager.GetLocalTime().DayOfWeek == System.DayOfWeek.Sunday
                         && Singleton<GameManager>.instance.NetdataManager.GetLocalTime().Hour > 21 || (Singleton<GameManager>.instance.NetdataManager.GetLocalTime().DayOfWeek == System.DayOfWeek.Monday && Singleton<GameManager>.instance.NetdataManager.GetLocalTime().Hour < 4))
                     {
-                        Singleton<GameManager>.instance.PopupManager.ShowMessageByCode("PvP_Wait_New", new object[] { Util.GetDungeonTypeString((int)GAME_MODE.MULTI_PVP) });
+                        Singleton<GameManager>.instance.PopupManager.ShowMessageByCode("PvP_Wait_New", new object[] { Util.GetDungeonTypeString(GAME_MODE.MULTI_PVP) });
                     }
                     else
                     {
 
                         if (Singleton<GameManager>.instance.NetdataManager.GetMultiPvP().ticket == 0)
                         {
-                            bool cancel = Util.ShowCannotAbleVipButton((int)VIP_ABLE_BUTTON.MULTI_PVP_RE_ENTER);
+                            bool cancel = Util.ShowCannotAbleVipButton(VIP_ABLE_BUTTON.MULTI_PVP_RE_ENTER);
                             if (!cancel)
                             {
-                                RowDataContainer.Goods.DataSegment[] tmpTicketData = TableManager.GetGoodsByCategory((int)GOODS_CATEGORY.MULTI_PVP_TICKET);
+                                RowDataContainer.Goods.DataSegment[] tmpTicketData = TableManager.GetGoodsByCategory(GOODS_CATEGORY.MULTI_PVP_TICKET);
                                 RowDataContainer.VIP.DataSegment myVipInfoData = Singleton<GameManager>.instance.NetdataManager.GetMyVipData();
-                                Singleton<GameManager>.instance.PopupManager.ShowMessageByCode("TeamPvP_Add_Buy", new object[] { Singleton<GameManager>.instance.NetdataManager.GetGoodsPrice(tmpTicketData[0]).ToString(), Singleton<GameManager>.instance.NetdataManager.GetVipInfoLeftValue((int)GOODS_CATEGORY.MULTI_PVP_TICKET).ToString(), myVipInfoData.TeamPvP_Re_Enter.ToString() }, delegate
+                                Singleton<GameManager>.instance.PopupManager.ShowMessageByCode("TeamPvP_Add_Buy", new object[] { Singleton<GameManager>.instance.NetdataManager.GetGoodsPrice(tmpTicketData[0]).ToString(), Singleton<GameManager>.instance.NetdataManager.GetVipInfoLeftValue(GOODS_CATEGORY.MULTI_PVP_TICKET).ToString(), myVipInfoData.TeamPvP_Re_Enter.ToString() }, delegate
                                 {
                                     if (!Singleton<GameManager>.instance.NetdataManager.CheckCurrency(tmpTicketData[0].Currency, Singleton<GameManager>.instance.NetdataManager.GetGoodsPrice(tmpTicketData[0])))
                                     {
@@ -1695,14 +1695,14 @@ public class EnterTeamPanel : BasePanel
                                             for (int i = 0; i < charSkills.Length; i++)
                                             {
                                                 // 액티브 스킬
-                                                if (charSkills[i].SkillType == (int)LD.Protocol.Enum.CharSkillTypeInt.Skill)
+                                                if (charSkills[i].SkillType == LD.Protocol.Enum.CharSkillTypeInt.Skill)
                                                 {
                                                     // Skills are read at level 1 here; only the normal
                                                     // skill's id is kept, and that id does not depend on
                                                     // the level.
                                                     LDSkillProperty skillProperty = new LDSkillProperty(charSkills[i].skill_index, 1);
 
-                                                    if (skillProperty.SkillType == (int)SKILL_TYPE.SKILL_NORMALATTACK)
+                                                    if (skillProperty.SkillType == SKILL_TYPE.SKILL_NORMALATTACK)
                                                         tmpNormalSkillList.Add(charIndex, skillProperty.SkillID);
                                                 }
                                                 // 패시브 스킬
@@ -1724,7 +1724,7 @@ public class EnterTeamPanel : BasePanel
 
                                         }
 
-                                        Singleton<GameManager>.instance.NetworkManager.GameStartReq((int)GAME_MODE.MULTI_PVP, teamCharacterList, tmpActiveSkillList, tmpPassiveSkillList, tmpNormalSkillList);
+                                        Singleton<GameManager>.instance.NetworkManager.GameStartReq(GAME_MODE.MULTI_PVP, teamCharacterList, tmpActiveSkillList, tmpPassiveSkillList, tmpNormalSkillList);
                                     }
                                 }, null, true);
                             }
@@ -1755,11 +1755,11 @@ public class EnterTeamPanel : BasePanel
                                 for (int i = 0; i < charSkills.Length; i++)
                                 {
                                     // 액티브 스킬
-                                    if (charSkills[i].SkillType == (int)LD.Protocol.Enum.CharSkillTypeInt.Skill)
+                                    if (charSkills[i].SkillType == LD.Protocol.Enum.CharSkillTypeInt.Skill)
                                     {
                                         LDSkillProperty skillProperty = new LDSkillProperty(charSkills[i].skill_index, 1);
 
-                                        if (skillProperty.SkillType == (int)SKILL_TYPE.SKILL_NORMALATTACK)
+                                        if (skillProperty.SkillType == SKILL_TYPE.SKILL_NORMALATTACK)
                                             tmpNormalSkillList.Add(charIndex, skillProperty.SkillID);
                                     }
                                     // 패시브 스킬
@@ -1779,21 +1779,21 @@ public class EnterTeamPanel : BasePanel
 
                             }
 
-                            Singleton<GameManager>.instance.NetworkManager.GameStartReq((int)GAME_MODE.MULTI_PVP, teamCharacterList, tmpActiveSkillList, tmpPassiveSkillList, tmpNormalSkillList);
+                            Singleton<GameManager>.instance.NetworkManager.GameStartReq(GAME_MODE.MULTI_PVP, teamCharacterList, tmpActiveSkillList, tmpPassiveSkillList, tmpNormalSkillList);
                         }
                     }
                 }
                 else
                 {
-                    Singleton<GameManager>.instance.NetworkManager.GameStartReq((int)GAME_MODE.GUILD_DUNGEON, SelectCharacterDataList, SelectChatacterActiveSkillList, SelectChatacterPassiveSkillList, SelectChatacterNormalSkillList);
+                    Singleton<GameManager>.instance.NetworkManager.GameStartReq(GAME_MODE.GUILD_DUNGEON, SelectCharacterDataList, SelectChatacterActiveSkillList, SelectChatacterPassiveSkillList, SelectChatacterNormalSkillList);
                 }
                 break;
 
-            case (int)GAME_MODE.SPIRIT_SANCTUM:
-                Singleton<GameManager>.instance.NetworkManager.GameStartReq((int)GAME_MODE.SPIRIT_SANCTUM, SelectCharacterDataList, SelectChatacterActiveSkillList, SelectChatacterPassiveSkillList, SelectChatacterNormalSkillList);
+            case GAME_MODE.SPIRIT_SANCTUM:
+                Singleton<GameManager>.instance.NetworkManager.GameStartReq(GAME_MODE.SPIRIT_SANCTUM, SelectCharacterDataList, SelectChatacterActiveSkillList, SelectChatacterPassiveSkillList, SelectChatacterNormalSkillList);
                 break;
 
-            case (int)GAME_MODE.FRIEND_BOSS:
+            case GAME_MODE.FRIEND_BOSS:
                 // Entry is refused when 60 seconds or less remain on the friendship boss.
                 if (Singleton<GameManager>.instance.NetdataManager.GetRemainSecondsFromSelectedDungeonData() <= 60)
                 {
@@ -1804,7 +1804,7 @@ public class EnterTeamPanel : BasePanel
                     bool isRetry = Singleton<GameManager>.instance.NetdataManager.GetJoinCountFromSelectedFriendDungeonData() > 0;
                     // The spend list is fixed now: retry goods when the player has joined before,
                     // free entry goods otherwise. The closure checks every currency in it.
-                    List<RowDataContainer.Goods.DataSegment> spendCurrencyList = new List<RowDataContainer.Goods.DataSegment>(TableManager.GetGoodsByCategory(isRetry ? (int)GOODS_CATEGORY.FRIEND_BOSS_ENTER : (int)GOODS_CATEGORY.FRIEND_BOSS_ENTER_FREE));
+                    List<RowDataContainer.Goods.DataSegment> spendCurrencyList = new List<RowDataContainer.Goods.DataSegment>(TableManager.GetGoodsByCategory(isRetry ? GOODS_CATEGORY.FRIEND_BOSS_ENTER : GOODS_CATEGORY.FRIEND_BOSS_ENTER_FREE));
 
                     System.Action startFriendshipDungeon = delegate
                     {
@@ -1820,9 +1820,9 @@ public class EnterTeamPanel : BasePanel
                                 {
                                     Singleton<GameManager>.instance.PopupManager.ShowMessageByCode("Not_Enough_Capital", new object[] { currencyName }, null, null, true);
                                 }
-                                else if (lackCurrency.Currency == (int)CURRENCY_TYPE.ENERGY && !Singleton<GameManager>.instance.inductionPaymentManager.CheckStart(InductionPaymentManager.START_TYPE.DATE_ENERGY))
+                                else if (lackCurrency.Currency == CURRENCY_TYPE.ENERGY && !Singleton<GameManager>.instance.inductionPaymentManager.CheckStart(InductionPaymentManager.START_TYPE.DATE_ENERGY))
                                 {
-                                    Singleton<GameManager>.instance.PopupManager.ShowMessageByCode("Not_Enough_Move_Shop", new object[] { Util.GetCurrencyName((int)CURRENCY_TYPE.ENERGY), Util.GetCurrencyName((int)CURRENCY_TYPE.ENERGY) }, delegate { Util.ShowCurrencyShop((int)CURRENCY_TYPE.ENERGY); }, null, true);
+                                    Singleton<GameManager>.instance.PopupManager.ShowMessageByCode("Not_Enough_Move_Shop", new object[] { Util.GetCurrencyName(CURRENCY_TYPE.ENERGY), Util.GetCurrencyName(CURRENCY_TYPE.ENERGY) }, delegate { Util.ShowCurrencyShop(CURRENCY_TYPE.ENERGY); }, null, true);
                                 }
                                 else
                                 {
@@ -1832,14 +1832,14 @@ public class EnterTeamPanel : BasePanel
                             }
                         }
 
-                        Singleton<GameManager>.instance.NetworkManager.GameStartReq((int)GAME_MODE.FRIEND_BOSS, SelectCharacterDataList, SelectChatacterActiveSkillList, SelectChatacterPassiveSkillList, SelectChatacterNormalSkillList);
+                        Singleton<GameManager>.instance.NetworkManager.GameStartReq(GAME_MODE.FRIEND_BOSS, SelectCharacterDataList, SelectChatacterActiveSkillList, SelectChatacterPassiveSkillList, SelectChatacterNormalSkillList);
                     };
 
                     if (isRetry)
                     {
                         // The retry confirmation shows the ruby price. Find returns null if there
                         // is no ruby entry in the list.
-                        Singleton<GameManager>.instance.PopupManager.ShowMessageByCode("Friend_Dungeon_Retry", new object[] { Singleton<GameManager>.instance.NetdataManager.GetGoodsPrice(spendCurrencyList.Find(x => x.Currency == (int)CURRENCY_TYPE.DIA)).ToString() }, startFriendshipDungeon, null, true);
+                        Singleton<GameManager>.instance.PopupManager.ShowMessageByCode("Friend_Dungeon_Retry", new object[] { Singleton<GameManager>.instance.NetdataManager.GetGoodsPrice(spendCurrencyList.Find(x => x.Currency == CURRENCY_TYPE.DIA)).ToString() }, startFriendshipDungeon, null, true);
                     }
                     else
                     {
@@ -1848,20 +1848,20 @@ public class EnterTeamPanel : BasePanel
                 }
                 break;
 
-            case (int)GAME_MODE.WEEKLY:
+            case GAME_MODE.WEEKLY:
                 RowDataContainer.StageInfo.DataSegment ancientStage = Singleton<GameManager>.instance.GamedataManager.GetLastSelectDungeonStageData().StageData;
 
-                if (!Singleton<GameManager>.instance.NetdataManager.CheckCurrency((int)CURRENCY_TYPE.ENERGY, ancientStage.EnergySpend))
+                if (!Singleton<GameManager>.instance.NetdataManager.CheckCurrency(CURRENCY_TYPE.ENERGY, ancientStage.EnergySpend))
                 {
                     if (!Singleton<GameManager>.instance.inductionPaymentManager.CheckStart(InductionPaymentManager.START_TYPE.DATE_ENERGY))
-                        Singleton<GameManager>.instance.PopupManager.ShowMessageByCode("Not_Enough_Move_Shop", new object[] { Util.GetCurrencyName((int)CURRENCY_TYPE.ENERGY), Util.GetCurrencyName((int)CURRENCY_TYPE.ENERGY) }, delegate { Util.ShowCurrencyShop((int)CURRENCY_TYPE.ENERGY); }, null, true);
+                        Singleton<GameManager>.instance.PopupManager.ShowMessageByCode("Not_Enough_Move_Shop", new object[] { Util.GetCurrencyName(CURRENCY_TYPE.ENERGY), Util.GetCurrencyName(CURRENCY_TYPE.ENERGY) }, delegate { Util.ShowCurrencyShop(CURRENCY_TYPE.ENERGY); }, null, true);
                 }
                 else
-                    Singleton<GameManager>.instance.NetworkManager.GameStartReq((int)GAME_MODE.WEEKLY, SelectCharacterDataList, SelectChatacterActiveSkillList, SelectChatacterPassiveSkillList, SelectChatacterNormalSkillList);
+                    Singleton<GameManager>.instance.NetworkManager.GameStartReq(GAME_MODE.WEEKLY, SelectCharacterDataList, SelectChatacterActiveSkillList, SelectChatacterPassiveSkillList, SelectChatacterNormalSkillList);
                 break;
 
             default:
-                Singleton<GameManager>.instance.NetworkManager.GameStartReq((int)GAME_MODE.GUILD_DUNGEON, SelectCharacterDataList, SelectChatacterActiveSkillList, SelectChatacterPassiveSkillList, SelectChatacterNormalSkillList);
+                Singleton<GameManager>.instance.NetworkManager.GameStartReq(GAME_MODE.GUILD_DUNGEON, SelectCharacterDataList, SelectChatacterActiveSkillList, SelectChatacterPassiveSkillList, SelectChatacterNormalSkillList);
                 break;
         }
 
@@ -1875,7 +1875,7 @@ public class EnterTeamPanel : BasePanel
     {
         switch(dungeonData.Type)
         {
-            case (int)GAME_MODE.IMMORTAL:
+            case GAME_MODE.IMMORTAL:
                 RowDataContainer.StageInfo.DataSegment var_the_immortal_SelectStage = Singleton<GameManager>.instance.GamedataManager.GetLastSelectDungeonStageData().StageData;
 
                 if (!CheckImmortalStart())
@@ -1889,9 +1889,9 @@ public class EnterTeamPanel : BasePanel
 
                 if (Util.CheckJewelEnoughStash(true))
                 {
-                    if (!Singleton<GameManager>.instance.NetdataManager.CheckCurrency((int)CURRENCY_TYPE.ENERGY, var_the_immortal_SelectStage.EnergySpend))
+                    if (!Singleton<GameManager>.instance.NetdataManager.CheckCurrency(CURRENCY_TYPE.ENERGY, var_the_immortal_SelectStage.EnergySpend))
                     {
-                        Singleton<GameManager>.instance.PopupManager.ShowMessageByCode("Not_Enough_Move_Shop", new object[] { Util.GetCurrencyName((int)CURRENCY_TYPE.ENERGY), Util.GetCurrencyName((int)CURRENCY_TYPE.ENERGY) }, delegate { Util.ShowCurrencyShop((int)CURRENCY_TYPE.ENERGY); }, null, true);
+                        Singleton<GameManager>.instance.PopupManager.ShowMessageByCode("Not_Enough_Move_Shop", new object[] { Util.GetCurrencyName(CURRENCY_TYPE.ENERGY), Util.GetCurrencyName(CURRENCY_TYPE.ENERGY) }, delegate { Util.ShowCurrencyShop(CURRENCY_TYPE.ENERGY); }, null, true);
                     }
                     else
                     {
@@ -1907,7 +1907,7 @@ public class EnterTeamPanel : BasePanel
                         Singleton<GameManager>.instance.GamedataManager.SetSelectCharacterList(tokGrp.ToArray(), var_the_immortal_SelectStage.StageID.ToString());
                         Singleton<GameManager>.instance.GamedataManager.SetSelectCharacterSkillList(tokGrp, SelectChatacterActiveSkillList, SelectChatacterPassiveSkillList, SelectChatacterNormalSkillList);
 
-                        Singleton<GameManager>.instance.GamedataManager.SetDungeonMode((int)GAME_MODE.IMMORTAL);
+                        Singleton<GameManager>.instance.GamedataManager.SetDungeonMode(GAME_MODE.IMMORTAL);
 
                         LD.EFImmortalGameSkip.Req tempReq = new LD.EFImmortalGameSkip.Req();
                         tempReq.stageIdx = var_the_immortal_SelectStage.StageID;
@@ -1918,14 +1918,14 @@ public class EnterTeamPanel : BasePanel
 
                 break;
 
-            case (int)GAME_MODE.SPIRIT_SANCTUM:
+            case GAME_MODE.SPIRIT_SANCTUM:
                 RowDataContainer.StageInfo.DataSegment SelectStage = Singleton<GameManager>.instance.GamedataManager.GetLastSelectDungeonStageData().StageData;
 
                 int currencyType = (int)TableManager.GetFixCByParameter("SPIRIT_SANCTUM_NEED_CURRENCY").Value;
                 int currencyValue = (int)TableManager.GetFixCByParameter("SPIRIT_SANCTUM_NEED_SKIPTICKET_" + SelectStage.StageOrder).Value;
 
                 // 스킵권 체크
-                if(currencyType == (int)CURRENCY_TYPE.SKIP_TICKET)
+                if(currencyType == CURRENCY_TYPE.SKIP_TICKET)
                     if (!IsSkipTicketCheck((int)TableManager.GetFixCByParameter("SPIRIT_SANCTUM_NEED_SKIPTICKET_" + SelectStage.StageOrder).Value))
                         return;
 
@@ -1947,7 +1947,7 @@ public class EnterTeamPanel : BasePanel
                         Singleton<GameManager>.instance.GamedataManager.SetSelectCharacterList(tokGrp.ToArray(), SelectStage.StageID.ToString());
                         Singleton<GameManager>.instance.GamedataManager.SetSelectCharacterSkillList(tokGrp, SelectChatacterActiveSkillList, SelectChatacterPassiveSkillList, SelectChatacterNormalSkillList);
 
-                        Singleton<GameManager>.instance.GamedataManager.SetDungeonMode((int)GAME_MODE.SPIRIT_SANCTUM);
+                        Singleton<GameManager>.instance.GamedataManager.SetDungeonMode(GAME_MODE.SPIRIT_SANCTUM);
 
                         LD.EFSanctumSkip.Req tempReq = new LD.EFSanctumSkip.Req();
                         tempReq.stageIdx = SelectStage.StageID;
@@ -1998,7 +1998,7 @@ public class EnterTeamPanel : BasePanel
         recommendLabel.gameObject.SetActive(false);
         switch (dungeonData.Type)
         {
-            case (int)GAME_MODE.TOWER:
+            case GAME_MODE.TOWER:
                 towerInfoGroup.SetActive(true);
                 RowDataContainer.StageInfo.DataSegment tohStage = Singleton<GameManager>.instance.GamedataManager.GetSelectStage(dungeonData.Type);
 
@@ -2009,7 +2009,7 @@ public class EnterTeamPanel : BasePanel
 
                 break;
 
-            case (int)GAME_MODE.ST_DUNGEON:
+            case GAME_MODE.ST_DUNGEON:
                 towerInfoGroup.SetActive(true);
                 RowDataContainer.StageInfo.DataSegment spStage = Singleton<GameManager>.instance.GamedataManager.GetSelectStage(dungeonData.Type);
 
@@ -2020,13 +2020,13 @@ public class EnterTeamPanel : BasePanel
 
                 break;
 
-            case (int)GAME_MODE.WEEKLY:
+            case GAME_MODE.WEEKLY:
                 towerInfoGroup.SetActive(true);
                 towerEnterCountLabel.text = string.Empty;
                 towerTitleLabel.text = TableManager.ParseUICode("Ancient_Dungeon_UI_3");
                 break;
 
-            case (int)GAME_MODE.NORMAL:
+            case GAME_MODE.NORMAL:
                 recommendLabel.gameObject.SetActive(true);
                 recommendLabel.text = GetRecommendString(Singleton<GameManager>.instance.GamedataManager.GetSelectStage(dungeonData.Type));
                 break;
@@ -2084,24 +2084,24 @@ public class EnterTeamPanel : BasePanel
 
         switch (dungeonData.Type)
         {
-            case (int)GAME_MODE.NORMAL:
-                CheckSkipTicketWithEnergy(SelectStage, delegate { Singleton<GameManager>.instance.NetworkManager.GameStartReq(-(int)GAME_MODE.NORMAL, SelectCharacterDataList, SelectChatacterActiveSkillList, SelectChatacterPassiveSkillList, SelectChatacterNormalSkillList, 1); });
+            case GAME_MODE.NORMAL:
+                CheckSkipTicketWithEnergy(SelectStage, delegate { Singleton<GameManager>.instance.NetworkManager.GameStartReq(-GAME_MODE.NORMAL, SelectCharacterDataList, SelectChatacterActiveSkillList, SelectChatacterPassiveSkillList, SelectChatacterNormalSkillList, 1); });
                 break;
-            case (int)GAME_MODE.TOWER:
+            case GAME_MODE.TOWER:
                 Dictionary<long, LD.Tower> towerDic = Singleton<GameManager>.instance.NetdataManager.GetAccTowerDic();
 
                 int remainCount = Singleton<GameManager>.instance.NetdataManager.GetTowerRemainJoinCount(dungeonData.DungeonID, SelectStage.StageID);
 
                 if (remainCount > 0)
                 {
-                    CheckSkipTicketWithEnergy(SelectStage, delegate { Singleton<GameManager>.instance.NetworkManager.GameStartReq(-(int)GAME_MODE.TOWER, SelectCharacterDataList, SelectChatacterActiveSkillList, SelectChatacterPassiveSkillList, SelectChatacterNormalSkillList, 1); });
+                    CheckSkipTicketWithEnergy(SelectStage, delegate { Singleton<GameManager>.instance.NetworkManager.GameStartReq(-GAME_MODE.TOWER, SelectCharacterDataList, SelectChatacterActiveSkillList, SelectChatacterPassiveSkillList, SelectChatacterNormalSkillList, 1); });
                 }
                 else
                 {
                     int remainRetryCount = towerDic.ContainsKey(dungeonData.DungeonID) && towerDic[dungeonData.DungeonID].stages.ContainsKey(SelectStage.StageID) ? Singleton<GameManager>.instance.NetdataManager.GetMyVipData().TOH_Re_Enter - towerDic[dungeonData.DungeonID].stages[SelectStage.StageID].charge : Singleton<GameManager>.instance.NetdataManager.GetMyVipData().TOH_Re_Enter;
                     if (remainRetryCount > 0)
                     {
-                        int currencyType = TableManager.GetGoodsByCategory((int)GOODS_CATEGORY.TOWER_RETRY)[0].Currency;
+                        int currencyType = TableManager.GetGoodsByCategory(GOODS_CATEGORY.TOWER_RETRY)[0].Currency;
                         int charge = 0;
                         if (towerDic.ContainsKey(dungeonData.DungeonID) && towerDic[dungeonData.DungeonID].stages.ContainsKey(SelectStage.StageID))
                         {
@@ -2109,7 +2109,7 @@ public class EnterTeamPanel : BasePanel
                         }
                         // Same retry price rule as the normal start path: Price_Min plus Price_Min
                         // times the next charge's rate divided by 10000.
-                        int price = TableManager.GetGoodsByCategory((int)GOODS_CATEGORY.TOWER_RETRY)[0].Price_Min + TableManager.GetGoodsByCategory((int)GOODS_CATEGORY.TOWER_RETRY)[0].Price_Min * (TableManager.GetPriceRate((int)CURRENCY_TYPE.ENERGY, (charge + 1)) / 10000);
+                        int price = TableManager.GetGoodsByCategory(GOODS_CATEGORY.TOWER_RETRY)[0].Price_Min + TableManager.GetGoodsByCategory(GOODS_CATEGORY.TOWER_RETRY)[0].Price_Min * (TableManager.GetPriceRate(CURRENCY_TYPE.ENERGY, (charge + 1)) / 10000);
                         Singleton<GameManager>.instance.PopupManager.ShowBuyMessageByCode("Tower_Cannot_Enter", currencyType, price, null, delegate
                         {
                             if (!Singleton<GameManager>.instance.NetdataManager.CheckCurrency(currencyType, price))
@@ -2127,13 +2127,13 @@ public class EnterTeamPanel : BasePanel
                     }
                     else
                     {
-                        Util.ShowCannotAbleVipButton((int)VIP_ABLE_BUTTON.TOH_RE_ENTER, new object[] { remainRetryCount });
+                        Util.ShowCannotAbleVipButton(VIP_ABLE_BUTTON.TOH_RE_ENTER, new object[] { remainRetryCount });
                     }
                 }
                 break;
 
-            case (int)GAME_MODE.ST_DUNGEON:
-                RowDataContainer.Goods.DataSegment tmpSpecialDungeonTicket = TableManager.GetGoodsByCategory((int)GOODS_CATEGORY.SPECIAL_ENTER)[0];
+            case GAME_MODE.ST_DUNGEON:
+                RowDataContainer.Goods.DataSegment tmpSpecialDungeonTicket = TableManager.GetGoodsByCategory(GOODS_CATEGORY.SPECIAL_ENTER)[0];
                 int specialCurrency = tmpSpecialDungeonTicket.Currency;
                 int specialPrice = Singleton<GameManager>.instance.NetdataManager.GetGoodsPrice(tmpSpecialDungeonTicket);
 
@@ -2154,21 +2154,21 @@ public class EnterTeamPanel : BasePanel
                     }
                     if (able <= 0)
                     {
-                        Util.ShowCannotAbleVipButton((int)VIP_ABLE_BUTTON.WEEKLY_RE_ENTER_COUNT, new object[] { able });
+                        Util.ShowCannotAbleVipButton(VIP_ABLE_BUTTON.WEEKLY_RE_ENTER_COUNT, new object[] { able });
                     }
                 }
                 else
                 {
                     // The special dungeon skip request passes no run count.
-                    CheckSkipTicketWithEnergy(SelectStage, delegate { Singleton<GameManager>.instance.NetworkManager.GameStartReq(-(int)GAME_MODE.ST_DUNGEON, SelectCharacterDataList, SelectChatacterActiveSkillList, SelectChatacterPassiveSkillList, SelectChatacterNormalSkillList); });
+                    CheckSkipTicketWithEnergy(SelectStage, delegate { Singleton<GameManager>.instance.NetworkManager.GameStartReq(-GAME_MODE.ST_DUNGEON, SelectCharacterDataList, SelectChatacterActiveSkillList, SelectChatacterPassiveSkillList, SelectChatacterNormalSkillList); });
                 }
                 break;
 
-            case (int)GAME_MODE.WEEKLY:
-                CheckSkipTicketWithEnergy(SelectStage, delegate { Singleton<GameManager>.instance.NetworkManager.GameStartReq(-(int)GAME_MODE.WEEKLY, SelectCharacterDataList, SelectChatacterActiveSkillList, SelectChatacterPassiveSkillList, SelectChatacterNormalSkillList, 1); });
+            case GAME_MODE.WEEKLY:
+                CheckSkipTicketWithEnergy(SelectStage, delegate { Singleton<GameManager>.instance.NetworkManager.GameStartReq(-GAME_MODE.WEEKLY, SelectCharacterDataList, SelectChatacterActiveSkillList, SelectChatacterPassiveSkillList, SelectChatacterNormalSkillList, 1); });
                 break;
-            case (int)GAME_MODE.GUILD_DUNGEON:
-                CheckSkipTicketWithEnergy(SelectStage, delegate { Singleton<GameManager>.instance.NetworkManager.GameStartReq(-(int)GAME_MODE.GUILD_DUNGEON, SelectCharacterDataList, SelectChatacterActiveSkillList, SelectChatacterPassiveSkillList, SelectChatacterNormalSkillList, 1); });
+            case GAME_MODE.GUILD_DUNGEON:
+                CheckSkipTicketWithEnergy(SelectStage, delegate { Singleton<GameManager>.instance.NetworkManager.GameStartReq(-GAME_MODE.GUILD_DUNGEON, SelectCharacterDataList, SelectChatacterActiveSkillList, SelectChatacterPassiveSkillList, SelectChatacterNormalSkillList, 1); });
                 break;
         }
 
@@ -2181,15 +2181,15 @@ public class EnterTeamPanel : BasePanel
     /// </summary>
     void CheckSkipTicketWithEnergy(RowDataContainer.StageInfo.DataSegment SelectStage, System.Action startCallback)
     {
-        if (SelectStage.Skip_Price_Type == (int)CURRENCY_TYPE.SKIP_TICKET && !IsSkipTicketCheck(SelectStage.Skip_Price_Count))
+        if (SelectStage.Skip_Price_Type == CURRENCY_TYPE.SKIP_TICKET && !IsSkipTicketCheck(SelectStage.Skip_Price_Count))
         {
             return;
         }
 
-        if (!Singleton<GameManager>.instance.NetdataManager.CheckCurrency((int)CURRENCY_TYPE.ENERGY, SelectStage.EnergySpend))
+        if (!Singleton<GameManager>.instance.NetdataManager.CheckCurrency(CURRENCY_TYPE.ENERGY, SelectStage.EnergySpend))
         {
             if (!Singleton<GameManager>.instance.inductionPaymentManager.CheckStart(InductionPaymentManager.START_TYPE.DATE_ENERGY))
-                Singleton<GameManager>.instance.PopupManager.ShowMessageByCode("Not_Enough_Move_Shop", new object[] { Util.GetCurrencyName((int)CURRENCY_TYPE.ENERGY), Util.GetCurrencyName((int)CURRENCY_TYPE.ENERGY) }, delegate { Util.ShowCurrencyShop((int)CURRENCY_TYPE.ENERGY); }, null, true);
+                Singleton<GameManager>.instance.PopupManager.ShowMessageByCode("Not_Enough_Move_Shop", new object[] { Util.GetCurrencyName(CURRENCY_TYPE.ENERGY), Util.GetCurrencyName(CURRENCY_TYPE.ENERGY) }, delegate { Util.ShowCurrencyShop(CURRENCY_TYPE.ENERGY); }, null, true);
         }
         else if (startCallback != null)
         {
@@ -2206,17 +2206,17 @@ public class EnterTeamPanel : BasePanel
     /// </summary>
     bool IsSkipTicketCheck(int ticketCount)
     {
-        if (!Singleton<GameManager>.instance.NetdataManager.CheckCurrency((int)CURRENCY_TYPE.SKIP_TICKET, ticketCount))
+        if (!Singleton<GameManager>.instance.NetdataManager.CheckCurrency(CURRENCY_TYPE.SKIP_TICKET, ticketCount))
         {
             // Only the shortfall is bought. For example, needing 10 tickets while owning 3 buys 7.
-            int ticketBuyCount = ticketCount - Singleton<GameManager>.instance.NetdataManager.GetCurrency((int)CURRENCY_TYPE.SKIP_TICKET);
-            bool cancel = Util.ShowCannotAbleVipButton((int)VIP_ABLE_BUTTON.SKIP_TICKET_BUY);
+            int ticketBuyCount = ticketCount - Singleton<GameManager>.instance.NetdataManager.GetCurrency(CURRENCY_TYPE.SKIP_TICKET);
+            bool cancel = Util.ShowCannotAbleVipButton(VIP_ABLE_BUTTON.SKIP_TICKET_BUY);
             if (!cancel)
             {
-                int currencyType = TableManager.GetGoodsByCategory((int)GOODS_CATEGORY.SKIP_TICKET)[0].Currency;
+                int currencyType = TableManager.GetGoodsByCategory(GOODS_CATEGORY.SKIP_TICKET)[0].Currency;
                 // The price is Price_Min of the first SKIP_TICKET goods entry times the number
                 // bought. For example, 7 tickets at 50 each cost 350.
-                int price = TableManager.GetGoodsByCategory((int)GOODS_CATEGORY.SKIP_TICKET)[0].Price_Min * ticketBuyCount;
+                int price = TableManager.GetGoodsByCategory(GOODS_CATEGORY.SKIP_TICKET)[0].Price_Min * ticketBuyCount;
                 Singleton<GameManager>.instance.PopupManager.ShowBuyMessageByCode("Not_Enough_Skip_Ticket", currencyType, price, new object[] { ticketBuyCount.ToString() }, delegate
                 {
                     if (!Singleton<GameManager>.instance.NetdataManager.CheckCurrency(currencyType, price))
@@ -2247,12 +2247,12 @@ public class EnterTeamPanel : BasePanel
     /// </summary>
     public void SelectMultiSkip()
     {
-        bool cancel = Util.ShowCannotAbleVipButton((int)VIP_ABLE_BUTTON.SKIP_TICKET_USE);
+        bool cancel = Util.ShowCannotAbleVipButton(VIP_ABLE_BUTTON.SKIP_TICKET_USE);
         if (!cancel)
         {
             int tempCount = 0;
 
-            if (dungeonData.Type == (int)GAME_MODE.NORMAL)
+            if (dungeonData.Type == GAME_MODE.NORMAL)
                 tempCount = (int)TableManager.GetFixCByParameter("SKIP_TICKET_COUNT").Value;
             else
             {
@@ -2268,26 +2268,26 @@ public class EnterTeamPanel : BasePanel
             if (Singleton<GameManager>.instance.NetdataManager.GetEnergyCount() < Singleton<GameManager>.instance.GamedataManager.GetLastSelectDungeonStageData().StageData.EnergySpend * tempCount)
             {
                 if (!Singleton<GameManager>.instance.inductionPaymentManager.CheckStart(InductionPaymentManager.START_TYPE.DATE_ENERGY))
-                    Singleton<GameManager>.instance.PopupManager.ShowMessageByCode("Not_Enough_Energy", delegate { Util.ShowCurrencyShop((int)CURRENCY_TYPE.ENERGY); }, true);
+                    Singleton<GameManager>.instance.PopupManager.ShowMessageByCode("Not_Enough_Energy", delegate { Util.ShowCurrencyShop(CURRENCY_TYPE.ENERGY); }, true);
             }
-            else if (dungeonData.Type == (int)GAME_MODE.NORMAL)
+            else if (dungeonData.Type == GAME_MODE.NORMAL)
             {
                 RowDataContainer.StageInfo.DataSegment SelectStage = Singleton<GameManager>.instance.GamedataManager.GetLastSelectDungeonStageData().StageData;
 
                 int useEnergy = SelectStage.EnergySpend * tempCount;
-                if (!Singleton<GameManager>.instance.NetdataManager.CheckCurrency((int)CURRENCY_TYPE.ENERGY, useEnergy))
+                if (!Singleton<GameManager>.instance.NetdataManager.CheckCurrency(CURRENCY_TYPE.ENERGY, useEnergy))
                 {
                     if (!Singleton<GameManager>.instance.inductionPaymentManager.CheckStart(InductionPaymentManager.START_TYPE.DATE_ENERGY))
-                        Singleton<GameManager>.instance.PopupManager.ShowMessageByCode("Not_Enough_Move_Shop", new object[] { Util.GetCurrencyName((int)CURRENCY_TYPE.ENERGY)}, delegate { Util.ShowCurrencyShop((int)CURRENCY_TYPE.ENERGY); }, null, true);
+                        Singleton<GameManager>.instance.PopupManager.ShowMessageByCode("Not_Enough_Move_Shop", new object[] { Util.GetCurrencyName(CURRENCY_TYPE.ENERGY)}, delegate { Util.ShowCurrencyShop(CURRENCY_TYPE.ENERGY); }, null, true);
                 }
                 else
                 {
-                    Singleton<GameManager>.instance.NetworkManager.GameStartReq(-(int)GAME_MODE.NORMAL, SelectCharacterDataList, SelectChatacterActiveSkillList, SelectChatacterPassiveSkillList, SelectChatacterNormalSkillList, (int)TableManager.GetFixCByParameter("SKIP_TICKET_COUNT").Value);
+                    Singleton<GameManager>.instance.NetworkManager.GameStartReq(-GAME_MODE.NORMAL, SelectCharacterDataList, SelectChatacterActiveSkillList, SelectChatacterPassiveSkillList, SelectChatacterNormalSkillList, (int)TableManager.GetFixCByParameter("SKIP_TICKET_COUNT").Value);
                 }
 
                 
             }
-            else if (dungeonData.Type == (int)GAME_MODE.TOWER)
+            else if (dungeonData.Type == GAME_MODE.TOWER)
             {
                 Dictionary<long, LD.Tower> towerDic = Singleton<GameManager>.instance.NetdataManager.GetAccTowerDic();
 
@@ -2300,14 +2300,14 @@ public class EnterTeamPanel : BasePanel
                 if (tempCount > 0)
                 {
                     int useEnergy = SelectStage.EnergySpend * tempCount;
-                    if (!Singleton<GameManager>.instance.NetdataManager.CheckCurrency((int)CURRENCY_TYPE.ENERGY, useEnergy))
+                    if (!Singleton<GameManager>.instance.NetdataManager.CheckCurrency(CURRENCY_TYPE.ENERGY, useEnergy))
                     {
                         if (!Singleton<GameManager>.instance.inductionPaymentManager.CheckStart(InductionPaymentManager.START_TYPE.DATE_ENERGY))
-                            Singleton<GameManager>.instance.PopupManager.ShowMessageByCode("Not_Enough_Move_Shop", new object[] { Util.GetCurrencyName((int)CURRENCY_TYPE.ENERGY)}, delegate { Util.ShowCurrencyShop((int)CURRENCY_TYPE.ENERGY); }, null, true);
+                            Singleton<GameManager>.instance.PopupManager.ShowMessageByCode("Not_Enough_Move_Shop", new object[] { Util.GetCurrencyName(CURRENCY_TYPE.ENERGY)}, delegate { Util.ShowCurrencyShop(CURRENCY_TYPE.ENERGY); }, null, true);
                     }
                     else
                     {
-                        Singleton<GameManager>.instance.NetworkManager.GameStartReq(-(int)GAME_MODE.TOWER, SelectCharacterDataList, SelectChatacterActiveSkillList, SelectChatacterPassiveSkillList, SelectChatacterNormalSkillList, tempCount);
+                        Singleton<GameManager>.instance.NetworkManager.GameStartReq(-GAME_MODE.TOWER, SelectCharacterDataList, SelectChatacterActiveSkillList, SelectChatacterPassiveSkillList, SelectChatacterNormalSkillList, tempCount);
                     }
                 }
                 else
@@ -2315,7 +2315,7 @@ public class EnterTeamPanel : BasePanel
                     int remainRetryCount = towerDic.ContainsKey(dungeonData.DungeonID) && towerDic[dungeonData.DungeonID].stages.ContainsKey(SelectStage.StageID) ? Singleton<GameManager>.instance.NetdataManager.GetMyVipData().TOH_Re_Enter - towerDic[dungeonData.DungeonID].stages[SelectStage.StageID].charge : Singleton<GameManager>.instance.NetdataManager.GetMyVipData().TOH_Re_Enter;
                     if (remainRetryCount > 0)
                     {
-                        int currencyType = TableManager.GetGoodsByCategory((int)GOODS_CATEGORY.TOWER_RETRY)[0].Currency;
+                        int currencyType = TableManager.GetGoodsByCategory(GOODS_CATEGORY.TOWER_RETRY)[0].Currency;
                         int charge = 0;
                         if (towerDic.ContainsKey(dungeonData.DungeonID) && towerDic[dungeonData.DungeonID].stages.ContainsKey(SelectStage.StageID))
                         {
@@ -2323,7 +2323,7 @@ public class EnterTeamPanel : BasePanel
                         }
                         // Same retry price rule as the other tower paths, so all three entry
                         // points show the same price for the same charge.
-                        int price = TableManager.GetGoodsByCategory((int)GOODS_CATEGORY.TOWER_RETRY)[0].Price_Min + TableManager.GetGoodsByCategory((int)GOODS_CATEGORY.TOWER_RETRY)[0].Price_Min * (TableManager.GetPriceRate((int)CURRENCY_TYPE.ENERGY, (charge + 1)) / 10000);
+                        int price = TableManager.GetGoodsByCategory(GOODS_CATEGORY.TOWER_RETRY)[0].Price_Min + TableManager.GetGoodsByCategory(GOODS_CATEGORY.TOWER_RETRY)[0].Price_Min * (TableManager.GetPriceRate(CURRENCY_TYPE.ENERGY, (charge + 1)) / 10000);
                         Singleton<GameManager>.instance.PopupManager.ShowBuyMessageByCode("Tower_Cannot_Enter", currencyType, price, null, delegate
                         {
                             if (!Singleton<GameManager>.instance.NetdataManager.CheckCurrency(currencyType, price))
@@ -2341,7 +2341,7 @@ public class EnterTeamPanel : BasePanel
                     }
                     else
                     {
-                        Util.ShowCannotAbleVipButton((int)VIP_ABLE_BUTTON.TOH_RE_ENTER, new object[] { remainRetryCount });
+                        Util.ShowCannotAbleVipButton(VIP_ABLE_BUTTON.TOH_RE_ENTER, new object[] { remainRetryCount });
                     }
                 }
             }
@@ -2363,7 +2363,7 @@ public class EnterTeamPanel : BasePanel
 
         switch (Singleton<GameManager>.instance.GamedataManager.GetLastSelectDungeonStageData().DungeonData.Type)
         {
-            case (int)GAME_MODE.NORMAL:
+            case GAME_MODE.NORMAL:
                 // A normal stage counts as reached when the number of stage records for its
                 // dungeon is at least its order.
                 if (Singleton<GameManager>.instance.NetdataManager.GetStageByDungeonID(curStageData.DungeonID) != null && Singleton<GameManager>.instance.NetdataManager.GetStageByDungeonID(curStageData.DungeonID).stages.Count >= curStageData.StageOrder)
@@ -2371,7 +2371,7 @@ public class EnterTeamPanel : BasePanel
 
                 break;
 
-            case (int)GAME_MODE.TOWER:
+            case GAME_MODE.TOWER:
                 if (Singleton<GameManager>.instance.NetdataManager.GetTowerStageByStageID(curStageData.DungeonID, curStageData.StageID) != null)
                     return true;
                 break;
@@ -2473,7 +2473,7 @@ public class EnterTeamPanel : BasePanel
         stepPopupButton.transform.FindChild("currencyIcon").gameObject.SetActive(false);
         stepPopupButton.transform.FindChild("currencyCount").gameObject.SetActive(false);
 
-        if (TableManager.GetGoodsByIndex((int)param) == null || TableManager.GetGoodsByIndex((int)param).Category != (int)GOODS_CATEGORY.IMMORTAL_STEP)
+        if (TableManager.GetGoodsByIndex((int)param) == null || TableManager.GetGoodsByIndex((int)param).Category != GOODS_CATEGORY.IMMORTAL_STEP)
         {
             stepPopupButton.transform.FindChild("Label").GetComponent<UILabel>().text = TableManager.ParseUICode("Immortal_UI_21");
             stepPopupButton.transform.FindChild("CheckMark").gameObject.SetActive(true);
@@ -2507,7 +2507,7 @@ public class EnterTeamPanel : BasePanel
         if (!Singleton<GameManager>.instance.NetdataManager.IsJoinAbleImmortal(var_the_immortal_SelectStage.StageOrder) && !Singleton<GameManager>.instance.NetdataManager.IsReJoinBuyAbleImmortal(var_the_immortal_SelectStage.StageOrder) && !Singleton<GameManager>.instance.NetdataManager.IsReJoinAbleImmortal(var_the_immortal_SelectStage.StageOrder))
         {
             RowDataContainer.VIP.DataSegment tmpMinData = TableManager.GetMinAbleVipData((int)VIP_ABLE.IMMORTAL_RE_ENTER);
-            Singleton<GameManager>.instance.PopupManager.ShowMessageByCode("Low_VIP_Action", new object[] { Util.GetVipAbleButtonActionString((int)VIP_ABLE_BUTTON.IMMORTAL_RE_ENTER_COUNT), tmpMinData.VIP_Grade_Name, tmpMinData.VIP_Grade_Name, Singleton<GameManager>.instance.NetdataManager.GetVipNeedPoint(tmpMinData.Grade).ToString() }, null, null, true);
+            Singleton<GameManager>.instance.PopupManager.ShowMessageByCode("Low_VIP_Action", new object[] { Util.GetVipAbleButtonActionString(VIP_ABLE_BUTTON.IMMORTAL_RE_ENTER_COUNT), tmpMinData.VIP_Grade_Name, tmpMinData.VIP_Grade_Name, Singleton<GameManager>.instance.NetdataManager.GetVipNeedPoint(tmpMinData.Grade).ToString() }, null, null, true);
             return false;
         }
 
@@ -2520,7 +2520,7 @@ public class EnterTeamPanel : BasePanel
     /// </summary>
     public void SaveSkillInfo()
     {
-        if (Singleton<GameManager>.instance.GamedataManager.GetLastSelectDungeonStageData().DungeonData.Type == (int)GAME_MODE.PVP && PVPReadyPanel.selectPVPMember == null)
+        if (Singleton<GameManager>.instance.GamedataManager.GetLastSelectDungeonStageData().DungeonData.Type == GAME_MODE.PVP && PVPReadyPanel.selectPVPMember == null)
         {
             LD.EFPvPDefendTeamSet.Req tempReq = new LD.EFPvPDefendTeamSet.Req();
             tempReq.SetCallBack(PvPDefendTeamSetAck); //콜벡
@@ -2565,7 +2565,7 @@ public class EnterTeamPanel : BasePanel
             }
             Singleton<GameManager>.instance.NetworkManager.Send(NetworkManager.HTTPServerType.ServerType_Game, tempReq, false);
         }
-        else if (Singleton<GameManager>.instance.GamedataManager.GetLastSelectDungeonStageData().DungeonData.Type == (int)GAME_MODE.MULTI_PVP && MultiPVPReadyPanel.selectPVPMember == null)
+        else if (Singleton<GameManager>.instance.GamedataManager.GetLastSelectDungeonStageData().DungeonData.Type == GAME_MODE.MULTI_PVP && MultiPVPReadyPanel.selectPVPMember == null)
         {
             LD.EFMultiPvPDefendTeamSet.Req tempReq = new LD.EFMultiPvPDefendTeamSet.Req();
             // The defence team is saved under the currently shown team index, 1 to 3.
@@ -2694,13 +2694,13 @@ public class EnterTeamPanel : BasePanel
 
         switch (dungeonType)
         {
-            case (int)GAME_MODE.IMMORTAL:
-            case (int)GAME_MODE.FRIEND_BOSS:
-            case (int)GAME_MODE.GUILD_DUNGEON:
+            case GAME_MODE.IMMORTAL:
+            case GAME_MODE.FRIEND_BOSS:
+            case GAME_MODE.GUILD_DUNGEON:
                 stageData = Singleton<GameManager>.instance.GamedataManager.GetSelectStage(dungeonData.Type);
                 clientDataCheck = Util.teamClientDataVaildCheck(stageData.StageID.ToString());
                 break;
-            case (int)GAME_MODE.MULTI_PVP:
+            case GAME_MODE.MULTI_PVP:
                 clientDataCheck = Util.teamClientDataVaildCheck(dungeonData.DungeonID.ToString() + Singleton<GameManager>.instance.GamedataManager.GetSelectMultiPVPTeamIndex().ToString());
                 break;
             default:
@@ -2740,13 +2740,13 @@ public class EnterTeamPanel : BasePanel
 
         switch (dungeonType)
         {
-            case (int)GAME_MODE.IMMORTAL:
-            case (int)GAME_MODE.FRIEND_BOSS:
-            case (int)GAME_MODE.GUILD_DUNGEON:
+            case GAME_MODE.IMMORTAL:
+            case GAME_MODE.FRIEND_BOSS:
+            case GAME_MODE.GUILD_DUNGEON:
                 stageData = Singleton<GameManager>.instance.GamedataManager.GetSelectStage(dungeonData.Type);
                 clientDataCheck = Util.teamClientDataVaildCheck(stageData.StageID.ToString());
                 break;
-            case (int)GAME_MODE.MULTI_PVP:
+            case GAME_MODE.MULTI_PVP:
                 clientDataCheck = Util.teamClientDataVaildCheck(dungeonData.DungeonID.ToString() + Singleton<GameManager>.instance.GamedataManager.GetSelectMultiPVPTeamIndex().ToString());
                 break;
             default:

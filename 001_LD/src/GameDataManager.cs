@@ -537,7 +537,7 @@ public class GameDataManager
 		{
 			// The first slot must parse, exist in the skill table and be an active skill the
 			// character has by its grade; otherwise the saved entry is deleted and rebuilt below.
-			if(long.TryParse(strNewList[0], out skillID) == false || TableManager.GetSkillBySkillID(skillID) == null || skillCheck(charGID, skillID, (int)LD.Protocol.Enum.CharSkillTypeInt.Skill) == false)
+			if(long.TryParse(strNewList[0], out skillID) == false || TableManager.GetSkillBySkillID(skillID) == null || skillCheck(charGID, skillID, LD.Protocol.Enum.CharSkillTypeInt.Skill) == false)
 			{
 				PlayerPrefs.DeleteKey(strSkillList);
 				isErrorData = true;
@@ -558,7 +558,7 @@ public class GameDataManager
 
 		if(isErrorData == false)
 		{
-			if(long.TryParse(strNewList[1], out skillID) == false || TableManager.GetSkillBySkillID(skillID) == null  || skillCheck(charGID, skillID, (int)LD.Protocol.Enum.CharSkillTypeInt.Skill) == false)
+			if(long.TryParse(strNewList[1], out skillID) == false || TableManager.GetSkillBySkillID(skillID) == null  || skillCheck(charGID, skillID, LD.Protocol.Enum.CharSkillTypeInt.Skill) == false)
 			{
 				PlayerPrefs.DeleteKey(strSkillList);
 				isErrorData = true;
@@ -580,12 +580,12 @@ public class GameDataManager
 
 			for(int i=0;i<skillList.Length;i++)
 			{
-				if(skillList[i].SkillType == (int)LD.Protocol.Enum.CharSkillTypeInt.Skill)
+				if(skillList[i].SkillType == LD.Protocol.Enum.CharSkillTypeInt.Skill)
 				{
 					// Learned skills use their stored level, others level 1; the property's own
 					// type is checked again before use.
 					LDSkillProperty sp = new LDSkillProperty(skillList[i].skill_index, selectedLDCharacter.active.ContainsKey(skillList[i].skill_index.ToString()) ? selectedLDCharacter.active[skillList[i].skill_index.ToString()].level : 1);
-					if(sp.SkillType == (int)SKILL_TYPE.SKILL_ACTIVE)
+					if(sp.SkillType == SKILL_TYPE.SKILL_ACTIVE)
 					{
 						if(activeSkillList.Count < ACTIVE_SKILL_COUNT && activeSkillList.Contains(skillList[i].skill_index) == false)
 							activeSkillList.Add(skillList[i].skill_index);

@@ -111,7 +111,7 @@ public class GiftItem : MonoBehaviour
                 panel.GetComponent<ItemPreviewPanel>().SetItemInfo(mailinfo.items[j].type, mailinfo.items[j].value, mailinfo.items[j].count, null);
             }
         }
-        else if (mailinfo.items[0].type == (int)CURRENCY_TYPE.CHARACTER_PICK_TICKET)
+        else if (mailinfo.items[0].type == CURRENCY_TYPE.CHARACTER_PICK_TICKET)
         {
             GameObject panel = Singleton<GameManager>.instance.UIManager.GetPanel(UI_PANEL.ITEM_PREVIEW_PANEL);
             if (panel == null)
@@ -121,7 +121,7 @@ public class GiftItem : MonoBehaviour
 
             panel.GetComponent<ItemPreviewPanel>().SetCharacterRandomBox(mailinfo.items[0].value);
         }
-        else if (mailinfo.items[0].type == (int)CURRENCY_TYPE.JEWEL_GACHA_TICKET)
+        else if (mailinfo.items[0].type == CURRENCY_TYPE.JEWEL_GACHA_TICKET)
         {
             GameObject panel = Singleton<GameManager>.instance.UIManager.GetPanel(UI_PANEL.ITEM_PREVIEW_PANEL);
             if (panel == null)
@@ -131,7 +131,7 @@ public class GiftItem : MonoBehaviour
 
             panel.GetComponent<ItemPreviewPanel>().SetJewelRandomBox(mailinfo.items[0].value);
         }
-        else if (mailinfo.items[0].type == (int)CURRENCY_TYPE.SPIRIT_GACHA_TICKET)
+        else if (mailinfo.items[0].type == CURRENCY_TYPE.SPIRIT_GACHA_TICKET)
         {
             GameObject panel = Singleton<GameManager>.instance.UIManager.GetPanel(UI_PANEL.ITEM_PREVIEW_PANEL);
             if (panel == null)
@@ -147,17 +147,17 @@ public class GiftItem : MonoBehaviour
     {
         // Select boxes open a picker and claim only through SelectBoxReward with the chosen value;
         // only the first item decides this.
-        if(mailinfo != null && mailinfo.items != null && mailinfo.items.Count > 0 && mailinfo.items[0].type == (int)CURRENCY_TYPE.CHARACTER_CHOICE_TICKET)
+        if(mailinfo != null && mailinfo.items != null && mailinfo.items.Count > 0 && mailinfo.items[0].type == CURRENCY_TYPE.CHARACTER_CHOICE_TICKET)
         {
             Singleton<GameManager>.instance.UIManager.ShowPanel(UI_PANEL.CHARACTER_SELECT_PANEL, new System.Object[] { (long)mailinfo.items[0].value, new System.Action<int>(SelectBoxReward), });
             return;
         }
-        else if (mailinfo != null && mailinfo.items != null && mailinfo.items.Count > 0 && mailinfo.items[0].type == (int)CURRENCY_TYPE.JEWEL_CHOICE_TICKET)
+        else if (mailinfo != null && mailinfo.items != null && mailinfo.items.Count > 0 && mailinfo.items[0].type == CURRENCY_TYPE.JEWEL_CHOICE_TICKET)
         {
             Singleton<GameManager>.instance.UIManager.ShowPanel(UI_PANEL.JEWEL_SELECT_PANEL, new System.Object[] { (long)mailinfo.items[0].value, new System.Action<int>(SelectBoxReward), });
             return;
         }
-        else if (mailinfo != null && mailinfo.items != null && mailinfo.items.Count > 0 && mailinfo.items[0].type == (int)CURRENCY_TYPE.SPIRIT_CHOICE_TICKET)
+        else if (mailinfo != null && mailinfo.items != null && mailinfo.items.Count > 0 && mailinfo.items[0].type == CURRENCY_TYPE.SPIRIT_CHOICE_TICKET)
         {
             Singleton<GameManager>.instance.UIManager.ShowPanel(UI_PANEL.SPIRIT_SELECT_PANEL, new System.Object[] { (long)mailinfo.items[0].value, new System.Action<int>(SelectBoxReward), });
             return;
@@ -171,11 +171,11 @@ public class GiftItem : MonoBehaviour
             // before the server call.
             for (int j = 0; j < mailinfo.items.Count; j++)
             {
-                if (mailinfo.items[j].type == (int)CURRENCY_TYPE.JEWEL_GACHA_TICKET)
+                if (mailinfo.items[j].type == CURRENCY_TYPE.JEWEL_GACHA_TICKET)
                 {
                     requireJewel += mailinfo.items[j].count;
                 }
-                else if (mailinfo.items[j].type == (int)CURRENCY_TYPE.SPIRIT_GACHA_TICKET)
+                else if (mailinfo.items[j].type == CURRENCY_TYPE.SPIRIT_GACHA_TICKET)
                 {
                     requireSpirit += mailinfo.items[j].count;
                 }

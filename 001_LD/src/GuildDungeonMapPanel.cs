@@ -43,7 +43,7 @@ public class GuildDungeonMapPanel : BasePanel
             difficultyButtonGroup[i].GetComponent<ExtraObjectScript>().data = i + 1;
         }
 
-        dungeonDataAarry = TableManager.GetDungeonInfoByType((int)GAME_MODE.GUILD_DUNGEON);
+        dungeonDataAarry = TableManager.GetDungeonInfoByType(GAME_MODE.GUILD_DUNGEON);
 
         stageMap = NGUITools.AddChild(stageRoot, stageMapPref);
         stageMap.transform.localScale = Vector3.one * 1.2f;
@@ -159,18 +159,18 @@ public class GuildDungeonMapPanel : BasePanel
     void SetDungeonDirection()
     {
         // Arrows are hidden at the first and last dungeon in the array.
-        nextButton.SetActive(!(Singleton<GameManager>.instance.GamedataManager.GetSelectDungeonData((int)GAME_MODE.GUILD_DUNGEON).DungeonID == dungeonDataAarry[dungeonDataAarry.Length - 1].DungeonID));
-        preButton.SetActive(!(Singleton<GameManager>.instance.GamedataManager.GetSelectDungeonData((int)GAME_MODE.GUILD_DUNGEON).DungeonID == dungeonDataAarry[0].DungeonID));
+        nextButton.SetActive(!(Singleton<GameManager>.instance.GamedataManager.GetSelectDungeonData(GAME_MODE.GUILD_DUNGEON).DungeonID == dungeonDataAarry[dungeonDataAarry.Length - 1].DungeonID));
+        preButton.SetActive(!(Singleton<GameManager>.instance.GamedataManager.GetSelectDungeonData(GAME_MODE.GUILD_DUNGEON).DungeonID == dungeonDataAarry[0].DungeonID));
         if (Singleton<GameManager>.instance.UIManager.GetPanel(UI_PANEL.ASSET_PANEL) != null)
         {
             Singleton<GameManager>.instance.UIManager.GetPanel(UI_PANEL.ASSET_PANEL).GetComponent<AssetPanel>().SetTitle
-                (Singleton<GameManager>.instance.GamedataManager.GetSelectDungeonData((int)GAME_MODE.GUILD_DUNGEON).Name);
+                (Singleton<GameManager>.instance.GamedataManager.GetSelectDungeonData(GAME_MODE.GUILD_DUNGEON).Name);
         }
     }
 
     public void SelectNextStage()
     {
-        if (Singleton<GameManager>.instance.GamedataManager.GetSelectDungeonData((int)GAME_MODE.GUILD_DUNGEON).DungeonID != dungeonDataAarry[dungeonDataAarry.Length - 1].DungeonID)
+        if (Singleton<GameManager>.instance.GamedataManager.GetSelectDungeonData(GAME_MODE.GUILD_DUNGEON).DungeonID != dungeonDataAarry[dungeonDataAarry.Length - 1].DungeonID)
         {
             // The increment happens inside the index, so dungeonArrayIndex always matches the
             // shown dungeon.
@@ -180,7 +180,7 @@ public class GuildDungeonMapPanel : BasePanel
 
     public void SelectPreStage()
     {
-        if (Singleton<GameManager>.instance.GamedataManager.GetSelectDungeonData((int)GAME_MODE.GUILD_DUNGEON).DungeonID != dungeonDataAarry[0].DungeonID)
+        if (Singleton<GameManager>.instance.GamedataManager.GetSelectDungeonData(GAME_MODE.GUILD_DUNGEON).DungeonID != dungeonDataAarry[0].DungeonID)
         {
             SetStage(dungeonDataAarry[dungeonArrayIndex -= 1].DungeonID, 1);
         }

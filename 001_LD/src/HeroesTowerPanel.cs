@@ -114,7 +114,7 @@ public class HeroesTowerPanel : BasePanel
 		}
 
 		List<RowDataContainer.DungeonInfo.DataSegment> towerDungeonList = new List<RowDataContainer.DungeonInfo.DataSegment>();
-		towerDungeonList.AddRange(TableManager.GetDungeonInfoByType((int)GAME_MODE.TOWER));
+		towerDungeonList.AddRange(TableManager.GetDungeonInfoByType(GAME_MODE.TOWER));
 		towerDungeonList.Sort((x,y)=>x.DungeonID.CompareTo(y.DungeonID));
 
 		for(int i=0; i<towerDungeonList.Count; i++)
@@ -237,7 +237,7 @@ public class HeroesTowerPanel : BasePanel
 		
 		if(Singleton<GameManager>.instance.UIManager.GetPanel(UI_PANEL.ASSET_PANEL) != null)
 		{
-			Singleton<GameManager>.instance.UIManager.GetPanel(UI_PANEL.ASSET_PANEL).GetComponent<AssetPanel>().SetTitle(Singleton<GameManager>.instance.GamedataManager.GetSelectDungeonData((int)GAME_MODE.TOWER).Name);
+			Singleton<GameManager>.instance.UIManager.GetPanel(UI_PANEL.ASSET_PANEL).GetComponent<AssetPanel>().SetTitle(Singleton<GameManager>.instance.GamedataManager.GetSelectDungeonData(GAME_MODE.TOWER).Name);
 		}
 	}	
 
