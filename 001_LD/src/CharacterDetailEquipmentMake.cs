@@ -112,7 +112,7 @@ public class CharacterDetailEquipmentMake : MonoBehaviour {
                 // The marker appears only if the sub-material is short, cannot be made from its
                 // own sub-materials, can be found somewhere, and the equipment meets the level
                 // needed to upgrade. Otherwise any marker already set on this slot is removed.
-                if (accChildCnt < needChildCount && !Util.IsAbleMaterialEvolByChilds(key, (int)(needChildCount - accChildCnt)) && Util.IsSearchAbleByChilds(key) && Util.CheckUpgradeNeedLevel(CharData.Evolution_Group_Index, partsData.PartsCategory, grade, lv)) {
+                if (accChildCnt < needChildCount && !Util.IsAbleMaterialEvolByChilds(key, (needChildCount - accChildCnt)) && Util.IsSearchAbleByChilds(key) && Util.CheckUpgradeNeedLevel(CharData.Evolution_Group_Index, partsData.PartsCategory, grade, lv)) {
                     Singleton<GameManager>.instance.UIManager.AddNewObj(ChildMaterialItemList[cnt].gameObject, 1f, -55f, 55f, 0, true);
                 }
                 else {

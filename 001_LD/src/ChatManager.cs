@@ -19,7 +19,7 @@ public class ChatManager
     /// <summary>
     /// Defaults to the general channel until SetSendChatType changes it.
     /// </summary>
-    public int SendChatType = (int)LD.EFChannelMessage.Req.CHANNELTYPE.NORMAL;
+    public int SendChatType = LD.EFChannelMessage.Req.CHANNELTYPE.NORMAL;
 
     public struct MESSAGE_TYPE
     {
@@ -116,7 +116,7 @@ public class ChatManager
     public void SendEFChangeChannel(string ChannelID)
     {   
         LD.EFChannelJoin.Req req = new LD.EFChannelJoin.Req();
-        req.channelType = (int)LD.EFChannelJoin.Req.CHANNELTYPE.NORMAL;
+        req.channelType = LD.EFChannelJoin.Req.CHANNELTYPE.NORMAL;
         req.idx = ChannelID;
         Singleton<GameManager>.instance.NetworkManager.SendWeb(req);        
     }
@@ -137,7 +137,7 @@ public class ChatManager
             && Singleton<GameManager>.instance.NetdataManager.GetJoinClan().gid != GuildChannelID ) )
         {
             LD.EFChannelJoin.Req req = new LD.EFChannelJoin.Req();
-            req.channelType = (int)LD.EFChannelJoin.Req.CHANNELTYPE.GUILD;
+            req.channelType = LD.EFChannelJoin.Req.CHANNELTYPE.GUILD;
             req.idx = Singleton<GameManager>.instance.NetdataManager.GetJoinClan().gid.ToString();
             Singleton<GameManager>.instance.NetworkManager.SendWeb(req);
         }        
@@ -164,13 +164,13 @@ public class ChatManager
         SetMessageList(ack);
 
         // 일반 채널의 경우는 아이디 갱신
-        if (ack.idx != null && ack.channelType == (int)LD.EFChannelJoin.Req.CHANNELTYPE.NORMAL && ack.reason == 0)
+        if (ack.idx != null && ack.channelType == LD.EFChannelJoin.Req.CHANNELTYPE.NORMAL && ack.reason == 0)
         {
             // long.Parse throws if idx is not numeric. It only runs for a successful general join
             // with a non-null idx.
             ChannelID = long.Parse(ack.idx);
         }
-        else if (ack.channelType == (int)LD.EFChannelJoin.Req.CHANNELTYPE.GUILD && ack.reason == 0)
+        else if (ack.channelType == LD.EFChannelJoin.Req.CHANNELTYPE.GUILD && ack.reason == 0)
         {
             // After a guild join succeeds, the latest message key is asked for. The history
             // request follows only when that key is not 0.
@@ -239,7 +239,7 @@ public class ChatManager
 
         switch (SendChatType)
         {
-            case (int)LD.EFChannelMessage.Req.CHANNELTYPE.NORMAL:
+            case LD.EFChannelMessage.Req.CHANNELTYPE.NORMAL:
                 if (msg.Length > (int)TableManager.GetFixCByParameter("CHAT_LENGTH").Value)
                 {
                     newMessage = msg.Substring(0, (int)TableManager.GetFixCByParameter("CHAT_LENGTH").Value);
@@ -250,13 +250,13 @@ public class ChatManager
                     newMessage = msg;
                 }
                 EFChannelMessage.Req channelMsgReq = new EFChannelMessage.Req();
-                channelMsgReq.channelType = (int)LD.EFChannelMessage.Req.CHANNELTYPE.NORMAL;
+                channelMsgReq.channelType = LD.EFChannelMessage.Req.CHANNELTYPE.NORMAL;
                 // The text is sent as Base64 of its UTF-8 bytes. Receivers must decode both steps.
                 byte[] channelMsgBytes = System.Text.UTF8Encoding.UTF8.GetBytes(newMessage.ToCharArray());
                 channelMsgReq.msg = System.Convert.ToBase64String(channelMsgBytes);                
                 Singleton<GameManager>.instance.NetworkManager.SendWeb(channelMsgReq);                
                 break;
-            case (int)LD.EFChannelMessage.Req.CHANNELTYPE.GUILD:
+            case LD.EFChannelMessage.Req.CHANNELTYPE.GUILD:
                 // The guild timestamp appended below, "(HH:MM)", is exactly 7 characters, so chunk
                 // plus stamp stays within CHAT_LENGTH. With CHAT_LENGTH 50, the chunk is 43
                 // characters and the sent text is 50.
@@ -336,10 +336,10 @@ public class ChatManager
             LD.EFChannelMsgRecv recvAck = (LD.EFChannelMsgRecv)ack;
             switch (recvAck.iMsgType)
             {
-                case (int)MESSAGE_TYPE.USER:
+                case MESSAGE_TYPE.USER:
                     switch (recvAck.channelType)
                     {
-                        case (int)LD.EFChannelJoin.Req.CHANNELTYPE.NORMAL:
+                        case LD.EFChannelJoin.Req.CHANNELTYPE.NORMAL:
                             messageAllList.Add(recvAck);
                             messageNormalList.Add(recvAck);
                             
@@ -347,7 +347,7 @@ public class ChatManager
                             EventListener.TriggerEvent("UpdateNotice", recvAck);
                             EventListener.TriggerEvent("UpdateChat", recvAck);
                             break;
-                        case (int)LD.EFChannelJoin.Req.CHANNELTYPE.GUILD:
+                        case LD.EFChannelJoin.Req.CHANNELTYPE.GUILD:
                             messageAllList.Add(recvAck);
                             messageClanList.Add(recvAck);
                             clanMsgId = recvAck.msgId;
@@ -365,7 +365,7 @@ public class ChatManager
                             break;
                     }
                     break;
-                case (int)MESSAGE_TYPE.ADD_MESSAGE: 
+                case MESSAGE_TYPE.ADD_MESSAGE: 
                     messageAllList.Add(recvAck);
 
                     EventListener.TriggerEvent("RecvMessage");
@@ -383,7 +383,7 @@ public class ChatManager
             {
                 switch (moveAck.channelType)
                 {
-                    case (int)LD.EFChannelJoin.Req.CHANNELTYPE.NORMAL:
+                    case LD.EFChannelJoin.Req.CHANNELTYPE.NORMAL:
                         messageAllList.Add(moveAck);
                         messageNormalList.Add(moveAck);
 
@@ -391,7 +391,7 @@ public class ChatManager
                         EventListener.TriggerEvent("UpdateNotice", moveAck);
                         EventListener.TriggerEvent("UpdateChat", moveAck);
                         break;
-                    case (int)LD.EFChannelJoin.Req.CHANNELTYPE.GUILD:
+                    case LD.EFChannelJoin.Req.CHANNELTYPE.GUILD:
                         messageAllList.Add(moveAck);
                         messageClanList.Add(moveAck);
 
@@ -422,13 +422,13 @@ public class ChatManager
                     case 21:
                         switch (sys.type)
                         {
-                            case (int)LD.EFHeartBeat.Notify.TYPE.PICKUP:                                
+                            case LD.EFHeartBeat.Notify.TYPE.PICKUP:                                
                                 switch (sys.placeType)
                                 {
-                                    case (int)LD.EFHeartBeat.Notify.PLACETYPE.SHOP:
-                                    case (int)LD.EFHeartBeat.Notify.PLACETYPE.MAIL:
-                                    case (int)LD.EFHeartBeat.Notify.PLACETYPE.EVENT:
-                                    case (int)LD.EFHeartBeat.Notify.PLACETYPE.BINGO:                                    
+                                    case LD.EFHeartBeat.Notify.PLACETYPE.SHOP:
+                                    case LD.EFHeartBeat.Notify.PLACETYPE.MAIL:
+                                    case LD.EFHeartBeat.Notify.PLACETYPE.EVENT:
+                                    case LD.EFHeartBeat.Notify.PLACETYPE.BINGO:                                    
                                         messageAllList.Add(sys);
                                         messageSystemList.Add(sys);
 
@@ -438,10 +438,10 @@ public class ChatManager
                                         break;
                                 }
                                 break;
-                            case (int)LD.EFHeartBeat.Notify.TYPE.EVOLUTION:                                
+                            case LD.EFHeartBeat.Notify.TYPE.EVOLUTION:                                
                                 switch (sys.placeType)
                                 {
-                                    case (int)LD.EFHeartBeat.Notify.PLACETYPE.NONE:
+                                    case LD.EFHeartBeat.Notify.PLACETYPE.NONE:
                                         messageAllList.Add(sys);
                                         messageSystemList.Add(sys);
 
@@ -451,10 +451,10 @@ public class ChatManager
                                         break;
                                 }                                
                                 break;
-                            case (int)LD.EFHeartBeat.Notify.TYPE.SUMMON:
+                            case LD.EFHeartBeat.Notify.TYPE.SUMMON:
                                 switch (sys.placeType)
                                 {
-                                    case (int)LD.EFHeartBeat.Notify.PLACETYPE.NONE:
+                                    case LD.EFHeartBeat.Notify.PLACETYPE.NONE:
                                         messageAllList.Add(sys);
                                         messageSystemList.Add(sys);
 
@@ -466,7 +466,7 @@ public class ChatManager
                                 break;
                         }
                         break;
-                    case (int)LD.EFHeartBeat.Notify.CURRENCY.ACHIEVEMENT_REWARD_CLEAR:
+                    case LD.EFHeartBeat.Notify.CURRENCY.ACHIEVEMENT_REWARD_CLEAR:
                         messageAllList.Add(sys);
                         messageSystemList.Add(sys);
 
@@ -588,7 +588,7 @@ public class ChatManager
             EFHeartBeat.Notify newNotify = new EFHeartBeat.Notify
             {
                 currency = 21,
-                type = (int)LD.EFHeartBeat.Notify.TYPE.PICKUP,
+                type = LD.EFHeartBeat.Notify.TYPE.PICKUP,
                 uid = -1L,
                 nick = Singleton<GameManager>.instance.NetdataManager.GetNickName(),
                 placeType = placeType,
@@ -623,10 +623,10 @@ public class ChatManager
         EFHeartBeat.Notify newNotify = new EFHeartBeat.Notify
         {
             currency = 21,
-            type = (int)(charListData.Start_Grade == grade ? LD.EFHeartBeat.Notify.TYPE.SUMMON : LD.EFHeartBeat.Notify.TYPE.EVOLUTION),
+            type = (charListData.Start_Grade == grade ? LD.EFHeartBeat.Notify.TYPE.SUMMON : LD.EFHeartBeat.Notify.TYPE.EVOLUTION),
             uid = -1L,
             nick = Singleton<GameManager>.instance.NetdataManager.GetNickName(),
-            placeType = (int)LD.EFHeartBeat.Notify.PLACETYPE.NONE,
+            placeType = LD.EFHeartBeat.Notify.PLACETYPE.NONE,
             placeValue = (long)ADD_MESSAGE_TYPE.GAIN,
             idx = charData.ClassID,
         };
@@ -644,9 +644,9 @@ public class ChatManager
     {
         // Only spirits from the shop, dungeon or mail, or with placeValue 34 or 35, are announced.
         // Any other source returns without a notice.
-        if (placeType == (int)LD.EFHeartBeat.Notify.PLACETYPE.SHOP ||
-            placeType == (int)LD.EFHeartBeat.Notify.PLACETYPE.DUNGEON ||
-            placeType == (int)LD.EFHeartBeat.Notify.PLACETYPE.MAIL ||
+        if (placeType == LD.EFHeartBeat.Notify.PLACETYPE.SHOP ||
+            placeType == LD.EFHeartBeat.Notify.PLACETYPE.DUNGEON ||
+            placeType == LD.EFHeartBeat.Notify.PLACETYPE.MAIL ||
             placeValue == 34 ||
             placeValue == 35)
         {
@@ -669,7 +669,7 @@ public class ChatManager
             EFHeartBeat.Notify newNotify = new EFHeartBeat.Notify
             {
                 currency = 13,
-                type = (int)LD.EFHeartBeat.Notify.TYPE.PICKUP,
+                type = LD.EFHeartBeat.Notify.TYPE.PICKUP,
                 uid = -1L,
                 nick = Singleton<GameManager>.instance.NetdataManager.GetNickName(),
                 placeType = placeType,

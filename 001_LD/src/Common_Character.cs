@@ -967,7 +967,7 @@ public class Common_Character : MonoBehaviour {
 					    , new object[]{  false, false, characterInfo.charGrp, characterInfo.grade, characterInfo.level });
 				else if (linkData != null && linkData.MonsterID != 0)
 				{
-					LDCharacterProperty linkData_CharacterData = new LDCharacterProperty((long)linkData.MonsterID);
+					LDCharacterProperty linkData_CharacterData = new LDCharacterProperty(linkData.MonsterID);
 					Singleton<GameManager>.instance.UIManager.ShowToolTip(TOOLTIP_TYPE.CharInfo, CachedTrans, new Vector3(width, height, 1f)
 					    , new object[]{  false, true, linkData.MonsterID, linkData_CharacterData.Evolution_Grade, linkData.MonsterLevel });
 				}

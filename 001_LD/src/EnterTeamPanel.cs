@@ -2506,7 +2506,7 @@ public class EnterTeamPanel : BasePanel
 
         if (!Singleton<GameManager>.instance.NetdataManager.IsJoinAbleImmortal(var_the_immortal_SelectStage.StageOrder) && !Singleton<GameManager>.instance.NetdataManager.IsReJoinBuyAbleImmortal(var_the_immortal_SelectStage.StageOrder) && !Singleton<GameManager>.instance.NetdataManager.IsReJoinAbleImmortal(var_the_immortal_SelectStage.StageOrder))
         {
-            RowDataContainer.VIP.DataSegment tmpMinData = TableManager.GetMinAbleVipData((int)VIP_ABLE.IMMORTAL_RE_ENTER);
+            RowDataContainer.VIP.DataSegment tmpMinData = TableManager.GetMinAbleVipData(VIP_ABLE.IMMORTAL_RE_ENTER);
             Singleton<GameManager>.instance.PopupManager.ShowMessageByCode("Low_VIP_Action", new object[] { Util.GetVipAbleButtonActionString(VIP_ABLE_BUTTON.IMMORTAL_RE_ENTER_COUNT), tmpMinData.VIP_Grade_Name, tmpMinData.VIP_Grade_Name, Singleton<GameManager>.instance.NetdataManager.GetVipNeedPoint(tmpMinData.Grade).ToString() }, null, null, true);
             return false;
         }

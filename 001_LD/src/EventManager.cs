@@ -728,7 +728,7 @@ public class EventManager
 							// StageOrder is 1-based; the count check above keeps the index in
 							// range, e.g. StageOrder 3 needs at least 3 stages and reads
 							// stages[2].
-							if(Singleton<GameManager>.instance.NetdataManager.GetDungeon()[stageInfo.DungeonID].stages[(int)stageInfo.StageOrder - 1].stars > 0)
+							if(Singleton<GameManager>.instance.NetdataManager.GetDungeon()[stageInfo.DungeonID].stages[stageInfo.StageOrder - 1].stars > 0)
 							{
 								// A stage already cleared with at least one star hides the popup;
 								// a missing stage row, or a dungeon known but not yet reaching

@@ -84,7 +84,7 @@ public class GuildDungeonMapPanel : BasePanel
                     }
                 }
             }
-            int diffIndex = (int)seg.Difficulty - 1;
+            int diffIndex = seg.Difficulty - 1;
             if (diffIndex >= 0 && diffIndex < openStageCounts.Count)
                 openStageCounts[diffIndex] += stageCount;
         }
@@ -116,7 +116,7 @@ public class GuildDungeonMapPanel : BasePanel
                     stageCount++;
                 }
             }
-            int diffIndex = (int)seg.Difficulty - 1;
+            int diffIndex = seg.Difficulty - 1;
             if (diffIndex >= 0 && diffIndex < enterableStageCounts.Count)
                 enterableStageCounts[diffIndex] += stageCount;
         }

@@ -29,7 +29,7 @@ public class GuildUserListItem : MonoBehaviour
         nameLabel.text = Singleton<GameManager>.instance.NetdataManager.GetClan().members[scoreData.uid].nick;
 
         // The reward tier is looked up by stage id and rank, with clan rank as the type.
-        RowDataContainer.RankReward.DataSegment rankRewardData = TableManager.GetRankRewardByRankTypeValueNTypeNMinMax((int)stageID, RANK_TYPE.CLAN, (int)rank);
+        RowDataContainer.RankReward.DataSegment rankRewardData = TableManager.GetRankRewardByRankTypeValueNTypeNMinMax((int)stageID, RANK_TYPE.CLAN, rank);
 
         if (rankRewardData != null)
         {

@@ -232,7 +232,7 @@ public class GuildraidGame : GameBase
             {
                 teamController.SetRegenPause(false);
 
-                if(UseLinkList.Count >(int)CurrentLink)
+                if(UseLinkList.Count >CurrentLink)
                     UITransitionor.ShowBossInfoGroup(null);
 
                 // The flag is true once CurrentLink has run past the links, which stops
