@@ -149,7 +149,7 @@ public class BingoPanel : BasePanel
 		// Remainder is the energy collected toward the next run; whole runs go on the run button.
 		// Example: remain 25 with a need of 10 shows "5/10" and two runs.
 		progressLabel.text = (ack.energy.remain % (int)TableManager.GetFixCByParameter("EVENT_BINGO_NEED_ENERGY").Value).ToString() + "/" + (int)TableManager.GetFixCByParameter("EVENT_BINGO_NEED_ENERGY").Value;
-		progressBar.value = (float)(ack.energy.remain % (int)TableManager.GetFixCByParameter("EVENT_BINGO_NEED_ENERGY").Value) / (float)TableManager.GetFixCByParameter("EVENT_BINGO_NEED_ENERGY").Value;
+		progressBar.value = (float)(ack.energy.remain % (int)TableManager.GetFixCByParameter("EVENT_BINGO_NEED_ENERGY").Value) / TableManager.GetFixCByParameter("EVENT_BINGO_NEED_ENERGY").Value;
 		RowDataContainer.Goods.DataSegment[] goods = TableManager.GetGoodsByCategory(53);
 		RowDataContainer.Goods.DataSegment[] specialRunGoods = TableManager.GetGoodsByCategory(52);
 		// Only the first goods row of each category is used for prices.

@@ -914,8 +914,8 @@ public class Common_Character : MonoBehaviour {
 		{
 			// The tooltip anchor size is the frame's size scaled by this cell's scale plus a
 			// 10-pixel margin, e.g. 120 wide at scale 0.8 gives 106.
-			float width = (float)characterBackgroundSprite.localSize.x * (float)CachedTrans.localScale.x + 10f;
-			float height = (float)characterBackgroundSprite.localSize.y * (float)CachedTrans.localScale.y + 10f;
+			float width = characterBackgroundSprite.localSize.x * CachedTrans.localScale.x + 10f;
+			float height = characterBackgroundSprite.localSize.y * CachedTrans.localScale.y + 10f;
 			Singleton<GameManager>.instance.UIManager.ShowToolTip(TOOLTIP_TYPE.Monseter, CachedTrans, new Vector3(width, height, 1f), new object[]{ linkData });
 
 			LinkDataIsDelayPress = false;
@@ -950,8 +950,8 @@ public class Common_Character : MonoBehaviour {
 		   && CharInfoPressStartTime + 0.6f < Time.time
 		   && characterData != null)
 		{
-			float width = (float)characterBackgroundSprite.localSize.x * (float)CachedTrans.localScale.x + 10f;
-			float height = (float)characterBackgroundSprite.localSize.y * (float)CachedTrans.localScale.y + 10f;
+			float width = characterBackgroundSprite.localSize.x * CachedTrans.localScale.x + 10f;
+			float height = characterBackgroundSprite.localSize.y * CachedTrans.localScale.y + 10f;
 			if (Singleton<GameManager>.instance.UIManager.GetPanel(UI_PANEL.STAGE_CLEAR_TEAM_PANEL) != null)
 			{
 				// While the stage-clear team panel is open, a full tooltip panel is shown instead
