@@ -212,7 +212,7 @@ public class CharacterDetailSkillList : MonoBehaviour
             int level = Singleton<GameManager>.instance.NetdataManager.GetMyCharacterSkillLevel(charInfo.charGrp, skillData.SkillID);
             // The level is read again from the server data, so a stored level of 0 shows as 0 here
             // even though the property was built at 1.
-            SkillComUI.SetSkill((LDSkillProperty)skillData, level);
+            SkillComUI.SetSkill(skillData, level);
 
             // The mark for a skill that can be upgraded shows only while the skill is below its
             // max level and below the hero's level, e.g. skill 5, hero 10, max 20 shows it; skill

@@ -601,7 +601,7 @@ public class ChatManager
 
         // Local notices go through the same heartbeat path as server ones, so they are filtered,
         // stored and announced identically.
-        SetMessageList((EFHeartBeat.Ack)newAck);
+        SetMessageList(newAck);
     }
 
     /// <summary>
@@ -633,7 +633,7 @@ public class ChatManager
 
         newAck.notifys.Add(newNotify);
 
-        SetMessageList((EFHeartBeat.Ack)newAck);
+        SetMessageList(newAck);
     }
 
     /// <summary>
@@ -679,7 +679,7 @@ public class ChatManager
 
             newAck.notifys.Add(newNotify);
 
-            SetMessageList((EFHeartBeat.Ack)newAck);
+            SetMessageList(newAck);
         }        
     }
 }

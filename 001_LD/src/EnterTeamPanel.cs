@@ -1220,7 +1220,7 @@ public class EnterTeamPanel : BasePanel
 
 
 
-                GameObject character3DGO = (GameObject)ResourceManager.LoadPrefap(character3DPref);
+                GameObject character3DGO = ResourceManager.LoadPrefap(character3DPref);
                 character3DGO.GetComponent<Common_3dCharacter>().Set3dCharacter(Common_3dCharacter.Type.NONE_TITLE_ANGLES_BACK, list[i].charGrp, list[i].grade, list[i].level, list[i].spirit);
                 LDCharacterProperty characterProperty = new LDCharacterProperty(list[i].charGrp, list[i].grade);
                 // The model goes under the root for the character's position, and Position is

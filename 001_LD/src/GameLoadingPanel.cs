@@ -153,7 +153,7 @@ public class GameLoadingPanel : BasePanel
                 break;
             case 5:
                 {
-                    SetLoad((string)Params[0], (UI_PANEL)Params[1], (LoadType)Params[2], (Action)Params[3], (object)Params[4]);
+                    SetLoad((string)Params[0], (UI_PANEL)Params[1], (LoadType)Params[2], (Action)Params[3], Params[4]);
                 }
                 break;
             default:
