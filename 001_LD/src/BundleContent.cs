@@ -121,7 +121,7 @@ public class BundleContent
     {
         foreach (var iter in dicBundleGroupRegistry)
         {
-            BundleGroup kBundleGroup = iter.Value as BundleGroup;
+            BundleGroup kBundleGroup = iter.Value;
             if (kBundleGroup == null)
             {
                 continue;
@@ -174,7 +174,7 @@ public class BundleContent
     {
         foreach (var iter in dicBundleGroupRegistry)
         {
-            BundleGroup kBundleGroup = iter.Value as BundleGroup;
+            BundleGroup kBundleGroup = iter.Value;
 
             if (kBundleGroup == null)
             {
@@ -198,7 +198,7 @@ public class BundleContent
 
         foreach (var iter in dicBundleGroupRegistry)
         {
-            BundleGroup kBundleGroup = iter.Value as BundleGroup;
+            BundleGroup kBundleGroup = iter.Value;
             if (kBundleGroup == null)
             {
                 continue;

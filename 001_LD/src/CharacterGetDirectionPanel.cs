@@ -401,7 +401,7 @@ public class CharacterGetDirectionPanel : BasePanel
 
             actPanelIter.Current.Value.SetActive(true);
 
-            foreach (TypewriterEffect tr in actPanelIter.Current.Value.GetComponentsInChildren<TypewriterEffect>(true) as TypewriterEffect[])
+            foreach (TypewriterEffect tr in actPanelIter.Current.Value.GetComponentsInChildren<TypewriterEffect>(true))
                 tr.ResetToBeginning();
         }
 
