@@ -227,7 +227,7 @@ public class BaseInGameUI {
                 panel.clearTimeSandClock.GetComponent<TweenRotation>().enabled = false;
                 panel.HelpMessageLabel.gameObject.SetActive(false);
                 // Only dungeon mode 1901 shows a failure text; other modes keep the group hidden.
-                if (Singleton<GameManager>.instance.GamedataManager.GetDungeonMode() == 1901)
+                if (Singleton<GameManager>.instance.GamedataManager.GetDungeonMode() == GAME_MODE.MULTI_PVP)
                 {
                     mainMessageLabelTweenResetStart(TableManager.ParseUICode("Battle_UI_03"));
                 }
@@ -250,7 +250,7 @@ public class BaseInGameUI {
                 panel.clearTimeSandClock.GetComponent<TweenRotation>().enabled = false;
 
                 // Only dungeon mode 1901 shows a victory text.
-                if (Singleton<GameManager>.instance.GamedataManager.GetDungeonMode() == 1901)
+                if (Singleton<GameManager>.instance.GamedataManager.GetDungeonMode() == GAME_MODE.MULTI_PVP)
                 {
                     mainMessageLabelTweenResetStart(TableManager.ParseUICode("Battle_UI_05"));
                 }

@@ -239,7 +239,7 @@ public class BattleMapPanel : BasePanel
     void SelectFriend(GameObject go)
     {
         // Passes true here, while the display check in IsFriendBossEnter passes false.
-        if (!Singleton<GameManager>.instance.NetdataManager.IsUseableDungeonTypeByNeedStage(1401, true))
+        if (!Singleton<GameManager>.instance.NetdataManager.IsUseableDungeonTypeByNeedStage(GAME_MODE.FRIEND_BOSS, true))
         {
             return;
         }
@@ -316,7 +316,7 @@ public class BattleMapPanel : BasePanel
     // 친구 신입생 이벤트 던젼 체크
     bool IsFriendBossEnter()
     {
-        if (!Singleton<GameManager>.instance.NetdataManager.IsUseableDungeonTypeByNeedStage(1401, false))
+        if (!Singleton<GameManager>.instance.NetdataManager.IsUseableDungeonTypeByNeedStage(GAME_MODE.FRIEND_BOSS, false))
         {
             return false;
         }

@@ -177,7 +177,7 @@ public class CharacterDetailEquipmentSearch : MonoBehaviour
             Singleton<GameManager>.instance.GamedataManager.SetSelectDungeonData(com.DungeonInfoData);
             Singleton<GameManager>.instance.GamedataManager.SetSelectStageData(com.StageInfoData);
 
-            Singleton<GameManager>.instance.UIManager.ShowPanel(UI_PANEL.STAGE_ENTER_TEAM_SET_PANEL, (object)1001);
+            Singleton<GameManager>.instance.UIManager.ShowPanel(UI_PANEL.STAGE_ENTER_TEAM_SET_PANEL, (object)GAME_MODE.TOWER);
         }
         else if (com.DungeonInfoData.Type == GAME_MODE.WEEKLY) //LIMIT TOWER
         {
@@ -194,7 +194,7 @@ public class CharacterDetailEquipmentSearch : MonoBehaviour
             Singleton<GameManager>.instance.GamedataManager.SetSelectDungeonData(com.DungeonInfoData);
             Singleton<GameManager>.instance.GamedataManager.SetSelectStageData(com.StageInfoData);
 
-            Singleton<GameManager>.instance.UIManager.ShowPanel(UI_PANEL.STAGE_ENTER_TEAM_SET_PANEL, (object)3001);
+            Singleton<GameManager>.instance.UIManager.ShowPanel(UI_PANEL.STAGE_ENTER_TEAM_SET_PANEL, (object)GAME_MODE.WEEKLY);
         }
 	}
 }

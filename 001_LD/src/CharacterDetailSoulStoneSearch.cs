@@ -201,7 +201,7 @@ public class CharacterDetailSoulStoneSearch : MonoBehaviour
             Singleton<GameManager>.instance.GamedataManager.SetSelectTowerAttribute(dailyStageTableData.Attribute);
             Singleton<GameManager>.instance.GamedataManager.SetSelectDungeonData(com.DungeonInfoData);
             Singleton<GameManager>.instance.GamedataManager.SetSelectStageData(com.StageInfoData);
-            Singleton<GameManager>.instance.UIManager.ShowPanel(UI_PANEL.STAGE_ENTER_TEAM_SET_PANEL, 1001);
+            Singleton<GameManager>.instance.UIManager.ShowPanel(UI_PANEL.STAGE_ENTER_TEAM_SET_PANEL, GAME_MODE.TOWER);
         }
         else if (null != com.GoodsData)
         {

@@ -185,7 +185,7 @@ public class DialoguePanel : BasePanel {
             case TYPE.INTRO: {
                     // Only in dungeon mode 1201 does closing notify the intro game that the
                     // dialogue has ended.
-                    if (Singleton<GameManager>.HasReferences() && Singleton<GameManager>.instance.GamedataManager.GetDungeonMode() == 1201) {
+                    if (Singleton<GameManager>.HasReferences() && Singleton<GameManager>.instance.GamedataManager.GetDungeonMode() == GAME_MODE.TUTORIAL) {
                         if (((Singleton<GameManager>.instance.AppStateManager.GetAppStateBase() as APP_STATE_GAME).GB as IntroGameNew).endIntroDialougeAction != null) {
                             ((Singleton<GameManager>.instance.AppStateManager.GetAppStateBase() as APP_STATE_GAME).GB as IntroGameNew).endIntroDialougeAction();
                         }

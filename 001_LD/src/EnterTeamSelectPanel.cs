@@ -231,7 +231,7 @@ public class EnterTeamSelectPanel : BasePanel
 		// Type 1901 uses the multi-team screen, which adds team arrows and a label showing each
 		// team's attributes. The attribute group is shown only when there is a selected PVP
 		// member.
-		if (dungeonData.Type == 1901)
+		if (dungeonData.Type == GAME_MODE.MULTI_PVP)
 		{
 			this.MultiPVPGroup.SetActive(true);
 			this.LeftArrowGroup.SetActive(true);
@@ -354,7 +354,7 @@ public class EnterTeamSelectPanel : BasePanel
         }
         else
         {
-            foreach (string savedCharGrp in Singleton<GameManager>.instance.GamedataManager.GetSaveCharacterListPlayerPrefData(Singleton<GameManager>.instance.GamedataManager.GetSelectDungeonData(1901).DungeonID.ToString() + Singleton<GameManager>.instance.GamedataManager.GetSelectMultiPVPTeamIndex().ToString()))
+            foreach (string savedCharGrp in Singleton<GameManager>.instance.GamedataManager.GetSaveCharacterListPlayerPrefData(Singleton<GameManager>.instance.GamedataManager.GetSelectDungeonData(GAME_MODE.MULTI_PVP).DungeonID.ToString() + Singleton<GameManager>.instance.GamedataManager.GetSelectMultiPVPTeamIndex().ToString()))
             {
                 LD.Character character = Singleton<GameManager>.instance.NetdataManager.GetCharacter(int.Parse(savedCharGrp));
                 if (character != null)
@@ -634,7 +634,7 @@ public class EnterTeamSelectPanel : BasePanel
 		int attribute = -1;
 		// For type 1901, the list is filtered by the current team's attribute. Otherwise -1 is
 		// passed.
-		if (Singleton<GameManager>.instance.GamedataManager.GetLastSelectDungeonStageData().DungeonData.Type == 1901)
+		if (Singleton<GameManager>.instance.GamedataManager.GetLastSelectDungeonStageData().DungeonData.Type == GAME_MODE.MULTI_PVP)
 		{
 			attribute = (int)TableManager.GetFixCByParameter("TEAMPVP_TEAM" + Singleton<GameManager>.instance.GamedataManager.GetSelectMultiPVPTeamIndex().ToString() + "_ATTRIBUTE").Value;
 		}
@@ -707,7 +707,7 @@ public class EnterTeamSelectPanel : BasePanel
                 item.SetSpwanButton();
                 UIEventListener.Get(item.gameObject).onClick = SelectCharacterSpwan;
             }
-            else if (Singleton<GameManager>.instance.GamedataManager.GetLastSelectDungeonStageData().DungeonData.Type == 1901)
+            else if (Singleton<GameManager>.instance.GamedataManager.GetLastSelectDungeonStageData().DungeonData.Type == GAME_MODE.MULTI_PVP)
             {
                 if (MultiPVPReadyPanel.selectPVPMember == null)
                 {
@@ -1058,7 +1058,7 @@ public class EnterTeamSelectPanel : BasePanel
     /// </summary>
     private void SaveData(bool bEnd = false, Action EndAction = null)
     {
-        if (Singleton<GameManager>.instance.GamedataManager.GetLastSelectDungeonStageData().DungeonData.Type == 1701 && PVPReadyPanel.selectPVPMember == null)
+        if (Singleton<GameManager>.instance.GamedataManager.GetLastSelectDungeonStageData().DungeonData.Type == GAME_MODE.PVP && PVPReadyPanel.selectPVPMember == null)
         {
             LD.EFPvPDefendTeamSet.Req req = new LD.EFPvPDefendTeamSet.Req();
             req.SetCallBack(delegate (string obj)
@@ -1111,7 +1111,7 @@ public class EnterTeamSelectPanel : BasePanel
             }
             GameManager.instance.NetworkManager.Send(NetworkManager.HTTPServerType.ServerType_Game, req, false);
         }
-        else if (Singleton<GameManager>.instance.GamedataManager.GetLastSelectDungeonStageData().DungeonData.Type == 1901 && MultiPVPReadyPanel.selectPVPMember == null)
+        else if (Singleton<GameManager>.instance.GamedataManager.GetLastSelectDungeonStageData().DungeonData.Type == GAME_MODE.MULTI_PVP && MultiPVPReadyPanel.selectPVPMember == null)
         {
             LD.EFMultiPvPDefendTeamSet.Req req = new LD.EFMultiPvPDefendTeamSet.Req();
             // The server request carries the current team index, so it must be read before the
@@ -1175,16 +1175,16 @@ public class EnterTeamSelectPanel : BasePanel
             // the 1901 key back.
             switch (dungeonData.Type)
             {
-                case 1101:
-                case 1401:
-                case 2001:
+                case GAME_MODE.IMMORTAL:
+                case GAME_MODE.FRIEND_BOSS:
+                case GAME_MODE.GUILD_DUNGEON:
                     {
                         RowDataContainer.StageInfo.DataSegment stageData = Singleton<GameManager>.instance.GamedataManager.GetLastSelectDungeonStageData().StageData;
                         Singleton<GameManager>.instance.GamedataManager.SetSelectCharacterList(charGrpList.ToArray(), stageData.StageID.ToString());
                         break;
                     }
 
-                case 1901:
+                case GAME_MODE.MULTI_PVP:
                     Singleton<GameManager>.instance.GamedataManager.SetSelectCharacterList(charGrpList.ToArray(), dungeonData.DungeonID.ToString() + Singleton<GameManager>.instance.GamedataManager.GetSelectMultiPVPTeamIndex().ToString());
                     break;
 

@@ -217,7 +217,7 @@ public class EventManager
 	{
 		// Notices run in the lobby and in any game mode except dungeon mode 1201.
 		if(Singleton<GameManager>.instance.AppStateManager.GetAppState() == AppStateManager.APP_STATE.APP_STATE_LOBBY
-			|| (Singleton<GameManager>.instance.AppStateManager.GetAppState() == AppStateManager.APP_STATE.APP_STATE_GAME && Singleton<GameManager>.instance.GamedataManager.GetDungeonMode() != 1201))
+			|| (Singleton<GameManager>.instance.AppStateManager.GetAppState() == AppStateManager.APP_STATE.APP_STATE_GAME && Singleton<GameManager>.instance.GamedataManager.GetDungeonMode() != GAME_MODE.TUTORIAL))
 		{
 			List<Event.Item> eventList = GetCurrentEventList();
 			foreach(Event.Item item in eventList)

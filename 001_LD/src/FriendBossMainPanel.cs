@@ -317,7 +317,7 @@ public class FriendBossMainPanel : BasePanel
 
 		if (GetCurrentDungeonListIndex() >= 0)
 		{
-			Singleton<GameManager>.instance.UIManager.ShowPanel(UI_PANEL.STAGE_ENTER_TEAM_SET_PANEL, 1401);
+			Singleton<GameManager>.instance.UIManager.ShowPanel(UI_PANEL.STAGE_ENTER_TEAM_SET_PANEL, GAME_MODE.FRIEND_BOSS);
 		}
 	}
 

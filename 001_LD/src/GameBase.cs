@@ -846,7 +846,7 @@ public class GameBase : MonoBehaviour
     private float GetAuraDirectionTime()
     {
         //PVP 모드일경우 방향표시 X
-        if (Singleton<GameManager>.instance.GamedataManager.GetDungeonMode() == 1201)
+        if (Singleton<GameManager>.instance.GamedataManager.GetDungeonMode() == GAME_MODE.TUTORIAL)
         {
             return 0f;
         }
