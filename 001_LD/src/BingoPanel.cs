@@ -153,8 +153,8 @@ public class BingoPanel : BasePanel
 		RowDataContainer.Goods.DataSegment[] goods = TableManager.GetGoodsByCategory(53);
 		RowDataContainer.Goods.DataSegment[] specialRunGoods = TableManager.GetGoodsByCategory(52);
 		// Only the first goods row of each category is used for prices.
-		Singleton<GameManager>.instance.UIManager.SetCurrencyCountLabel(changeRewardButtonLabel, 2, Singleton<GameManager>.instance.NetdataManager.GetGoodsPrice(goods[0]));
-		Singleton<GameManager>.instance.UIManager.SetCurrencyCountLabel(specialRunButtonLabel, 2, Singleton<GameManager>.instance.NetdataManager.GetGoodsPrice(specialRunGoods[0]));
+		Singleton<GameManager>.instance.UIManager.SetCurrencyCountLabel(changeRewardButtonLabel, CURRENCY_TYPE.DIA, Singleton<GameManager>.instance.NetdataManager.GetGoodsPrice(goods[0]));
+		Singleton<GameManager>.instance.UIManager.SetCurrencyCountLabel(specialRunButtonLabel, CURRENCY_TYPE.DIA, Singleton<GameManager>.instance.NetdataManager.GetGoodsPrice(specialRunGoods[0]));
 		//Change Reward Button
 		if(IsAllClear())
 		{
@@ -211,9 +211,9 @@ public class BingoPanel : BasePanel
 							return ;
 						}
 						
-						Singleton<GameManager>.instance.PopupManager.ShowMessageByCode("Not_Enough_Move_Shop", new object[] { Util.GetCurrencyName(2, 0), Util.GetCurrencyName(2, 0) },
+						Singleton<GameManager>.instance.PopupManager.ShowMessageByCode("Not_Enough_Move_Shop", new object[] { Util.GetCurrencyName(CURRENCY_TYPE.DIA, 0), Util.GetCurrencyName(CURRENCY_TYPE.DIA, 0) },
 							() => {
-								Util.ShowCurrencyShop(2);
+								Util.ShowCurrencyShop(CURRENCY_TYPE.DIA);
 							});
 
 						return ;
@@ -568,9 +568,9 @@ public class BingoPanel : BasePanel
 						return ;
 					}
 
-					Singleton<GameManager>.instance.PopupManager.ShowMessageByCode("Not_Enough_Move_Shop", new object[] { Util.GetCurrencyName(2, 0), Util.GetCurrencyName(2, 0) },
+					Singleton<GameManager>.instance.PopupManager.ShowMessageByCode("Not_Enough_Move_Shop", new object[] { Util.GetCurrencyName(CURRENCY_TYPE.DIA, 0), Util.GetCurrencyName(CURRENCY_TYPE.DIA, 0) },
 						() => {
-							Util.ShowCurrencyShop(2);
+							Util.ShowCurrencyShop(CURRENCY_TYPE.DIA);
 						});
 
 					return ;
@@ -656,9 +656,9 @@ public class BingoPanel : BasePanel
 						return ;
 					}
 					
-					Singleton<GameManager>.instance.PopupManager.ShowMessageByCode("Not_Enough_Move_Shop", new object[] { Util.GetCurrencyName(2, 0), Util.GetCurrencyName(2, 0) },
+					Singleton<GameManager>.instance.PopupManager.ShowMessageByCode("Not_Enough_Move_Shop", new object[] { Util.GetCurrencyName(CURRENCY_TYPE.DIA, 0), Util.GetCurrencyName(CURRENCY_TYPE.DIA, 0) },
 						() => {
-							Util.ShowCurrencyShop(2);
+							Util.ShowCurrencyShop(CURRENCY_TYPE.DIA);
 						});
 
 					return ;

@@ -365,7 +365,7 @@ public class CharacterDetailEquipmentEvolution : MonoBehaviour
 			if (IsShowAllFastButton())
 			{
 				SetAdvanceButton(LeftButton);
-				SetAllFastEvolButton(RightButton, 1, GetAllEvolPrice(Util.GetEquipmentAllEvolutionPartsList(CharData.Evolution_Group_Index)));
+				SetAllFastEvolButton(RightButton, CURRENCY_TYPE.GOLD, GetAllEvolPrice(Util.GetEquipmentAllEvolutionPartsList(CharData.Evolution_Group_Index)));
 			}
 			else
 			{
@@ -376,7 +376,7 @@ public class CharacterDetailEquipmentEvolution : MonoBehaviour
 			if (IsShowAllFastButton())
 			{
 				SetEvolutionAbleButton(LeftButton);
-				SetAllFastEvolButton(RightButton, 1, GetAllEvolPrice(Util.GetEquipmentAllEvolutionPartsList(CharData.Evolution_Group_Index)));
+				SetAllFastEvolButton(RightButton, CURRENCY_TYPE.GOLD, GetAllEvolPrice(Util.GetEquipmentAllEvolutionPartsList(CharData.Evolution_Group_Index)));
 			}
 			else
 			{
@@ -396,12 +396,12 @@ public class CharacterDetailEquipmentEvolution : MonoBehaviour
 					{
 						if (IsShowAllFastButton())
 						{
-							SetAbleFastEvolButton(LeftButton, 1, goldEquipmentEvolutionByChilds);
-							SetAllFastEvolButton(RightButton, 1, GetAllEvolPrice(Util.GetEquipmentAllEvolutionPartsList(CharData.Evolution_Group_Index)));
+							SetAbleFastEvolButton(LeftButton, CURRENCY_TYPE.GOLD, goldEquipmentEvolutionByChilds);
+							SetAllFastEvolButton(RightButton, CURRENCY_TYPE.GOLD, GetAllEvolPrice(Util.GetEquipmentAllEvolutionPartsList(CharData.Evolution_Group_Index)));
 						}
 						else
 						{
-							SetAbleFastEvolButton(CenterButton, 1, goldEquipmentEvolutionByChilds);
+							SetAbleFastEvolButton(CenterButton, CURRENCY_TYPE.GOLD, goldEquipmentEvolutionByChilds);
 						}
 						break;
 					}
@@ -411,7 +411,7 @@ public class CharacterDetailEquipmentEvolution : MonoBehaviour
 				if (IsShowAllFastButton())
 				{
 					LeftButton.gameObject.SetActive(true);
-					SetAllFastEvolButton(RightButton, 1, GetAllEvolPrice(Util.GetEquipmentAllEvolutionPartsList(CharData.Evolution_Group_Index)));
+					SetAllFastEvolButton(RightButton, CURRENCY_TYPE.GOLD, GetAllEvolPrice(Util.GetEquipmentAllEvolutionPartsList(CharData.Evolution_Group_Index)));
 				}
 				else
 				{
@@ -523,11 +523,11 @@ public class CharacterDetailEquipmentEvolution : MonoBehaviour
 				{
 					Singleton<GameManager>.instance.PopupManager.ShowMessageByCode("Not_Enough_Move_Shop", new object[2]
 					{
-						Util.GetCurrencyName(1),
-						Util.GetCurrencyName(1)
+						Util.GetCurrencyName(CURRENCY_TYPE.GOLD),
+						Util.GetCurrencyName(CURRENCY_TYPE.GOLD)
 					}, delegate
 					{
-						Util.ShowCurrencyShop(1);
+						Util.ShowCurrencyShop(CURRENCY_TYPE.GOLD);
 					});
 					return;
 				}
@@ -581,11 +581,11 @@ public class CharacterDetailEquipmentEvolution : MonoBehaviour
 				{
 					Singleton<GameManager>.instance.PopupManager.ShowMessageByCode("Not_Enough_Move_Shop", new object[2]
 					{
-						Util.GetCurrencyName(1),
-						Util.GetCurrencyName(1)
+						Util.GetCurrencyName(CURRENCY_TYPE.GOLD),
+						Util.GetCurrencyName(CURRENCY_TYPE.GOLD)
 					}, delegate
 					{
-						Util.ShowCurrencyShop(1);
+						Util.ShowCurrencyShop(CURRENCY_TYPE.GOLD);
 					});
 					return;
 				}

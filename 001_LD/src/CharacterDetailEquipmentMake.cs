@@ -159,7 +159,7 @@ public class CharacterDetailEquipmentMake : MonoBehaviour {
 
         RowDataContainer.Materials_Improvement.DataSegment matImprovement = TableManager.GetMaterialsImprovementByParts(ItemListData.ID);
         if (matImprovement != null)
-            Singleton<GameManager>.instance.UIManager.SetCurrencyCountLabel(MakeButtonCurrencyCountLabel, 1, matImprovement.Gold, 0);
+            Singleton<GameManager>.instance.UIManager.SetCurrencyCountLabel(MakeButtonCurrencyCountLabel, CURRENCY_TYPE.GOLD, matImprovement.Gold, 0);
 
         // When there is not enough gold, the price and currency are shown, and the purchase
         // registration goes to MakeButton. The hold handler on MakeButton is also cleared.
@@ -170,7 +170,7 @@ public class CharacterDetailEquipmentMake : MonoBehaviour {
             MakeButtonCurrencyLabel.gameObject.SetActive(true);           
 
             int price = matImprovement.Gold;
-            Util.RegistCurrencyButton(1, price, 0, MakeButton.gameObject, EvolutionClick);
+            Util.RegistCurrencyButton(CURRENCY_TYPE.GOLD, price, 0, MakeButton.gameObject, EvolutionClick);
             UIEventListener.Get(MakeButton.gameObject).onPress = null;
         }
         else if (matImprovement != null && matImprovement.Gold > 0) {

@@ -418,11 +418,11 @@ public class CharacterDetailEquipmentSettingJewelry : MonoBehaviour
                         {
                             LeftCostButton.gameObject.SetActive(true);
                             LeftCostButton.transform.FindChild("CenterLabel").GetComponent<UILabel>().text = TableManager.ParseUICode("Enchant_UI_12");
-                            Singleton<GameManager>.instance.UIManager.SetIcon(LeftCostButton.transform.FindChild("Icon").GetComponent<UISprite>(), Util.GetCurrencyIconSpriteName(1));
+                            Singleton<GameManager>.instance.UIManager.SetIcon(LeftCostButton.transform.FindChild("Icon").GetComponent<UISprite>(), Util.GetCurrencyIconSpriteName(CURRENCY_TYPE.GOLD));
                             RightButton.gameObject.SetActive(true);
                             RightButton.GetComponentInChildren<UILabel>().text = TableManager.ParseUICode("Enchant_UI_13");
                             RowDataContainer.EnchantExp.DataSegment expData = TableManager.GetEnchantExp(EquipJewelInfo.grade + 1, 0);
-                            Singleton<GameManager>.instance.UIManager.SetCurrencyCountLabel(LeftCostButton.transform.FindChild("CostLabel").GetComponent<UILabel>(), 1, expData.NeedGold);
+                            Singleton<GameManager>.instance.UIManager.SetCurrencyCountLabel(LeftCostButton.transform.FindChild("CostLabel").GetComponent<UILabel>(), CURRENCY_TYPE.GOLD, expData.NeedGold);
 
                             CommonJewelInfo.BasicEvolution.SetActive(true);
                             CommonJewelInfo.BasicDefault.SetActive(false);
@@ -874,11 +874,11 @@ public class CharacterDetailEquipmentSettingJewelry : MonoBehaviour
                         // request is sent anyway.
                         if (expData != null && !Singleton<GameManager>.instance.NetdataManager.CheckCurrency(1, expData.NeedGold))
                         {
-                            string unitName = Util.GetCurrencyName(1);
+                            string unitName = Util.GetCurrencyName(CURRENCY_TYPE.GOLD);
 
                             Singleton<GameManager>.instance.PopupManager.ShowMessageByCode("Not_Enough_Move_Shop", new object[] { unitName, unitName }, () =>
                             {
-                                Util.ShowCurrencyShop(1);
+                                Util.ShowCurrencyShop(CURRENCY_TYPE.GOLD);
                             }, null);
                         }
                         else
@@ -926,11 +926,11 @@ public class CharacterDetailEquipmentSettingJewelry : MonoBehaviour
                     {
                         if (!Singleton<GameManager>.instance.NetdataManager.CheckCurrency(1, TableManager.GetJewelNeedUpgradeGold(UseJewelInfoGIDList)))
                         {
-                            string unitName = Util.GetCurrencyName(1);
+                            string unitName = Util.GetCurrencyName(CURRENCY_TYPE.GOLD);
 
                             Singleton<GameManager>.instance.PopupManager.ShowMessageByCode("Not_Enough_Move_Shop", new object[] { unitName, unitName }, () =>
                             {
-                                Util.ShowCurrencyShop(1);
+                                Util.ShowCurrencyShop(CURRENCY_TYPE.GOLD);
                             }, null);
                         }
                         else
@@ -1162,9 +1162,9 @@ public class CharacterDetailEquipmentSettingJewelry : MonoBehaviour
     {
         LeftCostButton.transform.FindChild("CenterLabel").GetComponent<UILabel>().text = TableManager.ParseUICode("Enchant_UI_14");
 
-        Singleton<GameManager>.instance.UIManager.SetIcon(LeftCostButton.transform.FindChild("Icon").GetComponent<UISprite>(), Util.GetCurrencyIconSpriteName(1));
+        Singleton<GameManager>.instance.UIManager.SetIcon(LeftCostButton.transform.FindChild("Icon").GetComponent<UISprite>(), Util.GetCurrencyIconSpriteName(CURRENCY_TYPE.GOLD));
 
-        Singleton<GameManager>.instance.UIManager.SetCurrencyCountLabel(LeftCostButton.transform.FindChild("CostLabel").GetComponent<UILabel>(), 1, TableManager.GetJewelNeedUpgradeGold(UseJewelInfoGIDList));
+        Singleton<GameManager>.instance.UIManager.SetCurrencyCountLabel(LeftCostButton.transform.FindChild("CostLabel").GetComponent<UILabel>(), CURRENCY_TYPE.GOLD, TableManager.GetJewelNeedUpgradeGold(UseJewelInfoGIDList));
     }
 
     public void HelpClick()

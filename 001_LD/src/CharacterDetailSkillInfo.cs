@@ -349,8 +349,8 @@ public class CharacterDetailSkillInfo : MonoBehaviour {
 		
 		// The cost is registered even while disabled so the label and handler stay in step with
 		// the slider.
-		Util.RegistCurrencyButton(1, statUpgradeValueSum, 0, skillReforgeButton, SkillReforgeClick);
-		Singleton<GameManager>.instance.UIManager.SetCurrencyCountLabel(currencyCountLabel, 1, statUpgradeValueSum, 0);
+		Util.RegistCurrencyButton(CURRENCY_TYPE.GOLD, statUpgradeValueSum, 0, skillReforgeButton, SkillReforgeClick);
+		Singleton<GameManager>.instance.UIManager.SetCurrencyCountLabel(currencyCountLabel, CURRENCY_TYPE.GOLD, statUpgradeValueSum, 0);
 	}
 	
 	private void SkillReforgeClick(GameObject go)
@@ -658,8 +658,8 @@ public class CharacterDetailSkillInfo : MonoBehaviour {
 			allSkillReforgeButton.collider.enabled = true;
 			allSkillReforgeButton.GetComponent<UIButton > ().EnableColor(true);
 			
-			Util.RegistCurrencyButton(1, maxSkillLevelSum, 0, allSkillReforgeButton, AllSkillReforgeClick);
-			Singleton<GameManager>.instance.UIManager.SetCurrencyCountLabel(allSkillCurrencyCountLabel, 1, maxSkillLevelSum, 0);
+			Util.RegistCurrencyButton(CURRENCY_TYPE.GOLD, maxSkillLevelSum, 0, allSkillReforgeButton, AllSkillReforgeClick);
+			Singleton<GameManager>.instance.UIManager.SetCurrencyCountLabel(allSkillCurrencyCountLabel, CURRENCY_TYPE.GOLD, maxSkillLevelSum, 0);
 			
 			allSkillCurrencyIconSprite.gameObject.SetActive(true);
 			allSkillReforgeButton.transform.FindChild ("BGSprite").GetComponent<UILabel> ().alpha = 1f;

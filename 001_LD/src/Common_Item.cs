@@ -188,9 +188,9 @@ public class Common_Item : MonoBehaviour {
             // The currency name and icon lookups use type 21 with the character group, so the data
             // matches a type 21 currency set through SetCurrency. No store values are written
             // here, so the cell has no tooltip.
-            itemNameLabel.text = Util.GetCurrencyName(21, CharGrp);
+            itemNameLabel.text = Util.GetCurrencyName(CURRENCY_TYPE.CHARACTER, CharGrp);
         }
-        Singleton<GameManager>.instance.UIManager.SetIcon(itemIconSprite, Util.GetCurrencyIconSpriteName(21, CharGrp, false));
+        Singleton<GameManager>.instance.UIManager.SetIcon(itemIconSprite, Util.GetCurrencyIconSpriteName(CURRENCY_TYPE.CHARACTER, CharGrp, false));
 
         attributeGroup.SetActive(true);            // 속성 아이콘
         LDCharacterProperty charData = new LDCharacterProperty(CharGrp);

@@ -225,7 +225,7 @@ public class Common_RewardPanel : BasePanel
         // 虚雀
         if( rewards.energy.gain > 0 )
         {
-            outStr += TextInterpretor.LDStringParser.Format( TableManager.ParseUICode( "Reward_Popup_01", false ), new object[] { Util.GetCurrencyName( 8, 0 ), rewards.energy.gain.ToString() } )
+            outStr += TextInterpretor.LDStringParser.Format( TableManager.ParseUICode( "Reward_Popup_01", false ), new object[] { Util.GetCurrencyName( CURRENCY_TYPE.ENERGY, 0 ), rewards.energy.gain.ToString() } )
                 + "\n";
         }
 

@@ -77,7 +77,7 @@ public class EnergyShopPanel : BasePanel {
 
         int price = Singleton<GameManager>.instance.NetdataManager.GetGoodsPrice(energyGoodsData);
 
-        Util.RegistCurrencyButton(2, price, 0, buyButton, BuyClick, BuyNotAbleClick,
+        Util.RegistCurrencyButton(CURRENCY_TYPE.DIA, price, 0, buyButton, BuyClick, BuyNotAbleClick,
             2);
 
         Singleton<GameManager>.instance.UIManager.SetCurrencyCountLabel(currencyCountLabel,

@@ -257,10 +257,10 @@ public class FriendBossRuinsDepotPanel : BasePanel
 				UISprite RightCurrencyIconSprite = kBottomBlessAllButton.transform.FindChild("CenterCurrency").GetComponent<UISprite>();
 				UILabel RightCountLabel = kBottomBlessAllButton.transform.FindChild("CenterCount").GetComponent<UILabel>();
 
-				Singleton<GameManager>.instance.UIManager.SetIcon(RightCurrencyIconSprite, Util.GetCurrencyIconSpriteName(2));
-				Singleton<GameManager>.instance.UIManager.SetCurrencyCountLabel(RightCountLabel, 2, Total_goldcost);
+				Singleton<GameManager>.instance.UIManager.SetIcon(RightCurrencyIconSprite, Util.GetCurrencyIconSpriteName(CURRENCY_TYPE.DIA));
+				Singleton<GameManager>.instance.UIManager.SetCurrencyCountLabel(RightCountLabel, CURRENCY_TYPE.DIA, Total_goldcost);
 
-				Util.RegistCurrencyButton(2, Total_goldcost, 0L, kBottomBlessAllButton.gameObject, Callback_BlessMostRuins, null);
+				Util.RegistCurrencyButton(CURRENCY_TYPE.DIA, Total_goldcost, 0L, kBottomBlessAllButton.gameObject, Callback_BlessMostRuins, null);
 
 			}
 			else
@@ -287,12 +287,12 @@ public class FriendBossRuinsDepotPanel : BasePanel
 				Singleton<GameManager>.instance.UIManager.SetIcon(LeftCurrencyIconSprite, Util.GetCurrencyIconSpriteName(27));
 				LeftCountLabel.text = scrolltotalcost.ToString();
 
-				Singleton<GameManager>.instance.UIManager.SetIcon(RightCurrencyIconSprite, Util.GetCurrencyIconSpriteName(2));
-				Singleton<GameManager>.instance.UIManager.SetCurrencyCountLabel(RightCountLabel, 2, goldtotalcost);
+				Singleton<GameManager>.instance.UIManager.SetIcon(RightCurrencyIconSprite, Util.GetCurrencyIconSpriteName(CURRENCY_TYPE.DIA));
+				Singleton<GameManager>.instance.UIManager.SetCurrencyCountLabel(RightCountLabel, CURRENCY_TYPE.DIA, goldtotalcost);
 
 				// Only the gold share is registered as the currency cost; the candle share is just
 				// displayed.
-				Util.RegistCurrencyButton(2, goldtotalcost, 0L, kBottomBlessAllButton.gameObject, Callback_BlessMostRuins, null);
+				Util.RegistCurrencyButton(CURRENCY_TYPE.DIA, goldtotalcost, 0L, kBottomBlessAllButton.gameObject, Callback_BlessMostRuins, null);
 
 			}
 			

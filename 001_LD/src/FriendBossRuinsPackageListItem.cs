@@ -189,9 +189,9 @@ public class FriendBossRuinsPackageListItem : MonoBehaviour
 		// 다이아의 경우엔 재화가 충분한가 부터 체크 해야한다.
 		if ((enBlessCurrency == BlessType.Type_Diamond) && !Singleton<GameManager>.instance.NetdataManager.CheckCurrency(2, Singleton<GameManager>.instance.NetdataManager.GetGoodsPrice(kGoodsList[0]), 0))
 		{
-			Singleton<GameManager>.instance.PopupManager.ShowMessageByCode("Not_Enough_Move_Shop", new object[] { Util.GetCurrencyName(2), Util.GetCurrencyName(2) }, () =>
+			Singleton<GameManager>.instance.PopupManager.ShowMessageByCode("Not_Enough_Move_Shop", new object[] { Util.GetCurrencyName(CURRENCY_TYPE.DIA), Util.GetCurrencyName(CURRENCY_TYPE.DIA) }, () =>
 			{
-				Util.ShowCurrencyShop(2);
+				Util.ShowCurrencyShop(CURRENCY_TYPE.DIA);
 			});
 		}
 		else
@@ -316,7 +316,7 @@ public class FriendBossRuinsPackageListItem : MonoBehaviour
 					else if (iGainEnergy != 0)
 					{
 						// Energy is displayed as currency 8 and the ticket as currency 33.
-						kItemScriptCompo.SetCurrency(8, iGainEnergy);
+						kItemScriptCompo.SetCurrency(CURRENCY_TYPE.ENERGY, iGainEnergy);
 					}
 					else if (iGainMP != 0)
 					{

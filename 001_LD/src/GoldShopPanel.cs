@@ -150,7 +150,7 @@ public class GoldShopPanel : BasePanel
 			
 			// 아이템 소모
 			int price = GameManager.instance.NetdataManager.GetGoodsPrice(goldGoodsData);
-			Util.RegistCurrencyButton(2, price, 0, leftBuyButton, BuyClick, BuyNotAbleClick, tutorialType : (int)TUTORIAL_CHECK_BUTTON.LUCKY_SHOP_GOLD_BUTTON);
+			Util.RegistCurrencyButton(CURRENCY_TYPE.DIA, price, 0, leftBuyButton, BuyClick, BuyNotAbleClick, tutorialType : (int)TUTORIAL_CHECK_BUTTON.LUCKY_SHOP_GOLD_BUTTON);
 			GameManager.instance.UIManager.SetCurrencyCountLabel(leftCurrencyCountLabel, goldGoodsData.Currency, price);
 
 			leftButtonLabel.text = LDStringParser.Format(TableManager.ParseUICode("Multiple_Gold_UI_01"), 1);
@@ -158,7 +158,7 @@ public class GoldShopPanel : BasePanel
 			// The batch price is summed per purchase because each later buy uses a higher
 			// price-rate step.
 			int totalPrice = GetMultipleTotalPrice();
-			Util.RegistCurrencyButton(2, totalPrice, 0, rightBuyButton, MultipleBuyClick, BuyNotAbleClick, tutorialType : (int)TUTORIAL_CHECK_BUTTON.LUCKY_SHOP_GOLD_BUTTON);
+			Util.RegistCurrencyButton(CURRENCY_TYPE.DIA, totalPrice, 0, rightBuyButton, MultipleBuyClick, BuyNotAbleClick, tutorialType : (int)TUTORIAL_CHECK_BUTTON.LUCKY_SHOP_GOLD_BUTTON);
 			GameManager.instance.UIManager.SetCurrencyCountLabel(rightCurrencyCountLabel, goldGoodsData.Currency, totalPrice);
 			
 			rightButtonLabel.text = LDStringParser.Format(TableManager.ParseUICode("Multiple_Gold_UI_01"), GetLeftMultipleBuyCount());
@@ -167,7 +167,7 @@ public class GoldShopPanel : BasePanel
 		{
 			// 아이템 소모
 			int price = GameManager.instance.NetdataManager.GetGoodsPrice(goldGoodsData);
-			Util.RegistCurrencyButton(2, price, 0, buyButton, BuyClick, BuyNotAbleClick, tutorialType : (int)TUTORIAL_CHECK_BUTTON.LUCKY_SHOP_GOLD_BUTTON);
+			Util.RegistCurrencyButton(CURRENCY_TYPE.DIA, price, 0, buyButton, BuyClick, BuyNotAbleClick, tutorialType : (int)TUTORIAL_CHECK_BUTTON.LUCKY_SHOP_GOLD_BUTTON);
 			GameManager.instance.UIManager.SetCurrencyCountLabel(currencyCountLabel, goldGoodsData.Currency, price);
 			
 		}
