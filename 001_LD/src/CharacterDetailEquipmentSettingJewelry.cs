@@ -166,7 +166,7 @@ public class CharacterDetailEquipmentSettingJewelry : MonoBehaviour
 
         JewelryCount.text = string.Empty;
 
-        RowDataContainer.Goods.DataSegment currencyData = TableManager.GetGoodsByCategory(27)[0];
+        RowDataContainer.Goods.DataSegment currencyData = TableManager.GetGoodsByCategory(GOODS_CATEGORY.JEWEL_INVENTORY_ADD)[0];
         int originalPrice = Singleton<GameManager>.instance.NetdataManager.GetGoodsPrice(currencyData);
 
         // Expansion is blocked once the account gem limit reaches the table maximum.

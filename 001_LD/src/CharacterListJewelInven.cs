@@ -117,7 +117,7 @@ public class CharacterListJewelInven : MonoBehaviour
         int curMaxJewelSize = Singleton<GameManager>.instance.NetdataManager.GetAccLimitJewel();
         // The first goods entry of category 27 is taken as the storage-enlarging product. An empty
         // category throws here.
-        RowDataContainer.Goods.DataSegment extendData = TableManager.GetGoodsByCategory(27)[0];
+        RowDataContainer.Goods.DataSegment extendData = TableManager.GetGoodsByCategory(GOODS_CATEGORY.JEWEL_INVENTORY_ADD)[0];
         int extendPrice = Singleton<GameManager>.instance.NetdataManager.GetGoodsPrice(extendData);
 
         // Once storage reaches the size cap set in the table, the button is disabled and shows
@@ -300,7 +300,7 @@ public class CharacterListJewelInven : MonoBehaviour
 
     private void ExtendButtonClicked(GameObject go)
     {
-        RowDataContainer.Goods.DataSegment jewelExtendGoods = TableManager.GetGoodsByCategory(27)[0];
+        RowDataContainer.Goods.DataSegment jewelExtendGoods = TableManager.GetGoodsByCategory(GOODS_CATEGORY.JEWEL_INVENTORY_ADD)[0];
         int extendPrice = Singleton<GameManager>.instance.NetdataManager.GetGoodsPrice(jewelExtendGoods);
 
         Singleton<GameManager>.instance.PopupManager.ShowBuyMessageByCode("Expand_Jewel_Stash",

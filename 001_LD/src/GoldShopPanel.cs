@@ -41,7 +41,7 @@ public class GoldShopPanel : BasePanel
 
 		// Only the first goods row of category 5 is used. An empty result throws here, before the
 		// event is registered.
-		goldGoodsData = TableManager.GetGoodsByCategory(5)[0];
+		goldGoodsData = TableManager.GetGoodsByCategory(GOODS_CATEGORY.GOLD)[0];
 
 		// The timer callbacks fire "UpdateVipInfo", so this handler refreshes counts, limits and
 		// buttons when the daily reset happens. Destroy removes it.
