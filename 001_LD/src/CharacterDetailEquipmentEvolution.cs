@@ -132,17 +132,17 @@ public class CharacterDetailEquipmentEvolution : MonoBehaviour
 			for (int i = 0; i < 3; i++)
 			{
 				GameObject gameObject = NGUITools.AddChild(MaterialItemGrid.gameObject, MaterialItemPrefab);
-				Common_Item component = gameObject.GetComponent<Common_Item>();
+				Common_Item materialItem = gameObject.GetComponent<Common_Item>();
 				UIEventTrigger eventTrigger = gameObject.GetComponent<UIEventTrigger>();
-				if (null != eventTrigger && null != component)
+				if (null != eventTrigger && null != materialItem)
 				{
 					EventDelegate eventDelegate = new EventDelegate();
 					eventDelegate.Set(base.gameObject.GetComponent<CharacterDetailEquipmentEvolution>(), "CommonItemClicked");
-					EventDelegate.Parameter parameter = new EventDelegate.Parameter(component, string.Empty);
+					EventDelegate.Parameter parameter = new EventDelegate.Parameter(materialItem, string.Empty);
 					eventDelegate.parameters[0] = parameter;
 					eventTrigger.onClick.Add(eventDelegate);
 				}
-				MaterialItemList.Add(component);
+				MaterialItemList.Add(materialItem);
 			}
 		}
 		foreach (Common_Item materialItemList in MaterialItemList)
@@ -485,14 +485,14 @@ public class CharacterDetailEquipmentEvolution : MonoBehaviour
 		LDPawnStatInfo st = CharacterGenerator.GenerateStatInfo(lDPawn, character);
 		int characterStatStrength = Util.GetCharacterStatStrength(character, lDPawn, st);
 		character.itemAdvance = ack.itemAdvance;
-		CharacterDetailPanel component = Singleton<GameManager>.instance.UIManager.GetPanel(UI_PANEL.CHARACTER_DETAIL_PANEL).GetComponent<CharacterDetailPanel>();
-		component.EquipmentList.UpdateAllObject();
-		component.EquipmentList.CharacterDetailEquipmentClicked(component.EquipmentList.EquipmentItemList[0]);
-		component.Equipment.ChangeState(CharacterDetailEquipment.EquipmentInfoState.Evolution);
-		component.ItemAdvanceUp();
+		CharacterDetailPanel detailPanel = Singleton<GameManager>.instance.UIManager.GetPanel(UI_PANEL.CHARACTER_DETAIL_PANEL).GetComponent<CharacterDetailPanel>();
+		detailPanel.EquipmentList.UpdateAllObject();
+		detailPanel.EquipmentList.CharacterDetailEquipmentClicked(detailPanel.EquipmentList.EquipmentItemList[0]);
+		detailPanel.Equipment.ChangeState(CharacterDetailEquipment.EquipmentInfoState.Evolution);
+		detailPanel.ItemAdvanceUp();
 		LDPawnStatInfo statAfter = CharacterGenerator.GenerateStatInfo(lDPawn, character);
 		int up = Util.GetCharacterStatStrength(character, lDPawn, statAfter) - characterStatStrength;
-		component.BattlePointUp(characterStatStrength, up);
+		detailPanel.BattlePointUp(characterStatStrength, up);
 		NGUITools.PlaySound(Singleton<GameManager>.instance.UIManager.UISoundList[3]);
 	}
 
@@ -664,8 +664,8 @@ public class CharacterDetailEquipmentEvolution : MonoBehaviour
 			// evolves refresh only the selected part.
 			IsAllEvolAni = false;
 			IsAllEvolAniSkip = false;
-			CharacterDetailPanel component = Singleton<GameManager>.instance.UIManager.GetPanel(UI_PANEL.CHARACTER_DETAIL_PANEL).GetComponent<CharacterDetailPanel>();
-			component.Equipment.ChangeState(CharacterDetailEquipment.EquipmentInfoState.Evolution);
+			CharacterDetailPanel detailPanel = Singleton<GameManager>.instance.UIManager.GetPanel(UI_PANEL.CHARACTER_DETAIL_PANEL).GetComponent<CharacterDetailPanel>();
+			detailPanel.Equipment.ChangeState(CharacterDetailEquipment.EquipmentInfoState.Evolution);
 			// Parts 1 to 6 are scanned for the first one whose grade has not passed the advance
 			// count; if none is found, part 1 is selected.
 			for (int i = 1; i <= 6; i++)
@@ -673,12 +673,12 @@ public class CharacterDetailEquipmentEvolution : MonoBehaviour
 				LD.Character.Equip characterEquip = Singleton<GameManager>.instance.NetdataManager.GetCharacterEquip(CharData.Evolution_Group_Index, i);
 				if (Singleton<GameManager>.instance.NetdataManager.GetItemAdvanceCount(CharData.Evolution_Group_Index) >= characterEquip.grade)
 				{
-					component.EquipmentList.CharacterDetailEquipmentClicked(component.EquipmentList.EquipmentItemList[i - 1]);
+					detailPanel.EquipmentList.CharacterDetailEquipmentClicked(detailPanel.EquipmentList.EquipmentItemList[i - 1]);
 					break;
 				}
 				if (i == 6)
 				{
-					component.EquipmentList.CharacterDetailEquipmentClicked(component.EquipmentList.EquipmentItemList[0]);
+					detailPanel.EquipmentList.CharacterDetailEquipmentClicked(detailPanel.EquipmentList.EquipmentItemList[0]);
 				}
 			}
 		}
@@ -709,21 +709,21 @@ public class CharacterDetailEquipmentEvolution : MonoBehaviour
 		Singleton<GameManager>.instance.NetdataManager.SetItemEvolution(itemEvolAck);
 		LD.Character.Equip value = null;
 		character.items.TryGetValue(PartsData.PartsCategory.ToString(), out value);
-		CharacterDetailPanel component = Singleton<GameManager>.instance.UIManager.GetPanel(UI_PANEL.CHARACTER_DETAIL_PANEL).GetComponent<CharacterDetailPanel>();
+		CharacterDetailPanel detailPanel = Singleton<GameManager>.instance.UIManager.GetPanel(UI_PANEL.CHARACTER_DETAIL_PANEL).GetComponent<CharacterDetailPanel>();
 		// In evolve-all mode every slot may change, so the whole list is refreshed instead of only
 		// the selected part.
 		if (!IsAllEvolAni)
 		{
-			component.EquipmentList.UpdateSelectObject(PartsData, value);
-			component.Equipment.ChangeState(CharacterDetailEquipment.EquipmentInfoState.Evolution);
+			detailPanel.EquipmentList.UpdateSelectObject(PartsData, value);
+			detailPanel.Equipment.ChangeState(CharacterDetailEquipment.EquipmentInfoState.Evolution);
 		}
 		else
 		{
-			component.EquipmentList.UpdateAllObject();
+			detailPanel.EquipmentList.UpdateAllObject();
 		}
 		LDPawnStatInfo statAfter = CharacterGenerator.GenerateStatInfo(lDPawn, character);
 		int up = Util.GetCharacterStatStrength(character, lDPawn, statAfter) - characterStatStrength;
-		component.BattlePointUp(characterStatStrength, up);
+		detailPanel.BattlePointUp(characterStatStrength, up);
 		UIDirectionManager.ShowGetUpgradeEff(Singleton<GameManager>.instance.UIManager.UIRoot, 400f, 100f, base.transform.localPosition.z - 200f, TableManager.ParseUICode("Hero_UI_63"));
 		NGUITools.PlaySound(Singleton<GameManager>.instance.UIManager.UISoundList[3]);
 		if (AllEvol)
@@ -801,19 +801,19 @@ public class CharacterDetailEquipmentEvolution : MonoBehaviour
 		Singleton<GameManager>.instance.NetdataManager.SetAssetInfo(itemEvolAck.asset);
 		LD.Character.Equip value = null;
 		character.items.TryGetValue(PartsData.PartsCategory.ToString(), out value);
-		CharacterDetailPanel component = Singleton<GameManager>.instance.UIManager.GetPanel(UI_PANEL.CHARACTER_DETAIL_PANEL).GetComponent<CharacterDetailPanel>();
+		CharacterDetailPanel detailPanel = Singleton<GameManager>.instance.UIManager.GetPanel(UI_PANEL.CHARACTER_DETAIL_PANEL).GetComponent<CharacterDetailPanel>();
 		if (!IsAllEvolAni)
 		{
-			component.EquipmentList.UpdateSelectObject(PartsData, value);
-			component.Equipment.ChangeState(CharacterDetailEquipment.EquipmentInfoState.Evolution);
+			detailPanel.EquipmentList.UpdateSelectObject(PartsData, value);
+			detailPanel.Equipment.ChangeState(CharacterDetailEquipment.EquipmentInfoState.Evolution);
 		}
 		else
 		{
-			component.EquipmentList.UpdateAllObject();
+			detailPanel.EquipmentList.UpdateAllObject();
 		}
 		LDPawnStatInfo statAfter = CharacterGenerator.GenerateStatInfo(lDPawn, character);
 		int up = Util.GetCharacterStatStrength(character, lDPawn, statAfter) - characterStatStrength;
-		component.BattlePointUp(characterStatStrength, up);
+		detailPanel.BattlePointUp(characterStatStrength, up);
 		UIDirectionManager.ShowGetUpgradeEff(Singleton<GameManager>.instance.UIManager.UIRoot, 400f, 100f, base.transform.localPosition.z - 200f, TableManager.ParseUICode("Hero_UI_63"));
 		NGUITools.PlaySound(Singleton<GameManager>.instance.UIManager.UISoundList[3]);
 		if (AllEvol)
@@ -836,13 +836,13 @@ public class CharacterDetailEquipmentEvolution : MonoBehaviour
 		Singleton<GameManager>.instance.NetdataManager.SetItemLevel(ack);
 		LD.Character.Equip value = null;
 		character.items.TryGetValue(PartsData.PartsCategory.ToString(), out value);
-		CharacterDetailPanel component = Singleton<GameManager>.instance.UIManager.GetPanel(UI_PANEL.CHARACTER_DETAIL_PANEL).GetComponent<CharacterDetailPanel>();
-		component.EquipmentList.UpdateSelectObject(PartsData, value);
-		component.Equipment.ChangeState(CharacterDetailEquipment.EquipmentInfoState.Evolution);
+		CharacterDetailPanel detailPanel = Singleton<GameManager>.instance.UIManager.GetPanel(UI_PANEL.CHARACTER_DETAIL_PANEL).GetComponent<CharacterDetailPanel>();
+		detailPanel.EquipmentList.UpdateSelectObject(PartsData, value);
+		detailPanel.Equipment.ChangeState(CharacterDetailEquipment.EquipmentInfoState.Evolution);
 		UIDirectionManager.ShowGetUpgradeEff(Singleton<GameManager>.instance.UIManager.UIRoot, 400f, 100f, base.transform.localPosition.z - 200f, TableManager.ParseUICode("Hero_UI_62"));
 		LDPawnStatInfo statAfter = CharacterGenerator.GenerateStatInfo(lDPawn, character);
 		int up = Util.GetCharacterStatStrength(character, lDPawn, statAfter) - characterStatStrength;
-		component.BattlePointUp(characterStatStrength, up);
+		detailPanel.BattlePointUp(characterStatStrength, up);
 		NGUITools.PlaySound(Singleton<GameManager>.instance.UIManager.UISoundList[7]);
 	}
 

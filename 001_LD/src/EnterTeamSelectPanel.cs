@@ -170,42 +170,42 @@ public class EnterTeamSelectPanel : BasePanel
     /// </summary>
     public void SetCharacterList(List<LD.Character> characterDataList, Dictionary<int, List<long>> activeSkillList, Dictionary<int, List<long>> passiveSkillList, Dictionary<int, long> normalSkillList)
     {
-        List<LD.Character> list = new List<LD.Character>();
-        foreach (LD.Character current in characterDataList)
+        List<LD.Character> sortedList = new List<LD.Character>();
+        foreach (LD.Character character in characterDataList)
         {
             // Example with counters starting at zero and input heroes with positions [1, 3, 2, 3].
             // The result is [3, 3, 2, 1]: position 3 goes to the front, position 2 goes after all
             // position 3 heroes, and position 1 is appended. A hero whose position is not 1, 2 or
             // 3 is dropped.
-            int position = TableManager.GetChar_ListByCharGroupIndex(current.charGrp).Position;
+            int position = TableManager.GetChar_ListByCharGroupIndex(character.charGrp).Position;
             if (position != 1)
             {
                 if (position != 2)
                 {
                     if (position == 3)
                     {
-                        // The local list is empty at first, but these indexes use the member
+                        // The local sortedList is empty at first, but these indexes use the member
                         // counters. They only stay in range when the counters start at zero, as
                         // they do after a team switch or on a fresh panel.
-                        list.Insert(this.position_3, current);
+                        sortedList.Insert(this.position_3, character);
                         this.position_3++;
                     }
                 }
                 else
                 {
-                    list.Insert(this.position_3 + this.position_2, current);
+                    sortedList.Insert(this.position_3 + this.position_2, character);
                     this.position_2++;
                 }
             }
             else
             {
-                list.Add(current);
+                sortedList.Add(character);
                 this.position_1++;
             }
         }
         // The skill dictionaries below are replaced, not merged. Any entries for heroes already in
         // SelectCharacterDataList are therefore lost.
-        this.SelectCharacterDataList.AddRange(list);
+        this.SelectCharacterDataList.AddRange(sortedList);
         this.SelectChatacterActiveSkillList = new Dictionary<int, List<long>>(activeSkillList);
         this.SelectChatacterPassiveSkillList = new Dictionary<int, List<long>>(passiveSkillList);
         this.SelectChatacterNormalSkillList = new Dictionary<int, long>(normalSkillList);
@@ -812,12 +812,12 @@ public class EnterTeamSelectPanel : BasePanel
 		{
 			if (list.Count > i)
 			{
-				GameObject gameObject = this.selectCharacterCardGOList[i];
-				gameObject.GetComponent<Common_Character>().SetAttribute_Name_Grade_BotInfo_Skill(list[i], this.SelectChatacterActiveSkillList[list[i].charGrp].ToArray());
-				gameObject.GetComponent<Common_Character>().SetAttributeRelation(Singleton<GameManager>.instance.GamedataManager.GetLastSelectDungeonStageData(), stageAttributeInfo);
-				gameObject.GetComponent<Common_Character>().emptyGroup.SetActive(true);
-				gameObject.GetComponent<ExtraObjectScript>().data = list[i];
-				UIEventListener.Get(gameObject).onPress = gameObject.GetComponent<Common_Character>().CharInfoOnPress;
+				GameObject cardObject = this.selectCharacterCardGOList[i];
+				cardObject.GetComponent<Common_Character>().SetAttribute_Name_Grade_BotInfo_Skill(list[i], this.SelectChatacterActiveSkillList[list[i].charGrp].ToArray());
+				cardObject.GetComponent<Common_Character>().SetAttributeRelation(Singleton<GameManager>.instance.GamedataManager.GetLastSelectDungeonStageData(), stageAttributeInfo);
+				cardObject.GetComponent<Common_Character>().emptyGroup.SetActive(true);
+				cardObject.GetComponent<ExtraObjectScript>().data = list[i];
+				UIEventListener.Get(cardObject).onPress = cardObject.GetComponent<Common_Character>().CharInfoOnPress;
 			}
 			else
 			{
