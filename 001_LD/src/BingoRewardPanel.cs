@@ -20,8 +20,7 @@ public class BingoRewardPanel : BasePanel
 		RowDataContainer.WeeklyCharacter.DataSegment[] weeklyCharacterByEvent_Type = TableManager.GetWeeklyCharacterByEvent_Type(3);
 		for (int i = 0; i < weeklyCharacterByEvent_Type.Length; i++)
 		{
-			GameObject gameObject = NGUITools.AddChild(grid.gameObject, listItemPref);
-			gameObject.GetComponent<Common_Item>().SetCurrency(weeklyCharacterByEvent_Type[i].Type, weeklyCharacterByEvent_Type[i].Count, (int)weeklyCharacterByEvent_Type[i].Value, true);
+			NGUITools.AddChild(grid.gameObject, listItemPref).GetComponent<Common_Item>().SetCurrency(weeklyCharacterByEvent_Type[i].Type, weeklyCharacterByEvent_Type[i].Count, (int)weeklyCharacterByEvent_Type[i].Value, true);
 		}
 		// Reposition lays out the newly added children, then the scroll view is reset to the start
 		// of the list.

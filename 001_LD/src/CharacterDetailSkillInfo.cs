@@ -450,8 +450,7 @@ public class CharacterDetailSkillInfo : MonoBehaviour {
 		LDPawnStatInfo newcharStatInfo = CharacterGenerator.GenerateStatInfo (newChar, charInfo);
 		int addpoint = Util.GetCharacterStatStrength(charInfo, newChar, newcharStatInfo) - beforePower;
 
-		CharacterDetailPanel detailPanel = Singleton<GameManager>.instance.UIManager.GetPanel(UI_PANEL.CHARACTER_DETAIL_PANEL).GetComponent<CharacterDetailPanel>();
-		detailPanel.BattlePointUp(beforePower, addpoint);
+		Singleton<GameManager>.instance.UIManager.GetPanel(UI_PANEL.CHARACTER_DETAIL_PANEL).GetComponent<CharacterDetailPanel>().BattlePointUp(beforePower, addpoint);
 
 		NGUITools.PlaySound (Singleton<GameManager>.instance.UIManager.UISoundList [UISound.Skill_Upgrade]);
 		UIDirectionManager.ShowGetUpgradeEff(Singleton<GameManager>.instance.UIManager.UIRoot, 400, 100, transform.localPosition.z-200, TableManager.ParseUICode ("Hero_UI_62"), 1500);

@@ -974,8 +974,7 @@ public class EnterTeamSelectPanel : BasePanel
             // straight away with all of them.
             if (activeSkills.Count > 2)
             {
-                GameObject gameObject = GameManager.instance.UIManager.ShowPanel(UI_PANEL.ENTER_TEAM_SKILL_SET_PANEL, character);
-                gameObject.GetComponent<EnterTeamSkillSetPanel>().SetCancelLabel();
+                GameManager.instance.UIManager.ShowPanel(UI_PANEL.ENTER_TEAM_SKILL_SET_PANEL, character).GetComponent<EnterTeamSkillSetPanel>().SetCancelLabel();
             }
             else
             {
@@ -1068,8 +1067,7 @@ public class EnterTeamSelectPanel : BasePanel
                 if (bEnd)
                 {
                     PANEL_INFO pinfo = Singleton<GameManager>.instance.UIManager.pagePanelStack.Pop();
-                    GameObject panelObject = Singleton<GameManager>.instance.UIManager.ShowPanel(pinfo.panel, pinfo.data);
-                    panelObject.GetComponent<EnterTeamPanel>().SetCharacterList(this.SelectCharacterDataList, this.SelectChatacterActiveSkillList, this.SelectChatacterPassiveSkillList, this.SelectChatacterNormalSkillList);
+                    Singleton<GameManager>.instance.UIManager.ShowPanel(pinfo.panel, pinfo.data).GetComponent<EnterTeamPanel>().SetCharacterList(this.SelectCharacterDataList, this.SelectChatacterActiveSkillList, this.SelectChatacterPassiveSkillList, this.SelectChatacterNormalSkillList);
                 }
                 else if (EndAction != null)
                 {
@@ -1124,8 +1122,7 @@ public class EnterTeamSelectPanel : BasePanel
                 if (bEnd)
                 {
                     PANEL_INFO pinfo = Singleton<GameManager>.instance.UIManager.pagePanelStack.Pop();
-                    GameObject panelObject = Singleton<GameManager>.instance.UIManager.ShowPanel(pinfo.panel, pinfo.data);
-                    panelObject.GetComponent<EnterTeamPanel>().SetCharacterList(this.SelectCharacterDataList, this.SelectChatacterActiveSkillList, this.SelectChatacterPassiveSkillList, this.SelectChatacterNormalSkillList);
+                    Singleton<GameManager>.instance.UIManager.ShowPanel(pinfo.panel, pinfo.data).GetComponent<EnterTeamPanel>().SetCharacterList(this.SelectCharacterDataList, this.SelectChatacterActiveSkillList, this.SelectChatacterPassiveSkillList, this.SelectChatacterNormalSkillList);
                 }
                 else if (EndAction != null)
                 {
@@ -1198,8 +1195,7 @@ public class EnterTeamSelectPanel : BasePanel
             if (bEnd)
             {
                 PANEL_INFO pinfo = Singleton<GameManager>.instance.UIManager.pagePanelStack.Pop();
-                GameObject panelObject = Singleton<GameManager>.instance.UIManager.ShowPanel(pinfo.panel, pinfo.data);
-                panelObject.GetComponent<EnterTeamPanel>().SetCharacterList(this.SelectCharacterDataList, this.SelectChatacterActiveSkillList, this.SelectChatacterPassiveSkillList, this.SelectChatacterNormalSkillList);
+                Singleton<GameManager>.instance.UIManager.ShowPanel(pinfo.panel, pinfo.data).GetComponent<EnterTeamPanel>().SetCharacterList(this.SelectCharacterDataList, this.SelectChatacterActiveSkillList, this.SelectChatacterPassiveSkillList, this.SelectChatacterNormalSkillList);
             }
             else if (EndAction != null)
             {
