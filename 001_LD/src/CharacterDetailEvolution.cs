@@ -133,7 +133,7 @@ public class CharacterDetailEvolution : MonoBehaviour {
 		Util.RemoveAllChild(activeSkillIconGrid.gameObject);
 
 		List<long> haveSkillIDList = new List<long>();
-		RowDataContainer.Char_Skill.DataSegment[] haveSkill = TableManager.GetCharSkillsByBelowGrade(charInfo.charGrp, charInfo.grade, 1);
+		RowDataContainer.Char_Skill.DataSegment[] haveSkill = TableManager.GetCharSkillsByBelowGrade(charInfo.charGrp, charInfo.grade, LD.Protocol.Enum.CharSkillTypeInt.Skill);
 		for(int i=0; i<haveSkill.Length; i++)
 		{
 			haveSkillIDList.Add(haveSkill[i].skill_index);
@@ -147,7 +147,7 @@ public class CharacterDetailEvolution : MonoBehaviour {
 		}
 
 		List<long> unUseSkillIDList = new List<long>();
-		RowDataContainer.Char_Skill.DataSegment[] unUseSkill = TableManager.GetCharSkillsByBelowGrade(charInfo.charGrp, TableManager.GetCharMaxGrade(charInfo.charGrp), 1);
+		RowDataContainer.Char_Skill.DataSegment[] unUseSkill = TableManager.GetCharSkillsByBelowGrade(charInfo.charGrp, TableManager.GetCharMaxGrade(charInfo.charGrp), LD.Protocol.Enum.CharSkillTypeInt.Skill);
 		for(int i=0; i<unUseSkill.Length; i++)
 		{
 			if(!haveSkillIDList.Contains(unUseSkill[i].skill_index) 
@@ -161,7 +161,7 @@ public class CharacterDetailEvolution : MonoBehaviour {
 		{
 			LDSkillProperty skillInfo = new LDSkillProperty(haveSkillIDList[i],
 			                                                charInfo.active.ContainsKey(haveSkillIDList[i].ToString()) ? charInfo.active[haveSkillIDList[i].ToString()].level : 1);
-			if(skillInfo.SkillType == 2)		// 스타트 스킬은 출력하지 않는다
+			if(skillInfo.SkillType == SKILL_TYPE.SKILL_NORMALATTACK)		// 스타트 스킬은 출력하지 않는다
 				continue;
 			GameObject skillUIObj = NGUITools.AddChild(activeSkillIconGrid.gameObject, common_SkillUIObj);
 			Common_SkillUI commonSkillUI = skillUIObj.GetComponent<Common_SkillUI>();
@@ -178,7 +178,7 @@ public class CharacterDetailEvolution : MonoBehaviour {
 		{
 			LDSkillProperty skillInfo = new LDSkillProperty(gradeUpSkillIDList[i],
 			                                                charInfo.active.ContainsKey(gradeUpSkillIDList[i].ToString()) ? charInfo.active[gradeUpSkillIDList[i].ToString()].level : 1);
-			if(skillInfo.SkillType == 2)		// 스타트 스킬은 출력하지 않는다
+			if(skillInfo.SkillType == SKILL_TYPE.SKILL_NORMALATTACK)		// 스타트 스킬은 출력하지 않는다
 				continue;
 			GameObject skillUIObj = NGUITools.AddChild(activeSkillIconGrid.gameObject, common_SkillUIObj);
 			Common_SkillUI commonSkillUI = skillUIObj.GetComponent<Common_SkillUI>();
@@ -200,7 +200,7 @@ public class CharacterDetailEvolution : MonoBehaviour {
 		{
 			LDSkillProperty skillInfo = new LDSkillProperty(unUseSkillIDList[i],
 			                                                charInfo.active.ContainsKey(unUseSkillIDList[i].ToString()) ? charInfo.active[unUseSkillIDList[i].ToString()].level : 1);
-			if(skillInfo.SkillType == 2)		// 스타트 스킬은 출력하지 않는다
+			if(skillInfo.SkillType == SKILL_TYPE.SKILL_NORMALATTACK)		// 스타트 스킬은 출력하지 않는다
 				continue;
 			GameObject skillUIObj = NGUITools.AddChild(activeSkillIconGrid.gameObject, common_SkillUIObj);
 			Common_SkillUI commonSkillUI = skillUIObj.GetComponent<Common_SkillUI>();
@@ -239,7 +239,7 @@ public class CharacterDetailEvolution : MonoBehaviour {
 		Util.RemoveAllChild(passiveSkillIconGrid.gameObject);
 
 		List<long> haveSkillIDList = new List<long>();
-		RowDataContainer.Char_Skill.DataSegment[] haveSkill = TableManager.GetCharSkillsByBelowGrade(charInfo.charGrp, charInfo.grade, 2);
+		RowDataContainer.Char_Skill.DataSegment[] haveSkill = TableManager.GetCharSkillsByBelowGrade(charInfo.charGrp, charInfo.grade, LD.Protocol.Enum.CharSkillTypeInt.Aura);
 		for(int i=0; i<haveSkill.Length; i++)
 		{
 			haveSkillIDList.Add(haveSkill[i].skill_index);
@@ -253,7 +253,7 @@ public class CharacterDetailEvolution : MonoBehaviour {
 		}
 		
 		List<long> unUseSkillIDList = new List<long>();
-		RowDataContainer.Char_Skill.DataSegment[] unUseSkill = TableManager.GetCharSkillsByBelowGrade(charInfo.charGrp, TableManager.GetCharMaxGrade(charInfo.charGrp), 2);
+		RowDataContainer.Char_Skill.DataSegment[] unUseSkill = TableManager.GetCharSkillsByBelowGrade(charInfo.charGrp, TableManager.GetCharMaxGrade(charInfo.charGrp), LD.Protocol.Enum.CharSkillTypeInt.Aura);
 		for(int i=0; i<unUseSkill.Length; i++)
 		{
 			if(!haveSkillIDList.Contains(unUseSkill[i].skill_index) 

@@ -119,12 +119,12 @@ public class CharacterDetailEvolutionDirection : MonoBehaviour {
 
 		foreach(RowDataContainer.Char_Skill.DataSegment skill in gradeUpSkill)
 		{
-			if(skill.SkillType == 1)
+			if(skill.SkillType == LD.Protocol.Enum.CharSkillTypeInt.Skill)
 			{
 				LDSkillProperty gradeUpSkillData = new LDSkillProperty(skill.skill_index, charInfo.active.ContainsKey(skill.skill_index.ToString()) ? charInfo.active[skill.skill_index.ToString()].level : 1);
 				activeSkillInfoList.Add(gradeUpSkillData);
 			}
-			else if(skill.SkillType == 2)
+			else if(skill.SkillType == LD.Protocol.Enum.CharSkillTypeInt.Aura)
 			{
 				LDAuraSkillProperty gradeUpSkillData = new LDAuraSkillProperty(skill.skill_index, charInfo.passive.ContainsKey(skill.skill_index.ToString()) ? charInfo.passive[skill.skill_index.ToString()].level : 1);
 				passiveSkillInfoList.Add(gradeUpSkillData);

@@ -805,9 +805,9 @@ public class Common_Character : MonoBehaviour {
 			List<long> passiveSkillIndexList = new List<long>();
 			foreach (Char_Skill.DataSegment skillData in charSkillData)
 			{
-				if (skillData.SkillType == 1)
+				if (skillData.SkillType == LD.Protocol.Enum.CharSkillTypeInt.Skill)
 					activeSkillIndexList.Add(skillData.skill_index);
-				else if (skillData.SkillType == 2)
+				else if (skillData.SkillType == LD.Protocol.Enum.CharSkillTypeInt.Aura)
 					passiveSkillIndexList.Add(skillData.skill_index);
 			}
 

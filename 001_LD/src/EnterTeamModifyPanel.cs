@@ -74,13 +74,13 @@ public class EnterTeamModifyPanel : BasePanel
 		//선택하지 못하는 스킬 제외
 		foreach(RowDataContainer.Char_Skill.DataSegment skill in ChangeCharSkillArr)                         
 		{
-			if(skill.SkillType == 1)        
+			if(skill.SkillType == LD.Protocol.Enum.CharSkillTypeInt.Skill)        
 			{
 				LDSkillProperty skillProperty
 					= new LDSkillProperty(skill.skill_index,Singleton<GameManager>.instance.NetdataManager.GetMyCharacterSkillLevel(characterData.charGrp,skill.skill_index)==0 ? 1 : Singleton<GameManager>.instance.NetdataManager.GetMyCharacterSkillLevel(characterData.charGrp,skill.skill_index));
 				
 				//변신 및 히어로능력은 기본 공격으로 사용할수 없다.
-				if(skillProperty.SkillType == 2)
+				if(skillProperty.SkillType == SKILL_TYPE.SKILL_NORMALATTACK)
 				{
 					continue;
 				}

@@ -325,26 +325,26 @@ public class EnterTeamSelectPanel : BasePanel
                     RowDataContainer.Char_Skill.DataSegment[] charSkillsByBelowGrade = TableManager.GetCharSkillsByBelowGrade(character.charGrp, character.grade);
                     for (int i = 0; i < charSkillsByBelowGrade.Length; i++)
                     {
-                        if (charSkillsByBelowGrade[i].SkillType == 1)
+                        if (charSkillsByBelowGrade[i].SkillType == LD.Protocol.Enum.CharSkillTypeInt.Skill)
                         {
                             // A skill the hero has no level entry for is treated as level 1.
                             LDSkillProperty lDSkillProperty = new LDSkillProperty(charSkillsByBelowGrade[i].skill_index, (!character.active.ContainsKey(charSkillsByBelowGrade[i].skill_index.ToString())) ? 1 : character.active[charSkillsByBelowGrade[i].skill_index.ToString()].level);
                             // The first normal skill found is stored. A later one replaces it only
                             // while the stored value is not zero.
-                            if (lDSkillProperty.SkillType == 2 && !normalSkillList.ContainsKey(character.charGrp))
+                            if (lDSkillProperty.SkillType == SKILL_TYPE.SKILL_NORMALATTACK && !normalSkillList.ContainsKey(character.charGrp))
                             {
                                 normalSkillList.Add(character.charGrp, lDSkillProperty.SkillID);
                             }
-                            else if (normalSkillList.ContainsKey(character.charGrp) && lDSkillProperty.SkillType == 2 && normalSkillList[character.charGrp] != 0L)
+                            else if (normalSkillList.ContainsKey(character.charGrp) && lDSkillProperty.SkillType == SKILL_TYPE.SKILL_NORMALATTACK && normalSkillList[character.charGrp] != 0L)
                             {
                                 normalSkillList[character.charGrp] = lDSkillProperty.SkillID;
                             }
-                            if (lDSkillProperty.SkillType == 1 && activeSkillList[character.charGrp].Count < 2 && !activeSkillList[character.charGrp].Contains(lDSkillProperty.SkillID))
+                            if (lDSkillProperty.SkillType == SKILL_TYPE.SKILL_ACTIVE && activeSkillList[character.charGrp].Count < 2 && !activeSkillList[character.charGrp].Contains(lDSkillProperty.SkillID))
                             {
                                 activeSkillList[character.charGrp].Add(lDSkillProperty.SkillID);
                             }
                         }
-                        else if (charSkillsByBelowGrade[i].SkillType == 2)
+                        else if (charSkillsByBelowGrade[i].SkillType == LD.Protocol.Enum.CharSkillTypeInt.Aura)
                         {
                             passiveSkillList[character.charGrp].Add(charSkillsByBelowGrade[i].skill_index);
                         }
@@ -375,23 +375,23 @@ public class EnterTeamSelectPanel : BasePanel
                     RowDataContainer.Char_Skill.DataSegment[] charSkillsByBelowGrade = TableManager.GetCharSkillsByBelowGrade(character.charGrp, character.grade);
                     for (int j = 0; j < charSkillsByBelowGrade.Length; j++)
                     {
-                        if (charSkillsByBelowGrade[j].SkillType == 1)
+                        if (charSkillsByBelowGrade[j].SkillType == LD.Protocol.Enum.CharSkillTypeInt.Skill)
                         {
                             LDSkillProperty lDSkillProperty = new LDSkillProperty(charSkillsByBelowGrade[j].skill_index, (!character.active.ContainsKey(charSkillsByBelowGrade[j].skill_index.ToString())) ? 1 : character.active[charSkillsByBelowGrade[j].skill_index.ToString()].level);
-                            if (lDSkillProperty.SkillType == 2 && !normalSkillList.ContainsKey(character.charGrp))
+                            if (lDSkillProperty.SkillType == SKILL_TYPE.SKILL_NORMALATTACK && !normalSkillList.ContainsKey(character.charGrp))
                             {
                                 normalSkillList.Add(character.charGrp, lDSkillProperty.SkillID);
                             }
-                            else if (normalSkillList.ContainsKey(character.charGrp) && lDSkillProperty.SkillType == 2 && normalSkillList[character.charGrp] != 0L)
+                            else if (normalSkillList.ContainsKey(character.charGrp) && lDSkillProperty.SkillType == SKILL_TYPE.SKILL_NORMALATTACK && normalSkillList[character.charGrp] != 0L)
                             {
                                 normalSkillList[character.charGrp] = lDSkillProperty.SkillID;
                             }
-                            if (lDSkillProperty.SkillType == 1 && activeSkillList[character.charGrp].Count < 2 && !activeSkillList[character.charGrp].Contains(lDSkillProperty.SkillID))
+                            if (lDSkillProperty.SkillType == SKILL_TYPE.SKILL_ACTIVE && activeSkillList[character.charGrp].Count < 2 && !activeSkillList[character.charGrp].Contains(lDSkillProperty.SkillID))
                             {
                                 activeSkillList[character.charGrp].Add(lDSkillProperty.SkillID);
                             }
                         }
-                        else if (charSkillsByBelowGrade[j].SkillType == 2)
+                        else if (charSkillsByBelowGrade[j].SkillType == LD.Protocol.Enum.CharSkillTypeInt.Aura)
                         {
                             passiveSkillList[character.charGrp].Add(charSkillsByBelowGrade[j].skill_index);
                         }
@@ -952,10 +952,10 @@ public class EnterTeamSelectPanel : BasePanel
             long normalSkill = 0L;
             foreach (RowDataContainer.Char_Skill.DataSegment dataSegment in charSkillsByBelowGrade)
             {
-                if (dataSegment.SkillType == 1)
+                if (dataSegment.SkillType == LD.Protocol.Enum.CharSkillTypeInt.Skill)
                 {
                     LDSkillProperty lDSkillProperty = new LDSkillProperty(dataSegment.skill_index, (!character.active.ContainsKey(dataSegment.skill_index.ToString())) ? 1 : character.active[dataSegment.skill_index.ToString()].level);
-                    if (lDSkillProperty.SkillType == 2)
+                    if (lDSkillProperty.SkillType == SKILL_TYPE.SKILL_NORMALATTACK)
                     {
                         normalSkill = lDSkillProperty.SkillID;
                     }
@@ -964,7 +964,7 @@ public class EnterTeamSelectPanel : BasePanel
                         activeSkills.Add(lDSkillProperty.SkillID);
                     }
                 }
-                else if (dataSegment.SkillType == 2)
+                else if (dataSegment.SkillType == LD.Protocol.Enum.CharSkillTypeInt.Aura)
                 {
                     passiveSkills.Add(dataSegment.skill_index);
                 }

@@ -61,13 +61,13 @@ public class EnterTeamSkillSetPanel : BasePanel
 
         foreach (RowDataContainer.Char_Skill.DataSegment skill in hasCharSkillList)
         {
-            if (skill.SkillType == 1)
+            if (skill.SkillType == LD.Protocol.Enum.CharSkillTypeInt.Skill)
             {
                 // A skill missing from charData.active is shown at level 1.
                 LDSkillProperty tempSkill = new LDSkillProperty(skill.skill_index, charData.active.ContainsKey(skill.skill_index.ToString()) == true ? charData.active[skill.skill_index.ToString()].level : 1);
                 // A SkillType of 2 on the property marks the normal skill, which is kept apart and
                 // never offered for selection.
-                if (tempSkill.SkillType == 2)
+                if (tempSkill.SkillType == SKILL_TYPE.SKILL_NORMALATTACK)
                 {
                     // With more than one such row, only the last one seen is kept.
                     NormalSkill = tempSkill.SkillID;
@@ -80,7 +80,7 @@ public class EnterTeamSkillSetPanel : BasePanel
                 }
             }
             //aura
-            else if(skill.SkillType == 2)
+            else if(skill.SkillType == LD.Protocol.Enum.CharSkillTypeInt.Aura)
             {
                 //aura의 경우는 기존 것 1개만 표시해야하므로 일단 여기서 리스트에 넣어준다.
                 SelectPassiveSkillList.Add(skill.skill_index);
@@ -89,17 +89,17 @@ public class EnterTeamSkillSetPanel : BasePanel
 
         foreach (RowDataContainer.Char_Skill.DataSegment skill in allCharSkillList)
         {
-            if (skill.SkillType == 1)
+            if (skill.SkillType == LD.Protocol.Enum.CharSkillTypeInt.Skill)
             {
                 //최대스킬의 경우 레벨은 비활성 표시만 할뿐 상세에서는 보이지 않으므로 기존 계승 배워진 스킬레벨로 셋팅해준다.
                 LDSkillProperty tempSkill = new LDSkillProperty(skill.skill_index, charData.active.ContainsKey(skill.skill_index.ToString()) == true ? charData.active[skill.skill_index.ToString()].level : 1);
-                if (tempSkill.SkillType != 2)
+                if (tempSkill.SkillType != SKILL_TYPE.SKILL_NORMALATTACK)
                 {
                     allActiveSkillList.Add(tempSkill.SkillID, tempSkill);
                 }
             }
             //aura
-            else if (skill.SkillType == 2)
+            else if (skill.SkillType == LD.Protocol.Enum.CharSkillTypeInt.Aura)
             {
                 //최대스킬의 경우 레벨은 비활성 표시만 할뿐 상세에서는 보이지 않으므로 기존 계승 배워진 스킬레벨로 셋팅해준다.
                 LDAuraSkillProperty tempAura = new LDAuraSkillProperty(skill.skill_index, charData.passive.ContainsKey(skill.skill_index.ToString()) == true ? charData.passive[skill.skill_index.ToString()].level : 1);

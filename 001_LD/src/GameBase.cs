@@ -219,7 +219,7 @@ public class GameBase : MonoBehaviour
 
                     // An active skill of SkillType 2 takes over as the normal attack, so the last
                     // such skill in the list wins.
-                    if (skillProperty.SkillType == 2)
+                    if (skillProperty.SkillType == SKILL_TYPE.SKILL_NORMALATTACK)
                         pController.NormalAttackSlotIndex = iSlotIndex;
 
                     Slot.SetProperty(skillProperty);
@@ -559,7 +559,7 @@ public class GameBase : MonoBehaviour
                     skillProperty = new LDSkillProperty(activeIndex, iActiveSkillLevel);
                     LDUsableSlotAgent Slot = pController.skillController.RegisterEntity(iSlotIndex, System.Type.GetType(Util.GetTypeName(skillProperty.TypeClassName)), typeof(LDUsableSlotAgent)) as LDUsableSlotAgent;
 
-                    if (skillProperty.SkillType == 2)
+                    if (skillProperty.SkillType == SKILL_TYPE.SKILL_NORMALATTACK)
                         pController.NormalAttackSlotIndex = iSlotIndex;
 
                     Slot.SetProperty(skillProperty);
