@@ -85,7 +85,7 @@ public class Common_JewelTreeItem : MonoBehaviour
 	public static string GetResourceName(RowDataContainer.JewelTree.DataSegment jewelTreeData, LD.JewelTree jewelTreeInfo)
 	{
 		string resourceName = "UI/Common/jewel_mine_";
-		resourceName += (jewelTreeData.JewelTreeType == 1) ? "vip" : "normal";
+		resourceName += (jewelTreeData.JewelTreeType == JEWELTREE_TYPE.RARE) ? "vip" : "normal";
 		if(jewelTreeInfo != null && jewelTreeInfo.enable == 1 && jewelTreeInfo.level <= 5)
 			resourceName += "_lv" + jewelTreeInfo.level.ToString();
 		return resourceName;
@@ -338,7 +338,7 @@ public class Common_JewelTreeItem : MonoBehaviour
 				GameManager.instance.UIManager.AddNewObj(Button, 0.8f, -70f, 22f, 0, false);
 			}
 			
-			if(JewelTreeData.JewelTreeType == 1)
+			if(JewelTreeData.JewelTreeType == JEWELTREE_TYPE.RARE)
 			{	// Rare Desc Label
 				RareLabelGroup.SetActive(true);	
 				RareLabelGroup.transform.FindChild("Label").gameObject.SetActive(false);
@@ -351,8 +351,8 @@ public class Common_JewelTreeItem : MonoBehaviour
 		}
 		else
 		{	// 활성화 가능여부 체크.
-			RareLabelGroup.SetActive(JewelTreeData.JewelTreeType == 1);
-			if(JewelTreeData.JewelTreeType == 1)
+			RareLabelGroup.SetActive(JewelTreeData.JewelTreeType == JEWELTREE_TYPE.RARE);
+			if(JewelTreeData.JewelTreeType == JEWELTREE_TYPE.RARE)
 			{
 				Button.transform.localPosition = Variable.GetVector3(0f, -75f, 0f);
 				OpenNeedLabel.transform.localPosition = Variable.GetVector3(0f, -54f, 0f);
@@ -402,9 +402,9 @@ public class Common_JewelTreeItem : MonoBehaviour
 		float leftSecond = GameManager.instance.NetdataManager.GetJewelTreeObtainLeftSecond((int)JewelTreeData.Index);
 		RowDataContainer.JewelTreePrice.DataSegment jewelTreePriceData = TableManager.GetJewelTreePriceByLeftSecond(Mathf.RoundToInt(leftSecond));
 		
-		if(jewelTreePriceData != null && JewelTreeData.JewelTreeType == 0)
+		if(jewelTreePriceData != null && JewelTreeData.JewelTreeType == JEWELTREE_TYPE.NORMAL)
 			currentPrice = jewelTreePriceData.TimePrice_Normal;
-		else if(jewelTreePriceData != null && JewelTreeData.JewelTreeType == 1)
+		else if(jewelTreePriceData != null && JewelTreeData.JewelTreeType == JEWELTREE_TYPE.RARE)
 			currentPrice = jewelTreePriceData.TimePrice_Rare;
 
 		return currentPrice;
@@ -434,7 +434,7 @@ public class Common_JewelTreeItem : MonoBehaviour
 		int currencyType = JewelTreeData.Price_Curency;
 		int currencyPrice = JewelTreeData.Price_Value;
 		
-		if (JewelTreeData.JewelTreeType == 0)
+		if (JewelTreeData.JewelTreeType == JEWELTREE_TYPE.NORMAL)
 			GameManager.instance.PopupManager.ShowBuyMessageByCode("Jewel_Slot_Buy", currencyType, currencyPrice,
 				null, delegate()
 				{
@@ -444,7 +444,7 @@ public class Common_JewelTreeItem : MonoBehaviour
 					GameManager.instance.NetworkManager.Send(NetworkManager.HTTPServerType.ServerType_Game, sendData);
 				}, null, true);
 		
-		else if (JewelTreeData.JewelTreeType == 1)
+		else if (JewelTreeData.JewelTreeType == JEWELTREE_TYPE.RARE)
 			GameManager.instance.PopupManager.ShowBuyMessageByCode("Jewel_Rare_Slot_Buy", currencyType,
 				currencyPrice,
 				null, delegate()
