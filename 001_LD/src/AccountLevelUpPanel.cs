@@ -47,9 +47,9 @@ public class AccountLevelUpPanel : BasePanel
 		// fails.
 		this.ack = (data as LD.EFAccountLvlCheck.Ack);
 		this.SetRewardScrollView();
-		GameObject gameObject = NGUITools.AddChild(this.charRoot, this.accountPref);
-		gameObject.GetComponent<Common_AccountImage>().Set((int)Singleton<GameManager>.instance.NetdataManager.GetDelegatee().idx, false);
-		gameObject.GetComponent<Common_AccountImage>().SetBgColor(Singleton<GameManager>.instance.NetdataManager.GetDelegatee().bg);
+		GameObject accountImageObject = NGUITools.AddChild(this.charRoot, this.accountPref);
+		accountImageObject.GetComponent<Common_AccountImage>().Set((int)Singleton<GameManager>.instance.NetdataManager.GetDelegatee().idx, false);
+		accountImageObject.GetComponent<Common_AccountImage>().SetBgColor(Singleton<GameManager>.instance.NetdataManager.GetDelegatee().bg);
 		this.levelLabel.text = TableManager.ParseUICode("Acc_Level_Up_3", true) + this.ack.level.ToString();
 		this.levelRewardLabel.text = LDStringParser.Format(TableManager.ParseUICode("Acc_Level_Up_2", false), new object[]
 		{

@@ -131,9 +131,9 @@ public class CharacterDetailEquipmentEvolution : MonoBehaviour
 		{
 			for (int i = 0; i < 3; i++)
 			{
-				GameObject gameObject = NGUITools.AddChild(MaterialItemGrid.gameObject, MaterialItemPrefab);
-				Common_Item materialItem = gameObject.GetComponent<Common_Item>();
-				UIEventTrigger eventTrigger = gameObject.GetComponent<UIEventTrigger>();
+				GameObject slotObject = NGUITools.AddChild(MaterialItemGrid.gameObject, MaterialItemPrefab);
+				Common_Item materialItem = slotObject.GetComponent<Common_Item>();
+				UIEventTrigger eventTrigger = slotObject.GetComponent<UIEventTrigger>();
 				if (null != eventTrigger && null != materialItem)
 				{
 					EventDelegate eventDelegate = new EventDelegate();
@@ -777,11 +777,11 @@ public class CharacterDetailEquipmentEvolution : MonoBehaviour
 			}
 		}
 		List<MaterialNeedCount> equipmentFastEvolMaterialList = Util.GetEquipmentFastEvolMaterialList(CharData.Evolution_Group_Index, PartsData.PartsCategory, EquipInfo.grade);
-		GameObject gameObject = Singleton<GameManager>.instance.UIManager.ShowPanel(UI_PANEL.MAKE_DIRECTION_PANEL, null);
-		gameObject.GetComponent<MakeDirectionPanel>().ShowEquipFastEvol(ParentObject, equipmentFastEvolMaterialList, CharData, PartsData, EquipInfo);
+		GameObject directionPanelObject = Singleton<GameManager>.instance.UIManager.ShowPanel(UI_PANEL.MAKE_DIRECTION_PANEL, null);
+		directionPanelObject.GetComponent<MakeDirectionPanel>().ShowEquipFastEvol(ParentObject, equipmentFastEvolMaterialList, CharData, PartsData, EquipInfo);
 		// The ack is applied only when the animation panel reports it has ended, so the stats and
 		// evolve-all chaining wait for it.
-		gameObject.GetComponent<MakeDirectionPanel>().endCallback = delegate
+		directionPanelObject.GetComponent<MakeDirectionPanel>().endCallback = delegate
 		{
 			ProcessFastEvolAck(itemEvolAck, AllEvol);
 		};

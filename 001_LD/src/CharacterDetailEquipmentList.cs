@@ -37,9 +37,9 @@ public class CharacterDetailEquipmentList : MonoBehaviour {
 		{
 			for(int i = 0; i < 6; ++i)
 			{
-				GameObject gameObject = NGUITools.AddChild(EquipmentGrid.gameObject, EquipmentPrefab);
-				CharacterDetailEquipmentItem com = gameObject.GetComponent<CharacterDetailEquipmentItem>();
-				UIEventTrigger trigger = gameObject.GetComponent<UIEventTrigger>();
+				GameObject equipmentItemObject = NGUITools.AddChild(EquipmentGrid.gameObject, EquipmentPrefab);
+				CharacterDetailEquipmentItem com = equipmentItemObject.GetComponent<CharacterDetailEquipmentItem>();
+				UIEventTrigger trigger = equipmentItemObject.GetComponent<UIEventTrigger>();
 				if(null != trigger && null != com)
 				{
 					EventDelegate ed = new EventDelegate();

@@ -262,11 +262,11 @@ public class EnterTeamSelectPanel : BasePanel
         // with its own index.
         for (int i = 0; i < 5; i++)
         {
-            GameObject gameObject = NGUITools.AddChild(this.characterListRoot, characterPref);
-            gameObject.GetComponent<Common_Character>().SetEmpty(i);
-            this.selectCharacterCardGOList.Add(gameObject);
-            gameObject.transform.localScale = Vector3.one * 0.8f;
-            UIEventListener.Get(gameObject).onClick = this.SelectCharacterCard;
+            GameObject cardObject = NGUITools.AddChild(this.characterListRoot, characterPref);
+            cardObject.GetComponent<Common_Character>().SetEmpty(i);
+            this.selectCharacterCardGOList.Add(cardObject);
+            cardObject.transform.localScale = Vector3.one * 0.8f;
+            UIEventListener.Get(cardObject).onClick = this.SelectCharacterCard;
         }
 
         this.popupList1.AddItem(TableManager.ParseUICode("N_D_UI_13", true));
@@ -609,10 +609,10 @@ public class EnterTeamSelectPanel : BasePanel
 			this.popupList2.AddItem(TableManager.ParseUICode("Attribute_6", true));
 			this.popupList2.collider.enabled = true;
 			// Sets every widget in the popup, including inactive ones, back to full alpha.
-			UIWidget[] componentsInChildren = this.popupList2.GetComponentsInChildren<UIWidget>(true);
-			for (int i = 0; i < componentsInChildren.Length; i++)
+			UIWidget[] popupWidgets = this.popupList2.GetComponentsInChildren<UIWidget>(true);
+			for (int i = 0; i < popupWidgets.Length; i++)
 			{
-				UIWidget uIWidget = componentsInChildren[i];
+				UIWidget uIWidget = popupWidgets[i];
 				uIWidget.alpha = 1f;
 			}
 			this.sortOption2Label.text = this.GetSort2String(this.sortType2);
