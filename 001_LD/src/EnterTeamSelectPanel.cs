@@ -639,11 +639,11 @@ public class EnterTeamSelectPanel : BasePanel
 			attribute = (int)TableManager.GetFixCByParameter("TEAMPVP_TEAM" + Singleton<GameManager>.instance.GamedataManager.GetSelectMultiPVPTeamIndex().ToString() + "_ATTRIBUTE").Value;
 		}
 		this.WrapCharacterDataList = Util.SortCharacterInfo(this.position, this.sortType1, this.sortType2, true, attribute);
-		foreach (LD.Character current in this.SelectCharacterDataList)
+		foreach (LD.Character selectedCharacter in this.SelectCharacterDataList)
 		{
 			// Picked heroes are removed first so they do not appear twice after being put back at
 			// the front.
-			this.WrapCharacterDataList.Remove(current);
+			this.WrapCharacterDataList.Remove(selectedCharacter);
 		}
 		this.WrapCharacterDataList.InsertRange(0, this.SelectCharacterDataList);
 		base.StartCoroutine(this.DelayFrameSetWrapCharList());
@@ -1077,34 +1077,34 @@ public class EnterTeamSelectPanel : BasePanel
             req.stageIdx = Singleton<GameManager>.instance.GamedataManager.GetLastSelectDungeonStageData().StageData.StageID;
             List<int> charGrpList = new List<int>();
 
-            foreach (LD.Character current in this.SelectCharacterDataList)
+            foreach (LD.Character selectedCharacter in this.SelectCharacterDataList)
             {
                 LD.GameStart.Req.Team.Character character = new LD.GameStart.Req.Team.Character();
-                LDCharacterProperty lDCharacterProperty = new LDCharacterProperty(current.charGrp, current.grade);
+                LDCharacterProperty lDCharacterProperty = new LDCharacterProperty(selectedCharacter.charGrp, selectedCharacter.grade);
                 character.charIdx = lDCharacterProperty.ClassID;
-                charGrpList.Add(current.charGrp);
+                charGrpList.Add(selectedCharacter.charGrp);
                 // A hero with no active-skill entry is sent as two zero skills.
-                if (SelectChatacterActiveSkillList.ContainsKey(current.charGrp))
+                if (SelectChatacterActiveSkillList.ContainsKey(selectedCharacter.charGrp))
                 {
-                    character.skills.AddRange(this.SelectChatacterActiveSkillList[current.charGrp]);
+                    character.skills.AddRange(this.SelectChatacterActiveSkillList[selectedCharacter.charGrp]);
                 }
                 else
                 {
                     character.skills.AddRange(new long[2]);
                 }
                 List<long> activeSkills = new List<long>();
-                if (this.SelectChatacterActiveSkillList.ContainsKey(current.charGrp))
+                if (this.SelectChatacterActiveSkillList.ContainsKey(selectedCharacter.charGrp))
                 {
-                    activeSkills.AddRange(this.SelectChatacterActiveSkillList[current.charGrp]);
+                    activeSkills.AddRange(this.SelectChatacterActiveSkillList[selectedCharacter.charGrp]);
                 }
                 else
                 {
                     activeSkills.AddRange(new long[2]);
                 }
                 // Stats are computed on the client and sent with each slot.
-                LDPawnStatInfo lDPawnStatInfo = CharacterGenerator.GenerateStatInfo(lDCharacterProperty, current);
+                LDPawnStatInfo lDPawnStatInfo = CharacterGenerator.GenerateStatInfo(lDCharacterProperty, selectedCharacter);
 
-                character.stats.AddRange(Util.GetCharacterVerifyStat(current, lDCharacterProperty, lDPawnStatInfo));
+                character.stats.AddRange(Util.GetCharacterVerifyStat(selectedCharacter, lDCharacterProperty, lDPawnStatInfo));
                 req.team.slots.Add(character);
             }
             GameManager.instance.NetworkManager.Send(NetworkManager.HTTPServerType.ServerType_Game, req, false);
@@ -1130,32 +1130,32 @@ public class EnterTeamSelectPanel : BasePanel
                 }
             });
             List<int> charGrpList = new List<int>();
-            foreach (LD.Character current in this.SelectCharacterDataList)
+            foreach (LD.Character selectedCharacter in this.SelectCharacterDataList)
             {
                 LD.GameStart.Req.Team.Character character = new LD.GameStart.Req.Team.Character();
-                LDCharacterProperty lDCharacterProperty = new LDCharacterProperty(current.charGrp, current.grade);
+                LDCharacterProperty lDCharacterProperty = new LDCharacterProperty(selectedCharacter.charGrp, selectedCharacter.grade);
                 character.charIdx = lDCharacterProperty.ClassID;
-                charGrpList.Add(current.charGrp);
-                if (SelectChatacterActiveSkillList.ContainsKey(current.charGrp))
+                charGrpList.Add(selectedCharacter.charGrp);
+                if (SelectChatacterActiveSkillList.ContainsKey(selectedCharacter.charGrp))
                 {
-                    character.skills.AddRange(this.SelectChatacterActiveSkillList[current.charGrp]);
+                    character.skills.AddRange(this.SelectChatacterActiveSkillList[selectedCharacter.charGrp]);
                 }
                 else
                 {
                     character.skills.AddRange(new long[2]);
                 }
                 List<long> activeSkills = new List<long>();
-                if (this.SelectChatacterActiveSkillList.ContainsKey(current.charGrp))
+                if (this.SelectChatacterActiveSkillList.ContainsKey(selectedCharacter.charGrp))
                 {
-                    activeSkills.AddRange(this.SelectChatacterActiveSkillList[current.charGrp]);
+                    activeSkills.AddRange(this.SelectChatacterActiveSkillList[selectedCharacter.charGrp]);
                 }
                 else
                 {
                     activeSkills.AddRange(new long[2]);
                 }
-                LDPawnStatInfo lDPawnStatInfo = CharacterGenerator.GenerateStatInfo(lDCharacterProperty, current);
+                LDPawnStatInfo lDPawnStatInfo = CharacterGenerator.GenerateStatInfo(lDCharacterProperty, selectedCharacter);
 
-                character.stats.AddRange(Util.GetCharacterVerifyStat(current, lDCharacterProperty, lDPawnStatInfo));
+                character.stats.AddRange(Util.GetCharacterVerifyStat(selectedCharacter, lDCharacterProperty, lDPawnStatInfo));
                 req.team.slots.Add(character);
             }
             GameManager.instance.NetworkManager.Send(NetworkManager.HTTPServerType.ServerType_Game, req, false);
@@ -1163,9 +1163,9 @@ public class EnterTeamSelectPanel : BasePanel
         else
         {
             List<int> charGrpList = new List<int>();
-            foreach (LD.Character current in this.SelectCharacterDataList)
+            foreach (LD.Character selectedCharacter in this.SelectCharacterDataList)
             {
-                charGrpList.Add(current.charGrp);
+                charGrpList.Add(selectedCharacter.charGrp);
             }
             // The local save key depends on type: stage ID for 1101, 1401 and 2001; dungeon ID
             // plus team index for 1901; dungeon ID for all others. UpdateMultiPVPTeamInfo reads
