@@ -45,14 +45,7 @@ public class TARGET_RANDOM_FRIEND : TargetBase
 				}
 			}
 		}
-		// Shuffles the candidates into a uniform random order.
-		for (int lastIndex = targets.Count - 1; lastIndex > 0; lastIndex--)
-		{
-			int swapIndex = TargetBase.rnd.Next(lastIndex + 1);
-			LDPlayerController value = targets[lastIndex];
-			targets[lastIndex] = targets[swapIndex];
-			targets[swapIndex] = value;
-		}
+		Shuffle(targets);
 		if (targets.Count > this.TargetCount)
 		{
 			targets.RemoveRange(this.TargetCount, targets.Count - this.TargetCount);

@@ -180,6 +180,18 @@ public class TargetBase
 		}
 	}
 
+	// Shuffles the candidates into a uniform random order.
+	protected static void Shuffle(List<LDPlayerController> targets)
+	{
+		for (int lastIndex = targets.Count - 1; lastIndex > 0; lastIndex--)
+		{
+			int swapIndex = rnd.Next(lastIndex + 1);
+			LDPlayerController value = targets[lastIndex];
+			targets[lastIndex] = targets[swapIndex];
+			targets[swapIndex] = value;
+		}
+	}
+
 	// Token: 0x06001923 RID: 6435
 	public int SortByStateASRandom(LDPlayerController a, LDPlayerController b)
 	{
