@@ -1,6 +1,8 @@
 using System;
 using System.IO;
 using System.Collections;
+using System.Collections.Generic;
+using System.Runtime.Serialization;
 using System.Runtime.Serialization.Formatters.Binary;
 
 using UnityEngine;
@@ -8,6 +10,35 @@ using UnityEngine;
 public class BundleContentLoader
 {
     public delegate void OnEvent_LoadFinished(BundleContent kLoadedBundleContent);
+
+    // The bytes come from the server or the cache file: the formatter builds only the types of the bundle content.
+    private class BundleContentBinder : SerializationBinder
+    {
+        private static readonly Type[] arrAllowedTypes = new Type[]
+        {
+            typeof(BundleContent), typeof(BundleGroup), typeof(BundleGroup.DependencyStyle), typeof(BundleData), typeof(BundleData.BundleStyle), typeof(BundleAsset),
+            typeof(MultiKeyDictionary<string, Type, BundleAsset>), typeof(List<string>), typeof(List<BundleAsset>),
+            typeof(Dictionary<string, BundleGroup>), typeof(KeyValuePair<string, BundleGroup>),
+            typeof(Dictionary<string, BundleData>), typeof(KeyValuePair<string, BundleData>),
+            typeof(Dictionary<string, Dictionary<Type, BundleAsset>>), typeof(KeyValuePair<string, Dictionary<Type, BundleAsset>>),
+            typeof(Dictionary<Type, BundleAsset>), typeof(KeyValuePair<Type, BundleAsset>),
+            EqualityComparer<string>.Default.GetType(), EqualityComparer<Type>.Default.GetType(),
+            typeof(Type).Assembly.GetType("System.UnitySerializationHolder"), // a Type field (BundleAsset.kAssetType)
+        };
+
+        public override Type BindToType(string strAssemblyName, string strTypeName)
+        {
+            foreach (Type kType in arrAllowedTypes)
+            {
+                if (kType.FullName == strTypeName)
+                {
+                    return kType;
+                }
+            }
+
+            throw new SerializationException("Not a bundle content type : " + strTypeName);
+        }
+    }
 
     public BundleContentLoader()
     {
@@ -26,6 +57,7 @@ public class BundleContentLoader
         }
 
         BinaryFormatter kBinaryFormatter = new BinaryFormatter();
+        kBinaryFormatter.Binder = new BundleContentBinder();
 
         FileStream kFileStream = File.Open(strBundleContentPath, FileMode.Open);
 
@@ -49,6 +81,7 @@ public class BundleContentLoader
     public static BundleContent LoadContentFromMemory(byte[] arrDataBuffer)
     {
         BinaryFormatter kBinaryFormatter = new BinaryFormatter();
+        kBinaryFormatter.Binder = new BundleContentBinder();
 
         MemoryStream kMemoryStream = new MemoryStream(arrDataBuffer);
 
