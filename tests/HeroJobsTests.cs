@@ -213,7 +213,9 @@ public class HeroJobsTests : JobTests
 		}
 	}
 
-	// The jewel tab's extend button, the buy popup's confirm: ten more jewel slots for 50 diamonds (the expansion goods).
+	// The jewel tab opens sorted ascending (a plain grade 1 jewel first); its order popup's Descending puts the seed's
+	// grade 5 jewel (6005) first. Its extend button, the buy popup's confirm: ten more jewel slots for 50 diamonds (the
+	// expansion goods).
 	[Fact]
 	public void JewelSlotsGrowByTheExpansionGoods()
 	{
@@ -221,6 +223,9 @@ public class HeroJobsTests : JobTests
 		CharacterListPanel kList = kUI.ShowPanel(UI_PANEL.CHARACTER_LIST_PANEL).GetComponent<CharacterListPanel>();
 		kList.ChangeListType(CharacterListPanel.CharacterListTabType.JEWEL);
 		CharacterListJewelInven kJewels = kList.JewelListObject.GetComponent<CharacterListJewelInven>();
+		Assert.Equal(new[] { 1, 0 }, new[] { kJewels.JewelInfoList[0].grade, kJewels.JewelInfoList[0].level });
+		Assert.True(UICamera.Type(kJewels.SortList1.gameObject, "Descending"));
+		Assert.Equal(6005, kJewels.JewelInfoList[0].gid);
 		Assert.Equal(" / 100", kJewels.JewelMaxCount.text);
 		Assert.True(UICamera.Click(kJewels.ExtendButton));
 		Assert.True(UICamera.Click(Player.Display.Find("commonCurrencyButtonPrf")));

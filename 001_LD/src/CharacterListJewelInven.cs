@@ -204,7 +204,7 @@ public class CharacterListJewelInven : MonoBehaviour
                         int rExtra = (TableManager.GetJewelState(y) & 4) == 4 ? 1000 : 0;
                         int xCode = (lExtra + x.grade * 100 + x.level);
                         int yCode = (rExtra + y.grade * 100 + y.level);
-                        return xCode.CompareTo(yCode);
+                        return yCode.CompareTo(xCode);
                     });
             }
             else if (CurrentSortOption1 == 0)
@@ -215,7 +215,7 @@ public class CharacterListJewelInven : MonoBehaviour
                         int rExtra = (TableManager.GetJewelState(y) & 4) == 4 ? 1000 : 0;
                         int xCode = (lExtra + x.grade * 100 + x.level);
                         int yCode = (rExtra + y.grade * 100 + y.level);
-                        return yCode.CompareTo(xCode);
+                        return xCode.CompareTo(yCode);
                     });
             }
         }
