@@ -67,7 +67,7 @@ public class LDJewelTooltip : LDBaseTooltip
 
             // The label for stat i is the grid child named i+1, so the grid needs one child named
             // "1", "2", and so on for each possible stat.
-            AddStatsGrid.transform.FindChild((i + 1).ToString()).GetComponent<UILabel>().text = string.Empty;
+            AddStatsGrid.transform.FindChild((i + 1).ToString()).GetComponent<UILabel>().text = Util.GetStatValueString(addJewelData.Status) + ": " + TypeConverter.GetValToTypeString(addJewelData.Status, Util.GetJewelDataAddStatResultValue(addJewelData, JewelInfo.superGrade), false);
         }
     }
 
