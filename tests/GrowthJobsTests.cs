@@ -117,7 +117,8 @@ public class GrowthJobsTests : JobTests
 	}
 
 	// The spirit tab's row, the level-up view, another spirit ticked, its button: the spirit rises a level, the ticked one
-	// is used up.
+	// is used up. The last spirit picked and levelled up with that one burnt: the list, sorted by the panel's options
+	// (level, highest first), shows it before the level 1 spirit left.
 	[Fact]
 	public void SpiritLevelUpUsesTheTickedSpirit()
 	{
@@ -134,6 +135,14 @@ public class GrowthJobsTests : JobTests
 		Assert.True(UICamera.Click(kUI.GetPanel(UI_PANEL.SPIRIT_DIRECTION_PANEL).GetComponent<SpiritDirectionPanel>().BgCollider));
 		Assert.Equal(2, kNetData.GetAccSpirit(5001).level);
 		Assert.Equal("3 / 100", kPanel.SpiritCount.text);
+
+		Assert.True(UICamera.Click(Array.Find(kPanel.SpiritWarpcotent.GetComponentsInChildren<Common_SpiritSimple>(), kCell => kCell.spiritInfo.gid == 5004).gameObject));
+		Assert.True(UICamera.Click(kPanel.CenterButton.gameObject));
+		Assert.True(UICamera.Click(Array.Find(kPanel.SpiritWarpcotent.GetComponentsInChildren<Common_SpiritSimple>(), kCell => kCell.spiritInfo.gid == 5001).gameObject));
+		Assert.True(UICamera.Click(kPanel.LeftButton.gameObject));
+		World.Pump(() => kUI.GetPanel(UI_PANEL.SPIRIT_DIRECTION_PANEL) != null);
+		Assert.True(UICamera.Click(kUI.GetPanel(UI_PANEL.SPIRIT_DIRECTION_PANEL).GetComponent<SpiritDirectionPanel>().BgCollider));
+		Assert.Equal(new long[] { 5004, 5003 }, Array.ConvertAll(kPanel.SpiritWarpcotent.GetComponentsInChildren<Common_SpiritSimple>(), kCell => kCell.spiritInfo.gid));
 	}
 
 	// The hero's spirit view: a spirit picked and equipped (it leaves the inventory), then levelled up with another one

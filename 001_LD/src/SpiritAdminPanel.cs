@@ -111,15 +111,15 @@ public class SpiritAdminPanel : BasePanel
 		this.CurrentState = SpiritAdminPanel.SettingSpiritState.DEFAULT;
 		Util.RemoveAllChild(this.SpiritInfoRoot, false);
 		this.CommonSpiritInfo = NGUITools.AddChild(this.SpiritInfoRoot, this.SpiritInfoPref).GetComponent<Common_SpiritInfoSmall>();
-		// ChangeState sorts the list and then calls UpdateChildren; the fill loop below puts the
-		// same GIDs in again without sorting, and SortList in later calls replaces them.
-		this.ChangeState(this.CurrentState, true);
 		this.SpiritInfoGIDList.Clear();
 		this.UseSpiritInfoGIDList.Clear();
 		foreach (Spirit spirit in Singleton<GameManager>.instance.NetdataManager.GetAccSpiritList())
 		{
 			this.SpiritInfoGIDList.Add(spirit.gid);
 		}
+		// The list is filled in account order; ChangeState then sorts it by the chosen options
+		// before the cells are built and bound.
+		this.ChangeState(this.CurrentState, true);
 		this.SpiritWarpcotent.SetMinMaxIndex(this.SpiritInfoGIDList.Count);
 		NGUITools.RemoveAllChild(this.SpiritWarpcotent.gameObject);
 		// Eight pooled cells are recycled by the wrap content however large the collection is;
