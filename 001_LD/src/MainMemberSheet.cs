@@ -15,12 +15,13 @@ public class MainMemberSheet : MonoBehaviour {
 	{
 		LD.EFFriendBossList.Boss kBossData = kRuinsListItem.GetSectionData();
 
+		NGUITools.RemoveAllChild(kMemberGrid.gameObject);
+
 		if ((kBossData == null) || (kBossData.joins == null))
 		{
 			return;
 		}
 
-		NGUITools.RemoveAllChild(kMemberGrid.gameObject);
 		var kInsertParam = kBossData.joins.Values.ToList();
 		// Sorts by best score (max), highest first, so list order equals rank.
 		kInsertParam.Sort((kCompareA, kCompareB) => kCompareB.max.CompareTo(kCompareA.max));
