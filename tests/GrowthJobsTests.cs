@@ -117,8 +117,8 @@ public class GrowthJobsTests : JobTests
 	}
 
 	// The spirit tab's row, the level-up view, another spirit ticked, its button: the spirit rises a level, the ticked one
-	// is used up. The last spirit picked and levelled up with that one burnt: the list, sorted by the panel's options
-	// (level, highest first), shows it before the level 1 spirit left.
+	// is used up. Another spirit picked and levelled up with that one burnt: the list, sorted by the panel's options
+	// (level, ascending), shows the level 1 spirit left before it.
 	[Fact]
 	public void SpiritLevelUpUsesTheTickedSpirit()
 	{
@@ -136,7 +136,7 @@ public class GrowthJobsTests : JobTests
 		Assert.Equal(2, kNetData.GetAccSpirit(5001).level);
 		Assert.Equal("3 / 100", kPanel.SpiritCount.text);
 
-		Assert.True(UICamera.Click(Array.Find(kPanel.SpiritWarpcotent.GetComponentsInChildren<Common_SpiritSimple>(), kCell => kCell.spiritInfo.gid == 5004).gameObject));
+		Assert.True(UICamera.Click(Array.Find(kPanel.SpiritWarpcotent.GetComponentsInChildren<Common_SpiritSimple>(), kCell => kCell.spiritInfo.gid == 5003).gameObject));
 		Assert.True(UICamera.Click(kPanel.CenterButton.gameObject));
 		Assert.True(UICamera.Click(Array.Find(kPanel.SpiritWarpcotent.GetComponentsInChildren<Common_SpiritSimple>(), kCell => kCell.spiritInfo.gid == 5001).gameObject));
 		Assert.True(UICamera.Click(kPanel.LeftButton.gameObject));

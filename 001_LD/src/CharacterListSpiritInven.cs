@@ -106,20 +106,18 @@ public class CharacterListSpiritInven : MonoBehaviour
 		switch(CurrentSortOption2)
 		{
 		case SpiritSort.LEVEL:
-			// The comparisons are reversed relative to the option names: DescendingOrder yields
-			// lowest level first, AscendingOrder highest first.
 			if (CurrentSortOption1 == SortOptionType1.DescendingOrder) 
 			{
 				spiritInfoList.Sort(delegate(LD.Spirit x, LD.Spirit y)
 				{
-					return x.level.CompareTo(y.level);
+					return y.level.CompareTo(x.level);
 				});
 			}
 			else if (CurrentSortOption1 == SortOptionType1.AscendingOrder)
 			{
 				spiritInfoList.Sort(delegate(LD.Spirit x, LD.Spirit y)
 				{
-					return y.level.CompareTo(x.level);
+					return x.level.CompareTo(y.level);
 				});
 			}
 			break;
@@ -132,7 +130,7 @@ public class CharacterListSpiritInven : MonoBehaviour
                     RowDataContainer.Spirit.DataSegment xRow = TableManager.GetSpiritByIndex(x.idx);
                     RowDataContainer.Spirit.DataSegment yRow = TableManager.GetSpiritByIndex(y.idx);
 
-					return xRow.Grade.CompareTo(yRow.Grade);
+					return yRow.Grade.CompareTo(xRow.Grade);
 				});
 			}
 			else if (CurrentSortOption1 == SortOptionType1.AscendingOrder)
@@ -142,7 +140,7 @@ public class CharacterListSpiritInven : MonoBehaviour
                     RowDataContainer.Spirit.DataSegment xRow = TableManager.GetSpiritByIndex(x.idx);
                     RowDataContainer.Spirit.DataSegment yRow = TableManager.GetSpiritByIndex(y.idx);
 
-					return yRow.Grade.CompareTo(xRow.Grade);
+					return xRow.Grade.CompareTo(yRow.Grade);
 				});
 			}
 			break;

@@ -928,13 +928,11 @@ public partial class Util
 		case CharacterListSpiritInven.SpiritSort.LEVEL:
 			if( sortType1 == SortOptionType1.DescendingOrder )
 			{
-				// DescendingOrder passes x before y, which gives ascending level, and
-				// AscendingOrder gives the reverse. Callers depend on this mapping as it stands.
-				totalList.Sort( (x, y) => x.level.CompareTo(y.level) );
+				totalList.Sort( (x, y) => y.level.CompareTo(x.level) );
 			}
 			else if( sortType1 == SortOptionType1.AscendingOrder )
 			{
-				totalList.Sort( (x, y) => y.level.CompareTo(x.level) );
+				totalList.Sort( (x, y) => x.level.CompareTo(y.level) );
 			}
 			break;
 		case CharacterListSpiritInven.SpiritSort.GRADE:
@@ -944,7 +942,7 @@ public partial class Util
 				               {
 					RowDataContainer.Spirit.DataSegment a = TableManager.GetSpiritByIndex(x.idx);
 					RowDataContainer.Spirit.DataSegment b = TableManager.GetSpiritByIndex(y.idx);
-					return a.Grade.CompareTo(b.Grade);
+					return b.Grade.CompareTo(a.Grade);
 				} );
 			}
 			else if( sortType1 == SortOptionType1.AscendingOrder )
@@ -953,7 +951,7 @@ public partial class Util
 				               {
 					RowDataContainer.Spirit.DataSegment a = TableManager.GetSpiritByIndex(x.idx);
 					RowDataContainer.Spirit.DataSegment b = TableManager.GetSpiritByIndex(y.idx);
-					return b.Grade.CompareTo(a.Grade);
+					return a.Grade.CompareTo(b.Grade);
 				} );
 			}
 			break;
