@@ -195,7 +195,8 @@ public class TargetBase
 	// Token: 0x06001923 RID: 6435
 	public int SortByStateASRandom(LDPlayerController a, LDPlayerController b)
 	{
-		// A buffed a returns -1 even when b is also buffed, so this comparer is not symmetric.
+		// Buffed units go before unbuffed ones; two alike fall to the random order.
+		bool aHasBuff = false;
 		AffectorSet[] aAffectorSets = a.affectorController.GetAffectorSetsToArray();
 		for (int i = 0; i < aAffectorSets.Length; i++)
 		{
@@ -206,7 +207,7 @@ public class TargetBase
 				{
 					if (statBuff.kProperty.Parameter == this.TargetValue[1])
 					{
-						return -1;
+						aHasBuff = true;
 					}
 				}
 			}
@@ -221,11 +222,11 @@ public class TargetBase
 				{
 					if (statBuff.kProperty.Parameter == this.TargetValue[1])
 					{
-						return 1;
+						return aHasBuff ? this.SortByRandom(a, b) : 1;
 					}
 				}
 			}
 		}
-		return this.SortByRandom(a, b);
+		return aHasBuff ? -1 : this.SortByRandom(a, b);
 	}
 }
