@@ -80,6 +80,7 @@ public class TARGET_RANDOM_FOE : TargetBase
 		// A second value names a buff; foes carrying it go first and the rest stay random.
 		if (this.TargetValue.Count > 1)
 		{
+			Shuffle(targets);
 			targets.Sort(new Comparison<LDPlayerController>(this.SortByStateASRandom));
 		}
 		else

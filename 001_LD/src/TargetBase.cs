@@ -195,7 +195,7 @@ public class TargetBase
 	// Token: 0x06001923 RID: 6435
 	public int SortByStateASRandom(LDPlayerController a, LDPlayerController b)
 	{
-		// Buffed units go before unbuffed ones; two alike fall to the random order.
+		// Buffed units go before unbuffed ones; two alike compare equal, so the shuffle before the sort keeps their order random.
 		bool aHasBuff = false;
 		AffectorSet[] aAffectorSets = a.affectorController.GetAffectorSetsToArray();
 		for (int i = 0; i < aAffectorSets.Length; i++)
@@ -222,11 +222,11 @@ public class TargetBase
 				{
 					if (statBuff.kProperty.Parameter == this.TargetValue[1])
 					{
-						return aHasBuff ? this.SortByRandom(a, b) : 1;
+						return aHasBuff ? 0 : 1;
 					}
 				}
 			}
 		}
-		return aHasBuff ? -1 : this.SortByRandom(a, b);
+		return aHasBuff ? -1 : 0;
 	}
 }
