@@ -119,12 +119,13 @@ public class HeroesTowerPanel : BasePanel
 
 		for(int i=0; i<towerDungeonList.Count; i++)
 		{
-			// Here the sorted dungeon index maps straight to attributeTower with no swap, unlike
-			// the map panel's button order.
-			if(towerDungeonList[i].Need_Stage != 0 && !Singleton<GameManager>.instance.NetdataManager.IsFirstClearStage(towerDungeonList[i].Need_Stage))
+			// The lock goes to the button of the tower's DailyStage attribute, as the buttons are
+			// enabled above; a tower with no DailyStage row is never enabled.
+			RowDataContainer.DailyStage.DataSegment towerStage = TableManager.GetDailyStageByValue(towerDungeonList[i].DungeonID);
+			if(towerStage != null && towerDungeonList[i].Need_Stage != 0 && !Singleton<GameManager>.instance.NetdataManager.IsFirstClearStage(towerDungeonList[i].Need_Stage))
 			{
-				attributeTower[i].collider.enabled = false;
-				attributeTower[i].GetComponent<UIButton>().EnableColor(false);
+				attributeTower[towerStage.Attribute-1].collider.enabled = false;
+				attributeTower[towerStage.Attribute-1].GetComponent<UIButton>().EnableColor(false);
 			}
 		}
 
