@@ -72,19 +72,16 @@ public class HeroesTowerMapPanel : BasePanel
 		List<RowDataContainer.DungeonInfo.DataSegment> towerDungeonList = new List<RowDataContainer.DungeonInfo.DataSegment>();
 		towerDungeonList.AddRange(TableManager.GetDungeonInfoByType(GAME_MODE.TOWER));
 		towerDungeonList.Sort((x,y)=>x.DungeonID.CompareTo(y.DungeonID));
-		// Dungeons sorted by DungeonID map to buttons by position, except that the first and third
-		// are swapped (0 becomes 2, 2 becomes 0).
+		// Each dungeon's lock goes to the button of its DailyStage attribute, as the buttons are
+		// shown above; a tower with no DailyStage row is never shown.
 		for(int i=0; i<towerDungeonList.Count; i++)
 		{
-			int index = i;
-			if(i == 0)
-				index = 2;
-			if(i == 2)
-				index = 0;
+			RowDataContainer.DailyStage.DataSegment towerStage = TableManager.GetDailyStageByValue(towerDungeonList[i].DungeonID);
 			// A tower whose Need_Stage is nonzero and not yet first-cleared stays hidden even on
 			// its open day; zero means no requirement.
-			if(towerDungeonList[i].Need_Stage != 0 && !Singleton<GameManager>.instance.NetdataManager.IsFirstClearStage(towerDungeonList[i].Need_Stage))
+			if(towerStage != null && towerDungeonList[i].Need_Stage != 0 && !Singleton<GameManager>.instance.NetdataManager.IsFirstClearStage(towerDungeonList[i].Need_Stage))
 			{
+				int index = towerStage.Attribute-1;
 				TowerButton[index].SetActive(false);
 				if(TowerButton[index].transform.FindChild("effect") != null)
 				{
