@@ -1705,8 +1705,6 @@ public class LDNetworkManager : NetworkManager
 		}
 		Singleton<GameManager>.instance.NetdataManager.SetMyPVPRanking(multiPvpDrawAck.ranking);
 
-		Singleton<GameManager>.instance.NetdataManager.SetGameRewardInfo(multiPvpDrawAck.rewards, 0, 0, 0, 0);
-
 		List<LD.Account.Team.Character> lastTeam = new List<LD.Account.Team.Character>();
 		{
 			var charList = Singleton<GameManager>.instance.GamedataManager.GetSelectCharacterList();
