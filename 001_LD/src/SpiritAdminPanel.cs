@@ -117,8 +117,8 @@ public class SpiritAdminPanel : BasePanel
 		{
 			this.SpiritInfoGIDList.Add(spirit.gid);
 		}
-		// The list is filled in account order; ChangeState then sorts it by the chosen options
-		// before the cells are built and bound.
+		// ChangeState's SortList replaces this account-order list with one sorted by the chosen
+		// options before the cells are built and bound.
 		this.ChangeState(this.CurrentState, true);
 		this.SpiritWarpcotent.SetMinMaxIndex(this.SpiritInfoGIDList.Count);
 		NGUITools.RemoveAllChild(this.SpiritWarpcotent.gameObject);
